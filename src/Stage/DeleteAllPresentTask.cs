@@ -1,0 +1,10 @@
+namespace Stage
+{
+	public class DeleteAllPresentTask : BaseTask
+	{
+		void Update()
+		{
+
+		}
+	}
+}

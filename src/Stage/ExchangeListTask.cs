@@ -1,0 +1,84 @@
+using LitJson;
+using System;
+namespace Stage
+{
+	/// <summary>
+	/// Loads exchanged counts for every shop item in the given view.
+	/// </summary>
+	public class ExchangeListTask : BaseTask
+	{
+		public ExchangeListTask()
+		{
+			this.type = ApiType.Type.ExchangeShopList;
+		}
+		public void SetParameter(int viewType)
+		{
+			ExchangeListTask.ExchangeListTaskParam exchangeListTaskParam = new ExchangeListTask.ExchangeListTaskParam();
+			exchangeListTaskParam.view_type = viewType;
+			this.Params = exchangeListTaskParam;
+		}
+		protected override int Parse()
+		{
+			int num = base.Parse();
+			if (num != 1)
+			{
+				return num;
+			}
+			WorkExchangeShopData exchangeShopData = SingletonMonoBehaviour<WorkDataManager>.instance.exchangeShopData;
+			JsonData jsonData = this.ResponseData["data"];
+			if (jsonData.Keys.Contains("exchange_data"))
+			{
+				JsonData jsonData2 = jsonData["exchange_data"];
+				for (int i = 0; i < jsonData2.Count; i++)
+				{
+					JsonData jsonData3 = jsonData2[i];
+					int num2 = jsonData3["shop_item_id"].ToInt();
+					int num3 = 0;
+					// The item's limit type decides which counter applies: total, day, week or
+					// month.
+					MasterExchangeShopItem.ExchangeShopItem exchangeShopItem = SingletonMonoBehaviour<MasterDataManager>.instance.masterExchangeShopItem.Get(num2);
+					if (exchangeShopItem != null)
+					{
+						int num4 = (int)exchangeShopItem.limitType;
+						ExchangeDefine.eLimitType eLimitType = (ExchangeDefine.eLimitType)num4;
+						switch (eLimitType)
+						{
+						case ExchangeDefine.eLimitType.None:
+						case ExchangeDefine.eLimitType.Onece:
+							if (jsonData3.Keys.Contains("exchanged_total"))
+							{
+								num3 = jsonData3["exchanged_total"].ToInt();
+							}
+							break;
+						case ExchangeDefine.eLimitType.Day:
+							if (jsonData3.Keys.Contains("exchanged_day"))
+							{
+								num3 = jsonData3["exchanged_day"].ToInt();
+							}
+							break;
+						case ExchangeDefine.eLimitType.Week:
+							if (jsonData3.Keys.Contains("exchanged_week"))
+							{
+								num3 = jsonData3["exchanged_week"].ToInt();
+							}
+							break;
+						case ExchangeDefine.eLimitType.Mon:
+							if (jsonData3.Keys.Contains("exchanged_month"))
+							{
+								num3 = jsonData3["exchanged_month"].ToInt();
+							}
+							break;
+						}
+					}
+					// Items unknown to master data, or missing the counter, are stored with 0.
+					exchangeShopData.SetChangeCount(num2, num3);
+				}
+			}
+			return num;
+		}
+		public class ExchangeListTaskParam : BaseParam
+		{
+			public int view_type;
+		}
+	}
+}

@@ -1,0 +1,433 @@
+using UnityEngine;
+
+namespace Stage
+{
+	public class GameDefine
+	{
+		// 画面解像度
+		public const int BASE_SCREEN_WIDTH = 960;
+		/// <summary>
+		/// 960/2 = 480; BASE_SCREEN_HEIGHT_HALF is 640/2 = 320.
+		/// </summary>
+		public const int BASE_SCREEN_WIDTH_HALF = BASE_SCREEN_WIDTH/2;
+		
+		public const int BASE_SCREEN_HEIGHT = 640;
+		public const int BASE_SCREEN_HEIGHT_HALF = BASE_SCREEN_HEIGHT/2;
+
+		/// <summary>
+		/// The render width is 180 wider than the base width at the same 640 height.
+		/// </summary>
+		public const int RENDER_SCREEN_WIDTH = 1140;
+		public const int RENDER_SCREEN_HEIGHT = 640;
+		
+		//---------------- Flag ---------------------
+		public static bool MASTER_PLUS_ENABLE = false;
+		public static bool PRODUCER_RANK_SSS_ENABLE = false;
+		// プロデューサーカード
+		public static bool NAME_CARD_CAPTURE_ENABLE = false;
+		public static bool GACHA_RATE_ENABLE = false;
+		public static bool GUEST_SELECT_RELOAD_ENABLE = false;
+		public static bool LIVE_SORT_ADD_ENABLE = false;
+		public static bool UNIT_ADD_ENABLE = false;
+
+		// ショップの着せ替え項目を非表示化
+		public static bool DRESS_SHOP_ENABLE = false;
+		//------------------------------------------
+
+		public enum ePotentialType
+		{
+			Vocal,
+			Dance,
+			Visual,
+			Life,
+
+			/// <summary>
+			/// Max equals 4 here because Vocal starts at 0.
+			/// </summary>
+			Max,
+		};
+
+		public enum eCardCommentType{
+			Home = 1,
+			Room,
+			HeartUp,
+			HeartMax,
+			Profile,
+			Live,
+			Evolution,
+
+			Max,
+		};
+
+		public enum eNaviCommentType{
+			Title = 1,
+			Event,
+			Campaign,
+			Navigate,
+			Room,
+			Info,
+			Rank_Up,
+
+			Max,
+		};
+
+		public enum eLeaderSkillTargetParam{
+			Vocal = 1,
+			Visual,
+			Dance,
+			AllParam,
+			Hp,
+			SkillProbability,
+			Score,
+			Cute,
+			Cool,
+			Passion,
+			
+			Max
+		};
+		
+		public enum eLeaderSkillType{
+			NoCondition = 1,
+			ChangeElement_NextToLeader = 10,
+			ChangeElement_AllMember = 12,
+			ParamUp = 20,
+		};
+		
+		public enum eLeaderSkillDisplay{
+			Normal = 0,
+			Special = 1,
+		};
+		
+		public enum eAttributeType{
+			Cute = 1,
+			Cool = 2,
+			Passion ,
+
+			/// <summary>
+			/// All and Max come after Passion, so they never count as real attributes.
+			/// </summary>
+			All,
+			Max
+		};
+
+		public enum eScoreRank
+		{
+			None=0,
+			Rank_C,		// SSS未満
+			Rank_B,		// SSS未満
+			Rank_A,		// SSS未満
+			Rank_S,		// SSS未満
+			/// <summary>
+			/// Max is used as the SSS rank itself, one step past Rank_S, and not only as a count.
+			/// </summary>
+			Max			// SSS
+		};
+
+		public enum eUnitMember{
+			Center=0,
+			Sub1,
+			Sub2,
+			Sub3,
+			Sub4,
+			Max,
+		};
+
+		/// <summary>
+		/// 5, which is Center plus Sub1 to Sub4; the WITHSUPPORTER value adds one slot, giving 6.
+		/// </summary>
+		public const int UNIT_MEMBER_NUM = (int)eUnitMember.Max;
+		public const int UNIT_MEMBER_NUM_WITHSUPPORTER = (int)eUnitMember.Max+1;
+		
+		// ビデオ広告リワード
+		public enum eRewardType {
+			None = 0,				/* 報酬なし */
+			Money = 1,				/* おサイフ */
+			FriendPoint,			/* フレポ */
+			ChargeJewel,			/* 豪華ジュエル */
+			FreeJewel,				/* カンタンジュエル */
+			Item,					/* アイテム */
+			Card,					/* カード */
+			RoomItem,				/* ルームアイテム */
+			LiveDetail,				/* 楽曲情報 */
+			Community,				/* コミュニティ */
+			LiveData,				/* ライブ情報 */
+			Emblem,					/* あらくれエンブレム */
+			EmblemRanking,			/* もっとあらくれエンブレム */
+			/// <summary>
+			/// This value is set to 14 explicitly, so 13 is skipped after EmblemRanking.
+			/// </summary>
+			FreeJewelOnly = 14,		/* カンタンジュエル化かんたんジュエルのみ */
+
+			UserLevel = 101,		/* プロデューサーランク */
+			PanelMisssion = 102,	/* 開拓ミッション */
+			PanelComplete = 103,	/* ミッションコンプリート */
+			Prp = 104,				/* PRP*/
+			ProducerRank = 105,     /* プロデューサーランク */
+
+			MusicVideo = 1001,		/* MV動画 */
+
+			/// <summary>
+			/// Max follows MusicVideo, so its value is 1002 and it does not count the entries.
+			/// </summary>
+			Max
+		}
+
+		public static int CARD_MAX = 100;			//* カード所持上限 */
+		public static int CARD_EXPAND_JEWEL = 10;	//* カード間借り拡張に必要なジュエル数 */
+		public static int CARD_EXPAND_COUNT = 1;		//* カード拡張増加量 */
+
+		public static int CONTINUE_JEWEL_NUM = 100;				//* コンティニューに必要なジュエル数 */
+		
+		public static int STAMINA_RECOVERY_JEWEL = 100;				//* スタミナ振り分けに必要なジュエル数 */
+		/// <summary>
+		/// Game-defined number used when stamina is distributed for jewels; tune it together with
+		/// STAMINA_RECOVERY_JEWEL.
+		/// </summary>
+		public static int STAMINA_RECOVERY_TIME = 500;				//* スタミナを振り分ける値（XXJewel> XXTime) */
+		
+		public static int ROOM_SPEED_UP_JEWEL = 100;				//* 資金稼ぎの時短に必要なジュエル数 */
+		public static int ROOM_SPEED_UP_TIME = 60;					//* 資金稼ぎを時短する時間(XXminute) */
+				
+		public static int ROOM_STOREHOUSE_MAX = 100;				//* 倉庫の所持上限値を拡張に必要なジュエル数 */
+		public static int ROOM_EXPAND_JEWEL = 25;					//* ルーム倉庫拡張に必要なジュエル数 */
+		public static int ROOM_EXPAND_COUNT = 25;					//* ルーム拡張増加量 */
+
+		public static int PRODUCER_RANK_SSS_PRP_CONDITION = 1000;	//* SSS で必要なPRP*/
+		public static int PRODUCER_RANK_SSS_RANK_CONDITION = 8;		// プロデューサーランクSSSの最低レベル条件
+
+		public static int USER_FRIEND_POINT_MAX			= 10000;	/* フレンドポイント所持上限 */
+
+		public enum eItemCategory{
+			None = 0,
+			Heal = 1,
+			Lesson = 2,
+			Ticket = 3,
+			Lesson_Ticket = 4,
+			Event = 5,
+			Rehearsal_Ticket = 6,
+			Give_Present = 7,	// 採取地アイテム
+			Sc_Ticket = 8,		// 衣装生成券
+			Lottery_Ticket = 9,	// くじ引き券
+		}
+
+		public enum eItemEffectType{
+			Stamina_Plus_Value = 1,
+			Stamina_Plus_Rate = 2,
+			Exp_Plus = 3,
+			Skill_Lv_Up = 4,
+			Shinaido_Up = 5,
+			Story_Open = 6,
+			Only_Today = 7,
+			Skill_Lv_Up2 = 8,	/* 狙い澄ましたSSレッスン券専用（総合レッスン用） */
+		}
+		
+		public enum eSkillType{
+			Perfect_Score = 1,
+
+			Great_Score = 2,
+
+			Nice_Score = 3,
+
+			Combo_Score = 4,
+
+			Great_To_Perfect = 5,
+
+			Nice_To_Perfect = 6,
+
+			Bad_To_Perfect = 7,
+			
+			Miss_To_Perfect = 8,
+			
+			Combo_Support_Nice = 9,
+			
+			Combo_Support_Bad = 10,
+			
+			Combo_Support_Miss = 11,
+			
+			Life_Guard = 12,
+
+			Life_Recovery = 13,
+
+			Sacrifice = 14,
+
+			Perfect_Ellegant = 15,
+
+			Miming = 16,
+			
+			Perfect_Heal = 17,
+
+			Great_Heal = 18,
+			
+			Nice_Heal = 19,
+
+			Skill_Boost = 20,
+
+			Deep_Cute = 21,
+			
+			Deep_Cool = 22,
+
+			Deep_Passion = 23,
+
+			All_Round = 24,
+
+			Max
+		};
+
+		public const int NAVI_CARD_ID = 0;
+		public const int CARD_NONE_ID = 0;	// 何でも良い場合などに使います
+		public const int CHARA_NONE_ID = 0;
+		public const int CHARA_INVALID_ID = -1; // ON_MEMORIAL_ADDが立っているキャラクターIDに指定する 7054
+
+		/// <summary>
+		/// This reads the SSRare value, which is 4, not Max, so the count covers Normal to SSRare.
+		/// </summary>
+		public const int RARITY_SIMPLE_NUM = (int)eCardRaritySimple.SSRare;
+		public enum eCardRaritySimple
+		{
+			Normal = 1,
+			Rare,
+			SRare,
+			SSRare,
+			Max,
+		};
+		
+		/// <summary>
+		/// 9, which is Max; because Normal starts at 1, this is one more than the eight real
+		/// rarities.
+		/// </summary>
+		public const int RARITY_NUM = (int)eCardRarity.Max;
+		public enum eCardRarity
+		{
+			Normal = 1,
+			Normal_Plus,
+			Rare,
+			Rare_Plus,
+			SRare,
+			SRare_Plus,
+			SSRare,
+			SSRare_Plus,
+			Max,	// For Card Level Limit
+			
+			/// <summary>
+			/// SSRare_Plus (8), the highest real rarity.
+			/// </summary>
+			Max_Rare = Max-1,	// For Story
+		}
+
+		public const int RARITY_NONE = 0;
+
+		public enum eCardParam{
+			None = -1,
+			Hp = 0,
+			Vocal,
+			Dance,
+			Visual,
+			Max,
+		};
+
+		/// <summary>
+		/// Written as a literal; it matches eCardParam.Max (4) only while Hp starts at 0.
+		/// </summary>
+		public const int CARD_PARAM_NUM = 4;
+
+		public enum eSkillTriggerType{
+			Hp = 1,
+			AttributeType = 2,
+		};
+
+		/// <summary>
+		/// Equal to Passion (3), because Cute starts at 1; All and Max are left out of the count.
+		/// </summary>
+		public const int ATTRIBUTE_NUM = (int)eAttributeType.Passion;
+
+		public const int STAR_LESSEN_NONE = 0;
+
+		public const int DRESS_DONTSET_ID = 0;	// 自動着せ替え
+		public const int DRESS_DEFAULT_ID = 1;	// デフォルトドレス
+		public const int DRESS_SSR_ID = 100;	// SSR着せ替え
+		/// <summary>
+		/// Kept well apart from DRESS_SSR_ID, so unit dress IDs do not collide with the small IDs.
+		/// </summary>
+		public const int DRESS_UNIT_ID = 7000000;	// ユニット着せ替え
+		
+		public const int UNIT_MAX = 18;
+		public const int UNIT_OLD_MAX = 9;
+		
+		public const int FAVORITE_UNIT_MAX = 2;
+		public const int SUPPORTER_NUM = 10;		// サポーターの数
+		
+		public const int CARD_LIMIT_NUM = 20;	// ライブに出場させれらるカードの最大数
+		
+		public const int MAX_SKILL_LEVEL = 10;		// スキルのレベルの最大値
+		public const int MIN_SKILL_LEVEL = 1;		// スキルのレベルの最小値
+		
+		public const int MIN_STEP = 0;			// カードの段階の最小値
+		
+		public const int LEVELUP_STAMINA_OVERFLOW_LEVEL = 10;	// LvUpしたときにスタミナオーバーフローさせるレベル
+		
+		public const int USER_MONEY_MAX = 9999999;	// 所持金の最大値
+
+		/// <summary>
+		/// Multiplier applied to the bonus when the idol's attribute matches, for example 10
+		/// becomes 12.
+		/// </summary>
+		public const float SKIL_UP_BONUS_ATTRIBUTE = 1.2f;		// レベルアップ時のスキルLVUPボーナスのアイドル属性の場合
+
+		public const int SOUND_DEFAULT_LEVEL = 7;	// 音量調整初期値
+		
+		public const int NOT_DELETE_SOLO_SONG_NUMBER = 10;	// ソロ楽曲の削除確認メッセージを出す最大数
+		
+		public const float LONG_TAP_SEC = 0.3f;	// 実行基準とする長押し秒数
+		public const int BLINK_FRAME = 60;	// albumMissionBadgeの点滅開始する指触れ無しフレーム
+
+		public const int ONETIME_STORY_ID_ADD_ROOM_2ND =	2;	/* ルーム2区画目追加のストーリーID */
+		public enum eCommentInsertType {
+			None = 0,
+			Producer_Name = 100,			/* 自分のプロデューサー名 */
+			Room_Item_Effect_Value_1 = 110,	/* 自分が受け持っているたルームアイテムの性能:（消費時短） */
+			Room_Item_Effect_Value_2 = 120,	/* 自分が受け持っているたルームアイテムの性能:（所持金増加率） */
+			Room_Item_Effect_Value_3 = 130,	/* 自分が受け持っているたルームアイテムの性能:（友資率） */
+		};
+
+		/// <summary>
+		/// This is a level cap, separate from the SSS rank conditions held in
+		/// PRODUCER_RANK_SSS_RANK_CONDITION and PRODUCER_RANK_SSS_PRP_CONDITION.
+		/// </summary>
+		public const int PRODUCER_RANK_SSS = 100;					/* 実使用しているレベルが100まで*/
+
+		public enum eFlashTypeFukidashiBalloon
+		{
+			Num = 0,				// 数字
+			New = 1,				// 「新」
+			NewReverse = 2,			// 「新」反転
+		};
+		
+		// 画面のフレームレートをDeviceに合わせて自動変更
+		public const int NORMAL_FRAME_RATE = 30;
+		public const int MAX_FRAME_RATE = 60;
+
+		// アセットサーバーのドメイン
+		public const string _applicationServerUrl = "app.server.example/";
+		/// <summary>
+		/// The HTTPS application host is the same as the plain one; only the resource server has a
+		/// separate secure host.
+		/// </summary>
+		public const string _applicationServerUrlHttps = "app.server.example/";
+		public const string _resourceServerUrl = "assets.server.example/";
+		public const string _resourceServerUrlHttps = "assets-secure.server.example/";
+
+		// アセットリソースフォルダとサウンドパスの定義
+		public const string _currentAppliversion = "2.7.0";
+		/// <summary>
+		/// Resource version used as the default, held as a string.
+		/// </summary>
+		public const string _defaultResourceVersionName = "10022900";
+		public const string _assetBundleFolder = "AssetBundles/";
+		public const string _soundFolder = "Sound/";
+		public const string _movieFolder = "Movie/";
+
+		// オープニングムービー配置場所
+		public const string OP_MOVIE_FOLDER_PATH = "/m";
+		public const string OP_MOVIE_FILE = "Opening.mp4";
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using Modules.Notification;
+
+namespace Stage
+{
+    /// <summary>
+    /// Holds UI references only: a title label and a comment label.
+    /// </summary>
+    public class GetAllItemPopupDialog : MonoBehaviour
+    {
+        public UILabel _labelTitle;
+        public UILabel _labelComment;
+    }
+}

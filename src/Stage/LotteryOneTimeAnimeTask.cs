@@ -1,0 +1,69 @@
+using Cute;
+using System;
+
+namespace Stage
+{
+	/// <summary>
+	/// Claims lottery rewards, sending the owned count of item 5001 and storing the returned reward
+	/// counts by rank.
+	/// </summary>
+	public class LotteryOneTimeAnimeTask : BaseTask
+	{
+		public class LotteryGetRewardTaskParam : BaseParam
+		{
+			public int own_num;
+		}
+		private const int LOTTERY_ITEM_ID = 5001;
+		public LotteryOneTimeAnimeTask()
+		{
+			this.type = ApiType.Type.LotteryGetReward;
+		}
+		public void SetParameter()
+		{
+			LotteryOneTimeAnimeTask.LotteryGetRewardTaskParam lotteryGetRewardTaskParam = new LotteryOneTimeAnimeTask.LotteryGetRewardTaskParam();
+			WorkItemData.ItemData itemData;
+			// When the item is not held, own_num stays at its default of 0.
+			if (SingletonMonoBehaviour<WorkDataManager>.instance.itemData.dictionary.TryGetValue(5001, out itemData))
+			{
+				lotteryGetRewardTaskParam.own_num = (int)itemData.num;
+			}
+			this.Params = lotteryGetRewardTaskParam;
+		}
+		protected override int Parse()
+		{
+			int num = base.Parse();
+			if (num != 1)
+			{
+				return num;
+			}
+			WorkLotteryData workLotteryData = SingletonMonoBehaviour<WorkDataManager>.instance.lotteryData;
+			LitJson.JsonData jsonData = this.ResponseData["data"];
+			// Lottery work data is created on demand, since this task may run before the top load
+			// task.
+			if (workLotteryData == null)
+			{
+				SingletonMonoBehaviour<WorkDataManager>.instance.CreateLotteryWorkData();
+				workLotteryData = SingletonMonoBehaviour<WorkDataManager>.instance.lotteryData;
+			}
+			int num2 = jsonData["present_count"].ToInt();
+			WorkPresentData workPresentData = SingletonMonoBehaviour<WorkDataManager>.instance.presentData;
+			// Adds the server's present_count to the present number.
+			workPresentData.AddPresentNumber(num2);
+			LitJson.JsonData jsonData2 = jsonData["rank_info"];
+			if (jsonData2 != null)
+			{
+				// The reward map is rebuilt, not merged, so ranks missing from this response are
+				// dropped; a repeated rank would make Add throw.
+				workLotteryData.lotteryData.getRewardsDic.Clear();
+				for (int i = 0; i < jsonData2.Count; i++)
+				{
+					LitJson.JsonData jsonData3 = jsonData["rank_info"][i];
+					int key = jsonData3["rank"].ToInt();
+					int value = jsonData3["num"].ToInt();
+					workLotteryData.lotteryData.getRewardsDic.Add(key, value);
+				}
+			}
+			return num;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Stage
+{
+    /// <summary>
+    /// Adds nothing; a separate type so prefabs of this layout can be told apart.
+    /// </summary>
+    public class MemberCardListLongThin : MemberCardListBase
+    {
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using CallbackDefineProjectTour;
+using WebAPIRequest;
+
+namespace Stage
+{
+    /// <summary>
+    /// Holds no members, so attaching it adds no behaviour.
+    /// </summary>
+    public class MenuCommon : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,53 @@
+namespace Stage
+{
+	public class PresentDefine
+	{
+		/// <summary>
+		/// Matches eIdolFilterType.Total: five rarity values plus four attribute values give 9.
+		/// </summary>
+		public const int FILTER_TYPE_NUM = 9;
+
+		public enum eFilterCategory
+		{
+			Idol,
+			Item,
+			Money,
+			Other,
+
+			All
+		}
+
+		public enum eLimitType
+		{
+			Limited,
+			Unlimited,
+
+			All
+		}
+
+        /// <summary>
+        /// アイドルの絞り込みカテゴリ定義（ユーザーに表示されない）
+        /// </summary>
+		public enum eIdolFilterType
+		{
+            //稀少度
+            RarityNormal,       //ノーマル
+            RarityRare,         //レア
+            RaritySRare,        //スーパーレア
+
+            RaritySSRare,       //スーパーレアホロ
+            RarityAll,
+
+            AttributeCute,      //可愛い
+            AttributeCool,      //かっこいい
+            AttributePassion,   //パッション
+
+            /// <summary>
+            /// Entry order matters, since Total counts every value before it.
+            /// </summary>
+            AttributeAll,       //属性ALLの状態（ナンバリング用）
+
+            Total,              //カウント用
+		};
+	}
+}

@@ -1,0 +1,56 @@
+using UnityEngine;
+
+namespace Story
+{
+	namespace Command
+	{
+		/// <summary>
+		/// Jump's nod and jump with a fade-in added.
+		/// </summary>
+		public class InFloat : Jump
+		{
+			
+			
+			public InFloat()
+			{
+
+			}
+			
+				
+			public override void ExecCommand()
+			{
+				
+				string[] names = _args[0].Split(':');
+				// The optional second argument replaces the one-way time. The fade lasts twice
+				// that, e.g. 0.17 gives 0.34 s. Movement timing stays unchanged.
+				float time = _jumpOneWayTime;
+				if( _args.Length == 2 )
+				{
+					time = float.Parse( _args[1] );
+				}
+				
+				for( int i = 0, iMax = names.Length; i < iMax; ++i )
+				{
+					StoryCharacter chara = Manager.Instance.GetCharacterWithName(names[i]);
+					ToNod(chara.gameObject);
+
+					TweenAlpha fadein = chara.gameObject.AddComponent<TweenAlpha>();
+					fadein.from = 0f;    //始めの透過度
+					fadein.to = 1f;  //最終透過度
+					fadein.duration = time*2;	//かかる時間予定
+					fadein.SetOnFinished(delegate()
+						{
+							Object.Destroy(fadein);
+						});
+				}
+				
+				Manager.Instance.SetTouchDelegate(OnTouchDelegate);
+
+			}
+			
+			
+		} //endclass InFloat
+		
+	} //end namespace Command
+	
+}  //end namespace Story

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+namespace Story
+{
+	namespace Command
+	{
+		/// <summary>
+		/// Adds nothing to EffectBase; the effect shown comes wholly from the base.
+		/// </summary>
+		public class SweatL : EffectBase
+		{
+			
+
+			public SweatL()
+			{
+			}
+			
+            public override void ExecCommand()
+            {
+                base.ExecCommand();
+            }
+			
+		}
+	}
+}
