@@ -1,0 +1,52 @@
+// The engine's scene files are not here: this table holds, for each scene the code loads by name,
+// its root objects and the components on them, as type names created by reflection.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+namespace Player
+{
+    public static class Scenes
+    {
+        public static readonly Dictionary<string, string[][]> Table = new Dictionary<string, string[][]>
+        {
+            // Each row: the root object's name, then its components.
+            { "_Boot", new[] {
+                new[] { "Seed", "Cute.SystemSeed", "Cute.NetworkSeed", "GameSeed" },
+                new[] { "BootApp", "Cute.BootApp" } } },
+            { "_System", new[] {
+                new[] { "_System", "DontDestroyOnLoadObject", "BootSystem", "Cute.SceneManager", "Cute.AssetManager",
+                        "Cute.SavedataManager", "Cute.QualityManager", "DeviceManager", "Cute.DownloadManager" } } },
+            { "_Network", new[] {
+                new[] { "_Network", "DontDestroyOnLoadObject", "Cute.NetworkManager", "Cute.Certification", "Cute.BootNetwork" } } },
+            { "_Game", new[] {
+                new[] { "_Game", "DontDestroyOnLoadObject", "BootGame" } } },
+            { "_Blank", new[] {
+                new[] { "BlankScene", "Cute.BlankScene" } } },
+        };
+
+        private static readonly Assembly Game = Assembly.Load("Assembly-CSharp");
+
+        /// <summary>Builds the scene's root objects; false when the table has no such scene.</summary>
+        public static bool Load(string scene)
+        {
+            if (!Table.TryGetValue(scene, out string[][] roots)) return false;
+            foreach (string[] row in roots)
+            {
+                var go = new GameObject(row[0]);
+                for (int i = 1; i < row.Length; i++)
+                {
+                    Type type = Game.GetType(row[i]);
+                    if (type == null || !typeof(Component).IsAssignableFrom(type))
+                    {
+                        Debug.LogWarning("The referenced script (" + row[i] + ") on this Behaviour (Game Object '" + row[0] + "') is missing!");
+                        continue;
+                    }
+                    go.AddComponent(type);
+                }
+            }
+            return true;
+        }
+    }
+}
