@@ -21,6 +21,7 @@ namespace Cute
         public static SavedataManager SavedataManager;
         public static DeviceManager DeviceManager;
         public static QualityManager QualityManager;
+        public static DownloadManager DownloadManager;
 
         /// <summary>
         /// Toolboxが保持中の参照をクリアする。
@@ -38,6 +39,7 @@ namespace Cute
             SavedataManager = null;
             DeviceManager = null;
             QualityManager = null;
+            DownloadManager = null;
         }
     }
 }

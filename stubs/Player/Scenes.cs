@@ -16,12 +16,12 @@ namespace Player
                 new[] { "Seed", "Cute.SystemSeed", "Cute.NetworkSeed", "GameSeed" },
                 new[] { "BootApp", "Cute.BootApp" } } },
             { "_System", new[] {
-                new[] { "_System", "DontDestroyOnLoadObject", "BootSystem", "Cute.SceneManager", "Cute.AssetManager",
-                        "Cute.SavedataManager", "Cute.QualityManager", "DeviceManager", "Cute.DownloadManager" } } },
+                new[] { "_System", "DontDestroyOnLoadObject", "Cute.BootSystem", "Cute.SceneManager", "Cute.AssetManager",
+                        "Cute.SavedataManager", "Cute.QualityManager", "Cute.DeviceManager", "Cute.DownloadManager" } } },
             { "_Network", new[] {
                 new[] { "_Network", "DontDestroyOnLoadObject", "Cute.NetworkManager", "Cute.Certification", "Cute.BootNetwork" } } },
             { "_Game", new[] {
-                new[] { "_Game", "DontDestroyOnLoadObject", "BootGame" } } },
+                new[] { "_Game", "DontDestroyOnLoadObject", "Cute.BootGame" } } },
             { "_Blank", new[] {
                 new[] { "BlankScene", "Cute.BlankScene" } } },
         };

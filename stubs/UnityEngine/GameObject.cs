@@ -214,8 +214,9 @@ namespace UnityEngine
         {
             if (m_destroyed) return;
             foreach (Transform child in m_transform.m_children.ToList()) child.gameObject.DestroyNow();
-            foreach (Component c in m_components.ToList()) c.DestroyNow();
+            foreach (Component c in m_components.Where(c => !(c is Transform)).ToList()) c.DestroyNow();
             m_transform.SetParent(null, false);
+            m_transform.m_destroyed = true;
             m_destroyed = true;
             Engine.Unregister(this);
         }

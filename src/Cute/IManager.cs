@@ -1,0 +1,9 @@
+namespace Cute
+{
+    /// <summary>
+    /// Toolboxに登録されるマネージャー
+    /// </summary>
+    public interface IManager
+    {
+    }
+}
