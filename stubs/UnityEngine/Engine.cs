@@ -179,6 +179,8 @@ namespace UnityEngine
             FrameCount = 0;
             Application.s_loadedLevelName = "";
             Time.Reset();
+            Resources.Clear();
+            Input.ResetState();
         }
 
         private class Invocation
