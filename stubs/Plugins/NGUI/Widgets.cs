@@ -1,6 +1,5 @@
 // Stand-in for NGUI's rectangles and widgets (UIRect, UIWidget, UIBasicSprite, UISprite, UITexture, UI2DSprite, UILabel): they keep their state and draw nothing.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour
@@ -11,6 +10,7 @@ public abstract class UIRect : MonoBehaviour
         public Transform target;
         public float relative = 0f;
         public int absolute = 0;
+
         public AnchorPoint() { }
 
         public AnchorPoint(float relative) { this.relative = relative; }
@@ -42,7 +42,6 @@ public abstract class UIRect : MonoBehaviour
         rightAnchor.Set(t, 1f, right);
         bottomAnchor.Set(t, 0f, bottom);
         topAnchor.Set(t, 1f, top);
-        ResetAnchors();
     }
 
     // Anchored layout is drawing work: the anchors keep their settings only.
@@ -50,11 +49,7 @@ public abstract class UIRect : MonoBehaviour
 
     public void UpdateAnchors() { }
 
-    public void ResetAndUpdateAnchors()
-    {
-        ResetAnchors();
-        UpdateAnchors();
-    }
+    public void ResetAndUpdateAnchors() { }
 
     protected void Update()
     {
@@ -135,8 +130,6 @@ public class UIWidget : UIRect
     public virtual void MakePixelPerfect() { }
 
     public virtual void MarkAsChanged() { }
-
-    protected override void OnUpdate() { }
 }
 
 public class UIBasicSprite : UIWidget
@@ -188,14 +181,18 @@ public class UISprite : UIBasicSprite
         return mAtlas != null && !string.IsNullOrEmpty(mSpriteName) ? mAtlas.GetSprite(mSpriteName) : null;
     }
 
-    // A simple or filled sprite takes the size of its atlas entry, padding included.
+    // A simple or filled sprite takes the size of its atlas entry, padding included, rounded up to even.
     public override void MakePixelPerfect()
     {
         if (type != Type.Simple && type != Type.Filled) return;
         UISpriteData sp = GetAtlasSprite();
         if (sp == null) return;
-        width = sp.width + sp.paddingLeft + sp.paddingRight;
-        height = sp.height + sp.paddingTop + sp.paddingBottom;
+        int x = sp.width + sp.paddingLeft + sp.paddingRight;
+        int y = sp.height + sp.paddingTop + sp.paddingBottom;
+        if ((x & 1) == 1) ++x;
+        if ((y & 1) == 1) ++y;
+        width = x;
+        height = y;
     }
 }
 
@@ -207,6 +204,18 @@ public class UITexture : UIBasicSprite
     {
         get { return mTexture; }
         set { mTexture = value; }
+    }
+
+    // A simple or filled texture takes the texture's size, rounded up to even.
+    public override void MakePixelPerfect()
+    {
+        if (mTexture == null || (type != Type.Simple && type != Type.Filled)) return;
+        int w = mTexture.width;
+        int h = mTexture.height;
+        if ((w & 1) == 1) ++w;
+        if ((h & 1) == 1) ++h;
+        width = w;
+        height = h;
     }
 }
 
