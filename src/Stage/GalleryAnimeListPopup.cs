@@ -284,7 +284,7 @@ namespace Stage
 		/// </summary>
 		public void SetAnimeList()
 		{
-            List<global::MasterCardData.CardData> cardDatas = MasterDataManager.instance.masterCardData.GetListWithCharaIdOrderByIdAsc(_charaId);
+            List<MasterCardData.CardData> cardDatas = MasterDataManager.instance.masterCardData.GetListWithCharaIdOrderByIdAsc(_charaId);
             WorkAlbumData albumData = WorkDataManager.instance.albumData;
             WorkAlbumData.AlbumData album;
             GalleryManager.GalleryAnimeData animeData;

@@ -493,7 +493,7 @@ namespace Stage
             // list.
             if (_openPopupType == ePopupType.AtaponStory)
             {
-                MasterDataDefine.LiveType resultType = SingletonMonoBehaviour<TempData>.instance.liveResultTemp._resultType;
+                MasterDataDefine.LiveType resultType = (MasterDataDefine.LiveType)(int)SingletonMonoBehaviour<TempData>.instance.liveResultTemp._resultType;
                 // Any other result type leaves selectEventId unchanged.
                 switch (resultType)
                 {

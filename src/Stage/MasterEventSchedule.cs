@@ -1,0 +1,10 @@
+namespace Stage
+{
+    public class MasterEventSchedule
+    {
+        public enum EventTypeId
+        {
+            MEDLEY = (int)EventDefine.eEventType.Medley,
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Stage
+{
+    public class MasterLiveDetailData
+    {
+        /// <summary>
+        /// Difficulties, numbered as LiveDefine.eLiveDifficulty.
+        /// </summary>
+        public enum DifficultyType
+        {
+            MasterPlus = (int)LiveDefine.eLiveDifficulty.MasterPlus,
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Stage
+{
+    public class MasterRewardGroup
+    {
+        public enum eRewardParentType
+        {
+            NOT_REWARD,
+            TOUR,
+        }
+    }
+}

@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using Microsoft.Data.Sqlite;
+using Sqlite3Plugin;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The game's SQLite layer on real files written here: the asset manifest lookup as
+    // Cute.AssetManager makes it, and the ways it fails.
+    public class MasterDataTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "master-data-" + Guid.NewGuid().ToString("N"));
+
+        public MasterDataTests()
+        {
+            Directory.CreateDirectory(_dir);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
+
+        private string WriteDb(string name, params string[] sql)
+        {
+            string path = Path.Combine(_dir, name);
+            using (var connection = new SqliteConnection("Data Source=" + path + ";Pooling=False"))
+            {
+                connection.Open();
+                foreach (string statement in sql)
+                {
+                    using (var command = connection.CreateCommand())
+                    {
+                        command.CommandText = statement;
+                        command.ExecuteNonQuery();
+                    }
+                }
+            }
+            return path;
+        }
+
+        [Fact]
+        public void ManifestLookupFindsHashAndKindByName()
+        {
+            string path = WriteDb("manifest.db",
+                "CREATE TABLE manifests (name TEXT, hash TEXT, attr INTEGER, category TEXT)",
+                "INSERT INTO manifests VALUES ('master.mdb', 'abc123', 2, 'common')",
+                "INSERT INTO manifests VALUES ('l/song_0042.acb', 'def456', 5, 'sound')");
+
+            using (var db = new DBProxy())
+            {
+                Assert.True(db.Open(path));
+                using (PreparedQuery query = db.PreparedQuery("SELECT hash, attr FROM manifests WHERE name=?"))
+                {
+                    Assert.True(query.BindText(1, "l/song_0042.acb"));
+                    Assert.True(query.Step());
+                    Assert.Equal("def456", query.GetText(0));
+                    Assert.Equal(5, query.GetInt(1));
+                    Assert.True(query.Reset());
+
+                    // The same statement is bound again for the next name, as AssetManager reuses it.
+                    Assert.True(query.BindText(1, "master.mdb"));
+                    Assert.True(query.Step());
+                    Assert.Equal("abc123", query.GetText(0));
+                    Assert.Equal(2, query.GetInt(1));
+                    Assert.True(query.Reset());
+
+                    Assert.True(query.BindText(1, "missing"));
+                    Assert.False(query.Step());
+                }
+            }
+        }
+
+        [Fact]
+        public void MissingFileAndBadSqlAreReportedAndAClosedProxyReopensOnItsPath()
+        {
+            var missing = new DBProxy();
+            Assert.False(missing.Open(Path.Combine(_dir, "none.mdb")));
+            Assert.False(missing.IsOpened());
+            Assert.False(File.Exists(Path.Combine(_dir, "none.mdb")));
+
+            string path = WriteDb("master.mdb",
+                "CREATE TABLE namecard_bg (id INTEGER, name TEXT)",
+                "INSERT INTO namecard_bg VALUES (1, NULL)");
+            var db = new DBProxy();
+            Assert.True(db.Open(path));
+            Assert.Null(db.PreparedQuery("SELECT `name` FROM `no_such_table` WHERE `id`=?;"));
+
+            // The master database classes reopen a closed proxy on its dbPath.
+            db.CloseDB();
+            Assert.False(db.IsOpened());
+            Assert.True(db.Open(db.dbPath));
+            using (Query query = db.Query("SELECT `id`,`name` FROM `namecard_bg`;"))
+            {
+                Assert.True(query.Step());
+                Assert.Equal(1, query.GetInt(0));
+                Assert.True(query.IsNull(1));
+                Assert.Null(query.GetText(1));
+                Assert.False(query.Step());
+            }
+            db.Dispose();
+        }
+    }
+}
