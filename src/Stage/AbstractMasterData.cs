@@ -8,6 +8,18 @@ namespace Stage
 	/// </summary>
 	public abstract class AbstractMasterData
 	{
+		/// <summary>
+		/// Categories of items given as presents (item_data category).
+		/// </summary>
+		public enum ePresentCategory
+		{
+			MEMORY_PHOTO,
+			EXPLORE_ITEM,
+			GIFT,
+			CHARA_SEED,
+			COIN,
+		}
+
 		public AbstractMasterData(AbstractMasterDatabase db)
 		{
 		}
