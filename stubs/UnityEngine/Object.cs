@@ -116,17 +116,54 @@ namespace UnityEngine
 
         internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 
+        // The engine copies what a component holds: references into the copied tree point at the copies, and
+        // lists, arrays and serializable classes are copied too; other objects and assets stay shared.
         private static void RemapFields(Component c, Dictionary<Object, Object> map)
         {
-            for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+            var copies = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!typeof(Object).IsAssignableFrom(f.FieldType)) continue;
-                    var value = f.GetValue(c) as Object;
-                    if (!ReferenceEquals(value, null) && map.TryGetValue(value, out Object mapped)) f.SetValue(c, mapped);
+                    if (f.IsInitOnly && f.FieldType.IsValueType) continue;
+                    f.SetValue(c, CopyValue(f.GetValue(c), map, copies, 0));
                 }
             }
+        }
+
+        private static readonly MethodInfo s_memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        private static object CopyValue(object v, Dictionary<Object, Object> map, Dictionary<object, object> copies, int depth)
+        {
+            if (v == null) return null;
+            if (v is Object o) return map.TryGetValue(o, out Object mapped) ? mapped : o;
+            Type t = v.GetType();
+            if (t.IsPrimitive || t.IsEnum || v is string || v is Delegate || depth > 8) return v;
+            if (copies.TryGetValue(v, out object done)) return done;
+            if (v is Array array)
+            {
+                var copy = (Array)array.Clone();
+                copies[v] = copy;
+                for (int i = 0; i < copy.Length; i++) copy.SetValue(CopyValue(array.GetValue(i), map, copies, depth + 1), i);
+                return copy;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var source = (System.Collections.IList)v;
+                var copy = (System.Collections.IList)Activator.CreateInstance(t, source.Count);
+                copies[v] = copy;
+                foreach (object item in source) copy.Add(CopyValue(item, map, copies, depth + 1));
+                return copy;
+            }
+            if (!t.IsValueType && !t.IsDefined(typeof(SerializableAttribute), false)) return v;
+            object clone = t.IsValueType ? v : s_memberwiseClone.Invoke(v, null);
+            if (!t.IsValueType) copies[v] = clone;
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (f.FieldType.IsPrimitive || f.FieldType.IsEnum || f.IsInitOnly) continue;
+                f.SetValue(clone, CopyValue(f.GetValue(clone), map, copies, depth + 1));
+            }
+            return clone;
         }
     }
 }
