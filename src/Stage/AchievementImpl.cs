@@ -245,7 +245,7 @@ namespace Stage
                     {
                         // Only lives cleared at least once can set a difficulty or full-combo
                         // flag; other difficulty values are ignored.
-                        switch((LiveDefine.eLiveDifficulty)liveDetailData.GetDifficultyType())
+                        switch((LiveDefine.eLiveDifficulty)(int)liveDetailData.GetDifficultyType())
                         {
                             case LiveDefine.eLiveDifficulty.Regular:
                                 bClear_Regular= true;

@@ -378,19 +378,19 @@ namespace Stage
 
 		private void AddLoadResource()
 		{
-			if(this._announceData.type == AnnounceDefine.AnimType.Gacha)
+			if(this._announceData.type == (int)AnnounceDefine.AnimType.Gacha)
 			{
 				this.AddLoadResourceGacha();
 			}
-			else if(this._announceData.type == AnnounceDefine.AnimType.Room)
+			else if(this._announceData.type == (int)AnnounceDefine.AnimType.Room)
 			{
 				this.AddLoadResourceRoom();
 			}
-			else if(this._announceData.type == AnnounceDefine.AnimType.Story)
+			else if(this._announceData.type == (int)AnnounceDefine.AnimType.Story)
 			{
 				this.AddLoadResourceStory();
 			}
-            else if(this._announceData.type == AnnounceDefine.AnimType.Extra)
+            else if(this._announceData.type == (int)AnnounceDefine.AnimType.Extra)
             {
                 this.AddLoadResourceExtra();
             }
@@ -398,19 +398,19 @@ namespace Stage
 
         private void Initialize()
 		{
-			if (this._announceData.type == AnnounceDefine.AnimType.Gacha)
+			if (this._announceData.type == (int)AnnounceDefine.AnimType.Gacha)
 			{
 				this.InitializeGacha();
 			}
-			else if (this._announceData.type == AnnounceDefine.AnimType.Room)
+			else if (this._announceData.type == (int)AnnounceDefine.AnimType.Room)
 			{
 				this.InitializeRoom();
 			}
-			else if (this._announceData.type == AnnounceDefine.AnimType.Story)
+			else if (this._announceData.type == (int)AnnounceDefine.AnimType.Story)
 			{
 				this.InitializeStory();
 			}
-			else if (this._announceData.type == AnnounceDefine.AnimType.Extra)
+			else if (this._announceData.type == (int)AnnounceDefine.AnimType.Extra)
 			{
 				this.InitializeExtra();
 			}
@@ -430,18 +430,18 @@ namespace Stage
 			// limit and take the first match.
 			for (int i = 0; i < (int)eAnimState.Max; i++)
 			{
-				if (this._announceData.type == AnnounceDefine.AnimType.Gacha)
+				if (this._announceData.type == (int)AnnounceDefine.AnimType.Gacha)
 				{
 					if (i < (int)eAnimState.GachaSceneIn || (int)eAnimState.GachaFinishEnd < i)
 						continue;
 				}
-				else if (this._announceData.type == AnnounceDefine.AnimType.Room)
+				else if (this._announceData.type == (int)AnnounceDefine.AnimType.Room)
 				{
 				}
-				else if (this._announceData.type == AnnounceDefine.AnimType.Story)
+				else if (this._announceData.type == (int)AnnounceDefine.AnimType.Story)
 				{
 				}
-				else if (this._announceData.type == AnnounceDefine.AnimType.Extra)
+				else if (this._announceData.type == (int)AnnounceDefine.AnimType.Extra)
 				{
 					if (i < (int)eAnimState.ExtraSceneIn || (int)eAnimState.ExtraSceneOut < i)
 						continue;
@@ -454,19 +454,19 @@ namespace Stage
 				}
 			}
 
-			if (this._announceData.type == AnnounceDefine.AnimType.Gacha)
+			if (this._announceData.type == (int)AnnounceDefine.AnimType.Gacha)
 			{
 				this.OnAnimStartGacha(key);
 			}
-			else if (this._announceData.type == AnnounceDefine.AnimType.Room)
+			else if (this._announceData.type == (int)AnnounceDefine.AnimType.Room)
 			{
 				this.OnAnimStartRoom(key);
 			}
-			else if (this._announceData.type == AnnounceDefine.AnimType.Story)
+			else if (this._announceData.type == (int)AnnounceDefine.AnimType.Story)
 			{
 				this.OnAnimStartStory(key);
 			}
-			else if (this._announceData.type == AnnounceDefine.AnimType.Extra)
+			else if (this._announceData.type == (int)AnnounceDefine.AnimType.Extra)
 			{
 				this.OnAnimStartExtra(key);
 			}
@@ -474,19 +474,19 @@ namespace Stage
 
 		private void OnAnimEnd(string key)
 		{
-			if (this._announceData.type == AnnounceDefine.AnimType.Gacha)
+			if (this._announceData.type == (int)AnnounceDefine.AnimType.Gacha)
 			{
 				this.OnAnimEndGacha(key);
 			}
-			else if (this._announceData.type == AnnounceDefine.AnimType.Room)
+			else if (this._announceData.type == (int)AnnounceDefine.AnimType.Room)
 			{
 				this.OnAnimEndRoom(key);
 			}
-			else if (this._announceData.type == AnnounceDefine.AnimType.Story)
+			else if (this._announceData.type == (int)AnnounceDefine.AnimType.Story)
 			{
 				this.OnAnimEndStory(key);
 			}
-			else if (this._announceData.type == AnnounceDefine.AnimType.Extra)
+			else if (this._announceData.type == (int)AnnounceDefine.AnimType.Extra)
 			{
 				this.OnAnimEndExtra(key);
 			}
@@ -494,19 +494,19 @@ namespace Stage
 		
 		public void OnClickButton()
 		{
-			if (this._announceData.type == AnnounceDefine.AnimType.Gacha)
+			if (this._announceData.type == (int)AnnounceDefine.AnimType.Gacha)
 			{
 				this.OnClickButtonGacha();
 			}
-			else if (this._announceData.type == AnnounceDefine.AnimType.Room)
+			else if (this._announceData.type == (int)AnnounceDefine.AnimType.Room)
 			{
 				this.OnClickButtonRoom();
 			}
-			else if (this._announceData.type == AnnounceDefine.AnimType.Story)
+			else if (this._announceData.type == (int)AnnounceDefine.AnimType.Story)
 			{
 				this.OnClickButtonStory();
 			}
-			else if (this._announceData.type == AnnounceDefine.AnimType.Extra)
+			else if (this._announceData.type == (int)AnnounceDefine.AnimType.Extra)
 			{
 				this.OnClickButtonExtra();
 			}

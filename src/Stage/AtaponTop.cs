@@ -517,7 +517,7 @@ namespace Stage
 
 			// Before_Start loads no tutorial, so _tutorialManager stays null for that period;
 			// CheckOpenTutorial and OnClickRuleButton only use it for the other periods.
-			switch ((EventDefine.eEventPeriodState)_ataponUserData.eventPeriodType)
+			switch ((EventDefine.eEventPeriodState)(int)_ataponUserData.eventPeriodType)
 			{
 				case EventDefine.eEventPeriodState.Before_Start:
 					break;
@@ -685,7 +685,7 @@ namespace Stage
 			// Before_Start hides the item, story and score frames and disables ranking and help;
 			// the two halves show live values, and counting and result show hyphens for values
 			// that no longer change.
-			switch ((EventDefine.eEventPeriodState)_ataponUserData.eventPeriodType)
+			switch ((EventDefine.eEventPeriodState)(int)_ataponUserData.eventPeriodType)
 			{
 				case EventDefine.eEventPeriodState.Before_Start:
 					_itemFrameObject.SetActive(false);
@@ -1589,7 +1589,7 @@ namespace Stage
 		public void OnClickRuleButton()
 		{
 			WorkAtaponUserData.AtaponUserData ataponUserData = SingletonMonoBehaviour<WorkDataManager>.instance.ataponUserData.ataponUserData;
-			switch ((EventDefine.eEventPeriodState)ataponUserData.eventPeriodType)
+			switch ((EventDefine.eEventPeriodState)(int)ataponUserData.eventPeriodType)
 			{
 				case EventDefine.eEventPeriodState.First_Half:
 					// 戻るキーを使えなくする

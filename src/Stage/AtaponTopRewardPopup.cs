@@ -103,7 +103,7 @@ namespace Stage
 				_nameLabel.gameObject.SetActive(true);
 				_nonTextLabel.gameObject.SetActive(false);
 
-				GameDefine.eRewardType rewardType = ataponPointReward.rewardType;
+				GameDefine.eRewardType rewardType = (GameDefine.eRewardType)(ushort)ataponPointReward.rewardType;
 				int rewardId = ataponPointReward.rewardId;
 				int rewardValue = ataponPointReward.rewardValue;
 				int addValue1 = ataponPointReward.addValue1;

@@ -512,7 +512,7 @@ namespace Stage
             //特別スキル発動時はそちらのスキルを適応
             if (cardData.leaderSkillData.GetSpecialId() > 0)
                 {
-                    switch ((GameDefine.eLeaderSkillTargetParam)cardData.specialLeaderSkillData.GetTargetParam())
+                    switch ((GameDefine.eLeaderSkillTargetParam)(int)cardData.specialLeaderSkillData.GetTargetParam())
                     {
                         case GameDefine.eLeaderSkillTargetParam.Vocal:
                             vocalParameterPer += Mathf.RoundToInt(cardData.specialLeaderSkillData.GetUpValue() * leaderSkillBoostRate);
@@ -539,7 +539,7 @@ namespace Stage
                 }
                 else
                 {
-                    switch ((GameDefine.eLeaderSkillTargetParam)cardData.leaderSkillData.GetTargetParam())
+                    switch ((GameDefine.eLeaderSkillTargetParam)(int)cardData.leaderSkillData.GetTargetParam())
                     {
                         case GameDefine.eLeaderSkillTargetParam.Vocal:
                             vocalParameterPer += Mathf.RoundToInt(cardData.leaderSkillData.GetUpValue() * leaderSkillBoostRate);

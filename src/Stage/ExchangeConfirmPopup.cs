@@ -181,7 +181,7 @@ namespace Stage
 				}
 
 				MasterItemData.ItemData itemData = _masterDataManager.masterItemData.Get(shopData.getId);
-				GameDefine.eRewardType costType = (GameDefine.eRewardType)shopData.costType;
+				GameDefine.eRewardType costType = (GameDefine.eRewardType)(int)shopData.costType;
 
 				switch (costType)
 				{

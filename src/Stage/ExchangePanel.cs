@@ -214,7 +214,7 @@ namespace Stage
 
 				// Only Item rewards reach the list; entries with any other reward type are dropped
 				// whatever the filter.
-				switch((GameDefine.eRewardType)data.getType)
+				switch((GameDefine.eRewardType)(int)data.getType)
 				{
 				case GameDefine.eRewardType.Item:
 					MasterItemData.ItemData itemData = _masterDataManager.masterItemData.Get((int)data.getId);
@@ -383,7 +383,7 @@ namespace Stage
 			foreach(KeyValuePair<int,MasterExchangeShopItem.ExchangeShopItem> kvp in dataDic)
 			{
 				// 報酬画像
-				switch((GameDefine.eRewardType)kvp.Value.getType)
+				switch((GameDefine.eRewardType)(int)kvp.Value.getType)
 				{
 					case GameDefine.eRewardType.Item:
 						// Reward icons use the _s asset and cost icons the _ss asset, padded to
@@ -400,7 +400,7 @@ namespace Stage
 				}
 
 				// 消費アイテム
-				switch((GameDefine.eRewardType)kvp.Value.costType)
+				switch((GameDefine.eRewardType)(int)kvp.Value.costType)
 				{
 					case GameDefine.eRewardType.Item:
 						string consumeAssetName = string.Format("item_{0:D5}_ss.unity3d", kvp.Value.costId);
@@ -835,7 +835,7 @@ namespace Stage
 
 			// 交換通貨のアイテム個数を取得
 			int costNum = 0;
-			switch((GameDefine.eRewardType)_exchangeData.costType)
+			switch((GameDefine.eRewardType)(int)_exchangeData.costType)
 			{
 				case GameDefine.eRewardType.Money:
 					// ユーザーデータのお金を取得

@@ -135,12 +135,12 @@ namespace Stage
                 // The layout comes from viewType, but the branch below comes from costType, so
                 // master data must keep the two consistent or the shown layout gets the wrong
                 // fields filled.
-                ExchangeDefine.eViewType viewType = (ExchangeDefine.eViewType)_shopData.viewType;
+                ExchangeDefine.eViewType viewType = (ExchangeDefine.eViewType)(int)_shopData.viewType;
 
                 // どのタイプか判定
                 SetPlateLayout(viewType);
 
-                GameDefine.eRewardType costType = (GameDefine.eRewardType)_shopData.costType;
+                GameDefine.eRewardType costType = (GameDefine.eRewardType)(int)_shopData.costType;
                 MasterItemData.ItemData getItemData = _masterDataManager.masterItemData.Get(_shopData.getId);
 
                 // コストが発生するかどうかでレイアウトを分ける
@@ -279,7 +279,7 @@ namespace Stage
 
                                 case ExchangeDefine.eTabId.Normal:       
                                     // 通常
-                                    switch ((ExchangeDefine.eLimitType)_shopData.limitType)
+                                    switch ((ExchangeDefine.eLimitType)(int)_shopData.limitType)
                                     {
                                         case ExchangeDefine.eLimitType.None:
                                         // No caution for unlimited or once-only entries; the count
@@ -319,7 +319,7 @@ namespace Stage
                             string addFText = _masterDataManager.masterItemData.GetAddTextData(getItemData.id);
 
                             int limitNum = _shopData.limitNum;
-                            ExchangeDefine.eLimitType limitType = (ExchangeDefine.eLimitType)_shopData.limitType;
+                            ExchangeDefine.eLimitType limitType = (ExchangeDefine.eLimitType)(int)_shopData.limitType;
 
                             //交換したデータが存在していたら残りの交換数を計算
                             if (_workDataManager.exchangeShopData.dictionary.ContainsKey(_shopData.id))

@@ -105,7 +105,7 @@ namespace Stage
                     string text = string.Format("{0}{1}", num, addFText);
                     _labelExchangedItemName.text = string.Format(_masterDataManager.GetStaticText(StaticText.TextId.Exchange043), _exchangeItemData.name, text);
 
-                    ExchangeDefine.eViewType viewType = (ExchangeDefine.eViewType)shopData.viewType;
+                    ExchangeDefine.eViewType viewType = (ExchangeDefine.eViewType)(int)shopData.viewType;
                     switch (viewType)
                     {
                         case ExchangeDefine.eViewType.Shop:  // マネーショップ判定

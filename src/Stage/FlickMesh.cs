@@ -120,7 +120,7 @@ namespace Stage
       else
       {
         // An attribute not listed here leaves both colors white.
-        switch ((GameDefine.eAttributeType)SingletonMonoBehaviour<LiveController>.instance.liveData.GetCircleType())
+        switch ((GameDefine.eAttributeType)(int)SingletonMonoBehaviour<LiveController>.instance.liveData.GetCircleType())
         {
         case GameDefine.eAttributeType.Cool:
           i1 = i1 % 2;
@@ -246,7 +246,7 @@ namespace Stage
 
         // Only these attributes write colors; with any other value the color buffer keeps its last
         // contents.
-        switch ((GameDefine.eAttributeType)SingletonMonoBehaviour<LiveController>.instance.liveData.GetCircleType())
+        switch ((GameDefine.eAttributeType)(int)SingletonMonoBehaviour<LiveController>.instance.liveData.GetCircleType())
         {
         case GameDefine.eAttributeType.Cute:
         case GameDefine.eAttributeType.Cool:

@@ -465,7 +465,7 @@ namespace Stage
                 // プラチナ
                 if( gachaData.type == GachaDefine.eGachaType.Platinum )
                 {
-                    var platinumGachatype = (GachaSelectDefine.eGachaPlatinumType)gachaData.typeDetail;
+                    var platinumGachatype = (GachaSelectDefine.eGachaPlatinumType)(byte)gachaData.typeDetail;
                     // Sp and SpFree platinum draws use the special page. The click handler is
                     // cleared and re-added on each call so that only one handler stays bound to
                     // the execute button.

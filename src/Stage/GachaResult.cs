@@ -224,7 +224,7 @@ namespace Stage
 				{
 					// Only the None and Normal premium kinds offer a repeat draw. The First,
 					// SpFree and Sp kinds, and any unknown value, show only the single button.
-					GachaSelectDefine.eGachaPlatinumType platType = (GachaSelectDefine.eGachaPlatinumType)checkGacha.typeDetail;
+					GachaSelectDefine.eGachaPlatinumType platType = (GachaSelectDefine.eGachaPlatinumType)(byte)checkGacha.typeDetail;
 					switch( platType )
 					{
 					case GachaSelectDefine.eGachaPlatinumType.None:

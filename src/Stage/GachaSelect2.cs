@@ -338,7 +338,7 @@ namespace Stage
                 MasterGachaData.GachaData unitData = gachaMasterData.Get(gachaIdList[i]);
                 // SpFree draws load no banner bundle of their own. Every other draw in the list
                 // needs its gachaselect bundle queued before StartLoad runs.
-                if ((GachaSelectDefine.eGachaPlatinumType)unitData.typeDetail != GachaSelectDefine.eGachaPlatinumType.SpFree) {
+                if ((GachaSelectDefine.eGachaPlatinumType)(byte)unitData.typeDetail != GachaSelectDefine.eGachaPlatinumType.SpFree) {
                     SingletonMonoBehaviour<SceneManager>.instance.AddLoadResource(string.Format("gachaselect_{0}.unity3d", unitData.id));
                 }
 
@@ -406,7 +406,7 @@ namespace Stage
             // exists.
             for (int i = 0; i < spGachaList.Count; i++) {
                 MasterGachaData.GachaData unitData = gachaMasterData.Get(spGachaList[i]);
-                if ((GachaSelectDefine.eGachaPlatinumType)unitData.typeDetail != GachaSelectDefine.eGachaPlatinumType.SpFree) {
+                if ((GachaSelectDefine.eGachaPlatinumType)(byte)unitData.typeDetail != GachaSelectDefine.eGachaPlatinumType.SpFree) {
                     SingletonMonoBehaviour<SceneManager>.instance.AddLoadResource(string.Format("gachaselect_{0}.unity3d", unitData.id));
                 }
                 isGachaSpExist = true;
@@ -996,7 +996,7 @@ namespace Stage
                     MasterGachaData.GachaData unitData = masterData.Get(gachaId);
 
                     if ((int)type == unitData.type) {
-                        if ((GachaSelectDefine.eGachaPlatinumType)unitData.typeDetail != GachaSelectDefine.eGachaPlatinumType.SpFree &&  (GachaSelectDefine.eGachaPlatinumType)unitData.typeDetail != GachaSelectDefine.eGachaPlatinumType.SpFreeTutorial) {
+                        if ((GachaSelectDefine.eGachaPlatinumType)(byte)unitData.typeDetail != GachaSelectDefine.eGachaPlatinumType.SpFree &&  (GachaSelectDefine.eGachaPlatinumType)(byte)unitData.typeDetail != GachaSelectDefine.eGachaPlatinumType.SpFreeTutorial) {
                             _gachaSelectPlate.AddGachaId((int)unitData.id);
 
                             if (_nowPlatinumGachaId == 0 && (int)unitData.type == (int)GachaDefine.eGachaType.PlatinumGacha) {
@@ -1415,7 +1415,7 @@ namespace Stage
                 MasterGachaData.GachaData unitData = gachaMasterData.Get(tempData.gachaIdList[i]);
                 // The free first-time draw is picked by matching its base id against the clicked
                 // gacha. The SpFree variant becomes the target, always drawn singly.
-                if (gachaId == (int)unitData.baseId && (GachaSelectDefine.eGachaPlatinumType)unitData.typeDetail == GachaSelectDefine.eGachaPlatinumType.SpFree) {
+                if (gachaId == (int)unitData.baseId && (GachaSelectDefine.eGachaPlatinumType)(byte)unitData.typeDetail == GachaSelectDefine.eGachaPlatinumType.SpFree) {
                     _targetGachaId  = (int)unitData.id;
                     _targetDrawNum  = 1;
                     break;
@@ -1739,7 +1739,7 @@ namespace Stage
             TempData.GachaSelectTempData tempData = _tempData.gachaSelectTemp;
             for (int i = 0; i < tempData.gachaSpList.Count; i++) {
                 MasterGachaData.GachaData unitData = gachaMasterData.Get(tempData.gachaSpList[i]);
-                if (gachaId == (int)unitData.id && (GachaSelectDefine.eGachaPlatinumType)unitData.typeDetail == GachaSelectDefine.eGachaPlatinumType.Sp) {
+                if (gachaId == (int)unitData.id && (GachaSelectDefine.eGachaPlatinumType)(byte)unitData.typeDetail == GachaSelectDefine.eGachaPlatinumType.Sp) {
                     _targetGachaId = (int)unitData.id;
                     // Special draws always draw 10 at once.
                     _targetDrawNum = 10;
@@ -2082,7 +2082,7 @@ namespace Stage
                         }
 
                         MasterGachaData.GachaData checkPlatinumGacha = gachaMasterData.Get(gachaId);
-                        if ((GachaDefine.eGachaType)checkPlatinumGacha.type == GachaDefine.eGachaType.PlatinumGacha && (GachaSelectDefine.eGachaPlatinumType)checkPlatinumGacha.typeDetail != GachaSelectDefine.eGachaPlatinumType.SpFree) {
+                        if ((GachaDefine.eGachaType)checkPlatinumGacha.type == GachaDefine.eGachaType.PlatinumGacha && (GachaSelectDefine.eGachaPlatinumType)(byte)checkPlatinumGacha.typeDetail != GachaSelectDefine.eGachaPlatinumType.SpFree) {
                             effectTypeList.Add((int)checkPlatinumGacha.id);
                         }
                     }

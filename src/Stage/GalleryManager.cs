@@ -646,7 +646,7 @@ namespace Stage {
 							continue;
 						}
 
-						LiveDefine.eLiveStatus status = ( LiveDefine.eLiveStatus )liveDetailData[ detailIndex ].status;
+						LiveDefine.eLiveStatus status = ( LiveDefine.eLiveStatus )(int)liveDetailData[ detailIndex ].status;
 
 						// ライブを受けていない場合は何もしない
 						if ( status == LiveDefine.eLiveStatus.NONE ) {

@@ -357,7 +357,7 @@ namespace Stage
                         string texName = string.Format(BANNER_NAME, bannerId, bannerId);
 
                         Texture2D texBanner = null;
-                        switch ((MasterBanner.eBannerType)banner.type)
+                        switch ((MasterBanner.eBannerType)(byte)banner.type)
                         {
                             case MasterBanner.eBannerType.PanelMission:
                                 // キャンペーンバナー
@@ -687,7 +687,7 @@ namespace Stage
                     {
                         MasterBanner.Banner banner = masterBanner.Get(_currentId);
 
-                        switch ((MasterBanner.eBannerType)banner.type)
+                        switch ((MasterBanner.eBannerType)(byte)banner.type)
                         {
                             case MasterBanner.eBannerType.Gacha:
                                 {

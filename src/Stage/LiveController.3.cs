@@ -408,7 +408,7 @@ namespace Stage
                         if (_characterParams[i].attribute == (byte)supporterCard[j].leaderSkillData.GetTargetAttribute() ||
                             (byte)supporterCard[j].leaderSkillData.GetTargetAttribute() == (byte)GameDefine.eAttributeType.ALL)
                         {
-                            switch ((GameDefine.eLeaderSkillTargetParam)supporterCard[j].leaderSkillData.GetTargetParam())
+                            switch ((GameDefine.eLeaderSkillTargetParam)(int)supporterCard[j].leaderSkillData.GetTargetParam())
                             {
                                 case GameDefine.eLeaderSkillTargetParam.Hp:
                                     this._characterParams[i].hpScale += (int)supporterCard[j].leaderSkillData.GetUpValue();
@@ -567,7 +567,7 @@ namespace Stage
                 if (pair.Value.cardData == null) continue;
 
                 WorkCardData.CardData tmpCard = pair.Value.cardData;
-                LiveUtils.AddArrayByAttribute((GameDefine.eAttributeType)tmpCard.GetAttribute(), ref attributeArray);
+                LiveUtils.AddArrayByAttribute((GameDefine.eAttributeType)(int)tmpCard.GetAttribute(), ref attributeArray);
             }
 
             foreach (KeyValuePair<int, TempData.LiveTempData.PartyUserInfo> pair in liveTempData._partyUserList)
@@ -647,7 +647,7 @@ namespace Stage
                             continue;
                         }
 
-                        switch ((GameDefine.eLeaderSkillTargetParam)pair.Value.cardData.specialLeaderSkillData.GetTargetParam())
+                        switch ((GameDefine.eLeaderSkillTargetParam)(int)pair.Value.cardData.specialLeaderSkillData.GetTargetParam())
                         {
                             case GameDefine.eLeaderSkillTargetParam.SkillProbability:
                                 this._characterParams[pair.Value.position].skillScale += (Mathf.RoundToInt((int)pair.Value.cardData.specialLeaderSkillData.GetUpValue() * skillProbRate));
@@ -684,7 +684,7 @@ namespace Stage
                             continue;
                         }
 
-                        switch ((GameDefine.eLeaderSkillTargetParam)pair.Value.cardData.leaderSkillData.GetTargetParam())
+                        switch ((GameDefine.eLeaderSkillTargetParam)(int)pair.Value.cardData.leaderSkillData.GetTargetParam())
                         {
                             case GameDefine.eLeaderSkillTargetParam.SkillProbability:
                                 this._characterParams[pair.Value.position].skillScale += (Mathf.RoundToInt((int)pair.Value.cardData.leaderSkillData.GetUpValue() * skillProbRate));

@@ -208,31 +208,31 @@ namespace Stage
                 _conditionText.text = string.Format(conditionStr, partyReward.needPoint);
             }
 
-            if (partyReward.rewardType == GameDefine.eRewardType.Card)
+            if (partyReward.rewardType == (int)GameDefine.eRewardType.Card)
             {
                 var cardMasterData = master.masterCardData.dictionary[(int)partyReward.rewardId];
                 _iconText.text = cardMasterData.GetNameWithTitleSeparate();
             }
-            else if (partyReward.rewardType == GameDefine.eRewardType.ChargeJewel || partyReward.rewardType == GameDefine.eRewardType.FreeJewel)
+            else if (partyReward.rewardType == (int)GameDefine.eRewardType.ChargeJewel || partyReward.rewardType == (int)GameDefine.eRewardType.FreeJewel)
             {
                 var jewelStr = master.masterString.GetText(MasterString.eCategory.EventAtapon, LiveResultAtaponEventPopup.INDEX_STR_JEWEL);
                 _iconText.text = string.Format(jewelStr, partyReward.rewardValue);
             }
-            else if (partyReward.rewardType == GameDefine.eRewardType.Money)
+            else if (partyReward.rewardType == (int)GameDefine.eRewardType.Money)
             {
                 var moneyStr = master.masterString.GetText(MasterString.eCategory.EventAtapon, LiveResultAtaponEventPopup.INDEX_STR_MONEY);
                 _iconText.text = string.Format(moneyStr, partyReward.rewardValue);
             }
-            else if (partyReward.rewardType == GameDefine.eRewardType.FriendPoint)
+            else if (partyReward.rewardType == (int)GameDefine.eRewardType.FriendPoint)
             {
                 var friendPointStr = master.masterString.GetText(MasterString.eCategory.EventAtapon, LiveResultAtaponEventPopup.INDEX_STR_FRIEND_POINT);
                 _iconText.text = string.Format(friendPointStr, partyReward.rewardValue);
             }
-            else if (partyReward.rewardType == GameDefine.eRewardType.RoomItem)
+            else if (partyReward.rewardType == (int)GameDefine.eRewardType.RoomItem)
             {
                 _iconText.text = master.masterRoomItemExtension.GetSubLiveItemName((int)partyReward.rewardId);
             }
-            else if (partyReward.rewardType == GameDefine.eRewardType.Item)
+            else if (partyReward.rewardType == (int)GameDefine.eRewardType.Item)
             {
                 var itemMasterData = master.masterItemData.dictionary[(int)partyReward.rewardId];
 
@@ -240,7 +240,7 @@ namespace Stage
                 var addTextData = master.masterItemData.GetAddTextData((int)itemMasterData.id);
                 _iconText.text = string.Format(itemStr, itemMasterData.name, partyReward.rewardValue, addTextData);
             }
-            else if (partyReward.rewardType == GameDefine.eRewardType.LiveData)
+            else if (partyReward.rewardType == (int)GameDefine.eRewardType.LiveData)
             {
                 var liveMasterData = master.masterLiveData.dictionary[(int)partyReward.rewardId];
                 var musicMasterData = master.masterMusicData.dictionary[liveMasterData.musicDataId];

@@ -237,7 +237,7 @@ namespace Stage
 			// 種類判定
 			_animeType = eAnimeType.Normal;
 			TempData.LiveTempData liveTemp = SingletonMonoBehaviour<TempData>.instance.liveTemp;
-			TempData.LiveResultTempData.eResultType nowResult = SingletonMonoBehaviour<TempData>.instance.liveResultTemp._resultType;
+			TempData.LiveResultTempData.eResultType nowResult = (TempData.LiveResultTempData.eResultType)(int)SingletonMonoBehaviour<TempData>.instance.liveResultTemp._resultType;
 			switch (nowResult)
 			{
 			case TempData.LiveResultTempData.eResultType.Atapon:

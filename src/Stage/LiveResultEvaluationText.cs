@@ -140,7 +140,7 @@ namespace Stage
 			if (SingletonMonoBehaviour<TempData>.instance.liveTemp._playMode == TempData.LiveTempData.eLivePlayMode.tutorial_type_2)
 			{
 				// ノーツ数を取得
-				uint noteNumber									= liveDetailData.notesNumber;
+				uint noteNumber									= (uint)(int)liveDetailData.notesNumber;
 				// The full-combo ribbon is only built in tutorial_type_2. Everywhere else
 				// _comboRibbonAnime keeps its default, and RibbonAnimePlay does nothing when it is
 				// null.

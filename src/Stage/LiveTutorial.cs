@@ -328,7 +328,7 @@ namespace Stage
 			// The motion is picked from the first unit card's attribute. Any attribute other than
 			// Cute, Cool or Passion plays no character motion.
 			var unitBg = SingletonMonoBehaviour<TempData>.instance.liveTemp._unitCardData[0];
-			switch ((GameDefine.eAttributeType)unitBg.GetAttribute())
+			switch ((GameDefine.eAttributeType)(int)unitBg.GetAttribute())
 			{
 				case GameDefine.eAttributeType.Cute:
 					_tutorialAnime1.Play(MOTION_CUTE_BEFORE, null);
@@ -358,7 +358,7 @@ namespace Stage
 			_tutorialAnime2.SetMotion("MOT_chara_icon", true);
 
 			var unitBg = SingletonMonoBehaviour<TempData>.instance.liveTemp._unitCardData[0];
-			switch ((GameDefine.eAttributeType)unitBg.GetAttribute())
+			switch ((GameDefine.eAttributeType)(int)unitBg.GetAttribute())
 			{
 				case GameDefine.eAttributeType.Cute:
 					// Type 2 uses the "after" motions; type 1 reuses the "before" ones.
@@ -383,7 +383,7 @@ namespace Stage
 
 			_tutorialAnime2.SetMotion("MOT_lop_cutin", true);
 
-			switch ((GameDefine.eAttributeType)unitBg.GetAttribute())
+			switch ((GameDefine.eAttributeType)(int)unitBg.GetAttribute())
 			{
 				case GameDefine.eAttributeType.Cute:
 					_tutorialAnime2.Play(MOTION_CUTE_CUTIN, null);
@@ -398,7 +398,7 @@ namespace Stage
 
 			_tutorialAnime2.SetMotion("MOT_lop_cutin_skillIcon", true);
 
-			switch ((GameDefine.eAttributeType)unitBg.GetAttribute())
+			switch ((GameDefine.eAttributeType)(int)unitBg.GetAttribute())
 			{
 				case GameDefine.eAttributeType.Cute:
 					_tutorialAnime2.Play(MOTION_CUTE_CUTIN, null);

@@ -95,7 +95,7 @@ public class MasterGachaSpEffect : AbstractMasterData {
 			// Composite key: gachaId in the low 32 bits, cardId in the high 32. A negative gachaId
 			// sign-extends when cast to ulong and overwrites the cardId bits. A duplicate
 			// (gachaId, cardId) pair in the list throws from Add.
-			ulong key = (ulong)orm.gachaId | ((ulong)orm.cardId << 32);
+			ulong key = (ulong)(int)orm.gachaId | ((ulong)(int)orm.cardId << 32);
 			_lazyPrimaryKeyDictionary.Add(key, orm);
 		}
 
@@ -192,7 +192,7 @@ public class MasterGachaSpEffect : AbstractMasterData {
 			if (orm != null) {
 				// Reuse the cached instance when one exists, so callers holding a record from Get
 				// see the same object.
-				ulong key = (ulong)orm.gachaId | ((ulong)orm.cardId << 32);
+				ulong key = (ulong)(int)orm.gachaId | ((ulong)(int)orm.cardId << 32);
 				if (_lazyPrimaryKeyDictionary.ContainsKey(key)) {
 					orm = _lazyPrimaryKeyDictionary[key];
 				} else {
@@ -256,7 +256,7 @@ public class MasterGachaSpEffect : AbstractMasterData {
 		// instances.
 		while (query.Step()) {
 			GachaSpEffect orm = _CreateOrmByQueryResultWithGachaId(query, gachaId);
-			ulong key = (ulong)orm.gachaId | ((ulong)orm.cardId << 32);
+			ulong key = (ulong)(int)orm.gachaId | ((ulong)(int)orm.cardId << 32);
 			if (_lazyPrimaryKeyDictionary.ContainsKey(key)) {
 				orm = _lazyPrimaryKeyDictionary[key];		
 			} else {
@@ -297,7 +297,7 @@ public class MasterGachaSpEffect : AbstractMasterData {
 		} else {
 			orm = _SelectWithCardId(cardId);
 			if (orm != null) {
-				ulong key = (ulong)orm.gachaId | ((ulong)orm.cardId << 32);
+				ulong key = (ulong)(int)orm.gachaId | ((ulong)(int)orm.cardId << 32);
 				if (_lazyPrimaryKeyDictionary.ContainsKey(key)) {
 					orm = _lazyPrimaryKeyDictionary[key];
 				} else {
@@ -353,7 +353,7 @@ public class MasterGachaSpEffect : AbstractMasterData {
 
 		while (query.Step()) {
 			GachaSpEffect orm = _CreateOrmByQueryResultWithCardId(query, cardId);
-			ulong key = (ulong)orm.gachaId | ((ulong)orm.cardId << 32);
+			ulong key = (ulong)(int)orm.gachaId | ((ulong)(int)orm.cardId << 32);
 			if (_lazyPrimaryKeyDictionary.ContainsKey(key)) {
 				orm = _lazyPrimaryKeyDictionary[key];		
 			} else {

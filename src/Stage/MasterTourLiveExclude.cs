@@ -52,7 +52,7 @@ namespace Stage
                 var entity = new Stage.MasterTourLiveExclude.TourLiveExclude((string[]) ((System.Collections.ArrayList) list[i]).ToArray(typeof (string)));
                 // eventId fills the low 32 bits and liveId the high 32 bits. For example, eventId
                 // 3 and liveId 5 give 5 << 32 | 3 = 21474836483.
-                var _dictionaryKey = (ulong) entity.eventId | ((ulong) entity.liveId << 32);
+                var _dictionaryKey = (ulong) (int)entity.eventId | ((ulong) (int)entity.liveId << 32);
                 _lazyPrimaryKeyDictionary.Add(_dictionaryKey, entity);
             }
 
@@ -194,7 +194,7 @@ namespace Stage
                 entity = _SelectWithEventIdOrderByLiveIdAsc(eventId);
                 if (entity != null)
                 {
-                    var _dictionaryKey = (ulong) entity.eventId | ((ulong) entity.liveId << 32);
+                    var _dictionaryKey = (ulong) (int)entity.eventId | ((ulong) (int)entity.liveId << 32);
                     // An instance already cached for this key takes precedence, so callers keep
                     // getting the same object.
                     if (_lazyPrimaryKeyDictionary.ContainsKey(_dictionaryKey))
@@ -295,7 +295,7 @@ namespace Stage
             while (query.Step())
             {
                 var entity = _CreateOrmByQueryResultWithEventIdOrderByLiveIdAsc(query, eventId);
-                var _dictionaryKey = ((ulong) entity.eventId | ((ulong) entity.liveId << 32));
+                var _dictionaryKey = ((ulong) (int)entity.eventId | ((ulong) (int)entity.liveId << 32));
                 if (_lazyPrimaryKeyDictionary.ContainsKey(_dictionaryKey))
                 {
                     entity = _lazyPrimaryKeyDictionary[_dictionaryKey];

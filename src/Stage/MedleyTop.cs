@@ -637,7 +637,7 @@ namespace Stage
 			NGUISurpport.SetTextFormat(this._liveLabel, TextDefine.eFontSize.Size_28, TextDefine.eFontColor.White, TextDefine.eTextType.Pink_Button);
 			this._pointString = masterString.GetText(MasterString.eCategory.EventMedley, 34);
 			this._nonString = masterString.GetText(MasterString.eCategory.EventMedley, 39);
-			EventDefine.eEventPeriodState eventPeriodType = (EventDefine.eEventPeriodState)this._medleyUserData.eventPeriodType;
+			EventDefine.eEventPeriodState eventPeriodType = (EventDefine.eEventPeriodState)(int)this._medleyUserData.eventPeriodType;
 			switch (eventPeriodType)
 			{
 			// Before the event starts, the whole info area and every button are hidden.

@@ -159,7 +159,7 @@ namespace Stage
 				gameObject.AddComponent<MemberManager>();
 
 				// 選択可能なカードId
-				int cardId = MemberDefine.tutorialCardList[ (GameDefine.eAttributeType)tutorialData.type ];
+				int cardId = MemberDefine.tutorialCardList[ (GameDefine.eAttributeType)(int)tutorialData.type ];
 					
 				// マスターデータを取得
 				MasterCardData.CardData cardData = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardData.GetData( cardId );

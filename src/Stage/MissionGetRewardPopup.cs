@@ -103,11 +103,11 @@ namespace Stage
             int commuCnt = 0;
             for (int i = 0; i < _rewardList.Count; i++) {
                 WorkMissionReward work = _rewardList[i];
-                if (work.rewardType == GameDefine.eRewardType.Community) {
+                if (work.rewardType == (int)GameDefine.eRewardType.Community) {
                     // 報酬が交流の場合
                     commuCnt++;
                 }
-                else if (work.rewardType == GameDefine.eRewardType.LiveData) {
+                else if (work.rewardType == (int)GameDefine.eRewardType.LiveData) {
                     // 報酬が放送の場合
                     lieveCnt++;
                 }

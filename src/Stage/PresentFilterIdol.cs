@@ -77,7 +77,7 @@ namespace Stage
                 _checkBoxList[(int)PresentDefine.eIdolFilterType.Category_All].SetStatus(false);
             }
 
-            _limitType = (PresentDefine.eLimitType)filterData.limitType;
+            _limitType = (PresentDefine.eLimitType)(int)filterData.limitType;
         }
 
         public void OnChangedLimit(int index)

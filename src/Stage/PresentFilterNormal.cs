@@ -53,8 +53,8 @@ namespace Stage
             _radioButtonCategory.Init((int)filterData.filterCategory);
             _radioButtonCategory.selectIndex = (int)filterData.filterCategory;
 
-            _limitType = (PresentDefine.eLimitType)filterData.limitType;
-            _filterCategory = (PresentDefine.eFilterCategory)filterData.filterCategory;
+            _limitType = (PresentDefine.eLimitType)(int)filterData.limitType;
+            _filterCategory = (PresentDefine.eFilterCategory)(int)filterData.filterCategory;
         }
 
         public void OnChangedLimit(int index)

@@ -274,8 +274,8 @@ namespace Stage
 							MasterDataManager mdm = SingletonMonoBehaviour<MasterDataManager>.instance;
 							MasterCardComments comments = mdm.masterCardComments;
 							int charaId = characterData.GetCharaId();
-							byte commetUseType = _extensionCharaItemVoice.charaCommentUseType;
-							byte commentIndex = _extensionCharaItemVoice.charaCommentIndex;
+							byte commetUseType = (byte)(int)_extensionCharaItemVoice.charaCommentUseType;
+							byte commentIndex = (byte)(int)_extensionCharaItemVoice.charaCommentIndex;
 							ulong commentKey = comments.GetKey(charaId, commetUseType, commentIndex);
 							string commentText = StageUtil.GetCardCommentWithInsert(commentKey);
 							// An empty comment cancels the item voice entirely.

@@ -978,7 +978,7 @@ namespace Stage {
 
 			if( roomItemExtensionData != null )
 			{
-				switch( ( Stage.Room.RoomItemSpecialId )roomItemExtensionData.specialId )
+				switch( ( Stage.Room.RoomItemSpecialId )(int)roomItemExtensionData.specialId )
 				{
 				case Stage.Room.RoomItemSpecialId.CihiroDesk:	// 千尋公式サイト
 					return RoomDefine.eItemFuncType.ChihiroDesk;

@@ -642,7 +642,7 @@ namespace Stage
 			List<MasterMedleyVibrationChange.MedleyVibrationChange> list = SingletonMonoBehaviour<MasterDataManager>.instance.masterMedleyVibrationChange.GetListWithEventIdAndDifficultyTypeOrderByIdAsc( eventId, difficulty );
 			for( int i = 0, max = list.Count; i < max; i++ )
 			{
-				switch( ( eVibrationTapJudge )list[i].tapJudge )
+				switch( ( eVibrationTapJudge )(int)list[i].tapJudge )
 				{
 					case eVibrationTapJudge.Perfect:
 						_hakoyureBase.Add( Note.eGradeLevel.Perfect, list[i] );
@@ -672,7 +672,7 @@ namespace Stage
 			// 現在のパラメータ取得
 			MasterMedleyVibrationChange.MedleyVibrationChange masterMedleyVibrationChange = _hakoyureBase[level];
 			int vibrationValue = 0;
-			switch( ( eVibrationChangeType )masterMedleyVibrationChange.changeType )
+			switch( ( eVibrationChangeType )(int)masterMedleyVibrationChange.changeType )
 			{
 				// Rank-based changes give a fixed amount per note: the medley S-rank score times
 				// that rank's border, spread over the medley's total notes. The float is floored
@@ -702,7 +702,7 @@ namespace Stage
 			}
 			// A Minus entry flips the sign before scaling, so changeValue multiplies the magnitude
 			// in either direction.
-			if( ( eVibrationIncreaseDecrease )masterMedleyVibrationChange.increaseDecrease == eVibrationIncreaseDecrease.Minus )
+			if( ( eVibrationIncreaseDecrease )(int)masterMedleyVibrationChange.increaseDecrease == eVibrationIncreaseDecrease.Minus )
 			{
 				vibrationValue = vibrationValue * -1;
 			}

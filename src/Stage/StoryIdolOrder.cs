@@ -341,7 +341,7 @@ namespace Stage
         {
           this._nextFanCount.gameObject.SetActive(true);
 
-          uint fanCount = workChara.GetFanCount(charaId);
+          uint fanCount = (uint)(int)workChara.GetFanCount(charaId);
           int openFanCount = workStory.GetOpenFanCount();
 
           // Gives the fans still missing for the first VISIBLE story. With 12000 needed and 9500

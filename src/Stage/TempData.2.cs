@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using CodeStage.AntiCheat;
+using ObscuredTypes = CodeStage.AntiCheat.ObscuredTypes;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace Stage

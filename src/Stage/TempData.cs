@@ -459,7 +459,7 @@ namespace Stage
 					break;
 				// 専用エンブレム
 				case WorkDefine.Reward.TYPE_DEDICATE_EMBLEM:
-					Dictionary<int, ObscuredInt> haveEmblemDic = WorkDataManager.instance.userData.userData.haveEmblemDic;
+					Dictionary<ObscuredInt, ObscuredInt> haveEmblemDic = WorkDataManager.instance.userData.userData.haveEmblemDic;
 					// An emblem the user already owns is left as it is. A new one is recorded with
 					// 0 as its value, so a repeated grant adds nothing.
 					if( !haveEmblemDic.ContainsKey(eventLoginDetail.rewardId))

@@ -138,7 +138,7 @@ namespace Stage
         public static bool IsTermTime(string startDate, string endDate, long checkTime=0)
         {
             // 比較する時間が設定されてない場合は現在時刻から比較.
-            var time = checkTime == 0 ? SingletonMonoBehaviour<TempData>.instance.serverTime : checkTime;
+            var time = checkTime == 0 ? (long)SingletonMonoBehaviour<TempData>.instance.serverTime : checkTime;
             var start = ToUnixTime(startDate);
             var end = ToUnixTime(endDate);
             
@@ -188,7 +188,7 @@ namespace Stage
             }
 
             // 比較する時間が設定されてない場合は現在時刻から比較.
-            var time = checkTime == 0 ? SingletonMonoBehaviour<TempData>.instance.serverTime : checkTime;
+            var time = checkTime == 0 ? (long)SingletonMonoBehaviour<TempData>.instance.serverTime : checkTime;
             var start = ConvertJstTimeStringToUtc(startDate);
             var end = ConvertJstTimeStringToUtc(endDate);
             

@@ -182,7 +182,7 @@ public class UIListItem : MonoBehaviour {
 			UpdateNum(_itemData.num);
 
 			// Story-unlock items stay usable even at full stamina, since they do not restore it.
-			if (_itemData.GetEffectType1() == GameDefine.eItemEffectType.Story_Open)
+			if (_itemData.GetEffectType1() == (int)GameDefine.eItemEffectType.Story_Open)
 			{
 				SetEnableUseButton(true);
 			}

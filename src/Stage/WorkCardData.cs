@@ -495,32 +495,32 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetRarity()
 			{
-				return _masterRarity != null ? _masterRarity.rarity : 0;
+				return _masterRarity != null ? (int)_masterRarity.rarity : 0;
 			}
 			/// <summary>
 			/// 標準レベル上限
 			/// </summary>
 			public ObscuredInt GetBaseMaxLevel()
 			{
-				return _masterRarity != null ? _masterRarity.baseMaxLevel : 0;
+				return _masterRarity != null ? (int)_masterRarity.baseMaxLevel : 0;
 			}
 			/// <summary>
 			/// 基準好感度上限
 			/// </summary>
 			public ObscuredInt GetLoveMax(){
-				return _masterRarity != null ? _masterRarity.maxLove : 0;	
+				return _masterRarity != null ? (int)_masterRarity.maxLove : 0;	
 			}
 			/// <summary>
 			/// 売却額
 			/// </summary>
 			public ObscuredInt GetBasePrice(){
-				return _masterRarity != null ? _masterRarity.baseGiveMoney : 0;	
+				return _masterRarity != null ? (int)_masterRarity.baseGiveMoney : 0;	
 			}
 			/// <summary>
 			/// 売却経験値
 			/// </summary>
 			public ObscuredInt GetBaseExp(){
-				return _masterRarity != null ? _masterRarity.baseGiveExp : 0;	
+				return _masterRarity != null ? (int)_masterRarity.baseGiveExp : 0;	
 			}
 			
 			/// <summary>
@@ -528,14 +528,14 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetMaxStarRank()
 			{
-				return _starLessonType != null ? _starLessonType.maxRank : 0;
+				return _starLessonType != null ? (int)_starLessonType.maxRank : 0;
 			}
 			/// <summary>
 			/// レッスンレベル下限
 			/// </summary>
 			public ObscuredInt GetMinStarRank()
 			{
-				return _starLessonType != null ? _starLessonType.minRank : 0;
+				return _starLessonType != null ? (int)_starLessonType.minRank : 0;
 			}
 			
 			/// <summary>
@@ -1290,7 +1290,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetId()
 			{
-				return _skillData != null ? _skillData.id : 0;
+				return _skillData != null ? (int)_skillData.id : 0;
 			}
 			
 			/// <summary>
@@ -1298,7 +1298,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredString GetSkillName()
 			{
-				return _skillData != null ? _skillData.skillName : string.Empty;
+				return _skillData != null ? (string)_skillData.skillName : string.Empty;
 			}
 			
 			/// <summary>
@@ -1306,7 +1306,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredString GetExplain()
 			{
-				return _skillData != null ? _skillData.explain : string.Empty;
+				return _skillData != null ? (string)_skillData.explain : string.Empty;
 			}
 			
 			/// <summary>
@@ -1314,7 +1314,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredByte GetSkillType()
 			{
-				return _skillData != null ? _skillData.skillType : (byte)0;
+				return _skillData != null ? (byte)_skillData.skillType : (byte)0;
 			}
 			
 			/// <summary>
@@ -1323,7 +1323,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetSkillTriggerType()
 			{
-				return _skillData != null ? _skillData.skillTriggerType : 0;
+				return _skillData != null ? (int)_skillData.skillTriggerType : 0;
 			}
 			
 			/// <summary>
@@ -1332,7 +1332,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetSkillTriggerValue()
 			{
-				return _skillData != null ? _skillData.skillTriggerValue : 0;
+				return _skillData != null ? (int)_skillData.skillTriggerValue : 0;
 			}
 			
 			/// <summary>
@@ -1352,7 +1352,7 @@ namespace Stage{
 			public ObscuredInt condition
 			{
 				get{
-					return _skillData != null ? _skillData.condition : 0;
+					return _skillData != null ? (int)_skillData.condition : 0;
 				}
 			}
 			
@@ -1362,7 +1362,7 @@ namespace Stage{
 			public ObscuredInt value
 			{
 				get {
-					return _skillData != null ? _skillData.value : 0;
+					return _skillData != null ? (int)_skillData.value : 0;
 				}
 			}
 			
@@ -1372,7 +1372,7 @@ namespace Stage{
 			public ObscuredInt value2
 			{
 				get {
-					return _skillData != null ? _skillData.value2 : 0;
+					return _skillData != null ? (int)_skillData.value2 : 0;
 				}
 			}
 
@@ -1381,7 +1381,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetCutinType()
 			{
-				return _skillData != null ? _skillData.cutinType : 0;
+				return _skillData != null ? (int)_skillData.cutinType : 0;
 			}
 			
 			/// <summary>
@@ -1553,7 +1553,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetId()
 			{
-				return _leaderSkillData != null ? _leaderSkillData.id : 0;
+				return _leaderSkillData != null ? (int)_leaderSkillData.id : 0;
 			}
 
 			/// <summary>
@@ -1561,7 +1561,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredString GetName()
 			{
-				return _leaderSkillData != null ? _leaderSkillData.name : string.Empty;
+				return _leaderSkillData != null ? (string)_leaderSkillData.name : string.Empty;
 			}
 			
 			/// <summary>
@@ -1569,7 +1569,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredString GetExplain()
 			{
-				return _leaderSkillData != null ? _leaderSkillData.explain : string.Empty;
+				return _leaderSkillData != null ? (string)_leaderSkillData.explain : string.Empty;
 			}
 			
 			/// <summary>
@@ -1577,7 +1577,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetSkillType()
 			{
-				return _leaderSkillData != null ? _leaderSkillData.type : 0;
+				return _leaderSkillData != null ? (int)_leaderSkillData.type : 0;
 			}
 			
 			/// <summary>
@@ -1585,7 +1585,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetNeedCute()
 			{
-				return _leaderSkillData != null ? _leaderSkillData.needCute : 0;
+				return _leaderSkillData != null ? (int)_leaderSkillData.needCute : 0;
 			}
 			
 			/// <summary>
@@ -1593,7 +1593,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetNeedCool()
 			{
-				return _leaderSkillData != null ? _leaderSkillData.needCool : 0;
+				return _leaderSkillData != null ? (int)_leaderSkillData.needCool : 0;
 			}
 			
 			/// <summary>
@@ -1601,7 +1601,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetNeedPassion()
 			{
-				return _leaderSkillData != null ? _leaderSkillData.needPassion : 0;
+				return _leaderSkillData != null ? (int)_leaderSkillData.needPassion : 0;
 			}
 			
 			/// <summary>
@@ -1609,7 +1609,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredByte GetTargetAttribute()
 			{
-				return _leaderSkillData != null ? _leaderSkillData.targetAttribute : (byte)0;
+				return _leaderSkillData != null ? (byte)_leaderSkillData.targetAttribute : (byte)0;
 			}
 			
 			/// <summary>
@@ -1617,7 +1617,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetTargetParam()
 			{
-				return _leaderSkillData != null ? _leaderSkillData.targetParam : 0;
+				return _leaderSkillData != null ? (int)_leaderSkillData.targetParam : 0;
 			}
 			
 			/// <summary>
@@ -1625,7 +1625,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetUpValue()
 			{
-				return _leaderSkillData != null ? _leaderSkillData.upValue : 0;
+				return _leaderSkillData != null ? (int)_leaderSkillData.upValue : 0;
 			}
 			
 			/// <summary>
@@ -1633,7 +1633,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetSpecialId()
 			{
-				return _leaderSkillData != null ? _leaderSkillData.specialId : 0;
+				return _leaderSkillData != null ? (int)_leaderSkillData.specialId : 0;
 			}
 			
 			/// <summary>
@@ -1666,7 +1666,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetId()
 			{
-				return _specialLeaderSkillData != null ? _specialLeaderSkillData.specialId : 0;
+				return _specialLeaderSkillData != null ? (int)_specialLeaderSkillData.specialId : 0;
 			}
 
 			/// <summary>
@@ -1674,7 +1674,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredString GetName()
 			{
-				return _specialLeaderSkillData != null ? _specialLeaderSkillData.name : string.Empty;
+				return _specialLeaderSkillData != null ? (string)_specialLeaderSkillData.name : string.Empty;
 			}
 			
 			/// <summary>
@@ -1682,7 +1682,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredString GetExplain()
 			{
-				return _specialLeaderSkillData != null ? _specialLeaderSkillData.explain : string.Empty;
+				return _specialLeaderSkillData != null ? (string)_specialLeaderSkillData.explain : string.Empty;
 			}
 			
 			/// <summary>
@@ -1690,7 +1690,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetSkillType()
 			{
-				return _specialLeaderSkillData != null ? _specialLeaderSkillData.type : 0;
+				return _specialLeaderSkillData != null ? (int)_specialLeaderSkillData.type : 0;
 			}
 			
 			/// <summary>
@@ -1698,7 +1698,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetNeedCute()
 			{
-				return _specialLeaderSkillData != null ? _specialLeaderSkillData.needCute : 0;
+				return _specialLeaderSkillData != null ? (int)_specialLeaderSkillData.needCute : 0;
 			}
 			
 			/// <summary>
@@ -1706,7 +1706,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetNeedCool()
 			{
-				return _specialLeaderSkillData != null ? _specialLeaderSkillData.needCool : 0;
+				return _specialLeaderSkillData != null ? (int)_specialLeaderSkillData.needCool : 0;
 			}
 			
 			/// <summary>
@@ -1714,7 +1714,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetNeedPassion()
 			{
-				return _specialLeaderSkillData != null ? _specialLeaderSkillData.needPassion : 0;
+				return _specialLeaderSkillData != null ? (int)_specialLeaderSkillData.needPassion : 0;
 			}
 			
 			/// <summary>
@@ -1722,7 +1722,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredByte GetTargetAttribute()
 			{
-				return _specialLeaderSkillData != null ? _specialLeaderSkillData.targetAttribute : (byte)0;
+				return _specialLeaderSkillData != null ? (byte)_specialLeaderSkillData.targetAttribute : (byte)0;
 			}
 			
 			/// <summary>
@@ -1730,7 +1730,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetTargetParam()
 			{
-				return _specialLeaderSkillData != null ? _specialLeaderSkillData.targetParam : 0;
+				return _specialLeaderSkillData != null ? (int)_specialLeaderSkillData.targetParam : 0;
 			}
 			
 			/// <summary>
@@ -1738,7 +1738,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetUpValue()
 			{
-				return _specialLeaderSkillData != null ? _specialLeaderSkillData.upValue : 0;
+				return _specialLeaderSkillData != null ? (int)_specialLeaderSkillData.upValue : 0;
 			}
 			
 			/// <summary>

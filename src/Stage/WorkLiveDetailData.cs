@@ -138,22 +138,22 @@ namespace Stage
 			/// </summary>
 			public ObscuredInt GetId()
 			{
-				return _liveDetailData != null ? _liveDetailData.id : 0;
+				return _liveDetailData != null ? (int)_liveDetailData.id : 0;
 			}
 
 			public ObscuredInt GetLiveDataId()
 			{
-				return _liveDetailData != null ? _liveDetailData.liveDataId : 0;
+				return _liveDetailData != null ? (int)_liveDetailData.liveDataId : 0;
 			}
 	
 			public ObscuredInt GetDifficultyType()
 			{
-				return _liveDetailData != null ? _liveDetailData.difficultyType : 0;
+				return _liveDetailData != null ? (int)_liveDetailData.difficultyType : 0;
 			}
 
 			public ObscuredInt GetOriginalStamina()
 			{
-				return _liveDetailData != null ? _liveDetailData.stamina : 0;
+				return _liveDetailData != null ? (int)_liveDetailData.stamina : 0;
 			}
 
 			/// <summary>
@@ -177,57 +177,57 @@ namespace Stage
 
 			public ObscuredInt GetSpeed()
 			{
-				return _liveDetailData != null ? _liveDetailData.speed : 0;
+				return _liveDetailData != null ? (int)_liveDetailData.speed : 0;
 			}
 
 			public ObscuredInt GetLevelVocal()
 			{
-				return _liveDetailData != null ? _liveDetailData.levelVocal : 0;
+				return _liveDetailData != null ? (int)_liveDetailData.levelVocal : 0;
 			}
 
 			public ObscuredInt GetLevelDance()
 			{
-				return _liveDetailData != null ? _liveDetailData.levelDance : 0;
+				return _liveDetailData != null ? (int)_liveDetailData.levelDance : 0;
 			}
 
 			public ObscuredInt GetLevelVisual()
 			{
-				return _liveDetailData != null ? _liveDetailData.levelVisual : 0;
+				return _liveDetailData != null ? (int)_liveDetailData.levelVisual : 0;
 			}
 
 			public ObscuredInt GetRankSCondition()
 			{
-				return _liveDetailData != null ? _liveDetailData.rankSCondition : 0;
+				return _liveDetailData != null ? (int)_liveDetailData.rankSCondition : 0;
 			}
 
 			public ObscuredInt GetGetMoney()
 			{
-				return _liveDetailData != null ? _liveDetailData.getMoney : 0;
+				return _liveDetailData != null ? (int)_liveDetailData.getMoney : 0;
 			}
 
 			public ObscuredInt GetGetExp()
 			{
-				return _liveDetailData != null ? _liveDetailData.getExp : 0;
+				return _liveDetailData != null ? (int)_liveDetailData.getExp : 0;
 			}
 
 			public ObscuredInt GetNeedParam()
 			{
-				return _liveDetailData != null ? _liveDetailData.needParam : 0;
+				return _liveDetailData != null ? (int)_liveDetailData.needParam : 0;
 			}
 
 			public ObscuredInt GetGetLove()
 			{
-				return _liveDetailData != null ? _liveDetailData.getLove : 0;
+				return _liveDetailData != null ? (int)_liveDetailData.getLove : 0;
 			}
 
 			public ObscuredInt GetOpenCategory()
 			{
-				return _liveDetailData != null ? _liveDetailData.openCategory : 0;
+				return _liveDetailData != null ? (int)_liveDetailData.openCategory : 0;
 			}
 
 			public ObscuredInt GetOpenValue()
 			{
-				return _liveDetailData != null ? _liveDetailData.openValue : 0;
+				return _liveDetailData != null ? (int)_liveDetailData.openValue : 0;
 			}
 		
 			/// <summary>
@@ -240,7 +240,7 @@ namespace Stage
 
 			public ObscuredInt GetAchievementRewardType()
 			{
-				return _liveDetailData != null ? _liveDetailData.achievementRewardType : 0;
+				return _liveDetailData != null ? (int)_liveDetailData.achievementRewardType : 0;
 			}
 
 

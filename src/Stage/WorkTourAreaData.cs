@@ -35,10 +35,10 @@ namespace Stage
 			#endregion
 
 			#region Getter
-			public ObscuredInt						GetId()							{ return _tourArea != null ? _tourArea.id : 0; }
-			public ObscuredString					GetAreaName()					{ return _tourArea != null ? _tourArea.name : string.Empty; }
-			public ObscuredInt 						GetBaseId()						{ return _tourArea != null ? _tourArea.baseId : 0; }
-			public ObscuredInt						GetMaxAudience()				{ return _tourArea != null ? _tourArea.maxAudience : 0; }
+			public ObscuredInt						GetId()							{ return _tourArea != null ? (int)_tourArea.id : 0; }
+			public ObscuredString					GetAreaName()					{ return _tourArea != null ? (string)_tourArea.name : string.Empty; }
+			public ObscuredInt 						GetBaseId()						{ return _tourArea != null ? (int)_tourArea.baseId : 0; }
+			public ObscuredInt						GetMaxAudience()				{ return _tourArea != null ? (int)_tourArea.maxAudience : 0; }
 			public Dictionary<int, int>				needAreaDictionary				{ get { return _needAreaDictionary; } }
 			public Dictionary<int, int>				openAreaDicitonary				{ get { return _openAreaDicitonary; } }
 			public Dictionary<int, WorkTourLiveDetailData.TourLiveDetailData> tourLiveDetailDictionary { get { return _tourLiveDetailDictionary; } }

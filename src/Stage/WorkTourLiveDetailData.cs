@@ -84,14 +84,14 @@ namespace Stage
 			#endregion
 
 			#region Getter
-			public ObscuredInt						GetId()					{ return _tourLiveDetail != null ? _tourLiveDetail.id : 0; }
-			public ObscuredString					GetLiveName()			{ return _tourLiveDetail != null ? _tourLiveDetail.name : string.Empty; }
-			public ObscuredInt 						GetAreaId()				{ return _tourLiveDetail != null ? _tourLiveDetail.areaId : 0; }
-			public ObscuredInt 						GetAreaIndex()			{ return _tourLiveDetail != null ? _tourLiveDetail.areaIndex : 0; }
-			public ObscuredInt 						GetAreaPlaceIndex()		{ return _tourLiveDetail != null ? _tourLiveDetail.areaPlaceIndex : 0; }
-			public ObscuredInt 						GetCost()				{ return _tourLiveDetail != null ? _tourLiveDetail.cost : 0; }
-			public ObscuredInt 						GetLiveNum()			{ return _tourLiveDetail != null ? _tourLiveDetail.liveNum : 0; }
-			public ObscuredInt						GetNeedLiveId()			{ return _tourLiveDetail != null ? _tourLiveDetail.needLiveId : 0; }
+			public ObscuredInt						GetId()					{ return _tourLiveDetail != null ? (int)_tourLiveDetail.id : 0; }
+			public ObscuredString					GetLiveName()			{ return _tourLiveDetail != null ? (string)_tourLiveDetail.name : string.Empty; }
+			public ObscuredInt 						GetAreaId()				{ return _tourLiveDetail != null ? (int)_tourLiveDetail.areaId : 0; }
+			public ObscuredInt 						GetAreaIndex()			{ return _tourLiveDetail != null ? (int)_tourLiveDetail.areaIndex : 0; }
+			public ObscuredInt 						GetAreaPlaceIndex()		{ return _tourLiveDetail != null ? (int)_tourLiveDetail.areaPlaceIndex : 0; }
+			public ObscuredInt 						GetCost()				{ return _tourLiveDetail != null ? (int)_tourLiveDetail.cost : 0; }
+			public ObscuredInt 						GetLiveNum()			{ return _tourLiveDetail != null ? (int)_tourLiveDetail.liveNum : 0; }
+			public ObscuredInt						GetNeedLiveId()			{ return _tourLiveDetail != null ? (int)_tourLiveDetail.needLiveId : 0; }
 
 			/// <summary>
 			/// No bounds check; index must be within the master condition arrays.

@@ -103,7 +103,7 @@ namespace Stage
             {
                 // The id comes from the master row rather than the id passed in, so an unknown id
                 // reads back as 0.
-                return _dressData != null ? _dressData.id : 0;
+                return _dressData != null ? (int)_dressData.id : 0;
             }
 
             /// <summary>
@@ -112,7 +112,7 @@ namespace Stage
             /// <returns>衣装名</returns>
             public ObscuredString GetDressName()
             {
-                return _dressData != null ? _dressData.name : string.Empty;
+                return _dressData != null ? (string)_dressData.name : string.Empty;
             }
 
             /// <summary>
@@ -121,7 +121,7 @@ namespace Stage
             /// <returns>衣装詳細</returns>
             public ObscuredString GetDressDescription()
             {
-                return _dressData != null ? _dressData.description : string.Empty;
+                return _dressData != null ? (string)_dressData.description : string.Empty;
             }
         }
     }

@@ -133,7 +133,7 @@ namespace Stage
             {
                 // The id is read from the master row, so an item added with an id missing from the
                 // master reports 0 here while its dictionary key stays the real id.
-                return _masterItem != null ? _masterItem.id : 0;
+                return _masterItem != null ? (int)_masterItem.id : 0;
             }
 
             //------------------------------------------------------
@@ -144,7 +144,7 @@ namespace Stage
             //------------------------------------------------------
             public ObscuredInt GetCategory()
             {
-                return _masterItem != null ? _masterItem.category : 0;
+                return _masterItem != null ? (int)_masterItem.category : 0;
             }
 
             //------------------------------------------------------
@@ -155,7 +155,7 @@ namespace Stage
             //------------------------------------------------------
             public ObscuredString GetName()
             {
-                return _masterItem != null ? _masterItem.name : string.Empty;
+                return _masterItem != null ? (string)_masterItem.name : string.Empty;
             }
 
             //------------------------------------------------------
@@ -166,7 +166,7 @@ namespace Stage
             //------------------------------------------------------
             public ObscuredString GetComment()
             {
-                return _masterItem != null ? _masterItem.comment : string.Empty;
+                return _masterItem != null ? (string)_masterItem.comment : string.Empty;
             }
 
             //------------------------------------------------------
@@ -177,7 +177,7 @@ namespace Stage
             //------------------------------------------------------
             public ObscuredString GetComment2()
             {
-                return _masterItem != null ? _masterItem.comment2 : string.Empty;
+                return _masterItem != null ? (string)_masterItem.comment2 : string.Empty;
             }
 
             //------------------------------------------------------
@@ -188,7 +188,7 @@ namespace Stage
             //------------------------------------------------------
             public ObscuredInt GetEffectType1()
             {
-                return _masterItem != null ? _masterItem.effectType1 : 0;
+                return _masterItem != null ? (int)_masterItem.effectType1 : 0;
             }
 
             //------------------------------------------------------
@@ -199,7 +199,7 @@ namespace Stage
             //------------------------------------------------------
             public ObscuredInt GetEffectValue1()
             {
-                return _masterItem != null ? _masterItem.effectValue1 : 0;
+                return _masterItem != null ? (int)_masterItem.effectValue1 : 0;
             }
 
             //------------------------------------------------------
@@ -210,7 +210,7 @@ namespace Stage
             //------------------------------------------------------
             public ObscuredInt GetEffectType2()
             {
-                return _masterItem != null ? _masterItem.effectType2 : 0;
+                return _masterItem != null ? (int)_masterItem.effectType2 : 0;
             }
 
             //------------------------------------------------------
@@ -221,7 +221,7 @@ namespace Stage
             //------------------------------------------------------
             public ObscuredInt GetEffectValue2()
             {
-                return _masterItem != null ? _masterItem.effectValue2 : 0;
+                return _masterItem != null ? (int)_masterItem.effectValue2 : 0;
             }
 
             //------------------------------------------------------
@@ -232,7 +232,7 @@ namespace Stage
             //------------------------------------------------------
             public ObscuredInt GetLimitNum()
             {
-                return _masterItem != null ? _masterItem.limitNum : 0;
+                return _masterItem != null ? (int)_masterItem.limitNum : 0;
             }
 
             //------------------------------------------------------
@@ -243,7 +243,7 @@ namespace Stage
             //------------------------------------------------------
             public ObscuredInt GetDispOrder()
             {
-                return _masterItem != null ? _masterItem.dispOrder : 0;
+                return _masterItem != null ? (int)_masterItem.dispOrder : 0;
             }
             #endregion
 
