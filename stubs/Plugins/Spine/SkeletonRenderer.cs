@@ -8,7 +8,7 @@ public class SkeletonRenderer : MonoBehaviour
 
     public Skeleton skeleton;
 
-    public bool valid { get { return skeleton != null; } }
+    protected bool valid { get { return skeleton != null; } }
 
     public virtual void Reset()
     {
