@@ -5,27 +5,11 @@ namespace MELVEFEN.Main
 {
     public class FlText : FlObject
     {
-        private TextMesh m_textMesh;
-
         public string Text { get; private set; }
 
         public int FontSize { get; private set; }
 
         public TextAnchor Anchor { get; private set; }
-
-        // The text mesh on the text's object, added when missing.
-        public TextMesh MainTextMesh
-        {
-            get
-            {
-                if (m_textMesh == null)
-                {
-                    m_textMesh = GameObject.GetComponent<TextMesh>();
-                    if (m_textMesh == null) m_textMesh = GameObject.AddComponent<TextMesh>();
-                }
-                return m_textMesh;
-            }
-        }
 
         public void SetText(string text)
         {
