@@ -441,15 +441,15 @@ namespace Stage
 			this._visualLabel.text = this._cardData.visualMin.ToString();
 			MasterLeaderSkillData.LeaderSkillData leaderSkillData = null;
 			SingletonMonoBehaviour<MasterDataManager>.instance.masterLeaderSkillData.dictionary.TryGetValue((int)this._cardData.leaderSkillId, out leaderSkillData);
-			this._centerSkillLabel.text = ((leaderSkillData == null) ? "---" : leaderSkillData.name);
-			this._centerSkillEffectLabel.text = ((leaderSkillData == null) ? "---" : leaderSkillData.explain);
+			this._centerSkillLabel.text = ((leaderSkillData == null) ? "---" : (string)leaderSkillData.name);
+			this._centerSkillEffectLabel.text = ((leaderSkillData == null) ? "---" : (string)leaderSkillData.explain);
 			MasterSkillData.SkillData skillData = null;
 			SingletonMonoBehaviour<MasterDataManager>.instance.masterSkillData.dictionary.TryGetValue((int)cardData.liveSkillId, out skillData);
-			this._skillLabel.text = ((skillData == null) ? "---" : skillData.skillName);
-			this._skillEffectLabel.text = ((skillData == null) ? "---" : skillData.explain);
+			this._skillLabel.text = ((skillData == null) ? "---" : (string)skillData.skillName);
+			this._skillEffectLabel.text = ((skillData == null) ? "---" : (string)skillData.explain);
 			MasterCharaData.CharaData charaData = null;
 			SingletonMonoBehaviour<MasterDataManager>.instance.masterCharaData.dictionary.TryGetValue((int)this._cardData.charaId, out charaData);
-			this._kanaLabel.text = ((charaData == null) ? "---" : charaData.nameKana);
+			this._kanaLabel.text = ((charaData == null) ? "---" : (string)charaData.nameKana);
 			this._heightLabel.text = ((charaData == null) ? "---" : charaData.height_text.ToString());
 			this._ageLabel.text = ((charaData == null) ? "---" : charaData.age_text.ToString());
 			this._weightLabel.text = ((charaData == null) ? "---" : charaData.weight_text.ToString());
@@ -461,7 +461,7 @@ namespace Stage
 			this._sizeLabel.text = ((charaData == null) ? "--" : charaData.body_size_1_text) + "/" + ((charaData == null) ? "--" : charaData.body_size_2_text) + "/" + ((charaData == null) ? "--" : charaData.body_size_3_text);
 			this._starLabel.text = ((charaData == null) ? "---" : charaData.constellation_text);
 			this._fromLabel.text = ((charaData == null) ? "---" : charaData.home_town_text);
-			this._hobbyLabel.text = ((charaData == null) ? "---" : charaData.favorite);
+			this._hobbyLabel.text = ((charaData == null) ? "---" : (string)charaData.favorite);
 			// A CV row appears only when chara data is missing (shown as "---") or has a non-empty
 			// voice. An empty voice hides both the frame and the label.
 			if (charaData != null && charaData.voice == string.Empty)
@@ -473,7 +473,7 @@ namespace Stage
 			{
 				this._cvFrame.gameObject.SetActive(true);
 				this._cvLabel.gameObject.SetActive(true);
-				this._cvLabel.text = ((charaData == null) ? "---" : charaData.voice);
+				this._cvLabel.text = ((charaData == null) ? "---" : (string)charaData.voice);
 			}
 			this.SetFrameType((int)this._cardData.attribute);
 			this._rarityIcon.spriteName = string.Format("icon_rarity_{0:00}", this._cardData.rarity);

@@ -125,16 +125,16 @@ namespace Stage
 			if (masterLeaderSkillData.dictionary.ContainsKey(cardData.leaderSkillId))
 			{
 				MasterLeaderSkillData.LeaderSkillData data = masterLeaderSkillData.dictionary[cardData.leaderSkillId];
-				_status.leaderSkill.text = data != null ? data.name : string.Empty;
-				_status.leaderSkillEffect.text = data != null ? data.explain : string.Empty;
+				_status.leaderSkill.text = data != null ? (string)data.name : string.Empty;
+				_status.leaderSkillEffect.text = data != null ? (string)data.explain : string.Empty;
 			}
 			
 			MasterSkillData masterSkillData = SingletonMonoBehaviour<MasterDataManager>.instance.masterSkillData;
 			if (masterSkillData.dictionary.ContainsKey(cardData.liveSkillId))
 			{
 				MasterSkillData.SkillData data = masterSkillData.dictionary[cardData.liveSkillId];
-				_status.skill.text = data != null ? data.skillName : string.Empty;
-				_status.skillEffect.text = data != null ? data.explain : string.Empty;
+				_status.skill.text = data != null ? (string)data.skillName : string.Empty;
+				_status.skillEffect.text = data != null ? (string)data.explain : string.Empty;
 			}
 			
 			

@@ -383,14 +383,14 @@ namespace Stage
 				SetText(eTextType.TXT_PR, charaData.favorite, false, false, PR_LINEBREAK_LIMIT );//最大５つの場合があり、改行はせずテキストの表示の限界を超えた場合に改行のみ
 
 				//Texture
-				switch ((GameDefine.eCardRarity)cardData.rarity)
+				switch ((GameDefine.eCardRarity)(int)cardData.rarity)
 				{
 					case GameDefine.eCardRarity.SRare:
 					case GameDefine.eCardRarity.SRare_Plus:
 						SetFusen("SR");
 						break;
 					default:
-						switch ((GameDefine.eAttributeType)cardData.attribute)
+						switch ((GameDefine.eAttributeType)(int)cardData.attribute)
 						{
 							case GameDefine.eAttributeType.Cute:
 								SetFusen("cu");

@@ -19,7 +19,7 @@ namespace Stage
 			//Rare
 			MasterCardData md_card = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardData;
 			MasterCardData.CardData md_cardData = md_card.GetData(cardId);
-			GameDefine.eCardRarity rarity = (GameDefine.eCardRarity)md_cardData.rarity;
+			GameDefine.eCardRarity rarity = (GameDefine.eCardRarity)(int)md_cardData.rarity;
 			return GachaSelectDefine.Changer.GameToGacha(rarity);
 		}
 

@@ -201,9 +201,9 @@ namespace Stage
                         leaderSkillData.dictionary[
                                 (int)card.leaderSkillId];
                 _status.leaderSkill.text = leaderSkill != null ?
-                        leaderSkill.name : string.Empty;
+                        (string)leaderSkill.name : string.Empty;
                 _status.leaderSkillEffect.text = leaderSkill != null ?
-                        leaderSkill.explain : string.Empty;
+                        (string)leaderSkill.explain : string.Empty;
             }
             
             MasterSkillData skillData =
@@ -216,9 +216,9 @@ namespace Stage
                         skillData.dictionary[
                                 (int)card.liveSkillId];
                 _status.skill.text = skill != null ?
-                        skill.skillName : string.Empty;
+                        (string)skill.skillName : string.Empty;
                 _status.skillEffect.text = skill != null ?
-                        skill.explain : string.Empty;
+                        (string)skill.explain : string.Empty;
                 
                 // The label height is read right after setting the text. It picks which extra line
                 // sprites show and moves the warning down 36 units for each extra line.
@@ -299,7 +299,7 @@ namespace Stage
             MasterSkillData.SkillData skillData = skill.Get((int)cardData.liveSkillId);
 
             _status.skillEffect.text = skillData != null ?
-                   skillData.explain : string.Empty;
+                   (string)skillData.explain : string.Empty;
         }
     }
 }

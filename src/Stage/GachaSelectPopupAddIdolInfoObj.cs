@@ -227,10 +227,10 @@ namespace Stage
 			_status.dance.text = cardData.danceMax.ToString();
 			_status.visual.text = cardData.visualMax.ToString();
 			// Absent skills show empty text rather than leaving the previous card's text in place.
-			_status.centerSpec.text = ldData != null ? ldData.name : string.Empty;
-			_status.Effect1.text = ldData != null ? ldData.explain : string.Empty;
-			_status.Ability.text = skData != null ? skData.skillName : string.Empty;
-			_status.Effect2.text = skData != null ? skData.explain : string.Empty;
+			_status.centerSpec.text = ldData != null ? (string)ldData.name : string.Empty;
+			_status.Effect1.text = ldData != null ? (string)ldData.explain : string.Empty;
+			_status.Ability.text = skData != null ? (string)skData.skillName : string.Empty;
+			_status.Effect2.text = skData != null ? (string)skData.explain : string.Empty;
 
 			// タイプ
 			_spriteType.spriteName = "icon_type_" + cardData.attribute.ToString().PadLeft(2, '0');
@@ -276,7 +276,7 @@ namespace Stage
 			this._texSpineChara.height  = ResourcesManager.calcTextureSize(_texSpineChara.height);
 
 			// ステージとアイドルの背景の色が変わったので
-			int gCardGachaRide = (int)Stage.GachaSelectDefine.Changer.GameToGacha((GameDefine.eCardRarity)cardData.rarity)+1;
+			int gCardGachaRide = (int)Stage.GachaSelectDefine.Changer.GameToGacha((GameDefine.eCardRarity)(int)cardData.rarity)+1;
 			// The attribute is zero padded to two digits, e.g. attribute 3 and suffix 2 give
 			// petit_stage_03_2.
 			this._spriteStage.spriteName = string.Format("petit_stage_{0:00}_{1}", cardData.attribute, gCardGachaRide);

@@ -62,7 +62,7 @@ namespace Stage
 				// read.
 				cardData		= masterCardData.GetData(gachaAvailable.rewardId);
 
-				GachaSelectDefine.eGachaRareType rare = GachaSelectDefine.Changer.GameToGacha((GameDefine.eCardRarity)cardData.rarity);
+				GachaSelectDefine.eGachaRareType rare = GachaSelectDefine.Changer.GameToGacha((GameDefine.eCardRarity)(int)cardData.rarity);
 
 				// Lists are only ever appended to, so calling CreateObj twice on one instance
 				// doubles the entries.

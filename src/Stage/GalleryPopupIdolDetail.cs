@@ -315,18 +315,18 @@ namespace Stage
 			MasterLeaderSkillData.LeaderSkillData leaderSkill = null;
 			// A missing skill or character entry shows placeholder dashes instead of failing.
 			SingletonMonoBehaviour<MasterDataManager>.instance.masterLeaderSkillData.dictionary.TryGetValue( (int)_cardData.leaderSkillId, out leaderSkill );
-			_centerSkillLabel.text = leaderSkill != null ? leaderSkill.name : "---";
-			_centerSkillEffectLabel.text = leaderSkill != null ? leaderSkill.explain : "---";
+			_centerSkillLabel.text = leaderSkill != null ? (string)leaderSkill.name : "---";
+			_centerSkillEffectLabel.text = leaderSkill != null ? (string)leaderSkill.explain : "---";
 
 			MasterSkillData.SkillData skill = null;
 			SingletonMonoBehaviour<MasterDataManager>.instance.masterSkillData.dictionary.TryGetValue( (int)cardData.liveSkillId, out skill );
-			_skillLabel.text = skill != null ? skill.skillName : "---";
-			_skillEffectLabel.text = skill != null ? skill.explain : "---";
+			_skillLabel.text = skill != null ? (string)skill.skillName : "---";
+			_skillEffectLabel.text = skill != null ? (string)skill.explain : "---";
 
 			// アイドル詳細
 			MasterCharaData.CharaData charaData = null;
 			SingletonMonoBehaviour<MasterDataManager>.instance.masterCharaData.dictionary.TryGetValue( (int)_cardData.charaId, out charaData );
-			_kanaLabel.text = charaData != null ? charaData.nameKana : "---";
+			_kanaLabel.text = charaData != null ? (string)charaData.nameKana : "---";
 			_heightLabel.text = charaData != null ? charaData.height_text.ToString() : "---";
 			_ageLabel.text = charaData != null ? charaData.age_text.ToString() : "---";
 			_weightLabel.text = charaData != null ? charaData.weight_text.ToString() : "---";
@@ -336,7 +336,7 @@ namespace Stage
 			_sizeLabel.text = ( charaData != null ? charaData.body_size_1_text : "--" ) + "/" + ( charaData != null ? charaData.body_size_2_text : "--" ) + "/" + ( charaData != null ? charaData.body_size_3_text : "--" );
 			_starLabel.text = charaData != null ? charaData.constellation_text : "---";
 			_fromLabel.text = charaData != null ? charaData.home_town_text : "---";
-			_hobbyLabel.text = charaData != null ? charaData.favorite : "---";
+			_hobbyLabel.text = charaData != null ? (string)charaData.favorite : "---";
 			// The voice actor row is hidden when there is no entry or the name is empty.
 			if(charaData == null || charaData.voice == (ObscuredString)string.Empty){
 				_cvFrame.gameObject.SetActive(false);
@@ -344,7 +344,7 @@ namespace Stage
 			}else{
 				_cvFrame.gameObject.SetActive(true);
 				_cvLabel.gameObject.SetActive(true);
-				_cvLabel.text = charaData != null ? charaData.voice : "---";
+				_cvLabel.text = charaData != null ? (string)charaData.voice : "---";
 			}
 
 			// フレームの切り替え

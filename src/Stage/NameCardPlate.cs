@@ -321,7 +321,7 @@ namespace Stage {
 				_tempData.nameCardTempData._isNameCardFirstLoad = false;
 				// This records the rarity for the next call, whose reset check compares against
 				// it.
-				_beforeRarity = ( GameDefine.eCardRarity )cardData.rarity;
+				_beforeRarity = ( GameDefine.eCardRarity )(int)cardData.rarity;
 				Vector3 v = new Vector3((float)posX, (float)posY, 0);
 				_cardFrame.gameObject.transform.localPosition = v;
 			}

@@ -257,7 +257,7 @@ namespace Stage
 							// voice plays only on the first display.
 							_charaItemVoiceStartWait = -1.0f;
 							RoomCharacterData characterData = charaIns.characterData;
-							balloon.SetBalloonType((RoomCharacterBalloon.eBalloonType)characterData.GetMasterCard().attribute, null);
+							balloon.SetBalloonType((RoomCharacterBalloon.eBalloonType)(int)characterData.GetMasterCard().attribute, null);
 							balloon.transform.localPosition = (Vector3)RoomDefine.BALLOON_POS;
 							Vector3 posAdd;
 							switch (_itemDirType) {

@@ -78,7 +78,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetCardId()
 			{
-				return _masterCard != null ? _masterCard.id : 0;
+				return _masterCard != null ? (int)_masterCard.id : 0;
 			}
 			
 			/// <summary>
@@ -86,42 +86,42 @@ namespace Stage{
 			/// </summary>
 			public ObscuredString GetName()
 			{
-				return _masterCard != null ? _masterCard.name : string.Empty;
+				return _masterCard != null ? (string)_masterCard.name : string.Empty;
 			}
 			/// <summary>
 			/// ポーズ取得
 			/// </summary>
 			public ObscuredInt GetPose()
 			{
-				return _masterCard != null ? _masterCard.pose : 0;
+				return _masterCard != null ? (int)_masterCard.pose : 0;
 			}
 			/// <summary>
 			/// 場所取得
 			/// </summary>
 			public ObscuredInt GetPlace()
 			{
-				return _masterCard != null ? _masterCard.place : 0;
+				return _masterCard != null ? (int)_masterCard.place : 0;
 			}
 			/// <summary>
 			/// 進化id
 			/// </summary>
 			public ObscuredInt GetEvolutionId()
 			{
-				return _masterCard != null ? _masterCard.evolutionId : 0;
+				return _masterCard != null ? (int)_masterCard.evolutionId : 0;
 			}
 			/// <summary>
 			/// シリーズID取得
 			/// </summary>
 			public ObscuredInt GetSeriesId()
 			{
-				return _masterCard != null ? _masterCard.seriesId : 0;
+				return _masterCard != null ? (int)_masterCard.seriesId : 0;
 			}
 			/// <summary>
 			/// CD_id取得
 			/// </summary>
 			public ObscuredInt GetAlbumId()
 			{
-				return _masterCard != null ? _masterCard.albumId : 0;
+				return _masterCard != null ? (int)_masterCard.albumId : 0;
 			}
 			/// <summary>
 			/// 属性取得
@@ -129,140 +129,140 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetAttribute()
 			{
-				return _masterCard != null ? _masterCard.attribute : 0;
+				return _masterCard != null ? (int)_masterCard.attribute : 0;
 			}
 			/// <summary>
 			/// 標準値HP Min
 			/// </summary>
 			public ObscuredInt GetHpMin()
 			{
-				return _masterCard != null ? _masterCard.hpMin : 0;
+				return _masterCard != null ? (int)_masterCard.hpMin : 0;
 			}
 			/// <summary>
 			/// 標準値HP Max
 			/// </summary>
 			public ObscuredInt GetHpMax()
 			{
-				return _masterCard != null ? _masterCard.hpMax : 0;
+				return _masterCard != null ? (int)_masterCard.hpMax : 0;
 			}
 			/// <summary>
 			/// 標準値ボーカル Min
 			/// </summary>
 			public ObscuredInt GetVocalMin()
 			{
-				return _masterCard != null ? _masterCard.vocalMin : 0;
+				return _masterCard != null ? (int)_masterCard.vocalMin : 0;
 			}
 			/// <summary>
 			/// 標準値ボーカル Max
 			/// </summary>
 			public ObscuredInt GetVocalMax()
 			{
-				return _masterCard != null ? _masterCard.vocalMax : 0;
+				return _masterCard != null ? (int)_masterCard.vocalMax : 0;
 			}
 			/// <summary>
 			/// 標準値だんす Min
 			/// </summary>
 			public ObscuredInt GetDanceMin()
 			{
-				return _masterCard != null ? _masterCard.danceMin : 0;
+				return _masterCard != null ? (int)_masterCard.danceMin : 0;
 			}
 			/// <summary>
 			/// 標準値だんす Max
 			/// </summary>
 			public ObscuredInt GetDanceMax()
 			{
-				return _masterCard != null ? _masterCard.danceMax : 0;
+				return _masterCard != null ? (int)_masterCard.danceMax : 0;
 			}
 			/// <summary>
 			/// 標準値ビジュアル Min
 			/// </summary>
 			public ObscuredInt GetVisualMin()
 			{
-				return _masterCard != null ? _masterCard.visualMin : 0;
+				return _masterCard != null ? (int)_masterCard.visualMin : 0;
 			}
 			/// <summary>
 			/// 標準値ビジュアル Max
 			/// </summary>
 			public ObscuredInt GetVisualMax()
 			{
-				return _masterCard != null ? _masterCard.visualMax : 0;
+				return _masterCard != null ? (int)_masterCard.visualMax : 0;
 			}
 			/// <summary>
 			/// ボーナスHP
 			/// </summary>
 			public ObscuredInt GetBonusHp()
 			{
-				return _masterCard != null ? _masterCard.bonusHp : 0;
+				return _masterCard != null ? (int)_masterCard.bonusHp : 0;
 			}
 			/// <summary>
 			/// ボーナスボーカル
 			/// </summary>
 			public ObscuredInt GetBonusVocal()
 			{
-				return _masterCard != null ? _masterCard.bonusVocal : 0;
+				return _masterCard != null ? (int)_masterCard.bonusVocal : 0;
 			}
 			/// <summary>
 			/// ボーナスだんす
 			/// </summary>
 			public ObscuredInt GetBonusDance()
 			{
-				return _masterCard != null ? _masterCard.bonusDance : 0;
+				return _masterCard != null ? (int)_masterCard.bonusDance : 0;
 			}
 			/// <summary>
 			/// ボーナスビジュアル
 			/// </summary>
 			public ObscuredInt GetBonusVisual()
 			{
-				return _masterCard != null ? _masterCard.bonusVisual : 0;
+				return _masterCard != null ? (int)_masterCard.bonusVisual : 0;
 			}
 			/// <summary>
 			/// 初回限定onStoryId
 			/// </summary>
 			public ObscuredInt GetOpenStroyId()
 			{
-				return _masterCard != null ? _masterCard.openStoryId : 0;
+				return _masterCard != null ? (int)_masterCard.openStoryId : 0;
 			}
 			/// <summary>
 			/// ライブスキルid
 			/// </summary>
 			public ObscuredInt GetLiveSkillId()
 			{
-				return _masterCard != null ? _masterCard.liveSkillId : 0;
+				return _masterCard != null ? (int)_masterCard.liveSkillId : 0;
 			}
 			/// <summary>
 			/// ソロLiveの設定
 			/// </summary>
 			public ObscuredInt GetSoloValue()
 			{
-				return _masterCard != null ? _masterCard.soloValue : 0;
+				return _masterCard != null ? (int)_masterCard.soloValue : 0;
 			}
 			/// <summary>
 			/// キャラID
 			/// </summary>
 			public ObscuredInt GetCharaId()
 			{
-				return _masterChara != null ? _masterChara.charaId : 0;
+				return _masterChara != null ? (int)_masterChara.charaId : 0;
 			}
 			/// <summary>
 			/// キャラ名
 			/// </summary>
 			public ObscuredString GetCharaName()
 			{
-				return _masterChara != null ? _masterChara.name : string.Empty;
+				return _masterChara != null ? (string)_masterChara.name : string.Empty;
 			}
 			/// <summary>
 			/// キャラ名かな
 			/// </summary>
 			public ObscuredString GetCharaNameKana()
 			{
-				return _masterChara != null ? _masterChara.nameKana : string.Empty;
+				return _masterChara != null ? (string)_masterChara.nameKana : string.Empty;
 			}
 			/// <summary>
 			/// 年齢
 			/// </summary>
 			public ObscuredInt GetAge()
 			{
-				return _masterChara != null ? _masterChara.age : 0;
+				return _masterChara != null ? (int)_masterChara.age : 0;
 			}
 			/// <summary>
 			/// 年齢テキスト
@@ -276,7 +276,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetHomeTown()
 			{
-				return _masterChara != null ? _masterChara.homeTown : 0;
+				return _masterChara != null ? (int)_masterChara.homeTown : 0;
 			}
 			/// <summary>
 			/// 出身地テキスト
@@ -290,7 +290,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetHeight()
 			{
-				return _masterChara != null ? _masterChara.height : 0;
+				return _masterChara != null ? (int)_masterChara.height : 0;
 			}
 			/// <summary>
 			/// 身長テキスト
@@ -304,7 +304,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetWeight()
 			{
-				return _masterChara != null ? _masterChara.weight : 0;
+				return _masterChara != null ? (int)_masterChara.weight : 0;
 			}
 			/// <summary>
 			/// 体重テキスト
@@ -318,7 +318,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetBodySize1()
 			{
-				return _masterChara != null ? _masterChara.bodySize1 : 0;
+				return _masterChara != null ? (int)_masterChara.bodySize1 : 0;
 			}
 			/// <summary>
 			/// スリーサイズ1テキスト
@@ -332,7 +332,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetBodySize2()
 			{
-				return _masterChara != null ? _masterChara.bodySize2 : 0;
+				return _masterChara != null ? (int)_masterChara.bodySize2 : 0;
 			}
 			/// <summary>
 			/// スリーサイズ2テキスト
@@ -346,7 +346,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetBodySize3()
 			{
-				return _masterChara != null ? _masterChara.bodySize3 : 0;
+				return _masterChara != null ? (int)_masterChara.bodySize3 : 0;
 			}
 			/// <summary>
 			/// スリーサイズ3テキスト
@@ -360,7 +360,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetBirthMonth()
 			{
-				return _masterChara != null ? _masterChara.birthMonth : 0;
+				return _masterChara != null ? (int)_masterChara.birthMonth : 0;
 			}
 			/// <summary>
 			/// 誕生月テキスト
@@ -374,7 +374,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetBirthDay()
 			{
-				return _masterChara != null ? _masterChara.birthDay : 0;
+				return _masterChara != null ? (int)_masterChara.birthDay : 0;
 			}
 			/// <summary>
 			/// 誕生日テキスト
@@ -395,7 +395,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetConstellation()
 			{
-				return _masterChara != null ? _masterChara.constellation : 0;
+				return _masterChara != null ? (int)_masterChara.constellation : 0;
 			}
 			/// <summary>
 			/// 星座テキスト
@@ -409,7 +409,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetBloodType()
 			{
-				return _masterChara != null ? _masterChara.bloodType : 0;
+				return _masterChara != null ? (int)_masterChara.bloodType : 0;
 			}
 			/// <summary>
 			/// 血液型テキスト
@@ -423,7 +423,7 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetHand()
 			{
-				return _masterChara != null ? _masterChara.hand : 0;
+				return _masterChara != null ? (int)_masterChara.hand : 0;
 			}
 			/// <summary>
 			/// 利き手テキスト
@@ -437,14 +437,14 @@ namespace Stage{
 			/// </summary>
 			public ObscuredString GetFavorite()
 			{
-				return _masterChara != null ? _masterChara.favorite : string.Empty;
+				return _masterChara != null ? (string)_masterChara.favorite : string.Empty;
 			}
 			/// <summary>
 			/// ボイス
 			/// </summary>
 			public ObscuredString GetVoice()
 			{
-				return _masterChara != null ? _masterChara.voice : string.Empty;
+				return _masterChara != null ? (string)_masterChara.voice : string.Empty;
 			}
 			/// <summary>
 			/// ボーンタイプ
@@ -458,28 +458,28 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetModelHeightId()
 			{
-				return _masterChara != null ? _masterChara.modelHeightId : 0;
+				return _masterChara != null ? (int)_masterChara.modelHeightId : 0;
 			}
 			/// <summary>
 			/// モデルデータ体重ID
 			/// </summary>
 			public ObscuredInt GetModelWeightId()
 			{
-				return _masterChara != null ? _masterChara.modelWeightId : 0;
+				return _masterChara != null ? (int)_masterChara.modelWeightId : 0;
 			}
 			/// <summary>
 			/// モデルデータバストID
 			/// </summary>
 			public ObscuredInt GetModelBustId()
 			{
-				return _masterChara != null ? _masterChara.modelBustId : 0;
+				return _masterChara != null ? (int)_masterChara.modelBustId : 0;
 			}
 			/// <summary>
 			/// モデルデータスキンID
 			/// </summary>
 			public ObscuredInt GetModelSkinId()
 			{
-				return _masterChara != null ? _masterChara.modelSkinId : 0;
+				return _masterChara != null ? (int)_masterChara.modelSkinId : 0;
 			}
 			/// <summary>
 			/// モデルデータカラーID
