@@ -352,3 +352,13 @@ namespace UnityEngine
         public static int vSyncCount { get; set; } = 1;
     }
 }
+
+namespace UnityEngine
+{
+    public sealed class TextMesh : Component
+    {
+        public string text { get; set; }
+        public int fontSize { get; set; }
+        public float lineSpacing { get; set; } = 1f;
+    }
+}

@@ -11,6 +11,11 @@ namespace MELVEFEN.Main
 
         public TextAnchor Anchor { get; private set; }
 
+        public TextMesh MainTextMesh
+        {
+            get { return GameObject.GetComponent<TextMesh>() ?? GameObject.AddComponent<TextMesh>(); }
+        }
+
         public void SetText(string text)
         {
             Text = text;
