@@ -60,7 +60,7 @@ public class PaymentImpl : MonoBehaviour, IPaymentCallback
 		purchaseFinishResultCodeErrorEvent = null;
 		purchaseRetryResultEvent = null;
 		
-		SingletonMonoBehaviour<SceneManager>.instance.StartConnectPlate(true); 
+		SingletonMonoBehaviour<Stage.SceneManager>.instance.StartConnectPlate(true); 
 		Payment.initialize(GetInstance (), PRODUCT_KEY);  
 	}
 	
@@ -75,7 +75,7 @@ public class PaymentImpl : MonoBehaviour, IPaymentCallback
 	/// <summary>Payment初期化成功</summary>
 	public void evInitializeSucceeded ()
 	{
-		SingletonMonoBehaviour<SceneManager>.instance.FinishConnectPlate();
+		SingletonMonoBehaviour<Stage.SceneManager>.instance.FinishConnectPlate();
 		// 成功ログ
 		string result = "初期化に成功しました";
 		
@@ -100,7 +100,7 @@ public class PaymentImpl : MonoBehaviour, IPaymentCallback
 	/// <description>GetProductInfo失敗</description>
 	public void evInitializeFailed (string error)
 	{
-		SingletonMonoBehaviour<SceneManager>.instance.FinishConnectPlate();
+		SingletonMonoBehaviour<Stage.SceneManager>.instance.FinishConnectPlate();
 		// 失敗ログ
 		string result = "初期化に失敗しました" + System.Environment.NewLine + "[error code]" + System.Environment.NewLine + error;
 	}
@@ -108,7 +108,7 @@ public class PaymentImpl : MonoBehaviour, IPaymentCallback
 	// 購入成功（Googleは任意のコールバックを指定できるため、OnPaymentSucceededAndroid()は用いない）
 	public void evPurchaseSucceeded (PaymentPurchase purchase)
 	{
-		SingletonMonoBehaviour<SceneManager>.instance.FinishConnectPlate();
+		SingletonMonoBehaviour<Stage.SceneManager>.instance.FinishConnectPlate();
 		string result = "購入しました" + "productID : " + purchase.getProductId() + "orderID : " + purchase.getOrderId();
 		
 		// Stored so that the consume step and the tracking code can refer to this purchase after
@@ -151,7 +151,7 @@ public class PaymentImpl : MonoBehaviour, IPaymentCallback
 	// 購入失敗
 	public void evPurchaseFailed (string error)
 	{
-		SingletonMonoBehaviour<SceneManager>.instance.FinishConnectPlate();
+		SingletonMonoBehaviour<Stage.SceneManager>.instance.FinishConnectPlate();
 		string result = "購入できませんでした" + System.Environment.NewLine + "[error code]" + System.Environment.NewLine + error;
 		string message = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Shop0062);
 		
@@ -176,7 +176,7 @@ public class PaymentImpl : MonoBehaviour, IPaymentCallback
 	// 購入キャンセル
 	public void evPurchaseCancelled (string error)
 	{
-		SingletonMonoBehaviour<SceneManager>.instance.FinishConnectPlate();
+		SingletonMonoBehaviour<Stage.SceneManager>.instance.FinishConnectPlate();
 		string message = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Shop0063);
 		string result = "購入をキャンセルしました" + System.Environment.NewLine + "[error code]" + System.Environment.NewLine + error;
 
@@ -299,10 +299,10 @@ public class PaymentImpl : MonoBehaviour, IPaymentCallback
 	{
 		// Polls once per frame until no other error popup is open, so this popup never stacks over
 		// another.
-		while(SingletonMonoBehaviour<SceneManager>.instance.IsErrorPopup())
+		while(SingletonMonoBehaviour<Stage.SceneManager>.instance.IsErrorPopup())
 			yield return 0;
 		
-		SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(title, message, Stage.Popup.eButtonType.OK, null, null, true);
+		SingletonMonoBehaviour<Stage.SceneManager>.instance.OpenErrorPopup(title, message, Stage.Popup.eButtonType.OK, null, null, true);
 	}
 	
 	private void ShowErrorPopup(int code)
@@ -317,7 +317,7 @@ public class PaymentImpl : MonoBehaviour, IPaymentCallback
 		{
 			case "RC_MAINTENANCE_TASK_PAYMENT_IOS": 
 			case "RC_MAINTENANCE_TASK_PAYMENT_ANDROID":
-				SingletonMonoBehaviour<SceneManager>.instance.OpenMaintenancePopup(errorCode, Popup.eButtonType.MAINTENANCE_CLOSE, null);
+				SingletonMonoBehaviour<Stage.SceneManager>.instance.OpenMaintenancePopup(errorCode, Popup.eButtonType.MAINTENANCE_CLOSE, null);
 				break;
 			case "RC_PAYMENT_HISTORY_ERROR":
 			case "RC_PAYMENT_ALREADY_ERROR":
@@ -330,7 +330,7 @@ public class PaymentImpl : MonoBehaviour, IPaymentCallback
 			case "RC_PAYMENT_VALIDATION_ERROR":
 				title = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.System0005);
 				message = string.Format( SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.ServerError9998), code);
-				SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(title, message, Stage.Popup.eButtonType.CLOSE, null, null, true);
+				SingletonMonoBehaviour<Stage.SceneManager>.instance.OpenErrorPopup(title, message, Stage.Popup.eButtonType.CLOSE, null, null, true);
 				break;
 		}
 		if(purchaseFinishResultCodeErrorEvent != null)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LitJson;
-using Stage.MasterPaymentInfo;
 using Stage;
 
 namespace Cute

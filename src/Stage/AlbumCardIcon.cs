@@ -1,7 +1,5 @@
 namespace Stage
 {
-	using Live;
-	using Nora;
 	using UnityEngine;
 
 	/// <summary>

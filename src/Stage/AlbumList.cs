@@ -4,11 +4,11 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using Cute;
-using Cute.Toolbox;
 using Stage;
 
 namespace Stage
 {
+	using static Cute.Toolbox;
 	// アルバム一覧画面クラス
 	public class AlbumList : ViewBaseWithPopupManage
 	{

@@ -36,6 +36,8 @@ namespace Stage
 			Extra,
 			/// <summary>最大の数.</summary>
 			Max,
+			/// <summary>No type filter: GetActiveList skips its filter when the type is 0.</summary>
+			NONE = 0,
 		}
 		#endregion
 	}

@@ -1,11 +1,10 @@
 using UnityEngine;
 using Cute;
-using Cute.Toolbox;
 using LitJson;
-using UI.Confirm;
 
 namespace Stage
 {
+    using static Cute.Toolbox;
     /// <summary>
     /// Download screen view. It fetches the asset group, shows progress on a gauge, and lets the
     /// user page through character profiles while waiting. When the download finishes it picks the

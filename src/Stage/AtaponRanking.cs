@@ -1,11 +1,11 @@
+using Cute;
 namespace Stage
 {
 	using UnityEngine;
 	using System.Collections;
 	using System;
 	using System.Collections.Generic;
-	using Cute;
-	using Cute.Toolbox;
+	using static Cute.Toolbox;
 
 	public class AtaponRanking : ViewBaseWithPopupManage
 	{

@@ -1,5 +1,4 @@
 using Cute;
-using Cute.Toolbox;
 using MELVEFEN.Main;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,6 +6,7 @@ using UnityEngine;
 
 namespace Stage
 {
+    using static Cute.Toolbox;
     /// <summary>
     /// Result screen. It loads the player's event result, then plays a two-stage animation, event
     /// name and then points and rank, advanced by taps on the skip button.

@@ -1,13 +1,12 @@
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Cute;
-using Cute.Toolbox;
-using Cute.Unity;
 using LitJson;
 using Stage;
 
 namespace Stage
 {
+	using static Cute.Toolbox;
 	/// <summary>
 	/// Base for server tasks. Parse reads the result code, shows the matching popup for known
 	/// failure codes and on success records server time and cleared missions for the listed API

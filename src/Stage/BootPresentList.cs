@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Cute;
-using NullSpaceCV;
 
 namespace Stage
 {

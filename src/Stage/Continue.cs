@@ -4,10 +4,8 @@
 
 using UnityEngine;
 using Cute;
-using Test;
 using System;
 using System.Collections;
-using Message;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace Stage

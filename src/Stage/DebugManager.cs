@@ -1,7 +1,5 @@
 using System.Collections;
 using Cute;
-using Cute.PartsOID;
-using DevelopConstant;
 using UnityEngine;
 
 namespace Stage

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Message;
 
 namespace Stage
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Stage;
-using Message;
 using Stage.GachaSelectDefine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using MELVEFEN.Main.Utility;

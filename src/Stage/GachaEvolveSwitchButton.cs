@@ -1,6 +1,5 @@
 using UnityEngine;
 using Stage;
-using Message;
 
 namespace Stage
 {

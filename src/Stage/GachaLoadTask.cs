@@ -1,5 +1,4 @@
 using LitJson;
-using I2.Loc;
 
 namespace Stage
 {

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using Cute;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Cute.Toolbox;
 
 namespace Stage
 {
+	using static Cute.Toolbox;
 	public class GachaResult : ViewBaseWithInOut
 	{
 		public enum ePopupBaseType

@@ -1,10 +1,9 @@
 namespace Stage
 {
 	using UnityEngine;
-	using Extra;
 	using System.Collections;
 	using System.Collections.Generic;
-	using Cute.Toolbox;
+	using static Cute.Toolbox;
 
 	public class Gallery : ViewBase
 	{

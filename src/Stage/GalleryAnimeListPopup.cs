@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 
-using TextDefine;
+using static Stage.TextDefine;
 
 namespace Stage
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Setting;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace Stage

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Modules.Notification;
 
 namespace Stage
 {

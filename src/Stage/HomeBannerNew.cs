@@ -2,7 +2,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Stage.Story;
 
 namespace Stage
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Master;
 
 namespace Stage
 {

@@ -8,7 +8,7 @@ namespace Stage
 	/// <summary>
 	/// ライブコントローラクラス
 	/// </summary>
-	public class LiveController : SingletonMonoBehaviour<LiveController>
+	public partial class LiveController : SingletonMonoBehaviour<LiveController>
 	{
 		/// <summary>
 		/// リハーサルの時の背景の背景画像IDが入っていない時に利用する画像ID

@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using Cute;
 using LitJson;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Cute.Toolbox;
-using Cute.Ut;
 
 namespace Stage
 {
+    using static Cute.Toolbox;
     /// <summary>
     /// Sends the end-of-song result to the server and applies the reply to work data and to the
     /// result-screen data in TempData. One instance serves either a normal live end or the recovery

@@ -1,7 +1,4 @@
-using CommonDefine;
-using GameDefine;
-using Master;
-using SoundDefine;
+using static Stage.GameDefine;
 using UnityEngine;
 
 namespace Stage

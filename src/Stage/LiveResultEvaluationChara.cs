@@ -1,5 +1,4 @@
 using UnityEngine;
-using WebAPI;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace Stage
@@ -55,7 +54,7 @@ public class LiveResultEvaluationChara : MonoBehaviour
 	public void SetData()
 	{
 		// カードデータを取得
-		WorkCardData.CardData cardData = SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._unitCardData[0];
+		WorkCardData.CardData cardData = SingletonMonoBehaviour<TempData>.instance.liveTemp._unitCardData[0];
 		// キャラクターのテクスチャを取得
 		Texture2D charaTexture = (Texture2D)SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(string.Format(CHARA_IMAGE_NAME, cardData.GetCharaId(), cardData.GetPose()), true, false);
 		// テクスチャの設定
@@ -68,7 +67,7 @@ public class LiveResultEvaluationChara : MonoBehaviour
 		// ローカルポジションを取得
 		Vector3 localPosition = _charaTexture.transform.localPosition;
 		// 位置設定のマスターデータを取得
-		MasterCardImagePosition masterCardImagePosition = SingletonMonoBehaviour<Comm.MasterDataManager>.instance.masterCardImagePosition;
+		MasterCardImagePosition masterCardImagePosition = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardImagePosition;
 		// 現在のカードの位置設定情報を取得
 		MasterCardImagePosition.CardImagePosition cardPosition = masterCardImagePosition.Get((int)cardData.GetCardId());
 		// カードの位置情報が見つかった場合は位置情報設定

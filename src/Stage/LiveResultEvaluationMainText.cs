@@ -1,5 +1,4 @@
 using UnityEngine;
-using WebAPI;
 
 namespace Stage
 {
@@ -158,51 +157,51 @@ public class LiveResultEvaluationMainText : MonoBehaviour
 	public void SetTextObject(MelvefenPlayer mainMotionPlayer)
 	{
 		// ライブ終了後のデータを取得
-		WorkLiveDetailData.LiveDetailData liveData = SingletonMonoBehaviour<Comm.WorkDataManager>.instance.liveDetailData.dicitionary[(int)SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._liveDetailId];
+		WorkLiveDetailData.LiveDetailData liveData = SingletonMonoBehaviour<WorkDataManager>.instance.liveDetailData.dicitionary[(int)SingletonMonoBehaviour<TempData>.instance.liveTemp._liveDetailId];
 		// 現在のユーザーデータを取得
-		WorkUserData.UserData userData = SingletonMonoBehaviour<Comm.WorkDataManager>.instance.userData.userData;
+		WorkUserData.UserData userData = SingletonMonoBehaviour<WorkDataManager>.instance.userData.userData;
 
 		// 評価文言のFlTextを取得
 		MELVEFEN.Main.FlText perfectText = mainMotionPlayer.GetText(TXT_PERFECT);
 		// 評価文言アニメーション用のクラスを追加
 		this._perfectText = perfectText.GameObject.AddComponent<LiveResultTextFixedTimeAnime>();
 		// 評価文言アニメーションの初期化を行う
-		this.InitializeText(this._perfectText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._perfect, perfectText, this.FinishEvaluationTextAnimation);
+		this.InitializeText(this._perfectText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._perfect, perfectText, this.FinishEvaluationTextAnimation);
 
 		// 評価文言のFlTextを取得
 		MELVEFEN.Main.FlText greatText = mainMotionPlayer.GetText(TXT_GREAT);
 		// 評価文言アニメーション用のクラスを追加
 		this._greatText = greatText.GameObject.AddComponent<LiveResultTextFixedTimeAnime>();
 		// 評価文言アニメーションの初期化を行う
-		this.InitializeText(this._greatText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._great, greatText, this.FinishEvaluationTextAnimation);
+		this.InitializeText(this._greatText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._great, greatText, this.FinishEvaluationTextAnimation);
 
 		// 評価文言のFlTextを取得
 		MELVEFEN.Main.FlText niceText = mainMotionPlayer.GetText(TXT_NICE);
 		// 評価文言アニメーション用のクラスを追加
 		this._niceText = niceText.GameObject.AddComponent<LiveResultTextFixedTimeAnime>();
 		// 評価文言アニメーションの初期化を行う
-		this.InitializeText(this._niceText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._nice, niceText, this.FinishEvaluationTextAnimation);
+		this.InitializeText(this._niceText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._nice, niceText, this.FinishEvaluationTextAnimation);
 
 		// 評価文言のFlTextを取得
 		MELVEFEN.Main.FlText badText = mainMotionPlayer.GetText(TXT_BAD);
 		// 評価文言アニメーション用のクラスを追加
 		this._badText = badText.GameObject.AddComponent<LiveResultTextFixedTimeAnime>();
 		// 評価文言アニメーションの初期化を行う
-		this.InitializeText(this._badText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._bad, badText, this.FinishEvaluationTextAnimation);
+		this.InitializeText(this._badText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._bad, badText, this.FinishEvaluationTextAnimation);
 
 		// 評価文言のFlTextを取得
 		MELVEFEN.Main.FlText missText = mainMotionPlayer.GetText(TXT_MISS);
 		// 評価文言アニメーション用のクラスを追加
 		this._missText = missText.GameObject.AddComponent<LiveResultTextFixedTimeAnime>();
 		// 評価文言アニメーションの初期化を行う
-		this.InitializeText(this._missText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._miss, missText, this.FinishEvaluationTextAnimation);
+		this.InitializeText(this._missText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._miss, missText, this.FinishEvaluationTextAnimation);
 
 		// スコアのテキスト部分のFlTextを取得
 		MELVEFEN.Main.FlText scoreText = mainMotionPlayer.GetText(TXT_SCORE);
 		// スコア文言アニメーション用のクラスを追加
 		this._scoreText = scoreText.GameObject.AddComponent<LiveResultTextFixedTimeAnime>();
 		// 評価文言アニメーションの初期化を行う
-		this.InitializeText(this._scoreText, SCORE_MAX_LENGTH, (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._score, scoreText, this.FinishScoreAnimation);
+		this.InitializeText(this._scoreText, SCORE_MAX_LENGTH, (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._score, scoreText, this.FinishScoreAnimation);
 
 		// メドレーの場合
 		if (this._animeType == LiveResultEvaluationMain.eAnimeType.Medley && this._isEncore == false)
@@ -212,10 +211,10 @@ public class LiveResultEvaluationMainText : MonoBehaviour
 			// 評価文言アニメーション用のクラスを追加
 			this._comboText = maxCombo.GameObject.AddComponent<LiveResultTextFixedTimeAnime>();
 			// MaxCombo(全楽曲通してのMaxCombo値)を取得
-			this.InitializeText(this._comboText, COMBO_MAX_LENGTH, (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._medleyMaxCombo, maxCombo, FinishTextAnimation);
+			this.InitializeText(this._comboText, COMBO_MAX_LENGTH, (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._medleyMaxCombo, maxCombo, FinishTextAnimation);
 
 			// 「はこゆれLvポイント(小数点以上の部分)に表示させるメドレー全曲をめぐって獲得したはこゆれLvポイントを四捨五入した値
-			int liveHakoyureLvPoint = (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._hakoyure;
+			int liveHakoyureLvPoint = (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._hakoyure;
 
 			// 「はこゆれLvポイント(小数点以上の部分)」に表示させる値を取得
 			int hakoyureLvPointBeforeDecimal = liveHakoyureLvPoint / 10;
@@ -255,10 +254,10 @@ public class LiveResultEvaluationMainText : MonoBehaviour
 			// 評価文言アニメーション用のクラスを追加
 			this._comboText = combo.GameObject.AddComponent<LiveResultTextFixedTimeAnime>();
 			// 評価文言アニメーションの初期化をおこなう
-			this.InitializeText(this._comboText, COMBO_MAX_LENGTH, (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._combo, combo, this.FinishTextAnimation);
+			this.InitializeText(this._comboText, COMBO_MAX_LENGTH, (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._combo, combo, this.FinishTextAnimation);
 			// パーティでは今回獲得したPrp・所持しているTotalPrpを表示
 			// リザルト結果から隠されたデータがきているので複合化してPrpの値を取得する
-			int prpCalc = (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveResultTemp._livePrp;
+			int prpCalc = (int)SingletonMonoBehaviour<TempData>.instance.liveResultTemp._livePrp;
 
 			// パーティの結果のPrpの数を取得
 			MELVEFEN.Main.FlText prp = mainMotionPlayer.GetText(TXT_PRP);
@@ -282,15 +281,15 @@ public class LiveResultEvaluationMainText : MonoBehaviour
 			// 評価文言アニメーション用のクラスを追加
 			this._comboText = combo.GameObject.AddComponent<LiveResultTextFixedTimeAnime>();
 			// 評価文言アニメーションの初期化をおこなう
-			this.InitializeText(this._comboText, COMBO_MAX_LENGTH, (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._combo, combo, this.FinishTextAnimation);
+			this.InitializeText(this._comboText, COMBO_MAX_LENGTH, (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._combo, combo, this.FinishTextAnimation);
 			
 			// ハイスコアの値を取得
-			if(SingletonMonoBehaviour<Comm.WorkDataManager>.instance.tourUserData != null)
+			if(SingletonMonoBehaviour<WorkDataManager>.instance.tourUserData != null)
 			{
 				// はこゆれのIDを取得
-				int tourEventId = (int)SingletonMonoBehaviour<Comm.WorkDataManager>.instance.tourUserData.tourUserData.eventId;
+				int tourEventId = (int)SingletonMonoBehaviour<WorkDataManager>.instance.tourUserData.tourUserData.eventId;
 				// はこゆれのマスターデータを取得
-				MasterTourData.TourData masterTourData = SingletonMonoBehaviour<Comm.MasterDataManager>.instance.masterTourData.Get(tourEventId);
+				MasterTourData.TourData masterTourData = SingletonMonoBehaviour<MasterDataManager>.instance.masterTourData.Get(tourEventId);
 				// ハイスコア
 				MELVEFEN.Main.FlText highScore = mainMotionPlayer.GetText(TXT_HIGH_SCORE);
 				// When tourUserData is null, _highScoreText stays null in Tour mode.
@@ -315,7 +314,7 @@ public class LiveResultEvaluationMainText : MonoBehaviour
 			// 評価文言アニメーション用のクラスを追加
 			this._prpText = prp.GameObject.AddComponent<LiveResultTextFixedTimeAnime>();
 			// 評価文言アニメーションの初期化をおこなう
-			this.InitializeText(this._prpText, PRP_MAX_LENGTH, (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveResultTemp._livePrp, prp, this.FinishPrpAnimation);
+			this.InitializeText(this._prpText, PRP_MAX_LENGTH, (int)SingletonMonoBehaviour<TempData>.instance.liveResultTemp._livePrp, prp, this.FinishPrpAnimation);
 
 			// 所持しているTotalPrp
 			MELVEFEN.Main.FlText totalPrp = mainMotionPlayer.GetText(TXT_TOTAL_PRP);
@@ -331,7 +330,7 @@ public class LiveResultEvaluationMainText : MonoBehaviour
 			// 評価文言アニメーション用のクラスを追加
 			this._comboText = combo.GameObject.AddComponent<LiveResultTextFixedTimeAnime>();
 			// 評価文言アニメーションの初期化をおこなう
-			this.InitializeText(this._comboText, COMBO_MAX_LENGTH, (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._combo, combo, this.FinishTextAnimation);
+			this.InitializeText(this._comboText, COMBO_MAX_LENGTH, (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._combo, combo, this.FinishTextAnimation);
 			
 			// ハイスコアのテキスト部分のFlTextを取得
 			MELVEFEN.Main.FlText highScore = mainMotionPlayer.GetText(TXT_HIGH_SCORE);
@@ -341,7 +340,7 @@ public class LiveResultEvaluationMainText : MonoBehaviour
 			this.InitializeText(this._highScoreText, SCORE_MAX_LENGTH, (int)liveData.highScore, highScore, this.FinishScoreAnimation);
 
 			// リザルト結果から隠されたデータがきているので複合化してPrpの値を取得する
-			int prpCalc = (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveResultTemp._livePrp;
+			int prpCalc = (int)SingletonMonoBehaviour<TempData>.instance.liveResultTemp._livePrp;
 
 			// Prpのテキスト部分のFlTextを取得
 			MELVEFEN.Main.FlText prp = mainMotionPlayer.GetText(TXT_PRP);

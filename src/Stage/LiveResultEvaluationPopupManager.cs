@@ -1,6 +1,4 @@
-using ColorDefine;
-using CommonDefine;
-using SoundDefine;
+using static Stage.SoundDefine;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Params;
 
 //リザルトの評価チュートリアル
 //※セットポジションはLiveResultSceneManaged側の共通チュートリアル用のフォルダ内

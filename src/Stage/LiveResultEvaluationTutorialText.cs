@@ -86,49 +86,49 @@ public class LiveResultEvaluationTutorialText : MonoBehaviour
 		// 評価文言アニメーション用のクラスを追加
 		this._perfectText = perfectText.GameObject.AddComponent<LiveResultTextFixedTimeAnime>();
 		// 評価文言アニメーションの初期化を行う
-		this.InitializeText(this._perfectText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._perfect, perfectText, this.FinishEvaluationTextAnimation);
+		this.InitializeText(this._perfectText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._perfect, perfectText, this.FinishEvaluationTextAnimation);
 
 		// 評価文言のFlTextを取得
 		MELVEFEN.Main.FlText greatText = mainMotionPlayer.GetText(TXT_GREAT);
 		// 評価文言アニメーション用のクラスを追加
 		this._greatText = greatText.GameObject.AddComponent<LiveResultTextFixedTimeAnime>();
 		// 評価文言アニメーションの初期化を行う
-		this.InitializeText(this._greatText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._great, greatText, this.FinishEvaluationTextAnimation);
+		this.InitializeText(this._greatText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._great, greatText, this.FinishEvaluationTextAnimation);
 
 		// 評価文言のFlTextを取得
 		MELVEFEN.Main.FlText niceText = mainMotionPlayer.GetText(TXT_NICE);
 		// 評価文言アニメーション用のクラスを追加
 		this._niceText = niceText.GameObject.AddComponent<LiveResultTextFixedTimeAnime>();
 		// 評価文言アニメーションの初期化を行う
-		this.InitializeText(this._niceText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._nice, niceText, this.FinishEvaluationTextAnimation);
+		this.InitializeText(this._niceText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._nice, niceText, this.FinishEvaluationTextAnimation);
 
 		// 評価文言のFlTextを取得
 		MELVEFEN.Main.FlText badText = mainMotionPlayer.GetText(TXT_BAD);
 		// 評価文言アニメーション用のクラスを追加
 		this._badText = badText.GameObject.AddComponent<LiveResultTextFixedTimeAnime>();
 		// 評価文言アニメーションの初期化を行う
-		this.InitializeText(this._badText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._bad, badText, this.FinishEvaluationTextAnimation);
+		this.InitializeText(this._badText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._bad, badText, this.FinishEvaluationTextAnimation);
 
 		// 評価文言のFlTextを取得
 		MELVEFEN.Main.FlText missText = mainMotionPlayer.GetText(TXT_MISS);
 		// 評価文言アニメーション用のクラスを追加
 		this._missText = missText.GameObject.AddComponent<LiveResultTextFixedTimeAnime>();
 		// 評価文言アニメーションの初期化を行う
-		this.InitializeText(this._missText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._miss, missText, this.FinishEvaluationTextAnimation);
+		this.InitializeText(this._missText, EVALUATION_MAX_LENGTH, (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._miss, missText, this.FinishEvaluationTextAnimation);
 
 		// コンボ数のテキスト部分のFlTextを取得
 		MELVEFEN.Main.FlText combo = mainMotionPlayer.GetText(TXT_COMBO);
 		// 評価文言アニメーション用のクラスを追加
 		this._comboText = combo.GameObject.AddComponent<LiveResultTextFixedTimeAnime>();
 		// 評価文言アニメーションの初期化をおこなう
-		this.InitializeText(this._comboText, COMBO_MAX_LENGTH, (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._combo, combo, this.FinishEvaluationTextAnimation);
+		this.InitializeText(this._comboText, COMBO_MAX_LENGTH, (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._combo, combo, this.FinishEvaluationTextAnimation);
 
 		// スコアのテキスト部分のFlTextを取得
 		MELVEFEN.Main.FlText scoreText = mainMotionPlayer.GetText(TXT_SCORE);
 		// スコア文言アニメーション用のクラスを追加
 		this._scoreText = scoreText.GameObject.AddComponent<LiveResultTextFixedTimeAnime>();
 		// 評価文言アニメーションの初期化を行う
-		this.InitializeText(this._scoreText, SCORE_MAX_LENGTH, (int)SingletonMonoBehaviour<Comm.TempData>.instance.liveTemp._score, scoreText, this.FinishEvaluationTextAnimation);
+		this.InitializeText(this._scoreText, SCORE_MAX_LENGTH, (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._score, scoreText, this.FinishEvaluationTextAnimation);
 	}
 
 	/// <summary>

@@ -1,4 +1,3 @@
-using CommonDefine;
 using UnityEngine;
 
 namespace Stage

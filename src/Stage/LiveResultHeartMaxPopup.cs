@@ -1,5 +1,3 @@
-using CommonDefine;
-using SoundDefine;
 using UnityEngine;
 
 namespace Stage

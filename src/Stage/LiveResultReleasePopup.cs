@@ -1,11 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DorreTo.Audio;
-using DorreTo.ResourceManagement;
 using CodeStage.AntiCheat.ObscuredTypes;
-using SpicaEnum;
-using UI;
 
 namespace Stage
 {

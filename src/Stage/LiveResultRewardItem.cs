@@ -1,7 +1,4 @@
 using UnityEngine;
-using DorreTo.Audio;
-using DorreTo.ResourceManagement;
-using SpicaEnum;
 
 namespace Stage
 {

@@ -1,5 +1,4 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using StageSceneDefine;
 using System.Collections.Generic;
 
 namespace Stage

@@ -1,9 +1,8 @@
 using UnityEngine;
 using System.Collections;
-using MELVEFEN.Utility;
 using MELVEFEN.Main;
 using System.Collections.Generic;
-using SoundDefine;
+using static Stage.SoundDefine;
 
 namespace Stage
 {

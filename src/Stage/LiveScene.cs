@@ -1,5 +1,5 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using Cute.Toolbox;
+using static Cute.Toolbox;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Cute;
-using Deresute;
-using Deresute.FileManage;
 using UnityEngine;
 
 namespace Stage {

@@ -2,9 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Live;
-using Message;
-using LocalData;
+using static Stage.LocalData;
 
 #pragma warning disable 1591
 namespace Stage

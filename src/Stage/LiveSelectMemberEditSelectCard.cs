@@ -4,10 +4,10 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Cute;
-using Cute.Toolbox;
 
 namespace Stage
 {
+    using static Cute.Toolbox;
     public class LiveSelectMemberEditSelectCard : LiveSelectViewBase
     {
         /// <summary>

@@ -1,6 +1,5 @@
 namespace Stage
 {
-	using Stage.Live.Common;
 	using System;
 	using System.Collections.Generic;
 	using UnityEngine;

@@ -1,8 +1,8 @@
+using Cute;
 namespace Stage
 {
 	using CodeStage.AntiCheat.ObscuredTypes;
-	using Cute;
-	using Cute.Toolbox;
+	using static Cute.Toolbox;
 	using System;
 	using System.Collections;
 	using UnityEngine;

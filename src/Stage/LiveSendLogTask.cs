@@ -1,5 +1,4 @@
 using UnityEngine;
-using Cute.Audio;
 using CodeStage.AntiCheat.ObscuredTypes;
 using LitJson;
 

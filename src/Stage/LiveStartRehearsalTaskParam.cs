@@ -1,5 +1,4 @@
 using LitJson;
-using Network;
 using Cute;
 
 namespace Stage

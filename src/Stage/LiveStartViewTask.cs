@@ -1,6 +1,5 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using LitJson;
-using Network;
 
 namespace Stage
 {

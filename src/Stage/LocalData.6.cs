@@ -1,6 +1,5 @@
 using UnityEngine;
 using Cute;
-using Cute.Toolbox;
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -8,6 +7,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace Stage
 {
+    using static Cute.Toolbox;
     // LocalData
     public partial class LocalData : SingletonMonoBehaviour<LocalData>
     {

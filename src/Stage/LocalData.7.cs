@@ -5,11 +5,11 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 using Cute;
-using Cute.Toolbox;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace Stage
 {
+    using static Cute.Toolbox;
     public partial class LocalData : SingletonMonoBehaviour<LocalData>
     {
         public partial class CustomTitleCallSaveData

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Cute.Toolbox;
+using static Cute.Toolbox;
 
 namespace Stage
 {

@@ -1,10 +1,10 @@
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Cute;
-using SavedataManager = Cute.Toolbox.SavedataManager;
 
     namespace Stage
     {
+        using static Cute.Toolbox;
         public partial class LocalData : SingletonMonoBehaviour<LocalData>
         {
             public partial class MemberSortOrderData

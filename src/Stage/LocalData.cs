@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 
-using Cute.Toolbox;
+using static Cute.Toolbox;
 
 using CodeStage.AntiCheat.ObscuredTypes;
 

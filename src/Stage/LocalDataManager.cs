@@ -4,7 +4,6 @@ using System.Text;
 
 using Cute;
 
-using Cute.Toolbox;
 
 using Sqlite3Plugin;
 

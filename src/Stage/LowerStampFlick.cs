@@ -2,7 +2,6 @@ namespace Stage
 {
 using System;
 using UnityEngine;
-using Message;
 
 public class LowerStampFlick : MonoBehaviour {
 	private StampEditList _stampEditList;

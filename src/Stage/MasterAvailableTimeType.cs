@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Master;
 using System;
 using System.Xml.Serialization;
 using System.Xml.Schema;

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GameDefine;
+using static Stage.GameDefine;
 using CodeStage.AntiCheat.ObscuredTypes;
-using LiveDefine;
+using static Stage.LiveDefine;
 
 namespace Stage
 {

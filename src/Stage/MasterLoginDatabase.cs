@@ -1,4 +1,3 @@
-using Master;
 using Sqlite3Plugin;
 
 namespace Stage

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using GameDefine;
-using Master;
 
 namespace Stage
 {

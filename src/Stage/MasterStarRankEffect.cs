@@ -1,8 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using GameDefine;
-using Master;
+using static Stage.GameDefine;
 
 namespace Stage
 {

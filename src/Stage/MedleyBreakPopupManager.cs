@@ -2,10 +2,10 @@ using System;
 using System.Collections;
 using Cute;
 using UnityEngine;
-using Cute.Toolbox;
 
 namespace Stage
 {
+	using static Cute.Toolbox;
 	/// <summary>
 	/// Owns the pop-ups for the medley break screen. Break confirm, life heal and encore difficulty
 	/// share one titled Popup as children 0, 1 and 3. Life max uses its own untitled Popup with

@@ -1,7 +1,6 @@
 using UnityEngine;
 using LitJson;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Network;
 
 namespace Stage
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using XUtil;
 using System;
 
 namespace Stage

@@ -539,7 +539,7 @@ namespace Stage
 					eventDelegate.parameters[1] = new EventDelegate.Parameter(minRank);
 					eventDelegate.parameters[2] = new EventDelegate.Parameter(maxRank);
 
-					Stage.StageButton2D stageButton = obj.GetComponent<Stage.StageButton2D>();
+					StageButton2D stageButton = obj.GetComponent<StageButton2D>();
 					stageButton.onClick.Add(eventDelegate);
 					this._IndexButtonDictionary.Add(buttonCount, stageButton);
 
@@ -569,7 +569,7 @@ namespace Stage
 			lastEventDelegate.parameters[1] = new EventDelegate.Parameter(lastRank + 1);
 			lastEventDelegate.parameters[2] = new EventDelegate.Parameter(MAX_RANKING_NUM);
 
-			Stage.StageButton2D lastStageButton = lastObj.GetComponent<Stage.StageButton2D>();
+			StageButton2D lastStageButton = lastObj.GetComponent<StageButton2D>();
 			lastStageButton.onClick.Add(lastEventDelegate);
 			this._IndexButtonDictionary.Add(buttonCount, lastStageButton);
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using XUtil;
 using System.Collections.Generic;
 
 namespace Stage

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using FlyingWormConsole3.LiveReplacement;
-using SerializableObjects;
 using LitJson;
 
 namespace Stage

@@ -1,7 +1,5 @@
 namespace Stage
 {
-    using LibDownload;
-    using Master;
     using UnityEngine;
 
     /// <summary>

@@ -1,6 +1,5 @@
 namespace Stage
 {
-    using LibDownload;
     using UnityEngine;
 
     /// <summary>

@@ -3,11 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Cute;
-using Cute.Toolbox;
 
 
 namespace Stage
 {
+	using static Cute.Toolbox;
 	/// <summary>
 	/// Screen for raising a base card's level and skill, in two modes: feeding other cards ("Idol")
 	/// or feeding trainer items ("Trainer"). _trainingState decides which sub view is active and

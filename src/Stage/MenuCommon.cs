@@ -1,6 +1,4 @@
 using UnityEngine;
-using CallbackDefineProjectTour;
-using WebAPIRequest;
 
 namespace Stage
 {

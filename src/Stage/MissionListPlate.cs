@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TextDefine;
+using static Stage.TextDefine;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace Stage

@@ -1,7 +1,4 @@
 using UnityEngine;
-using GameDefine;
-using MissionDefine;
-using TextDefine;
 
 namespace Stage
 {

@@ -2,12 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
-using NS_StageSceneDefine;
-using DataEnum;
-using Define;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Cute;
-using Constant;
 using System.Linq;
 
 namespace Stage

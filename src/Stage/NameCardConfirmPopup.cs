@@ -1,5 +1,5 @@
 using UnityEngine;
-using CardParameter = TempData.NameCardListTempData;
+using CardParameter = Stage.TempData.NameCardListTempData;
 
 namespace Stage
 {

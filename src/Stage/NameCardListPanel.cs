@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Cute;
-using TextDefine = StageSceneDefine.TextDefine;
+using TextDefine = Stage.TextDefine;
 
 namespace Stage
 {

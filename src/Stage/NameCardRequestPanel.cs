@@ -5,10 +5,10 @@ using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System;
 using Cute;
-using Cute.Toolbox;
 
 namespace Stage
 {
+	using static Cute.Toolbox;
 	/// <summary>
 	/// Screen listing incoming profile-card swap requests; accepts or declines one or many,
 	/// previews a requester's card and shows server results. Singletons are fetched in Start, so

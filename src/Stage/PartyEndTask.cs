@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using LitJson;
-using Cute.Toolbox;
+using static Cute.Toolbox;
 
 namespace Stage
 {

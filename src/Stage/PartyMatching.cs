@@ -3,12 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Cute;
-using Cute.Toolbox;
 using LitJson;
-using TempDataLiveTempData = TempData.LiveTempData;
 
 namespace Stage
 {
+	using static Cute.Toolbox;
 	/// <summary>ライブ開始前の準備の処理。</summary>
 	public class PartyMatching : ViewBase
 	{

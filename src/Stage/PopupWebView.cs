@@ -2,11 +2,11 @@ using System;
 using UnityEngine;
 
 using Cute;
-using Cute.Toolbox;
 
 
 namespace Stage
 {
+    using static Cute.Toolbox;
     /// <summary>
     /// Singleton-style popup that lays out the native web view over an NGUI popup and opens the URL
     /// only once the popup has finished opening.

@@ -1,13 +1,13 @@
 using UnityEngine;
 using System.Collections;
-using StageSceneDefine;
+using static Stage.StageSceneDefine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System.Collections.Generic;
 using Cute;
-using Cute.Toolbox;
 
 namespace Stage
 {
+    using static Cute.Toolbox;
     public class Profile : ViewBaseWithInOut
     {
 

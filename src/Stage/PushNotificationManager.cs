@@ -1,5 +1,4 @@
 using UnityEngine;
-using Header.Consts;
 
 namespace Stage
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using Cute;
-using Cute.Anim;
 using Cute.Utility;
-using DeviceKit;
 using UnityEngine;
 
 namespace Stage

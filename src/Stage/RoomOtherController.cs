@@ -1,12 +1,12 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using Cute;
-using Cute.Toolbox;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Stage
 {
+	using static Cute.Toolbox;
 	/// <summary>
 	/// Controller for the view of another player's room. It keeps a single instance through the
 	/// base class, runs a state machine each frame and handles the server calls for loading,

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Jig;
 using System.Collections.Generic;
 
 namespace Stage

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Network;
-using MasterDataTable;
 
 
 namespace Stage

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using FlatBuffers;
-using TALVORA.Http;
-using TALVORA.Mst;
 
 
 namespace Stage

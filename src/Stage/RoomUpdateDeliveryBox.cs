@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 
-using FarmData;
-using MasterAnimeData;
 
 namespace Stage
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using FarmData;
-using MasterAnimeData;
 
 namespace Stage
 {

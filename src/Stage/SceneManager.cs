@@ -6,12 +6,12 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 using Story;
 using Cute;
-using Cute.Toolbox;
 using CaptureAndSaveLib;
 
 
 namespace Stage
 {
+	using static Cute.Toolbox;
 	public class SceneManager : SingletonMonoBehaviour<SceneManager>
 	{
 		public enum eInfoType

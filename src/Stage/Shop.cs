@@ -1,10 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Cute;
-using Cute.Toolbox;
 
 namespace Stage
 {
+	using static Cute.Toolbox;
 	public class Shop : ViewBaseWithInOut
 	{
 		private const StaticText.TextId NAVICHARA_COMMENT = StaticText.TextId.Shop0066;

@@ -2,7 +2,6 @@ namespace Stage
 {
 using System;
 using UnityEngine;
-using Message;
 
 public class ShopPopupUseItem : MonoBehaviour {
 	[SerializeField] private ItemList _itemList;

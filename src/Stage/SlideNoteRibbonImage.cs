@@ -1,9 +1,7 @@
 namespace Stage
 {
-	using Live;
-	using Nora;
 	using UnityEngine;
-	using WorkLiveData;
+	using static WorkLiveData;
 
 	/// <summary>
 	/// SlideNoteRibbonクラス

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Jig;
-using Jig.MyUnityWWW;
 
 
 namespace Stage

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Jig;
-using Jig.MyUnityWWW;
 
 
 namespace Stage

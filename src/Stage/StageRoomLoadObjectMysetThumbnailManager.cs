@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Jig;
-using Jig.MyUnityWWW;
-using HatsuneMiku;
 
 
 namespace Stage

@@ -6,10 +6,10 @@ using System.IO;
 using System.Text.RegularExpressions;
 using MELVEFEN.Main.Utility;
 using Cute;
-using Cute.Toolbox;
 
 namespace Stage
 {
+	using static Cute.Toolbox;
 	public class StageUtil
 	{
         //================================================================================

@@ -1,7 +1,6 @@
 namespace Stage
 {
 using UnityEngine;
-using Message;
 
 public class StampDefaultPopup : MonoBehaviour {
 	/// <summary>

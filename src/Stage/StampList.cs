@@ -4,9 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Message;
-using WorkUserData;
-using GameGlobalConstant;
+using static WorkUserData;
 
 public class StampList : ViewBase {
 	public delegate void CallbackIndexFunc(int index);

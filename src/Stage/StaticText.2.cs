@@ -6,14 +6,14 @@ namespace Stage {
 	/// Container for fixed interface strings; it holds no state and only nests the language tables,
 	/// so screens reach texts as StaticText.JP.Name.
 	/// </summary>
-	public class StaticText
+	public partial class StaticText
 	{
 		/// <summary>
 		/// Japanese text table. Every entry is a compile-time const, so each value is copied into
 		/// the code that reads it at build time; changing a text means rebuilding every assembly
 		/// that uses it.
 		/// </summary>
-		public class JP
+		public partial class JP
 		{
 			//----------------
 			// アルバム

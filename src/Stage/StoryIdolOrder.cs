@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Wizard.Story;
-using Wizard.Scenario;
 
 namespace Stage
 {

@@ -1,4 +1,3 @@
-using Live.UIParts;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 

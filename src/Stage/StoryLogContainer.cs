@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Story;
-using StoryDefine;
 
 namespace Stage
 {

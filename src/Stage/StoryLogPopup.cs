@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Master;
 using Story;
-using StoryDefine;
 
 namespace Stage
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using StoryDefine;
 using Story;
 
 namespace Stage

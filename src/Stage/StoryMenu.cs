@@ -1,6 +1,5 @@
 using UnityEngine;
 using Story;
-using Master;
 
 namespace Stage
 {

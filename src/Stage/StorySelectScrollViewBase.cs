@@ -1,12 +1,8 @@
 using UnityEngine;
-using ValraLix;
-using ValraLix.Net.API;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using ValraLix.Audio;
 using CodeStage.AntiCheat.ObscuredTypes;
-using CommonLiveData;
 
 namespace Stage
 {

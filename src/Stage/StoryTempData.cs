@@ -1,6 +1,5 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using System.Collections.Generic;
-using StageSceneDefine;
 
 namespace Stage
 {

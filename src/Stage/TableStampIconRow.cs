@@ -1,7 +1,6 @@
 namespace Stage
 {
 using UnityEngine;
-using Message;
 
 /// <summary>
 /// Holds the row number assigned by StampList when the row is filled, so it changes as rows are

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using StageSceneDefine;
 
 namespace Stage
 {

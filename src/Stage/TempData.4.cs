@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Stage.ScreenMemberPotential;
-using StorageTransfer;
 using UnityEngine;
 
 namespace Stage

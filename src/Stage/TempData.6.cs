@@ -1004,19 +1004,6 @@ namespace Stage
 		/// </summary>
 		public partial class ProducerFanRankingTempData
 		{
-			public struct RankingInfo
-			{
-				public ObscuredInt userId;				//投稿者id
-				public ObscuredString userName;			//投稿者名
-				public ObscuredInt userRank;			//称号
-				public ObscuredInt producerLv;			//プロデューサーレベル
-				public ObscuredInt ranking;				//投稿者ランキング
-				public ObscuredInt score;				//スコア
-				public WorkCardData.CardData cardData;	//使用アイコン
-				public ObscuredInt emblemId;			//投稿者エンブレムID
-				public ObscuredInt emblemRank;			//投稿者エンブレムランク
-			}
-
 			private ProducerFanRanking.eProducerRankingType _saveRankingType;			//ランキングの種別
 			
 			/// <summary>

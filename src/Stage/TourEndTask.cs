@@ -4,10 +4,10 @@ using System.Collections.Generic;
 using LitJson;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Cute;
-using Cute.Toolbox;
 
 namespace Stage
 {
+    using static Cute.Toolbox;
     /// <summary>
     /// Sends one tour stage's play result and applies the reply to work, temp and local data. Parse
     /// returns the base result unchanged; every state update below runs only when that result is 1.

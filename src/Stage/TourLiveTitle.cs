@@ -1,10 +1,7 @@
 namespace Stage
 {
-	using Live;
-	using Nora;
 	using UnityEngine;
-	using WorkLiveData;
-	using WorkTourLiveStatus;
+	using static WorkLiveData;
 
 	/// <summary>
 	/// ツアーのタイトル表示

@@ -200,6 +200,11 @@ namespace Stage
 		/// </summary>
 		public enum eTutorialStep
 		{
+			/// <summary>
+			/// A player who has not started the game: the saved step of a fresh install (a missing
+			/// key reads as 0), so it shares its value with Rule, the first step.
+			/// </summary>
+			New = 0,
 			/// <summary>はじめに</summary>
 			Rule = 0,
 			/// <summary>オープニング</summary>

@@ -1,10 +1,10 @@
 using System.Collections;
 using Cute;
-using Cute.Toolbox;
 using UnityEngine;
 
 namespace Stage
 {
+	using static Cute.Toolbox;
 	/// <summary>
 	/// チュートリアルIdol選択.
 	/// </summary>

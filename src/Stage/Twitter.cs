@@ -2,7 +2,6 @@ using System.Collections;
 using System.IO;
 using UnityEngine;
 using System.Security.Cryptography;
-using Define;
 
 namespace Stage
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Net;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace Stage
