@@ -53,6 +53,7 @@ namespace Cute
             Level_2,
             Level_3,
             Level_4,
+            Level_0,
         }
 
         public enum AssetQualityLevel
@@ -61,6 +62,7 @@ namespace Cute
             Level_1 = 1,
             Level_2 = 2,
             Max,
+            High,
         }
 
         public enum SoundQualityLevel
@@ -69,6 +71,8 @@ namespace Cute
             Level_1 = 1,
             Level_2 = 2,
             Max,
+            High,
+            TwoD,
         }
 
         public enum MovieQualityLevel
@@ -83,6 +87,7 @@ namespace Cute
         {
             Level_1 = 0,
             Level_2,
+            Undefined,
         }
 
         public enum GameQualityLevel

@@ -38,6 +38,7 @@ namespace Stage
 			Max,
 			/// <summary>No type filter: GetActiveList skips its filter when the type is 0.</summary>
 			NONE = 0,
+			Element = 4,
 		}
 		#endregion
 	}

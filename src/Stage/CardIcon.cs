@@ -106,6 +106,8 @@ namespace Stage
             EVENT_BOTTOM_S,
             LEADER_BOTTOM_S,
             SUPPORTER_BOTTOM_S,
+            RIBBON_NORMAL,
+            OFF,
         }
 
         /// <summary> 初期icon種 </summary>

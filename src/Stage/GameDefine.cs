@@ -91,6 +91,9 @@ namespace Stage
 			ChangeElement_NextToLeader = 10,
 			ChangeElement_AllMember = 12,
 			ParamUp = 20,
+			Boost,
+			lv3,
+			lv6,
 		};
 		
 		public enum eLeaderSkillDisplay{
@@ -107,7 +110,13 @@ namespace Stage
 			/// All and Max come after Passion, so they never count as real attributes.
 			/// </summary>
 			All,
-			Max
+			Max,
+			SMILE,
+			ATTRIBUTE_MIX = All,
+			COOL = Cool,
+			ALL = All,
+			CUTE = Cute,
+			PASSION = Passion,
 		};
 
 		public enum eScoreRank
@@ -208,6 +217,7 @@ namespace Stage
 			Give_Present = 7,	// 採取地アイテム
 			Sc_Ticket = 8,		// 衣装生成券
 			Lottery_Ticket = 9,	// くじ引き券
+			CARD,
 		}
 
 		public enum eItemEffectType{
@@ -219,6 +229,8 @@ namespace Stage
 			Story_Open = 6,
 			Only_Today = 7,
 			Skill_Lv_Up2 = 8,	/* 狙い澄ましたSSレッスン券専用（総合レッスン用） */
+			Stamina_Plus_Absolute,
+			Stamina_Plus_Percent,
 		}
 		
 		public enum eSkillType{
@@ -270,7 +282,12 @@ namespace Stage
 
 			All_Round = 24,
 
-			Max
+			Max,
+			EventMember,
+			Easy_Combo_Nice,
+			Easy_Combo_Bad,
+			Combo_Heal,
+			Easy_Combo_Miss,
 		};
 
 		public const int NAVI_CARD_ID = 0;
@@ -289,6 +306,10 @@ namespace Stage
 			SRare,
 			SSRare,
 			Max,
+			R,
+			SR,
+			SSR,
+			UR,
 		};
 		
 		/// <summary>
@@ -333,6 +354,8 @@ namespace Stage
 		public enum eSkillTriggerType{
 			Hp = 1,
 			AttributeType = 2,
+			CenterMemberAttribute,
+			MemberAttribute,
 		};
 
 		/// <summary>

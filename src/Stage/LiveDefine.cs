@@ -275,6 +275,9 @@ namespace Stage
 			/// difficulties are added before Max.
 			/// </summary>
 			MV = 999,
+			HARD,
+			Invalid,
+			MASTER_PLUS = MasterPlus,
 		}
 
 		/// <summary>
@@ -307,6 +310,9 @@ namespace Stage
 			ReleaseCommuOnly = 4,
 			Debug = 8,
 			Close = 9,
+			ON_LIVE_START,
+			BY_STORY,
+			MemberPiece,
 		}
 
 		/// <summary>
@@ -420,6 +426,7 @@ namespace Stage
 			Close = 0,
 			Open,
 			Clear,
+			NONE,
 		}
 
 		/// <summary>
@@ -444,6 +451,8 @@ namespace Stage
 			Normal = 0,
 			MasterPlusOnly,
 			All,
+			HideMaster,
+			NoPlus,
 		}
 
 		/// <summary>

@@ -2162,6 +2162,7 @@ namespace Stage
 			Medley = 2,		// メドレー
 			Party = 3,		// 公演用
 			Tour = 4,		// ツアー用
+			None,
 		}
 
 		/// <summary>

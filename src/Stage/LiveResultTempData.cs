@@ -162,6 +162,8 @@ namespace Stage
                 Normal,	// 通常
                 PartyAll,		//パーティ共通
                 PartyPersonal,	//パーティ個別
+                Center,
+                Side,
             }
 
             /// <summary>
@@ -250,6 +252,9 @@ namespace Stage
                 Party,      // パーティーライブ
                 TourBreak,  // ツアー離脱
                 TourEnd,    // ツアーエリア完了
+                MEDLEY_1WINDOW_ATAPON,
+                MEDLEY_3WINDOW_ATAPON,
+                SKILL_UP,
             };
 
             /// <summary>

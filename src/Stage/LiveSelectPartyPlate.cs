@@ -63,7 +63,8 @@ namespace Stage
         public enum ePlateStatus
         {
             In,
-            Out
+            Out,
+            Active,
         }
 
         public const StaticText.TextId STATIC_TEXT_SUPPORT_MEMBER = StaticText.TextId.LiveSelect0011;

@@ -33,6 +33,10 @@ namespace Stage
 				Quality2D			= 1,
 				Quality3D_Light		= 2,
 				Quality3D			= 3,
+				Quality3D_Normal,
+				LOW,
+				Quality3D_Low,
+				Low = LOW,
 				
 				/// <summary>
 				/// Used as the load default when nothing is saved, so callers can tell "never set"

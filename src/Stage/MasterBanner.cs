@@ -97,6 +97,14 @@ namespace Stage {
 			/// Max
 			/// </summary>
 			Max = 13,
+			Normal,
+			FesEvent,
+			SerialEvent,
+			StoryEvent,
+			Live2DEvent,
+			GachaPuri,
+			PSSRGet,
+			BirthDay,
 		}
 
 		/// <summary>

@@ -35,6 +35,23 @@ namespace Stage
 
 			// 本来は無くていいが、ゲリラライブを引っかけるために一時的に準備しておく
 			LiveGuerrila        = 99999,
+			TRAINLING_SUCCESS,
+			TRAINLING_SUCCESS_EXTRA,
+			TRAINLING_DIFFICULT_SUCCESS,
+			LiveMember,
+			LiveMember_Recruit,
+			LiveMemberGuerrila,
+			LiveScore,
+			LivePerformance,
+			Gacha_Challenge,
+			Gacha_Halloween,
+			Gacha_Xmas,
+			ExchangeCoin,
+			Gacha_PickUp,
+			Gacha_Flash,
+			Gacha_Ten_Coin,
+			END = Max,
+			ALL = Max,
 		}
 		
 

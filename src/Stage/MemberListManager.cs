@@ -51,7 +51,9 @@ public class MemberListManager : MemberSingleton<MemberListManager>				//MonoBeh
 		EventEdit				= 9,
 		CardStorageList			= 10,
 		CardStorageEnterExitList= 11,
-        ProfileGuestSetting     = 12
+        ProfileGuestSetting     = 12,
+        PROFILE_GUEST_EDIT,
+        Train,
 	}
 
 	/// <summary>

@@ -105,6 +105,7 @@ namespace Stage
 			Perfect,
 
 			Max,	// 最後尾にしてください。
+			Yokoyari,
 		};
 	
 

@@ -48,6 +48,17 @@ namespace Stage
             AttributeAll,       //属性ALLの状態（ナンバリング用）
 
             Total,              //カウント用
+            ATTR_CUTE,
+            RARELITY_N,
+            ID_Krr,
+            ID_Kng,
+            ID_Trk,
+            ID_Hkt,
+            ID_All,
+            Category_Nml,
+            Category_Spc,
+            Category_Evt,
+            Category_All,
 		};
 	}
 }

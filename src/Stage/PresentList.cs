@@ -55,6 +55,7 @@ namespace Stage
 		{
 			GetPresent = 0,
 			LogPresent = 1,
+			PRESENT_BOX = GetPresent,
 		}
 		
 		private WorkPresentData _workPresentData;	//プレゼントデータ

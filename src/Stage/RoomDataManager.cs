@@ -40,6 +40,7 @@ namespace Stage {
 			ChangeAfter,			// 遷移してから処理した
 
 			Max = 3,
+			None,
 		}
 
 		/// <summary>

@@ -336,6 +336,9 @@ namespace Stage
 			/// Count of real directions (2), for sizing arrays and loops.
 			/// </summary>
 			Max,
+			RIGHT = Right,
+			LEFT = Left,
+			TYPE_00 = Right,
 		}
 
 		public enum eDepth
@@ -488,6 +491,7 @@ namespace Stage
 			Producer,				//!< プロデューサー.
 			Gift,					//!< アイドルからのプレゼント.
 			LevelUp,				//!< レベルアップ.
+			RoomLevel,
 		}
 
 		//!< エフェクトのID.

@@ -61,6 +61,8 @@ namespace Stage
 			None = 0,
 			ItemOver = 1,
 			Present = 2,
+			StorageFull,
+			DiscardedAccessory,
 		}
 
 		public struct DeliveryBoxParam

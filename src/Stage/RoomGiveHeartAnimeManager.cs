@@ -14,7 +14,8 @@ namespace Stage
       BeforeHalf,
       BeforeMax,
       AfterHalf,
-      AfterMax
+      AfterMax,
+      NONE = None,
     }
 
     private enum eState

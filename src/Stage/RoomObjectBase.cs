@@ -50,6 +50,7 @@ public abstract class RoomObjectBase : MonoBehaviour
       GivePresentStartWait,   // プレゼントもらう前の待機
       
       Max,
+      None,
   }
   //! Flag種類
   public enum eFlag

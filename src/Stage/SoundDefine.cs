@@ -275,7 +275,9 @@ namespace Stage {
             TourAreaSelect,
             Live_Select_Random_Jacket_1,
             Live_Select_Random_Jacket_2,
-            Max
+            Max,
+            Room_Sell_SE,
+            CANCEL,
         }
 
         /// <summary>
@@ -324,6 +326,14 @@ namespace Stage {
             CaravanDrop1,
             CaravanDrop2,
             Max,
+            Voice_SP_0001,
+            Voice_SP_0002,
+            Voice_SP_0006,
+            Voice_SP_0007,
+            STANDBY,
+            START_NORMAL,
+            END,
+            END_NORMAL,
             /// <summary>
             /// These two are counts, not cues. Enum members may share values, so Live_SkillCount
             /// equals Home_Comment3 (2) and Live_ClearCount equals Home_Comment2 (1). Passing

@@ -325,6 +325,10 @@ namespace Stage
 			/// GetViewData will silently treat it as None.
 			/// </summary>
 			Max = 2700,
+			Gacha,
+			Live,
+			Error,
+			none = None,
 		}
 
 		/// <summary>

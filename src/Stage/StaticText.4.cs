@@ -2248,6 +2248,12 @@ namespace Stage
 			System0118 = 2241,
 			System0119 = 2242,
 			System0120 = 2243,
+			STORY_BTN_AUTO_ON,
+			STORY_BTN_AUTO_OFF,
+			Room1829,
+			Room1802,
+			LiveSelect0167,
+			LiveSelect0166,
 		}
 	}
 }

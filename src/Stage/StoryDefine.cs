@@ -32,6 +32,9 @@ namespace Stage
 			ATAPON = 11,	// アタポンストーリー
 			MEDLEY,		// メドレーストーリー
 			TOUR,		// ツアーストーリー
+			DISPOSABLE,
+			MAIN,
+			EVENT_NORAML,
 		}
 
 		#region アタポンストーリー用
@@ -75,6 +78,7 @@ namespace Stage
 			OPEN,		// 再生可能
 			FINISH,		// 再生済み
 			INVALID,	// 未解放(現在は起こりえませんが設定しておきます)
+			LOCK,
 		}
 
 		/// <summary>

@@ -188,6 +188,9 @@ namespace Stage
                 multi_party,
                 commu_musicvideo,
                 tour,
+                debugLive,
+                medley_3,
+                medley_4,
             }
 
             /// <summary>
@@ -221,6 +224,10 @@ namespace Stage
                 SecondLive,
                 ThirdLive,
                 EncoreLive,
+                CharaStory,
+                medley_1,
+                medley_4,
+                END,
             }
 
             /// <summary>

@@ -297,7 +297,8 @@ namespace Stage
             public enum eLimitStatus
             {
                 List = 0,
-                Result
+                Result,
+                Base_Select,
             }
 
             public LimitTempData()

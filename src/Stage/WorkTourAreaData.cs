@@ -11,7 +11,8 @@ namespace Stage
 		{
 			Close,
 			Visible,
-			Open
+			Open,
+			Inavailable,
 		}
 		#endregion
 
