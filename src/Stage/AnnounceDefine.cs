@@ -36,6 +36,9 @@ namespace Stage
 			Extra,
 			/// <summary>最大の数.</summary>
 			Max,
+			/// <summary>No type filter: GetActiveList skips its filter when the type is 0.</summary>
+			NONE = 0,
+			Element = 4,
 		}
 		#endregion
 	}

@@ -1,6 +1,5 @@
 namespace Stage
 {
-	using Stage.Live.Common;
 	using System;
 	using System.Collections.Generic;
 	using UnityEngine;
@@ -64,7 +63,8 @@ namespace Stage
         public enum ePlateStatus
         {
             In,
-            Out
+            Out,
+            Active,
         }
 
         public const StaticText.TextId STATIC_TEXT_SUPPORT_MEMBER = StaticText.TextId.LiveSelect0011;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using StageSceneDefine;
 
 namespace Stage
 {
@@ -189,6 +188,9 @@ namespace Stage
                 multi_party,
                 commu_musicvideo,
                 tour,
+                debugLive,
+                medley_3,
+                medley_4,
             }
 
             /// <summary>
@@ -222,6 +224,10 @@ namespace Stage
                 SecondLive,
                 ThirdLive,
                 EncoreLive,
+                CharaStory,
+                medley_1,
+                medley_4,
+                END,
             }
 
             /// <summary>

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Stage.ScreenMemberPotential;
-using StorageTransfer;
 using UnityEngine;
 
 namespace Stage
@@ -299,7 +297,8 @@ namespace Stage
             public enum eLimitStatus
             {
                 List = 0,
-                Result
+                Result,
+                Base_Select,
             }
 
             public LimitTempData()
