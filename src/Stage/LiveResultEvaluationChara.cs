@@ -1,5 +1,4 @@
 using UnityEngine;
-using WebAPI;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace Stage
