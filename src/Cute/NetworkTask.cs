@@ -30,19 +30,6 @@ namespace Cute
 			APP_ERROR,
 		}
 
-		/// <summary>
-		/// live_play_mode of the live start requests: how the live is shown, plain or mirrored.
-		/// </summary>
-		public enum eLivePlayMode
-		{
-			Live2d,
-			Live2d_ReversRight,
-			Video,
-			Video_ReversRight,
-			MV_Standard,
-			MV_ReversRight,
-		}
-
 		/// <summary>Result code of a successful reply (data_headers.result_code).</summary>
 		public const int RESULT_OK = 1;
 
