@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using LitJson;
+using Network;
 
 namespace Stage
 {

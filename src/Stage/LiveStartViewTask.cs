@@ -1,5 +1,6 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using LitJson;
+using Network;
 
 namespace Stage
 {
