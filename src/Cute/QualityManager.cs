@@ -53,6 +53,7 @@ namespace Cute
             Level_2,
             Level_3,
             Level_4,
+            Level_0 = Level_1,	// the lowest level
         }
 
         public enum AssetQualityLevel
@@ -61,6 +62,7 @@ namespace Cute
             Level_1 = 1,
             Level_2 = 2,
             Max,
+            High = Level_2,
         }
 
         public enum SoundQualityLevel
@@ -69,6 +71,8 @@ namespace Cute
             Level_1 = 1,
             Level_2 = 2,
             Max,
+            TwoD = Level_1,
+            High = Level_2,
         }
 
         public enum MovieQualityLevel
@@ -83,6 +87,7 @@ namespace Cute
         {
             Level_1 = 0,
             Level_2,
+            Undefined = -1,	// value not shown by the code
         }
 
         public enum GameQualityLevel
@@ -495,6 +500,14 @@ namespace Cute
             return _outlineLevel;
         }
 
+
+        /// <summary>
+        /// アセット品質の基準 (of the type GetAssetQualityLevel returns)
+        /// </summary>
+        public static class AssetQulityType
+        {
+            public const AssetQualityLevel LowerQuality = AssetQualityLevel.Level_1;
+        }
     }
 
 }

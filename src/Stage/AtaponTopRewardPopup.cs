@@ -201,7 +201,7 @@ namespace Stage
 			_cardIcon.SetProtectFlag(false);
 
 			_cardIcon.SetTexture(_texture);
-			_cardIcon.SetRibbonType(CardIcon.eRibbonType.RIBBON_NORMAL);
+			_cardIcon.SetRibbonType((int)CardIcon.eRibbonType.RIBBON_NORMAL);
 			_cardIcon.SetCardFrame(1);
 			_cardIcon.SetCardStatus(CardIcon.eCardStatus.NORMAL);
 			_cardIcon.SetCircleClear();

@@ -106,6 +106,8 @@ namespace Stage
             EVENT_BOTTOM_S,
             LEADER_BOTTOM_S,
             SUPPORTER_BOTTOM_S,
+            OFF = NONE,
+            RIBBON_NORMAL = UNIT_BOTTOM_S,
         }
 
         /// <summary> 初期icon種 </summary>
@@ -1286,5 +1288,90 @@ namespace Stage
         private bool _dragMoveFlag = false;
 
         private bool _onPressPopupFlag = false;
+
+        /// <summary> ステータスを出さない (eCardText.NONE) </summary>
+        public const int NON_ACTIVE = (int)eCardText.NONE;
+
+        /// <summary>
+        /// カードフレーム (eCardFrameSize)
+        /// </summary>
+        public static class CardFrame
+        {
+            public const int Normal = (int)eCardFrameSize.SIZE_S;	// values not shown by the code
+            public const int Evolution = (int)eCardFrameSize.SIZE_L;
+        }
+
+        /// <summary>
+        /// カードステータス (eCardText)
+        /// </summary>
+        public static class CardStatus
+        {
+            public const int Evolve_Full = (int)eCardText.LV_MAX;
+        }
+
+        /// <summary>
+        /// カードステータス (eCardText)
+        /// </summary>
+        public static class WorkStatus
+        {
+            public const int normal = (int)eCardText.LV;
+            public const int max = (int)eCardText.LV_MAX;
+        }
+
+        /// <summary>
+        /// カードフレーム (eCardFrameSize)
+        /// </summary>
+        public enum eCARD_FLAME_KIND
+        {
+            Coomon = (int)eCardFrameSize.SIZE_S,
+        }
+
+        /// <summary>
+        /// カードフレーム (eCardFrameSize)
+        /// </summary>
+        public enum eCardFrame
+        {
+            Normal = (int)eCardFrameSize.SIZE_S,
+            Size_74x73 = (int)eCardFrameSize.SIZE_XS,
+        }
+
+        /// <summary>
+        /// カードフレーム (eCardFrameSize)
+        /// </summary>
+        public enum eCardFrameType
+        {
+            NORMAL = (int)eCardFrameSize.SIZE_S,
+        }
+
+        /// <summary>
+        /// カードステータス (eCardText)
+        /// </summary>
+        public static class eCardStatus
+        {
+            public const int NORMAL = (int)eCardText.LV;
+            public const int NormalLevel = (int)eCardText.LV;
+            public const int LimitLevel = (int)eCardText.LV_MAX;
+        }
+
+        /// <summary>
+        /// カードステータス (eCardText)
+        /// </summary>
+        public static class eCardStatusType
+        {
+            public const int OFF = (int)eCardText.NONE;
+        }
+
+        /// <summary>
+        /// リボン (eRibbonType)
+        /// </summary>
+        public static class ribbonType
+        {
+            public const int NONE = (int)eRibbonType.NONE;
+            public const int ASSEMBLE = (int)eRibbonType.UNIT_BOTTOM_S;
+            public const int FAVORITE = (int)eRibbonType.FAVORITE_BOTTOM_S;
+            public const int EVENT = (int)eRibbonType.EVENT_BOTTOM_S;
+            public const int TEAM_LEADER = (int)eRibbonType.LEADER_BOTTOM_S;
+            public const int SUPPORT = (int)eRibbonType.SUPPORTER_BOTTOM_S;
+        }
     }
 }

@@ -26,5 +26,14 @@ namespace Stage
         public const int TUTORIAL_EMBLEM_ID = 1000001;
 
     	public const int GENERAL_ICON_ID = 7;
+
+        /// <summary>
+        /// 用意されている称号ID
+        /// </summary>
+        public enum Prepare
+        {
+            Empty_Id = UNKNOWN_EMBLEM_ID,
+            Emblem_Id = DEFAULT_EMBLEM_ID,
+        }
     }
 }

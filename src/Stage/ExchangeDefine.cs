@@ -24,7 +24,8 @@ namespace Stage
 			None,
 			Shop,
 			Item,
-			Dress
+			Dress,
+			ViewDress = Dress,
 		}
 
 		public enum eFilterType

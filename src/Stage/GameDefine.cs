@@ -91,6 +91,9 @@ namespace Stage
 			ChangeElement_NextToLeader = 10,
 			ChangeElement_AllMember = 12,
 			ParamUp = 20,
+			Boost,	// values not shown by the code
+			lv3,
+			lv6,
 		};
 		
 		public enum eLeaderSkillDisplay{
@@ -107,7 +110,13 @@ namespace Stage
 			/// All and Max come after Passion, so they never count as real attributes.
 			/// </summary>
 			All,
-			Max
+			Max,
+			CUTE = Cute,
+			COOL = Cool,
+			PASSION = Passion,
+			SMILE = Cute,
+			ALL = All,
+			ATTRIBUTE_MIX = All,
 		};
 
 		public enum eScoreRank
@@ -208,6 +217,7 @@ namespace Stage
 			Give_Present = 7,	// 採取地アイテム
 			Sc_Ticket = 8,		// 衣装生成券
 			Lottery_Ticket = 9,	// くじ引き券
+			CARD = 10,	// value not shown by the code
 		}
 
 		public enum eItemEffectType{
@@ -219,6 +229,8 @@ namespace Stage
 			Story_Open = 6,
 			Only_Today = 7,
 			Skill_Lv_Up2 = 8,	/* 狙い澄ましたSSレッスン券専用（総合レッスン用） */
+			Stamina_Plus_Absolute = Stamina_Plus_Value,
+			Stamina_Plus_Percent = Stamina_Plus_Rate,
 		}
 		
 		public enum eSkillType{
@@ -270,7 +282,12 @@ namespace Stage
 
 			All_Round = 24,
 
-			Max
+			Max,
+			EventMember,	// values not shown by the code
+			Easy_Combo_Nice,
+			Easy_Combo_Bad,
+			Easy_Combo_Miss,
+			Combo_Heal,
 		};
 
 		public const int NAVI_CARD_ID = 0;
@@ -289,6 +306,10 @@ namespace Stage
 			SRare,
 			SSRare,
 			Max,
+			R = Normal,
+			SR = Rare,
+			SSR = SRare,
+			UR = SSRare,
 		};
 		
 		/// <summary>
@@ -333,6 +354,8 @@ namespace Stage
 		public enum eSkillTriggerType{
 			Hp = 1,
 			AttributeType = 2,
+			CenterMemberAttribute,
+			MemberAttribute,
 		};
 
 		/// <summary>
@@ -429,5 +452,244 @@ namespace Stage
 		// オープニングムービー配置場所
 		public const string OP_MOVIE_FOLDER_PATH = "/m";
 		public const string OP_MOVIE_FILE = "Opening.mp4";
+
+		/// <summary>
+		/// イベントデッキ種別
+		/// </summary>
+		public static class DeckType
+		{
+			public const int Party = 4;	// パーティーのユニット数 (LoadTask passes 4)
+		}
+
+		/// <summary>
+		/// イベント種別 (the values of EventDefine.eEventType)
+		/// </summary>
+		public static class EventType
+		{
+			public const int ATAPON = 1;
+			public const int CARAVAN = 2;
+			public const int MEDLEY = 3;
+			public const int PARTY = 4;
+			public const int TOUR = 5;
+		}
+
+		/// <summary>
+		/// 通信結果の解析
+		/// </summary>
+		public enum RESULT_API_PARSE
+		{
+			OK = 1,	// Parse returns 1 on success
+		}
+
+		/// <summary>
+		/// カード一覧の種別
+		/// </summary>
+		public enum eCardListType
+		{
+			Edit_thumb = 1,	// MemberListManager.eListType.Edit
+		}
+
+		public enum eCommU
+		{
+			MaxNum = 5,	// ユニットの枠数
+		}
+
+		public enum eDeckFavoriteId
+		{
+			Favorite01 = 1,	// お気に入りユニットは1から
+			MaxNum = 3,	// Favorite01 + FAVORITE_UNIT_MAX
+		}
+
+		/// <summary>
+		/// 楽曲のイベント種別 (0: 通常; the event values of EventDefine.eEventType)
+		/// </summary>
+		public static class eEventType
+		{
+			public const int Normal = 0;
+			public const int Event = 1;
+			public const int ATAPON_POINT_EVENT = 1;
+			public const int Tour = 5;
+		}
+
+		/// <summary>
+		/// 並び替えで表示するパラメーター (order of the sort buttons; values not shown by the code)
+		/// </summary>
+		public enum eFilterStatus
+		{
+			LEVEL,
+			PARAM1,
+			PARAM2,
+			PARAM3,
+			PARAM4,
+			LOVE,
+			TOTAL_PARAM,
+			EXP,
+		}
+
+		/// <summary>
+		/// ガチャ詳細種別 (values not shown by the code)
+		/// </summary>
+		public static class eGACHA_TYPE_DETAIL
+		{
+			public const int SINGLE = 1;
+			public const int SCPU_01 = 2;
+			public const int SCPU_02 = 3;
+		}
+
+		/// <summary>
+		/// ガチャ種別 (values not shown by the code)
+		/// </summary>
+		public static class eGACHA_TYPE_MAIN
+		{
+			public const int GACHA = 1;
+			public const int PRESENT = 2;
+			public const int ITEM = 3;
+		}
+
+		/// <summary>
+		/// SSR演出の種別 (values not shown by the code)
+		/// </summary>
+		public static class eGachaEffectType
+		{
+			public const int SSR2 = 2;
+			public const int SSR3 = 3;
+		}
+
+		/// <summary>
+		/// 無料ガチャ (value not shown by the code)
+		/// </summary>
+		public static class eGachaType
+		{
+			public const int FREE = 1;
+		}
+
+		/// <summary>
+		/// 難易度 (the values of LiveDefine.eLiveDifficulty)
+		/// </summary>
+		public enum eLiveDifficultyType
+		{
+			DEBUT = 1,
+			REGULAR,
+			PRO,
+			MASTER,
+			MASTERPLUS,
+		}
+
+		/// <summary>
+		/// ポテンシャル (the order of ePotentialType)
+		/// </summary>
+		public enum eMasterCardPotentialUpType
+		{
+			Vocal = 0,
+			Dance,
+			Visual,
+			Life,
+			Num,
+		}
+
+		/// <summary>
+		/// レッスン用アイテムの効果
+		/// </summary>
+		public enum eMasterLevelUpEffect
+		{
+			GROWTH = 3,	// eItemEffectType.Exp_Plus
+			SKILL = 4,	// eItemEffectType.Skill_Lv_Up
+		}
+
+		/// <summary>
+		/// メドレーの進行
+		/// </summary>
+		public static class eMedleyStep
+		{
+			public const int Encore = 4;	// TempData.LiveTempData.eMedleyStep.EncoreLive
+		}
+
+		/// <summary>
+		/// 楽曲タイプ
+		/// </summary>
+		public enum eMusicType
+		{
+			ALL = 4,	// eAttributeType.All
+		}
+
+		/// <summary>
+		/// カードアイコンに出すステータス (the values of CardIcon.eCardText)
+		/// </summary>
+		public enum eParameterType
+		{
+			LEVEL = 1,	// CardIcon.eCardText.LV
+			LOVE = 2,	// DEARNESS
+			PARAM1 = 4,	// HP
+			PARAM2 = 5,	// VOCAL
+			PARAM3 = 6,	// DANCE
+			PARAM4 = 7,	// VISUAL
+			TOTAL_PARAM = 8,	// TOTAL
+			EXP = 9,	// EXP
+			LEVEL_MAX_FLAG = 101,	// LV_MAX
+			LOVE_MAX_FLAG = 102,	// DEARNESS_MAX
+		}
+
+		/// <summary>
+		/// ライブの再生モード (values not shown by the code)
+		/// </summary>
+		public enum ePlayMode
+		{
+			Live2d,
+			Video,
+			MV,
+		}
+
+		/// <summary>
+		/// レアリティ (values of eCardRarity; BR as Rare is not shown by the code)
+		/// </summary>
+		public enum eRarity
+		{
+			BR = 3,	// eCardRarity.Rare
+			SR = 5,	// eCardRarity.SRare
+		}
+
+		/// <summary>
+		/// 楽曲の解放種別 (value not shown by the code)
+		/// </summary>
+		public static class eReleaseType
+		{
+			public const int LIVE_PLAYABLE = 1;
+		}
+
+		/// <summary>
+		/// 並び順
+		/// </summary>
+		public enum eSortOrder
+		{
+			Increment = 1,	// MemberListManager.eOrderType.Asc
+			Deferment = 2,	// Desc
+		}
+
+		/// <summary>
+		/// 並び替えポップアップの種別
+		/// </summary>
+		public enum eSortType
+		{
+			CenterChange = 1,	// MemberPopupSort.eSortType.Edit
+		}
+
+		/// <summary>
+		/// ストーリー詳細種別 (the values of StoryDefine.DETAIL_TYPE)
+		/// </summary>
+		public enum eStoryType
+		{
+			Memorial = 3,	// StoryDefine.DETAIL_TYPE.MEMORIAL
+			Event_Ataja = 11,	// ATAPON
+			Event_Medley = 12,	// MEDLEY
+			Event_Tour = 13,	// TOUR
+		}
+
+		/// <summary>
+		/// おすすめレッスンで選ぶ人数
+		/// </summary>
+		public enum eTrainingUnit
+		{
+			MaxNum = 10,	// value not shown by the code
+		}
 	}
 }

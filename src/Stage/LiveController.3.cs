@@ -155,7 +155,7 @@ namespace Stage
                 // difficulty type starts at 1, so it is shifted by one to index the table, e.g.
                 // difficulty 2 reads row 1.
                 int noteCount = _musicScore.GetMusicTimeNotesCount((float)lcalData.livePlay.playMusicTime + Note._checkTimeLongFlick[i, (int)Note.eCheckTimeLongFlick.VIEW]);
-                if (TempData.LiveTempData.eLivePlayMode.medley == liveTempData._playMode && TempData.LiveTempData.eMedleyStep.END != liveTempData._medleyStep && !liveTempData._isRehearsal)
+                if (TempData.LiveTempData.eLivePlayMode.medley == liveTempData._playMode && (int)TempData.LiveTempData.eMedleyStep.END != liveTempData._medleyStep && !liveTempData._isRehearsal)
                 {
                     // In an unfinished medley the saved judgments cover the earlier songs too, so
                     // their note counts are added. For example, at medley step 3 the entries 0 and
@@ -546,7 +546,7 @@ namespace Stage
                 {
                     for (int i = 0; i < eventDataList.Count; i++)
                     {
-                        if (eventDataList[i].eventType == WorkEventData.OpenEventInfo.EventType.Party && eventDataList[i].GetIsPlayable() == true)
+                        if (eventDataList[i].eventType == (int)WorkEventData.EventType.Party && eventDataList[i].GetIsPlayable() == true)
                         {
                             WorkPartyUserData.PartyUserData data = SingletonMonoBehaviour<WorkDataManager>.instance.partyUserData.partyUserData;
                             data.eventId = eventDataList[i].eventId;

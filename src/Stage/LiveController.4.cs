@@ -28,7 +28,7 @@ namespace Stage
 			// earlier medley combo equal this score's count; the prefab may lack a MelvefenPlayer,
 			// so one is added and set to loop.
 			if (liveTempData._playMode == TempData.LiveTempData.eLivePlayMode.medley &&
-				liveTempData._medleyStep == TempData.LiveTempData.eLivePlayMode.medley_3 &&
+				liveTempData._medleyStep == (int)TempData.LiveTempData.eMedleyStep.ThirdLive &&
 				((int)liveTempData._medleyTotalNotes - (int)liveTempData._combo) == _musicScore.notesCount &&
 				!liveTempData._isRehearsal) {
 				// メドレーステップ3AP時
@@ -272,7 +272,7 @@ namespace Stage
 						playVoice = am.PlayVoiceChara((int)cardData.GetCharaId(), SoundDefine.eCharaVoiceCueId.Live_FullCombo);
 					}
 					else if (liveTempData._playMode == TempData.LiveTempData.eLivePlayMode.medley &&
-						liveTempData._medleyStep != TempData.LiveTempData.eLivePlayMode.medley_4 &&
+						liveTempData._medleyStep != (int)TempData.LiveTempData.eMedleyStep.medley_4 &&
 						!liveTempData._isRehearsal) {
 						// ミスがあり、メドレー（総合ライブ含む通常楽曲の最後以外）＆リハーサルでない場合、妥協CVに差し替える。
 						// ミス無しエンドのアサルトではフルコン最終曲セリフを再生。

@@ -1178,7 +1178,7 @@ namespace Stage
 						temp._tention = (int)( (float)_scoreGauge.tension / (float)_musicScore.notesCount * 100f );
 						
 						//最終ステータスだったら
-						if( temp._medleyStep != TempData.LiveTempData.eMedleyStep.CharaStory )
+						if( temp._medleyStep != (int)TempData.LiveTempData.eMedleyStep.CharaStory )
 						{
 							temp._combo = _combo;
 						}

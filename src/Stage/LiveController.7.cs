@@ -281,7 +281,7 @@ namespace Stage
             // resumed runs keep the life already in the temp data.
             if (liveTempData._playMode == TempData.LiveTempData.eLivePlayMode.medley && !liveTempData._isRehearsal)
             {
-                if (liveTempData._medleyStep == TempData.LiveTempData.eMedleyStep.medley_1
+                if (liveTempData._medleyStep == (int)TempData.LiveTempData.eMedleyStep.medley_1
                         && _useContinueDataFlag == false)
                 {
                     liveTempData._life = _hpMax;
@@ -320,7 +320,7 @@ namespace Stage
                 liveTempData._score = 0;
                 // The first tutorial always uses a fixed gauge maximum of 15000.
                 _scoreGauge.InitParam((int)liveTempData._score, 15000);
-            } else if (liveTempData._playMode == TempData.LiveTempData.eLivePlayMode.medley && liveTempData._medleyStep != TempData.LiveTempData.eMedleyStep.medley_4 && !liveTempData._isRehearsal)
+            } else if (liveTempData._playMode == TempData.LiveTempData.eLivePlayMode.medley && liveTempData._medleyStep != (int)TempData.LiveTempData.eMedleyStep.medley_4 && !liveTempData._isRehearsal)
             {
                 //メドレーライブの場合Sランクに届く時点でスコアは止める
                 _scoreGauge.InitParam((int)liveTempData._score, (int)liveTempData._medleySRankScore);
@@ -353,7 +353,7 @@ namespace Stage
         public void ResetCombo(bool isTutorial = false)
         {
             TempData.LiveTempData liveTempData = SingletonMonoBehaviour<TempData>.instance.liveTemp;
-            if (liveTempData._playMode == TempData.LiveTempData.eLivePlayMode.medley && liveTempData._medleyStep != TempData.LiveTempData.eMedleyStep.medley_4 && !liveTempData._isRehearsal)
+            if (liveTempData._playMode == TempData.LiveTempData.eLivePlayMode.medley && liveTempData._medleyStep != (int)TempData.LiveTempData.eMedleyStep.medley_4 && !liveTempData._isRehearsal)
             {
                 //メドレーライブの場合コンボの加算を止める
                 // ただし途中から始めた場合はデータを引き継がないといけないのでその場合は初期化時に引き継いでる

@@ -275,6 +275,9 @@ namespace Stage
 			/// difficulties are added before Max.
 			/// </summary>
 			MV = 999,
+			Invalid = None,
+			HARD = Pro,
+			MASTER_PLUS = MasterPlus,
 		}
 
 		/// <summary>
@@ -307,6 +310,9 @@ namespace Stage
 			ReleaseCommuOnly = 4,
 			Debug = 8,
 			Close = 9,
+			ON_LIVE_START = Release,
+			BY_STORY = ReleaseCommuOnly,
+			MemberPiece = 5,	// value not shown by the code
 		}
 
 		/// <summary>
@@ -420,6 +426,7 @@ namespace Stage
 			Close = 0,
 			Open,
 			Clear,
+			NONE = Close,
 		}
 
 		/// <summary>
@@ -444,6 +451,8 @@ namespace Stage
 			Normal = 0,
 			MasterPlusOnly,
 			All,
+			NoPlus = Normal,
+			HideMaster = 3,	// value not shown by the code
 		}
 
 		/// <summary>
@@ -595,5 +604,206 @@ namespace Stage
 		/// five positions stay a permutation; a duplicate would put two characters in one position.
 		/// </summary>
 		public static int[] NUM_CHARACTER_POSITION = { 2, 1, 3, 0, 4 };
+
+		/// <summary>
+		/// ユニットの人数 (GameDefine.UNIT_MEMBER_NUM)
+		/// </summary>
+		public const int UNIT_MAX_MEMBERS = GameDefine.UNIT_MEMBER_NUM;
+
+		/// <summary>
+		/// 属性ごとの人数の配列の添字 (arrays of 5 indexed by the attribute value)
+		/// </summary>
+		public enum eAttributeIndex
+		{
+			CUTE = 1,
+			COOL = 2,
+			PASSION = 3,
+		}
+
+		/// <summary>
+		/// Live詳細のstatus (LoadTask: 1 open, 2 cleared)
+		/// </summary>
+		public static class eClearState
+		{
+			public const int NotPlay = 0;	// 未解放
+			public const int NotClear = 1;	// 解放済み・未クリア
+		}
+
+		/// <summary>
+		/// アチーブメント報酬のランク
+		/// </summary>
+		public static class eClearType
+		{
+			public const int S = 4;	// eRewardRank.S
+		}
+
+		/// <summary>
+		/// 難易度
+		/// </summary>
+		public enum eDifficulty
+		{
+			MasterPlus = 5,	// eLiveDifficulty.MasterPlus
+		}
+
+		/// <summary>
+		/// 楽曲のイベント種別
+		/// </summary>
+		public enum eEventType
+		{
+			NONE = 0,
+		}
+
+		/// <summary>
+		/// サーバーのフラグ (is_new, is_rare_drop)
+		/// </summary>
+		public enum eFlag
+		{
+			On = 1,
+		}
+
+		/// <summary>
+		/// 楽曲データの再生可否
+		/// </summary>
+		public enum eLiveDataPlayableStatus
+		{
+			DATA_LOST = 3,	// after eLivePlayableStatus.All; value not shown by the code
+		}
+
+		/// <summary>
+		/// Live詳細のstatus (LoadTask: 0 locked, 1 open, 2 cleared)
+		/// </summary>
+		public static class eLiveDetailStatus
+		{
+			public const int Lock = 0;
+			public const int Playable = 1;
+			public const int Clear = 2;
+			public const int Unlocked = 1;
+			public const int Cleared = 2;
+		}
+
+		/// <summary>
+		/// Live詳細のstatus (LoadTask: 0 locked, 1 open, 2 cleared)
+		/// </summary>
+		public enum eLiveDifficultyStatus
+		{
+			LOCK = 0,
+			NEW = 1,
+			CLEAR = 2,
+		}
+
+		/// <summary>
+		/// 楽曲のイベント種別
+		/// </summary>
+		public static class eLiveEventType
+		{
+			public const int Normal = 0;
+			public const int Marathon = 1;	// EventDefine.eEventType.Atapon
+		}
+
+		/// <summary>
+		/// WorkCardData.CardData.GetParam の添字 (0 life, 1 vocal, 2 dance, 3 visual)
+		/// </summary>
+		public enum eLiveParameterType
+		{
+			HP = 0,
+			VOCAL = 1,
+			STEP = 2,	// ダンス
+			VISUAL = 3,
+		}
+
+		/// <summary>
+		/// ライブ進行 (of the type LocalData.LivePlayData.step): None is left when no live is in progress
+		/// </summary>
+		public static class eLivePlayStep
+		{
+			public const LocalData.LivePlayData.eStep LIVE_STARTSTEP_END = LocalData.LivePlayData.eStep.None;
+		}
+
+		/// <summary>
+		/// リザルト種別
+		/// </summary>
+		public enum eLiveResultType
+		{
+			PartyWin = 4,	// TempData.LiveResultTempData.eResultType.Party
+		}
+
+		/// <summary>
+		/// 楽曲タイプ (the values of GameDefine.eAttributeType)
+		/// </summary>
+		public static class eLiveType
+		{
+			public const int Cute = 1;
+			public const int Cool = 2;
+			public const int Passion = 3;
+			public const int All = 4;
+		}
+
+		/// <summary>
+		/// メドレー終了時のクライアント状態
+		/// </summary>
+		public enum eMedleyClientState
+		{
+			None = 0,
+			APIError = 1,
+		}
+
+		/// <summary>
+		/// メドレーアンコール
+		/// </summary>
+		public enum eMedleyEncore
+		{
+			None = 0,
+		}
+
+		/// <summary>
+		/// メドレーアンコール種別 (TempData.LiveTempData.eEncoreType, then TimeUp)
+		/// </summary>
+		public enum eMedleyEncoreType
+		{
+			None = 0,
+			Normal = 1,
+			Special = 2,
+			TimeUp = 3,	// value not shown by the code
+		}
+
+		/// <summary>
+		/// メドレーの進行
+		/// </summary>
+		public enum eMedleyStep
+		{
+			EncoreSelect = 4,	// TempData.LiveTempData.eMedleyStep.EncoreLive
+		}
+
+		/// <summary>
+		/// 楽曲の解放条件 (values not shown by the code)
+		/// </summary>
+		public enum eOpenCategory
+		{
+			NONE = 0,
+			ALWAYS,
+			FINISH_STORY,
+			CLEAR_LIVE,
+			PRODUCER_LEVEL,
+			PRODUCER_RANK,
+		}
+
+		/// <summary>
+		/// 報酬種別
+		/// </summary>
+		public enum eRewardType
+		{
+			SCORE = 1,	// eAchievementType.Score
+			COMBO = 2,
+			CLEAR = 3,
+			Card = 6,	// GameDefine.eRewardType.Card
+		}
+
+		/// <summary>
+		/// サウンドブースの解放条件
+		/// </summary>
+		public enum eUnlockCondition
+		{
+			Cost = 6,	// after eOpenCategory; value not shown by the code
+		}
 	}
 }

@@ -227,8 +227,8 @@ namespace Stage
                     SingletonMonoBehaviour<LiveResultSceneManager>.instance.AddLoadData("anime_fl_lir_cardnew_01.unity3d");
                     SingletonMonoBehaviour<LiveResultSceneManager>.instance.AddLoadData("s/se_caravan.acb");
 
-                    if (dropData.dropType == TempData.LiveResultTempData.eDropType.Center ||
-                        dropData.dropType == TempData.LiveResultTempData.eDropType.Side)
+                    if (dropData.dropType == (int)TempData.LiveResultTempData.eDropType.Center ||
+                        dropData.dropType == (int)TempData.LiveResultTempData.eDropType.Side)
                     {
                         SingletonMonoBehaviour<LiveResultSceneManager>.instance.AddLoadData("anime_fl_lir_cardnew_02.unity3d");
                         SingletonMonoBehaviour<LiveResultSceneManager>.instance.AddLoadData("s/se_party.acb");

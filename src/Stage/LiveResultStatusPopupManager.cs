@@ -321,7 +321,7 @@ namespace Stage
 				// entries. Slots of type None are skipped.
 				for (int rewardIndex = 0; rewardIndex < 2; rewardIndex++) 
 				{
-					if (userRank.rewardData [rewardIndex].Type != RewardType.None) 
+					if (userRank.rewardData [rewardIndex].Type != (int)RewardType.None) 
 					{
 						//データの読み込み
 						string path = StageUtil.GetRewardIconTexturePath( (int)userRank.rewardData [rewardIndex].Type, (int)userRank.rewardData [rewardIndex].Id, 0, false );
@@ -381,7 +381,7 @@ namespace Stage
 			TempData.LiveResultTempData wkTempData = SingletonMonoBehaviour<TempData>.instance.liveResultTemp;
 			for( int i = 0; i < wkTempData._openList.Count; i++ )
 			{
-				if( wkTempData._openList[i].category == RewardType.Story )
+				if( wkTempData._openList[i].category == (int)RewardType.Story )
 				{
 					existStory = true;
 					break;

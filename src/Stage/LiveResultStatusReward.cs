@@ -429,7 +429,7 @@ namespace Stage {
             var LivetempData = SingletonMonoBehaviour<TempData>.instance.liveResultTemp;
             // Skill-up results take their discard texts from the EventCommon master strings
             // instead of the static texts.
-            if (LivetempData._resultType == TempData.LiveResultTempData.eResultType.SKILL_UP)
+            if (LivetempData._resultType == (int)TempData.LiveResultTempData.eResultType.SKILL_UP)
             {
                 // パーティーの出力のため、パーティーのデータ参照を行う
                 _isParty = true;

@@ -163,6 +163,8 @@ namespace Stage
                 Normal,	// 通常
                 PartyAll,		//パーティ共通
                 PartyPersonal,	//パーティ個別
+                Center,	// values not shown by the code
+                Side,
             }
 
             /// <summary>
@@ -251,6 +253,9 @@ namespace Stage
                 Party,      // パーティーライブ
                 TourBreak,  // ツアー離脱
                 TourEnd,    // ツアーエリア完了
+                SKILL_UP,	// values not shown by the code
+                MEDLEY_1WINDOW_ATAPON,
+                MEDLEY_3WINDOW_ATAPON,
             };
 
             /// <summary>
@@ -361,6 +366,41 @@ namespace Stage
                 _tourAchievementList.Clear();
                 _tourAreaOpenIdList.Clear();
                 _tourAreaDetailOpenIdList.Clear();
+            }
+
+            /// <summary>
+            /// レア種別 (eRareType)
+            /// </summary>
+            public enum RARE_TYPE
+            {
+                NONE = (int)eRareType.None,
+            }
+
+            /// <summary>
+            /// ドロップの報酬種別
+            /// </summary>
+            public static class eDrop
+            {
+                public const int IDOL = 6;	// GameDefine.eRewardType.Card
+            }
+
+            /// <summary>
+            /// リザルト種別 (eResultType)
+            /// </summary>
+            public static class eLiveResultType
+            {
+                public const int Medley = (int)eResultType.Medley;
+                public const int Party = (int)eResultType.Party;
+                public const int Tour = (int)eResultType.TourEnd;
+            }
+
+            /// <summary>
+            /// ドロップタイプ (eDropType)
+            /// </summary>
+            public static class eType
+            {
+                public const int Party = (int)eDropType.PartyAll;
+                public const int PartyMain = (int)eDropType.PartyPersonal;
             }
         }
     }

@@ -421,6 +421,15 @@ namespace Stage
                     }
                 }
             }
+
+            /// <summary>
+            /// 絞り込み種別
+            /// </summary>
+            public enum FilterType
+            {
+                NORMAL = 0,
+                IDOL = 1,
+            }
         }
 
 
@@ -533,6 +542,14 @@ namespace Stage
                     announceTime[i] = Cute.Toolbox.SavedataManager.GetInt( announceTimeIndex, 0 );                
                 }
             }
+        }
+
+        /// <summary>
+        /// プレゼントの絞り込み種別 (PresentFilterData.FilterType)
+        /// </summary>
+        public static class PresentFilterType
+        {
+            public const int Idol = 1;
         }
     }
 }

@@ -329,6 +329,8 @@ namespace Stage
 				TourEnd = 53,				// ツアー終了
 				TourBreak = 54,				// ツアー休憩
 				TourContinueSend = 55,		// ツアーコンテニュー
+				Start = LiveStart,
+				RandomSelect = PinyaRandomLotStart,
 			}
 
 			public enum eNodeStep

@@ -39,6 +39,10 @@ namespace Stage
 				/// from a real quality.
 				/// </summary>
 				Quality_Unknown		= -1,
+				LOW = Quality2D_Light,
+				Low = Quality2D_Light,
+				Quality3D_Low = Quality3D_Light,
+				Quality3D_Normal = Quality3D,
 			}
 			
 			public enum eScreenDirection
@@ -341,6 +345,16 @@ namespace Stage
 						_songSpeedDictionary.Add(temp.Key, Cute.Toolbox.SavedataManager.GetInt(string.Format("SONG_SPEED_{0}", temp.Key), (int)_allSongSpeed));
 					}
 				}
+			}
+
+			/// <summary>
+			/// ノーツの種類
+			/// </summary>
+			public enum eLiveNoteType
+			{
+				Notype_Start = 0,	// values not shown by the code
+				Normal = 1,	// eNoteType.DefaultType
+				Notype_End = 4,
 			}
 		}
 		

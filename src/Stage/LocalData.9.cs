@@ -502,6 +502,28 @@ using SavedataManager = Cute.Toolbox.SavedataManager;
                     _sortEventEditAttribute = int.Parse(SavedataManager.GetString(EVENT_EDIT_ATTRIBUTE_SORT_KEY, ATTRIBUTE_DEFAULT.ToString()));
                     _sortEventEditParameter = int.Parse(SavedataManager.GetString(EVENT_EDIT_PARAMETER_SORT_KEY, STATE_DEFAULT.ToString()));
                 }
+
+                // 並び順の初期値 (MemberListManager.eOrderType: 0 none, 1 ascending, 2 descending)
+                public const int ORDER_DEFAULT = 0;
+                public const int ORDER_ATTRIBUTE = 1;
+                public const int ORDER_PARAMETER = 2;
+                // 属性ソートの初期値 (MemberPopupSort.eAttributeSort.None)
+                public const int ATTRIBUTE_DEFAULT = 3;
+                // パラメーターソートの初期値 (values not shown by the code)
+                public const int STATE_DEFAULT = 0;
+                public const int STATE_DEFAULTCHOICE = 1;
+                public const int STATE_COST = 2;
+                // 詳細検索の条件なし
+                public const int PRM_DONT_FIX = 0;
+
+                /// <summary>
+                /// 並び順
+                /// </summary>
+                public enum SortOrder
+                {
+                    Up = 1,	// MemberListManager.eOrderType.Asc
+                    Down = 2,	// Desc
+                }
             }
         }
     }

@@ -35,6 +35,23 @@ namespace Stage
 
 			// 本来は無くていいが、ゲリラライブを引っかけるために一時的に準備しておく
 			LiveGuerrila        = 99999,
+			TRAINLING_SUCCESS = TrainingSuccess,
+			TRAINLING_SUCCESS_EXTRA = TrainingSkillUp,
+			TRAINLING_DIFFICULT_SUCCESS = TrainingSuccessSkill,
+			LiveScore = LiveMoneyUp,
+			LivePerformance = LiveExpUp,
+			LiveMember = LiveLoveUp,
+			LiveMember_Recruit = LiveFanUp,
+			LiveMemberGuerrila = 89,	// value not shown by the code
+			Gacha_PickUp = GachaFes,
+			Gacha_Flash = GachaLimit,
+			Gacha_Ten_Coin = GachaFree,
+			Gacha_Challenge = 85,	// values not shown by the code
+			Gacha_Halloween = 86,
+			Gacha_Xmas = 87,
+			ExchangeCoin = 88,
+			END = Max,
+			ALL = Max,
 		}
 		
 
@@ -337,5 +354,16 @@ namespace Stage
 			return campaignList;
 		}
 
+
+		/// <summary>
+		/// キャンペーン種別 (eCampaignType)
+		/// </summary>
+		public static class Type
+		{
+			public const int DAILY_WIN_GOLD = (int)eCampaignType.LiveMoneyConstUp;
+			public const int DAILY_GET_GOLD = (int)eCampaignType.LiveMoneyUp;
+			public const int DAILY_GET_EXP = (int)eCampaignType.LiveExpUp;
+			public const int FAN_CAMPAIGN = (int)eCampaignType.LiveFanUp;
+		}
 	}
 }

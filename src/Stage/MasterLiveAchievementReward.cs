@@ -482,5 +482,34 @@ namespace Stage
                 public CodeStage.AntiCheat.ObscuredTypes.ObscuredInt id;
                 public CodeStage.AntiCheat.ObscuredTypes.ObscuredInt num;
         }
+
+        // アチーブメントのカテゴリ (LiveDefine.eAchievementType)
+        public const int CATEGORY_DECLARATION_1 = (int)LiveDefine.eAchievementType.Score;
+        public const int CATEGORY_DECLARATION_2 = (int)LiveDefine.eAchievementType.Combo;
+        public const int CATEGORY_DECLARATION_3 = (int)LiveDefine.eAchievementType.ClearNumber;
+
+        /// <summary>
+        /// 報酬種別 (GameDefine.eRewardType, told apart by the icon each loads)
+        /// </summary>
+        public static class RewardType
+        {
+            public const int STAMINA = 1;	// money icon item_90001
+            public const int GEM = 2;	// friend point icon item_90011
+            public const int GOLD = 3;	// jewel icon item_90021
+            public const int COMMU_POINT = 4;	// jewel icon item_90021
+            public const int ITEM = 5;
+        }
+
+        /// <summary>
+        /// 報酬種別 (GameDefine.eRewardType)
+        /// </summary>
+        public static class eTYPE
+        {
+            public const int NONE = 0;
+            public const int MANY = 1;	// Money
+            public const int FRIENDPT = 2;
+            public const int JEWEL = 4;	// FreeJewel; 3 is checked beside it
+            public const int ITEM = 5;
+        }
     }
 }

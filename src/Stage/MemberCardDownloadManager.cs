@@ -556,5 +556,45 @@ public class MemberCardDownloadManager : MonoBehaviour {
           }
             _instanceDeleteList.Clear();
       }
+
+    /// <summary>
+    /// サムネイルの大きさ (eCardSize)
+    /// </summary>
+    public enum TUMB_SIZE
+    {
+        SMALL = (int)eCardSize.Size_s,
+        MIDDLE = (int)eCardSize.Size_m,
+        BIG = (int)eCardSize.Size_l,
+        FULL = (int)eCardSize.Size_xl,
+    }
+
+    public enum eDownloadPriority
+    {
+        LOW = (int)eCardSize.Size_s,	// passed as the size; values not shown by the code
+        NORMAL = (int)eCardSize.Size_m,
+        HIGH = (int)eCardSize.Size_l,
+        ENDURE = (int)eCardSize.Size_xl,
+    }
+
+    public static class LOAD_IMAGE_TYPE
+    {
+        public const int BASE_IMAGE = (int)eCardSize.Size_l;	// passed as the size; values not shown by the code
+        public const int GROW_IMAGE = (int)eCardSize.Size_xl;
+    }
+
+    public static class eDownloadType
+    {
+        public const int Local = (int)eCardSize.Size_s;	// the default size
+    }
+
+    public static class eIconType
+    {
+        public const int SMALL = (int)eCardSize.Size_s;
+    }
+
+    public enum ItemIconType
+    {
+        DistinctionPsrItemIcon = (int)eCardSize.Size_Item,
+    }
 }
 }

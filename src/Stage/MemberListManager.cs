@@ -51,7 +51,9 @@ public class MemberListManager : MemberSingleton<MemberListManager>				//MonoBeh
 		EventEdit				= 9,
 		CardStorageList			= 10,
 		CardStorageEnterExitList= 11,
-        ProfileGuestSetting     = 12
+        ProfileGuestSetting     = 12,
+		Train = Training,
+		PROFILE_GUEST_EDIT = ProfileGuestSetting,
 	}
 
 	/// <summary>
@@ -931,6 +933,14 @@ public class MemberListManager : MemberSingleton<MemberListManager>				//MonoBeh
 				_list[i] = 0;
 			}
 		}
+	}
+
+	/// <summary>
+	/// 一覧の種別 (eListType)
+	/// </summary>
+	public enum ListType
+	{
+		SELL = (int)eListType.Sell,
 	}
 }
 

@@ -48,7 +48,7 @@ namespace Stage
             this._labelCharaName.text = potentialData.name;
             int allPotential = this._potentialData.GetAllPotential();
             string staticText = this._masterDataManager.GetStaticText(StaticText.TextId.Common0080);
-            int canReleasePotentialLevel = (int) SingletonMonoBehaviour<WorkDataManager>.instance.charaData.GetCanReleasePotentialLevel((GameDefine.Idol) potentialData.charaId);
+            int canReleasePotentialLevel = (int) SingletonMonoBehaviour<WorkDataManager>.instance.charaData.GetCanReleasePotentialLevel((int) potentialData.charaId);
             this._labelPotential.text = string.Format(staticText, allPotential, canReleasePotentialLevel);
             this._labelFanNum.text = this._workCharaData.CreateFanCountString((int) this._potentialData.fan, false);
             int step = 0;

@@ -123,9 +123,9 @@ namespace Stage
                                         bool addCheck = true;
                                         switch( live_skill_data.GetSkillTriggerType() )
                                         {
-                                        case GameDefine.eSkillTriggerType.CenterMemberAttribute:
+                                        case (int)GameDefine.eSkillTriggerType.CenterMemberAttribute:
                                                 break;
-                                        case GameDefine.eSkillTriggerType.MemberAttribute:
+                                        case (int)GameDefine.eSkillTriggerType.MemberAttribute:
                                                 // In multi_party the team-attribute condition is not
                                                 // checked, so the skill is always added.
                                                 if (live_temp_data._playMode == TempData.LiveTempData.eLivePlayMode.multi_party)

@@ -48,6 +48,32 @@ namespace Stage
             AttributeAll,       //属性ALLの状態（ナンバリング用）
 
             Total,              //カウント用
+			RARELITY_N = RarityNormal,
+			ATTR_CUTE = AttributeCute,
+			ID_Krr = RarityNormal,	// the same nine check boxes as the rarity and attribute rows
+			ID_Kng = RarityRare,
+			ID_Trk = RaritySRare,
+			ID_Hkt = RaritySSRare,
+			ID_All = RarityAll,
+			Category_Nml = AttributeCute,
+			Category_Spc = AttributeCool,
+			Category_Evt = AttributePassion,
+			Category_All = AttributeAll,
 		};
+
+		/// <summary>
+		/// プレゼントの報酬種別 (the values of GameDefine.eRewardType)
+		/// </summary>
+		public enum eRewardType
+		{
+			Zeny = 1,
+			FriendPoint = 2,
+			ChargeJewel = 3,
+			FreeJewel = 4,
+			ItemModeless = 5,
+			Card = 6,
+			RoomItemModeless = 7,
+			Emblem = 11,
+		}
 	}
 }

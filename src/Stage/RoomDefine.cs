@@ -336,6 +336,9 @@ namespace Stage
 			/// Count of real directions (2), for sizing arrays and loops.
 			/// </summary>
 			Max,
+			RIGHT = Right,
+			LEFT = Left,
+			TYPE_00 = Right,
 		}
 
 		public enum eDepth
@@ -488,6 +491,7 @@ namespace Stage
 			Producer,				//!< プロデューサー.
 			Gift,					//!< アイドルからのプレゼント.
 			LevelUp,				//!< レベルアップ.
+			RoomLevel = LevelUp,
 		}
 
 		//!< エフェクトのID.
@@ -592,6 +596,55 @@ namespace Stage
 			Bg = 0,			//! 背景の点滅.
 
 			Max,
+		}
+
+		// 床のマス数 (MAP_DATA_LENGTH; MAP_FLOOR_MASS_MAX = 16 * 16)
+		public const int FLOOR_MAX_X = MAP_DATA_LENGTH;
+		public const int FLOOR_MAX_Y = MAP_DATA_LENGTH;
+		public const int FLOOR_GRID_NUM_X = FLOOR_MAX_X;
+		public const int FLOOR_GRID_NUM_Y = FLOOR_MAX_Y;
+		// 床1マスの半分の幅と高さ
+		public const int FLOOR_HALF_WIDTH = MASS_WIDTH_HALP;
+		public const int FLOOR_HALF_HEIGHT = MASS_HEIGHT_HALP;
+
+		// 壁のマス数 (MAP_WALL_DATA_LENGTH x MAP_WALL_DATA_HEIGHT; MAP_WALL_MASS_MAX = 32 * 4), the left wall then the right wall
+		public const int WALL_MAX_X = MAP_WALL_DATA_LENGTH;
+		public const int WALL_HALF_MAX_X = MAP_WALL_DATA_LENGTH / 2;
+		public const int WALL_GRID_NUM_X = WALL_MAX_X;
+		public const int WALL_GRID_NUM_Y = MAP_WALL_DATA_HEIGHT;
+
+		/// <summary>
+		/// エフェクトの種別
+		/// </summary>
+		public enum eEffectType
+		{
+			SetUp = 0,	// value not shown by the code
+		}
+
+		/// <summary>
+		/// アイテムの向き (of the type of dirType)
+		/// </summary>
+		public static class eItemDir
+		{
+			public const DirType Item_S = DirType.Right;	// 南側; value not shown by the code
+		}
+
+		/// <summary>
+		/// 演出エフェクトID
+		/// </summary>
+		public enum eLink
+		{
+			GivePresentEffect,	// values not shown by the code
+			IdolAllPresentEffect,
+		}
+
+		/// <summary>
+		/// ルームエフェクトID
+		/// </summary>
+		public static class eRoomEffectId
+		{
+			public const int Setup = 1;	// values not shown by the code
+			public const int LevelUp = 2;
 		}
 	}
 }

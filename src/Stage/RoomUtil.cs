@@ -1252,5 +1252,28 @@ namespace Stage {
 				break;
 			}
 		}
+
+		public const int COUNTZERO = 0;
+		public const int COUNTONE = 1;
+
+		// ショップのアイテムカテゴリ
+		public const int CATEGORY_101 = 101;
+		public const int CATEGORY_102 = 102;
+		public const int CATEGORY_103 = 103;
+		public const int CATEGORY_104 = 104;
+		public const int CATEGORY_201 = 201;
+		public const int CATEGORY_202 = 202;
+		public const int CATEGORY_203 = 203;
+		public const int CATEGORY_301 = 301;
+		public const int CATEGORY_302 = 302;
+		public const int CATEGORY_303 = 303;
+		public const int CATEGORY_901 = 901;
+		public const int CATEGORY_902 = 902;
+		public const int CATEGORY_903 = 903;
+
+		// ルームの移動経路のマス数 (RoomDefine.MAP_DATA_LENGTH)
+		public const int MAP_POS_X = RoomDefine.MAP_DATA_LENGTH;
+		public const int MAP_POS_Y = RoomDefine.MAP_DATA_LENGTH;
+		public const int MAP_POS_MAX = MAP_POS_X * MAP_POS_Y;
 	}
 }

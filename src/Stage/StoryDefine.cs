@@ -32,6 +32,9 @@ namespace Stage
 			ATAPON = 11,	// アタポンストーリー
 			MEDLEY,		// メドレーストーリー
 			TOUR,		// ツアーストーリー
+			MAIN = STORY,	// メインストーリー
+			EVENT_NORAML = ATAPON,
+			DISPOSABLE = 14,	// 一度きりのストーリー; value not shown by the code
 		}
 
 		#region アタポンストーリー用
@@ -75,6 +78,7 @@ namespace Stage
 			OPEN,		// 再生可能
 			FINISH,		// 再生済み
 			INVALID,	// 未解放(現在は起こりえませんが設定しておきます)
+			LOCK = NONE,
 		}
 
 		/// <summary>
@@ -112,6 +116,36 @@ namespace Stage
 			MAtoWA = 3,
 			/// <summary>件数</summary>
 			Count,
+		}
+
+		// ストーリー報酬の種別 (the reward types of StageUtil.GetRewardIconTexturePath)
+		public const int DREWARD_TYPE_MONEY = 1;
+		public const int DREWARD_TYPE_FRIEND_POINT = 2;
+		public const int DREWARD_TYPE_ITEM = 5;
+		public const int DREWARD_TYPE_LIVE_JACKET = 8;
+		public const int DREWARD_TYPE_LIVE = 10;
+		// values not shown by the code
+		public const int DREWARD_TYPE_STAMINA = 20;
+		public const int DREWARD_TYPE_AP_RECOVERY = 21;
+		public const int DREWARD_TYPE_TUTORIAL = 22;
+
+		/// <summary>
+		/// キャラの立ち絵の種別
+		/// </summary>
+		public enum CHARA_BASE_TYPE
+		{
+			POSE_1 = 1,	// value not shown by the code
+		}
+
+		/// <summary>
+		/// ストーリー詳細種別 (the values of DETAIL_TYPE)
+		/// </summary>
+		public enum eStoryType
+		{
+			CardStory = 2,	// DETAIL_TYPE.EPISODE
+			EventStory = 11,	// DETAIL_TYPE.ATAPON
+			EventStory_4 = 12,	// MEDLEY
+			EventStory_5 = 13,	// TOUR
 		}
 	}
 }

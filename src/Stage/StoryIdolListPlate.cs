@@ -98,7 +98,7 @@ namespace Stage {
       if( iconTexture == null ) {
         // Normal event stories show the character icon. Other types show the card that opens the
         // story, using its evolved form when it has one.
-        if( storyDetail.data.storyDetailType == StoryDefine.DETAIL_TYPE.EVENT_NORAML ) {
+        if( storyDetail.data.storyDetailType == (int)StoryDefine.DETAIL_TYPE.EVENT_NORAML ) {
           SetCharaIcon(charaId);
         } else {
           int cardId = storyDetail.data.openCardId;

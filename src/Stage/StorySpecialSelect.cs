@@ -100,7 +100,7 @@ public class StorySpecialSelect : StorySelectScrollViewBase
             {
                 continue;
             }
-            switch (eventList[i].eventType)
+            switch ((WorkEventData.EventType)eventList[i].eventType)
             {
                 case WorkEventData.EventType.Atapon:
                 case WorkEventData.EventType.Medley:
@@ -136,7 +136,7 @@ public class StorySpecialSelect : StorySelectScrollViewBase
             {
                 case WorkEventData.EventPeriod.First:
                 case WorkEventData.EventPeriod.Second:
-                    switch (eventList[i].eventType)
+                    switch ((WorkEventData.EventType)eventList[i].eventType)
                     {
                         case WorkEventData.EventType.Atapon:
                             return WorkEventData.EventType.Atapon;

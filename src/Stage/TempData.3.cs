@@ -85,6 +85,15 @@ namespace Stage
                         _eventPoint = setEventPoint;
                     }
                 }
+
+                /// <summary>
+                /// 参加者の状態 (ePartyUserStep)
+                /// </summary>
+                public static class eUserStatus
+                {
+                    public const int WAIT_PREPARED = 0;	// ePartyUserStep.None
+                    public const int PREPARED = 1;	// ePartyUserStep.LivePrepared
+                }
             }
 
             /// <summary>
@@ -189,6 +198,8 @@ namespace Stage
                 multi_party,
                 commu_musicvideo,
                 tour,
+                debugLive = 9,	// values not shown by the code
+                Daikoku = 10,
             }
 
             /// <summary>
@@ -222,6 +233,10 @@ namespace Stage
                 SecondLive,
                 ThirdLive,
                 EncoreLive,
+                medley_1 = FirstLive,
+                medley_4 = EncoreLive,
+                END = 5,	// values not shown by the code
+                CharaStory = 6,
             }
 
             /// <summary>
@@ -234,6 +249,79 @@ namespace Stage
                 SecondLive,
                 ThirdLive,
                 EncoreLive,
+            }
+
+            /// <summary>
+            /// メドレーの進行 (eMedleyStep)
+            /// </summary>
+            public static class eLiveMedleyStep
+            {
+                public const int Single = 0;	// eMedleyStep.None
+                public const int type_3rd = 3;	// eMedleyStep.ThirdLive
+            }
+
+            /// <summary>
+            /// 楽曲の歌唱
+            /// </summary>
+            public static class eLiveMusicVoiceType
+            {
+                public const int solo = 1;	// LiveDefine.eSoundType.Solo
+                public const int another = 2;	// LiveDefine.eSoundType.Another
+            }
+
+            /// <summary>
+            /// ツアーの進行
+            /// </summary>
+            public static class eLiveTourStep
+            {
+                public const int First = 1;	// eTourStep.FirstLive
+            }
+
+            /// <summary>
+            /// アンコール種別 (eEncoreType)
+            /// </summary>
+            public enum eMedleyEncoreType
+            {
+                None = 0,
+                Normal = 1,	// eEncoreType.Encore
+                Special = 2,	// eEncoreType.SpEncore
+            }
+
+            /// <summary>
+            /// メドレーの進行
+            /// </summary>
+            public static class eMeldeyStep
+            {
+                public const int second_stage = 2;	// eMedleyStep.SecondLive
+            }
+
+            /// <summary>
+            /// パーティーの人数
+            /// </summary>
+            public enum eMember
+            {
+                Num = 5,	// EventDefine.ePartyPositionType.Max
+            }
+
+            /// <summary>
+            /// マルチライブの参加者の状態 (ePartyUserStep)
+            /// </summary>
+            public enum eNetworkUserStatus
+            {
+                Live_Over = 2,	// ePartyUserStep.LiveFinish
+                Confirmed = 3,	// ePartyUserStep.ScoreConfirmFinish
+            }
+
+            /// <summary>
+            /// 再生する音源
+            /// </summary>
+            public static class eSoundType
+            {
+                public const int songSolo = 1;	// LiveDefine.eSoundType.Solo
+                public const int songCode = 2;	// LiveDefine.eSoundType.Another
+                public const int Live2d = 3;	// values not shown by the code
+                public const int Video = 4;
+                public const int MV = 5;
             }
         }
     }

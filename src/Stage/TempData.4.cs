@@ -299,7 +299,8 @@ namespace Stage
             public enum eLimitStatus
             {
                 List = 0,
-                Result
+                Result,
+                Base_Select = List,
             }
 
             public LimitTempData()

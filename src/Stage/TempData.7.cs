@@ -561,6 +561,14 @@ namespace Stage {
 					NameCardDefine.VER_250_ENABLE = true;
 				}
 			}
+
+			/// <summary>
+			/// 交換ボタンの表示
+			/// </summary>
+			public static class eDistributionType
+			{
+				public const int DISTRIBUTION_ON = 1;
+			}
 		}
 
 		public class NameCardTempState

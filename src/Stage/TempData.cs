@@ -1087,5 +1087,50 @@ namespace Stage
         //--------------------------------------------------
         // パブリックメソッド
         //--------------------------------------------------
+
+		/// <summary>
+		/// キャラ属性 (StoryDefine.CHARA_TYPE)
+		/// </summary>
+		public enum CharacterType
+		{
+			CUTE = 1,
+			COOL = 2,
+			PASSION = 3,
+			OTHER = 4,
+		}
+
+		/// <summary>
+		/// パラメーターの添字
+		/// </summary>
+		public class Due
+		{
+			/// <summary>
+			/// ポテンシャルの配列の添字 (GameDefine.ePotentialType)
+			/// </summary>
+			public enum eParamType
+			{
+				VOCAL = 0,
+				DANCE = 1,
+				VISUAL = 2,
+				LIFE = 3,
+			}
+		}
+
+		/// <summary>
+		/// リザルト種別
+		/// </summary>
+		public enum ERESULT_TYPE
+		{
+			MEDLEY = 3,	// LiveResultTempData.eResultType.Medley
+		}
+
+		/// <summary>
+		/// メドレーの進行
+		/// </summary>
+		public static class eLiveMedleyStep
+		{
+			public const int MusicVideo = 5;	// values not shown by the code
+			public const int Adlib = 6;
+		}
 	}
 }

@@ -97,7 +97,8 @@ namespace Stage
             OutLineYellow,
             OutLineGreen,
             OutLineBlack,
-            OutLineWhite
+            OutLineWhite,
+            Normal = Black,
         }
         
         public enum eTextPattern
@@ -131,8 +132,9 @@ namespace Stage
             Title,
             Black_Frame_Explain,
             Card_Icon,
-            White_Frame_Explain
-            
+            White_Frame_Explain,
+            Standard = Normal,
+            Bold = Header,
         }
         
         

@@ -252,5 +252,26 @@ namespace Stage
 			/// <summary>おわり</summary>
 			Finish = 1000,
 		}
+
+		/// <summary>
+		/// チュートリアルで選んだ属性
+		/// </summary>
+		public enum eTutorialType
+		{
+			Cute = 1,
+			Cool = 2,
+			Passion = 3,
+		}
+
+		/// <summary>
+		/// チュートリアルのストーリー種別 (eTutorialType)
+		/// </summary>
+		public enum eTutorialStoryType
+		{
+			NONE = 0,
+			Cute = 1,
+			Cool = 2,
+			Passion = 3,
+		}
 	}
 }

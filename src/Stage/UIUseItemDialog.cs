@@ -71,11 +71,11 @@ namespace Stage
 			_labelExplainLine2.text = masterDataManager.GetStaticText(StaticText.TextId.Item0036);
 
 			string effectStr = string.Empty;
-			if (item.GetEffectType1() == GameDefine.eItemEffectType.Stamina_Plus_Absolute)
+			if (item.GetEffectType1() == (int)GameDefine.eItemEffectType.Stamina_Plus_Absolute)
 			{
 				effectStr = item.GetEffectValue1().ToString();
 			}
-			else if (item.GetEffectType1() == GameDefine.eItemEffectType.Stamina_Plus_Percent)
+			else if (item.GetEffectType1() == (int)GameDefine.eItemEffectType.Stamina_Plus_Percent)
 			{
 				effectStr = item.GetEffectValue1().ToString() + "%";
 			}
@@ -84,13 +84,13 @@ namespace Stage
 			_labelShojisuu.text = item.num + "個";
 			_labelBeforeStamina.text = userData.GetStamina().ToString();
 
-			if (item.GetEffectType1() == GameDefine.eItemEffectType.Stamina_Plus_Absolute)
+			if (item.GetEffectType1() == (int)GameDefine.eItemEffectType.Stamina_Plus_Absolute)
 			{
 				// Preview only; the sum is not clamped to staminaMax.
 				int nowVal = userData.GetStamina() + item.GetEffectValue1();
 				_labelAfterStamina.text = string.Format(masterDataManager.GetStaticText(StaticText.TextId.Common0078), nowVal, item.GetEffectValue1());
 			}
-			else if (item.GetEffectType1() == GameDefine.eItemEffectType.Stamina_Plus_Percent)
+			else if (item.GetEffectType1() == (int)GameDefine.eItemEffectType.Stamina_Plus_Percent)
 			{
 				// Percent of max, rounded up: max 120 at 25% gives 30, and 10% of 95 gives 9.5,
 				// shown as 10.

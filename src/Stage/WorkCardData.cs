@@ -1903,6 +1903,46 @@ namespace Stage{
 			
 			return list;
 		}
+
+		/// <summary>
+		/// CardData.GetParam の添字 (0 life, 1 vocal, 2 dance, 3 visual)
+		/// </summary>
+		public enum PARAM_TYPE
+		{
+			Hp = 0,
+			Vocal = 1,
+			Dance = 2,
+			Visual = 3,
+		}
+
+		/// <summary>
+		/// CardData.GetParam の添字
+		/// </summary>
+		public static class eCardParam
+		{
+			public const int HP = 0;
+			public const int VOCAL = 1;
+			public const int DANCE = 2;
+			public const int VISUAL = 3;
+		}
+
+		/// <summary>
+		/// CardData.GetParam の添字
+		/// </summary>
+		public static class eParameter
+		{
+			public const int VOCAL = 1;
+			public const int DANCE = 2;
+			public const int VISUAL = 3;
+		}
+
+		/// <summary>
+		/// 無効なデータ
+		/// </summary>
+		public enum InvalidData
+		{
+			ID = 0,	// GameDefine.CARD_NONE_ID
+		}
 	}
 
 }

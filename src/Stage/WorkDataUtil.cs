@@ -1093,7 +1093,7 @@ namespace Stage
 					{
 						// スキル発動可能
 						if (_attributeScale == (int)cardData.specialLeaderSkillData.GetTargetAttribute() 
-						    ||cardData.specialLeaderSkillData.GetTargetAttribute() == GameDefine.eAttributeType.ATTRIBUTE_MIX) {
+						    ||cardData.specialLeaderSkillData.GetTargetAttribute() == (int)GameDefine.eAttributeType.ATTRIBUTE_MIX) {
 							
 							switch ((GameDefine.eLeaderSkillTargetParam)(int)cardData.specialLeaderSkillData.GetTargetParam())
 							{
@@ -1153,7 +1153,7 @@ namespace Stage
 					{
 						// スキル発動可能
 						if (_attributeScale == (int)cardData.leaderSkillData.GetTargetAttribute() 
-						    ||cardData.leaderSkillData.GetTargetAttribute() == GameDefine.eAttributeType.ATTRIBUTE_MIX) {
+						    ||cardData.leaderSkillData.GetTargetAttribute() == (int)GameDefine.eAttributeType.ATTRIBUTE_MIX) {
 							switch ((GameDefine.eLeaderSkillTargetParam)(int)cardData.leaderSkillData.GetTargetParam())
 							{
 								case GameDefine.eLeaderSkillTargetParam.Hp:
@@ -1512,7 +1512,7 @@ namespace Stage
 				{
 					// スキル発動可能
 					if (attributeList[i] == (int)_leaderCard.leaderSkillData.GetTargetAttribute() 
-					    ||_leaderCard.leaderSkillData.GetTargetAttribute() == GameDefine.eAttributeType.ATTRIBUTE_MIX) {
+					    ||_leaderCard.leaderSkillData.GetTargetAttribute() == (int)GameDefine.eAttributeType.ATTRIBUTE_MIX) {
 						
 						switch ((GameDefine.eLeaderSkillTargetParam)(int)_leaderCard.leaderSkillData.GetTargetParam())
 						{
@@ -1800,7 +1800,7 @@ namespace Stage
 				for (int i = 0; i < LiveDefine.UNIT_MAX_MEMBERS + 1; i++)
 				{
 					if (characterParams[i].attribute == (byte)cardData.leaderSkillData.GetTargetAttribute() ||
-						cardData.leaderSkillData.GetTargetAttribute() == GameDefine.eAttributeType.ATTRIBUTE_MIX)
+						cardData.leaderSkillData.GetTargetAttribute() == (int)GameDefine.eAttributeType.ATTRIBUTE_MIX)
 					{
 						switch ((GameDefine.eLeaderSkillTargetParam)(int)cardData.leaderSkillData.GetTargetParam())
 						{

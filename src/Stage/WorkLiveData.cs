@@ -736,6 +736,32 @@ namespace Stage
                     }
                 }
             }
+
+            /// <summary>
+            /// 楽曲の公開種別
+            /// </summary>
+            public static class ReleaseType
+            {
+                public const int OPEN = (int)LiveDefine.eLiveReleaseType.Release;
+                public const int EVENT = 6;	// value not shown by the code
+            }
+        }
+
+        /// <summary>
+        /// 楽曲のイベント種別
+        /// </summary>
+        public static class EventType
+        {
+            public const int None = 0;
+            public const int One = 1;	// value not shown by the code
+        }
+
+        /// <summary>
+        /// 楽曲のSP種別
+        /// </summary>
+        public static class SpType
+        {
+            public const int None = 0;	// LiveDefine.eLiveDataSpType.Normal
         }
     }
 }

@@ -509,6 +509,42 @@ namespace Stage
 				MasterLiveAchievementReward aMaster = SingletonMonoBehaviour<MasterDataManager>.instance.masterLiveAchievementReward;
 				_masterLiveAchievementReward = aMaster.GetLiveAchievementRewardFromType(_liveDetailData.achievementRewardType);
 			}
+
+			/// <summary>
+			/// Live詳細のstatus
+			/// </summary>
+			public static class eStatus
+			{
+				public const int Permit = 1;	// 解放済み
+				public const int Live_Play = 2;	// values not shown by the code
+				public const int Download = 3;
+			}
+		}
+
+		/// <summary>
+		/// 難易度
+		/// </summary>
+		public static class DifficultyType
+		{
+			public const int MasterPlus = (int)LiveDefine.eLiveDifficulty.MasterPlus;
+		}
+
+		/// <summary>
+		/// Live詳細のstatus (LoadTask: 0 locked, 1 open, 2 cleared)
+		/// </summary>
+		public static class OpenStatus
+		{
+			public const int None = 0;
+			public const int Release = 1;
+			public const int Clear = 2;
+		}
+
+		/// <summary>
+		/// Live詳細のstatus
+		/// </summary>
+		public enum StatusType
+		{
+			NOT_OPEN = 0,
 		}
 	}
 }

@@ -183,7 +183,7 @@ namespace Stage
                 // otherwise.
                 switch (_masterStoryDetail.storyDetailType)
                 {
-                    case StoryDefine.DETAIL_TYPE.MAIN:
+                    case (int)StoryDefine.DETAIL_TYPE.MAIN:
                         if (preStoryDetailData != null)
                         {
                             // Reading preStoryDetailData.status runs the same getter on the
@@ -1967,7 +1967,7 @@ namespace Stage
                     StoryDefine.STATUS status = prevDetailData.status;
 
                     // メインストーリーだったら前のストーリーの完了を確認
-                    if (prevDetailData.data.storyDetailType == StoryDefine.DETAIL_TYPE.MAIN)
+                    if (prevDetailData.data.storyDetailType == (int)StoryDefine.DETAIL_TYPE.MAIN)
                     {
                         // 何もしていなかったらストーリーは解放されない
                         if (status != StoryDefine.STATUS.FINISH)
@@ -2198,6 +2198,26 @@ namespace Stage
                 return;
             }
             _itemOpenPrologueEventIdList.Add(eventId);
+        }
+
+        /// <summary>
+        /// ストーリー詳細種別 (StoryDefine.DETAIL_TYPE)
+        /// </summary>
+        public enum STORY_STORY_DETAIL_TYPE
+        {
+            EVENT_MAIN = 11,	// StoryDefine.DETAIL_TYPE.ATAPON
+            EVENT_EXTRA = 12,	// MEDLEY
+            EVENT_SHORT = 13,	// TOUR
+        }
+
+        /// <summary>
+        /// ストーリーの状態 (StoryDefine.STATUS)
+        /// </summary>
+        public enum eStoryState
+        {
+            StoryInitial = 0,	// StoryDefine.STATUS.NONE
+            StoryAdopted = 2,	// OPEN
+            StoryCompleted = 3,	// FINISH
         }
     }
 }

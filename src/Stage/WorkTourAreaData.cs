@@ -12,7 +12,8 @@ namespace Stage
 		{
 			Close,
 			Visible,
-			Open
+			Open,
+			Inavailable = Close,
 		}
 		#endregion
 

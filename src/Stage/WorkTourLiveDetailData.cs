@@ -369,5 +369,13 @@ namespace Stage
 			}
 		}
 		#endregion
+
+		/// <summary>
+		/// ツアーの曲順
+		/// </summary>
+		public enum eMusicNumber
+		{
+			ONE = 0,	// the first song
+		}
 	}
 }

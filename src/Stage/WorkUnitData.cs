@@ -304,5 +304,31 @@ namespace Stage
             unitData.unitName = string.Format("ユニット名{0}", _dictionary.Count);
             _dictionary.Add(unitData.unitId, unitData);
         }
+
+        /// <summary>
+        /// ユニットの定数
+        /// </summary>
+        public enum eDefine
+        {
+            UNIT_MIN = 1,	// ユニットIDは1から
+            UNIT_CARD_NUM = 5,
+        }
+
+        /// <summary>
+        /// 保存したユニットの特別な値
+        /// </summary>
+        public enum eSelectDefine
+        {
+            RANDOM = 0,	// values not shown by the code
+            RECENT = -1,
+        }
+
+        /// <summary>
+        /// ユニットの枠
+        /// </summary>
+        public enum eUnitData
+        {
+            CENTER = 0,
+        }
     }
 }
