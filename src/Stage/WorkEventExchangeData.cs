@@ -25,7 +25,6 @@ namespace Stage
 			if( !_dictionary.TryGetValue( groupId, out data ) )
 			{
 				data = new ExchangeUserData();
-				data.groupId = groupId;
 				_dictionary.Add( groupId, data );
 			}
 			return data;
@@ -34,13 +33,11 @@ namespace Stage
 		public class ExchangeUserData
 		{
 			private ObscuredInt _eventId;		//イベントID
-			private ObscuredInt _groupId;		//交換グループID
 			private ObscuredInt _changeCount;	//交換済み回数
 
 			public ExchangeUserData()
 			{
 				_eventId = 0;
-				_groupId = 0;
 				_changeCount = 0;
 			}
 
@@ -49,12 +46,6 @@ namespace Stage
 			{
 				get { return _eventId; }
 				set { _eventId = value; }
-			}
-			//交換グループID
-			public ObscuredInt groupId
-			{
-				get { return _groupId; }
-				set { _groupId = value; }
 			}
 			//交換済み回数
 			public ObscuredInt changeCount

@@ -17,13 +17,11 @@ namespace Stage
 			_tourUserData = new TourUserData();
 			_tourUserData.eventPeriodType = 0;
 			_tourUserData.eventId = 0;
-			_tourUserData.movieLoadStatus = 0;
 			_tourUserData.userEventPoint = 0;
 			_tourUserData.userEventScore = 0;
 			_tourUserData.pointRank = 0;
 			_tourUserData.scoreRank = 0;
 			_tourUserData.eventItemId = 0;
-			_tourUserData.eventItemNum = 0;
 			_tourUserData.eventUseItemId = 0;
 			_tourUserData.eventTourTitle = string.Empty;
 			_tourUserData.mvEnable = false;
@@ -65,13 +63,11 @@ namespace Stage
 
 			private ObscuredInt _eventPeriodType;	//イベント開催種別
 			private ObscuredInt _eventId;	//イベントID
-			private ObscuredInt _movieLoadStatus;	//動画事前読込を行うかのフラグ
 			private ObscuredInt _userEventPoint;	//イベントポイント
 			private ObscuredInt _userEventScore;	//イベントスコア
 			private ObscuredInt _pointRank;	//ユーザーが現在ポイントランキングで何位にいるか
 			private ObscuredInt _scoreRank;	//ユーザーが現在スコアランキングで何位にいるか
 			private ObscuredInt _eventItemId;	//獲得アイテムのID
-			private ObscuredInt _eventItemNum;	//獲得アイテムの個数
 			private ObscuredInt _eventUseItemId;	//ライブで使うアイテムのID(0:使わない)
 			private ObscuredString _eventTourTitle;	//ツアー名
 			private ObscuredBool _mvEnable;	//WebからMVを再生してよいかどうかのフラグ
@@ -89,12 +85,6 @@ namespace Stage
 			{
 				get { return _eventId; }
 				set { _eventId = value; }
-			}
-			//動画事前読込を行うかのフラグ
-			public ObscuredInt movieLoadStatus
-			{
-				get { return _movieLoadStatus; }
-				set { _movieLoadStatus = value; }
 			}
 			//イベントポイント
 			public ObscuredInt userEventPoint
@@ -125,12 +115,6 @@ namespace Stage
 			{
 				get { return _eventItemId; }
 				set { _eventItemId = value; }
-			}
-			//獲得アイテムの個数
-			public ObscuredInt eventItemNum
-			{
-				get { return _eventItemNum; }
-				set { _eventItemNum = value; }
 			}
 			//ライブで使うアイテムのID(0:使わない)
 			public ObscuredInt eventUseItemId
