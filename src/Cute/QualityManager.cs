@@ -53,7 +53,6 @@ namespace Cute
             Level_2,
             Level_3,
             Level_4,
-            Level_0 = Level_1,	// the lowest level
         }
 
         public enum AssetQualityLevel
@@ -62,7 +61,6 @@ namespace Cute
             Level_1 = 1,
             Level_2 = 2,
             Max,
-            High = Level_2,
         }
 
         public enum SoundQualityLevel
@@ -71,8 +69,6 @@ namespace Cute
             Level_1 = 1,
             Level_2 = 2,
             Max,
-            TwoD = Level_1,
-            High = Level_2,
         }
 
         public enum MovieQualityLevel
@@ -87,7 +83,6 @@ namespace Cute
         {
             Level_1 = 0,
             Level_2,
-            Undefined = -1,	// value not shown by the code
         }
 
         public enum GameQualityLevel

@@ -106,8 +106,6 @@ namespace Stage
             EVENT_BOTTOM_S,
             LEADER_BOTTOM_S,
             SUPPORTER_BOTTOM_S,
-            OFF = NONE,
-            RIBBON_NORMAL = UNIT_BOTTOM_S,
         }
 
         /// <summary> 初期icon種 </summary>

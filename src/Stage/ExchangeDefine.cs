@@ -24,8 +24,7 @@ namespace Stage
 			None,
 			Shop,
 			Item,
-			Dress,
-			ViewDress = Dress,
+			Dress
 		}
 
 		public enum eFilterType

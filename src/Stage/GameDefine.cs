@@ -91,9 +91,6 @@ namespace Stage
 			ChangeElement_NextToLeader = 10,
 			ChangeElement_AllMember = 12,
 			ParamUp = 20,
-			Boost,	// values not shown by the code
-			lv3,
-			lv6,
 		};
 		
 		public enum eLeaderSkillDisplay{
@@ -110,13 +107,7 @@ namespace Stage
 			/// All and Max come after Passion, so they never count as real attributes.
 			/// </summary>
 			All,
-			Max,
-			CUTE = Cute,
-			COOL = Cool,
-			PASSION = Passion,
-			SMILE = Cute,
-			ALL = All,
-			ATTRIBUTE_MIX = All,
+			Max
 		};
 
 		public enum eScoreRank
@@ -217,7 +208,6 @@ namespace Stage
 			Give_Present = 7,	// 採取地アイテム
 			Sc_Ticket = 8,		// 衣装生成券
 			Lottery_Ticket = 9,	// くじ引き券
-			CARD = 10,	// value not shown by the code
 		}
 
 		public enum eItemEffectType{
@@ -229,8 +219,6 @@ namespace Stage
 			Story_Open = 6,
 			Only_Today = 7,
 			Skill_Lv_Up2 = 8,	/* 狙い澄ましたSSレッスン券専用（総合レッスン用） */
-			Stamina_Plus_Absolute = Stamina_Plus_Value,
-			Stamina_Plus_Percent = Stamina_Plus_Rate,
 		}
 		
 		public enum eSkillType{
@@ -282,12 +270,7 @@ namespace Stage
 
 			All_Round = 24,
 
-			Max,
-			EventMember,	// values not shown by the code
-			Easy_Combo_Nice,
-			Easy_Combo_Bad,
-			Easy_Combo_Miss,
-			Combo_Heal,
+			Max
 		};
 
 		public const int NAVI_CARD_ID = 0;
@@ -306,10 +289,6 @@ namespace Stage
 			SRare,
 			SSRare,
 			Max,
-			R = Normal,
-			SR = Rare,
-			SSR = SRare,
-			UR = SSRare,
 		};
 		
 		/// <summary>
@@ -354,8 +333,6 @@ namespace Stage
 		public enum eSkillTriggerType{
 			Hp = 1,
 			AttributeType = 2,
-			CenterMemberAttribute,
-			MemberAttribute,
 		};
 
 		/// <summary>

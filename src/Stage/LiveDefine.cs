@@ -275,9 +275,6 @@ namespace Stage
 			/// difficulties are added before Max.
 			/// </summary>
 			MV = 999,
-			Invalid = None,
-			HARD = Pro,
-			MASTER_PLUS = MasterPlus,
 		}
 
 		/// <summary>
@@ -310,9 +307,6 @@ namespace Stage
 			ReleaseCommuOnly = 4,
 			Debug = 8,
 			Close = 9,
-			ON_LIVE_START = Release,
-			BY_STORY = ReleaseCommuOnly,
-			MemberPiece = 5,	// value not shown by the code
 		}
 
 		/// <summary>
@@ -426,7 +420,6 @@ namespace Stage
 			Close = 0,
 			Open,
 			Clear,
-			NONE = Close,
 		}
 
 		/// <summary>
@@ -451,8 +444,6 @@ namespace Stage
 			Normal = 0,
 			MasterPlusOnly,
 			All,
-			NoPlus = Normal,
-			HideMaster = 3,	// value not shown by the code
 		}
 
 		/// <summary>

@@ -163,8 +163,6 @@ namespace Stage
                 Normal,	// 通常
                 PartyAll,		//パーティ共通
                 PartyPersonal,	//パーティ個別
-                Center,	// values not shown by the code
-                Side,
             }
 
             /// <summary>
@@ -253,9 +251,6 @@ namespace Stage
                 Party,      // パーティーライブ
                 TourBreak,  // ツアー離脱
                 TourEnd,    // ツアーエリア完了
-                SKILL_UP,	// values not shown by the code
-                MEDLEY_1WINDOW_ATAPON,
-                MEDLEY_3WINDOW_ATAPON,
             };
 
             /// <summary>

@@ -329,8 +329,6 @@ namespace Stage
 				TourEnd = 53,				// ツアー終了
 				TourBreak = 54,				// ツアー休憩
 				TourContinueSend = 55,		// ツアーコンテニュー
-				Start = LiveStart,
-				RandomSelect = PinyaRandomLotStart,
 			}
 
 			public enum eNodeStep

@@ -39,10 +39,6 @@ namespace Stage
 				/// from a real quality.
 				/// </summary>
 				Quality_Unknown		= -1,
-				LOW = Quality2D_Light,
-				Low = Quality2D_Light,
-				Quality3D_Low = Quality3D_Light,
-				Quality3D_Normal = Quality3D,
 			}
 			
 			public enum eScreenDirection

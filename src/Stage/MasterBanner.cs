@@ -97,14 +97,6 @@ namespace Stage {
 			/// Max
 			/// </summary>
 			Max = 13,
-			SerialEvent = Event,
-			Normal = 14,	// values not shown by the code
-			FesEvent = 15,
-			StoryEvent = 16,
-			Live2DEvent = 17,
-			GachaPuri = 18,
-			PSSRGet = 19,
-			BirthDay = 20,
 		}
 
 		/// <summary>

@@ -35,23 +35,6 @@ namespace Stage
 
 			// 本来は無くていいが、ゲリラライブを引っかけるために一時的に準備しておく
 			LiveGuerrila        = 99999,
-			TRAINLING_SUCCESS = TrainingSuccess,
-			TRAINLING_SUCCESS_EXTRA = TrainingSkillUp,
-			TRAINLING_DIFFICULT_SUCCESS = TrainingSuccessSkill,
-			LiveScore = LiveMoneyUp,
-			LivePerformance = LiveExpUp,
-			LiveMember = LiveLoveUp,
-			LiveMember_Recruit = LiveFanUp,
-			LiveMemberGuerrila = 89,	// value not shown by the code
-			Gacha_PickUp = GachaFes,
-			Gacha_Flash = GachaLimit,
-			Gacha_Ten_Coin = GachaFree,
-			Gacha_Challenge = 85,	// values not shown by the code
-			Gacha_Halloween = 86,
-			Gacha_Xmas = 87,
-			ExchangeCoin = 88,
-			END = Max,
-			ALL = Max,
 		}
 		
 

@@ -51,9 +51,7 @@ public class MemberListManager : MemberSingleton<MemberListManager>				//MonoBeh
 		EventEdit				= 9,
 		CardStorageList			= 10,
 		CardStorageEnterExitList= 11,
-        ProfileGuestSetting     = 12,
-		Train = Training,
-		PROFILE_GUEST_EDIT = ProfileGuestSetting,
+        ProfileGuestSetting     = 12
 	}
 
 	/// <summary>

@@ -48,17 +48,6 @@ namespace Stage
             AttributeAll,       //属性ALLの状態（ナンバリング用）
 
             Total,              //カウント用
-			RARELITY_N = RarityNormal,
-			ATTR_CUTE = AttributeCute,
-			ID_Krr = RarityNormal,	// the same nine check boxes as the rarity and attribute rows
-			ID_Kng = RarityRare,
-			ID_Trk = RaritySRare,
-			ID_Hkt = RaritySSRare,
-			ID_All = RarityAll,
-			Category_Nml = AttributeCute,
-			Category_Spc = AttributeCool,
-			Category_Evt = AttributePassion,
-			Category_All = AttributeAll,
 		};
 
 		/// <summary>

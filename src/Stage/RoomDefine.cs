@@ -336,9 +336,6 @@ namespace Stage
 			/// Count of real directions (2), for sizing arrays and loops.
 			/// </summary>
 			Max,
-			RIGHT = Right,
-			LEFT = Left,
-			TYPE_00 = Right,
 		}
 
 		public enum eDepth
@@ -491,7 +488,6 @@ namespace Stage
 			Producer,				//!< プロデューサー.
 			Gift,					//!< アイドルからのプレゼント.
 			LevelUp,				//!< レベルアップ.
-			RoomLevel = LevelUp,
 		}
 
 		//!< エフェクトのID.

@@ -61,8 +61,6 @@ namespace Stage
 			None = 0,
 			ItemOver = 1,
 			Present = 2,
-			StorageFull = ItemOver,
-			DiscardedAccessory = Present,
 		}
 
 		public struct DeliveryBoxParam

@@ -275,9 +275,7 @@ namespace Stage {
             TourAreaSelect,
             Live_Select_Random_Jacket_1,
             Live_Select_Random_Jacket_2,
-            Max,
-            CANCEL = Cancel_1,
-            Room_Sell_SE = Purchase,
+            Max
         }
 
         /// <summary>
@@ -333,15 +331,7 @@ namespace Stage {
             /// values may also print either name.
             /// </summary>
             Live_SkillCount = 2,
-            Live_ClearCount = 1,
-            STANDBY = Live_Start1,
-            START_NORMAL = Live_Start2,
-            END = Live_Clear1,
-            END_NORMAL = Live_Clear2,
-            Voice_SP_0001 = Live_Start1,
-            Voice_SP_0002 = Live_Start2,
-            Voice_SP_0006 = Live_Clear1,
-            Voice_SP_0007 = Live_Clear2,
+            Live_ClearCount = 1
         }
 
         /// <summary>

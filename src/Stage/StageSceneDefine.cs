@@ -325,10 +325,6 @@ namespace Stage
 			/// GetViewData will silently treat it as None.
 			/// </summary>
 			Max = 2700,
-			none = None,
-			Live = Live_Select,
-			Gacha = Gacha_Select,
-			Error = -1,	// value not shown by the code
 		}
 
 		/// <summary>

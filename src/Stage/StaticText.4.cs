@@ -2248,12 +2248,6 @@ namespace Stage
 			System0118 = 2241,
 			System0119 = 2242,
 			System0120 = 2243,
-			LiveSelect0166 = 2244,
-			LiveSelect0167 = 2245,
-			Room1802 = 2246,
-			Room1829 = 2247,
-			STORY_BTN_AUTO_ON = 2248,
-			STORY_BTN_AUTO_OFF = 2249,
 		}
 	}
 }

@@ -32,9 +32,6 @@ namespace Stage
 			ATAPON = 11,	// アタポンストーリー
 			MEDLEY,		// メドレーストーリー
 			TOUR,		// ツアーストーリー
-			MAIN = STORY,	// メインストーリー
-			EVENT_NORAML = ATAPON,
-			DISPOSABLE = 14,	// 一度きりのストーリー; value not shown by the code
 		}
 
 		#region アタポンストーリー用
@@ -78,7 +75,6 @@ namespace Stage
 			OPEN,		// 再生可能
 			FINISH,		// 再生済み
 			INVALID,	// 未解放(現在は起こりえませんが設定しておきます)
-			LOCK = NONE,
 		}
 
 		/// <summary>

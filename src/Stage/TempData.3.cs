@@ -198,8 +198,6 @@ namespace Stage
                 multi_party,
                 commu_musicvideo,
                 tour,
-                debugLive = 9,	// values not shown by the code
-                Daikoku = 10,
             }
 
             /// <summary>
@@ -233,10 +231,6 @@ namespace Stage
                 SecondLive,
                 ThirdLive,
                 EncoreLive,
-                medley_1 = FirstLive,
-                medley_4 = EncoreLive,
-                END = 5,	// values not shown by the code
-                CharaStory = 6,
             }
 
             /// <summary>

@@ -299,8 +299,7 @@ namespace Stage
             public enum eLimitStatus
             {
                 List = 0,
-                Result,
-                Base_Select = List,
+                Result
             }
 
             public LimitTempData()

@@ -97,8 +97,7 @@ namespace Stage
             OutLineYellow,
             OutLineGreen,
             OutLineBlack,
-            OutLineWhite,
-            Normal = Black,
+            OutLineWhite
         }
         
         public enum eTextPattern
@@ -132,9 +131,8 @@ namespace Stage
             Title,
             Black_Frame_Explain,
             Card_Icon,
-            White_Frame_Explain,
-            Standard = Normal,
-            Bold = Header,
+            White_Frame_Explain
+            
         }
         
         

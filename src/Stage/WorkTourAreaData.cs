@@ -12,8 +12,7 @@ namespace Stage
 		{
 			Close,
 			Visible,
-			Open,
-			Inavailable = Close,
+			Open
 		}
 		#endregion
 
