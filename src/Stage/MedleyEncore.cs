@@ -383,7 +383,7 @@ namespace Stage
 		{
 			// On a time-up encore the difficulty is fixed, so no popup opens and the buttons
 			// unlock at once. Otherwise the buttons stay locked until a difficulty is confirmed.
-			if((LiveDefine.eMedleyEncoreType)SingletonMonoBehaviour<TempData>.instance.liveTemp._medleyEncoreType == LiveDefine.eMedleyEncoreType.TimeUp)
+			if((LiveDefine.eMedleyEncoreType)(int)SingletonMonoBehaviour<TempData>.instance.liveTemp._medleyEncoreType == LiveDefine.eMedleyEncoreType.TimeUp)
 			{
 				_isFinishSelectDifficulty = true;
 			}
@@ -476,7 +476,7 @@ namespace Stage
 
 				// A time-up encore keeps the previous difficulty. Otherwise the one picked in the
 				// popup is used.
-				if ((LiveDefine.eMedleyEncoreType)SingletonMonoBehaviour<TempData>.instance.liveTemp._medleyEncoreType != LiveDefine.eMedleyEncoreType.TimeUp)
+				if ((LiveDefine.eMedleyEncoreType)(int)SingletonMonoBehaviour<TempData>.instance.liveTemp._medleyEncoreType != LiveDefine.eMedleyEncoreType.TimeUp)
 				{
 					songDataId = liveData.GetDifficulty(_popupManager.GetEncoreSelectDifficulty());
 				}
@@ -525,7 +525,7 @@ namespace Stage
 			MasterLiveData.LiveData liveData = masterLiveData.dictionary[_medleyData.eventLiveId];
 			int diff = 0;
 
-			if((LiveDefine.eMedleyEncoreType)SingletonMonoBehaviour<TempData>.instance.liveTemp._medleyEncoreType != LiveDefine.eMedleyEncoreType.TimeUp)
+			if((LiveDefine.eMedleyEncoreType)(int)SingletonMonoBehaviour<TempData>.instance.liveTemp._medleyEncoreType != LiveDefine.eMedleyEncoreType.TimeUp)
 			{
 				diff = liveData.GetDifficulty(_popupManager.GetEncoreSelectDifficulty());
 			}
@@ -587,7 +587,7 @@ namespace Stage
 		private System.Collections.IEnumerator StartConnect()
 		{
 			// 再度難易度を選ばせた場合、選んだ難易度で遷移する.
-			if( (LiveDefine.eMedleyEncoreType)SingletonMonoBehaviour<TempData>.instance.liveTemp._medleyEncoreType != LiveDefine.eMedleyEncoreType.TimeUp )
+			if( (LiveDefine.eMedleyEncoreType)(int)SingletonMonoBehaviour<TempData>.instance.liveTemp._medleyEncoreType != LiveDefine.eMedleyEncoreType.TimeUp )
 			{
 				// This must be written before the request, which is expected to read the chosen
 				// difficulty from TempData.

@@ -923,7 +923,7 @@ namespace Stage {
 		/// <param name="path">使用するスライダーのパス.</param>
 		/// <param name="loadFlag">読込フラグ.</param>
 		/// <typeparam name="T">取得したいコンポーネント.</typeparam>
-		public static T AddChildGetComponent< T >( GameObject parent, string path, bool loadFlag ) where T : Component
+		public static T AddChildGetComponent< T >( GameObject parent, string path, bool loadFlag = true ) where T : Component
 		{
 			return NGUITools.AddChild( parent, SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<GameObject>( path, loadFlag, false ) ).GetComponent< T >();
 		}
