@@ -1298,5 +1298,18 @@ namespace Stage {
                 return false;
             }
         }
+
+        /// <summary>
+        /// 1プレートに並べる報酬の数 (LiveDefine.MAX_REWARD_NUM; value not shown by the code)
+        /// </summary>
+        public const int ONE_PLATE_MAX_ITEM_COUNT = LiveDefine.MAX_REWARD_NUM;
+
+        /// <summary>
+        /// 報酬演出の種類 (of the type of animeType)
+        /// </summary>
+        public static class eRewardAnimeType
+        {
+            public const eAnimeType IDOL = eAnimeType.Event_Rare;	// value not shown by the code
+        }
     }
 }

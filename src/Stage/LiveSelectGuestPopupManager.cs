@@ -331,5 +331,13 @@ namespace Stage
 				StageUtil.RestrictWithinBounds (_scrollView);
 			}
 		}
+
+		/// <summary>
+		/// ポップアップの種類 (of the type GetOpenType returns)
+		/// </summary>
+		public static class PopupType
+		{
+			public const ePopupType SORT = ePopupType.Sort;
+		}
 	}
 }

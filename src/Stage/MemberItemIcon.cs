@@ -188,5 +188,21 @@ namespace Stage{
 				CallbackItemOnPress(_itemId);
 			}
 		}
+
+		/// <summary>
+		/// アイテムアイコンの状態 (eItemStatus)
+		/// </summary>
+		public static class WorkType
+		{
+			public const int Evolution = (int)eItemStatus.EVOLUTION_ITEM;
+		}
+
+		/// <summary>
+		/// アイテムアイコンの状態 (eItemStatus)
+		/// </summary>
+		public static class PsrType
+		{
+			public const int PassivSkillItemLevel = (int)eItemStatus.EVOLUTION_ITEM;
+		}
 	}
 }

@@ -188,5 +188,10 @@ namespace Stage
                 CallbackCheckButton(_checkButtonFlag);
             }
         }
+
+		/// <summary>
+		/// 一度に移籍できる人数 (the 20 card slots of the popup)
+		/// </summary>
+		public const int MAX_CONFIRM = 20;
 	}
 }

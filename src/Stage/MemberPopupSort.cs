@@ -162,5 +162,13 @@ namespace Stage
 		#endregion public method
 		
 
+
+		/// <summary>
+		/// 並び替えの種別 (eSortType)
+		/// </summary>
+		public enum SortType
+		{
+			SELL = (int)eSortType.Sell,
+		}
 	}
 }

@@ -79,5 +79,14 @@ namespace Stage
 		public MemberCardListLong FrameScript(){
 			return _memberCardList;
 		}
+
+		/// <summary>
+		/// レッスンの対象 (TempData.TrainingTempData.eTrainingMode)
+		/// </summary>
+		public enum eTrainingMode
+		{
+			Idol = 0,
+			Trainer = 1,
+		}
 	}
 }

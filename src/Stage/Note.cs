@@ -979,5 +979,13 @@ namespace Stage
 			// timing offset.
 			return currentTime - _musicScoreKey._sec;
 		}
+
+		/// <summary>
+		/// _checkTimeLongFlick の添字 (eCheckLevelIndex)
+		/// </summary>
+		public enum eCheckTimeLongFlick
+		{
+			VIEW = (int)eCheckLevelIndex.Nice,	// the widest window
+		}
 	}
 }

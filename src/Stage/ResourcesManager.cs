@@ -858,5 +858,14 @@ namespace Stage
 				data.paddingBottom = calcAtlasValue(data.paddingBottom, ResourcesManager.AtlasValueRatio);
 			}
 		}
+
+		/// <summary>
+		/// ダウンロードする画像の大きさ (MemberCardDownloadManager.eCardSize)
+		/// </summary>
+		public enum DownloadType
+		{
+			CardIcon = (int)MemberCardDownloadManager.eCardSize.Size_s,	// passed as the size; values not shown by the code
+			Spine = (int)MemberCardDownloadManager.eCardSize.Size_xl,
+		}
 	}
 }

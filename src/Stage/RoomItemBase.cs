@@ -1391,6 +1391,14 @@ public abstract class RoomItemBase : RoomObjectBase {
         // 古いランダムアニメ情報
         private int _oldRandomPlayAnimeId = -1;
         private int _oldRandomAiNo = -1;
+
+    /// <summary>
+    /// アイテムのフラグ (bits after RoomObjectBase.eFlag)
+    /// </summary>
+    public enum eItemFlag
+    {
+        IS_CHANGE_FLOOR_NO = (int)RoomObjectBase.eFlag.Max,	// the first bit after RoomObjectBase.eFlag
+    }
 }
 
 }

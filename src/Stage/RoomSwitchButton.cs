@@ -452,5 +452,58 @@ namespace Stage
             }
         }
 
+
+        /// <summary>
+        /// ショップのメインボタン (RoomSwitchButtonData.eShopMainType)
+        /// </summary>
+        public static class eConfigMain
+        {
+            public const int SIDBAR_MAIN_NEW = (int)RoomSwitchButtonData.eShopMainType.NEW;
+            public const int SIDBAR_MAIN_FURNITURE = (int)RoomSwitchButtonData.eShopMainType.FURNITURE;
+            public const int SIDBAR_MAIN_SUNDRIES = (int)RoomSwitchButtonData.eShopMainType.SUNDRIES;
+            public const int SIDBAR_MAIN_DECORATION = (int)RoomSwitchButtonData.eShopMainType.DECORATION;
+            public const int SIDBAR_MAIN_THEME = (int)RoomSwitchButtonData.eShopMainType.THEME;
+        }
+
+        /// <summary>
+        /// 家具のボタン (RoomSwitchButtonData.eSubFurnitureType)
+        /// </summary>
+        public static class eConfigFurniture
+        {
+            public const int FURNITURE_DESK = (int)RoomSwitchButtonData.eSubFurnitureType.DESK;
+            public const int FURNITURE_CHAIR = (int)RoomSwitchButtonData.eSubFurnitureType.CHAIR;
+            public const int FURNITURE_SHELF = (int)RoomSwitchButtonData.eSubFurnitureType.SHELF;
+            public const int FURNITURE_SPACE = (int)RoomSwitchButtonData.eSubFurnitureType.SPACE;
+        }
+
+        /// <summary>
+        /// 小物のボタン (RoomSwitchButtonData.eSubSundiesType)
+        /// </summary>
+        public static class eConfigSundries
+        {
+            public const int SUNDRIED_ELECTRIC = (int)RoomSwitchButtonData.eSubSundiesType.ELECTRONICS;
+            public const int SUNDRIED_SUNDRIES = (int)RoomSwitchButtonData.eSubSundiesType.SUNDIES;
+            public const int SUNDRIED_HOBBY = (int)RoomSwitchButtonData.eSubSundiesType.HOBBY;
+        }
+
+        /// <summary>
+        /// 部屋の飾りのボタン (RoomSwitchButtonData.eSubDecorationType)
+        /// </summary>
+        public static class eConfigDecoration
+        {
+            public const int DECORATION_WALL = (int)RoomSwitchButtonData.eSubDecorationType.WALL;
+            public const int DECORATION_RUG = (int)RoomSwitchButtonData.eSubDecorationType.RAG;
+            public const int DECORATION_PARTITION = (int)RoomSwitchButtonData.eSubDecorationType.PARTITION;
+        }
+
+        /// <summary>
+        /// 壁紙のボタン (RoomSwitchButtonData.eSubThemeType)
+        /// </summary>
+        public static class eConfigTheme
+        {
+            public const int THEME_FLOOR = (int)RoomSwitchButtonData.eSubThemeType.FLOOR;
+            public const int THEME_WALL = (int)RoomSwitchButtonData.eSubThemeType.WALL;
+            public const int THEME_BACKGROUND = (int)RoomSwitchButtonData.eSubThemeType.BACK_GROUND;
+        }
     }
 }

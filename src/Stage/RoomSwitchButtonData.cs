@@ -150,5 +150,15 @@ namespace Stage {
             FRIEND,             //!< フレンド
             MAX,
         }
+
+        /// <summary>
+        /// いいね履歴のボタン (elikeInfoType)
+        /// </summary>
+        public enum eButtonType
+        {
+            LIKED = (int)elikeInfoType.LIKED,
+            LIKE = (int)elikeInfoType.LIKE,
+            FRIEND = (int)elikeInfoType.FRIEND,
+        }
 	}
 }
