@@ -500,6 +500,14 @@ namespace Cute
             return _outlineLevel;
         }
 
+
+        /// <summary>
+        /// アセット品質の基準 (of the type GetAssetQualityLevel returns)
+        /// </summary>
+        public static class AssetQulityType
+        {
+            public const AssetQualityLevel LowerQuality = AssetQualityLevel.Level_1;
+        }
     }
 
 }

@@ -346,6 +346,16 @@ namespace Stage
 					}
 				}
 			}
+
+			/// <summary>
+			/// ノーツの種類
+			/// </summary>
+			public enum eLiveNoteType
+			{
+				Notype_Start = 0,	// values not shown by the code
+				Normal = 1,	// eNoteType.DefaultType
+				Notype_End = 4,
+			}
 		}
 		
 

@@ -354,5 +354,16 @@ namespace Stage
 			return campaignList;
 		}
 
+
+		/// <summary>
+		/// キャンペーン種別 (eCampaignType)
+		/// </summary>
+		public static class Type
+		{
+			public const int DAILY_WIN_GOLD = (int)eCampaignType.LiveMoneyConstUp;
+			public const int DAILY_GET_GOLD = (int)eCampaignType.LiveMoneyUp;
+			public const int DAILY_GET_EXP = (int)eCampaignType.LiveExpUp;
+			public const int FAN_CAMPAIGN = (int)eCampaignType.LiveFanUp;
+		}
 	}
 }

@@ -934,6 +934,14 @@ public class MemberListManager : MemberSingleton<MemberListManager>				//MonoBeh
 			}
 		}
 	}
+
+	/// <summary>
+	/// 一覧の種別 (eListType)
+	/// </summary>
+	public enum ListType
+	{
+		SELL = (int)eListType.Sell,
+	}
 }
 
 }

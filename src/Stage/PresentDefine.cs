@@ -60,5 +60,20 @@ namespace Stage
             Category_Evt,
             Category_All,
 		};
+
+		/// <summary>
+		/// プレゼントの報酬種別 (the values of GameDefine.eRewardType)
+		/// </summary>
+		public enum eRewardType
+		{
+			Zeny = 1,
+			FriendPoint = 2,
+			ChargeJewel = 3,
+			FreeJewel = 4,
+			ItemModeless = 5,
+			Card = 6,
+			RoomItemModeless = 7,
+			Emblem = 11,
+		}
 	}
 }

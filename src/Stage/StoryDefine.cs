@@ -117,5 +117,35 @@ namespace Stage
 			/// <summary>件数</summary>
 			Count,
 		}
+
+		// ストーリー報酬の種別 (the reward types of StageUtil.GetRewardIconTexturePath)
+		public const int DREWARD_TYPE_MONEY = 1;
+		public const int DREWARD_TYPE_FRIEND_POINT = 2;
+		public const int DREWARD_TYPE_ITEM = 5;
+		public const int DREWARD_TYPE_LIVE_JACKET = 8;
+		public const int DREWARD_TYPE_LIVE = 10;
+		// values not shown by the code
+		public const int DREWARD_TYPE_STAMINA = 20;
+		public const int DREWARD_TYPE_AP_RECOVERY = 21;
+		public const int DREWARD_TYPE_TUTORIAL = 22;
+
+		/// <summary>
+		/// キャラの立ち絵の種別
+		/// </summary>
+		public enum CHARA_BASE_TYPE
+		{
+			POSE_1 = 1,	// value not shown by the code
+		}
+
+		/// <summary>
+		/// ストーリー詳細種別 (the values of DETAIL_TYPE)
+		/// </summary>
+		public enum eStoryType
+		{
+			CardStory = 2,	// DETAIL_TYPE.EPISODE
+			EventStory = 11,	// DETAIL_TYPE.ATAPON
+			EventStory_4 = 12,	// MEDLEY
+			EventStory_5 = 13,	// TOUR
+		}
 	}
 }
