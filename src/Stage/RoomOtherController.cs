@@ -48,7 +48,7 @@ namespace Stage
 			CreateManager();
 
 			// ROOM情報：エクストラ情報破棄.
-			if (RoomSingleton<RoomDataManager>.instance.roomChangeStatus == RoomDataManager.eRoomChangeStatus.None)
+			if (RoomSingleton<RoomDataManager>.instance.roomChangeStatus == RoomDataManager.eRoomChangeStatus.NotChange)
 			{
 				// ルーム変更時はRoom00でリセットしているので、遷移時にリセットする.
 				SingletonMonoBehaviour<TempData>.instance.roomTemp.nextEnterRoomNo = 0;
@@ -119,7 +119,7 @@ namespace Stage
 		{
 			// A room change is in progress whenever the status is anything other than None; the
 			// task is told so through its parameter.
-			bool isRoomChange = (RoomSingleton<RoomDataManager>.instance.roomChangeStatus != RoomDataManager.eRoomChangeStatus.None);
+			bool isRoomChange = (RoomSingleton<RoomDataManager>.instance.roomChangeStatus != RoomDataManager.eRoomChangeStatus.NotChange);
 			RoomOtherTask startApi = new RoomOtherTask();
 			startApi.SetParameter(isRoomChange);
 

@@ -554,7 +554,7 @@ namespace Stage {
             }
 
             // アイテムを回転.
-            _selectItemDirType = (_selectItemDirType == RoomDefine.DirType.RIGHT ? RoomDefine.DirType.LEFT : RoomDefine.DirType.RIGHT);		
+            _selectItemDirType = (_selectItemDirType == RoomDefine.DirType.Right ? RoomDefine.DirType.Left : RoomDefine.DirType.Right);		
             // The floor number is recalculated for the new direction with the item's width and
             // height, because the footprint swaps when turned.
             _touchNo = RoomUtil.FloorNoToReverseNo( _touchNo, _selectItemDirType, _roomItemManager.GetRoomItem( _selectItemIndex ).width, _roomItemManager.GetRoomItem( _selectItemIndex ).height );

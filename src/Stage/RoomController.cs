@@ -1,0 +1,1027 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Stage
+{
+	/// <summary>
+	/// 自分の部屋のルームコントローラ.
+	/// </summary>
+	public class RoomController : RoomControllerBaseSingleton
+	{
+		//================================================================================
+		// 定数
+		//================================================================================
+
+		/// <summary>
+		/// 設置済みアイテムを選んだ時のボタン.
+		/// </summary>
+		private RoomItemButton.eButtonType[] ITEM_BUTTON_MAIN = new RoomItemButton.eButtonType[] {
+			RoomItemButton.eButtonType.INFO,
+			RoomItemButton.eButtonType.MOVE,
+			RoomItemButton.eButtonType.STORE,
+		};
+
+		/// <summary>
+		/// 倉庫や部屋のアイテムを持っている時のボタン.
+		/// </summary>
+		private RoomItemButton.eButtonType[] ITEM_BUTTON_MOVE = new RoomItemButton.eButtonType[] {
+			RoomItemButton.eButtonType.REVERSE,
+			RoomItemButton.eButtonType.SET,
+			RoomItemButton.eButtonType.CANCEL,
+		};
+
+		/// <summary>
+		/// ショップのアイテムを持っている時のボタン.
+		/// </summary>
+		private RoomItemButton.eButtonType[] ITEM_BUTTON_SHOP = new RoomItemButton.eButtonType[] {
+			RoomItemButton.eButtonType.REVERSE,
+			RoomItemButton.eButtonType.SET_BUY,
+			RoomItemButton.eButtonType.CANCEL,
+		};
+
+		//================================================================================
+		// プロパティ
+		//================================================================================
+
+		private int		_mysetSeledctId = -1;
+		private bool	_isOtherItemLevelUp = false;
+		private bool	_isGivePrsentAnimeSkip = false;
+		private int		_givePresentItemId = -1;
+		private int		_shopItemId = -1;
+		private string	_musicBgmName = string.Empty;
+		private bool	_isMusicPlay = false;
+		private List<string> _musicDownloadList = new List<string>();
+
+		/// <summary>楽曲購入ポップアップで「はい」を押した時の処理</summary>
+		public System.Action callbackDecideBuyMusic;
+		/// <summary>楽曲のダウンロードが終わった時の処理</summary>
+		public System.Action callbackFinishDL;
+		/// <summary>楽曲の再生中、毎秒呼ぶ処理</summary>
+		public System.Action callbackUpdateTime;
+
+		//=========================================================================
+		// Public.
+		//=========================================================================
+
+		public static RoomController instance
+		{
+			get { return (RoomController)RoomControllerBaseSingleton.instance; }
+		}
+
+		public int mysetSeledctId { get { return _mysetSeledctId; } set { _mysetSeledctId = value; } }
+		public bool isOtherItemLevelUp { get { return _isOtherItemLevelUp; } set { _isOtherItemLevelUp = value; } }
+		public bool isGivePrsentAnimeSkip { get { return _isGivePrsentAnimeSkip; } set { _isGivePrsentAnimeSkip = value; } }
+
+		//=========================================================================
+		// セットアップ
+		//=========================================================================
+
+		void Awake()
+		{
+			state = StateType.Wait;
+			CreateManager();
+		}
+
+		//=========================================================================
+		// 更新.
+		//=========================================================================
+
+		void Update()
+		{
+			switch (state)
+			{
+				case StateType.Starting:
+					UpdateCommon();
+					Starting();
+					break;
+				case StateType.Usually:
+					UpdateCommon();
+					Usually();
+					break;
+				case StateType.SelectItem:
+					UpdateCommon();
+					SelectItem();
+					break;
+				case StateType.TakeSelectMove:
+				case StateType.SelectItemMove:
+				case StateType.ShopSelectMove:
+				case StateType.OtherRoomMove:
+					UpdateCommon();
+					TakeSelectMove();
+					break;
+				case StateType.TakeMoveItem:
+				case StateType.OtherRoomTakeMove:
+					UpdateCommon();
+					TakeMoveItem();
+					break;
+				case StateType.FullDisp:
+					UpdateCommon();
+					CheckFullDisp();
+					break;
+				case StateType.SelectItemInfo:
+				case StateType.Shop:
+				case StateType.StoreHouse:
+				case StateType.GivePresentWareHouse:
+				case StateType.GivePresentCharaSelect:
+				case StateType.MySet:
+				case StateType.MysetConfirm:
+				case StateType.MysetPreview:
+				case StateType.LikeLog:
+				case StateType.OtherProfile:
+					UpdateCommon();
+					break;
+			}
+		}
+
+		//=========================================================================
+		// 継承.
+		//=========================================================================
+
+		protected override StageSceneDefine.eViewId GetViewId()
+		{
+			return StageSceneDefine.eViewId.Room_Mine;
+		}
+
+		public override void StartApiExec()
+		{
+			StartCoroutine(StartApi());
+		}
+
+		private IEnumerator StartApi()
+		{
+			RoomStartTask startTask = new RoomStartTask();
+			startTask.SetParameter();
+
+			state = StateType.Connect;
+			// ショップ新着時間の更新を止めておく.
+			SingletonMonoBehaviour<WorkDataManager>.instance.roomData.shopNewTimeUpdateEnable = false;
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(startTask, CallbackStartConnect, CallbackConnectError, CallbackError));
+			SingletonMonoBehaviour<WorkDataManager>.instance.roomData.shopNewTimeUpdateEnable = true;
+		}
+
+		public void Create()
+		{
+			_roomTouchManager.Create();
+			_roomDataManager.Create();
+			_roomItemButtonManager.Create();
+			_roomMapDataManager.Create();
+			_roomItemManager.Create();
+			_roomCharacterManager.Create();
+			_roomEffectManager.Create();
+			_roomGridManager.Create();
+
+			_roomScaling = SingletonMonoBehaviour<RoomResourceManager>.instance.scalingGameObj.GetComponent<RoomScaling>();
+
+			CreateCallback();
+
+			// 強制ビューリフレッシュ.
+			_roomUIManager.gameObject.SetActive(false);
+			_roomUIManager.gameObject.SetActive(true);
+
+			_roomCharacterManager.SetTalkEventEnabel(true);
+		}
+
+		protected override void CreateCallback()
+		{
+			base.CreateCallback();
+
+			// アイテムボタン.
+			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.REVERSE, new EventDelegate(this, "CallbackFuncReverse"));
+			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.SET, new EventDelegate(this, "CallbackFuncSet"));
+			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.SET_BUY, new EventDelegate(this, "CallbackFuncSetBuy"));
+			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.CANCEL, new EventDelegate(this, "CallbackFuncCancel"));
+
+			// サウンドブース：楽曲購入.
+			List<EventDelegate> buyMusic = new List<EventDelegate>();
+			buyMusic.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			buyMusic.Add(new EventDelegate(this, "CallbackFuncPopupDecideBuyMusic"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.SOUND_BOOTH_BUY_MUSIC, buyMusic);
+
+			// サウンドブース：楽曲ダウンロード（OK に liveId、musicId が入る）.
+			List<EventDelegate> musicDownload = new List<EventDelegate>();
+			musicDownload.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			musicDownload.Add(new EventDelegate(this, "CallbackFuncPopupMusicDownload"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.SOUND_BOOTH_MUSIC_DOWNLOAD, musicDownload);
+		}
+
+		public override void OpenPopupSystem()
+		{
+		}
+
+		public override void PrepareEndView()
+		{
+			state = StateType.End;
+			StopMusic(false);
+
+			// 部屋の変更があればサーバへ送ってから終わる.
+			if (_roomDataManager.IsUpdateApiAny())
+			{
+				StartCoroutine(UpdateApi());
+			}
+			else
+			{
+				_callBackOnSceneEnd();
+			}
+		}
+
+		private IEnumerator UpdateApi()
+		{
+			RoomUpdateTask updateTask = new RoomUpdateTask();
+			updateTask.SetParameter();
+
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(updateTask, CallbackUpdateConnect, CallbackConnectError, CallbackError));
+		}
+
+		public override void FinishLoad()
+		{
+			Create();
+			state = StateType.Starting;
+		}
+
+		public override void StartViewProcess()
+		{
+		}
+
+		public override void OnClickBackButton()
+		{
+			if (_roomTouchEventManager.IsTouchBackButton() == false)
+			{
+				return;
+			}
+
+			switch (state)
+			{
+				case StateType.Wait:
+				case StateType.Init:
+				case StateType.Connect:
+				case StateType.WaitConnect:
+				case StateType.Starting:
+				case StateType.End:
+					return;
+				case StateType.Usually:
+					if (_roomUIManager.ClosePopup() == true)
+					{
+						return;
+					}
+					break;
+				case StateType.SelectItem:
+					EndSelectItem();
+					return;
+				case StateType.TakeSelectMove:
+				case StateType.SelectItemMove:
+				case StateType.ShopSelectMove:
+				case StateType.OtherRoomMove:
+					CancelMoveItem();
+					return;
+				case StateType.FullDisp:
+					SingletonMonoBehaviour<AudioManager>.instance.PlaySeFromId(SoundDefine.eSeId.Common_Cancel);
+					if (_roomUIManager.openPopupCount == 0)
+					{
+						CancellFullDisp();
+					}
+					else
+					{
+						_roomUIManager.ClosePopup();
+					}
+					return;
+				default:
+					SingletonMonoBehaviour<AudioManager>.instance.PlaySeFromId(SoundDefine.eSeId.Common_Cancel);
+					CallbackFuncPopupClose();
+					return;
+			}
+
+			SingletonMonoBehaviour<SceneManager>.instance.ChangeView(StageSceneDefine.eViewId.Home, false);
+
+			// ルームタイプを戻す.
+			RoomSingleton<RoomDataManager>.instance.ResetRoomChangeStatus();
+		}
+
+		//=========================================================================
+		// 状態
+		//=========================================================================
+
+		private void Starting()
+		{
+			state = StateType.Usually;
+			_roomCharacterManager.Starting();
+		}
+
+		private void Usually()
+		{
+			if (TouchCheck() == true)
+			{
+				state = StateType.SelectItem;
+			}
+		}
+
+		private void SelectItem()
+		{
+			if (_touchManager.IsUp() == false)
+			{
+				return;
+			}
+			if (_touchManager.IsPrevDrag() == true)
+			{
+				return;
+			}
+
+			if (TouchCheck() == true)
+			{
+				state = StateType.SelectItem;
+			}
+			else
+			{
+				state = StateType.Usually;
+				_roomItemButtonManager.CloseRoomItemButtonAll();
+				_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, true);
+			}
+		}
+
+		/// <summary>
+		/// 持っているアイテム：持っているアイテムを押すとドラッグ、タップでその場所へ.
+		/// </summary>
+		private void TakeSelectMove()
+		{
+			if (_touchManager.IsDown())
+			{
+				if (_roomTouchManager.roomItemIndex == _selectItemIndex)
+				{
+					SingletonMonoBehaviour<TouchManager>.instance.SetLayerMask(0);
+					_roomTouchManager.SetRayCheckOff();
+					_roomScaling.SetSlideModeOn();
+
+					state = (state == StateType.OtherRoomMove) ? StateType.OtherRoomTakeMove : StateType.TakeMoveItem;
+
+					TouchSelectItem();
+					_roomItemButtonManager.SetEnableRoomItemButton(RoomItemButton.eButtonType.REVERSE, false);
+					_roomItemButtonManager.SetEnableRoomItemButton(RoomItemButton.eButtonType.SET, false);
+					_roomItemButtonManager.SetEnableRoomItemButton(RoomItemButton.eButtonType.SET_BUY, false);
+				}
+			}
+			else if (_touchManager.IsUp())
+			{
+				if (!_touchManager.IsPrevDragNoTime())
+				{
+					TouchSelectItemEx();
+					UpdateSetButton();
+				}
+			}
+		}
+
+		private void TakeMoveItem()
+		{
+			if (_touchManager.IsUp())
+			{
+				SingletonMonoBehaviour<TouchManager>.instance.SetLayerMask(32);
+				_roomTouchManager.SetRayCheckOn();
+
+				state = (state == StateType.OtherRoomTakeMove) ? StateType.OtherRoomMove : StateType.TakeSelectMove;
+				if (_shopItemId != -1)
+				{
+					state = StateType.ShopSelectMove;
+				}
+
+				_roomScaling.SetSlideModeOff();
+				_roomItemButtonManager.SetEnableRoomItemButton(RoomItemButton.eButtonType.REVERSE, true);
+				UpdateSetButton();
+			}
+			else
+			{
+				TouchSelectMoveItem();
+			}
+		}
+
+		private void UpdateSetButton()
+		{
+			bool isSet = _roomItemManager.GetRoomItem(_selectItemIndex).IsMovePosNo(_touchNo, _selectItemDirType);
+			_roomItemButtonManager.SetEnableRoomItemButton(RoomItemButton.eButtonType.SET, isSet);
+			_roomItemButtonManager.SetEnableRoomItemButton(RoomItemButton.eButtonType.SET_BUY, isSet);
+		}
+
+		private bool TouchCheck()
+		{
+			if (_touchManager.IsUp() == false)
+			{
+				return false;
+			}
+
+			// キャラタッチ.
+			if (_roomTouchManager.roomCharaIndex != -1)
+			{
+				RoomSingleton<RoomCharacterManager>.instance.TouchExec(_roomTouchManager.roomCharaIndex);
+				_roomTouchEventManager.TouchExec();
+				return false;
+			}
+
+			if ((_roomTouchManager.touchFloorNo == 99999999) && (_roomTouchManager.touchWallNo == 99999999))
+			{
+				if (_selectItemIndex != -1)
+				{
+					_roomItemManager.GetRoomItem(_selectItemIndex).SelectOff();
+				}
+				_selectItemIndex = -1;
+				return false;
+			}
+
+			if (_roomTouchManager.touchFloorNo != 99999999)
+			{
+				if (TouchCheckItemFloor() == true)
+				{
+					_roomTouchEventManager.TouchExec();
+					return false;
+				}
+			}
+			else if (_roomTouchManager.touchWallNo != 99999999)
+			{
+				if (TouchCheckItemWall() == true)
+				{
+					_roomTouchEventManager.TouchExec();
+					return false;
+				}
+			}
+
+			_roomTouchEventManager.TouchExec();
+			SingletonMonoBehaviour<AudioManager>.instance.PlaySeFromId(SoundDefine.eSeId.Decide_1);
+
+			RoomWorkTempItemSetData itemData = _roomItemManager.GetRoomItem(_selectItemIndex).workItemData;
+			_roomItemButtonManager.SetButtonDataList(ITEM_BUTTON_MAIN);
+			_roomItemButtonManager.SetRoomItemInfo(itemData._itemID, itemData._level);
+			_roomItemButtonManager.OpenRoomItemButton();
+			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, false);
+			_roomItemManager.GetRoomItem(_selectItemIndex).SelectOn();
+			_roomItemManager.GetRoomItem(_selectItemIndex).TouchExec();
+
+			return true;
+		}
+
+		private void EndSelectItem()
+		{
+			if (_selectItemIndex != -1)
+			{
+				_roomItemManager.GetRoomItem(_selectItemIndex).SelectOff();
+			}
+			_selectItemIndex = -1;
+			state = StateType.Usually;
+			_roomItemButtonManager.CloseRoomItemButton();
+			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, true);
+		}
+
+		//=========================================================================
+		// アイテムの設置
+		//=========================================================================
+
+		/// <summary>
+		/// ショップ・倉庫で選んだアイテムを部屋の中央に出して持たせる.
+		/// </summary>
+		public void CreateItem(RoomItemPanel.ePanelType panelType, int roomItemId, int level, bool isOtherRoomItem)
+		{
+			MasterRoomItem.RoomItem masterItem = SingletonMonoBehaviour<MasterDataManager>.instance.masterRoomItem.GetDataFromId(roomItemId);
+			_selectItemType = masterItem.type;
+
+			switch (_selectItemType)
+			{
+				case RoomDefine.eItemType.FloorTheme:
+				case RoomDefine.eItemType.WallTheme:
+				case RoomDefine.eItemType.BgTheme:
+					// テーマはその場で差し替え.
+					CreateThemeItem(panelType, masterItem, level);
+					return;
+			}
+
+			int posNo = (_selectItemType == RoomDefine.eItemType.Floor) ? RoomDefine.FLOOR_CENTER_POSNO : RoomDefine.WALL_CENTER_POSNO;
+			if (panelType == RoomItemPanel.ePanelType.SHOP)
+			{
+				_shopItemId = roomItemId;
+				_selectItemIndex = _roomItemManager.CreateShopItem(roomItemId, posNo);
+			}
+			else
+			{
+				_shopItemId = -1;
+				_selectItemIndex = _roomItemManager.CreateTakeItem(roomItemId, level, posNo, isOtherRoomItem);
+			}
+
+			RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+			_touchNo = posNo;
+			_selectItemDirType = roomItem.dirType;
+			roomItem.gameObject.SetActive(true);
+			roomItem.MoveOn();
+			roomItem.SelectOn();
+
+			ShowGrid(roomItem);
+			_roomGridManager.UpdatePosition((_selectItemType == RoomDefine.eItemType.Floor) ? RoomUtil.FloorNoToPos(_touchNo) : RoomUtil.WallNoToPos(_touchNo));
+			SetObjectColor(roomItem.IsMovePosNo(_touchNo, _selectItemDirType) ? RoomDefine.eColor.Green : RoomDefine.eColor.Red);
+
+			_roomUIManager.ClosePopup();
+			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, false);
+			_roomItemButtonManager.SetButtonDataList((panelType == RoomItemPanel.ePanelType.SHOP) ? ITEM_BUTTON_SHOP : ITEM_BUTTON_MOVE);
+			_roomItemButtonManager.SetRoomItemInfo(roomItemId, level);
+			_roomItemButtonManager.OpenRoomItemButton();
+			UpdateSetButton();
+
+			RoomSingleton<RoomTouchEventManager>.instance.isLoadingItem = false;
+
+			if (panelType == RoomItemPanel.ePanelType.SHOP)
+			{
+				state = StateType.ShopSelectMove;
+			}
+			else
+			{
+				state = isOtherRoomItem ? StateType.OtherRoomMove : StateType.TakeSelectMove;
+			}
+		}
+
+		private void CreateThemeItem(RoomItemPanel.ePanelType panelType, MasterRoomItem.RoomItem masterItem, int level)
+		{
+			if (panelType == RoomItemPanel.ePanelType.SHOP)
+			{
+				_shopItemId = (int)masterItem.id;
+				_roomUIManager.OpenPopup(RoomUIManager.ePopupType.BUY_SET_CONFIRM, (int)masterItem.id);
+				state = StateType.Shop;
+			}
+			else
+			{
+				switch (_selectItemType)
+				{
+					case RoomDefine.eItemType.FloorTheme:
+						_roomItemManager.ChangeSpriteFloor(masterItem);
+						break;
+					case RoomDefine.eItemType.WallTheme:
+						_roomItemManager.ChangeSpriteWall(masterItem);
+						break;
+					case RoomDefine.eItemType.BgTheme:
+						_roomItemManager.ChangeSpriteBg((int)masterItem.id);
+						break;
+				}
+				_roomDataManager.SetUpdateApiEnable(_selectItemType);
+				_roomUIManager.ClosePopup();
+				_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, true);
+				state = StateType.Usually;
+			}
+			RoomSingleton<RoomTouchEventManager>.instance.isLoadingItem = false;
+		}
+
+		private void ShowGrid(RoomItemBase roomItem)
+		{
+			switch (_selectItemType)
+			{
+				case RoomDefine.eItemType.Floor:
+					_roomGridManager.ShowFloor(roomItem.width, roomItem.height, _selectItemDirType);
+					break;
+				case RoomDefine.eItemType.Wall:
+					_roomGridManager.ShowWall(roomItem.width, roomItem.height, _selectItemDirType);
+					break;
+				case RoomDefine.eItemType.AlongTheWall:
+					_roomGridManager.ShowAlongTheWall(roomItem.width, roomItem.height, _selectItemDirType);
+					break;
+			}
+		}
+
+		/// <summary>
+		/// 持っているアイテムを手放して通常に戻る.
+		/// </summary>
+		private void EndMoveItem()
+		{
+			if (_selectItemIndex != -1)
+			{
+				RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+				roomItem.MoveOff();
+				roomItem.SelectOff();
+			}
+			_roomGridManager.Close();
+			_roomItemButtonManager.CloseRoomItemButton();
+			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, true);
+			_selectItemIndex = -1;
+			_shopItemId = -1;
+			state = StateType.Usually;
+		}
+
+		/// <summary>
+		/// 持っているアイテムを取りやめる（新しく出したものは消す）.
+		/// </summary>
+		private void CancelMoveItem()
+		{
+			RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+			if (roomItem.serialID == -1 || state == StateType.TakeSelectMove || state == StateType.OtherRoomMove)
+			{
+				int itemIndex = _selectItemIndex;
+				_selectItemIndex = -1;
+				_roomItemManager.DeleteItem(itemIndex);
+			}
+			else
+			{
+				// 設置済みのアイテムは元の場所へ.
+				roomItem.MovePosNo(roomItem.posNo);
+				roomItem.MoveDirType(roomItem.dirType);
+			}
+			EndMoveItem();
+		}
+
+		private void CallbackFuncReverse()
+		{
+			if (!_roomTouchEventManager.IsTouchItemButtonReverse())
+			{
+				return;
+			}
+
+			RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+			_selectItemDirType = (_selectItemDirType == RoomDefine.DirType.Right ? RoomDefine.DirType.Left : RoomDefine.DirType.Right);
+			if (_selectItemType == RoomDefine.eItemType.Floor)
+			{
+				_touchNo = RoomUtil.FloorNoToReverseNo(_touchNo, _selectItemDirType, roomItem.width, roomItem.height);
+				roomItem.MovePosNo(_touchNo);
+				_roomGridManager.UpdatePosition(RoomUtil.FloorNoToPos(_touchNo));
+			}
+			roomItem.MoveDirType(_selectItemDirType);
+			ShowGrid(roomItem);
+			UpdateSetButton();
+			SetObjectColor(roomItem.IsMovePosNo(_touchNo, _selectItemDirType) ? RoomDefine.eColor.Green : RoomDefine.eColor.Red);
+		}
+
+		/// <summary>
+		/// 設置ボタン：今の場所に置く.
+		/// </summary>
+		private void CallbackFuncSet()
+		{
+			if (!_roomTouchEventManager.IsTouchItemButtonSet())
+			{
+				return;
+			}
+
+			RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+			_roomDataManager.SetUpdateApiEnable(roomItem.itemType);
+			roomItem.ChangePosNo(_touchNo, _selectItemDirType);
+			roomItem.StartSetupAnimation();
+			EndMoveItem();
+		}
+
+		/// <summary>
+		/// 購入して設置ボタン：購入確認へ.
+		/// </summary>
+		private void CallbackFuncSetBuy()
+		{
+			if (!_roomTouchEventManager.IsTouchItemButtonSetBuy())
+			{
+				return;
+			}
+
+			_roomUIManager.OpenPopup(RoomUIManager.ePopupType.BUY_SET_CONFIRM, _shopItemId);
+		}
+
+		private void CallbackFuncCancel()
+		{
+			if (!_roomTouchEventManager.IsTouchItemButtonCancel())
+			{
+				return;
+			}
+			CancelMoveItem();
+		}
+
+		private void CallbackFuncInfo()
+		{
+			if (_roomTouchEventManager.IsTouchItemButtonInfo() == false)
+			{
+				return;
+			}
+
+			_roomUIManager.OpenPopup(RoomUIManager.ePopupType.INFO_ROOM_ITEM_BUTTON, _roomItemManager.GetRoomItem(_selectItemIndex).itemID, _roomItemManager.GetRoomItem(_selectItemIndex).level);
+			_roomItemButtonManager.CloseRoomItemButton();
+			state = StateType.SelectItemInfo;
+		}
+
+		//=========================================================================
+		// 購入
+		//=========================================================================
+
+		/// <summary>
+		/// 購入して設置：ポップアップを閉じたら設置を終える.
+		/// </summary>
+		public void CallbackFuncPopupBuySetConclude()
+		{
+			if (_selectItemIndex != -1)
+			{
+				RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+				roomItem.ChangePosNo(_touchNo, _selectItemDirType);
+				roomItem.StartSetupAnimation();
+			}
+			EndMoveItem();
+			CheckMissionReward();
+		}
+
+		/// <summary>
+		/// 続けて購入：設置を終えて、同じアイテムをもう一度出す.
+		/// </summary>
+		public void CallbackFuncPopupBuyRepeatConclude()
+		{
+			int itemId = _shopItemId;
+			CallbackFuncPopupBuySetConclude();
+			CreateItem(RoomItemPanel.ePanelType.SHOP, itemId, 1, false);
+		}
+
+		/// <summary>
+		/// 倉庫へ購入：持っていたアイテムは消して通常に戻る.
+		/// </summary>
+		public void CallbackFuncPopupBuyConclude()
+		{
+			if (_selectItemIndex != -1 && state == StateType.ShopSelectMove)
+			{
+				int itemIndex = _selectItemIndex;
+				_selectItemIndex = -1;
+				_roomItemManager.DeleteItem(itemIndex);
+			}
+			EndMoveItem();
+			CheckMissionReward();
+		}
+
+		/// <summary>
+		/// ショップの NEW 表示を反映.
+		/// </summary>
+		public void UpdateShopNew()
+		{
+			WorkRoomData roomData = SingletonMonoBehaviour<WorkDataManager>.instance.roomData;
+			roomData.shopNewTimeUpdateEnable = false;
+			SingletonMonoBehaviour<SceneManager>.instance.CheckFooterNewIcon(Footer.eButtonType.Room);
+			roomData.shopNewTimeUpdateEnable = true;
+		}
+
+		/// <summary>
+		/// ミッション達成していれば報酬ポップアップ.
+		/// </summary>
+		public void CheckMissionReward()
+		{
+			if (SingletonMonoBehaviour<TempData>.instance.missionTempData.isMissionClear == true)
+			{
+				SingletonMonoBehaviour<MissionReward>.instance.SetRewardPopupData();
+				SingletonMonoBehaviour<TempData>.instance.missionTempData.isMissionClear = false;
+			}
+		}
+
+		/// <summary>
+		/// アイテム受け取りポップアップを閉じた.
+		/// </summary>
+		public void CallbackPopupItemReceive()
+		{
+			if (_selectItemIndex != -1)
+			{
+				_roomItemManager.GetRoomItem(_selectItemIndex).SelectOff();
+			}
+			_selectItemIndex = -1;
+			_roomItemButtonManager.CloseRoomItemButtonAll();
+			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, true);
+			state = StateType.Usually;
+			CheckMissionReward();
+		}
+
+		//=========================================================================
+		// プレゼント
+		//=========================================================================
+
+		/// <summary>
+		/// 渡すアイテムを決めて、キャラ選択へ.
+		/// </summary>
+		public void CreateGivePresentItem(int roomItemId)
+		{
+			_givePresentItemId = roomItemId;
+			_roomUIManager.ClosePopup();
+			ChangeGivePresentCharaSelect();
+		}
+
+		public void ChangeGivePresentCharaSelect()
+		{
+			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, false);
+			state = StateType.GivePresentCharaSelect;
+		}
+
+		/// <summary>
+		/// 渡す確認を閉じたら、キャラ選択待ちに戻る.
+		/// </summary>
+		public void CallbackGivePresentCharaSelectWait()
+		{
+			state = StateType.GivePresentCharaSelect;
+		}
+
+		//=========================================================================
+		// マイセット
+		//=========================================================================
+
+		/// <summary>
+		/// マイセットを部屋に読み込む確認（倉庫があふれるなら警告）.
+		/// </summary>
+		public IEnumerator CallBackMysetReplace(int mysetId)
+		{
+			state = StateType.MysetConfirm;
+			_mysetSeledctId = mysetId;
+			_roomUIManager.ClosePopup();
+
+			// 閉じ終わるのを待つ.
+			yield return null;
+
+			// 今の部屋のアイテムは倉庫へ入り、マイセットのアイテムは倉庫から出る.
+			int beforeStore = _roomDataManager.GetRoomItemCountOfStoreHouseData();
+			int afterStore = beforeStore + _roomDataManager.GetRoomItemCountOfSetRoomItemData() - _roomDataManager.mySetData[mysetId].GetSettingItemNum();
+			bool isStoreLimit = _roomDataManager.storeHouseItemMax < afterStore;
+			if (isStoreLimit)
+			{
+				_roomUIManager.CreateMysetConfirmStoreOverflowPopup(mysetId, beforeStore, afterStore, isStoreLimit);
+			}
+			else
+			{
+				_roomUIManager.CreateMysetConfirmLoadPopup(mysetId, beforeStore, afterStore, isStoreLimit);
+			}
+		}
+
+		//=========================================================================
+		// いいね履歴
+		//=========================================================================
+
+		public void OnClickSwitchButtonLikeLog(RoomLikeHistoryTask.eGetInfoType infoType, System.Action callback = null)
+		{
+			StartCoroutine(LikeLogApi(infoType, false, callback));
+		}
+
+		private IEnumerator LikeLogApi(RoomLikeHistoryTask.eGetInfoType infoType, bool getPtFlag, System.Action callback)
+		{
+			RoomLikeHistoryTask likeHistoryApi = new RoomLikeHistoryTask();
+			likeHistoryApi.SetParameter(infoType, true, getPtFlag, callback);
+
+			StateType stateBefore = state;
+			state = StateType.Connect;
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(likeHistoryApi, (resultCode) => { state = stateBefore; }, CallbackConnectError, CallbackError));
+		}
+
+		//=========================================================================
+		// サウンドブース
+		//=========================================================================
+
+		/// <summary>
+		/// トップを閉じたら詳細を開く.
+		/// </summary>
+		public void CallbackFuncPopupSoundBoothAutoClose(int index)
+		{
+			_roomUIManager.OpenPopup(RoomUIManager.ePopupType.SOUND_BOOTH_DETAIL, index);
+		}
+
+		public void BuyMusicApiExec(int roomItemId, System.Action<int> callback)
+		{
+			StartCoroutine(BuyMusicApi(roomItemId, callback));
+		}
+
+		private IEnumerator BuyMusicApi(int roomItemId, System.Action<int> callback)
+		{
+			RoomBuyMusicTask buyMusicTask = new RoomBuyMusicTask();
+			buyMusicTask.SetParameter(roomItemId, callback);
+
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(buyMusicTask, (resultCode) => { }, CallbackConnectError, CallbackError));
+		}
+
+		/// <summary>
+		/// 楽曲購入ポップアップ「はい」.
+		/// </summary>
+		private void CallbackFuncPopupDecideBuyMusic()
+		{
+			if (callbackDecideBuyMusic != null)
+			{
+				callbackDecideBuyMusic();
+			}
+		}
+
+		/// <summary>
+		/// 楽曲ダウンロードポップアップ「OK」.
+		/// </summary>
+		private void CallbackFuncPopupMusicDownload(int liveId, int musicId)
+		{
+			CallbackFuncPopupDecideMusicDownload(liveId, musicId, (System.Action callback) => { callback(); });
+		}
+
+		/// <summary>
+		/// 楽曲と譜面をダウンロードし、終わったら callback に「ダウンロード完了の通知」を渡す.
+		/// </summary>
+		public void CallbackFuncPopupDecideMusicDownload(int liveId, int musicId, System.Action<System.Action> callback)
+		{
+			_musicDownloadList.Clear();
+			_musicDownloadList.Add(string.Format("l/song_{0:D4}.acb", musicId));
+			_musicDownloadList.Add(string.Format("musicscores_m{0:D3}.bdb", liveId));
+
+			System.Action downloadEnd = () =>
+			{
+				callback(() =>
+				{
+					if (callbackFinishDL != null)
+					{
+						callbackFinishDL();
+					}
+				});
+			};
+			StartCoroutine(SingletonMonoBehaviour<ResourcesManager>.instance.DownloadAssetGroupWithLoadAsset(_musicDownloadList, downloadEnd, true, false));
+		}
+
+		/// <summary>
+		/// 楽曲を頭から再生（BGMは止めて、止めた時に戻す）.
+		/// </summary>
+		public void PlayMusic(int musicId)
+		{
+			AudioManager audioManager = SingletonMonoBehaviour<AudioManager>.instance;
+			if (audioManager.IsPlayingSong())
+			{
+				audioManager.StopSong();
+			}
+			else
+			{
+				_musicBgmName = audioManager.bgmName;
+				audioManager.StopBgm();
+			}
+
+			audioManager.AddSongCueSheet(musicId);
+			audioManager.PlaySong(0.0f, true);
+
+			CancelInvoke("UpdateMusicTime");
+			_isMusicPlay = true;
+			InvokeRepeating("UpdateMusicTime", 1f, 1f);
+		}
+
+		/// <summary>
+		/// 楽曲を止める（playBGM なら元のBGMに戻す）.
+		/// </summary>
+		public void StopMusic(bool playBGM)
+		{
+			if (!_isMusicPlay)
+			{
+				return;
+			}
+			CancelInvoke("UpdateMusicTime");
+			_isMusicPlay = false;
+
+			AudioManager audioManager = SingletonMonoBehaviour<AudioManager>.instance;
+			if (audioManager.IsPlayingSong())
+			{
+				audioManager.StopSong();
+			}
+			if (playBGM)
+			{
+				audioManager.PlayBgmFromName(_musicBgmName, false);
+			}
+		}
+
+		private void UpdateMusicTime()
+		{
+			if (callbackUpdateTime != null)
+			{
+				callbackUpdateTime();
+			}
+		}
+
+		//================================================================================
+		// API.
+		//================================================================================
+
+		private void CallbackStartConnect(Cute.NetworkTask.ResultCode resultCode)
+		{
+			SingletonMonoBehaviour<RoomResourceManager>.instance.Init();
+			state = StateType.WaitConnect;
+		}
+
+		private void CallbackUpdateConnect(Cute.NetworkTask.ResultCode resultCode)
+		{
+			_callBackOnSceneEnd();
+		}
+
+		public void CallbackConnectError(Cute.NetworkTask.ResultCode resultCode)
+		{
+		}
+
+		public void CallbackError(int resultCode)
+		{
+		}
+
+		/// <summary>
+		/// ポップアップ 閉じるボタン押下コールバック.
+		/// </summary>
+		private void CallbackFuncPopupClose()
+		{
+			switch (state)
+			{
+				case StateType.SelectItemInfo:
+					_roomItemButtonManager.SetButtonDataList(ITEM_BUTTON_MAIN);
+					_roomItemButtonManager.SetRoomItemInfo(_roomItemManager.GetRoomItem(_selectItemIndex).workItemData._itemID, _roomItemManager.GetRoomItem(_selectItemIndex).workItemData._level);
+					_roomItemButtonManager.OpenRoomItemButton();
+					state = StateType.SelectItem;
+					_roomUIManager.ClosePopup();
+					break;
+				case StateType.ShopSelectMove:
+				case StateType.TakeSelectMove:
+				case StateType.OtherRoomMove:
+					// 持っているアイテムはそのまま.
+					_roomUIManager.ClosePopup();
+					break;
+				case StateType.FullDisp:
+					_roomUIManager.ClosePopup();
+					break;
+				default:
+					_roomUIManager.ClosePopup();
+					_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, true);
+					state = StateType.Usually;
+					break;
+			}
+		}
+	}
+}
