@@ -13,10 +13,15 @@ namespace Cute
         /// </summary>
         public static bool isSoftwareReset;
 
+        public static void SoftwareReset()
+        {
+            SoftwareReset(null);
+        }
+
         /// <summary>
         /// bootScene is the scene BootApp changes to after the boot; null means Title.
         /// </summary>
-        public static void SoftwareReset(string bootScene = null)
+        public static void SoftwareReset(string bootScene)
         {
             if (isSoftwareReset)
             {
