@@ -101,5 +101,27 @@ namespace Game.Tests
             }
             db.Dispose();
         }
+
+        [Fact]
+        public void MasterTableFindsRowByIdAndRemembersAMiss()
+        {
+            string path = WriteDb("master.mdb",
+                "CREATE TABLE namecard_bg (id INTEGER, name TEXT, discription TEXT, sort INTEGER, start_date TEXT, end_date TEXT)",
+                "INSERT INTO namecard_bg VALUES (3, 'Stage', 'A stage', 7, '2016-01-01 00:00:00', '2099-01-01 00:00:00')");
+            var proxy = new DBProxy();
+            proxy.Open(path);
+            var table = new Stage.MasterNamecardDatabase(proxy).masterNamecardBg;
+
+            Stage.MasterNamecardBg.NamecardBg row = table.Get(3);
+            Assert.Equal("Stage", (string)row.name);
+            Assert.Equal(7, (int)row.sort);
+            Assert.Null(table.Get(99));
+
+            // A row added after the miss is not seen: the miss is not queried again.
+            WriteDb("master.mdb", "INSERT INTO namecard_bg VALUES (99, 'Late', '', 1, '', '')");
+            Assert.Null(table.Get(99));
+            Assert.Same(row, table.Get(3));
+            proxy.CloseDB();
+        }
     }
 }
