@@ -1,4 +1,5 @@
 using UnityEngine;
+using Stage;
 using System.Collections.Generic;
 
 namespace Story

@@ -44,4 +44,9 @@ namespace Story
 	///		Touch delegate.
 	/// </summary>
 	public delegate bool TouchDelegate();
+
+	/// <summary>
+	///		Called when a WaitComponent has counted its frames.
+	/// </summary>
+	public delegate void WaitCompleteDelegate();
 }
