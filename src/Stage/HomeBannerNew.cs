@@ -2,7 +2,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Stage.Story;
 
 namespace Stage
 {
@@ -357,7 +356,7 @@ namespace Stage
                         string texName = string.Format(BANNER_NAME, bannerId, bannerId);
 
                         Texture2D texBanner = null;
-                        switch ((MasterBanner.eBannerType)banner.type)
+                        switch ((MasterBanner.eBannerType)(byte)banner.type)
                         {
                             case MasterBanner.eBannerType.PanelMission:
                                 // キャンペーンバナー
@@ -687,7 +686,7 @@ namespace Stage
                     {
                         MasterBanner.Banner banner = masterBanner.Get(_currentId);
 
-                        switch ((MasterBanner.eBannerType)banner.type)
+                        switch ((MasterBanner.eBannerType)(byte)banner.type)
                         {
                             case MasterBanner.eBannerType.Gacha:
                                 {
