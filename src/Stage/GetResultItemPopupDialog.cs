@@ -37,7 +37,7 @@ namespace Stage
             _cardIcon.SetCardStatus(CardDefine.eCardStatus.NONE);
             _cardIcon.HideStarRankIcon();
             _cardIcon.SetCircleClear();
-            _cardIcon.SetSoloIcon(SoloPlay.eType.NONE);
+            _cardIcon.SetSoloIcon((int)SoloPlay.eType.NONE);
             _cardIcon.SetTexture(null);
         }
     }

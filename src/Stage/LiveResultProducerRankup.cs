@@ -163,7 +163,7 @@ namespace Stage
 				{
 					_rankUpAnime.Stop();
 					_rankUpAnime.Play(ANIME_COMMENT_NAME, null);
-					SingletonMonoBehaviour<AudioManager>.instance.PlayVoiceNavi(SongBase.SongTypeEnum.Dance, VOICE_INDEX, false, 0);
+					SingletonMonoBehaviour<AudioManager>.instance.PlayVoiceNavi((int)SongBase.SongTypeEnum.Dance, VOICE_INDEX, false, 0);
 				}
 			}
 

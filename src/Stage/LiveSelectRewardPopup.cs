@@ -134,7 +134,7 @@ namespace Stage
 			
 			// Master Plus uses a fixed ribbon; other difficulties format their enum value as two
 			// digits, so value 3 gives "icon_live_difficulty_03".
-			switch (liveDetailData.GetDifficultyType())
+			switch ((LiveDataController.DIFFICULTY_TYPE)(int)liveDetailData.GetDifficultyType())
 			{
 				case LiveDataController.DIFFICULTY_TYPE.MASTER_PLUS:
 					NGUISurpport.ChangeSprite(this._difficultyRibbon, LiveSelectRewardPopup.MASTER_PLUS_RIBBON_PATH, true);

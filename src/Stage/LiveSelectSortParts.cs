@@ -74,7 +74,7 @@ namespace Stage
 				_attributeRadioButton.Init( 3 );					// 属性ソート初期化
 			}
 			// パラメータ保持用変数が使われていない場合は初期ソートIndexを０に、それ以外は保持している値を初期値にする。
-			if( SingletonMonoBehaviour<TempData>.instance.liveTemp._lastParameterSortType == PartyEditPartyData.eCardBaseParameter.NONE )
+			if( SingletonMonoBehaviour<TempData>.instance.liveTemp._lastParameterSortType == (int)PartyEditPartyData.eCardBaseParameter.NONE )
 			{
 				// NONE means no parameter sort has been remembered yet, so appeal becomes the
 				// default; otherwise the last choice is restored.

@@ -1,0 +1,154 @@
+using UnityEngine;
+
+namespace Stage
+{
+	/// <summary>
+	/// Result plate for one party member: name, level and card first, then the member's score and
+	/// combo once they have arrived, the prepared state and stamp reactions.
+	/// </summary>
+	public class PartyLiveResultPlate : MonoBehaviour
+	{
+		private const string 				CARD_ICON_PATH 					= "Card/{0}/card/card_{0}_s";
+		private const string 				RICH_TEXT_OTHER_USER_COLOR		= "[2D2D2D]";
+		private const string 				RICH_TEXT_OWN_COLOR				= "[D33D98]";
+		private const string				RICH_TEXT_COLOR_CLOSER			= "[-]";
+		private const int					INDEX_STR_PREPARED			= 25;
+
+		[SerializeField] private UITexture				_cardIcon;
+		[SerializeField] private CardIcon				_cardIconClass;
+		[SerializeField] private UILabel				_producerNameLabel;
+		[SerializeField] private UILabel 				_producerLevelLabel;
+		[SerializeField] private GameObject				_otherUserFrame;
+		[SerializeField] private GameObject				_ownFrame;
+		[SerializeField] private PartyStamp				_stampClass;
+		[SerializeField] private UISprite				_preparedFrame;
+		[SerializeField] private UILabel				_preparedText;
+		[SerializeField] private UILabel				_scoreLabel;
+		[SerializeField] private UILabel				_comboLabel;
+		[SerializeField] private GameObject				_fullComboObject;
+		[SerializeField] private GameObject				_scoreObject;
+		[SerializeField] private GameObject				_nonConnectObject;
+
+		private	int									_index;
+
+		public int index
+		{
+			get { return _index; }
+		}
+
+		#region unity method
+		private void Start()
+		{
+			_cardIconClass.isAutoBlink = false;
+		}
+		#endregion unity method
+
+		#region interface
+
+		/// <summary>
+		/// Also creates the stamp animation object, so it should run once before any stamp is
+		/// played.
+		/// </summary>
+		public void Init()
+		{
+			_stampClass.Init();
+
+			MasterString	master	= SingletonMonoBehaviour< MasterDataManager>.instance.masterString;
+			_preparedText.text		= master.GetText( MasterString.eCategory.EventMulti, INDEX_STR_PREPARED);
+		}
+
+		/// <summary>
+		/// Shows who the member is. The score stays hidden behind the waiting object until
+		/// SetUserData brings the member's result.
+		/// </summary>
+		public void SetUserDefaultData( TempData.LiveTempData.PartyUserInfo userInfo, int index = 0, bool isMine = false)
+		{
+			_index						= index;
+			string					userName	= string.Empty;
+			WorkCardData.CardData	cardData	= userInfo.cardData;
+
+			if( isMine == true)
+			{
+				_ownFrame.SetActive( true);
+				_otherUserFrame.SetActive( false);
+				userName					= RICH_TEXT_OWN_COLOR + userInfo.userName + RICH_TEXT_COLOR_CLOSER;
+			}
+			else
+			{
+				_ownFrame.SetActive( false);
+				_otherUserFrame.SetActive( true);
+				userName					= RICH_TEXT_OTHER_USER_COLOR + userInfo.userName + RICH_TEXT_COLOR_CLOSER;
+			}
+
+			_producerNameLabel.text	= userName;
+			_producerLevelLabel.text	= userInfo.userLevel.ToString();
+
+			_cardIcon.mainTexture	= SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject( string.Format(
+				CARD_ICON_PATH, cardData.GetCardId()), true) as Texture2D;
+			// The card is identified to callbacks by the plate index alone.
+			_cardIconClass.serialId	= 1;
+			_cardIconClass.cardIndex = _index;
+
+			_nonConnectObject.SetActive( true);
+			_scoreObject.SetActive( false);
+			_fullComboObject.SetActive( false);
+		}
+
+		/// <summary>
+		/// Shows the member's score and max combo in place of the waiting object.
+		/// </summary>
+		public void SetUserData( TempData.LiveTempData.PartyUserInfo userInfo, bool isFullCombo)
+		{
+			_scoreLabel.text		= userInfo.score.ToString();
+			_comboLabel.text		= userInfo.maxCombo.ToString();
+			_fullComboObject.SetActive( isFullCombo);
+			_scoreObject.SetActive( true);
+			_nonConnectObject.SetActive( false);
+		}
+
+		/// <summary>
+		/// True while the member's result has not been shown yet.
+		/// </summary>
+		public bool IsNonConnectObjActive()
+		{
+			return _nonConnectObject.activeSelf;
+		}
+
+		public virtual void SetCardIconCallbackOnPress(System.Action<int> callback)
+		{
+			_cardIconClass.CallbackOnPress = (int index, int serialId) =>
+			{
+				callback(index);
+			};
+		}
+
+		/// <summary>
+		/// Changes only the alpha; visibility is controlled separately by SetPrepared.
+		/// </summary>
+		public void SetFrameAlpha( float alpha)
+		{
+			_preparedFrame.alpha	= alpha;
+		}
+
+		public void SetPrepared( bool isActive)
+		{
+			_preparedFrame.gameObject.SetActive( isActive);
+		}
+
+		public bool IsPreparedActive()
+		{
+			return _preparedFrame.gameObject.activeSelf;
+		}
+
+		public bool IsFinishCoolStamp()
+		{
+			return _stampClass.isFinishCool;
+		}
+
+		public void PlayStampAnimation( int id)
+		{
+			_stampClass.StartAnimation( id, null);
+		}
+		#endregion interface
+	}
+}

@@ -1,0 +1,110 @@
+using System;
+using Stage;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The score of a live read through MusicScore and played out as LiveController's CreateKey
+    // and judgement read it: keys born by time, long notes linked to the next key on their
+    // lane, slides grouped, and a score that ends with a sync pair.
+    public class LiveTests
+    {
+        private const string Score =
+            "sec,type,startPos,finishPos,status,groupId\n" +
+            "1.0,Normal,3,3,0,0\n" +
+            "2.0,Long,1,1,0,0\n" +
+            "2.0,Normal,5,5,0,0\n" +
+            "3.0,Normal,1,1,2,1\n" +
+            "3.5,Normal,2,2,2,1\n" +
+            "4.0,Slide,3,3,0,2\n" +
+            "4.5,Slide,3,4,0,2\n" +
+            "5.0,Slide,4,5,1,2\n" +
+            "5.0,SkillLimit\n" +
+            "6.5,End\n";
+
+        private static MusicScore Load(string text)
+        {
+            var score = new MusicScore();
+            score.Parse(text);
+            return score;
+        }
+
+        [Fact]
+        public void KeysAreBornAsTheSongReachesThemAndALongNoteEndsAtTheNextKeyOnItsLane()
+        {
+            MusicScore score = Load(Score);
+            Assert.Equal(8, score.notesCount);
+            Assert.Equal(6.5f, score.endTime);
+            Assert.Equal(5.0f, score.skillTimeLimit);
+
+            // CreateKey takes keys until BornMusicKey gives null.
+            Assert.Same(score.keys[0], score.BornMusicKey(1.9f, 1f));
+            Assert.Null(score.BornMusicKey(1.9f, 1f));
+            MusicScoreKey longStart = score.BornMusicKey(2.0f, 1f);
+            MusicScoreKey syncPartner = score.BornMusicKey(2.0f, 1f);
+            Assert.Null(score.BornMusicKey(2.0f, 1f));
+            Assert.Equal(3, score.appearKeyIndex);
+            Assert.Equal(1, longStart._sync);
+            Assert.Equal(1, syncPartner._sync);
+            Assert.Equal(0, score.keys[0]._sync);
+
+            // Linked as CreateKey links an unlinked long key.
+            Assert.False(longStart.IsLongStartKey());
+            MusicScoreKey longEnd = score.FindEndLongPush(longStart._id);
+            longStart._longPushPartnerId = longEnd._id;
+            longEnd._longPushPartnerId = longStart._id;
+            Assert.Same(score.keys[3], longEnd);
+            Assert.True(longStart.IsLongStartKey());
+            Assert.False(longEnd.IsLongStartKey());
+            Assert.Equal((int)MusicScoreKey.eKeyStatus.FlickR, longEnd._status);
+
+            // The flick arrow from the long end points to the next key of its group.
+            Assert.Same(score.keys[4], score.SearchNextGroupKey(longEnd));
+            Assert.Equal(4, score.GetMusicTimeNotesCount(3.0f));
+        }
+
+        [Fact]
+        public void SlideKeysKnowTheirStartEndAndNeighboursAndAReplayClearsTheirJudgement()
+        {
+            MusicScore score = Load(Score);
+            MusicScoreKey start = score.keys[5], middle = score.keys[6], end = score.keys[7];
+            Assert.True(score.isExistSlideNote());
+            Assert.True(score.IsStartSlideKey(2, start._id));
+            Assert.True(score.IsFinishSlideKey(2, end._id));
+            Assert.False(score.IsStartSlideKey(2, middle._id) || score.IsFinishSlideKey(2, middle._id));
+            Assert.Null(score.GetPreSlideKey(start));
+            Assert.Same(start, score.GetPreSlideKey(middle));
+            Assert.Same(end, score.GetNextSlideKey(middle));
+            Assert.Null(score.GetNextSlideKey(end));
+            Assert.Same(end, score.GetEndSlideKey(start._id));
+            Assert.Same(start, score.GetStartSlideKey(end));
+            Assert.Equal(new[] { start, middle, end }, score.GetSlideGroupList(middle));
+            Assert.False(score.IsStartSlideKey(1, score.keys[3]._id));
+
+            score.SetSlideJudge(start);
+            while (score.BornMusicKey(10f, 1f) != null) { }
+            Assert.True(start._isSlideJudged);
+            Assert.Equal(8, score.appearKeyIndex);
+
+            score.InitScore();
+            Assert.False(start._isSlideJudged);
+            Assert.Equal(0, score.appearKeyIndex);
+            Assert.Same(score.keys[0], score.BornMusicKey(1f, 1f));
+        }
+
+        [Fact]
+        public void AScoreEndingWithASyncPairNamesBothLastKeysAndABadRowIsRefused()
+        {
+            MusicScore score = Load("sec,type,startPos,finishPos,status,groupId\n1,Normal,1,1,0,0\r\n2,Normal,2,2,0,0\r\n2,Normal,4,4,0,0\r\n");
+            Assert.Equal(2, score.lastKeyId);
+            Assert.Equal(1, score.lastSyncKeyId);
+            // Without an End row the live ends at the last key, and skills have no limit.
+            Assert.Equal(2f, score.endTime);
+            Assert.Equal(float.MaxValue, score.skillTimeLimit);
+
+            Assert.Equal(0, Load(Score).lastSyncKeyId);
+            Assert.Throws<FormatException>(() => Load("header\n1,Hold,1,1,0,0\n"));
+            Assert.Throws<FormatException>(() => Load("header\n1,Normal,1\n"));
+        }
+    }
+}
