@@ -987,7 +987,7 @@ namespace Stage
 				str = string.Format("l/song_{0:D4}.acb", pair.Value.musicDataId);
 
 				//type2はアナザーのアーカイブ
-				if (pair.Value.soundType == (int)LiveConstants.SoundType.LIVE_ANOTHER)
+				if ((int)pair.Value.soundType == (int)LiveConstants.SoundType.LIVE_ANOTHER)
 				{
 					//ANOTHERアーカイブ名称の取得
 					str3 = string.Format("l/song_{0:D4}_another.acb", pair.Value.musicDataId);
@@ -1048,7 +1048,7 @@ namespace Stage
 				}
 
 				//type1はソロライブアーカイブ
-				if (pair.Value.soundType == (int)LiveConstants.SoundType.SOUND_SOLO)
+				if ((int)pair.Value.soundType == (int)LiveConstants.SoundType.SOUND_SOLO)
 				{
 					//ソロライブアーカイブ名称の取得
 					List<MasterCardData.CardData> cardDataList = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardData.GetListWithSoloLive((int)pair.Value.musicDataId);
