@@ -53,7 +53,7 @@ namespace Cute
             Level_2,
             Level_3,
             Level_4,
-            Level_0,
+            Level_0 = Level_1,
         }
 
         public enum AssetQualityLevel
@@ -62,7 +62,7 @@ namespace Cute
             Level_1 = 1,
             Level_2 = 2,
             Max,
-            High,
+            High = Level_2,
         }
 
         public enum SoundQualityLevel
@@ -71,8 +71,8 @@ namespace Cute
             Level_1 = 1,
             Level_2 = 2,
             Max,
-            High,
             TwoD,
+            High = Level_2,
         }
 
         public enum MovieQualityLevel

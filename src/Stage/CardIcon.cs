@@ -107,7 +107,7 @@ namespace Stage
             LEADER_BOTTOM_S,
             SUPPORTER_BOTTOM_S,
             RIBBON_NORMAL,
-            OFF,
+            OFF = NONE,
         }
 
         /// <summary> 初期icon種 </summary>

@@ -25,7 +25,7 @@ namespace Stage
 			Shop,
 			Item,
 			Dress,
-			ViewDress,
+			ViewDress = Dress,
 		}
 
 		public enum eFilterType

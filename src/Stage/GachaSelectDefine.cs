@@ -52,6 +52,7 @@ namespace Stage
 			SpFree,					// スペシャルガチャ無料チケット
 			Sp,						// スペシャルガチャ有料
 			PremiumDailyFree,		// プレミアムガチャ毎日無料
+			SpFreeTutorial,
 		};
 		public enum eGachaRareType{
 			N = 0,					// N

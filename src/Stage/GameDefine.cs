@@ -91,9 +91,9 @@ namespace Stage
 			ChangeElement_NextToLeader = 10,
 			ChangeElement_AllMember = 12,
 			ParamUp = 20,
-			Boost,
-			lv3,
-			lv6,
+			Boost = ParamUp,
+			lv3 = ChangeElement_NextToLeader,
+			lv6 = ChangeElement_AllMember,
 		};
 		
 		public enum eLeaderSkillDisplay{
@@ -111,7 +111,7 @@ namespace Stage
 			/// </summary>
 			All,
 			Max,
-			SMILE,
+			SMILE = Cute,
 			ATTRIBUTE_MIX = All,
 			COOL = Cool,
 			ALL = All,
@@ -229,8 +229,8 @@ namespace Stage
 			Story_Open = 6,
 			Only_Today = 7,
 			Skill_Lv_Up2 = 8,	/* 狙い澄ましたSSレッスン券専用（総合レッスン用） */
-			Stamina_Plus_Absolute,
-			Stamina_Plus_Percent,
+			Stamina_Plus_Absolute = Stamina_Plus_Value,
+			Stamina_Plus_Percent = Stamina_Plus_Rate,
 		}
 		
 		public enum eSkillType{
@@ -284,10 +284,10 @@ namespace Stage
 
 			Max,
 			EventMember,
-			Easy_Combo_Nice,
-			Easy_Combo_Bad,
 			Combo_Heal,
-			Easy_Combo_Miss,
+			Easy_Combo_Nice = Combo_Support_Nice,
+			Easy_Combo_Bad = Combo_Support_Bad,
+			Easy_Combo_Miss = Combo_Support_Miss,
 		};
 
 		public const int NAVI_CARD_ID = 0;
@@ -306,10 +306,10 @@ namespace Stage
 			SRare,
 			SSRare,
 			Max,
-			R,
-			SR,
-			SSR,
-			UR,
+			R = Normal,
+			SR = Rare,
+			SSR = SRare,
+			UR = SSRare,
 		};
 		
 		/// <summary>

@@ -275,8 +275,8 @@ namespace Stage
 			/// difficulties are added before Max.
 			/// </summary>
 			MV = 999,
-			HARD,
-			Invalid,
+			HARD = Pro,
+			Invalid = None,
 			MASTER_PLUS = MasterPlus,
 		}
 
@@ -310,9 +310,9 @@ namespace Stage
 			ReleaseCommuOnly = 4,
 			Debug = 8,
 			Close = 9,
-			ON_LIVE_START,
-			BY_STORY,
 			MemberPiece,
+			ON_LIVE_START = Release,
+			BY_STORY = ReleaseCommuOnly,
 		}
 
 		/// <summary>
@@ -426,7 +426,7 @@ namespace Stage
 			Close = 0,
 			Open,
 			Clear,
-			NONE,
+			NONE = Close,
 		}
 
 		/// <summary>
@@ -452,7 +452,7 @@ namespace Stage
 			MasterPlusOnly,
 			All,
 			HideMaster,
-			NoPlus,
+			NoPlus = Normal,
 		}
 
 		/// <summary>

@@ -162,8 +162,8 @@ namespace Stage
                 Normal,	// 通常
                 PartyAll,		//パーティ共通
                 PartyPersonal,	//パーティ個別
-                Center,
-                Side,
+                Center = PartyAll,
+                Side = PartyPersonal,
             }
 
             /// <summary>
@@ -254,7 +254,7 @@ namespace Stage
                 TourEnd,    // ツアーエリア完了
                 MEDLEY_1WINDOW_ATAPON,
                 MEDLEY_3WINDOW_ATAPON,
-                SKILL_UP,
+                SKILL_UP = Party,
             };
 
             /// <summary>

@@ -64,7 +64,7 @@ namespace Stage
         {
             In,
             Out,
-            Active,
+            Active = In,
         }
 
         public const StaticText.TextId STATIC_TEXT_SUPPORT_MEMBER = StaticText.TextId.LiveSelect0011;

@@ -37,7 +37,7 @@ namespace Stage
             Live_Select_Member_Edit,        //! メンバー編成画面
             Tour_Live_Select,               //! ツアー選曲画面,
             Tour_Live_Party_Select,         // ツアーパーティ選択
-            View_Empty,
+            View_Empty = None,
         }
 
         //! イベント状態定義

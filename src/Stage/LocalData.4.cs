@@ -329,8 +329,8 @@ namespace Stage
 				TourEnd = 53,				// ツアー終了
 				TourBreak = 54,				// ツアー休憩
 				TourContinueSend = 55,		// ツアーコンテニュー
-				RandomSelect,
-				Start,
+				RandomSelect = PinyaRandomLiveStart,
+				Start = LiveStart,
 			}
 
 			public enum eNodeStep

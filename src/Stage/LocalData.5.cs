@@ -33,9 +33,9 @@ namespace Stage
 				Quality2D			= 1,
 				Quality3D_Light		= 2,
 				Quality3D			= 3,
-				Quality3D_Normal,
-				LOW,
-				Quality3D_Low,
+				Quality3D_Normal = Quality3D,
+				LOW = Quality2D_Light,
+				Quality3D_Low = Quality2D_Light,
 				Low = LOW,
 				
 				/// <summary>

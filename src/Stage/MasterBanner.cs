@@ -99,12 +99,12 @@ namespace Stage {
 			Max = 13,
 			Normal,
 			FesEvent,
-			SerialEvent,
-			StoryEvent,
 			Live2DEvent,
 			GachaPuri,
-			PSSRGet,
-			BirthDay,
+			SerialEvent = Event,
+			StoryEvent = OneTimeStory,
+			PSSRGet = RankSSS,
+			BirthDay = Lottery,
 		}
 
 		/// <summary>

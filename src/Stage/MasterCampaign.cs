@@ -35,8 +35,6 @@ namespace Stage
 
 			// 本来は無くていいが、ゲリラライブを引っかけるために一時的に準備しておく
 			LiveGuerrila        = 99999,
-			TRAINLING_SUCCESS,
-			TRAINLING_SUCCESS_EXTRA,
 			TRAINLING_DIFFICULT_SUCCESS,
 			LiveMember,
 			LiveMember_Recruit,
@@ -50,6 +48,8 @@ namespace Stage
 			Gacha_PickUp,
 			Gacha_Flash,
 			Gacha_Ten_Coin,
+			TRAINLING_SUCCESS = TrainingSuccess,
+			TRAINLING_SUCCESS_EXTRA = TrainingSkillUp,
 			END = Max,
 			ALL = Max,
 		}

@@ -52,8 +52,8 @@ public class MemberListManager : MemberSingleton<MemberListManager>				//MonoBeh
 		CardStorageList			= 10,
 		CardStorageEnterExitList= 11,
         ProfileGuestSetting     = 12,
-        PROFILE_GUEST_EDIT,
-        Train,
+        PROFILE_GUEST_EDIT = ProfileGuestSetting,
+        Train = Base_Training,
 	}
 
 	/// <summary>

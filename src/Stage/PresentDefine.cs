@@ -48,17 +48,17 @@ namespace Stage
             AttributeAll,       //属性ALLの状態（ナンバリング用）
 
             Total,              //カウント用
-            ATTR_CUTE,
-            RARELITY_N,
-            ID_Krr,
-            ID_Kng,
-            ID_Trk,
-            ID_Hkt,
-            ID_All,
-            Category_Nml,
-            Category_Spc,
-            Category_Evt,
-            Category_All,
+            ATTR_CUTE = AttributeCute,
+            RARELITY_N = RarityNormal,
+            ID_Krr = RarityNormal,
+            ID_Kng = RarityRare,
+            ID_Trk = RaritySRare,
+            ID_Hkt = RaritySSRare,
+            ID_All = RarityAll,
+            Category_Nml = AttributeCute,
+            Category_Spc = AttributeCool,
+            Category_Evt = AttributePassion,
+            Category_All = AttributeAll,
 		};
 
 		/// <summary>

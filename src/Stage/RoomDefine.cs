@@ -491,7 +491,7 @@ namespace Stage
 			Producer,				//!< プロデューサー.
 			Gift,					//!< アイドルからのプレゼント.
 			LevelUp,				//!< レベルアップ.
-			RoomLevel,
+			RoomLevel = LevelUp,
 		}
 
 		//!< エフェクトのID.

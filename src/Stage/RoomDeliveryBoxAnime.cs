@@ -61,8 +61,8 @@ namespace Stage
 			None = 0,
 			ItemOver = 1,
 			Present = 2,
-			StorageFull,
-			DiscardedAccessory,
+			StorageFull = ItemOver,
+			DiscardedAccessory = ItemOver,
 		}
 
 		public struct DeliveryBoxParam

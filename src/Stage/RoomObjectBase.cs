@@ -50,12 +50,13 @@ public abstract class RoomObjectBase : MonoBehaviour
       GivePresentStartWait,   // プレゼントもらう前の待機
       
       Max,
-      None,
+      None = WaitAIEvent,
   }
   //! Flag種類
   public enum eFlag
   {
       IsHide,  // アイテムで、画面外にいる
+      IsSettingFuncItem,
       Max,
   }
   //! 状態種類

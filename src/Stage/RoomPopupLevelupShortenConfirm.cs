@@ -13,7 +13,7 @@ namespace Stage
 			OTHER_NORMAL,		//! 表記別
 			OTHER_WARNING,
 			MAX,
-			ENOUGH,
+			ENOUGH = NORMAL,
 		}
 		
 		private const string TEXT_JEWEL = "{0}";	

@@ -326,14 +326,14 @@ namespace Stage {
             CaravanDrop1,
             CaravanDrop2,
             Max,
-            Voice_SP_0001,
-            Voice_SP_0002,
-            Voice_SP_0006,
-            Voice_SP_0007,
-            STANDBY,
-            START_NORMAL,
-            END,
-            END_NORMAL,
+            Voice_SP_0001 = Live_Start1,
+            Voice_SP_0002 = Live_Start2,
+            Voice_SP_0006 = Live_Clear1,
+            Voice_SP_0007 = Live_Clear2,
+            STANDBY = Live_Start1,
+            START_NORMAL = Live_Start2,
+            END = Live_Clear1,
+            END_NORMAL = Live_Clear2,
             /// <summary>
             /// These two are counts, not cues. Enum members may share values, so Live_SkillCount
             /// equals Home_Comment3 (2) and Live_ClearCount equals Home_Comment2 (1). Passing

@@ -325,9 +325,9 @@ namespace Stage
 			/// GetViewData will silently treat it as None.
 			/// </summary>
 			Max = 2700,
-			Gacha,
-			Live,
 			Error,
+			Gacha = Gacha_Select,
+			Live = Live_Select,
 			none = None,
 		}
 

@@ -200,6 +200,7 @@ namespace Stage
                 debugLive,
                 medley_3,
                 medley_4,
+                Daikoku,
             }
 
             /// <summary>
@@ -234,9 +235,9 @@ namespace Stage
                 ThirdLive,
                 EncoreLive,
                 CharaStory,
-                medley_1,
-                medley_4,
-                END,
+                medley_1 = FirstLive,
+                medley_4 = EncoreLive,
+                END = EncoreLive,
             }
 
             /// <summary>

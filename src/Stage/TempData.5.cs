@@ -179,7 +179,7 @@ namespace Stage
 				Applying = 2,		// 申請中
 				ApprovalPending = 3,// 承認待ち
 				Myself = 4,            // 自分
-				None,
+				None = Unconnected,
 			}
 
             /// <summary>

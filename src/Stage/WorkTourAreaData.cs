@@ -12,7 +12,7 @@ namespace Stage
 			Close,
 			Visible,
 			Open,
-			Inavailable,
+			Inavailable = Close,
 		}
 		#endregion
 
