@@ -1397,7 +1397,7 @@ public abstract class RoomItemBase : RoomObjectBase {
     /// </summary>
     public enum eItemFlag
     {
-        IS_CHANGE_FLOOR_NO = (int)RoomObjectBase.eFlag.Max,	// the first bit after RoomObjectBase.eFlag
+        IS_CHANGE_FLOOR_NO = (int)RoomObjectBase.eFlag.IsChangeFloorNo,	// a bit of the flag array, which is sized RoomObjectBase.eFlag.Max
     }
 }
 

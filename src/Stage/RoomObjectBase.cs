@@ -57,6 +57,7 @@ public abstract class RoomObjectBase : MonoBehaviour
   {
       IsHide,  // アイテムで、画面外にいる
       IsSettingFuncItem,
+      IsChangeFloorNo,
       Max,
   }
   //! 状態種類
