@@ -355,12 +355,12 @@ namespace Stage
             // A card with an EventMember live skill gets a score of 1, so it sorts below almost
             // every other card and is picked last. Its real score is kept in aLeader, so two such
             // cards still rank by stats.
-            if (x.Value.liveSkillData != null && x.Value.liveSkillData.GetSkillType() == (int)GameDefine.eSkillType.EventMember)
+            if (x.Value.liveSkillData != null && x.Value.liveSkillData.GetSkillType() == GameDefine.eSkillType.EventMember)
             {
                 aLeader = a;
                 a = 1;
             }
-            if (y.Value.liveSkillData != null && y.Value.liveSkillData.GetSkillType() == (int)GameDefine.eSkillType.EventMember)
+            if (y.Value.liveSkillData != null && y.Value.liveSkillData.GetSkillType() == GameDefine.eSkillType.EventMember)
             {
                 bLeader = b;
                 b = 1;

@@ -1312,9 +1312,9 @@ namespace Stage{
 			/// <summary>
 			/// スキルタイプ
 			/// </summary>
-			public ObscuredByte GetSkillType()
+			public GameDefine.eSkillType GetSkillType()
 			{
-				return _skillData != null ? (byte)_skillData.skillType : (byte)0;
+				return _skillData != null ? (GameDefine.eSkillType)(byte)_skillData.skillType : 0;
 			}
 			
 			/// <summary>
