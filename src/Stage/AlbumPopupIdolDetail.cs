@@ -360,7 +360,7 @@ namespace Stage
 					{
 						this._cardIconScript.SetTexture(texture);
 					}
-				}, 2u);
+				}, (int)2u);
 			}
 			else
 			{
@@ -376,7 +376,7 @@ namespace Stage
 						this._characterTexture.mainTexture = texture;
 						this._characterTexture.MakePixelPerfect();
 					}
-				}, 4u);
+				}, (int)4u);
 			}
 			else
 			{

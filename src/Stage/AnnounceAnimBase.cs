@@ -279,12 +279,12 @@ namespace Stage
 			// back to the fixed per-type prefab.
 			if (this._animData != null)
 			{
-				GameObject prefab = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject("Anime/Announce/" + this._animData.prefabName, true, false);
+				GameObject prefab = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject("Anime/Announce/" + this._animData.prefabName, true, false) as GameObject;
 				this._animObj = GameObject.Instantiate(prefab) as GameObject;
 			}
 			else
 			{
-				GameObject prefab = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(this.ANIM_FILE_NAME[(int)this._announceData.type], true, false);
+				GameObject prefab = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(this.ANIM_FILE_NAME[(int)this._announceData.type], true, false) as GameObject;
 				this._animObj = GameObject.Instantiate(prefab) as GameObject;
 			}
 			this._anim = this._animObj.AddComponent<MelvefenPlayer>();

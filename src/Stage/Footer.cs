@@ -451,8 +451,8 @@ namespace Stage
                             bool isFind = false;
                             for (int j = 0; j < _liveCampaignData.Count; j++)
                             {
-                                if (_liveCampaignData[j].type == MasterCampaign.eCampaignType.LiveScore ||
-                                    _liveCampaignData[j].type == MasterCampaign.eCampaignType.LivePerformance)
+                                if (_liveCampaignData[j].type == (int)MasterCampaign.eCampaignType.LiveScore ||
+                                    _liveCampaignData[j].type == (int)MasterCampaign.eCampaignType.LivePerformance)
                                 {
                                     isFind = true;
                                     break;

@@ -690,8 +690,8 @@ namespace Stage
 			// 存在していないライブが指定された場合はHOMEに戻す。
 			if( error == 11004 )
 			{
-				StaticText msgtitle = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.System0041);
-				StaticText msgText = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.ServerError11004);
+				string msgtitle = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.System0041);
+				string msgText = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.ServerError11004);
 				_liveSimplePopup.SetLeftButtonCallback( 
 					() => {
 						LocalData localData = SingletonMonoBehaviour<LocalData>.instance;

@@ -41,7 +41,7 @@ namespace Stage
 				}
 			}
 			liveDicardStartParam.live_start_token = livePlay.liveStartToken;
-			liveDicardStartParam.live_setting = SingletonMonoBehaviour<TempData>.instance.liveTemp.playModeQuality;
+			liveDicardStartParam.live_setting = (int)SingletonMonoBehaviour<TempData>.instance.liveTemp.playModeQuality;
 			liveDicardStartParam.live_play_mode = (int)livePlay.livePlayMode;
 			liveDicardStartParam.event_type = livePlay.eventType;
 			liveDicardStartParam.is_rehearsal = fnBToI(livePlay.isRehearsalPlay);

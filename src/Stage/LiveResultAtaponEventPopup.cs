@@ -73,31 +73,31 @@ namespace Stage
             // The condition pattern takes the needed point total as {0}.
             _conditionText.text = string.Format(conditionStr, ataponReward.needPoint);
 
-            if (ataponReward.rewardType == eRewardType.Card)
+            if ((eRewardType)(ushort)ataponReward.rewardType == eRewardType.Card)
             {
                 var cardMasterData = master.masterCardData.GetData((int)ataponReward.rewardId);
                 _iconText.text = cardMasterData.GetNameWithTitleSeparate();
             }
-            else if (ataponReward.rewardType == eRewardType.ChargeJewel || ataponReward.rewardType == eRewardType.FreeJewel)
+            else if ((eRewardType)(ushort)ataponReward.rewardType == eRewardType.ChargeJewel || (eRewardType)(ushort)ataponReward.rewardType == eRewardType.FreeJewel)
             {
                 var jewelStr = master.masterString.GetText(MasterString.eCategory.EventAtapon, LiveResultAtaponEventPopup.INDEX_STR_JEWEL);
                 _iconText.text = string.Format(jewelStr, ataponReward.rewardValue);
             }
-            else if (ataponReward.rewardType == eRewardType.Money)
+            else if ((eRewardType)(ushort)ataponReward.rewardType == eRewardType.Money)
             {
                 var moneyStr = master.masterString.GetText(MasterString.eCategory.EventAtapon, LiveResultAtaponEventPopup.INDEX_STR_MONEY);
                 _iconText.text = string.Format(moneyStr, ataponReward.rewardValue);
             }
-            else if (ataponReward.rewardType == eRewardType.FriendPoint)
+            else if ((eRewardType)(ushort)ataponReward.rewardType == eRewardType.FriendPoint)
             {
                 var friendPointStr = master.masterString.GetText(MasterString.eCategory.EventAtapon, LiveResultAtaponEventPopup.INDEX_STR_FRIEND_POINT);
                 _iconText.text = string.Format(friendPointStr, ataponReward.rewardValue);
             }
-            else if (ataponReward.rewardType == eRewardType.RoomItem)
+            else if ((eRewardType)(ushort)ataponReward.rewardType == eRewardType.RoomItem)
             {
                 _iconText.text = master.masterRoomItemExtension.GetSubLiveItemName((int)ataponReward.rewardId);
             }
-            else if (ataponReward.rewardType == eRewardType.Item)
+            else if ((eRewardType)(ushort)ataponReward.rewardType == eRewardType.Item)
             {
                 // The item pattern takes three arguments: {0} name, {1} amount, {2} extra text.
                 var itemMasterData = master.masterItemData.dictionary[(int)ataponReward.rewardId];
@@ -106,7 +106,7 @@ namespace Stage
                 var addTextData = master.masterItemData.GetAddTextData((int)itemMasterData.id);
                 _iconText.text = string.Format(itemStr, itemMasterData.name, ataponReward.rewardValue, addTextData);
             }
-            else if (ataponReward.rewardType == eRewardType.LiveData)
+            else if ((eRewardType)(ushort)ataponReward.rewardType == eRewardType.LiveData)
             {
                 // A LiveData reward names a live, and the caption shows the music that live points
                 // to, so both master tables must hold matching ids.
@@ -138,31 +138,31 @@ namespace Stage
             var conditionStr = master.masterString.GetText(MasterString.eCategory.EventAtapon, LiveResultAtaponEventPopup.INDEX_STR_CONDITION);
             _conditionText.text = string.Format(conditionStr, medleyReward.needPoint);
 
-            if (medleyReward.rewardType == eRewardType.Card)
+            if ((eRewardType)(ushort)medleyReward.rewardType == eRewardType.Card)
             {
                 var cardMasterData = master.masterCardData.dictionary[(int)medleyReward.rewardId];
                 _iconText.text = cardMasterData.GetNameWithTitleSeparate();
             }
-            else if (medleyReward.rewardType == eRewardType.ChargeJewel || medleyReward.rewardType == eRewardType.FreeJewel)
+            else if ((eRewardType)(ushort)medleyReward.rewardType == eRewardType.ChargeJewel || (eRewardType)(ushort)medleyReward.rewardType == eRewardType.FreeJewel)
             {
                 var jewelStr = master.masterString.GetText(MasterString.eCategory.EventAtapon, LiveResultAtaponEventPopup.INDEX_STR_JEWEL);
                 _iconText.text = string.Format(jewelStr, medleyReward.rewardValue);
             }
-            else if (medleyReward.rewardType == eRewardType.Money)
+            else if ((eRewardType)(ushort)medleyReward.rewardType == eRewardType.Money)
             {
                 var moneyStr = master.masterString.GetText(MasterString.eCategory.EventAtapon, LiveResultAtaponEventPopup.INDEX_STR_MONEY);
                 _iconText.text = string.Format(moneyStr, medleyReward.rewardValue);
             }
-            else if (medleyReward.rewardType == eRewardType.FriendPoint)
+            else if ((eRewardType)(ushort)medleyReward.rewardType == eRewardType.FriendPoint)
             {
                 var friendPointStr = master.masterString.GetText(MasterString.eCategory.EventAtapon, LiveResultAtaponEventPopup.INDEX_STR_FRIEND_POINT);
                 _iconText.text = string.Format(friendPointStr, medleyReward.rewardValue);
             }
-            else if (medleyReward.rewardType == eRewardType.RoomItem)
+            else if ((eRewardType)(ushort)medleyReward.rewardType == eRewardType.RoomItem)
             {
                 _iconText.text = master.masterRoomItemExtension.GetSubLiveItemName((int)medleyReward.rewardId);
             }
-            else if (medleyReward.rewardType == eRewardType.Item)
+            else if ((eRewardType)(ushort)medleyReward.rewardType == eRewardType.Item)
             {
                 var itemMasterData = master.masterItemData.dictionary[(int)medleyReward.rewardId];
 
@@ -170,7 +170,7 @@ namespace Stage
                 var addTextData = master.masterItemData.GetAddTextData((int)itemMasterData.id);
                 _iconText.text = string.Format(itemStr, itemMasterData.name, medleyReward.rewardValue, addTextData);
             }
-            else if (medleyReward.rewardType == eRewardType.LiveData)
+            else if ((eRewardType)(ushort)medleyReward.rewardType == eRewardType.LiveData)
             {
                 var liveMasterData = master.masterLiveData.dictionary[(int)medleyReward.rewardId];
                 var musicMasterData = master.masterMusicData.dictionary[liveMasterData.musicDataId];

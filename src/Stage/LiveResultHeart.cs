@@ -136,7 +136,7 @@ namespace Stage
             _isLoadFinish = false;
             _liveResultNextButton.Init();
             
-            switch (SingletonMonoBehaviour<TempData>.instance.liveResultTemp._resultType)
+            switch ((TempData.LiveResultTempData.eResultType)(int)SingletonMonoBehaviour<TempData>.instance.liveResultTemp._resultType)
             {
                 case TempData.LiveResultTempData.eResultType.Atapon:
                 case TempData.LiveResultTempData.eResultType.Medley:

@@ -115,8 +115,8 @@ namespace Stage
             _animeType = eAnimeType.Normal;
             // Only the two window atapon medley result types use the atapon sequence; every other
             // result type is Normal.
-            if (SingletonMonoBehaviour<TempData>.instance.liveResultTemp._resultType == TempData.LiveResultTempData.eResultType.MEDLEY_1WINDOW_ATAPON
-            || SingletonMonoBehaviour<TempData>.instance.liveResultTemp._resultType == TempData.LiveResultTempData.eResultType.MEDLEY_3WINDOW_ATAPON)
+            if (SingletonMonoBehaviour<TempData>.instance.liveResultTemp._resultType == (int)TempData.LiveResultTempData.eResultType.MEDLEY_1WINDOW_ATAPON
+            || SingletonMonoBehaviour<TempData>.instance.liveResultTemp._resultType == (int)TempData.LiveResultTempData.eResultType.MEDLEY_3WINDOW_ATAPON)
             {
                 _animeType = eAnimeType.Atapon;
             }

@@ -952,7 +952,7 @@ namespace Stage
                             // 使えないデータを間引く.
                             MasterMedleyPointReward.MedleyPointReward rewardData = master.dictionary[csvId];
 
-                            if ( ( APIResponsePartsRewardData.Type )rewardData.rewardType != APIResponsePartsRewardData.Type.STORY )
+                            if ( ( APIResponsePartsRewardData.Type )(ushort)rewardData.rewardType != APIResponsePartsRewardData.Type.STORY )
                             {
                                 tempData._getAtaponPointStepRewardCsvId.Add( csvId );
                             }

@@ -166,7 +166,7 @@ namespace Stage
 			// カードアイコンテクスチャ設定
 			_cardIcon.SetTexture (_texture);
 			// リボンを「無し」に設定
-			_cardIcon.SetRibbonType ( CardIcon.eRibbonType.OFF );
+			_cardIcon.SetRibbonType ( (int)CardIcon.eRibbonType.OFF );
 			// カード枠
 			_cardIcon.SetCardFrame ( 1 );
 			// カード状態画像

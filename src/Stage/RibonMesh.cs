@@ -71,7 +71,7 @@ namespace Stage {
                 _a = _customNoteColor[a];
                 _b = _customNoteColor[b];
             } else {
-                switch(SingletonMonoBehaviour<LiveController>.instance.liveData.GetCircleType()) {
+                switch((GameDefine.eAttributeType)(int)SingletonMonoBehaviour<LiveController>.instance.liveData.GetCircleType()) {
                 case GameDefine.eAttributeType.Cool:
                     a = a % 2;
                     b = b % 2;
@@ -222,7 +222,7 @@ namespace Stage {
                     right.y = pos.y - scale * costheta;
                     this._vertexPositions[idx + 1] = right;
 
-                    switch (SingletonMonoBehaviour<LiveController>.instance.liveData.GetCircleType()) {
+                    switch ((GameDefine.eAttributeType)(int)SingletonMonoBehaviour<LiveController>.instance.liveData.GetCircleType()) {
                     case GameDefine.eAttributeType.Cute:
                     case GameDefine.eAttributeType.Cool:
                     case GameDefine.eAttributeType.Passion:
@@ -267,7 +267,7 @@ namespace Stage {
                     right.y = pos.y;
                     this._vertexPositions[idx + 1] = right;
 
-                    switch (SingletonMonoBehaviour<LiveController>.instance.liveData.GetCircleType()) {
+                    switch ((GameDefine.eAttributeType)(int)SingletonMonoBehaviour<LiveController>.instance.liveData.GetCircleType()) {
                     case GameDefine.eAttributeType.Cute:
                     case GameDefine.eAttributeType.Cool:
                     case GameDefine.eAttributeType.Passion:

@@ -201,7 +201,7 @@ namespace Stage {
 				}
 				
 				itemID = roomItemArray [i].Value.id;
-				itemCategory = roomItemArray [i].Value.category;
+				itemCategory = (int)roomItemArray [i].Value.category;
 				
 				// && binds tighter than ||, so an item goes into "new" if any one of three things
 				// holds: it is flagged new and its shop start lies within 1296000 of nowTime; its

@@ -81,7 +81,7 @@ namespace Stage
         private Vector2 _colliderSizeQuarter = Vector2.zero;
         private ePosType _posType = ePosType.LeftButtom;
         private eCullingType _cullingType = eCullingType.L;
-        private RoomPos _cullingSize = null;
+        private RoomPos _cullingSize = default(RoomPos);
         #endregion
 
         #region PUBLIC_VARIABLE_GETTER_SETTER

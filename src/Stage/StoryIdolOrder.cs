@@ -536,7 +536,7 @@ namespace Stage
       TempData.StoryTempData storyTemp = SingletonMonoBehaviour<TempData>.instance.storyTemp;
       // After the popup closes, the type button name is set again from selectCharaType. Types not
       // listed leave the name unchanged.
-      switch( (TempData.CharacterType)storyTemp.selectCharaType ) {
+      switch( (TempData.CharacterType)(int)storyTemp.selectCharaType ) {
       case TempData.CharacterType.CUTE:
         storyTemp.selectObjectName = "CuteButton";
         break;

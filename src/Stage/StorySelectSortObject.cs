@@ -137,7 +137,7 @@ namespace Stage {
 			MasterDataManager mdMng = MasterDataManager.instance;
 
 			string attributeSort = null;
-			switch (localData.storySelectIdolSortOrderData.idolSortName) {
+			switch ((eAttributeSort)(int)localData.storySelectIdolSortOrderData.idolSortName) {
 			case eAttributeSort.All:
 				attributeSort = mdMng.GetStaticText(StaticText.TextId.Story0073);
 				break;
@@ -156,7 +156,7 @@ namespace Stage {
 			}
 
 			string dispOrder = null;
-			switch (localData.storySelectIdolSortOrderData.idolSortDispOrder) {
+			switch ((eDispOrder)(int)localData.storySelectIdolSortOrderData.idolSortDispOrder) {
 			case eDispOrder.Fan:
 				dispOrder = mdMng.GetStaticText(StaticText.TextId.Story0071);
 				break;

@@ -84,7 +84,7 @@ namespace Stage
 				// indexes FPS_COUNTS, so a stored index outside that array's range throws here
 				// instead of falling back to a default.
 				LocalData ld = LocalData.instance;
-				int fpsCounts = LocalData.OptionData.FPS_COUNTS[ld.option.mv_fps];
+				int fpsCounts = LocalData.OptionData.FPS_COUNTS[(int)ld.option.mv_fps];
 
 				// The rate is written only when it differs, so calling this every frame or on
 				// every screen change leaves an unchanged setting untouched.

@@ -200,7 +200,7 @@ namespace Stage
                         }
                         break;
 
-                    case StoryDefine.DETAIL_TYPE.ATAPON:
+                    case (int)StoryDefine.DETAIL_TYPE.ATAPON:
                         {
                             MasterAtaponStoryDetail.AtaponStoryDetail masterData = SingletonMonoBehaviour<MasterDataManager>.instance.masterAtaponStoryDetail.dictionary[id];
 
@@ -253,7 +253,7 @@ namespace Stage
                         }
                         break;
 
-                    case StoryDefine.DETAIL_TYPE.MEDLEY:
+                    case (int)StoryDefine.DETAIL_TYPE.MEDLEY:
                         {
                             MasterMedleyStoryDetail.MedleyStoryDetail masterData = SingletonMonoBehaviour<MasterDataManager>.instance.masterMedleyStoryDetail.dictionary[id];
 
@@ -298,7 +298,7 @@ namespace Stage
                         }
                         break;
 
-                    case StoryDefine.DETAIL_TYPE.TOUR:
+                    case (int)StoryDefine.DETAIL_TYPE.TOUR:
                         {
                             MasterTourStoryDetail.TourStoryDetail masterData = SingletonMonoBehaviour<MasterDataManager>.instance.masterTourStoryDetail.dictionary[id];
 
@@ -581,7 +581,7 @@ namespace Stage
                 // Those types still fail in the default branch below.
                 int requiredPoint = GetOpenEventPoint();
 
-                switch (_masterStoryDetail.storyDetailType)
+                switch ((StoryDefine.DETAIL_TYPE)(int)_masterStoryDetail.storyDetailType)
                 {
                     case StoryDefine.DETAIL_TYPE.ATAPON:
                         {
@@ -825,7 +825,7 @@ namespace Stage
                 // A result of 0 means there is no next episode.
                 int nextStoryId = _masterStoryDetail.nextDetailId;
 
-                switch (_masterStoryDetail.storyDetailType)
+                switch ((StoryDefine.DETAIL_TYPE)(int)_masterStoryDetail.storyDetailType)
                 {
                     case StoryDefine.DETAIL_TYPE.ATAPON:
                         {
@@ -967,7 +967,7 @@ namespace Stage
             public int GetOpenEventPoint()
             {
                 int requiredPoint = 0;
-                switch (_masterStoryDetail.storyDetailType)
+                switch ((StoryDefine.DETAIL_TYPE)(int)_masterStoryDetail.storyDetailType)
                 {
                     case StoryDefine.DETAIL_TYPE.ATAPON:
                         {
