@@ -164,6 +164,8 @@ public class ApiType
 		ScEx,
 		ShopExpandBox,
 		ShopExtendCardStorage,
+		ShopJewel,
+		ShopRecoverStamina,
 		SignUp,
 		StoryStart,
 		TourEnd,

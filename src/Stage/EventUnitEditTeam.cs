@@ -81,7 +81,7 @@ namespace Stage
         private const int INPUT_TRANSLATION_BUFFER_SIZE = 20;
         private const float BIG_BUTTON_COSTUME_ADJUST_X = 108.0f;
 
-        private EventUnitPopupRecommend eventUnitRecommendScript_;
+        private MemberPopupRecommend eventUnitRecommendScript_;
         private RadioButton baseAttributeRadioButton_;
         private RadioButton baseParameterRadioButton_;
         private int moveStatus_;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
+using Stage.GachaSelectDefine;
 
 namespace Stage
 {
@@ -463,7 +464,7 @@ namespace Stage
                 var gachaData = _masterDataManager.masterGachaData.Get( gachaId );
 
                 // プラチナ
-                if( gachaData.type == GachaDefine.eGachaType.Platinum )
+                if( (GachaDefine.eGachaType)(byte)gachaData.type == GachaDefine.eGachaType.Platinum )
                 {
                     var platinumGachatype = (GachaSelectDefine.eGachaPlatinumType)(byte)gachaData.typeDetail;
                     // Sp and SpFree platinum draws use the special page. The click handler is
@@ -645,7 +646,7 @@ namespace Stage
                     }
                 }
                 // スター召喚チケット
-                else if( gachaData.type == GachaDefine.eGachaType.Ticket )
+                else if( (GachaDefine.eGachaType)(byte)gachaData.type == GachaDefine.eGachaType.Ticket )
                 {
                     _frame.spriteName = FRAME_PLATINA;
                     _rootPlatinum.gameObject.SetActive( false );
@@ -700,7 +701,7 @@ namespace Stage
                     _multiDrawNum = itemNum;
                 }
                 // 通常
-                else if( gachaData.type == GachaDefine.eGachaType.Normal )
+                else if( (GachaDefine.eGachaType)(byte)gachaData.type == GachaDefine.eGachaType.Normal )
                 {
                     _frame.spriteName = FRAME_LOCAL;
                     _rootPlatinum.gameObject.SetActive( false );

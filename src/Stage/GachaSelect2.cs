@@ -3,6 +3,7 @@ using Cute;
 using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
+using Stage.GachaSelectDefine;
 
 namespace Stage
 {
@@ -344,7 +345,7 @@ namespace Stage
 
                 // The single cost of the Normal (friend point) draw sets how many draws the player
                 // can afford. If more than one Normal draw is listed, the last one wins.
-                if ((GachaDefine.eGachaType)unitData.type == GachaDefine.eGachaType.Normal) {
+                if ((GachaDefine.eGachaType)(byte)unitData.type == GachaDefine.eGachaType.Normal) {
                     ticketCost = (int)unitData.singleCost;
                 }
             }
@@ -458,7 +459,7 @@ namespace Stage
             // already found from being added twice.
             foreach (int key in workItemData.dictionary.Keys)
             {
-                if ((MasterItemData.Category)workItemData.dictionary[key].GetCategory() == MasterItemData.Category.SCOUT_TICKET)
+                if ((MasterItemData.Category)(int)workItemData.dictionary[key].GetCategory() == MasterItemData.Category.SCOUT_TICKET)
                 {
                     WorkItemData.ItemData scItem = workItemData.dictionary[key];
                     long startTime = _workDataManager.scData.GetScUseLimitTime((int)scItem.GetId());
@@ -542,7 +543,7 @@ namespace Stage
 
             MasterJewelShop.JewelShop unitData = _masterDataManager.masterJewelShop.Get(scItemShopId);
             if (unitData != null) {
-                if ((ShopDefine.eItemViewType)unitData.viewType == ShopDefine.eItemViewType.IMAGE) {
+                if ((ShopDefine.eItemViewType)(int)unitData.viewType == ShopDefine.eItemViewType.IMAGE) {
                     return 0;
                 }
             }
@@ -571,7 +572,7 @@ namespace Stage
                     scItem = _masterDataManager.masterItemData.dictionary[(int)displayJewelShop.viewValue];
                 }
 
-                if (scItem != null && (ITEM_CATEGORY)scItem.category == ITEM_CATEGORY.SCOUT_TICKET) {
+                if (scItem != null && (MasterItemData.Category)(int)scItem.category == MasterItemData.Category.SCOUT_TICKET) {
                     if (masterScItem == null) {
                         masterScItem = scItem;
                     }
@@ -953,7 +954,7 @@ namespace Stage
                         scItem = _masterDataManager.masterItemData.dictionary[(int)displayJewelShop.viewValue];
                     }
 
-                    if (scItem != null && (ITEM_CATEGORY)scItem.category == ITEM_CATEGORY.SCOUT_TICKET) {
+                    if (scItem != null && (MasterItemData.Category)(int)scItem.category == MasterItemData.Category.SCOUT_TICKET) {
                         masterScItem = scItem;
                         _gachaSelectPlate.ScListAdd((int)masterScItem.id);
                         _gachaSelectPlate.AddGachaId((int)masterScItem.id);
@@ -968,7 +969,7 @@ namespace Stage
                     int scItemId = scIdList[i];
                     WorkItemData.ItemData workItemData = _workDataManager.itemData.dictionary[scItemId];
 
-                    if (workItemData.GetCategory() == MasterItemData.Category.SCOUT_TICKET) {
+                    if ((MasterItemData.Category)(int)workItemData.GetCategory() == MasterItemData.Category.SCOUT_TICKET) {
                         scItemData = workItemData;
                     }
 
@@ -1303,7 +1304,7 @@ namespace Stage
             // show the shop pages in place of the gacha pages.
             if (masterGachaData == null) {
                 MasterItemData.ItemData masterItemData = _masterDataManager.masterItemData.Get(gachaId);
-                if (masterItemData != null && (ITEM_CATEGORY)masterItemData.category == ITEM_CATEGORY.SCOUT_TICKET) {
+                if (masterItemData != null && (MasterItemData.Category)(int)masterItemData.category == MasterItemData.Category.SCOUT_TICKET) {
                     scTItemId = _workDataManager.scData.GetScShopId((int)masterItemData.id);
                     isSc = true;
                 }
@@ -2076,13 +2077,13 @@ namespace Stage
                         int gachaId = gachaIdList[i];
                         if (_masterDataManager.masterItemData.dictionary.ContainsKey(gachaId)) {
                             MasterItemData.ItemData gachaItem = _masterDataManager.masterItemData.dictionary[gachaId];
-                            if ((ITEM_CATEGORY)gachaItem.category == ITEM_CATEGORY.SCOUT_TICKET) {
+                            if ((MasterItemData.Category)(int)gachaItem.category == MasterItemData.Category.SCOUT_TICKET) {
                                 continue;
                             }
                         }
 
                         MasterGachaData.GachaData checkPlatinumGacha = gachaMasterData.Get(gachaId);
-                        if ((GachaDefine.eGachaType)checkPlatinumGacha.type == GachaDefine.eGachaType.PlatinumGacha && (GachaSelectDefine.eGachaPlatinumType)(byte)checkPlatinumGacha.typeDetail != GachaSelectDefine.eGachaPlatinumType.SpFree) {
+                        if ((GachaDefine.eGachaType)(byte)checkPlatinumGacha.type == GachaDefine.eGachaType.PlatinumGacha && (GachaSelectDefine.eGachaPlatinumType)(byte)checkPlatinumGacha.typeDetail != GachaSelectDefine.eGachaPlatinumType.SpFree) {
                             effectTypeList.Add((int)checkPlatinumGacha.id);
                         }
                     }
@@ -2097,7 +2098,7 @@ namespace Stage
                 }
 
                 //ガチャチケット
-                if ((GachaDefine.eGachaType)unitData.type == GachaDefine.eGachaType.Ticket) {
+                if ((GachaDefine.eGachaType)(byte)unitData.type == GachaDefine.eGachaType.Ticket) {
                     // A ticket draw sends the ticket item id for its limit, not the gacha id,
                     // together with the count held of that ticket.
                     ticketId = StageUtil.GetGachaTicketIdByLimit(_targetGachaId);
@@ -2203,14 +2204,14 @@ namespace Stage
             // as scout ids.
             for(int i = 0; i < workGachaIdList.Count; i++) {
                 WorkItemData.ItemData itemData = _workDataManager.itemData.dictionary[workGachaIdList[i]];
-                if (itemData.GetCategory() == MasterItemData.Category.GACHA_TICKET) {
+                if ((MasterItemData.Category)(int)itemData.GetCategory() == MasterItemData.Category.GACHA_TICKET) {
                     MasterGachaData.GachaData workGachaData = SingletonMonoBehaviour<MasterDataManager>.instance.masterGachaData.Get((int)itemData.GetId());
                     if (workGachaData != null) {
                         _tempData.gachaSelectTemp.gachaIdListAdd((int)workGachaData.baseId);
 
                         bundleList.Add(string.Format("gachaselect_{0}.unity3d", workGachaData.baseId));
                     }
-                }else if(itemData.GetCategory() == MasterItemData.Category.SCOUT_TICKET) {
+                }else if((MasterItemData.Category)(int)itemData.GetCategory() == MasterItemData.Category.SCOUT_TICKET) {
                     _tempData.gachaSelectTemp.AddScId((int)itemData.GetId());
                 }
             }

@@ -161,7 +161,7 @@ namespace Stage
             // show the bonus marker.
             for (int i = 0; i < tempData._campaignList.Count; i++)
             {
-                if (SingletonMonoBehaviour<MasterDataManager>.instance.masterCampaign.Get(tempData._campaignList[i]).type == SaleManager.eCampaignType.IncLove)
+                if (SingletonMonoBehaviour<MasterDataManager>.instance.masterCampaign.Get(tempData._campaignList[i]).type == (int)MasterCampaign.eCampaignType.LiveLoveUp)
                 {
                     _loveCampaignBonusObject.SetActive(true);
                 }

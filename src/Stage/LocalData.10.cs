@@ -85,6 +85,14 @@ namespace Stage
             private const string STORY_SELECT_IDOL_ORDER_KEY = "STORY_SELECT_IDOL_ORDER";
             private const string STORY_SELECT_IDOL_IS_OPENED_KEY = "STORY_SELECT_IDOL_IS_OPENED";
 
+            /// <summary>
+            /// Values of idolIsOpened: the all tab stores 1 and the other tab 0.
+            /// </summary>
+            public static class IdolIsOpenedKind
+            {
+                public const int ON = 1;
+            }
+
             private CodeStage.AntiCheat.ObscuredTypes.ObscuredInt _idolSortAttribute = 0;
             private CodeStage.AntiCheat.ObscuredTypes.ObscuredInt _idolSortName = 0;
             private CodeStage.AntiCheat.ObscuredTypes.ObscuredInt _idolSortDispOrder = 0;

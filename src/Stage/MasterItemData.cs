@@ -11,6 +11,18 @@ namespace Stage
     {
         public const string TABLE_NAME = "item_data";
 
+        /// <summary>
+        /// Item categories (item_data.category). Category 3 items carry a use limit and category 8
+        /// items a scout use limit (GachaSelectConfirmPopup); category 7 is what the exchange
+        /// screen's gift filter shows (ExchangePanel).
+        /// </summary>
+        public enum Category
+        {
+            GACHA_TICKET = 3,
+            PURE_VALUABLE = 7,
+            SCOUT_TICKET = 8,
+        }
+
         private MasterItemDatabase _db;
         private bool _loadFromMemory;
         private bool _preloaded;

@@ -17,7 +17,8 @@ namespace Stage
 
         public enum eCheckButtonType
         {
-            Exclude_Check = 0
+            Exclude_Check = 0,
+            SkillNone,
         }
 
         public enum eRadioButtonType

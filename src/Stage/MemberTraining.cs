@@ -1416,7 +1416,7 @@ namespace Stage
 					{
 						List<bool> checkList = _recommendTrainerScript.GetCheckButton().GetButtonOnOffList();
 						
-						if (!checkList[(int)MemberTrainerRecommendCheckButton.eCheckButtonType.SkillNone])
+						if (!checkList[(int)MemberPopupTrainerRecommend.eCheckButtonType.SkillNone])
 						{
 							skillCheck = true;
 						}

@@ -2227,7 +2227,7 @@ namespace Stage
 				if (this._tempData.profileTemp.retunViewId == StageSceneDefine.eViewId.Friend_Search)
 				{
 					this._tempData.friendSearchTempData.isReturnFromProfile = true;
-					if (this._tempData.selectFriendTemp.friendType != FriendData.eFriendType.FRIEND)
+					if (this._tempData.selectFriendTemp.friendType != TempData.FriendTempData.eFriendType.Friend)
 					{
 						// If the selected friend is not found in friendTempList, num stays 0 and
 						// the first entry is removed.

@@ -839,7 +839,7 @@ namespace Stage
                     {
                         // Only PURE_VALUABLE items are candidates for the gift list. Other
                         // categories in the item data are ignored.
-                        if (itemData.dictionary[itemKey].GetCategory() == ItemCategory.PURE_VALUABLE)
+                        if ((MasterItemData.Category)(int)itemData.dictionary[itemKey].GetCategory() == MasterItemData.Category.PURE_VALUABLE)
                         {
                             dictionary.Add((int)itemData.dictionary[itemKey].GetId(), itemData.dictionary[itemKey]);
                         }

@@ -263,7 +263,7 @@ namespace Stage
       // When the idol has been opened before, Episode is chosen only if it has OPEN stories and
       // Memorial has none. Otherwise the visible state is compared the same way. All ties fall
       // back to Memorial.
-      if( local.storySelectIdolSortOrderData.idolIsOpened == LocalSaveData.StorySelectIdolSortOrderData.IdolIsOpenedKind.ON ) {
+      if( local.storySelectIdolSortOrderData.idolIsOpened == LocalData.StorySelectIdolSortOrderData.IdolIsOpenedKind.ON ) {
         if( this.ExistsNewStory( memorialList ) == false && this.ExistsNewStory( episodeList ) == true ) {
           SingletonMonoBehaviour<TempData>.instance.storyTemp.idolStoryType = IdolStoryType.Episode;
           this._idolStoryType = IdolStoryType.Episode;

@@ -41,5 +41,18 @@ namespace Stage.GachaSelectDefine {
         public const int SC_TUTORIAL_BASE_ID = 11000;
 
         public const int GACHA_RARE_TYPE_NUM = 7;
+
+        /// <summary>
+        /// Draw type of the master data (gacha_data.type). The values are those of
+        /// GachaSelectDefine.eGachaType, which the select screen casts the same field to: 1 for the
+        /// normal draw, 2 for the ticket draw and 3 for the platinum draw.
+        /// </summary>
+        public enum eGachaType
+        {
+            Normal = 1,
+            Ticket = 2,
+            PlatinumGacha = 3,
+            Platinum = PlatinumGacha,
+        }
     }
 }

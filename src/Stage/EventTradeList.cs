@@ -1,0 +1,168 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace Stage
+{
+	/// <summary>
+	/// イベント交換所. Lists the exchange lineup of the open event; a card or room item reward
+	/// opens its detail when its icon is pressed.
+	/// </summary>
+	public class EventTradeList : ViewBase
+	{
+		private const string CARD_L_PATH = "Card/{0:000000}/card/card_{0:000000}_l";
+		private const string CARD_PETIT_PATH = "Card/{0:000000}/petit/petit_{0:000000}";
+		private const string ROOMITEM_ASSET_PATH = "Room/Icon/{0:D6}/room_item_{0:D6}_s";
+
+		[SerializeField] private EventTradePopupManager _popupManager;
+		[SerializeField] private WrapScrollManager _wrapScrollManager;
+
+		private WorkEventData.EventType _eventType;
+		private List<MasterEventExchangeData.EventExchangeData> _exchangeList = new List<MasterEventExchangeData.EventExchangeData>();
+
+		/// <summary>
+		/// Textures are cached by path, so each one is loaded only once per view.
+		/// </summary>
+		private Dictionary<string, Texture2D> _texturePool = new Dictionary<string, Texture2D>();
+
+		/// <summary>
+		/// Cards whose detail assets were downloaded; they are unloaded when the view ends.
+		/// </summary>
+		private List<int> _idleDetailList = new List<int>();
+
+		/// <summary>
+		/// The lineup is that of the first open event.
+		/// </summary>
+		private void Start()
+		{
+			MasterEventExchangeData masterExchange = SingletonMonoBehaviour<MasterDataManager>.instance.masterEventExchangeData;
+			List<WorkEventData.OpenEventInfo> openEventList = SingletonMonoBehaviour<WorkDataManager>.instance.eventData.GetOpenEventList();
+			if (openEventList.Count > 0)
+			{
+				_eventType = (WorkEventData.EventType)openEventList[0].eventType;
+				masterExchange.SetEventList((int)openEventList[0].eventId);
+				_exchangeList = new List<MasterEventExchangeData.EventExchangeData>(masterExchange.eventIdList);
+			}
+
+			SceneManager sceneManager = SingletonMonoBehaviour<SceneManager>.instance;
+			sceneManager.AddLoadResource("atlas_eventcommon.unity3d");
+			sceneManager.AddLoadResource("atlas_cardiconcommon.unity3d");
+			sceneManager.AddLoadResource("atlas_detail.unity3d");
+			sceneManager.AddLoadResource("atlas_member.unity3d");
+			// The reward icons are loaded with the view, so GetTexture finds them.
+			for (int i = 0; i < _exchangeList.Count; i++)
+			{
+				sceneManager.AddLoadResource(StageUtil.GetRewardIconAssetBundlePath(_exchangeList[i].getType, _exchangeList[i].getId));
+			}
+			sceneManager.StartLoad();
+		}
+
+		public override void FinishLoad()
+		{
+			_popupManager.CreatePopupIdleInfo(_wrapScrollManager);
+			_popupManager.CreatePopupRoomItemInfo();
+			_wrapScrollManager.CreateList(_exchangeList.Count, new WrapScrollManager.InitPlate(this.InitPlate), new WrapScrollManager.PlateSetData(this.SetPlateData));
+			base.FinishLoad();
+		}
+
+		public override void StartViewProcess()
+		{
+			base.StartViewProcess();
+			SingletonMonoBehaviour<SceneManager>.instance.PlayTitleBarSceneInAnimation();
+		}
+
+		public override void FinishLoadFadeIn()
+		{
+			List<string> cardPathList = new List<string>();
+			for (int i = 0; i < _idleDetailList.Count; i++)
+			{
+				int cardId = _idleDetailList[i];
+				cardPathList.Add(string.Format("card_{0:D6}_l.unity3d", cardId));
+				cardPathList.Add(string.Format("card_petit_{0:D6}.unity3d", cardId));
+				cardPathList.Add(string.Format("v/card_{0}.acb", cardId));
+			}
+			SingletonMonoBehaviour<ResourcesManager>.instance.RemoveAssetGroup(cardPathList);
+			base.FinishLoadFadeIn();
+		}
+
+		public override void OnClickBackButton()
+		{
+			SceneManager sceneManager = SingletonMonoBehaviour<SceneManager>.instance;
+			sceneManager.ChangeView(sceneManager.GetPrevViewId(), false);
+			sceneManager.PlayTitleBarSceneOutAnimation();
+			base.OnClickBackButton();
+		}
+
+		public override void OnPushOsBackKey()
+		{
+			if (_popupManager.IsPopupOpen())
+			{
+				_popupManager.ClosePopup();
+				return;
+			}
+			OnClickBackButton();
+		}
+
+		private void InitPlate(GameObject plate)
+		{
+			plate.GetComponent<EventTradePlate>().Init(this, _eventType);
+		}
+
+		private void SetPlateData(GameObject obj, int index)
+		{
+			obj.GetComponent<EventTradePlate>().SetDataTradeData(index, _exchangeList[index], 0, 0);
+		}
+
+		public Texture2D GetTexture(string path)
+		{
+			if (!_texturePool.ContainsKey(path))
+			{
+				Texture2D texture = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(path, true, false);
+				_texturePool.Add(path, texture);
+			}
+			return _texturePool[path];
+		}
+
+		/// <summary>
+		/// Opens the detail of the card got by the lineup entry at index. Its large image, petit
+		/// image and voice are downloaded the first time.
+		/// </summary>
+		public void OnPressIdleIcon(int index)
+		{
+			int cardId = (int)_exchangeList[index].getId;
+			MasterCardData.CardData cardData = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardData.GetData(cardId);
+
+			if (!_idleDetailList.Contains(cardId))
+			{
+				_idleDetailList.Add(cardId);
+				List<string> idlePathList = new List<string>();
+				idlePathList.Add(string.Format("card_{0:D6}_l.unity3d", cardId));
+				idlePathList.Add(string.Format("card_petit_{0:D6}.unity3d", cardId));
+				idlePathList.Add(string.Format("v/card_{0}.acb", cardId));
+				StartCoroutine(SingletonMonoBehaviour<ResourcesManager>.instance.DownloadAssetGroupWithLoadAsset(idlePathList, delegate {
+					OpenIdleInfo(cardData);
+				}, true, false));
+			}
+			else
+			{
+				OpenIdleInfo(cardData);
+			}
+		}
+
+		private void OpenIdleInfo(MasterCardData.CardData cardData)
+		{
+			_popupManager.idleInfo.SetMasterCardData(cardData, delegate {
+				_popupManager.Open(EventTradePopupManager.ePopupType.IdleInfo);
+			}, GetTexture(string.Format(CARD_L_PATH, cardData.id)), true, false, GetTexture(string.Format(CARD_PETIT_PATH, cardData.id)));
+		}
+
+		/// <summary>
+		/// Opens the information of the room item got by the lineup entry at index, at level 1.
+		/// </summary>
+		public void OnPressRoomItemIcon(int index)
+		{
+			int roomItemId = (int)_exchangeList[index].getId;
+			_popupManager.roomItemInfo.SetRoomItemData(new object[] { RoomUIManager.ePopupType.INFO_STOREHOUSE, roomItemId, 1 }, GetTexture(string.Format(ROOMITEM_ASSET_PATH, roomItemId)));
+			_popupManager.Open(EventTradePopupManager.ePopupType.RoomItemInfo);
+		}
+	}
+}
