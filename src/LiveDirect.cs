@@ -316,7 +316,7 @@ public class LiveDirect : MonoBehaviour
 			Toolbox.AssetManager.InitializeManifestForLiveViewer();
 
 			// モーション・FEEL TIMINGファイルを含む楽曲データ群
-			yield return StartCoroutine(Toolbox.AssetManager.InitializeSoundManifestForLiveViewer());
+			yield return StartCoroutine(Toolbox.AssetManager.InitializeSoundManifestForLiveViewer(null));
 
 			// The local path is set only after the sound manifest has been initialized and before
 			// the game manifest check. The order decides which source each manifest reads from.

@@ -76,7 +76,7 @@ public class MelvefenPlayer : MonoBehaviour
 		Play (_playLabel, endFunction);
 	}
 
-	public void Play( string label, Action endFunction )
+	public void Play( string label, Action endFunction = null )
 	{
 		// The object is activated before Init and before playing the label.
 		gameObject.SetActive (true);

@@ -587,7 +587,7 @@ namespace Stage
 			if (!texture_pool.ContainsKey(costume_id))
 			{
 				string path = string.Format(path_format, costume_id);
-				Texture2D texture2D = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(path, forSceneChange: true, isImmediate: false);
+				Texture2D texture2D = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(path, true, false);
 				// A failed load is not cached, so a later call tries again.
 				if (!(texture2D == null))
 				{

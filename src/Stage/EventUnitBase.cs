@@ -270,8 +270,7 @@ namespace Stage
 						_protectFlag,
 						null,
 						love,
-						true,
-						parameterType: 1
+						true
 					);
 				});
 

@@ -1161,7 +1161,7 @@ namespace Stage
         // コスチューム選択開く
         private void OnClickCostumeButton(int index)
         {
-            SingletonMonoBehaviour<CostumeSelectManager>.instance.OpenCostumeSelect(selectUnit + 1, index);
+            SingletonMonoBehaviour<CostumeSelectManager>.instance.OpenCostumeSelect(selectUnit + 1, index, true, true);
         }
     }
 }

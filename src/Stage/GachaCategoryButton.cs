@@ -58,7 +58,7 @@ namespace Stage
                                                 StaticText.TextId.Gacha0068),
                                 SingletonMonoBehaviour<MasterDataManager>.
                                         instance.GetStaticText(
-                                                StaticText.TextId.Gacha0069));
+                                                StaticText.TextId.Gacha0069), Popup.eButtonType.OK);
                     return;
                 }
             }
@@ -76,7 +76,7 @@ namespace Stage
                                                 StaticText.TextId.Gacha0070),
                                 SingletonMonoBehaviour<MasterDataManager>.
                                         instance.GetStaticText(
-                                                StaticText.TextId.Gacha0071));
+                                                StaticText.TextId.Gacha0071), Popup.eButtonType.OK);
                     return;
                 }
             }

@@ -469,7 +469,7 @@ namespace Stage
 		//両方読み込み終わったら処理
 		private void OpenDetail(ButtonData buttonData)
 		{
-			_gachaResult.popupIdolDetail.SetCardData ( buttonData.workCardData, callbackExecUserCostumeChange: null, callbackExecAddIdentify: null, isScenePlay: true,isRight: false, callbackVoice : null);
+			_gachaResult.popupIdolDetail.SetCardData ( buttonData.workCardData );
 			//ボタン管理を戻す
 			_gachaResult.popup.SetCallbackFuncForButton ( Popup.eButtonIndex.FIRST, new EventDelegate ( this, "PopupCancelCallback" ) );
 			_gachaResult.popup.SetCallbackFuncAfterOpningPopup ( () =>

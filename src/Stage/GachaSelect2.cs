@@ -2135,7 +2135,7 @@ namespace Stage
                         //スペシャル
                         case GachaSelectDefine.eGachaPlatinumType.SpFree:
                         case GachaSelectDefine.eGachaPlatinumType.Sp:
-                            _tempData.gachaSelectTemp.AddSpecialIdWithDraw((int)gachaData.id);
+                            _tempData.gachaSelectTemp.AddSpecialIdWithDraw((int)gachaData.id, true);
                             break;
 
                         default:

@@ -83,7 +83,7 @@ namespace Stage
         /**
      * @brief 初期化.
      */
-        public void Init(MelvefenPlayer evaluationPlayer)
+        public void Init(MelvefenPlayer evaluationPlayer = null)
         {
             // 初期変数格納
             _nowState = eTutorialStep.Wait;

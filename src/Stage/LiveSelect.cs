@@ -590,8 +590,8 @@ namespace Stage {
 			_popupManager._finishDownload = () => {
 				FinishMusicDownload();
 			};
-			_popupManager._pushPrpPlateCallBack = (liveDetailId) => {
-				PushPrpPlate(liveDetailId);
+			_popupManager._pushPrpPlateCallBack = (detailId) => {
+				PushPrpPlate(detailId);
 			};
 			_popupManager._pushUseEventItem = () => {
 				PushLiveStartButton(true, false);
@@ -1111,7 +1111,7 @@ namespace Stage {
 			if (subBgId >= 0) {
 				sceneManager.SetSubBg(liveDownloadManager.GetTextureById(LiveSelectDownloadManager.eTextureType.Live_Sub_Bg, subBgId), true);
 			} else {
-				sceneManager.SetSubBg();
+				sceneManager.SetSubBg(null, false);
 			}
 		}
 		

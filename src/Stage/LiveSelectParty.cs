@@ -1980,7 +1980,7 @@ namespace Stage
                     if (_recommendPartyList[index] != 0)
                     {
                         _popupManager.OpenCardInfoPopup(
-                            SingletonMonoBehaviour<WorkDataManager>.instance.cardData.GetCardDataWithSerial(_recommendPartyList[index]), isSkillNextView:guestFlg);
+                            SingletonMonoBehaviour<WorkDataManager>.instance.cardData.GetCardDataWithSerial(_recommendPartyList[index]));
                     }
                 }
                 else
@@ -1989,7 +1989,7 @@ namespace Stage
                     if ((int)unitData.GetUnitSerial(index) != 0)
                     {
                         _popupManager.OpenCardInfoPopup(
-                            SingletonMonoBehaviour<WorkDataManager>.instance.cardData.GetCardDataWithSerial((int)unitData.GetUnitSerial(index)), isSkillNextView:guestFlg);
+                            SingletonMonoBehaviour<WorkDataManager>.instance.cardData.GetCardDataWithSerial((int)unitData.GetUnitSerial(index)));
                     }
                 }
             }

@@ -117,7 +117,7 @@ namespace Stage
             fnSet(LiveSelectRehearsalConfirmPopup.eLabel.Caution_2, masterDataMgr.GetStaticText(STATIC_TEXT_CAUTION_2));                        
         }
 
-        public void Show(bool bSwitch, System.Action fnCallback)
+        public void Show(bool bSwitch, System.Action fnCallback = null)
         {
             // ポップアップ 
             if(_popup != null)

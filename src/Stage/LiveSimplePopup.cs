@@ -70,12 +70,12 @@ namespace Stage
 				this._rightButtonCallback();
 			}
 		}
-		public void ActivePopup(string title, string explain, Popup.eButtonType buttonType)
+		public void ActivePopup(string textId, string message, Popup.eButtonType buttonType)
 		{
 			base.gameObject.SetActive(true);
 			this.Init();
-			this.SetTitleText(title);
-			this.SetExplainText(explain);
+			this.SetTitleText(textId);
+			this.SetExplainText(message);
 			// Overrides the OK_CANCEL type set in Init on every open.
 			this._popupClass.buttonType = buttonType;
 			this._popupClass.gameObject.SetActive(true);

@@ -162,31 +162,31 @@ namespace Stage
 			// Motionが存在したら行う
 
 			//モーション第一階層
-			if( _lotteryAnime.IsExistMotion( RESET_MOTION_00, isVisibleError: false ) == true )
+			if( _lotteryAnime.IsExistMotion( RESET_MOTION_00 ) == true )
 			{
 				_lotteryAnime.SetMotion( RESET_MOTION_00 );
 				_lotteryAnime.SetResetMode( MELVEFEN.Main.FlMotion.ResetModeTypes.None );
 			}
 
-			if( _lotteryAnime.IsExistMotion( RESET_MOTION_01, isVisibleError: false ) == true )
+			if( _lotteryAnime.IsExistMotion( RESET_MOTION_01 ) == true )
 			{
 				_lotteryAnime.SetMotion( RESET_MOTION_01 );
 				_lotteryAnime.SetResetMode( MELVEFEN.Main.FlMotion.ResetModeTypes.None );
 			}
 
-			if( _lotteryAnime.IsExistMotion( RESET_MOTION_02, isVisibleError: false ) == true )
+			if( _lotteryAnime.IsExistMotion( RESET_MOTION_02 ) == true )
 			{
 				_lotteryAnime.SetMotion( RESET_MOTION_02 );
 				_lotteryAnime.SetResetMode( MELVEFEN.Main.FlMotion.ResetModeTypes.None );
 			}
 
-			if( _lotteryAnime.IsExistMotion( RESET_MOTION_03, isVisibleError: false ) == true )
+			if( _lotteryAnime.IsExistMotion( RESET_MOTION_03 ) == true )
 			{
 				_lotteryAnime.SetMotion( RESET_MOTION_03 );
 				_lotteryAnime.SetResetMode( MELVEFEN.Main.FlMotion.ResetModeTypes.None );
 			}
 
-			if( _lotteryAnime.IsExistMotion( RESET_MOTION_04  , isVisibleError: false ) == true )
+			if( _lotteryAnime.IsExistMotion( RESET_MOTION_04 ) == true )
 			{
 				_lotteryAnime.SetMotion( RESET_MOTION_04 );
 				_lotteryAnime.SetResetMode( MELVEFEN.Main.FlMotion.ResetModeTypes.None );
@@ -314,7 +314,7 @@ namespace Stage
 			// Tells the top screen to open the reward popup when it appears.
 			SingletonMonoBehaviour<TempData>.instance.lotteryTempData.openRewardPopupFlag = true;
 
-			SingletonMonoBehaviour<SceneManager>.instance.ChangeView( StageSceneDefine.eViewId.Lottery_Top, isSkipOut: false );
+			SingletonMonoBehaviour<SceneManager>.instance.ChangeView( StageSceneDefine.eViewId.Lottery_Top );
 		}
 	}
 }

@@ -570,7 +570,7 @@ namespace Stage
                 // ネットワークが無接続の時のエラー文
                 string text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Common0098);
                 string explain = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Common0099);
-                SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(text, explain);
+                SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(text, explain, Popup.eButtonType.CLOSE);
             }
         }
         #endregion

@@ -455,7 +455,7 @@ namespace Stage
 			/// item extension decides per item and effect, and the result defaults to true when no
 			/// extension is loaded.
 			/// </summary>
-			public ObscuredBool CheckDraw(int roomItemId, int effectIndex)
+			public ObscuredBool CheckDraw(int roomItemId, int effectIndex = 0)
 			{
 				if (_isDraw == false)
 				{

@@ -345,7 +345,7 @@ namespace Stage
                     int charaId = card.GetCharaId();
                     // AddCharaData returns how many characters were new; the total is later added
                     // to the user's fan count.
-                    newCharaCnt += SingletonMonoBehaviour<WorkDataManager>.instance.charaData.AddCharaData( charaId );
+                    newCharaCnt += SingletonMonoBehaviour<WorkDataManager>.instance.charaData.AddCharaData( charaId, 0 );
                     SingletonMonoBehaviour<WorkDataManager>.instance.storyData.AddFirstMemorialStory( charaId );
 
                     MasterCardData.CardData masterCardData = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardData.GetData( card.GetCardId() );

@@ -87,7 +87,7 @@ namespace Stage
 		}
 
 		//--------------------------------------------------------------
-		public void Show( bool bSwitch, System.Action fnCallback )
+		public void Show( bool bSwitch, System.Action fnCallback = null )
 		{
 			if (_popup != null) {
 				if (bSwitch == true ) {

@@ -405,7 +405,7 @@ namespace Stage
 			}
 
 			// リストの一番下を表示しきっているかどうかを入れる
-			if (key >= this.nowMax || key >= this.MAX_RANKING_NUM)
+			if (key >= this.nowMax || key >= MAX_RANKING_NUM)
 			{
 				// 一番下だった場合
 				this._isEndPage = true;

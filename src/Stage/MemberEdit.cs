@@ -639,7 +639,7 @@ namespace Stage
 			// コスチューム変更画面が開いていたら閉じる
 			if (SingletonMonoBehaviour<CostumeSelectManager>.instance.isOpenCostumeSelect)
 			{
-				SingletonMonoBehaviour<CostumeSelectManager>.instance.CloseCostumeSelect();
+				SingletonMonoBehaviour<CostumeSelectManager>.instance.CloseCostumeSelect(true);
 				return;
 			}
 

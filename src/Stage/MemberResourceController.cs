@@ -59,7 +59,7 @@ namespace Stage
         /// </summary>
         /// <param name="file"></param>
         /// <param name="isTemporary"></param>
-        public void AddLoadResourceList(string file, bool isTemporary)
+        public void AddLoadResourceList(string file, bool isTemporary = false)
         {
             // Duplicates in either list are skipped, so each name is queued and registered at most
             // once.

@@ -772,7 +772,7 @@ namespace Stage
 			{
 				// A sign id of zero or less means the card has no sign, so no sign bundle is
 				// requested even when sign display is on.
-				int signId = _workDataManager.nameCardData.GetCardSignId(card);
+				int signId = _workDataManager.nameCardData.GetCardSignId(card, false);
 				if (signId > 0)
 				{
 					// サイン

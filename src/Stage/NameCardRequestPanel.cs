@@ -491,7 +491,7 @@ namespace Stage
 			//カードサイン表示
 			if (_infoData._signEnabled == 1)
 			{
-				_popupManager.nameCardPlate.SetCardSign(_infoData._cardIconId, _infoData._signX, _infoData._signY);
+				_popupManager.nameCardPlate.SetCardSign(_infoData._cardIconId, _infoData._signX, _infoData._signY, false);
 			}
 		}
 
@@ -562,7 +562,7 @@ namespace Stage
 			//カードサインデータのセット
 			if (_infoData._signEnabled == 1)
 			{
-				int signId = _workDataManager.nameCardData.GetCardSignId(linkCardData);
+				int signId = _workDataManager.nameCardData.GetCardSignId(linkCardData, false);
 				// A sign id of 0 or less means there is no sign bundle to load.
 				if (signId > 0) 
 				{

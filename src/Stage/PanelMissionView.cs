@@ -267,7 +267,7 @@ namespace Stage
 				});
 
 				// 保存
-				SingletonMonoBehaviour<LocalData>.instance.tutorialData.SetTutorialFinish( TutorialDefine.eTutorialHelp.PanelMission );
+				SingletonMonoBehaviour<LocalData>.instance.tutorialData.SetTutorialFinish( TutorialDefine.eTutorialHelp.PanelMission, true );
 				SingletonMonoBehaviour<LocalData>.instance.tutorialData.Save();
 			} else {
 				// 一発目のタスク

@@ -139,12 +139,11 @@ namespace Stage
                     else {
                         temp._nonLiveEndUpdateState = TempData.LiveTempData.eNonUpdateState.NonUpdate;
                         SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(
-                            textId1: SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.System0008),
-                            textId2: SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.System0012),
-                            button: Popup.eButtonType.TITLE,
-                            action1: null,
-                            action2: () => Cute.ISoftwareReset.SoftwareReset(),
-                            isNowait: true);
+                            title: SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.System0008),
+                            explain: SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.System0012),
+                            buttonType: Popup.eButtonType.TITLE,
+                            rightCallbackFunc: null,
+                            leftCallbackFunc: () => Cute.ISoftwareReset.SoftwareReset());
                     }
                     return ret;
                 }

@@ -112,7 +112,7 @@ namespace Stage
 			_producerNameLabel.text	= userName;
 			
 			_cardIcon.mainTexture	= SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject( string.Format(
-				CARD_ICON_PATH, cardData.GetCardId()), allowNull : true, createInstance : false) as Texture2D;
+				CARD_ICON_PATH, cardData.GetCardId()), true, false) as Texture2D;
 			// serialId is fixed at 1; press and click callbacks pass only cardIndex on to the
 			// caller.
 			_cardIconClass.serialId	= 1;

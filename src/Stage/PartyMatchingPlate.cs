@@ -78,7 +78,7 @@ namespace Stage
 			_producerLevelLabel.text	= userInfo.userLevel.ToString();
 			
 			_cardIcon.mainTexture	= SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject( string.Format(
-				CARD_ICON_PATH, cardData.GetCardId()), allowNull : true, createInstance : false) as Texture2D;
+				CARD_ICON_PATH, cardData.GetCardId()), true, false) as Texture2D;
 			// serialId is fixed at 1; the card is identified to callbacks by the plate index
 			// alone.
 			_cardIconClass.serialId	= 1;

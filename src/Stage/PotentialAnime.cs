@@ -424,7 +424,7 @@ namespace Stage
         void Init()
         {
             // Flash初期化
-            _flashOperateManager.Init();
+            _flashOperateManager.Init(1);
 
             // Slot 0 is the only flash slot this view uses; GetFlashOperate below reads the same
             // slot.

@@ -333,7 +333,7 @@ namespace Stage
 							// CheckIndexList tells whether this index is already held in
 							// memberTemp. Only cards that are missing are added as difference
 							// resources.
-							int cIndex = _memberCardDownloadManager.CalcIndex((int)memberKVP.Value.GetCardId());
+							int cIndex = _memberCardDownloadManager.CalcIndex((int)memberKVP.Value.GetCardId(), 0);
 							if (!memberTemp.CheckIndexList(cIndex))
 							{
 								//	差分リソース
@@ -350,7 +350,7 @@ namespace Stage
 							if ((int)memberKVP.Value.GetEvolutionId() == 0)
 							{
 								//	進化前は時限進化中の可能性
-								cIndex = _memberCardDownloadManager.CalcIndex((int)memberKVP.Value.GetSeriesId());
+								cIndex = _memberCardDownloadManager.CalcIndex((int)memberKVP.Value.GetSeriesId(), 0);
 								if (!memberTemp.CheckIndexList(cIndex))
 								{
 									//	差分リソース

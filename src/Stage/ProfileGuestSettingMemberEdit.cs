@@ -533,7 +533,7 @@ namespace Stage
                         _popupManager.popupIdolDetail.SetCallbackFuncBeforeOpningPopup(delegate () {
                             // Card data is applied just before opening, and protect toggles in the
                             // popup are routed back so the grid's protect icon stays in step.
-                            _popupManager.idleDetailPopup.SetCardData(cardData, null, null, isShowProtectIcon: true, isRestrictTouch: true);
+                            _popupManager.idleDetailPopup.SetCardData(cardData, null, null, protectFlag: true);
                             _popupManager.idleDetailPopup.CallbackProtect = OnClickIdolDetailCardProtectButton;
                         });
 

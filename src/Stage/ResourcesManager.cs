@@ -92,7 +92,7 @@ namespace Stage
 		/// 30 while it runs and afterwards is set to 60 only in live views. The callback runs after
 		/// the lock is released.
 		/// </summary>
-		public IEnumerator DownloadAssetGroup(global::System.Collections.Generic.List<string> assetList, Action callback, bool isProgress = true, bool isMaskActive = false)
+		public IEnumerator DownloadAssetGroup(global::System.Collections.Generic.List<string> assetList, Action callback = null, bool isProgress = true, bool isMaskActive = false)
 		{
 			// This is a cooperative lock between coroutines on the main thread. Because the flag
 			// is checked and set with no yield in between, two waiting callers cannot both get
@@ -157,7 +157,7 @@ namespace Stage
 			yield break;
 		}
 
-		public IEnumerator DownloadAsset(string assetName, Action callback, bool isMaskActive = false)
+		public IEnumerator DownloadAsset(string assetName, Action callback = null, bool isMaskActive = false)
 		{
 			global::System.Collections.Generic.List<string> assetList = new global::System.Collections.Generic.List<string>
 			{
@@ -327,7 +327,7 @@ namespace Stage
 		/// Loads the assets into the cache. Sounds (.acb) are loaded after everything else, one at
 		/// a time. Only one group load runs at a time, guarded by loadSemaphore.
 		/// </summary>
-		public IEnumerator LoadAssetGroupAsync(global::System.Collections.Generic.List<string> assetList, Action callback, bool isProgress = true, bool isMaskActive = false)
+		public IEnumerator LoadAssetGroupAsync(global::System.Collections.Generic.List<string> assetList, Action callback = null, bool isProgress = true, bool isMaskActive = false)
 		{
 			while (this.loadSemaphore)
 			{
@@ -397,7 +397,7 @@ namespace Stage
 		/// Downloads the assets and then loads them, holding the mask for both steps. The mask is
 		/// always turned off at the end, even when isMaskActive was false.
 		/// </summary>
-		public IEnumerator DownloadAssetGroupWithLoadAsset(global::System.Collections.Generic.List<string> assetList, Action callback, bool isProgress = true, bool isMaskActive = false)
+		public IEnumerator DownloadAssetGroupWithLoadAsset(global::System.Collections.Generic.List<string> assetList, Action callback = null, bool isProgress = true, bool isMaskActive = false)
 		{
 			Loading progressUi = SingletonMonoBehaviour<SceneManager>.instance.GetLoadingObject();
 			if (isMaskActive)
@@ -414,7 +414,7 @@ namespace Stage
 			yield break;
 		}
 
-		public IEnumerator LoadAssetAsync(string assetName, Action callback, bool isMaskActive = false)
+		public IEnumerator LoadAssetAsync(string assetName, Action callback = null, bool isMaskActive = false)
 		{
 			global::System.Collections.Generic.List<string> assetList = new global::System.Collections.Generic.List<string>
 			{

@@ -32,7 +32,7 @@ namespace Stage
     //! 選択したプレゼント効果演出用のアニメーション生成処理
     public void CreateDeliveryBoxAnime(int animeNo)
     {
-      _deliveryBoxAnime = RoomResourceManager.instance.AddChildUICenter<RoomDeliveryBoxAnime>(string.Format("Anime/Room/pf_fl_rom_deliveryBoxGacha_{0:00}", 0));
+      _deliveryBoxAnime = RoomResourceManager.instance.AddChildUICenter<RoomDeliveryBoxAnime>(string.Format("Anime/Room/pf_fl_rom_deliveryBoxGacha_{0:00}", 0), true);
       _deliveryBoxAnime.Init();
     }
     #endregion
@@ -56,7 +56,7 @@ namespace Stage
       }
 
       // 接続
-      RoomEffect eff = RoomResourceManager.instance.AddChildEffect<RoomEffect>("Prefabs/Room/Map/RoomEffect");
+      RoomEffect eff = RoomResourceManager.instance.AddChildEffect<RoomEffect>("Prefabs/Room/Map/RoomEffect", false);
       eff.Init(effectID);
       _effectData[effectID].Add(eff);
       return eff;

@@ -156,7 +156,7 @@ namespace Stage
         // Uses the character position captured at request time, raised by 0.5 on Y.
         Vector3 pos = _transformChara.position;
         pos.y += 0.5f;
-        _heartMaxAnime.SetParentWorld(heartObject, pos);
+        _heartMaxAnime.SetParentWorld(heartObject, pos, pos);
         _heartMaxAnime.PlayAnimation();
 
         _state = eState.RunAnime;

@@ -111,8 +111,8 @@ public partial class RoomUIManager : SingletonMonoBehaviour<RoomUIManager>
     /// </summary>
     public void PlayInAnimation()
     {
-        _rightInObject.PlayInAnimation(isPlayChildren: true);
-        _leftInObject.PlayInAnimation(isPlayChildren: true);
+        _rightInObject.PlayInAnimation();
+        _leftInObject.PlayInAnimation();
     }
 
     /// <summary>
@@ -120,8 +120,8 @@ public partial class RoomUIManager : SingletonMonoBehaviour<RoomUIManager>
     /// </summary>
     public void PlayOutAnimation()
     {
-        _rightInObject.PlayOutAnimation(isPlayChildren: true);
-        _leftInObject.PlayOutAnimation(isPlayChildren: true);
+        _rightInObject.PlayOutAnimation();
+        _leftInObject.PlayOutAnimation();
     }
     #endregion
 

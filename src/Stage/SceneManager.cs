@@ -2031,7 +2031,7 @@ namespace Stage
 		/// Default layer for simple popups: depth 1300, sort order 10500, below the day-change
 		/// popup (2101/30001) and the error popup (30000/30000).
 		/// </summary>
-		public void OpenSimplePopup(string title, string explain, Popup.eButtonType buttonType, Action rightCallbackFunc, Action leftCallbackFunc = null, bool isEnableBackKey = true, bool isAlignLeft = false)
+		public void OpenSimplePopup(string title, string explain, Popup.eButtonType buttonType, Action rightCallbackFunc = null, Action leftCallbackFunc = null, bool isEnableBackKey = true, bool isAlignLeft = false)
 		{
 			_popup.SetRightButtonCallback(rightCallbackFunc);
 			_popup.SetLeftButtonCallback(leftCallbackFunc);
@@ -2152,6 +2152,23 @@ namespace Stage
 			_errorPopup.ActivePopup(title, explain, buttonType);
 			_errorPopup.SetDepth(30000);
 			_errorPopup.SetSortOrder(30000);
+		}
+
+		/// <summary>
+		/// Callbacks that are given replace the ones the button type chose.
+		/// </summary>
+		public void OpenMaintenancePopup(string errorName, Popup.eButtonType buttonType, string maintenanceStr, Action rightCallbackFunc, Action leftCallbackFunc, bool isEnableBackKey)
+		{
+			OpenMaintenancePopup(errorName, buttonType, maintenanceStr);
+			if(rightCallbackFunc != null)
+			{
+				_errorPopup.SetRightButtonCallback(rightCallbackFunc);
+			}
+			if(leftCallbackFunc != null)
+			{
+				_errorPopup.SetLeftButtonCallback(leftCallbackFunc);
+			}
+			_errorPopup.isEnableBackKey = isEnableBackKey;
 		}
 
 		private void OnClickMaintenanceButtonClose()
@@ -2275,7 +2292,7 @@ namespace Stage
 			}
 			OpenApiErrorPopup(errorCode, buttonType, rightCallbackFunc, leftCallbackFunc);
 		}
-		public void OpenErrorPopup(string title, string explain, Popup.eButtonType buttonType, Action rightCallbackFunc, Action leftCallbackFunc = null, bool enableBackKey = true)
+		public void OpenErrorPopup(string title, string explain, Popup.eButtonType buttonType, Action rightCallbackFunc = null, Action leftCallbackFunc = null, bool enableBackKey = true)
 		{
 			SingletonMonoBehaviour<SceneManager>.instance.SetMaskActive(false);
 			_errorPopup.SetRightButtonCallback(rightCallbackFunc);

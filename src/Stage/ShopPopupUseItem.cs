@@ -13,7 +13,7 @@ public class ShopPopupUseItem : MonoBehaviour {
 	/// Forwards both arguments unchanged to the item list's stamina-heal setup; the assigned
 	/// ItemList must be present before Init is called.
 	/// </summary>
-	public void Init(Action action, bool disableUseCotinuity) {
+	public void Init(Action action = null, bool disableUseCotinuity = false) {
 		_itemList.InitForHealStamina(action, disableUseCotinuity);
 	}
 }

@@ -177,7 +177,7 @@ namespace Stage
                             float gap = 0.0f;
                             var grade = note.CheckGrade(GetCurrentMusicScoreTime(), 1, out gap);
                             CheckTouchEffect(grade);
-                            _grade.Appear(grade);
+                            _grade.Appear(grade, -1);
                             // The early/late text is shown only for grades below Miss in the enum
                             // order. A negative gap is shown as early.
                             if(grade < Note.eGradeLevel.Miss)
@@ -566,7 +566,7 @@ namespace Stage
             for(int i = 0; i < NUM_NOTE_MAX; ++i)
             {
                 Note note = _musicNotes[i];
-                bool isTouchable = note.IsPushableKey(currentTime); // キーが上から降ってくるかチェック.
+                bool isTouchable = note.IsPushableKey(currentTime, 0); // キーが上から降ってくるかチェック.
                 if(isTouchable)
                 {
                     notes.Add(note);

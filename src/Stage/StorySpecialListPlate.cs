@@ -184,8 +184,7 @@ namespace Stage {
 					MasterDataManager.instance.GetStaticText(StaticText.TextId.System0047),
 					Popup.eButtonType.TITLE,
 					null,
-					null,
-					isNetwork: true);
+					null);
 			} else {
 				string template = MasterDataManager.instance.GetStaticText(StaticText.TextId.Story0075);
 				_releaseInfoLabel.text = string.Format(template, counts.Key, counts.Value);

@@ -110,7 +110,7 @@ namespace Stage
 				_resultButton.isEnabled = false;
 			}
 
-			_viewInOutAnime.Init( isOutDestroy: false, isDestroyFinish: true );
+			_viewInOutAnime.Init();
 			EventDelegate callback = new EventDelegate( this, "FinishSceneOutAnime" );
 			_viewInOutAnime.SetOutCallBack( callback );
 
@@ -251,7 +251,7 @@ namespace Stage
 			}
 			else
 			{
-				_viewInOutAnime.PlayInAnimation( isPlaySE: true );
+				_viewInOutAnime.PlayInAnimation();
 				SingletonMonoBehaviour<SceneManager>.instance.PlayHeaderSceneInAnimation();
 			}
 		}
@@ -608,7 +608,7 @@ namespace Stage
 			// branch in StartViewProcess.
 			_isPlayingRankAnimation = false;
 
-			_viewInOutAnime.PlayInAnimation( isPlaySE: true );
+			_viewInOutAnime.PlayInAnimation();
 			SingletonMonoBehaviour<SceneManager>.instance.PlayHeaderSceneInAnimation();
 		}
 
@@ -645,7 +645,7 @@ namespace Stage
 		{
 			// Setting this flag first blocks every button handler while the out animation plays.
 			_isSceneOutAnime = true;
-			_viewInOutAnime.PlayOutAnimation( isPlaySE: true );
+			_viewInOutAnime.PlayOutAnimation();
 			SingletonMonoBehaviour<SceneManager>.instance.PlayHeaderSceneOutAnimation();
 		}
 

@@ -331,11 +331,11 @@ namespace Stage
 				//使用するので
 				tourDetailPlate.selectIndex = i;
 
-				EventDelegate eventDelegate = new EventDelegate(this, "PushMusicSettingButton");
+				EventDelegate eventDelegateMusic = new EventDelegate(this, "PushMusicSettingButton");
 				// The plate object is passed in the callback so the handler can read the plate's
 				// selectIndex.
-				eventDelegate.parameters[0].value = iconObject;
-				tourDetailPlate.SetCallBackMusicChangeFunc(eventDelegate);
+				eventDelegateMusic.parameters[0].value = iconObject;
+				tourDetailPlate.SetCallBackMusicChangeFunc(eventDelegateMusic);
 
 				EventDelegate eventDelegateUnit = new EventDelegate(this, "PushUnitSettingButton");
 				eventDelegateUnit.parameters[0].value = iconObject;

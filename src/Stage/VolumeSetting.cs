@@ -344,26 +344,24 @@ namespace Stage
 			{
 				SingletonMonoBehaviour<SceneManager>.instance.OpenSimplePopup(
 					title: SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Live0027),
-					text: SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Setting0059),
+					explain: SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Setting0059),
 					buttonType: Popup.eButtonType.OK_CANCEL,
 					depth: SIMPLE_POPUP_DEPTH,
-					sortOrder: SIMPLE_POPUP_SORT_ORDER,
-					btnTrueMethod: ResetVolume,
-					btnFalseMethod: null,
-					_isUseBlurColor: true
+					order: SIMPLE_POPUP_SORT_ORDER,
+					rightCallbackFunc: ResetVolume,
+					leftCallbackFunc: null
 				);
 			}
 			else
 			{
 				SingletonMonoBehaviour<SceneManager>.instance.OpenSimplePopup(
 					title: SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Live0027),
-					text: SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Setting0061),
+					explain: SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Setting0061),
 					buttonType: Popup.eButtonType.OK_CANCEL,
 					depth: SIMPLE_POPUP_DEPTH,
-					sortOrder: SIMPLE_POPUP_SORT_ORDER,
-					btnTrueMethod: ResetVolume,
-					btnFalseMethod: null,
-					_isUseBlurColor: true
+					order: SIMPLE_POPUP_SORT_ORDER,
+					rightCallbackFunc: ResetVolume,
+					leftCallbackFunc: null
 				);
 			}
 		}
