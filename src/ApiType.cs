@@ -167,6 +167,7 @@ public class ApiType
 		ShopJewel,
 		ShopRecoverStamina,
 		SignUp,
+		StoryReleaseEventStory,
 		StoryStart,
 		TourEnd,
 		TourRanking,

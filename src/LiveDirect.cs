@@ -347,7 +347,7 @@ public class LiveDirect : MonoBehaviour
 			{
 				for (var i = 0; i < _masterSeason._infos.Length; i++)
 				{
-					strTemp = string.Format("{0:D03} ", (int)_masterSeason._infos[i].ID) + (string)_masterSeason._infos[i].seasonName;
+					strTemp = string.Format("{0:D03} ", (int)_masterSeason._infos[i].id) + (string)_masterSeason._infos[i].seasonName;
 					seasonList.Add (strTemp);
 				}
 			}

@@ -20,6 +20,18 @@ namespace Stage
             Plate_Left_In,
         }
 
+        /// <summary>
+        /// Attribute given to EventUnitManager.attribute: the values of
+        /// EventUnitManager.eAttributeSort, All being its None (no attribute filter).
+        /// </summary>
+        public enum eCardAttribute
+        {
+            Cute = 1,
+            Cool = 2,
+            Passion = 3,
+            All = 4,
+        }
+
         public delegate void DelegateFunc();
         public DelegateFunc CallbackEditTeam;
 

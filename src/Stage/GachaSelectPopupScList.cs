@@ -67,6 +67,19 @@ namespace Stage
         }
 
         /// <summary>
+        /// 並び替えのパラメーター: the index of the type radio button of GachaSelectPopupScSort
+        /// (appeal, vocal, dance, visual, life)
+        /// </summary>
+        public enum eParameter
+        {
+            ALL = 0,
+            VOCAL = 1,
+            DANCE = 2,
+            VISUAL = 3,
+            LIFE = 4,
+        }
+
+        /// <summary>
         /// Pairs a pooled plate object with its component, so the plate can be sorted by position
         /// and still reach its component.
         /// </summary>

@@ -178,7 +178,8 @@ namespace Stage
 			/// <summary>
 			/// Max follows MusicVideo, so its value is 1002 and it does not count the entries.
 			/// </summary>
-			Max
+			Max,
+			STORY_MEMORY = Community,	/* ストーリー (ApiDefine.RewardType.STORY) */
 		}
 
 		public static int CARD_MAX = 100;			//* カード所持上限 */
@@ -663,6 +664,8 @@ namespace Stage
 		{
 			Increment = 1,	// MemberListManager.eOrderType.Asc
 			Deferment = 2,	// Desc
+			ASC = Increment,
+			DESC = Deferment,
 		}
 
 		/// <summary>

@@ -47,6 +47,7 @@ namespace Stage
         #region 変数
         private GameObject _scoreObject;
         private GameObject _comboObject;
+        private UISprite _evaluationFrame;
         private eTutorialStep _nowState;
         private MelvefenPlayer _evaluationPlayer;
         #endregion
@@ -120,6 +121,24 @@ namespace Stage
 
             //フラットアウト格納
             this._evaluationPlayer = evaluationPlayer;
+        }
+
+        /// <summary>
+        /// Keeps the result screen's frame, combo and score objects that the tutorial shows.
+        /// </summary>
+        public void SetObject(UISprite evaluationFrame, GameObject comboObject, GameObject scoreObject)
+        {
+            SetFrameImage(evaluationFrame);
+            _comboObject = comboObject;
+            _scoreObject = scoreObject;
+        }
+
+        /// <summary>
+        /// Keeps the result screen's evaluation frame.
+        /// </summary>
+        public void SetFrameImage(UISprite evaluationFrame)
+        {
+            _evaluationFrame = evaluationFrame;
         }
         #endregion
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using static Stage.MasterCampaign;
 
 namespace Stage
 {
@@ -377,7 +378,7 @@ namespace Stage
 				_useStaminaLabel.text = SingletonMonoBehaviour<MasterDataManager>.instance.masterString.GetText( MasterString.eCategory.LiveCommon, INDEX_STR_MASTER_PLUS_USE_STAMINA_TEXT );
 				SetCampaignData( (int)liveDetailData.GetStamina(), false );
 			}
-			else if( (int)masterLiveData.eventType == (int)eEventType.Atapon ) 
+			else if( (int)masterLiveData.eventType == (int)EventDefine.eEventType.Atapon ) 
 			{
 				SetStaminaTransform( LiveSelectSceneManager.eEventStatus.Atapon );
 				if( SingletonMonoBehaviour<WorkDataManager>.instance.ataponUserData != null )
@@ -546,7 +547,7 @@ namespace Stage
 				_musicLevelSmallStar[i].enabled = false;
 			}
 
-			if ( liveData.GetEventType() == eEventType.Atapon ) 
+			if ( liveData.GetEventType() == (int)EventDefine.eEventType.Atapon ) 
 			{
 				SetStaminaTransform( LiveSelectSceneManager.eEventStatus.Atapon );
 			}
@@ -604,7 +605,7 @@ namespace Stage
 				foreach ( MasterCampaign.Campaign data in dailyCampaigns ) 
 				{
 					string filename = null;
-					switch( (eCampaignType)data.type ) 
+					switch( (eCampaignType)(int)data.type ) 
 					{
 					case eCampaignType.GetGameMoneyUp100:		//100%
 					case eCampaignType.GetGameMoneyUp250:		//250%

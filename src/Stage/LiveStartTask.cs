@@ -8,6 +8,15 @@ namespace Stage
 {
     public class LiveStartTask : BaseTask
     {
+        /// <summary>
+        /// 選択したゲストがフレンドかどうか (the saved selectGuestFriendFlag, as LiveStartRehearsalTask writes it)
+        /// </summary>
+        private enum eFriendFlag
+        {
+            NOT_FRIEND_VALUE = 0,
+            FRIEND_VALUE = 1,
+        }
+
         public LiveStartTask()
         {
             type = ApiType.Type.LiveStart;

@@ -26,6 +26,11 @@ namespace Stage
 				ReleaseType		= 2,
 				SimpleType		= 3,
 			}
+			// 全体の速度: None (0, as ResetSongSpeed leaves it) plays each song at its master speed
+			public enum eSongSpeed
+			{
+				None			= 0,
+			}
 			// QualityType
 			public enum eQualityType
 			{

@@ -285,7 +285,7 @@ namespace Stage
             public void Load()
             {
                 // 全てのキャラバンの個数を取ってくる
-                List<MasterEventData.EventData> list = SingletonMonoBehaviour<MasterDataManager>.instance.masterEventData.GetListWithType((int)EventData.EventType.CARAVAN);
+                List<MasterEventData.EventData> list = SingletonMonoBehaviour<MasterDataManager>.instance.masterEventData.GetListWithType((int)MasterEventData.EventType.CARAVAN);
 
                 // Clearing first means that tutorial marks made since the last Save are replaced
                 // by the stored values.
@@ -459,7 +459,7 @@ namespace Stage
             public void Load()
             {
                 // 全てのメドレーの個数を取ってくる
-                List<MasterEventData.EventData> list = SingletonMonoBehaviour<MasterDataManager>.instance.masterEventData.GetListWithType((int)EventData.EventType.MEDLEY);
+                List<MasterEventData.EventData> list = SingletonMonoBehaviour<MasterDataManager>.instance.masterEventData.GetListWithType((int)MasterEventData.EventType.MEDLEY);
 
                 // Only the tutorial map is cleared here. The opening map keeps its entries, and
                 // the ContainsKey guard below keeps their in-memory values instead of the stored
@@ -876,11 +876,11 @@ namespace Stage
                     // フラグが有効だったらセーブ
                     if (medleyTutorial.Value)
                     {
-                        SavedataManager.SetInt(string.Format(KEY_PARTY_TUTORIAL, medleyTutorial.Key), (int)eMedleyTutorialStatus.ALREADY);
+                        SavedataManager.SetInt(string.Format(KEY_PARTY_TUTORIAL, medleyTutorial.Key), (int)ePartyTutorialStatus.ALREADY);
                     }
                     else
                     {
-                        SavedataManager.SetInt(string.Format(KEY_PARTY_TUTORIAL, medleyTutorial.Key), (int)eMedleyTutorialStatus.NONE);
+                        SavedataManager.SetInt(string.Format(KEY_PARTY_TUTORIAL, medleyTutorial.Key), (int)ePartyTutorialStatus.NONE);
                     }
                 }
                 foreach (KeyValuePair<int, ObscuredBool> medleyOpening in (Dictionary<int, ObscuredBool>)_partyOpening)
@@ -888,11 +888,11 @@ namespace Stage
                     // フラグが有効だったらセーブ
                     if (medleyOpening.Value)
                     {
-                        SavedataManager.SetInt(string.Format(KEY_PARTY_OPENING, medleyOpening.Key), (int)eMedleyTutorialStatus.ALREADY);
+                        SavedataManager.SetInt(string.Format(KEY_PARTY_OPENING, medleyOpening.Key), (int)ePartyTutorialStatus.ALREADY);
                     }
                     else
                     {
-                        SavedataManager.SetInt(string.Format(KEY_PARTY_OPENING, medleyOpening.Key), (int)eMedleyTutorialStatus.NONE);
+                        SavedataManager.SetInt(string.Format(KEY_PARTY_OPENING, medleyOpening.Key), (int)ePartyTutorialStatus.NONE);
                     }
                 }
 

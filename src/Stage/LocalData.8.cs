@@ -14,7 +14,7 @@ namespace Stage
             /// </summary>
             public void Load()
             {
-                List<MasterEventData.EventData> eventList = SingletonMonoBehaviour<MasterDataManager>.instance.masterEventData.GetListWithType((int)eMasterEventData.EventType.COTTON_PARTY);
+                List<MasterEventData.EventData> eventList = SingletonMonoBehaviour<MasterDataManager>.instance.masterEventData.GetListWithType((int)MasterEventData.EventType.COTTON_PARTY);
                 // Only the tutorial map is cleared here; the opening map keeps any entries it
                 // already holds, and the ContainsKey checks below leave those entries unchanged.
                 _partyTutorial.Clear();
@@ -58,7 +58,7 @@ namespace Stage
 
                 // Beta events share the same storage keys, so an id used by both lists shares one
                 // stored flag.
-                List<MasterEventBetaData.EventBetaData> eventBetaList = SingletonMonoBehaviour<MasterDataManager>.instance.masterEventBetaData.GetListWithType((int)eMasterEventData.EventType.COTTON_PARTY);
+                List<MasterEventBetaData.EventBetaData> eventBetaList = SingletonMonoBehaviour<MasterDataManager>.instance.masterEventBetaData.GetListWithType((int)MasterEventData.EventType.COTTON_PARTY);
                 for (int i = 0; i < eventBetaList.Count; i++)
                 {
                     key = eventBetaList[i].id;

@@ -648,6 +648,31 @@ namespace Stage
 			public ObscuredInt category;
 			public ObscuredInt value;
 		}
+
+		/// <summary>
+		/// NextDataInfo.category (the values of ApiDefine.NextDataType)
+		/// </summary>
+		public enum eNextCategory
+		{
+			STORY = (int)ApiDefine.NextDataType.STORY,
+		}
+
+		/// <summary>
+		/// difficultyType (the values of LiveDefine.eLiveDifficulty)
+		/// </summary>
+		public static class DifficultyType
+		{
+			public const int DEBUT = (int)LiveDefine.eLiveDifficulty.Debut;
+			public const int MASTER_PLUS = (int)LiveDefine.eLiveDifficulty.MasterPlus;
+		}
+
+		/// <summary>
+		/// Reward type that names a live detail (GameDefine.eRewardType.LiveDetail).
+		/// </summary>
+		public enum Type
+		{
+			LIVE_DETAIL = (int)GameDefine.eRewardType.LiveDetail,
+		}
 	}
 	
 	// MasterLiveNotesNumber

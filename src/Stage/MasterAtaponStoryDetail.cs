@@ -8,6 +8,15 @@ namespace Stage
 	{
 		public const string TABLE_NAME = "atapon_story_detail";
 
+		/// <summary>
+		/// type (the values of StoryDefine.ATAPON_STORY_TYPE)
+		/// </summary>
+		public static class EventStoryType
+		{
+			public const int PROLOGUE = (int)StoryDefine.ATAPON_STORY_TYPE.Prologue;
+			public const int EPILOGUE = (int)StoryDefine.ATAPON_STORY_TYPE.Epilogue;
+		}
+
 		public class AtaponStoryDetail
 		{
 			/// <summary>

@@ -21,6 +21,22 @@ namespace Stage
 
 		public const string TABLE_NAME = "card_comments";
 
+		/// <summary>
+		/// コメントの種別 (type): AI is the room character's, read as RoomResourceDownloadManager reads it
+		/// </summary>
+		public enum eEmotion
+		{
+			AI = 2,
+		}
+
+		/// <summary>
+		/// コメントの番号 (index)
+		/// </summary>
+		public enum eTiming
+		{
+			KEEP_ALIVE = 1,
+		}
+
 		////////////////////////////////////////////////////////////
 		// プライベート変数
 		////////////////////////////////////////////////////////////
@@ -75,6 +91,14 @@ namespace Stage
 			byte type = (byte)((key >> 32) & 0xFF);
 			byte index = (byte)((key >> 40) & 0xFF);
 			return Get(id, type, index);
+		}
+
+		/// <summary>
+		/// Get with the type and index as a VoiceData holds them.
+		/// </summary>
+		public CardComments GetCardComments( int id, int type, int index )
+		{
+			return Get( id, (byte)type, (byte)index );
 		}
 
 		// operator [] ( int id, byte type, byte index )

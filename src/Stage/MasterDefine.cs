@@ -20,6 +20,7 @@ namespace Stage
 
         public enum eEventType
         {
+            ATAPON = (int)EventDefine.eEventType.Atapon,
             MEDLEY = (int)EventDefine.eEventType.Medley,
             PARTY = (int)EventDefine.eEventType.Party,
         }

@@ -155,6 +155,35 @@ namespace Stage
 			LIVE,
 		}
 
+		/// <summary>
+		/// 種別 (type): the values of EventDefine.eEventType
+		/// </summary>
+		public static class EventType
+		{
+			public const int ATAPON = (int)EventDefine.eEventType.Atapon;
+			public const int CARAVAN = (int)EventDefine.eEventType.Caravan;
+			public const int MEDLEY = (int)EventDefine.eEventType.Medley;
+			public const int COTTON_PARTY = (int)EventDefine.eEventType.Party;
+			public const int TOUR = (int)EventDefine.eEventType.Tour;
+		}
+
+		/// <summary>
+		/// 種別 (type), as the open event list compares it
+		/// </summary>
+		public enum eEventType
+		{
+			MEDLEY = (int)EventDefine.eEventType.Medley,
+			tour = (int)EventDefine.eEventType.Tour,
+		}
+
+		/// <summary>
+		/// masterPlusSupport
+		/// </summary>
+		public enum Support
+		{
+			ENABLE = 1,	// MASTER+の報酬も一緒にもらえる
+		}
+
 
 		// ===============
 		// ここから下は変更不要

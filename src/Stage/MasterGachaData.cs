@@ -7,6 +7,17 @@ namespace Stage
 	public class MasterGachaData : AbstractMasterData
 	{
 		/// <summary>
+		/// 種別 (type): the values of GachaSelectDefine.eGachaType. scout is the friend-point
+		/// (local) draw, item the ticket draw.
+		/// </summary>
+		public static class GachaType
+		{
+			public const int scout = (int)GachaSelectDefine.eGachaType.LocalGacha;
+			public const int item = (int)GachaSelectDefine.eGachaType.TicketGacha;
+			public const int platinum = (int)GachaSelectDefine.eGachaType.PlatinumGacha;
+		}
+
+		/// <summary>
 		/// One draw definition row. Every field is an obscured type, so values are kept encoded in
 		/// memory and decoded on each read.
 		/// </summary>

@@ -215,6 +215,14 @@ namespace Stage
             return MasterDataManager.instance.GetStaticText(StaticText.TextId.Common0135);
         }
 
+        /// <summary>
+        /// category: the photo items, counted in sheets as GetAddTextData counts them
+        /// </summary>
+        public enum eCategoryType
+        {
+            PHOTO_SHOOTINGS = (int)ePresentCategory.MEMORY_PHOTO,
+        }
+
         public class ItemData
         {
             protected ObscuredInt _id;

@@ -117,6 +117,15 @@ namespace Stage
             CharaAttribute = 1
         }
 
+        /// <summary>
+        /// typeEffect of the attribute bonus: a card attribute (GameDefine.eAttributeType). NONE
+        /// matches every attribute, as GameDefine.eAttributeType.All does in the give-present popup.
+        /// </summary>
+        public enum eAttribute
+        {
+            NONE = (int)GameDefine.eAttributeType.All,
+        }
+
         public class ItemGivePresent
         {
             protected ObscuredInt _itemId;

@@ -12,6 +12,15 @@ namespace Stage
     public class MasterMedleyStoryDetail : AbstractMasterData
     {
         /// <summary>
+        /// type (the values of StoryDefine.MEDLEY_STORY_TYPE)
+        /// </summary>
+        public static class EventStoryType
+        {
+            public const int PROLOGUE = (int)StoryDefine.MEDLEY_STORY_TYPE.Prologue;
+            public const int EPILOGUE = (int)StoryDefine.MEDLEY_STORY_TYPE.Epilogue;
+        }
+
+        /// <summary>
         /// Database-backed mode. Rows are fetched on demand and cached, so the dictionary starts
         /// empty.
         /// </summary>

@@ -271,6 +271,16 @@ namespace Stage
 	public class MasterRoomEffect : AbstractMasterData
 	{
 		public const string TABLE_NAME = "room_effect";
+
+		/// <summary>
+		/// effectType: the effects that work on lives rather than the room (value not shown by the
+		/// code)
+		/// </summary>
+		public static class EffectType
+		{
+			public const int LIVE = 0;
+		}
+
 		private MasterRoomDatabase _db;
 
 		/// <summary>

@@ -12,6 +12,17 @@ namespace Stage
 	{
 		public const string TABLE_NAME = "story_category";
 
+		/// <summary>
+		/// type (the values of StoryDefine.CATEGORY)
+		/// </summary>
+		public static class CategoryType
+		{
+			public const int MAIN = (int)StoryDefine.CATEGORY.MAIN;
+			public const int IDOL = (int)StoryDefine.CATEGORY.CHARA;
+			public const int EVENT = (int)StoryDefine.CATEGORY.EVENT;
+			public const int EXTRA = (int)StoryDefine.CATEGORY.EXTRA;
+		}
+
 		public class StoryCategory
 		{
 			protected ObscuredInt _id;

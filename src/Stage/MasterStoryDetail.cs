@@ -9,6 +9,33 @@ namespace Stage
 	{
 		public const string TABLE_NAME = "story_detail";
 
+		/// <summary>
+		/// storyDetailType of the event stories (StoryDefine.DETAIL_TYPE), as the release popup
+		/// tells them apart
+		/// </summary>
+		public enum STORY_TYPE
+		{
+			AP_EVENT = (int)StoryDefine.DETAIL_TYPE.ATAPON,
+			MEDLEY_TOP = (int)StoryDefine.DETAIL_TYPE.MEDLEY,
+			TOUR_TOP = (int)StoryDefine.DETAIL_TYPE.TOUR,
+		}
+
+		/// <summary>
+		/// storyDetailType (StoryDefine.DETAIL_TYPE)
+		/// </summary>
+		public enum DETAIL_TYPE
+		{
+			EXTRA = (int)StoryDefine.DETAIL_TYPE.EXTRA,
+		}
+
+		/// <summary>
+		/// storyDetailType of the stories the gallery counts as memorials (StoryDefine.DETAIL_TYPE)
+		/// </summary>
+		public enum LiveDetailType
+		{
+			EVENT_STORY = (int)StoryDefine.DETAIL_TYPE.MEMORIAL,
+		}
+
 		private MasterStoryDatabase _db;
 		private bool _loadFromMemory;
 		private HashSet<int> _notFounds;

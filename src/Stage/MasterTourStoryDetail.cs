@@ -12,6 +12,15 @@ namespace Stage
 	public class MasterTourStoryDetail : AbstractMasterData
 	{
 		public const string TABLE_NAME = "tour_story_detail";
+
+		/// <summary>
+		/// type (the values of StoryDefine.TOUR_STORY_TYPE)
+		/// </summary>
+		public static class EventStoryType
+		{
+			public const int PROLOGUE = (int)StoryDefine.TOUR_STORY_TYPE.Prologue;
+			public const int EPILOGUE = (int)StoryDefine.TOUR_STORY_TYPE.Epilogue;
+		}
 		
 		public class TourStoryDetail
 		{

@@ -132,6 +132,15 @@ namespace Stage
 			public ObscuredInt Value = 0;
 		}
 
+		/// <summary>
+		/// 報酬で開放されるもの (reward types, as GameDefine.eRewardType)
+		/// </summary>
+		public enum eGrantItemType
+		{
+			STORY = (int)GameDefine.eRewardType.Community,
+			LIVE = (int)GameDefine.eRewardType.LiveData,
+		}
+
 		public const string TABLE_NAME = "user_rank";
 		private MasterUserDatabase	_db;
 		private bool				_loadFromMemory;

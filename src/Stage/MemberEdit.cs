@@ -730,7 +730,7 @@ namespace Stage
 		{
 			var temp = SingletonMonoBehaviour<TempData>.instance;
 			temp.profileTemp.SetProfile(StageSceneDefine.eViewId.Member_Edit, 0);
-			temp.profileTemp.openProfileType = global::Profile.eProfileType.MYSELF_GUEST_SETTING;
+			temp.profileTemp.openProfileType = global::Stage.Profile.eProfileType.MYSELF_GUEST_SETTING;
 			SceneManager.instance.ChangeView(StageSceneDefine.eViewId.Profile_Top, false);
 		}
 

@@ -6,6 +6,17 @@ namespace Stage {
 	/// </summary>
 	public class MemberEditSelectCard : MemberBase {
 
+		// 並び順 (localData.memberEditOrder holds the values of MemberListManager.eOrderType)
+		private enum OrderType {
+			ASC = (int)MemberListManager.eOrderType.Asc,
+			DESC = (int)MemberListManager.eOrderType.Desc,
+		}
+
+		// 並び替えポップアップの種別 (the edit screen's MemberPopupSort.eSortType)
+		private enum SortType {
+			CARD = (int)MemberPopupSort.eSortType.Edit,
+		}
+
 		// 移動完了時のコールバック
 		public delegate void DelegateFunc();
 		// ポップアップ背景設定用

@@ -245,9 +245,9 @@ namespace Stage
 			// 属性判定
 			switch(attribute)
 			{
-			case (int)eAttributeSort.Cute:	myAttribute = (int)CardData.Attribute.PURE;		break; 
-			case (int)eAttributeSort.Cool:	myAttribute = (int)CardData.Attribute.COOL;		break;
-			case (int)eAttributeSort.Passion:	myAttribute = (int)CardData.Attribute.PASSION;		break;
+			case (int)eAttributeSort.Cute:	myAttribute = (int)WorkCardData.CardData.Attribute.PURE;		break; 
+			case (int)eAttributeSort.Cool:	myAttribute = (int)WorkCardData.CardData.Attribute.COOL;		break;
+			case (int)eAttributeSort.Passion:	myAttribute = (int)WorkCardData.CardData.Attribute.PASSION;		break;
 			}
 
 			if(myAttribute == cardAttribute)

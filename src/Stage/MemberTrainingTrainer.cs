@@ -297,7 +297,7 @@ namespace Stage {
 				// Item plus buttons are switched only while the item tab is shown.
 				if ( _status == (int)eTrainerStatus.Trainer ) {
 					//限界突破カードが支援カードだった場合、スキルレベルが10でなければ特別に追加
-					if ( cardData.liveSkillData != null && cardData.liveSkillData.level < (int)LiveSkillData.eSkillMaxLevel.Normal ) {
+					if ( cardData.liveSkillData != null && cardData.liveSkillData.level < (int)WorkCardData.LiveSkillData.eSkillMaxLevel.Normal ) {
 						_memberUseTrainerScript.SetButtonOnOff(MemberUseTrainerList.ePlusOffOn.Non_Skill_Off);
 					} else {
 						_memberUseTrainerScript.SetButtonOnOff(MemberUseTrainerList.ePlusOffOn.All_Off);

@@ -116,7 +116,7 @@ namespace Stage
 				// Height is read after SetMissionDetailInfo because the inner pop-up's height
 				// depends on the detail it was just given.
 				_popupDetailReward.height = _missionDetailPopup.popupHeight;
-				_popupDetailReward.buttonType = global::Popup.eButtonType.CHALLENGE_CLOSE;
+				_popupDetailReward.buttonType = global::Stage.Popup.eButtonType.CHALLENGE_CLOSE;
 								
 				callback = new EventDelegate( this, "MoveRoomScene" );
 				break;
@@ -125,7 +125,7 @@ namespace Stage
 				
 				_missionDetailPopup.SetMissionDetailInfo(infoData, rate, musicName, musicIcon);
 				_popupDetailReward.height = _missionDetailPopup.popupHeight;
-				_popupDetailReward.buttonType = global::Popup.eButtonType.CHALLENGE_CLOSE;
+				_popupDetailReward.buttonType = global::Stage.Popup.eButtonType.CHALLENGE_CLOSE;
 				
 				// A detailId of 0 falls back to 1, and difficulty 1 is always used, so the jump
 				// lands on that song's first difficulty.
@@ -157,7 +157,7 @@ namespace Stage
 			case ePopupType.IDOL:
 				_missionDetailPopup.SetMissionDetailInfo(infoData, rate, string.Empty, string.Empty);
 				_popupDetailReward.height = _missionDetailPopup.popupHeight;
-				_popupDetailReward.buttonType = global::Popup.eButtonType.CHALLENGE_CLOSE;
+				_popupDetailReward.buttonType = global::Stage.Popup.eButtonType.CHALLENGE_CLOSE;
 				
 				callback = new EventDelegate( this, "MoveMemberScene" );
 				break;
@@ -165,7 +165,7 @@ namespace Stage
 			case ePopupType.GACHA:
 				_missionDetailPopup.SetMissionDetailInfo(infoData, rate, string.Empty, string.Empty);
 				_popupDetailReward.height = _missionDetailPopup.popupHeight;
-				_popupDetailReward.buttonType = global::Popup.eButtonType.CHALLENGE_CLOSE;
+				_popupDetailReward.buttonType = global::Stage.Popup.eButtonType.CHALLENGE_CLOSE;
 				
 				callback = new EventDelegate( this, "MoveGachaScene" );
 				break;
@@ -173,7 +173,7 @@ namespace Stage
 			case ePopupType.COMMU:
 				_missionDetailPopup.SetMissionDetailInfo(infoData, rate, string.Empty, string.Empty);
 				_popupDetailReward.height = _missionDetailPopup.popupHeight;
-				_popupDetailReward.buttonType = global::Popup.eButtonType.CHALLENGE_CLOSE;
+				_popupDetailReward.buttonType = global::Stage.Popup.eButtonType.CHALLENGE_CLOSE;
 				
 				callback = new EventDelegate( this, "MoveCommuScene" );
 				break;
@@ -181,7 +181,7 @@ namespace Stage
 			case ePopupType.FRIEND:
 				_missionDetailPopup.SetMissionDetailInfo(infoData, rate, string.Empty, string.Empty);
 				_popupDetailReward.height = _missionDetailPopup.popupHeight;
-				_popupDetailReward.buttonType = global::Popup.eButtonType.CHALLENGE_CLOSE;
+				_popupDetailReward.buttonType = global::Stage.Popup.eButtonType.CHALLENGE_CLOSE;
 				
 				callback = new EventDelegate( this, "MoveFriendScene" );
 				break;
@@ -189,7 +189,7 @@ namespace Stage
 			case ePopupType.MENU:
 				_missionDetailPopup.SetMissionDetailInfo(infoData, rate, string.Empty, string.Empty);
 				_popupDetailReward.height = _missionDetailPopup.popupHeight;
-				_popupDetailReward.buttonType = global::Popup.eButtonType.CHALLENGE_CLOSE;
+				_popupDetailReward.buttonType = global::Stage.Popup.eButtonType.CHALLENGE_CLOSE;
 				
 				callback = new EventDelegate( this, "MoveMenuScene" );
 				break;
@@ -197,7 +197,7 @@ namespace Stage
 			case ePopupType.ALBUM:
 				_missionDetailPopup.SetMissionDetailInfo(infoData, rate, string.Empty, string.Empty);
 				_popupDetailReward.height = _missionDetailPopup.popupHeight;
-				_popupDetailReward.buttonType = global::Popup.eButtonType.CHALLENGE_CLOSE;
+				_popupDetailReward.buttonType = global::Stage.Popup.eButtonType.CHALLENGE_CLOSE;
 				
 				callback = new EventDelegate( this, "MoveAlbumScene" );
 				break;
@@ -205,7 +205,7 @@ namespace Stage
 			case ePopupType.UWASA:
 				_missionDetailPopup.SetMissionDetailInfo(infoData, rate, string.Empty, string.Empty);
 				_popupDetailReward.height = _missionDetailPopup.popupHeight;
-				_popupDetailReward.buttonType = global::Popup.eButtonType.CHALLENGE_CLOSE;
+				_popupDetailReward.buttonType = global::Stage.Popup.eButtonType.CHALLENGE_CLOSE;
 				
 				callback = new EventDelegate( this, "MoveUwasaScene" );
 				break;
@@ -213,7 +213,7 @@ namespace Stage
 			case ePopupType.PROFILE:
 				_missionDetailPopup.SetMissionDetailInfo(infoData, rate, string.Empty, string.Empty);
 				_popupDetailReward.height = _missionDetailPopup.popupHeight;
-				_popupDetailReward.buttonType = global::Popup.eButtonType.CHALLENGE_CLOSE;
+				_popupDetailReward.buttonType = global::Stage.Popup.eButtonType.CHALLENGE_CLOSE;
 				
 				callback = new EventDelegate( this, "MoveProfileScene" );
 				break;
@@ -221,7 +221,7 @@ namespace Stage
 			case ePopupType.EVENT:
 				_missionDetailPopup.SetMissionDetailInfo(infoData, rate, string.Empty, string.Empty);
 				_popupDetailReward.height = _missionDetailPopup.popupHeight;
-				_popupDetailReward.buttonType = global::Popup.eButtonType.CHALLENGE_CLOSE;
+				_popupDetailReward.buttonType = global::Stage.Popup.eButtonType.CHALLENGE_CLOSE;
 
 				// Kept for MoveEventScene, which runs later from the button and looks up the event
 				// through this mission's id.
@@ -235,7 +235,7 @@ namespace Stage
 				// Reads the public property, which returns the same _missionDetailPopup as the
 				// other cases.
 				_popupDetailReward.height = missionDetailPopup.popupHeight;
-				_popupDetailReward.buttonType = global::Popup.eButtonType.CHALLENGE_CLOSE;
+				_popupDetailReward.buttonType = global::Stage.Popup.eButtonType.CHALLENGE_CLOSE;
 
 				callback = new EventDelegate( this,"MoveCampaignScene");
 				break;
@@ -243,7 +243,7 @@ namespace Stage
 			case ePopupType.CLOSE:
 				_missionDetailPopup.SetMissionDetailInfo(infoData, rate, string.Empty, string.Empty);
 				_popupDetailReward.height = _missionDetailPopup.popupHeight;
-				_popupDetailReward.buttonType = global::Popup.eButtonType.CLOSE;
+				_popupDetailReward.buttonType = global::Stage.Popup.eButtonType.CLOSE;
                 
 				callback = new EventDelegate( this, "OnPushCloseButton");
 				break;
@@ -357,14 +357,14 @@ namespace Stage
 		 */ 
 		public void CreatePopupMissionDetailReward()
 		{
-			_popupDetailReward = this.CreateInnerPopupTitleS(out _missionDetailPopup, _prefabPopupDetailReward, global::Popup.eButtonType.CHALLENGE_CLOSE);
+			_popupDetailReward = this.CreateInnerPopupTitleS(out _missionDetailPopup, _prefabPopupDetailReward, global::Stage.Popup.eButtonType.CHALLENGE_CLOSE);
 			_missionDetailPopup.Init( _missionPanel );
 
 			EventDelegate callback = new global::EventDelegate(this, "OnPushCloseButton");
 			// The first parameter of OnPushCloseButton is bound to this pop-up so the shared
 			// handler knows which one to close.
 			callback.parameters[0].value = _popupDetailReward;
-			_popupDetailReward.SetCallbackFuncForButton(global::Popup.eButtonIndex.FIRST, callback);
+			_popupDetailReward.SetCallbackFuncForButton(global::Stage.Popup.eButtonIndex.FIRST, callback);
 		}
 
 		/**
@@ -372,18 +372,18 @@ namespace Stage
 		 */ 
 		public void CreatePopupMissionGetReward()
 		{
-			_popupGetReward = this.CreateInnerPopupNoTitleS(out _missionGetRewardPopup, _prefabPopupGetReward, global::Popup.eButtonType.PRESENT_CLOSE);
+			_popupGetReward = this.CreateInnerPopupNoTitleS(out _missionGetRewardPopup, _prefabPopupGetReward, global::Stage.Popup.eButtonType.PRESENT_CLOSE);
 			_missionGetRewardPopup.Init( _missionPanel );
 			
 			{
 				global::EventDelegate callback = new global::EventDelegate(this, "OnPushCloseButton");
 				callback.parameters[0].value = _popupGetReward;
-				_popupGetReward.SetCallbackFuncForButton(global::Popup.eButtonIndex.FIRST, callback);
+				_popupGetReward.SetCallbackFuncForButton(global::Stage.Popup.eButtonIndex.FIRST, callback);
 			}
 
 			{
 				global::EventDelegate callback = new global::EventDelegate(this, "MovePresentScene");
-				_popupGetReward.SetCallbackFuncForButton(global::Popup.eButtonIndex.SECOND, callback);
+				_popupGetReward.SetCallbackFuncForButton(global::Stage.Popup.eButtonIndex.SECOND, callback);
 			}
 		}
 		
@@ -392,7 +392,7 @@ namespace Stage
 		 */ 
 		public void CreatePopupMissionSort()
 		{
-			_popupFilterMission = this.CreateInnerPopupTitleL(out _missionFilterPopup, _prefabPopupFilterMission, global::Popup.eButtonType.SEARCH_CANCEL);
+			_popupFilterMission = this.CreateInnerPopupTitleL(out _missionFilterPopup, _prefabPopupFilterMission, global::Stage.Popup.eButtonType.SEARCH_CANCEL);
 			
 			// Hooked up before Init so the filter pop-up can switch the search button on and off
 			// from the start.
@@ -401,12 +401,12 @@ namespace Stage
 			{
 				global::EventDelegate callback = new global::EventDelegate(this, "OnPushCloseButton");
 				callback.parameters[0].value = _popupFilterMission;
-				_popupFilterMission.SetCallbackFuncForButton(global::Popup.eButtonIndex.FIRST, callback);
+				_popupFilterMission.SetCallbackFuncForButton(global::Stage.Popup.eButtonIndex.FIRST, callback);
 			}
 			
 			{
 				global::EventDelegate callback = new global::EventDelegate(this, "SearchMission");
-				_popupFilterMission.SetCallbackFuncForButton(global::Popup.eButtonIndex.SECOND, callback);
+				_popupFilterMission.SetCallbackFuncForButton(global::Stage.Popup.eButtonIndex.SECOND, callback);
 			}
 		}
 
@@ -506,7 +506,7 @@ namespace Stage
 		private void MoveProfileScene()
 		{
 			// Profile is opened with Menu_Top as its return view.
-			SingletonMonoBehaviour<TempData>.instance.profileTemp.SetProfile( global::StageSceneDefine.eViewId.Menu_Top, 0 );
+			SingletonMonoBehaviour<TempData>.instance.profileTemp.SetProfile( global::Stage.StageSceneDefine.eViewId.Menu_Top, 0 );
             SingletonMonoBehaviour<SceneManager>.instance.ChangeView(StageSceneDefine.eViewId.Profile_Top, false);
 			ClosePopup();
 		}

@@ -29,6 +29,18 @@ namespace Stage
         /// </summary>
         private const int EMBLEM_ICON_ID = 7;
 
+        // カードアイコンのリボン (CardIcon.SetRibbonType: 0 is CardIcon.eRibbonType.NONE)
+        private enum eProtectRibbonType
+        {
+            None = (int)CardIcon.eRibbonType.NONE,
+        }
+
+        // カードアイコンのソロアイコン (CardIcon.SetSoloIcon: 0 or less hides it)
+        private enum eSoloIconType
+        {
+            None = 0,
+        }
+
         // バンドル設定
         private const string CARD_ASSET_S_NAME = "card_{0:00000}_s.unity3d";
         /// <summary>

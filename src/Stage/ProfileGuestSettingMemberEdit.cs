@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using eSortOrder = Stage.GameDefine.eSortOrder;
 
 namespace Stage
 {

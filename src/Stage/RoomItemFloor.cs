@@ -32,6 +32,13 @@ namespace Stage
             }
         }
 
+        /// <summary>
+        /// Balloon comment of a character item: the comment id (-1 shows no balloon text) and the
+        /// voices it picks from.
+        /// </summary>
+        protected int cardCommentID = -1;
+        protected SoundDefine.VoiceData[] voiceData;
+
         private bool _isAnimeAnimePosEnable;
         /// <summary>
         /// The flags are registered with the current dirType, so ChangePosNo sets dirType before it

@@ -16,6 +16,23 @@ namespace Stage {
         private const int WIDTH_PANEL_NUMBER = 4; // 横一列を構成するアイテム台の数
         private const int NO_SCROLL_NUMBER = 1;
 
+        // 切替ボタン (index 0 shows the summary, index 1 the item rows)
+        private enum eButtonType {
+            ALL,
+            DETAIL,
+        }
+
+        // 効果ラベルの添字 (_labelTitle, _labelEffect, _parentEffect)
+        private enum eLabelType {
+            ROOM,
+            LIVE,
+        }
+
+        // RoomUtil.GetTextRoomEffect の効果No. (it counts from 1)
+        private enum eEffectGetType {
+            NORMAL = 1,
+        }
+
         [SerializeField]
         private GameObject _parentSwitchButton;
 

@@ -91,6 +91,8 @@ namespace Stage
 		[SerializeField]
 		private GameObject _mask;
 		[SerializeField]
+		private GameObject _splash;
+		[SerializeField]
 		private ConnectPlate _connectPlate;
 
 
@@ -2639,6 +2641,14 @@ namespace Stage
 			if(_footer != null)
 			{
 				_footer.gameObject.SetActive(active);
+			}
+		}
+
+		public void SetSplashActive(bool active)
+		{
+			if(_splash != null)
+			{
+				_splash.SetActive(active);
 			}
 		}
 

@@ -494,7 +494,7 @@ namespace Stage
         iconTexture = this._loadedThumbnailIconDictionary[iconId];
       }
 
-      this._plate[plateObj].SetIdolPlateData(workStory, new StoryIdolListPlate.CallbackPlateSelect(this.CallbackPlateSelect), iconTexture);
+      this._plate[plateObj].SetIdolPlateData(workStory, new Stage.CallbackPlateSelect(this.CallbackPlateSelect), iconTexture);
     }
 
     public void OnClickTypeSwitch(GameObject selectObj) {

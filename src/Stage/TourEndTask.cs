@@ -898,7 +898,7 @@ namespace Stage
                     {
                         for (int i = 0; i < list.Count; ++i)
                         {
-                            if (list[i].eventType == (int)eEventType.ATAPON)
+                            if (list[i].eventType == (int)MasterDefine.eEventType.ATAPON)
                             {
                                 WorkTourUserData.TourUserData work = workData.tourUserData.tourUserData;
 
@@ -1024,7 +1024,7 @@ namespace Stage
 
                         MasterTourPointReward.TourPointReward tourPointReward = masterTourPointReward.Get(csvId);
                         if (tourPointReward != null)
-                            if ((eRewardType)tourPointReward.rewardType != eRewardType.STORY_MEMORY)
+                            if ((GameDefine.eRewardType)(ushort)tourPointReward.rewardType != GameDefine.eRewardType.STORY_MEMORY)
                         {
                             tempLiveResultData._getAtaponPointStepRewardCsvId.Add(csvId);
                         }
@@ -1056,7 +1056,7 @@ namespace Stage
 
                         MasterTourAudienceReward.TourAudienceReward tourAudienceReward = masterTourAudienceReward.Get(csvId);
                         if (tourAudienceReward != null)
-                            if ((eRewardType)tourAudienceReward.rewardType != eRewardType.STORY_MEMORY)
+                            if ((GameDefine.eRewardType)(ushort)tourAudienceReward.rewardType != GameDefine.eRewardType.STORY_MEMORY)
                         {
                             tempLiveResultData._getEventSpecialPointRewardCsvId.Add(csvId);
                         }

@@ -39,6 +39,19 @@ namespace Stage {
 			userDataResetTaskParam.potential_flg = 0;
 			this.Params = userDataResetTaskParam;
 		}
+		/// <summary>
+		/// Same settings as SetParameterForFinish except the tutorial goes back to its first step,
+		/// which the debug menu then saves locally.
+		/// </summary>
+		public void SetParameterForInit()
+		{
+			UserDataResetParam userDataResetTaskParam = new UserDataResetParam();
+			userDataResetTaskParam.add = 1;
+			userDataResetTaskParam.tutorial_step = (int)TutorialDefine.eTutorialStep.Rule;
+			userDataResetTaskParam.type = 3;
+			userDataResetTaskParam.potential_flg = 0;
+			this.Params = userDataResetTaskParam;
+		}
 		protected override int Parse()
 		{
 			int num = base.Parse();

@@ -12,6 +12,16 @@ namespace Stage{
 		}
 		
 		public class CardData{
+			/// <summary>
+			/// 属性 (GetAttribute: the values of GameDefine.eAttributeType)
+			/// </summary>
+			public enum Attribute
+			{
+				PURE = (int)GameDefine.eAttributeType.Cute,
+				COOL = (int)GameDefine.eAttributeType.Cool,
+				PASSION = (int)GameDefine.eAttributeType.Passion,
+			}
+
 			static readonly float _roundFloat = 100f;
 			static readonly float _decimalPoint = 0.1f;
 			/// <summary>
@@ -1270,6 +1280,14 @@ namespace Stage{
 		/// </summary>
 		public class LiveSkillData
 		{
+			/// <summary>
+			/// スキルレベルの上限 (MemberDefine.SKILL_MAX_LEVEL)
+			/// </summary>
+			public enum eSkillMaxLevel
+			{
+				Normal = MemberDefine.SKILL_MAX_LEVEL,
+			}
+
 			MasterSkillData.SkillData _skillData;
 			MasterAvailableTimeType.AvailableTimeType _availableTimeData;
 			MasterProbabilityType.ProbabilityType _probabilityTypeData;
