@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Wizard.Story;
-using Wizard.Scenario;
 
 namespace Stage
 {
@@ -341,7 +339,7 @@ namespace Stage
         {
           this._nextFanCount.gameObject.SetActive(true);
 
-          uint fanCount = workChara.GetFanCount(charaId);
+          uint fanCount = (uint)(int)workChara.GetFanCount(charaId);
           int openFanCount = workStory.GetOpenFanCount();
 
           // Gives the fans still missing for the first VISIBLE story. With 12000 needed and 9500
