@@ -5,7 +5,7 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
-using Utility;
+using static Cute.Utility;
 
 namespace Cute
 {
@@ -220,7 +220,7 @@ namespace Cute
 
 		private void _LoadManifestContent(string manifestCsv) {
 			ArrayList manifest_list  = null;
-			manifest_list = Utility.Utility.ConvertCSV (manifestCsv, false);
+			manifest_list = Utility.ConvertCSV (manifestCsv, false);
 
 			for (int i = 0; i < manifest_list.Count; i++) {
 				ArrayList arr = (ArrayList)manifest_list [i];
@@ -416,12 +416,146 @@ namespace Cute
 
 			//  ハッシュデータの保存
 			if (!string.IsNullOrEmpty (manifestDataHash)) {
-				this.manifestDataHash = Utility.Utility.CreateHash (bytes).ToString ();
+				this.manifestDataHash = Utility.CreateHash (bytes).ToString ();
 				Toolbox.SavedataManager.SetString (this.filename, this.manifestDataHash);
 				this.isReDownloadAsset = false;
 			}
 
 			return AssetErrorState.Code.NONE;
+		}
+
+		/// <summary>
+		/// ダウンロード元のURL
+		/// </summary>
+		public string url {
+			get { return BuildURL (); }
+		}
+
+		/// <summary>
+		/// 保存先のローカルパス
+		/// </summary>
+		public string localCachePath {
+			get { return BuildLocalPath (); }
+		}
+
+		/// <summary>
+		/// Why the last background download failed; null when it did not.
+		/// </summary>
+		public string errorMessage { get; set; }
+
+		/// <summary>
+		/// The hash of the data the last background download fetched.
+		/// </summary>
+		public string dataHash { get; set; }
+
+		/// <summary>
+		/// The text of a manifest the background download read instead of keeping the file.
+		/// </summary>
+		public string manifestText { get; set; }
+
+		/// <summary>
+		/// The bundle manifest entry this handle's data belongs to, when the caller set one.
+		/// </summary>
+		public AssetManifest assetManifest { get; set; }
+
+		/// <summary>
+		/// Finishes a download that the DownloadManager ran on its thread: a failure is reported to
+		/// the error state, a manifest text becomes the manifest list, and fetched data has its hash
+		/// saved so it counts as current.
+		/// </summary>
+		public IEnumerator DownloadAfterProcess() {
+			if (errorMessage != null) {
+				if (errorState != null) {
+					errorState.Report (this.filename, AssetErrorState.Code.SERVER_UNDEFINED_ERROR);
+				}
+				errorMessage = null;
+			} else if (manifestText != null) {
+				allManifest = new AllManfest (manifestText);
+				manifestText = null;
+			} else if (dataHash != null) {
+				manifestDataHash = dataHash;
+				Toolbox.SavedataManager.SetString (filename, dataHash);
+				isReDownloadAsset = false;
+			}
+			Fin ();
+			yield break;
+		}
+
+		/// <summary>
+		/// Fetches the asset from its URL and saves it locally. Only assets that need it are
+		/// fetched. A manifest is read at once: the all-manifest list becomes allManifest, a bundle
+		/// manifest registers its handles, any other manifest is opened as the manifest DB.
+		/// </summary>
+		IEnumerator _Download() {
+			if (semaphore != null) {
+				while (!semaphore.TryWait ()) {
+					yield return null;
+				}
+
+				if (errorState != null && errorState.canceled) {
+					errorState.Report (this.filename, AssetErrorState.Code.CANCELED);
+					Fin ();
+					yield break;
+				}
+			}
+
+			if (!isManifest && !isReDownloadAsset) {
+				progress = 1.0f;
+				Fin ();
+				yield break;
+			}
+
+			while (true) {
+				WWW www = new WWW (url);
+				yield return www;
+
+				AssetErrorState.Code result = AssetErrorState.Code.NONE;
+				if (!string.IsNullOrEmpty (www.error)) {
+					if (www.error.StartsWith ("404")) {
+						result = AssetErrorState.Code.SERVER_NOT_FOUND_ERROR;
+					} else if (www.error.IndexOf ("timed out", StringComparison.OrdinalIgnoreCase) >= 0) {
+						result = AssetErrorState.Code.SERVER_TIMEOUT;
+					} else {
+						result = AssetErrorState.Code.SERVER_UNDEFINED_ERROR;
+					}
+				} else {
+					byte[] bytes = www.bytes;
+					result = SaveAsPersistentData (bytes, decompressType == DecompressType.Download);
+					if (result == AssetErrorState.Code.NONE && isManifest) {
+						if (filename.Equals (AssetManager.allManifestName)) {
+							allManifest = new AllManfest (Encoding.UTF8.GetString (bytes));
+						} else if (filename.EndsWith (AssetManager.assetbundleManifestName)) {
+							_LoadManifestContent (Encoding.UTF8.GetString (bytes));
+						} else {
+							Toolbox.AssetManager.OpenManifestDB (BuildLocalPath ());
+						}
+					}
+				}
+
+				if (result == AssetErrorState.Code.NONE) {
+					progress = 1.0f;
+					Fin ();
+					yield break;
+				}
+
+				if (errorState != null) {
+					errorState.Report (this.filename, result);
+					Fin ();
+					yield break;
+				}
+
+				AssetErrorState es = new AssetErrorState ();
+				bool decided = false;
+				es.ShowCommonErrorDialogAsync (result, () => {
+					decided = true;
+				});
+				while (!decided) {
+					yield return null;
+				}
+				if (es.lastDialogDecision != AssetErrorState.DialogDecision.RETRY) {
+					yield break;
+				}
+			}
 		}
 
 		void _DownloadCancel() {

@@ -7,7 +7,7 @@ namespace Cute
     using System.Collections.Generic;
     using System.IO;
     using UnityEngine;
-    using Utility;
+    using static Utility;
 
     public class AssetManager : MonoBehaviour, IManager
     {

@@ -47,13 +47,13 @@ namespace Cute
                 }
 
                 // 正常にダウンロードできている前提で、テキストファイルの場合はキャッシュフォルダに保管せず文字列に直した後削除しています
-                if (assetHandle.assetType == eAssetType.TextAsset)
+                if (assetHandle.filename.Equals(AssetManager.allManifestName))
                 {
                     try
                     {
                         // Text is read fully into memory first, so the file can then be deleted
                         // without losing the content.
-                        assetHandle.allManifest = File.ReadAllText(assetHandle.localCachePath);
+                        assetHandle.manifestText = File.ReadAllText(assetHandle.localCachePath);
                         Debug.Log("remove:" + assetHandle.localCachePath);
                         File.Delete(assetHandle.localCachePath);
                     }

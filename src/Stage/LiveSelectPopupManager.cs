@@ -701,7 +701,7 @@ namespace Stage {
 				break;
 			case ePopupType.PinyaRandomSelectConfirm:
 				//初回確認ポップアップを先に表示させる為に説明ポップアップを出してから処理を記述している
-				Stage.NGUISurpport.Timer( this, PINYA_REQUEST_FIRST_CONFIRM_POPUP_DELAY, _pinyaRandomSelectConfirmPopupClass.CloseCallback );
+				NGUISurpport.Timer( this, PINYA_REQUEST_FIRST_CONFIRM_POPUP_DELAY, _pinyaRandomSelectConfirmPopupClass.CloseCallback );
 				break;
 			default:
 				break;
@@ -955,7 +955,7 @@ namespace Stage {
 				// the select animation starts half a second later.
 				OpenPinyaRandomSelectPopup( _pinyaRandomSelectPopupClass.liveDetailData, null, false );
 				//通信完了がはやすぎるとアニメーションが始まった次の瞬間に止まっているように見えるので演出的な処理
-				Stage.NGUISurpport.Timer( this, 0.5f, _pinyaRandomSelectPopupClass.PlayPinyaAnimeSelectStart );
+				NGUISurpport.Timer( this, 0.5f, _pinyaRandomSelectPopupClass.PlayPinyaAnimeSelectStart );
 				_popupClass.SetEnabledButton( Popup.eButtonIndex.FIRST, false );
 				_popupClass.SetEnabledButton( Popup.eButtonIndex.SECOND, false );
 			} else {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using Cute;
-using Cute.Utility;
+using static Cute.Utility;
 using UnityEngine;
 
 namespace Stage

@@ -226,7 +226,7 @@ namespace Stage
 						SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject("Anime/Live/Common/pf_fl_liv_longTapStar_00", true, false)) as GameObject;
 					_slideNoteEffectArray[i] = new SlideNoteEffectClass(i, newEffect.GetComponent<MelvefenPlayer>());
 
-					Utility.GameObjectUtility.SetTransformParent(newEffect.gameObject, transform);
+					GameObjectUtility.SetTransformParent(newEffect.gameObject, transform);
 					// Every pooled effect gets the same sort offset of 610 and starts hidden.
 					_slideNoteEffectArray[i].effectPlayer.sortOffset = NUM_EFFECT_ORDER;
 					_slideNoteEffectArray[i].effectPlayer.SetScale(LiveDefine.vectorOne);

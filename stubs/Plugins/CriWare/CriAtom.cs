@@ -1,4 +1,4 @@
-// Stand-in for CRIWARE's CriAtom: keeps the cue sheets added by name; no sound is loaded or played.
+// Stand-in for CRIWARE's CriAtom: keeps the cue sheets added (and removed) by name; no sound is loaded or played.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,6 +12,11 @@ public class CriAtom : MonoBehaviour
         var cueSheet = new CriAtomCueSheet(name, acbFile, awbFile);
         s_cueSheets[name] = cueSheet;
         return cueSheet;
+    }
+
+    public static void RemoveCueSheet(string name)
+    {
+        s_cueSheets.Remove(name);
     }
 
     // Null when no cue sheet of that name was added.

@@ -6,4 +6,9 @@ public class CriAtomExAcb
         info = new CriAtomEx.CueInfo();
         return false;
     }
+
+    public CriAtomEx.CueInfo[] GetCueInfoList()
+    {
+        return new CriAtomEx.CueInfo[0];
+    }
 }
