@@ -429,7 +429,7 @@ namespace Stage {
             var LivetempData = SingletonMonoBehaviour<TempData>.instance.liveResultTemp;
             // Skill-up results take their discard texts from the EventCommon master strings
             // instead of the static texts.
-            if (LivetempData._resultType == TempData.LiveResultTempData.eResultType.SKILL_UP)
+            if (LivetempData._resultType == (int)TempData.LiveResultTempData.eResultType.SKILL_UP)
             {
                 // パーティーの出力のため、パーティーのデータ参照を行う
                 _isParty = true;
@@ -1297,6 +1297,19 @@ namespace Stage {
             } else {
                 return false;
             }
+        }
+
+        /// <summary>
+        /// 1プレートに並べる報酬の数 (LiveDefine.MAX_REWARD_NUM; value not shown by the code)
+        /// </summary>
+        public const int ONE_PLATE_MAX_ITEM_COUNT = LiveDefine.MAX_REWARD_NUM;
+
+        /// <summary>
+        /// 報酬演出の種類 (of the type of animeType)
+        /// </summary>
+        public static class eRewardAnimeType
+        {
+            public const eAnimeType IDOL = eAnimeType.Event_Rare;	// value not shown by the code
         }
     }
 }

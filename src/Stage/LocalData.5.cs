@@ -33,6 +33,10 @@ namespace Stage
 				Quality2D			= 1,
 				Quality3D_Light		= 2,
 				Quality3D			= 3,
+				Quality3D_Normal,
+				LOW,
+				Quality3D_Low,
+				Low = LOW,
 				
 				/// <summary>
 				/// Used as the load default when nothing is saved, so callers can tell "never set"
@@ -341,6 +345,16 @@ namespace Stage
 						_songSpeedDictionary.Add(temp.Key, Cute.Toolbox.SavedataManager.GetInt(string.Format("SONG_SPEED_{0}", temp.Key), (int)_allSongSpeed));
 					}
 				}
+			}
+
+			/// <summary>
+			/// ノーツの種類
+			/// </summary>
+			public enum eLiveNoteType
+			{
+				Notype_Start = 0,	// values not shown by the code
+				Normal = 1,	// eNoteType.DefaultType
+				Notype_End = 4,
 			}
 		}
 		

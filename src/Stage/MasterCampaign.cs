@@ -35,6 +35,23 @@ namespace Stage
 
 			// 本来は無くていいが、ゲリラライブを引っかけるために一時的に準備しておく
 			LiveGuerrila        = 99999,
+			TRAINLING_SUCCESS,
+			TRAINLING_SUCCESS_EXTRA,
+			TRAINLING_DIFFICULT_SUCCESS,
+			LiveMember,
+			LiveMember_Recruit,
+			LiveMemberGuerrila,
+			LiveScore,
+			LivePerformance,
+			Gacha_Challenge,
+			Gacha_Halloween,
+			Gacha_Xmas,
+			ExchangeCoin,
+			Gacha_PickUp,
+			Gacha_Flash,
+			Gacha_Ten_Coin,
+			END = Max,
+			ALL = Max,
 		}
 		
 
@@ -337,5 +354,16 @@ namespace Stage
 			return campaignList;
 		}
 
+
+		/// <summary>
+		/// キャンペーン種別 (eCampaignType)
+		/// </summary>
+		public static class Type
+		{
+			public const int DAILY_WIN_GOLD = (int)eCampaignType.LiveMoneyConstUp;
+			public const int DAILY_GET_GOLD = (int)eCampaignType.LiveMoneyUp;
+			public const int DAILY_GET_EXP = (int)eCampaignType.LiveExpUp;
+			public const int FAN_CAMPAIGN = (int)eCampaignType.LiveFanUp;
+		}
 	}
 }

@@ -105,6 +105,7 @@ namespace Stage
 			Perfect,
 
 			Max,	// 最後尾にしてください。
+			Yokoyari,
 		};
 	
 
@@ -978,6 +979,14 @@ namespace Stage
 			// The result is positive when the press comes after the key time. It is used as the
 			// timing offset.
 			return currentTime - _musicScoreKey._sec;
+		}
+
+		/// <summary>
+		/// _checkTimeLongFlick の添字 (eCheckLevelIndex)
+		/// </summary>
+		public enum eCheckTimeLongFlick
+		{
+			VIEW = (int)eCheckLevelIndex.Nice,	// the widest window
 		}
 	}
 }

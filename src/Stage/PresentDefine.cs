@@ -48,6 +48,32 @@ namespace Stage
             AttributeAll,       //属性ALLの状態（ナンバリング用）
 
             Total,              //カウント用
+            ATTR_CUTE,
+            RARELITY_N,
+            ID_Krr,
+            ID_Kng,
+            ID_Trk,
+            ID_Hkt,
+            ID_All,
+            Category_Nml,
+            Category_Spc,
+            Category_Evt,
+            Category_All,
 		};
+
+		/// <summary>
+		/// プレゼントの報酬種別 (the values of GameDefine.eRewardType)
+		/// </summary>
+		public enum eRewardType
+		{
+			Zeny = 1,
+			FriendPoint = 2,
+			ChargeJewel = 3,
+			FreeJewel = 4,
+			ItemModeless = 5,
+			Card = 6,
+			RoomItemModeless = 7,
+			Emblem = 11,
+		}
 	}
 }
