@@ -84,6 +84,11 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 	public string bgmName { get; private set; }
 
 	/// <summary>
+	/// True from the live's CheckSoundMode to its ResetSoundMode.
+	/// </summary>
+	public bool isLiveSoundMode { get; private set; }
+
+	/// <summary>
 	/// Called once when the voice playing now ends.
 	/// </summary>
 	public Action callbackVoiceEnd { get; set; }
@@ -1060,6 +1065,22 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 	public bool IsMatchPlayingSongName(string cueSheetName)
 	{
 		return IsPlayingSong() && _songSource.cueSheet == cueSheetName;
+	}
+
+	/// <summary>
+	/// Enters the live's sound mode when the live starts.
+	/// </summary>
+	public void CheckSoundMode()
+	{
+		isLiveSoundMode = true;
+	}
+
+	/// <summary>
+	/// Leaves the live's sound mode when the live ends.
+	/// </summary>
+	public void ResetSoundMode()
+	{
+		isLiveSoundMode = false;
 	}
 
 	/// <summary>

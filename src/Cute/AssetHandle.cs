@@ -112,6 +112,13 @@ namespace Cute
 		private static SHA1CryptoServiceProvider sha1;
 		private static UTF8Encoding utf8;
 
+		/// <summary>
+		/// A handle with no manifest hash, for finding an asset's local path.
+		/// </summary>
+		public static AssetHandle Create(string name){
+			return Create(name, null);
+		}
+
 		public static AssetHandle Create(string name, string manifestDataHash, bool isManifest = false, int attr = 0){
 			AssetHandle assetHandle = new AssetHandle(name, manifestDataHash, isManifest, attr);
 			

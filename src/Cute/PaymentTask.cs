@@ -104,7 +104,7 @@ namespace Cute
 
 				// Runs after all four user fields are written, so the jewel display reads the new
 				// values.
-				SingletonMonoBehaviour<SceneManager>.instance.UpdateDispJewel();
+				SingletonMonoBehaviour<Stage.SceneManager>.instance.UpdateDispJewel();
 
 				// 初回購入？
 				if(ResponseData["data"]["first_time"].ToBoolean())

@@ -30,5 +30,13 @@ namespace Stage
 		{
 			return self.gameObject.GetChildren(includeInactive);
 		}
+
+		/// <summary>
+		/// 親を設定する (as GameObjectUtility.SetTransformParent)
+		/// </summary>
+		public static void SetTransformParent(this GameObject self, Transform parent)
+		{
+			GameObjectUtility.SetTransformParent(self, parent);
+		}
 	}
 }

@@ -250,7 +250,7 @@ namespace Stage
 			}
 
 			// RANKアイコンを取得する
-			NGUISurpport.ChangeSprite( _rankIcon, string.Format( RANK_ICON_NAME, rank ), isSnap: true );
+			NGUISurpport.ChangeSprite( _rankIcon, string.Format( RANK_ICON_NAME, rank ), isPixelPerfect: true );
 			// Same deactivate/activate toggle to refresh the sprite after the name change.
 			_rankIcon.gameObject.SetActive( false );
 			_rankIcon.gameObject.SetActive( true );

@@ -313,7 +313,7 @@ namespace Stage
 			}
 
 			// RANKアイコンを取得する
-			NGUISurpport.ChangeSprite( _rankIcon, string.Format( RANK_ICON_NAME, rank ), isSnap: true );
+			NGUISurpport.ChangeSprite( _rankIcon, string.Format( RANK_ICON_NAME, rank ), isPixelPerfect: true );
 			_rankIcon.gameObject.SetActive( false );
 			_rankIcon.gameObject.SetActive( true );
 

@@ -1626,7 +1626,7 @@ namespace Stage
 		{
 			// Start waits for boot and for ResourcesManager before it resolves the region. It
 			// yields one frame at a time until both flags are set.
-			while (!BootGame.IsBootCute) { yield return 0; }
+			while (!Cute.BootGame.IsBootCute) { yield return 0; }
 			while (!SingletonMonoBehaviour<ResourcesManager>.instance.isRedy) { yield return 0; }
 
 			SetRegionCode();

@@ -2275,6 +2275,13 @@ namespace Stage
 			}
 			OpenApiErrorPopup(errorCode, buttonType, rightCallbackFunc, leftCallbackFunc);
 		}
+		/// <summary>
+		/// An error popup whose buttons only close it.
+		/// </summary>
+		public void OpenErrorPopup(string title, string explain, Popup.eButtonType buttonType)
+		{
+			OpenErrorPopup(title, explain, buttonType, null);
+		}
 		public void OpenErrorPopup(string title, string explain, Popup.eButtonType buttonType, Action rightCallbackFunc, Action leftCallbackFunc = null, bool enableBackKey = true)
 		{
 			SingletonMonoBehaviour<SceneManager>.instance.SetMaskActive(false);

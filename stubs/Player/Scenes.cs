@@ -21,9 +21,25 @@ namespace Player
             { "_Network", new[] {
                 new[] { "_Network", "DontDestroyOnLoadObject", "Cute.NetworkManager", "Cute.Certification", "Cute.BootNetwork" } } },
             { "_Game", new[] {
-                new[] { "_Game", "DontDestroyOnLoadObject", "Cute.BootGame" } } },
+                new[] { "_Game", "DontDestroyOnLoadObject", "Cute.BootGame", "AudioManager", "Stage.SceneManager",
+                        "Stage.ResourcesManager", "Stage.MasterDataManager", "Stage.WorkDataManager", "Stage.LocalDataManager",
+                        "Stage.LocalData", "Stage.TempData", "Stage.AchievementImpl" } } },
             { "_Blank", new[] {
                 new[] { "BlankScene", "Cute.BlankScene" } } },
+            { "Title", new[] {
+                new[] { "TitleScene", "Stage.TitleScene" } } },
+            { "Main", new[] {
+                new[] { "MainScene", "Stage.MainScene" },
+                new[] { "IconDownloadManager", "Stage.IconDownloadManager" } } },
+            { "Live", new[] {
+                new[] { "LiveScene", "Stage.LiveScene" } } },
+            { "Room", new[] {
+                new[] { "RoomScene", "Stage.RoomScene" } } },
+            { "Story", new[] {
+                new[] { "StoryScene", "Stage.StoryScene" },
+                new[] { "UI Root", "UIRoot" } } },
+            { "SoundGapTest", new[] {
+                new[] { "SoundGapTestScene", "Stage.SoundGapTestScene" } } },
         };
 
         private static readonly Assembly Game = Assembly.Load("Assembly-CSharp");
@@ -40,7 +56,8 @@ namespace Player
                     Type type = Game.GetType(row[i]);
                     if (type == null || !typeof(Component).IsAssignableFrom(type))
                     {
-                        Debug.LogWarning("The referenced script (" + row[i] + ") on this Behaviour (Game Object '" + row[0] + "') is missing!");
+                        // Named in full: the game's own global Debug class hides the engine's one here.
+                        UnityEngine.Debug.LogWarning("The referenced script (" + row[i] + ") on this Behaviour (Game Object '" + row[0] + "') is missing!");
                         continue;
                     }
                     go.AddComponent(type);

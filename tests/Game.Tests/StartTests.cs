@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -31,6 +32,32 @@ namespace Game.Tests
             Assert.Null(Object.FindObjectOfType(typeof(GameSeed)));
             Assert.Null(Object.FindObjectOfType(typeof(Cute.SystemSeed)));
             Assert.Null(Object.FindObjectOfType(typeof(Cute.NetworkSeed)));
+        }
+
+        [Fact(Skip = "Waits on Cute/Toolbox.cs and the Stage managers it names (NetworkManager, Stage.SceneManager, " +
+                     "LocalData, TempData...) entering the build, and on Stage.SceneManager's UI references (_uiRoot, " +
+                     "_loadingPlate), which the scene file sets and the Player's table cannot: SceneBase.Start uses them first.")]
+        public void BootChangesToTheTitleSceneWhoseSceneBaseInitialisesTheSceneManager()
+        {
+            var loaded = new List<string>();
+            System.Action<string> onLoad = loaded.Add;
+            Engine.SceneLoaded += onLoad;
+            try
+            {
+                Player.Program.Run(60, Path.Combine(Path.GetTempPath(), "game-tests-start"));
+            }
+            finally
+            {
+                Engine.SceneLoaded -= onLoad;
+            }
+
+            Assert.Equal(new[] { "_Boot", "_System", "_Network", "_Game", "_Blank", "Title" }, loaded);
+            // Named by string, as the Stage classes are not all in the build yet.
+            System.Type sceneManager = typeof(GameSeed).Assembly.GetType("Stage.SceneManager");
+            Object instance = Object.FindObjectOfType(sceneManager);
+            Assert.NotNull(instance);
+            FieldInfo isInit = sceneManager.GetField("_isInit", BindingFlags.Instance | BindingFlags.NonPublic);
+            Assert.True((bool)isInit.GetValue(instance));
         }
     }
 }
