@@ -13,6 +13,11 @@ namespace Cute
         /// </summary>
         public static bool isSoftwareReset;
 
+        public static void SoftwareReset()
+        {
+            SoftwareReset(null);
+        }
+
         /// <summary>
         /// Resets back to the Title scene.
         /// </summary>
@@ -24,7 +29,7 @@ namespace Cute
         /// <summary>
         /// bootScene is the scene BootApp changes to after the boot; null means Title.
         /// </summary>
-        public static void SoftwareReset(string bootScene = null)
+        public static void SoftwareReset(string bootScene)
         {
             if (isSoftwareReset)
             {
