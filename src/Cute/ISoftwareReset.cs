@@ -19,14 +19,6 @@ namespace Cute
         }
 
         /// <summary>
-        /// Resets back to the Title scene.
-        /// </summary>
-        public static void SoftwareReset()
-        {
-            SoftwareReset(null);
-        }
-
-        /// <summary>
         /// bootScene is the scene BootApp changes to after the boot; null means Title.
         /// </summary>
         public static void SoftwareReset(string bootScene)
