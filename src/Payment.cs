@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Prime31;
+using Stage;
 
 
 public static class Payment

@@ -2102,6 +2102,23 @@ namespace Stage
 		/// another. The button type sets which callbacks are used. The _INFO types add an info
 		/// button on the right.
 		/// </summary>
+		/// <summary>
+		/// The maintenance popup; callbacks given here replace the ones its button type sets.
+		/// </summary>
+		public void OpenMaintenancePopup(string errorName, Popup.eButtonType buttonType, string maintenanceStr, Action rightCallbackFunc, Action leftCallbackFunc, bool enableBackKey)
+		{
+			OpenMaintenancePopup(errorName, buttonType, maintenanceStr);
+			if(rightCallbackFunc != null)
+			{
+				_errorPopup.SetRightButtonCallback(rightCallbackFunc);
+			}
+			if(leftCallbackFunc != null)
+			{
+				_errorPopup.SetLeftButtonCallback(leftCallbackFunc);
+			}
+			_errorPopup.isEnableBackKey = enableBackKey;
+		}
+
 		public void OpenMaintenancePopup(string errorName, Popup.eButtonType buttonType, string maintenanceStr = null)
 		{
 			string title = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.System0025);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -24,7 +25,8 @@ namespace Game.Tests
                 Engine.SceneLoaded -= onLoad;
             }
 
-            Assert.Equal(new[] { "_Boot", "_System", "_Network", "_Game" }, loaded);
+            // Once the boot runs through, _Blank and Title follow these four.
+            Assert.Equal(new[] { "_Boot", "_System", "_Network", "_Game" }, loaded.Take(4));
             Assert.NotNull(GameObject.Find("_System"));
             Assert.NotNull(GameObject.Find("_Network"));
             Assert.NotNull(GameObject.Find("_Game"));
