@@ -2031,7 +2031,7 @@ namespace Stage
 		/// Default layer for simple popups: depth 1300, sort order 10500, below the day-change
 		/// popup (2101/30001) and the error popup (30000/30000).
 		/// </summary>
-		public void OpenSimplePopup(string title, string explain, Popup.eButtonType buttonType, Action rightCallbackFunc, Action leftCallbackFunc = null, bool isEnableBackKey = true, bool isAlignLeft = false)
+		public void OpenSimplePopup(string title, string explain, Popup.eButtonType buttonType, Action rightCallbackFunc = null, Action leftCallbackFunc = null, bool isEnableBackKey = true, bool isAlignLeft = false)
 		{
 			_popup.SetRightButtonCallback(rightCallbackFunc);
 			_popup.SetLeftButtonCallback(leftCallbackFunc);
@@ -2102,23 +2102,6 @@ namespace Stage
 		/// another. The button type sets which callbacks are used. The _INFO types add an info
 		/// button on the right.
 		/// </summary>
-		/// <summary>
-		/// The maintenance popup; callbacks given here replace the ones its button type sets.
-		/// </summary>
-		public void OpenMaintenancePopup(string errorName, Popup.eButtonType buttonType, string maintenanceStr, Action rightCallbackFunc, Action leftCallbackFunc, bool enableBackKey)
-		{
-			OpenMaintenancePopup(errorName, buttonType, maintenanceStr);
-			if(rightCallbackFunc != null)
-			{
-				_errorPopup.SetRightButtonCallback(rightCallbackFunc);
-			}
-			if(leftCallbackFunc != null)
-			{
-				_errorPopup.SetLeftButtonCallback(leftCallbackFunc);
-			}
-			_errorPopup.isEnableBackKey = enableBackKey;
-		}
-
 		public void OpenMaintenancePopup(string errorName, Popup.eButtonType buttonType, string maintenanceStr = null)
 		{
 			string title = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.System0025);
@@ -2169,6 +2152,23 @@ namespace Stage
 			_errorPopup.ActivePopup(title, explain, buttonType);
 			_errorPopup.SetDepth(30000);
 			_errorPopup.SetSortOrder(30000);
+		}
+
+		/// <summary>
+		/// Callbacks that are given replace the ones the button type chose.
+		/// </summary>
+		public void OpenMaintenancePopup(string errorName, Popup.eButtonType buttonType, string maintenanceStr, Action rightCallbackFunc, Action leftCallbackFunc, bool isEnableBackKey)
+		{
+			OpenMaintenancePopup(errorName, buttonType, maintenanceStr);
+			if(rightCallbackFunc != null)
+			{
+				_errorPopup.SetRightButtonCallback(rightCallbackFunc);
+			}
+			if(leftCallbackFunc != null)
+			{
+				_errorPopup.SetLeftButtonCallback(leftCallbackFunc);
+			}
+			_errorPopup.isEnableBackKey = isEnableBackKey;
 		}
 
 		private void OnClickMaintenanceButtonClose()
@@ -2292,14 +2292,7 @@ namespace Stage
 			}
 			OpenApiErrorPopup(errorCode, buttonType, rightCallbackFunc, leftCallbackFunc);
 		}
-		/// <summary>
-		/// An error popup whose buttons only close it.
-		/// </summary>
-		public void OpenErrorPopup(string title, string explain, Popup.eButtonType buttonType)
-		{
-			OpenErrorPopup(title, explain, buttonType, null);
-		}
-		public void OpenErrorPopup(string title, string explain, Popup.eButtonType buttonType, Action rightCallbackFunc, Action leftCallbackFunc = null, bool enableBackKey = true)
+		public void OpenErrorPopup(string title, string explain, Popup.eButtonType buttonType, Action rightCallbackFunc = null, Action leftCallbackFunc = null, bool enableBackKey = true)
 		{
 			SingletonMonoBehaviour<SceneManager>.instance.SetMaskActive(false);
 			_errorPopup.SetRightButtonCallback(rightCallbackFunc);
