@@ -795,7 +795,7 @@ namespace Stage
 				return;
 			}
 
-            SingletonMonoBehaviour<AudioManager>.instance.PlaySeFromId(global::SoundDefine.eSeId.Common_Cancel, false);
+            SingletonMonoBehaviour<AudioManager>.instance.PlaySeFromId(SoundDefine.eSeId.Common_Cancel, false);
 
 			//閉じるポップアップがあれば最初にそちらを閉じる.
 			if( IsActivePopupWithClose() )
