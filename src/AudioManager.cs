@@ -408,7 +408,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 
 	#region Volume
 
-	private static float VolumeOf(int level, bool mute)
+	private static float VolumeOf(float level, bool mute)
 	{
 		return mute ? 0.0f : Mathf.Clamp01(level / VOLUME_LEVEL_MAX);
 	}
@@ -438,7 +438,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 	/// <summary>
 	/// BGM and the live song.
 	/// </summary>
-	public void VolumeUpdate_Bgm(int level, bool mute)
+	public void VolumeUpdate_Bgm(float level, bool mute)
 	{
 		_bgmVolume = VolumeOf(level, mute);
 		_bgmSource.volume = _bgmVolume;
