@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,12 +10,11 @@ namespace Game.Tests
     public class StartTests
     {
         [Fact]
-        public void BootSceneLoadsTheSystemNetworkAndGameScenesThroughTheSeeds()
+        public void BootLoadsTheSystemNetworkAndGameScenesThroughTheSeedsThenChangesToTitle()
         {
-            List<string> loaded = RunBoot(10);
+            List<string> loaded = RunBoot(60);
 
-            // Once the boot runs through, _Blank and Title follow these four.
-            Assert.Equal(new[] { "_Boot", "_System", "_Network", "_Game" }, loaded.Take(4));
+            Assert.Equal(new[] { "_Boot", "_System", "_Network", "_Game", "_Blank", "Title" }, loaded);
             Assert.NotNull(GameObject.Find("_System"));
             Assert.NotNull(GameObject.Find("_Network"));
             Assert.NotNull(GameObject.Find("_Game"));
@@ -24,27 +22,10 @@ namespace Game.Tests
             Assert.Null(Object.FindObjectOfType(typeof(GameSeed)));
             Assert.Null(Object.FindObjectOfType(typeof(Cute.SystemSeed)));
             Assert.Null(Object.FindObjectOfType(typeof(Cute.NetworkSeed)));
-        }
-
-        [Fact(Skip = "Waits on Cute/Toolbox.cs and the managers it names entering the build: their dependencies still " +
-                     "lack define members (eMedleyTutorialStatus, eSongSpeed, MasterStoryCategory.CategoryType, " +
-                     "MasterEventData.EventType, eFriendFlag, eSortOrder, eLabelType...).")]
-        public void BootChangesToTheTitleScene()
-        {
-            Assert.Equal(new[] { "_Boot", "_System", "_Network", "_Game", "_Blank", "Title" }, RunBoot(60));
-            Assert.NotNull(GameObject.Find("TitleScene"));
-        }
-
-        [Fact(Skip = "Waits besides on Stage.SceneManager's UI references (_uiRoot, _loadingPlate...), which the scene " +
-                     "file sets and the Player's table cannot: SceneBase.Start calls SetActiveUiRoot before Initialize.")]
-        public void TitleSceneInitialisesTheSceneManager()
-        {
-            RunBoot(60);
-            // Named by string, as the Stage classes are not all in the build yet.
-            System.Type sceneManager = typeof(GameSeed).Assembly.GetType("Stage.SceneManager");
-            Object instance = Object.FindObjectOfType(sceneManager);
-            FieldInfo isInit = sceneManager.GetField("_isInit", BindingFlags.Instance | BindingFlags.NonPublic);
-            Assert.True((bool)isInit.GetValue(instance));
+            // The managers registered, and the Title scene's SceneBase is there.
+            Assert.NotNull(Cute.Toolbox.BootGame);
+            Assert.Equal(Cute.SceneType.Title, Cute.Toolbox.SceneManager.ActiveSceneType);
+            Assert.NotNull(Object.FindObjectOfType(typeof(Stage.TitleScene)));
         }
 
         private static List<string> RunBoot(int frames)
