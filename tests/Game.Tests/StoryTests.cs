@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using Stage;
@@ -83,6 +84,10 @@ namespace Game.Tests
             new GameObject("AudioManager").AddComponent<AudioManager>();
             new GameObject("ResourcesManager").AddComponent<ResourcesManager>();
             new GameObject("LocalData").AddComponent<LocalData>().tutorialData.step = TutorialDefine.eTutorialStep.Finish;
+            // WorkUserData's constructor derives the level bar from the user level master.
+            MasterDataManager master = new GameObject("MasterDataManager").AddComponent<MasterDataManager>();
+            ArrayList levels = new ArrayList { new ArrayList { "1", "30", "20", "0" }, new ArrayList { "2", "31", "20", "10" } };
+            typeof(MasterDataManager).GetProperty("masterUserLevel").SetValue(master, new MasterUserLevel(levels));
             Set(new GameObject("WorkDataManager").AddComponent<WorkDataManager>(), "_userData", new WorkUserData());
 
             GameObject root = new GameObject("UI Root");
