@@ -1,5 +1,8 @@
 using System;
+using System.Reflection;
+using Cute;
 using Stage;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -105,6 +108,62 @@ namespace Game.Tests
             Assert.Equal(0, Load(Score).lastSyncKeyId);
             Assert.Throws<FormatException>(() => Load("header\n1,Hold,1,1,0,0\n"));
             Assert.Throws<FormatException>(() => Load("header\n1,Normal,1\n"));
+        }
+    }
+
+    // A score loaded through MusicScore.LoadScore, judged by Note.CheckGrade at given times and
+    // scored by LiveUtils.GetScore.
+    [Collection("Engine")]
+    public class LiveJudgeTests
+    {
+        [Fact]
+        public void ScoreNotesAreGradedByTiming()
+        {
+            Engine.Reset();
+            // The score is read from the app's own files, as ResourcesManager does with local asset bundles.
+            CustomPreference.isLocalAssetBundles = true;
+            var score = new MusicScore();
+            try
+            {
+                Resources.Register("MusicScores/m005/m005_4", new TextAsset("h\n1.0,Normal,3,3,0,0\n3.0,Long,1,1,2,0\n"));
+                new GameObject("rm").AddComponent<ResourcesManager>();
+                score.LoadScore(5, 4);
+            }
+            finally
+            {
+                CustomPreference.isLocalAssetBundles = false;
+            }
+            var note = new GameObject("n").AddComponent<Note>();
+            FieldInfo key = typeof(Note).GetField("_musicScoreKey", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            key.SetValue(note, score.keys[0]);
+            Assert.Equal(Note.eGradeLevel.Perfect, note.CheckGrade(1.05f, 4));
+            Assert.Equal(Note.eGradeLevel.Great, note.CheckGrade(0.93f, 4));
+            Assert.Equal(Note.eGradeLevel.Nice, note.CheckGrade(1.09f, 4));
+            Assert.Equal(Note.eGradeLevel.Bad, note.CheckGrade(1.12f, 4));
+            Assert.Equal(Note.eGradeLevel.Miss, note.CheckGrade(1.2f, 4));
+
+            // A flick or long key has the wider window.
+            key.SetValue(note, score.keys[1]);
+            Assert.Equal(Note.eGradeLevel.Great, note.CheckGrade(3.16f, 4));
+
+            // The score of a grade, from the live's grade point and level (4 + 4 + 4 = 12) as
+            // LiveController holds them; its Awake needs the whole live scene, so it is not woken.
+            new GameObject("_System").AddComponent<TempData>();
+            GameObject live = new GameObject("LiveController");
+            live.SetActive(false);
+            LiveController controller = live.AddComponent<LiveController>();
+            typeof(SingletonMonoBehaviour<LiveController>).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, controller);
+            controller.gradePoint = 100f;
+            var detail = new WorkLiveDetailData.LiveDetailData();
+            typeof(WorkLiveDetailData.LiveDetailData).GetField("_liveDetailData", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(detail, new MasterLiveDetail.LiveDetail(levelVocal: 4, levelDance: 4, levelVisual: 4));
+            typeof(LiveController).GetField("_liveDetailData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, detail);
+
+            // Level 12 scales by 12.5; a combo of 1 of 2 notes doubles, a broken combo gives 1.3.
+            Assert.Equal(2500, LiveUtils.GetScore(score, Note.eGradeLevel.Perfect, 1f, 100000, LiveDefine.eLiveDifficulty.Master, 1, 1f));
+            Assert.Equal(650, LiveUtils.GetScore(score, Note.eGradeLevel.Nice, 1f, 100000, LiveDefine.eLiveDifficulty.Master, 0, 1f));
+            Assert.Equal(0, LiveUtils.GetScore(score, Note.eGradeLevel.Miss, 1f, 100000, LiveDefine.eLiveDifficulty.Master, 0, 1f));
         }
     }
 }

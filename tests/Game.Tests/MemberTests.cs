@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using Stage;
 using UnityEngine;
@@ -7,7 +8,8 @@ using Xunit;
 namespace Game.Tests
 {
     // The team edit screen's group switch: the main mark moves over the unit button that was
-    // pressed, on the row of the group (nine main units or two favourite rooms) being edited.
+    // pressed, on the row of the group (nine main units or two favourite rooms) being edited;
+    // and the team edit's card change, which keeps the units to save.
     [Collection("Engine")]
     public class MemberTests
     {
@@ -35,6 +37,31 @@ namespace Game.Tests
             editSwitch.SetMainSpritePosition(1);
             Assert.Equal(369f, mark.transform.localPosition.x);
             Assert.Throws<IndexOutOfRangeException>(() => editSwitch.SetMainSpritePosition(2));
+        }
+
+        [Fact]
+        public void TeamEditSwapsARepeatedCardAndListsEachChangedUnitOnce()
+        {
+            Engine.Reset();
+            GameObject game = new GameObject("_Game");
+            WorkDataManager work = game.AddComponent<WorkDataManager>();
+            // The work data the team edit reads, as WorkDataManager.Initialize makes it.
+            SetField(work, "_unitData", new WorkUnitData());
+            SetField(work, "_cardData", new WorkCardData());
+            game.AddComponent<LocalData>();
+            MemberEditTeam team = new GameObject("EditTeam").AddComponent<MemberEditTeam>();
+            WorkUnitData.UnitData unit1 = work.unitData.dictionary[1];
+            int[] serials = { 11, 12, 13, 0, 0 };             // unit 1 starts with the first cards
+            for (int i = 0; i < serials.Length; i++) unit1.SetUnitSerial(i, serials[i]);
+            team.selectUnit = 0; team.editIndex = 3;
+            team.SetCardChangeUnit(12);                       // 12 leaves slot 1, which takes slot 3's nothing
+            Assert.Equal(12, (int)unit1.GetUnitSerial(3)); Assert.Equal(0, (int)unit1.GetUnitSerial(1));
+            team.editIndex = 2;
+            team.SetCardChangeUnit(11);                       // 11 and 13 swap
+            Assert.Equal(11, (int)unit1.GetUnitSerial(2)); Assert.Equal(13, (int)unit1.GetUnitSerial(0));
+            team.selectUnit = 2; team.editIndex = 0;
+            team.SetCardChangeUnit(21);
+            Assert.Equal(new Dictionary<int, int> { { 0, 1 }, { 1, 3 } }, team.GetChangeUnitList());
         }
     }
 }
