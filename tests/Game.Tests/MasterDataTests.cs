@@ -8,6 +8,7 @@ namespace Game.Tests
 {
     // The game's SQLite layer on real files written here: the asset manifest lookup as
     // Cute.AssetManager makes it, and the ways it fails.
+    [Collection("Engine")]
     public class MasterDataTests : IDisposable
     {
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "master-data-" + Guid.NewGuid().ToString("N"));
@@ -47,29 +48,17 @@ namespace Game.Tests
                 "CREATE TABLE manifests (name TEXT, hash TEXT, attr INTEGER, category TEXT)",
                 "INSERT INTO manifests VALUES ('master.mdb', 'abc123', 2, 'common')",
                 "INSERT INTO manifests VALUES ('l/song_0042.acb', 'def456', 5, 'sound')");
+            UnityEngine.Engine.Reset();
+            var assets = new UnityEngine.GameObject("_System").AddComponent<Cute.AssetManager>();
+            Assert.True(assets.OpenManifestDB(path));
 
-            using (var db = new DBProxy())
-            {
-                Assert.True(db.Open(path));
-                using (PreparedQuery query = db.PreparedQuery("SELECT hash, attr FROM manifests WHERE name=?"))
-                {
-                    Assert.True(query.BindText(1, "l/song_0042.acb"));
-                    Assert.True(query.Step());
-                    Assert.Equal("def456", query.GetText(0));
-                    Assert.Equal(5, query.GetInt(1));
-                    Assert.True(query.Reset());
-
-                    // The same statement is bound again for the next name, as AssetManager reuses it.
-                    Assert.True(query.BindText(1, "master.mdb"));
-                    Assert.True(query.Step());
-                    Assert.Equal("abc123", query.GetText(0));
-                    Assert.Equal(2, query.GetInt(1));
-                    Assert.True(query.Reset());
-
-                    Assert.True(query.BindText(1, "missing"));
-                    Assert.False(query.Step());
-                }
-            }
+            Cute.AssetHandle song = assets.GetAssetHandle("l/song_0042.acb");
+            Assert.Equal("def456", song.manifestDataHash);
+            Assert.Equal(5, song.attr);
+            // The same statement is bound again for the next name.
+            Assert.Equal("abc123", assets.GetAssetHandle("master.mdb").manifestDataHash);
+            Assert.Null(assets.GetAssetHandle("missing"));
+            assets.CloseDatabases();
         }
 
         [Fact]
