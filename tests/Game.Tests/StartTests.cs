@@ -31,15 +31,17 @@ namespace Game.Tests
         private static List<string> RunBoot(int frames)
         {
             var loaded = new List<string>();
+            string dataRoot = Path.Combine(Path.GetTempPath(), "game-tests-start-" + System.Guid.NewGuid().ToString("N"));
             System.Action<string> onLoad = loaded.Add;
             Engine.SceneLoaded += onLoad;
             try
             {
-                Player.Program.Run(frames, Path.Combine(Path.GetTempPath(), "game-tests-start"));
+                Player.Program.Run(frames, dataRoot);
             }
             finally
             {
                 Engine.SceneLoaded -= onLoad;
+                Directory.Delete(dataRoot, true);
             }
             return loaded;
         }
