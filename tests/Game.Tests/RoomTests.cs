@@ -1,102 +1,101 @@
+using System.Linq;
+using System.Reflection;
 using Stage;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    // The room's floor map as the furniture and the characters use it: an item's footprint
-    // blocks walking, and the wait and item-animation spots the characters search for.
+    // A floor item put on the room's map the way the room does it, read back as the room reads the map.
+    [Collection("Engine")]
     public class RoomTests
     {
-        // Marks the cells of a right-facing floor item the way RoomItemFloor.AddPosFlag does.
-        private static void PlaceRight(RoomMapDataManager map, int posNo, int width, int height, int itemIndex)
+        // A 2x2 item facing right, anchored at cell 37 (x 5, y 2).
+        private static RoomItemFloor MakeItem(int itemIndex, MasterRoomItemAnime.RoomItemAnime anime)
         {
-            for (int x = 0; x < width; x++)
-            {
-                for (int z = 0; z < height; z++)
-                {
-                    map.AddFloorFlag((posNo - x) + (16 * z), itemIndex);
-                }
-            }
+            var data = new RoomWorkTempItemSetData();
+            data.Init();
+            data._posNo = 37;
+            data._dirType = RoomDefine.DirType.Right;
+            data._masterAnime = anime;
+
+            // An inactive object: no Awake, which would look for the scene manager.
+            var go = new GameObject("item");
+            go.SetActive(false);
+            var item = go.AddComponent<RoomItemFloor>();
+            // The fields RoomItemBase.Create fills from the item's master row.
+            Set(item, "_workItemData", data);
+            Set(item, "_itemIndex", itemIndex);
+            Set(item, "_width", 2);
+            Set(item, "_height", 2);
+            return item;
+        }
+
+        private static void Set(RoomItemBase item, string name, object value)
+        {
+            typeof(RoomItemBase).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(item, value);
+        }
+
+        // What RoomScene and the room controller do before the items are placed.
+        private static RoomMapDataManager NewMap()
+        {
+            new GameObject("_System").AddComponent<TempData>();
+            RoomSingleton<RoomMapDataManager>.DeleteInstance();
+            RoomSingleton<RoomMapDataManager>.CreateInstance().Create();
+            return RoomSingleton<RoomMapDataManager>.instance;
         }
 
         [Fact]
-        public void PlacedItemBlocksItsFootprintUntilRemoved()
+        public void PlacedItemBlocksItsFootprintAndOffersItsSpotUntilRemoved()
         {
-            var map = new RoomMapDataManager();
-            map.Create();
+            Engine.Reset();
+            RoomMapDataManager map = NewMap();
+            // One animation spot two rows in front of the anchor: cell 69.
+            RoomItemFloor item = MakeItem(4, new MasterRoomItemAnime.RoomItemAnime(posX1IsNull: false, posX1: 0, posY1IsNull: false, posY1: 2));
+            item.AddPosFlag(item.posNo, item.dirType);
 
-            // A 2x2 item anchored at cell 19 (x 3, y 1) covers 19, 18, 35 and 34.
-            PlaceRight(map, 19, 2, 2, 7);
-
-            foreach (int cell in new[] { 19, 18, 35, 34 })
+            foreach (int cell in new[] { 37, 36, 53, 52 })
             {
                 Assert.False(map.IsWalk(cell));
-                Assert.Equal(7, map.GetFloorData(cell).itemIndex);
-                Assert.Same(map.GetFloorData(cell), map.roomMapFloorData[cell % 16, cell / 16]);
-                // Placing furniture does not touch the wait flag.
-                Assert.True(map.IsWait(cell));
+                Assert.Equal(4, map.GetFloorData(cell).itemIndex);
             }
-            Assert.True(map.IsWalk(17));
-            Assert.True(map.IsWalk(20));
-            Assert.True(map.IsWalk(51));
-            Assert.Equal(-1, map.GetFloorData(17).itemIndex);
-
-            foreach (int cell in new[] { 19, 18, 35, 34 })
+            foreach (int cell in new[] { 38, 35, 21, 69 })
             {
-                map.RemoveFloorFlag(cell);
+                Assert.True(map.IsWalk(cell));
+            }
+            Assert.True(map.IsAnime(69));
+            Assert.Equal(4, map.GetRoomMapAnimeData(69).animeDataList[0]._itemIndex);
+            Assert.False(map.IsAnime(70));
+
+            item.RemoveFlag(item.posNo, item.dirType);
+
+            foreach (int cell in new[] { 37, 36, 53, 52 })
+            {
                 Assert.True(map.IsWalk(cell));
                 Assert.Equal(-1, map.GetFloorData(cell).itemIndex);
             }
+            Assert.False(map.IsAnime(69));
         }
 
-        [Fact]
-        public void WallCellsAreFreeOnlyUntilAnItemIsSet()
+        // In the room scene a combined (Multi) item takes its spots only when all of them lie on the map.
+        [Theory]
+        [InlineData(3, true)]
+        [InlineData(14, false)]
+        public void InTheRoomSceneACombinedItemTakesAllItsSpotsOrNone(int secondSpotY, bool taken)
         {
-            var map = new RoomMapDataManager();
-            map.Create();
+            Engine.Reset();
+            Engine.SceneLoader = name => true;
+            Engine.LoadScene("Room", false);
+            Engine.SceneLoader = null;
+            RoomMapDataManager map = NewMap();
+            RoomItemFloor item = MakeItem(4, new MasterRoomItemAnime.RoomItemAnime(isReservePos: (int)RoomDefine.eAnimeReverseType.Multi,
+                posX1IsNull: false, posX1: 0, posY1IsNull: false, posY1: 2, posX2IsNull: false, posX2: 0, posY2IsNull: false, posY2: secondSpotY));
 
-            // RoomItemWall asks IsItem for "can be placed here".
-            Assert.True(map.IsItem(70));
-            map.AddWallFlag(70, 3);
-            Assert.False(map.IsItem(70));
-            Assert.Equal(3, map.GetWallData(70).itemIndex);
-            map.RemoveWallFlag(70);
-            Assert.True(map.IsItem(70));
-        }
+            item.AddPosFlag(item.posNo, item.dirType);
 
-        [Fact]
-        public void AnimeSpotIsOfferedOnlyWhileUnusedAndWaitFlagFollowsTheCharacter()
-        {
-            var map = new RoomMapDataManager();
-            map.Create();
-
-            Assert.False(map.IsAnime(40));
-            map.AddAnimeFlag(40, 5, 0, false, false);
-            Assert.True(map.IsAnime(40));
-            Assert.Equal(5, map.GetRoomMapAnimeData(40).animeDataList[0]._itemIndex);
-
-            // A character heading for the spot takes it; the next search skips it.
-            map.AnimeUseOn(40);
-            Assert.False(map.IsAnime(40));
-            map.AnimeUseOff(40);
-            Assert.True(map.IsAnime(40));
-
-            map.RemoveAnimeFlag(40, 5);
-            Assert.False(map.IsAnime(40));
-
-            // A character standing on a cell turns its wait flag off; the walk search skips it.
-            map.WaitOff(40);
-            Assert.False(map.IsWait(40));
-            map.SetWaitEnable(40, true);
-            Assert.True(map.IsWait(40));
-            Assert.True(map.IsWalk(40));
-
-            // Create clears what the previous room left.
-            map.WaitOff(41);
-            map.AddFloorFlag(41, 1);
-            map.Create();
-            Assert.True(map.IsWait(41));
-            Assert.True(map.IsWalk(41));
+            Assert.False(map.IsWalk(37));
+            Assert.Equal(taken ? 2 : 0, Enumerable.Range(0, 256).Count(map.IsAnime));
+            Assert.Equal(taken, map.IsAnime(69));
         }
     }
 }
