@@ -165,5 +165,91 @@ namespace Game.Tests
             Assert.Equal(650, LiveUtils.GetScore(score, Note.eGradeLevel.Nice, 1f, 100000, LiveDefine.eLiveDifficulty.Master, 0, 1f));
             Assert.Equal(0, LiveUtils.GetScore(score, Note.eGradeLevel.Miss, 1f, 100000, LiveDefine.eLiveDifficulty.Master, 0, 1f));
         }
+
+        // LiveController.CheckButton judges the touchable note of the lane at the song's time,
+        // and its CheckGrade counts the grade, the combo and the score. The live scene's gauges
+        // and displays are plain components; the controller itself is not woken.
+        [Fact]
+        public void LiveControllerJudgesTapsAtTheSongTimeAndCountsGradesScoreAndCombo()
+        {
+            Engine.Reset();
+            var score = new MusicScore();
+            score.Parse("h\n1.0,Normal,2,2,0,0\n2.0,Normal,2,2,0,0\n3.0,Normal,1,1,0,0\n");
+            TempData temp = new GameObject("_System").AddComponent<TempData>();
+            Make<LocalData>();
+            Make<TouchEventManager>();
+            ((CriAtomSource)Get(Make<AudioManager>(), "_songSource")).Play();
+
+            GameObject live = new GameObject("LiveController");
+            live.SetActive(false);
+            LiveController controller = live.AddComponent<LiveController>();
+            typeof(SingletonMonoBehaviour<LiveController>).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, controller);
+            controller.gradePoint = 100f;
+            var detail = new WorkLiveDetailData.LiveDetailData();
+            Set(detail, "_liveDetailData", new MasterLiveDetail.LiveDetail(difficultyType: 4, levelVocal: 4, levelDance: 4, levelVisual: 4));
+            Set(controller, "_liveDetailData", detail);
+            Set(controller, "_musicScore", score);
+            Set(controller, "_totalAppear", 100000);
+            Set(controller, "_hpGauge", Make<HpGauge>());
+            ScoreGauge scoreGauge = Make<ScoreGauge>();
+            Set(scoreGauge, "_numImages", new tk2dSprite[0]);
+            Set(controller, "_scoreGauge", scoreGauge);
+            Set(controller, "_comboDisplay", Make<ComboDisplay>());
+            GradeEffect grade = Make<GradeEffect>();
+            Set(grade, "_image", grade.gameObject.AddComponent<tk2dSprite>());
+            Set(controller, "_grade", grade);
+            NoteLine noteLine = Make<NoteLine>();
+            for (int i = 0; i < 5; i++) noteLine.characterButtons[i] = Make<CharacterButton>();
+            Set(controller, "_noteLine", noteLine);
+            var notes = new System.Collections.Generic.List<Note>();
+            for (int i = 0; i < 50; i++)
+            {
+                Note note = Make<Note>();
+                MeshRenderer renderer = note.gameObject.AddComponent<MeshRenderer>();
+                foreach (string name in new[] { "_noteRenderer", "_noteRightRenderer", "_noteMiddleRenderer", "_noteLeftRenderer" }) Set(note, name, renderer);
+                notes.Add(note);
+            }
+            Set(controller, "_musicNotes", notes);
+            for (int i = 0; i < 2; i++)
+            {
+                Set(notes[i], "_musicScoreKey", score.keys[i]);
+                Set(notes[i], "_life", true);
+            }
+
+            Note hit;
+            Set(controller, "_musicTime", 1.05f);
+            Assert.Equal(Note.eGradeLevel.None, controller.CheckButton(0, CharacterButton.eButtonActionType.TouchDown, out hit));
+            Assert.Equal(Note.eGradeLevel.Perfect, controller.CheckButton(1, CharacterButton.eButtonActionType.TouchDown, out hit));
+            Assert.Same(notes[0], hit);
+            Assert.False(hit.life);
+            Assert.Equal(1, controller.combo);
+            Assert.Equal(Note.eGradeLevel.None, controller.CheckButton(1, CharacterButton.eButtonActionType.TouchDown, out hit));
+
+            // A Nice breaks the combo.
+            Set(controller, "_musicTime", 2.09f);
+            Assert.Equal(Note.eGradeLevel.Nice, controller.CheckButton(1, CharacterButton.eButtonActionType.TouchDown, out hit));
+            Assert.Equal(0, controller.combo);
+            Assert.Equal(1, (int)temp.liveTemp._perfect);
+            Assert.Equal(1, (int)temp.liveTemp._nice);
+            Assert.Equal(1, (int)temp.liveTemp._combo);
+            // Level 12 and grade point 100: a Perfect at combo 1 of 3 notes gives 1750, the Nice 650.
+            Assert.Equal(2400, (int)temp.liveTemp._score);
+        }
+
+        private static T Make<T>() where T : Component
+        {
+            return new GameObject(typeof(T).Name).AddComponent<T>();
+        }
+
+        private static FieldInfo Field(object target, string name)
+        {
+            Type type = target.GetType();
+            while (type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance) == null) type = type.BaseType;
+            return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+        }
+
+        private static object Get(object target, string name) { return Field(target, name).GetValue(target); }
+
+        private static void Set(object target, string name, object value) { Field(target, name).SetValue(target, value); }
     }
 }
