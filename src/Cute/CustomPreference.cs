@@ -93,6 +93,18 @@ namespace Cute
 			return cryptKey;
 		}
 
+		/// <summary>The application server's address as set, without the scheme.</summary>
+		public static string GetApplicationServerAddress()
+		{
+			return applicationServerURL;
+		}
+
+		/// <summary>The resource server's address as set, without the scheme.</summary>
+		public static string GetResourceServerAddress()
+		{
+			return resourceServerURL;
+		}
+
 		public static string GetApplicationServerURL()
 		{
 			return GetScheme() + applicationServerURL;

@@ -17,5 +17,6 @@ namespace Cute
         ModelViewer,
         SoundTest,
         LiveDirectLocalAssetBundle,
+        _3DLive, // guess: the code shows no number for this scene; appended
     }
 }

@@ -8,22 +8,20 @@ namespace Stage
 	/// </summary>
 	public static class NetworkUtil
 	{
-		/// <summary>The servers are on this machine (loopback) unless set otherwise.</summary>
-		private const string LOCAL_SERVER_URL = "127.0.0.1/";
-
 		public static CustomPreference.eSchemeType GetSchemeType()
 		{
 			return CustomPreference.eSchemeType.Http;
 		}
 
+		/// <summary>The address set in CustomPreference (this machine unless set otherwise).</summary>
 		public static string GetApplicationServerUrl()
 		{
-			return LOCAL_SERVER_URL;
+			return CustomPreference.GetApplicationServerAddress();
 		}
 
 		public static string GetResourceServerUrl()
 		{
-			return LOCAL_SERVER_URL;
+			return CustomPreference.GetResourceServerAddress();
 		}
 
 		/// <summary>

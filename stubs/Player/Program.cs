@@ -16,8 +16,10 @@ namespace Player
             Application.logMessageReceived += (message, stack, type) =>
                 Console.WriteLine("[" + type + "] " + message + (type == LogType.Exception ? Environment.NewLine + stack : ""));
             Engine.SceneLoaded += name => Console.WriteLine("[Scene] loaded " + name);
+            Settings.Apply();
             int ran = Run(frames, Path.Combine(AppContext.BaseDirectory, "PlayerData"));
             Console.WriteLine("[Player] " + ran + " frames" + (Engine.QuitRequested ? ", quit by the game" : ""));
+            Console.WriteLine("[Player] at the end: " + Settings.Describe());
             return 0;
         }
 

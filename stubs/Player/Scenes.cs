@@ -17,13 +17,17 @@ namespace Player
                 new[] { "BootApp", "Cute.BootApp" } } },
             { "_System", new[] {
                 new[] { "_System", "DontDestroyOnLoadObject", "Cute.BootSystem", "Cute.SceneManager", "Cute.AssetManager",
-                        "Cute.SavedataManager", "Cute.QualityManager", "Cute.DeviceManager", "Cute.DownloadManager" } } },
+                        "Cute.SavedataManager", "Cute.QualityManager", "Cute.DeviceManager", "Cute.DownloadManager",
+                        "Cute.NativeCallbackReceiver" },
+                // OmoteImpl keeps its own object across scene loads (DontDestroyOnLoad in its Start).
+                new[] { "Omote", "OmotePlugin", "Cute.OmoteImpl" } } },
             { "_Network", new[] {
                 new[] { "_Network", "DontDestroyOnLoadObject", "Cute.NetworkManager", "Cute.Certification", "Cute.BootNetwork" } } },
             { "_Game", new[] {
                 new[] { "_Game", "DontDestroyOnLoadObject", "Cute.BootGame", "AudioManager", "Stage.SceneManager",
                         "Stage.ResourcesManager", "Stage.MasterDataManager", "Stage.WorkDataManager", "Stage.LocalDataManager",
-                        "Stage.LocalData", "Stage.TempData", "Stage.AchievementImpl" } } },
+                        "Stage.LocalData", "Stage.TempData", "Stage.AchievementImpl", "Stage.UIAtlasManager", "Stage.FontManager",
+                        "Stage.PushNotificationManager", "Stage.MissionReward" } } },
             { "_Blank", new[] {
                 new[] { "BlankScene", "Cute.BlankScene" } } },
             { "Title", new[] {
@@ -32,14 +36,21 @@ namespace Player
                 new[] { "MainScene", "Stage.MainScene" },
                 new[] { "IconDownloadManager", "Stage.IconDownloadManager" } } },
             { "Live", new[] {
-                new[] { "LiveScene", "Stage.LiveScene" } } },
+                new[] { "LiveScene", "Stage.LiveScene" },
+                new[] { "LiveController", "Stage.LiveController" },
+                new[] { "TouchEventManager", "TouchEventManager" } } },
+            { "_3DLive", new[] {
+                new[] { "_3DLive", "_3DLive" } } },
             { "Room", new[] {
-                new[] { "RoomScene", "Stage.RoomScene" } } },
+                new[] { "RoomScene", "Stage.RoomScene" },
+                new[] { "RoomManagers", "Stage.RoomUIManager", "Stage.RoomResourceManager", "Stage.RoomResourceDownloadManager",
+                        "Stage.RoomItemButtonManager" } } },
             { "Story", new[] {
                 new[] { "StoryScene", "Stage.StoryScene" },
                 new[] { "UI Root", "UIRoot" } } },
             { "SoundGapTest", new[] {
-                new[] { "SoundGapTestScene", "Stage.SoundGapTestScene" } } },
+                new[] { "SoundGapTestScene", "Stage.SoundGapTestScene" },
+                new[] { "SoundGapTestController", "Stage.SoundGapTestController" } } },
         };
 
         private static readonly Assembly Game = Assembly.Load("Assembly-CSharp");

@@ -38,15 +38,19 @@ namespace Game.Tests
 
         /// <summary>
         /// Starts the server; the handler answers the reply's JSON ("data_headers" and "data") for
-        /// each request. The game's application address points here.
+        /// each request. The game's application address points here, and the key is Key, unless
+        /// pointGameHere is false (the test gives both through the Player's settings).
         /// </summary>
-        public Loopback(Func<Request, string> handler)
+        public Loopback(Func<Request, string> handler, bool pointGameHere = true)
         {
             _handler = handler;
             port = FreePort();
-            CustomPreference.SetScemeMode(CustomPreference.eSchemeType.Http);
-            CustomPreference.SetApplicationServerURL("127.0.0.1:" + port + "/");
-            CustomPreference.SetCryptKey(Key);
+            if (pointGameHere)
+            {
+                CustomPreference.SetScemeMode(CustomPreference.eSchemeType.Http);
+                CustomPreference.SetApplicationServerURL("127.0.0.1:" + port + "/");
+                CustomPreference.SetCryptKey(Key);
+            }
             _listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             _listener.Start();
             _serving = Serve();
