@@ -114,6 +114,7 @@ namespace Game.Tests
         public static NetworkManager SetUpScene()
         {
             Engine.Reset();
+            LastError = null;
             GameObject system = new GameObject("_System");
             Toolbox.SavedataManager = system.AddComponent<SavedataManager>();
 
@@ -138,6 +139,17 @@ namespace Game.Tests
             Toolbox.SavedataManager.SetString("UDID", Cryptographer.encode("test-udid"));
             Toolbox.SavedataManager.SetInt("VIEWER_ID", 1234);
             return manager;
+        }
+
+        /// <summary>The last error or exception that the game logged, told when a wait fails.</summary>
+        public static string LastError;
+
+        static Loopback()
+        {
+            Application.logMessageReceived += (text, stack, type) =>
+            {
+                if (type == LogType.Exception || type == LogType.Error) LastError = text + " " + stack;
+            };
         }
 
         /// <summary>What NetworkManager.Connect hands to one of its three callbacks.</summary>
@@ -171,7 +183,7 @@ namespace Game.Tests
                 Engine.Frame();
                 System.Threading.Thread.Sleep(5);
             }
-            Assert.True(condition(), message);
+            Assert.True(condition(), message + (LastError == null ? "" : "; last error: " + LastError));
         }
 
         public static void SetField(object target, string name, object value)
