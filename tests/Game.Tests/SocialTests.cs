@@ -1,0 +1,75 @@
+using System.Collections;
+using Stage;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The player's own pages: the album, the gossip board, the emblem and a friend request, each
+    // task sent to the loopback server and its reply kept where the pages read it.
+    [Collection("Engine")]
+    public class SocialTests
+    {
+        [Fact]
+        public void AlbumLoadReplacesTheAlbumWithTheServersCards()
+        {
+            WorkDataManager work = WorkData.SetUp("_albumData");
+            work.albumData.dictionary.Add(9, new WorkAlbumData.AlbumData(9, false));
+            using (new Loopback(r => Loopback.Reply(1, "{\"album\":[{\"card_id\":100101,\"max_love_flag\":1,\"love\":600},{\"card_id\":100102,\"max_love_flag\":0,\"love\":20}]}")))
+            {
+                Loopback.Send(new AlbumLoadTask());
+            }
+            Assert.Equal(new[] { 100101, 100102 }, new System.Collections.Generic.List<int>(work.albumData.dictionary.Keys).ToArray());
+            Assert.True((bool)work.albumData.dictionary[100101].isLoveMax);
+            Assert.Equal(20, (int)work.albumData.dictionary[100102].love);
+        }
+
+        [Fact]
+        public void GossipSendsTheReadTipsAndKeepsTheServersNewOnesUnread()
+        {
+            WorkData.SetUp();
+            // Tip rows: id, type, value, index, title, comment.
+            WorkData.SetMaster("masterTips", new MasterTips(new ArrayList {
+                new ArrayList { "7", "1", "0", "1", "a", "" }, new ArrayList { "8", "1", "0", "2", "b", "" } }));
+            LocalData.GossipSaveData gossip = LocalData.instance.gossipSaveData;
+            gossip.Add(7);
+            gossip.Read(7);
+            gossip.Save();
+            using (Loopback server = new Loopback(r => Loopback.Reply(1, "{\"tips_id_list\":[7,8,99]}")))
+            {
+                AddUserTipsTask task = new AddUserTipsTask();
+                task.SetParameter();
+                Loopback.Send(task);
+                Assert.Equal(7, (int)server.requests[0].body["tips_id_list"][0]);
+                Assert.Equal(1, (int)server.requests[0].body["get_tips"]);
+            }
+            // A tip that the master lacks is not kept; the read one stays read.
+            Assert.Equal(2, gossip._checkedGossipDictionary.Count);
+            Assert.True(gossip._checkedGossipDictionary["7"]);
+            Assert.False(gossip._checkedGossipDictionary["8"]);
+            Assert.Equal(1, (int)gossip._LoadedFromServerFlag);
+            Assert.Equal(0, (int)gossip.isDirtyLocalData);
+        }
+
+        [Fact]
+        public void ChosenEmblemIsKeptOnlyWhenTheServerAccepts()
+        {
+            WorkDataManager work = WorkData.SetUp();
+            work.userData.userData.emblemId = 1;
+            int code = 1;
+            using (new Loopback(r => Loopback.Reply(code, "[]")))
+            {
+                EmblemEditTask task = new EmblemEditTask();
+                task.SetParameter(5);
+                Loopback.Send(task);
+                Assert.Equal(5, (int)work.userData.userData.emblemId);
+
+                // 1451 is answered to the caller with no popup; the emblem stays.
+                code = 1451;
+                task = new EmblemEditTask();
+                task.SetParameter(6);
+                Assert.Equal(1451, Loopback.Send(task).resultCodeError);
+            }
+            Assert.Equal(5, (int)work.userData.userData.emblemId);
+        }
+    }
+}
