@@ -21,6 +21,8 @@ namespace Game.Tests
             Loopback.SetField(game.GetComponent<SceneManager>(), "_headerLeft", game.AddComponent<Header>());
             // The user data's constructor reads the level table: levels 1 and 2.
             SetMaster("masterUserLevel", new MasterUserLevel(new ArrayList { new ArrayList { "1", "40", "20", "0" }, new ArrayList { "2", "41", "21", "100" } }));
+            // The home load's common define: seconds a stamina point takes.
+            GameDefine.STAMINA_RECOVERY_TIME = 300;
             WorkDataManager work = game.AddComponent<WorkDataManager>();
             Loopback.SetField(work, "_userData", new WorkUserData());
             foreach (string field in fields)
