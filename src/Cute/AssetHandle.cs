@@ -19,7 +19,8 @@ namespace Cute
 			Sound,
 			Movie,
 			BlobDB,
-			MasterDB
+			MasterDB,
+			TextAsset = Manifests,	// the manifests: the download thread reads them as text (DownloadManager)
 		}
 
 		public enum AttributeFlag

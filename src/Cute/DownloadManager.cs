@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
 using System.Threading;
+using eAssetType = Cute.AssetHandle.AssetType;
 
 namespace Cute
 {
@@ -47,7 +48,7 @@ namespace Cute
                 }
 
                 // 正常にダウンロードできている前提で、テキストファイルの場合はキャッシュフォルダに保管せず文字列に直した後削除しています
-                if (assetHandle.filename.Equals(AssetManager.allManifestName))
+                if (assetHandle.assetType == eAssetType.TextAsset)
                 {
                     try
                     {

@@ -27,7 +27,8 @@ namespace Cute
 			Error,
 			TimeOut,
 			DayChanged,
-			APP_ERROR,
+			/// <summary>The tour's close code, whose popup TourBreak shows as BaseTask does for it.</summary>
+			APP_ERROR = Stage.LiveDefine.ERROR_CODE_TOUR_CLOSE,
 		}
 
 		/// <summary>Result code of a successful reply (data_headers.result_code).</summary>

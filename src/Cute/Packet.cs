@@ -8,9 +8,9 @@ namespace Cute
 		public enum ErrorCode
 		{
 			/// <summary>
-			/// The spent jewels did not match the shop's cost; its code is not shown by the code.
+			/// The spent jewels did not match the shop's cost.
 			/// </summary>
-			BUY_COST_ID_MATCH_ERROR,
+			BUY_COST_ID_MATCH_ERROR = 0,	// guess: no number in the code; no server code is 0
 
 			/// <summary>
 			/// Not enough jewels, tickets or medals: 2051 (LiveDefine.ERROR_CODE_NOT_ENOUGH_MONEY,

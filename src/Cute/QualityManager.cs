@@ -71,7 +71,7 @@ namespace Cute
             Level_1 = 1,
             Level_2 = 2,
             Max,
-            TwoD,
+            TwoD = Level_2,     // the highest level below Max; weak devices are held at Level_1 (CheckSoundQuality)
             High = Level_2,
         }
 

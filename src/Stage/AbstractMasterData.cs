@@ -9,15 +9,18 @@ namespace Stage
 	public abstract class AbstractMasterData
 	{
 		/// <summary>
-		/// Categories of items given as presents (item_data category).
+		/// Categories of items given as presents (item_data category, GameDefine.eItemCategory).
+		/// The gift is category 7 (the exchange screen's gift filter), which eItemCategory notes as
+		/// the gathering-spot item. The code shows no number for the rest: they take numbers past
+		/// eItemCategory's.
 		/// </summary>
 		public enum ePresentCategory
 		{
-			MEMORY_PHOTO,
-			EXPLORE_ITEM,
-			GIFT,
-			CHARA_SEED,
-			COIN,
+			MEMORY_PHOTO = 11,	// guess: no number in the code
+			EXPLORE_ITEM = (int)GameDefine.eItemCategory.Give_Present,
+			GIFT = (int)GameDefine.eItemCategory.Give_Present,
+			CHARA_SEED = 12,	// guess: no number in the code
+			COIN = 13,	// guess: no number in the code
 		}
 
 		public AbstractMasterData(AbstractMasterDatabase db)

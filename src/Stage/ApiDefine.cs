@@ -36,12 +36,17 @@ namespace Stage
 			EVENT_OPEN,
 		}
 
+		/// <summary>
+		/// Category of a song's next-data entry, which the result screen's _openList holds: reward
+		/// types, as the result screens read them (a story is 9, LiveResultStatusPopupManager; a
+		/// live detail id loads its song under 8 and a live id under 10, LiveResultSceneManager).
+		/// </summary>
 		public enum NextDataType
 		{
-			NONE,
-			LIVE,
-			STORY,
-			CO_OP,
+			NONE = (int)GameDefine.eRewardType.None,
+			LIVE = (int)GameDefine.eRewardType.LiveDetail,
+			STORY = (int)GameDefine.eRewardType.Community,
+			CO_OP = (int)GameDefine.eRewardType.LiveData,
 		}
 
 		public enum Status

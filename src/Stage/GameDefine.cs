@@ -650,11 +650,12 @@ namespace Stage
 		}
 
 		/// <summary>
-		/// 楽曲の解放種別 (value not shown by the code)
+		/// 楽曲の解放種別 (open_category): the gallery's sound booth marks a song unlocked by cost
+		/// as the room's sound booth does (LiveDefine.eUnlockCondition.Cost)
 		/// </summary>
 		public static class eReleaseType
 		{
-			public const int LIVE_PLAYABLE = 1;
+			public const int LIVE_PLAYABLE = (int)LiveDefine.eUnlockCondition.Cost;
 		}
 
 		/// <summary>

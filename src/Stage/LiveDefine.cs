@@ -451,7 +451,7 @@ namespace Stage
 			Normal = 0,
 			MasterPlusOnly,
 			All,
-			HideMaster,
+			HideMaster,	// guess: no number in the code; after All
 			NoPlus = Normal,
 		}
 
@@ -666,7 +666,7 @@ namespace Stage
 		/// </summary>
 		public enum eLiveDataPlayableStatus
 		{
-			DATA_LOST = 3,	// after eLivePlayableStatus.All; value not shown by the code
+			DATA_LOST = (int)eLivePlayableStatus.HideMaster + 1,	// guess: no number in the code; a status no other one uses
 		}
 
 		/// <summary>
@@ -775,12 +775,12 @@ namespace Stage
 		}
 
 		/// <summary>
-		/// 楽曲の解放条件 (values not shown by the code)
+		/// 楽曲の解放条件 (open_category; 0 when a detail has no master row, WorkLiveDetailData)
 		/// </summary>
 		public enum eOpenCategory
 		{
 			NONE = 0,
-			ALWAYS,
+			ALWAYS,	// guess: no number in the code for this and the ones below; in order
 			FINISH_STORY,
 			CLEAR_LIVE,
 			PRODUCER_LEVEL,
@@ -803,7 +803,7 @@ namespace Stage
 		/// </summary>
 		public enum eUnlockCondition
 		{
-			Cost = 6,	// after eOpenCategory; value not shown by the code
+			Cost = 6,	// guess: no number in the code; after eOpenCategory's values
 		}
 	}
 }

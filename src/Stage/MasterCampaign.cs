@@ -35,8 +35,21 @@ namespace Stage
 
 			// 本来は無くていいが、ゲリラライブを引っかけるために一時的に準備しておく
 			LiveGuerrila        = 99999,
-			TRAINLING_DIFFICULT_SUCCESS,
-			LiveMember,
+
+			// The training campaigns MemberTop tells apart: the three training types.
+			TRAINLING_SUCCESS = TrainingSuccess,
+			TRAINLING_SUCCESS_EXTRA = TrainingSkillUp,
+			TRAINLING_DIFFICULT_SUCCESS = TrainingSuccessSkill,
+			// The live bonuses LiveSelectMusicFrameManager shows: money (two kinds, one icon),
+			// exp, love and fans.
+			GetGameMoneyUp100 = LiveMoneyConstUp,
+			GetGameMoneyUp250 = LiveMoneyUp,
+			GetUserExpUp = LiveExpUp,
+			GetMemberLovePointUp = LiveLoveUp,
+			GetFanPointUp = LiveFanUp,
+			// guess: the code shows no number for the campaigns below. Footer looks them up by
+			// every type below Max, so they take numbers below Max that no other type uses.
+			LiveMember = 60,
 			LiveMember_Recruit,
 			LiveMemberGuerrila,
 			LiveScore,
@@ -48,14 +61,7 @@ namespace Stage
 			Gacha_PickUp,
 			Gacha_Flash,
 			Gacha_Ten_Coin,
-			GetGameMoneyUp100,
-			GetGameMoneyUp250,
-			GetUserExpUp,
-			GetMemberLovePointUp,
-			GetFanPointUp,
 			StaminaRegeneration,
-			TRAINLING_SUCCESS = TrainingSuccess,
-			TRAINLING_SUCCESS_EXTRA = TrainingSkillUp,
 			END = Max,
 			ALL = Max,
 		}

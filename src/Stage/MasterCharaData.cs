@@ -13,13 +13,16 @@ namespace Stage
         public const string TABLE_NAME = "chara_data";
 
         /// <summary>
-        /// Idol types. SMILE to COOL are the single types in order; ALL stands for all of them.
+        /// Idol types of the story lists: 0 for all (StoryIdolOrderSyllabary), then the single
+        /// types 1 to 4 of StoryDefine.CHARA_TYPE (4, OTHER, in StorySelectFixButtons).
+        /// WorkStoryData's loops run from SMILE to COOL over every single type, so SMILE is the
+        /// first of them and COOL the last.
         /// </summary>
         public enum CharaType
         {
-            SMILE,
-            COOL,
-            ALL,
+            ALL = (int)StoryDefine.CHARA_TYPE.NONE,
+            SMILE = (int)StoryDefine.CHARA_TYPE.CUTE,
+            COOL = (int)StoryDefine.CHARA_TYPE.OTHER,
         }
 
         private MasterCardDatabase _db;

@@ -8,8 +8,7 @@ namespace Stage
     public class MasterDataDefineLabel
     {
         /// <summary>
-        /// Reward types, numbered as GameDefine.eRewardType where it names the same reward; the
-        /// others follow in order after them.
+        /// Reward types, numbered as GameDefine.eRewardType where it names the same reward.
         /// </summary>
         public static class RewardType
         {
@@ -18,12 +17,15 @@ namespace Stage
             public const int FRIEND_POINT = (int)GameDefine.eRewardType.FriendPoint;
             public const int ITEM = (int)GameDefine.eRewardType.Item;
             public const int CARD = (int)GameDefine.eRewardType.Card;
-            public const int JEWEL_CONSUME = (int)GameDefine.eRewardType.Max + 1;
-            public const int RENTAL_JEWEL_DRAW = JEWEL_CONSUME + 1;
-            public const int COIN = RENTAL_JEWEL_DRAW + 1;
-            public const int GOLD = COIN + 1;
-            public const int STORY = GOLD + 1;
-            public const int LIVE_OPEN = STORY + 1;
+            // The two jewel rewards, which LiveResultRewardPopup explains with the jewel text.
+            public const int JEWEL_CONSUME = (int)GameDefine.eRewardType.ChargeJewel;
+            public const int RENTAL_JEWEL_DRAW = (int)GameDefine.eRewardType.FreeJewel;
+            public const int COIN = (int)GameDefine.eRewardType.Max + 1;	// guess: no number in the code; one no reward type uses
+            // The server's "gold" is the user's money (LoadTask).
+            public const int GOLD = (int)GameDefine.eRewardType.Money;
+            // user_rank rewards: a story and a live (MasterUserRank.eGrantItemType).
+            public const int STORY = (int)GameDefine.eRewardType.Community;
+            public const int LIVE_OPEN = (int)GameDefine.eRewardType.LiveData;
         }
 
         /// <summary>
@@ -39,9 +41,13 @@ namespace Stage
             public const int Event = 5;
         }
 
+        /// <summary>
+        /// Category of an _openList entry (reward types): the story one, which takes the popup
+        /// to the story jump as in LiveResultStatusPopupManager.
+        /// </summary>
         public static class RewardCategory
         {
-            public const int ATAPON_POINT = 0;
+            public const int ATAPON_POINT = (int)GameDefine.eRewardType.Community;
         }
 
         public static class EmblemCategory
@@ -69,10 +75,13 @@ namespace Stage
             ENHANCE_CARD,
         }
 
+        /// <summary>
+        /// Item effect types (GameDefine.eItemEffectType starts at 1; 0 is no effect).
+        /// </summary>
         public enum ItemEffectType
         {
-            COST,
-            SEARCH_SP,
+            COST = 9,	// guess: no number in the code; after GameDefine.eItemEffectType's values
+            SEARCH_SP = 10,	// guess: as COST
         }
 
         public enum RibbonType
@@ -85,9 +94,12 @@ namespace Stage
             LIVE_PARTY = (int)EventDefine.eEventType.Party,
         }
 
+        /// <summary>
+        /// Category of an _openList entry: a main story is a story reward (9).
+        /// </summary>
         public enum LiveAchievementBonusType
         {
-            MAIN_STORY,
+            MAIN_STORY = (int)GameDefine.eRewardType.Community,
         }
     }
 }

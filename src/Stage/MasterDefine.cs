@@ -6,11 +6,15 @@ namespace Stage
     /// </summary>
     public class MasterDefine
     {
+        /// <summary>
+        /// cost_type of an exchange shop item: the values of ShopItem.CostType (3 bought jewels
+        /// only, 14 free jewels only, as DressShopBuyConfirmPopup and BuyDressTask read them).
+        /// </summary>
         public static class eCostType
         {
-            public const int JEWEL = 0;
-            public const int JEWEL_PURCHASE = 1;
-            public const int JEWEL_FREE = 2;
+            public const int JEWEL = ShopItem.CostType.LoginJewel;
+            public const int JEWEL_PURCHASE = ShopItem.CostType.JewelPurchase;
+            public const int JEWEL_FREE = ShopItem.CostType.JewelFree;
         }
 
         public static class eJewelShopViewType

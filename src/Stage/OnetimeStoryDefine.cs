@@ -7,7 +7,7 @@ namespace Stage
 		/// </summary>
 		public enum onetimeStoryConditionType
 		{
-			ADV_COMPLETE,	// ストーリー完了
+			ADV_COMPLETE = (int)StoryDefine.ONETIME_STORY_NOTICE_TYPE.None,	// ストーリー完了: not noticed on the result (StoryDefine.ONETIME_STORY_NOTICE_TYPE)
 		}
 	}
 }

@@ -7,7 +7,7 @@ namespace Stage
 		/// </summary>
 		public enum SongTypeEnum
 		{
-			Dance,
+			Dance = 7,	// the producer rank-up comment and voice (ProducerRankSSSAnime.COMMENT_TRIGGER_RANK_UP)
 		}
 	}
 }

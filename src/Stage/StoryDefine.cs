@@ -32,9 +32,9 @@ namespace Stage
 			ATAPON = 11,	// アタポンストーリー
 			MEDLEY,		// メドレーストーリー
 			TOUR,		// ツアーストーリー
-			DISPOSABLE,
-			MAIN,
-			EVENT_NORAML,
+			DISPOSABLE = 14,	// guess: no number in the code; after TOUR
+			MAIN = STORY,		// the main story (スタプロストーリー)
+			EVENT_NORAML = 15,	// guess: no number in the code; after DISPOSABLE
 		}
 
 		#region アタポンストーリー用

@@ -234,7 +234,7 @@ namespace Stage
                 SecondLive,
                 ThirdLive,
                 EncoreLive,
-                CharaStory,
+                CharaStory = EncoreLive,    // the last step, as LiveController keeps the combo only before it
                 medley_1 = FirstLive,
                 medley_4 = EncoreLive,
                 END = EncoreLive,

@@ -2,13 +2,19 @@ namespace Stage
 {
 	public class WebAPI
 	{
-		/// <summary>Result codes of the name card requests.</summary>
+		/// <summary>
+		/// Result codes of the name card requests: server result codes, as
+		/// SkipCuteServerCheckResultCode names them (1 is success and never an error).
+		/// </summary>
 		public enum ResponseResult
 		{
-			EServerMaintenance,
-			EBlockedVersion,
-			EForcedUpdate,
-			ELaboratorRequestReportNameCard,
+			EServerMaintenance = 101,	// guess: RC_MAINTENANCE, by its name
+			EBlockedVersion = 204,	// guess: RC_VERSION_ERROR, by its name
+			EForcedUpdate = 214,	// guess: RC_RESOURCE_VERSION_ERROR, by its name
+			// guess: the code shows no number for the name card codes below, and the server's
+			// name card codes (3251-3269) do not match them by name; they keep numbers in order
+			// that no server code uses.
+			ELaboratorRequestReportNameCard = 3,
 			ENameCardReferralNotFoundPcId,
 			ENameCardIllegal,
 			ENameCardInvalid,
