@@ -10,7 +10,7 @@ namespace Stage
 		/// </summary>
 		public enum eItemViewType
 		{
-			IMAGE = 1,	// guess: no number in the code; the jewel shop's 0 (MasterDefine.eJewelShopViewType) and 2 (GachaInfoPlate) are other kinds
+			IMAGE = 1,	// guess: no number in the code; not 0 or 2, the view types the jewel shop code names (LoadTask, GachaInfoPlate)
 		}
 	}
 }
