@@ -23,7 +23,7 @@ public class Load3DLiveSettingsCSV
 	public void Load(string csvPath, bool isServer)
 	{
 		TextAsset textAsset = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(csvPath, isServer) as TextAsset;
-		ArrayList rows = Cute.Utility.ConvertCSV(textAsset.ToString());
+		ArrayList rows = Cute.Utility.ConvertCSV(textAsset.ToString(), false);
 
 		_infos.Clear();
 		if (rows == null || rows.Count == 0)

@@ -1767,9 +1767,10 @@ namespace Stage
 		{
 			try {
 				// Same rule as ParseCsvFromTextAsset. A missing or non-text asset throws on
-				// ToString, and the catch below rethrows it.
+				// ToString, and the catch below rethrows it. The header line is kept as the first
+				// row: the 3D tables read their columns by its names.
 				TextAsset textAsset = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(objectPath) as TextAsset;
-				return Cute.Utility.ConvertCSV(textAsset.ToString());
+				return Cute.Utility.ConvertCSV(textAsset.ToString(), false);
 			} catch (System.Exception exception) {
 				string additionalMessage = string.Format( "\nFailed to load {0}", objectPath );
 				// The rethrow keeps only the message text and adds the path. The original
