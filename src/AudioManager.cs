@@ -45,6 +45,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 	private readonly List<string> _cueSheets = new List<string>();
 	private readonly List<CriAtomSource> _seSources = new List<CriAtomSource>();
 	private readonly Dictionary<int, float> _seFadeTimes = new Dictionary<int, float>();
+	private readonly Dictionary<int, CriAtomSource> _voiceChannels = new Dictionary<int, CriAtomSource>();
 
 	private CriAtomSource _bgmSource;
 	private CriAtomSource _voiceSource;
@@ -58,8 +59,8 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 
 	private string _songCueSheetName = string.Empty;
 	private string _songCueName = string.Empty;
-	private float _songStartTime;
 	private float _songSubTime;
+	private float _songClockGap;
 	private float _songPreviewEndTime = -1.0f;
 	private int _songPreviewOffset;
 	private bool _songPreviewLoop;
@@ -84,7 +85,8 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 	public string bgmName { get; private set; }
 
 	/// <summary>
-	/// True from the live's CheckSoundMode to its ResetSoundMode.
+	/// True from the live's CheckSoundMode to its ResetSoundMode; meanwhile VolumeUpdate applies
+	/// the live volumes.
 	/// </summary>
 	public bool isLiveSoundMode { get; private set; }
 
@@ -94,11 +96,12 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 	public Action callbackVoiceEnd { get; set; }
 
 	/// <summary>
-	/// Play position of the song in seconds, without any timing adjustment.
+	/// Play position of the song in seconds, without any timing adjustment, with the time the
+	/// party live's song lost while the app was away (SetSongSubTime).
 	/// </summary>
 	public float songNotGapTime
 	{
-		get { return _songStartTime + _songSource.time / 1000.0f; }
+		get { return _songSource.time / 1000.0f + _songSubTime; }
 	}
 
 	/// <summary>
@@ -414,10 +417,15 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 	}
 
 	/// <summary>
-	/// Applies the volumes of the options.
+	/// Applies the volumes of the options (the live volumes in the live's sound mode).
 	/// </summary>
 	public void VolumeUpdate()
 	{
+		if (isLiveSoundMode)
+		{
+			VolumeUpdate_Live();
+			return;
+		}
 		LocalData.OptionData option = SingletonMonoBehaviour<LocalData>.instance.option;
 		VolumeUpdate_Bgm((int)option.bgmVolume, (bool)option.muteBgm);
 		VolumeUpdate_Se((int)option.seVolume, (bool)option.muteSe);
@@ -455,12 +463,16 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 	}
 
 	/// <summary>
-	/// Voices and story voices.
+	/// Voices (every channel) and story voices.
 	/// </summary>
 	public void VolumeUpdate_Voice(int level, bool mute)
 	{
 		_voiceVolume = VolumeOf(level, mute);
 		_voiceSource.volume = _voiceVolume;
+		foreach (CriAtomSource source in _voiceChannels.Values)
+		{
+			source.volume = _voiceVolume;
+		}
 		_storySource.volume = _voiceVolume;
 	}
 
@@ -728,15 +740,35 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 
 	#region Voice
 
-	private bool PlayVoiceCue(string cueSheetName, string cueName)
+	/// <summary>
+	/// Voice channel 0 is the main voice; another channel has a source of its own, so its voice
+	/// plays beside the main one.
+	/// </summary>
+	private CriAtomSource VoiceSource(int channel)
+	{
+		if (channel == 0)
+		{
+			return _voiceSource;
+		}
+		CriAtomSource source;
+		if (!_voiceChannels.TryGetValue(channel, out source))
+		{
+			source = CreateSource();
+			_voiceChannels.Add(channel, source);
+		}
+		return source;
+	}
+
+	private bool PlayVoiceCue(string cueSheetName, string cueName, int channel = 0)
 	{
 		if (!IsAvailableCueSheet(cueSheetName))
 		{
 			return false;
 		}
-		_voiceSource.volume = _voiceVolume;
-		_voiceSource.cueSheet = cueSheetName;
-		_voiceSource.Play(cueName);
+		CriAtomSource source = VoiceSource(channel);
+		source.volume = _voiceVolume;
+		source.cueSheet = cueSheetName;
+		source.Play(cueName);
 		return true;
 	}
 
@@ -825,7 +857,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 	}
 
 	/// <summary>
-	/// Plays a navigator cue by name; voiceType is the voice group the cue belongs to.
+	/// Plays a navigator cue by name on the voice channel voiceType.
 	/// </summary>
 	public bool PlayVoiceNaviCueName(int voiceType, string cueName, bool isLoaded)
 	{
@@ -834,7 +866,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 		{
 			LoadCharaVoice(0);
 		}
-		return PlayVoiceCue(cueSheetName, cueName);
+		return PlayVoiceCue(cueSheetName, cueName, voiceType);
 	}
 
 	/// <summary>
@@ -847,11 +879,16 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 	}
 
 	/// <summary>
-	/// Plays the title call of an added sheet (its cue is named as the sheet).
+	/// Plays a title call cue from the added sheet that holds it. The title screen adds a custom
+	/// call's sheet under its file name, which is not kept here, so no sheet is named and the
+	/// sound library takes the cue from the sheet that holds it.
 	/// </summary>
-	public bool PlayVoiceTitleCall(string cueSheetName)
+	public bool PlayVoiceTitleCall(string cueName)
 	{
-		return PlayVoiceCue(cueSheetName, cueSheetName);
+		_voiceSource.volume = _voiceVolume;
+		_voiceSource.cueSheet = string.Empty;
+		_voiceSource.Play(cueName);
+		return true;
 	}
 
 	/// <summary>
@@ -862,14 +899,35 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 		return PlayVoiceTitleCall(charaId == 0 ? GetPreTitleCallCueName() : GetCharaTitleCllCueName(charaId));
 	}
 
+	/// <summary>
+	/// Stops the voices of every channel.
+	/// </summary>
 	public void StopVoice()
 	{
 		_voiceSource.Stop();
+		foreach (CriAtomSource source in _voiceChannels.Values)
+		{
+			source.Stop();
+		}
 	}
 
+	/// <summary>
+	/// True while a voice of any channel plays.
+	/// </summary>
 	public bool isPlayingVoice()
 	{
-		return _voiceSource.status == CriAtomSource.Status.Playing;
+		if (_voiceSource.status == CriAtomSource.Status.Playing)
+		{
+			return true;
+		}
+		foreach (CriAtomSource source in _voiceChannels.Values)
+		{
+			if (source.status == CriAtomSource.Status.Playing)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	#endregion
@@ -970,7 +1028,9 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 	/// </summary>
 	public void PlaySong(float startTime, bool isLoop = false)
 	{
-		_songStartTime = startTime;
+		_songSubTime = 0.0f;
+		_songClockGap = Time.realtimeSinceStartup - Time.time;
+		_songSource.startTime = (long)(startTime * 1000.0f);
 		_songSource.loop = isLoop;
 		_songSource.volume = _bgmVolume * _songVolumeRate;
 		_songSource.cueSheet = _songCueSheetName;
@@ -1019,11 +1079,16 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 	}
 
 	/// <summary>
-	/// Keeps the play position at which the song is to go on after the app comes back.
+	/// For the party live, which goes on with the other players while the app is away: the song
+	/// and the frame clock stand still meanwhile, the real clock does not. Called on the way back,
+	/// it adds the time the frame clock fell behind the real clock since the song started (or
+	/// since the last call) to the song's play position.
 	/// </summary>
 	public void SetSongSubTime()
 	{
-		_songSubTime = songNotGapTime;
+		float clockGap = Time.realtimeSinceStartup - Time.time;
+		_songSubTime += Mathf.Max(0.0f, clockGap - _songClockGap);
+		_songClockGap = clockGap;
 	}
 
 	/// <summary>

@@ -16,6 +16,8 @@ public class CriAtomSource : MonoBehaviour
     public string cueName = "";
     public bool loop;
     public float volume = 1f;
+    // Where in the cue Play starts, in milliseconds.
+    public long startTime;
 
     private Status m_status = Status.Stop;
     private bool m_paused;
@@ -24,14 +26,14 @@ public class CriAtomSource : MonoBehaviour
 
     public Status status { get { return m_status; } }
 
-    // Milliseconds since the cue started, as CRIWARE counts it.
+    // Play position in the cue in milliseconds: the start time, then the time played since.
     public long time
     {
         get
         {
             if (m_status != Status.Playing) return 0;
             float now = m_paused ? m_pausedTime : Time.time;
-            return (long)((now - m_startTime) * 1000f);
+            return startTime + (long)((now - m_startTime) * 1000f);
         }
     }
 
