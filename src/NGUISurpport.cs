@@ -22,7 +22,9 @@ public static class NGUISurpport
 
 	/// <summary>
 	/// ラベルの書式設定: the size and colour come from TextDefine (a size of None keeps the label's
-	/// size). The text type names the frame the label sits on, whose look the prefab carries.
+	/// size). The text type names the frame the label sits on: text on a pink tab or button gets
+	/// the eight-way outline in the OutLine colour, text on a white tab or button and plain text
+	/// none, as the tab switches do; other types keep the effect the prefab gives.
 	/// </summary>
 	public static void SetTextFormat(UILabel label, TextDefine.eFontSize fontSize, TextDefine.eFontColor fontColor, TextDefine.eTextType textType)
 	{
@@ -32,6 +34,19 @@ public static class NGUISurpport
 			label.fontSize = size;
 		}
 		label.color = TextDefine.GetColorData(fontColor);
+		switch (textType)
+		{
+		case TextDefine.eTextType.Pink_Tab:
+		case TextDefine.eTextType.Pink_Button:
+			label.effectColor = TextDefine.GetColorData(TextDefine.eFontColor.OutLine);
+			label.effectStyle = UILabel.Effect.Outline8;
+			break;
+		case TextDefine.eTextType.White_Tab:
+		case TextDefine.eTextType.White_button:
+		case TextDefine.eTextType.Normal:
+			label.effectStyle = UILabel.Effect.None;
+			break;
+		}
 	}
 
 	/// <summary>
