@@ -48,7 +48,7 @@ namespace Story
 				_text = StageUtil.ReplaceNewLine(ReplaceText(_args[1]));
 				_typeCount = 0;
 				_isTypeWriting = true;
-				manager.GetTextLabel().text = string.Empty;
+				SetLineText(string.Empty);
 
 				_typeWriteCoroutine = manager.storyScene.StartCoroutine(TypeWrite());
 			}
@@ -60,7 +60,7 @@ namespace Story
 			public void SkipTypeWrite()
 			{
 				StopTypeWrite();
-				Manager.Instance.GetTextLabel().text = _text;
+				SetLineText(_text);
 
 				OnCompleteCommand();
 			}
@@ -81,8 +81,6 @@ namespace Story
 
 			private IEnumerator TypeWrite()
 			{
-				UILabel textLabel = Manager.Instance.GetTextLabel();
-
 				while (_typeCount < _text.Length)
 				{
 					// A markup tag such as [ff0000] goes in whole, so each frame adds one character
@@ -102,7 +100,7 @@ namespace Story
 						_typeCount++;
 					}
 
-					textLabel.text = _text.Substring(0, _typeCount);
+					SetLineText(_text.Substring(0, _typeCount));
 
 					yield return null;
 				}
@@ -110,6 +108,19 @@ namespace Story
 				_isTypeWriting = false;
 
 				OnCompleteCommand();
+			}
+
+
+			/// <summary>
+			/// Writes the line's text, in the second label too for a Double line.
+			/// </summary>
+			private void SetLineText(string text)
+			{
+				Manager.Instance.GetTextLabel().text = text;
+				if (_isDouble)
+				{
+					Manager.Instance.GetDoubleLabel().text = text;
+				}
 			}
 
 
