@@ -186,7 +186,7 @@ namespace Stage
 				tutorialObject.transform.parent = gameObject.transform;
 				tutorialObject.transform.localScale = Vector3.one;
 				_tutorialClass = tutorialObject.GetComponent<LiveResultEvaluationTutorial>();
-				_tutorialClass.Init();
+				_tutorialClass.Init(SingletonMonoBehaviour<LiveResultSceneManager>.instance.titleAnime);
 				_liveResultMusicInfo.gameObject.SetActive(false);
 				_tutorialClass.SetObject(_evaluationFrame,
 				                         _comboObject,
@@ -198,7 +198,7 @@ namespace Stage
 				tutorialObject.transform.parent = gameObject.transform;
 				tutorialObject.transform.localScale = Vector3.one;
 				_tutorialClass = tutorialObject.GetComponent<LiveResultEvaluationTutorial>();
-				_tutorialClass.Init();
+				_tutorialClass.Init(SingletonMonoBehaviour<LiveResultSceneManager>.instance.titleAnime);
 				_tutorialClass.SetFrameImage(_evaluationFrame);
 				_liveResultMusicInfo.Init();
 

@@ -84,7 +84,7 @@ namespace Stage
         /**
      * @brief 初期化.
      */
-        public void Init(MelvefenPlayer evaluationPlayer = null)
+        public void Init(MelvefenPlayer evaluationPlayer)
         {
             // 初期変数格納
             _nowState = eTutorialStep.Wait;

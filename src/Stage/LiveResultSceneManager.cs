@@ -77,6 +77,11 @@ namespace Stage
 		private bool _sceneOutFlag;
 		private LiveResultViewBase _viewBase;
 		private MelvefenPlayer _titleAnime;      //アニメ
+		/// <summary>
+		/// The title animation's player, made by CreateTitleAnime; the evaluation tutorial plays its
+		/// mask on it.
+		/// </summary>
+		public MelvefenPlayer titleAnime { get { return _titleAnime; } }
 		private MelvefenPlayer _tourTitleAnime;  //ツアーアニメ
 		private eViewId _currentViewId;
 		[SerializeField]
