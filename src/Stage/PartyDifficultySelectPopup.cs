@@ -64,8 +64,10 @@ namespace Stage
         /// </summary>
         public void ResetDifficulty()
         {
-            // Recomputes stamina for the kept selection, since it may have changed since the
-            // last open.
+            // Back to the first difficulty, on the radio button too, and the stamina shown
+            // for it, so an earlier choice never carries over.
+            _selectIndex = 0;
+            _radioButton.selectIndex = _selectIndex;
             OnPushRadioButton(_selectIndex);
         }
 
