@@ -6,12 +6,15 @@ namespace Stage
 	/// </summary>
 	public class EventUnitPopupEditSelectConfirm : MemberPopupEditSelectConfirm
 	{
+		private GameDefine.eLeaderSkillDisplay _leaderSkillDisplay;
+
 		/// <summary>
-		/// The confirm popup compares the cards' own leader skills, so it is built the same way
-		/// whichever leader skill display the event screen uses.
+		/// With the Special display the popup shows a card's special leader skill in place of
+		/// its own, as the idol detail does for the event.
 		/// </summary>
 		public void CreateEditConfirmPopup(MemberCardDownloadManager manager, GameDefine.eLeaderSkillDisplay leaderSkillDisplay)
 		{
+			_leaderSkillDisplay = leaderSkillDisplay;
 			CreateEditConfirmPopup(manager);
 		}
 
@@ -22,6 +25,24 @@ namespace Stage
 		public void SetEditConfirmPopup(WorkCardData.CardData baseCardData, WorkCardData.CardData selectedCardData, bool leaderFlag, EventDefine.ePartyPositionType positionType)
 		{
 			SetEditConfirmPopup(baseCardData, selectedCardData, leaderFlag && positionType == EventDefine.ePartyPositionType.Center);
+			if (_leaderSkillDisplay == GameDefine.eLeaderSkillDisplay.Special)
+			{
+				SetSpecialLeaderSkill(baseCardData, _baseLeaderSkillLabel, _baseLeaderEffectLabel);
+				SetSpecialLeaderSkill(selectedCardData, _selectedLeaderSkillLabel, _selectedLeaderEffectLabel);
+			}
+		}
+
+		/// <summary>
+		/// A card whose leader skill has a special one shows that (the base slot may be empty).
+		/// </summary>
+		private static void SetSpecialLeaderSkill(WorkCardData.CardData cardData, UILabel nameLabel, UILabel effectLabel)
+		{
+			if (cardData == null || cardData.leaderSkillData == null || cardData.leaderSkillData.GetSpecialId() == 0)
+			{
+				return;
+			}
+			nameLabel.text = cardData.specialLeaderSkillData.GetName();
+			effectLabel.text = cardData.specialLeaderSkillData.GetExplain();
 		}
 	}
 }

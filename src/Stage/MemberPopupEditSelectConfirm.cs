@@ -191,25 +191,25 @@ namespace Stage
         /// リーダースキル名表記テキスト(ベース).
         /// </summary>
         [SerializeField]
-        private UILabel _baseLeaderSkillLabel;
+        protected UILabel _baseLeaderSkillLabel;
 
         /// <summary>
         /// リーダースキル効果表記テキスト(ベース).
         /// </summary>
         [SerializeField]
-        private UILabel _baseLeaderEffectLabel;
+        protected UILabel _baseLeaderEffectLabel;
 
         /// <summary>
         /// リーダースキル名表記テキスト(編集中).
         /// </summary>
         [SerializeField]
-        private UILabel _selectedLeaderSkillLabel;
+        protected UILabel _selectedLeaderSkillLabel;
 
         /// <summary>
         /// リーダースキル効果表記テキスト(編集中).
         /// </summary>
         [SerializeField]
-        private UILabel _selectedLeaderEffectLabel;
+        protected UILabel _selectedLeaderEffectLabel;
 
         /// <summary>
         /// スキル表示ゲームオブジェクト.
