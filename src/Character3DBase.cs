@@ -238,7 +238,8 @@ public class Character3DBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The object the character's eyes follow.
+	/// Keeps the object the character's eyes are to follow. Nothing here turns the eyes; the 3D
+	/// viewer's character turns them toward its own eyeTargetTrans.
 	/// </summary>
 	public void SetEyeTarget(GameObject target)
 	{
@@ -246,7 +247,8 @@ public class Character3DBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Plays a motion on the body from its start.
+	/// Keeps the body's motion, its wrap mode and whether it is paused; nothing here plays the
+	/// motion or moves a node.
 	/// </summary>
 	public void SetBodyAnimation(AnimationClip clip, bool isPause, WrapMode wrapMode)
 	{
@@ -255,6 +257,9 @@ public class Character3DBase : MonoBehaviour
 		_isAnimationPause = isPause;
 	}
 
+	/// <summary>
+	/// Keeps whether the body's motion is paused.
+	/// </summary>
 	public void PauseAnimation(bool isPause)
 	{
 		_isAnimationPause = isPause;

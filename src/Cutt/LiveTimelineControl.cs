@@ -15,7 +15,8 @@ namespace Cutt
 		private bool _isInitialized = false;
 
 		/// <summary>
-		/// Makes the timeline ready to play from its start.
+		/// Marks the timeline as set up, and no more: its tracks are the prefab's, played by the
+		/// engine, and nothing reads the mark.
 		/// </summary>
 		public void Initialize()
 		{
