@@ -252,4 +252,61 @@ namespace Game.Tests
 
         private static void Set(object target, string name, object value) { Field(target, name).SetValue(target, value); }
     }
+
+    // The 3D stage's settings table and the sound options, as the live and the settings screen
+    // use them.
+    [Collection("Engine")]
+    public class LiveStageAndSoundTests
+    {
+        // Director's first load step reads the settings table and takes the row of the live.
+        [Fact]
+        public void TheStageTakesTheCuttOfTheLiveFromTheSettingsTable()
+        {
+            Engine.Reset();
+            Resources.Register("3d/Live/3d_live_data", new TextAsset(
+                "id,cutt,debug_music_data_id\n1,cutt_0001,1001\n7,cutt_0007,1007\n"));
+            new GameObject("ResourcesManager").AddComponent<ResourcesManager>();
+            new GameObject("_System").AddComponent<TempData>().liveTemp._liveId = 7;
+            Director director = new GameObject("Director").AddComponent<Director>();
+
+            director.StartLoad1stResources();
+
+            Assert.Equal(7, director.live3DSettings._id);
+            Assert.Equal("cutt_0007", director.live3DSettings._cutt);
+        }
+
+        // The settings screen stores the levels and saves them; the options read back at the next
+        // start apply them, and within a live the live levels apply.
+        [Fact]
+        public void SavedVolumesApplyAtTheNextStartAndTheLiveLevelsWithinALive()
+        {
+            Engine.Reset();
+            GameObject system = new GameObject("_System");
+            Cute.Toolbox.SavedataManager = system.AddComponent<Cute.SavedataManager>();
+            LocalData.OptionData option = system.AddComponent<LocalData>().option;
+            AudioManager audio = system.AddComponent<AudioManager>();
+            option.bgmVolume = 3;
+            option.muteVoice = true;
+            option.bgmVolume_Live = 10;
+            option.SaveVolumeSetting();
+            option.bgmVolume = 7;
+            option.muteVoice = false;
+
+            option.Load();
+            Assert.Equal(0.3f, Source(audio, "_bgmSource").volume, 3);
+            Assert.Equal(0f, Source(audio, "_voiceSource").volume);
+
+            audio.CheckSoundMode();
+            audio.VolumeUpdate();
+            Assert.Equal(1f, Source(audio, "_bgmSource").volume, 3);
+            audio.ResetSoundMode();
+            audio.VolumeUpdate();
+            Assert.Equal(0.3f, Source(audio, "_bgmSource").volume, 3);
+        }
+
+        private static CriAtomSource Source(AudioManager audio, string name)
+        {
+            return (CriAtomSource)typeof(AudioManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(audio);
+        }
+    }
 }

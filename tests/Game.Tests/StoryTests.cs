@@ -69,6 +69,31 @@ namespace Game.Tests
             Assert.True(manager.IsEndStory);
         }
 
+        // A Double line shows its text in the second label too, moved by its offset.
+        [Fact]
+        public void ADoubleLineWritesItsTextInBothLabels()
+        {
+            UILabel textLabel;
+            SetUpStoryScene(out textLabel);
+            UILabel doubleLabel = GameObject.Find("DoubleLabel").GetComponent<UILabel>();
+            Resources.Register("Story/StoryData/storydata_0000043", new TextAsset("[" +
+                "{\"Name\":\"Double\",\"Args\":[\"Rin\",\"Together\",\"10\",\"-4\"]}," +
+                "{\"Name\":\"Touch\",\"Args\":[]}]"));
+
+            Manager manager = Manager.Instance;
+            manager.SetupTempStoryDataWithDialogId(43, StageSceneDefine.eViewId.Story_Select);
+            manager.Init();
+            string path = SingletonMonoBehaviour<TempData>.instance.storyTemp.storyDataPath;
+            manager.LoadStoryData(ref path);
+            manager.StartStory();
+            manager.ExecCurrentCommand();
+            Frames(20);
+
+            Assert.Equal("Together", textLabel.text);
+            Assert.Equal("Together", doubleLabel.text);
+            Assert.Equal(new Vector3(10f, -4f, 0f), doubleLabel.transform.localPosition);
+        }
+
         private static void Frames(int count)
         {
             for (int i = 0; i < count; i++) Engine.Frame();
