@@ -238,8 +238,7 @@ public class Character3DBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Keeps the object the character's eyes are to follow. Nothing here turns the eyes; the 3D
-	/// viewer's character turns them toward its own eyeTargetTrans.
+	/// Keeps the object the character's eyes are to follow; nothing here turns the eyes.
 	/// </summary>
 	public void SetEyeTarget(GameObject target)
 	{

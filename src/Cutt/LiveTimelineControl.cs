@@ -15,8 +15,7 @@ namespace Cutt
 		private bool _isInitialized = false;
 
 		/// <summary>
-		/// Marks the timeline as set up, and no more: its tracks are the prefab's, played by the
-		/// engine, and nothing reads the mark.
+		/// Marks the timeline as set up and does nothing more; nothing reads the mark.
 		/// </summary>
 		public void Initialize()
 		{
