@@ -22,6 +22,8 @@ namespace Stage
 
 		[SerializeField] private AtaponRewardPopupManager _popupManager;
 		[SerializeField] private WrapScrollManager _wrapScrollManager;
+		/// <summary>The tabs that switch the list, one a list type in eRewardListType order.</summary>
+		[SerializeField] private UIToggle[] _listTabs;
 
 		private eRewardListType _listType = eRewardListType.PointReward;
 		private int _eventPoint;
@@ -78,6 +80,12 @@ namespace Stage
 			_popupManager.CreatePopupIdleInfo();
 			_popupManager.CreatePopupRoomItemInfo();
 			_wrapScrollManager.CreateList(GetListCount(), new WrapScrollManager.InitPlate(this.InitPlate), new WrapScrollManager.PlateSetData(this.SetPlateData));
+			for (int i = 0; i < _listTabs.Length; i++)
+			{
+				EventDelegate onChange = new EventDelegate(this, "OnChangeListTab");
+				onChange.parameters[0].value = i;
+				_listTabs[i].onChange.Add(onChange);
+			}
 			base.FinishLoad();
 		}
 
@@ -116,6 +124,17 @@ namespace Stage
 				return;
 			}
 			OnClickBackButton();
+		}
+
+		/// <summary>
+		/// A list tab turned on shows its list; the tab turned off by it does nothing.
+		/// </summary>
+		private void OnChangeListTab(int listType)
+		{
+			if (UIToggle.current.value)
+			{
+				ChangeListType(listType);
+			}
 		}
 
 		/// <summary>

@@ -4,8 +4,9 @@ using System.Collections.Generic;
 namespace Stage
 {
 	/// <summary>
-	/// イベント交換所. Lists the exchange lineup of the open event; a card or room item reward
-	/// opens its detail when its icon is pressed.
+	/// イベント交換所. Lists the exchange lineup of the event whose top screen opened it; a card or
+	/// room item reward opens its detail when its icon is pressed, and a row's exchange button
+	/// exchanges the count chosen on it.
 	/// </summary>
 	public class EventTradeList : ViewBase
 	{
@@ -15,9 +16,16 @@ namespace Stage
 
 		[SerializeField] private EventTradePopupManager _popupManager;
 		[SerializeField] private WrapScrollManager _wrapScrollManager;
+		/// <summary>The count list popup (MemberPopupListDialog) that the count text box opens.</summary>
+		[SerializeField] private GameObject _prefabCountPopup;
 
 		private WorkEventData.EventType _eventType;
 		private List<MasterEventExchangeData.EventExchangeData> _exchangeList = new List<MasterEventExchangeData.EventExchangeData>();
+
+		/// <summary>
+		/// The count chosen on each row of the lineup, so a row keeps it while the list scrolls.
+		/// </summary>
+		private int[] _exchangeCountList = new int[0];
 
 		/// <summary>
 		/// Textures are cached by path, so each one is loaded only once per view.
@@ -30,18 +38,20 @@ namespace Stage
 		private List<int> _idleDetailList = new List<int>();
 
 		/// <summary>
-		/// The lineup is that of the first open event.
+		/// The lineup is that of the event the top screen set in TempData.eventExchangeData.
 		/// </summary>
 		private void Start()
 		{
 			MasterEventExchangeData masterExchange = SingletonMonoBehaviour<MasterDataManager>.instance.masterEventExchangeData;
-			List<WorkEventData.OpenEventInfo> openEventList = SingletonMonoBehaviour<WorkDataManager>.instance.eventData.GetOpenEventList();
-			if (openEventList.Count > 0)
+			int eventId = SingletonMonoBehaviour<TempData>.instance.eventExchangeData.eventId;
+			WorkEventData.OpenEventInfo eventInfo = SingletonMonoBehaviour<WorkDataManager>.instance.eventData.GetEventInfo(eventId);
+			if (eventInfo != null)
 			{
-				_eventType = (WorkEventData.EventType)openEventList[0].eventType;
-				masterExchange.SetEventList((int)openEventList[0].eventId);
-				_exchangeList = new List<MasterEventExchangeData.EventExchangeData>(masterExchange.eventIdList);
+				_eventType = (WorkEventData.EventType)eventInfo.eventType;
 			}
+			masterExchange.SetEventList(eventId);
+			_exchangeList = new List<MasterEventExchangeData.EventExchangeData>(masterExchange.eventIdList);
+			_exchangeCountList = new int[_exchangeList.Count];
 
 			SceneManager sceneManager = SingletonMonoBehaviour<SceneManager>.instance;
 			sceneManager.AddLoadResource("atlas_eventcommon.unity3d");
@@ -104,12 +114,54 @@ namespace Stage
 
 		private void InitPlate(GameObject plate)
 		{
-			plate.GetComponent<EventTradePlate>().Init(this, _eventType);
+			EventTradePlate tradePlate = plate.GetComponent<EventTradePlate>();
+			tradePlate.Init(this, _eventType);
+			tradePlate.CallbackTradeItemScript = OnTradeItem;
+			tradePlate.CallbackPlusMinusScript = OnChangeCount;
+			tradePlate.CallbackClickTextBox = OnClickCountTextBox;
 		}
 
 		private void SetPlateData(GameObject obj, int index)
 		{
-			obj.GetComponent<EventTradePlate>().SetDataTradeData(index, _exchangeList[index], 0, 0);
+			obj.GetComponent<EventTradePlate>().SetDataTradeData(index, _exchangeList[index], 0, _exchangeCountList[index]);
+		}
+
+		/// <summary>
+		/// The plus and minus buttons and the count popup of a row: its chosen count is kept.
+		/// </summary>
+		private void OnChangeCount(int index, int count)
+		{
+			_exchangeCountList[index] = count;
+		}
+
+		/// <summary>
+		/// The count text box of a row: a list of the counts from 0 up to what can be exchanged
+		/// opens, and the chosen one goes to the row.
+		/// </summary>
+		private void OnClickCountTextBox(int index, int num, EventTradePlate tradePlate)
+		{
+			GameObject popupObj = Instantiate(_prefabCountPopup) as GameObject;
+			popupObj.transform.parent = transform.parent;
+			popupObj.transform.localScale = Vector3.one;
+			popupObj.transform.localPosition = Vector3.zero;
+			popupObj.GetComponent<MemberPopupListDialog>().Init(num, tradePlate.CallbackSelectedNum, null);
+		}
+
+		/// <summary>
+		/// The exchange button of a row: num of the lineup entry at index are exchanged for their
+		/// cost, at the discounted price while the discount holds. The reply sets the holdings and
+		/// the exchange count; the row's count goes back to 0 and the list is shown again.
+		/// </summary>
+		private void OnTradeItem(int index, int num, bool discountFlag)
+		{
+			MasterEventExchangeData.EventExchangeData exchangeData = _exchangeList[index];
+			int costValue = discountFlag ? (int)exchangeData.discountCostValue : (int)exchangeData.costValue;
+			CaravanExchangeTask task = new CaravanExchangeTask();
+			task.SetParameter((int)exchangeData.costId, (int)exchangeData.costType, costValue * num, (int)exchangeData.groupId, num);
+			StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, delegate {
+				_exchangeCountList[index] = 0;
+				_wrapScrollManager.ResetPlatePosition();
+			}));
 		}
 
 		public Texture2D GetTexture(string path)

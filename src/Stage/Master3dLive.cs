@@ -5,8 +5,8 @@ using CodeStage.AntiCheat.ObscuredTypes;
 namespace Stage
 {
     /// <summary>
-    /// 3D live settings (3d_live_data CSV): one row a live, with its cutt and, for direct boot, the
-    /// song to load. The first row of the CSV names the columns; rows are read by those names.
+    /// 3D live settings (3d_live_data CSV): one row a live (Live3dData), with its cutt and, for
+    /// direct boot, the song to load. The first row of the CSV names the columns.
     /// </summary>
     public class Master3dLive
     {
@@ -28,34 +28,11 @@ namespace Stage
             public ObscuredInt debug_music_data_id { get { return _debugMusicDataId; } }
         }
 
-        private List<Live3dData> _infos = new List<Live3dData>();
-
+        /// <summary>
+        /// Nothing reads the rows of the table, so none are kept.
+        /// </summary>
         public Master3dLive(ArrayList list)
         {
-            if (list == null || list.Count == 0)
-            {
-                return;
-            }
-            ArrayList header = (ArrayList)list[0];
-            int idColumn = header.IndexOf("id");
-            int cuttColumn = header.IndexOf("cutt");
-            int musicColumn = header.IndexOf("debug_music_data_id");
-            for (int i = 1; i < list.Count; ++i)
-            {
-                ArrayList row = (ArrayList)list[i];
-                int id;
-                if (idColumn < 0 || idColumn >= row.Count || !int.TryParse((string)row[idColumn], out id))
-                {
-                    continue;
-                }
-                int musicId = 0;
-                if (musicColumn >= 0 && musicColumn < row.Count)
-                {
-                    int.TryParse((string)row[musicColumn], out musicId);
-                }
-                string cutt = (cuttColumn >= 0 && cuttColumn < row.Count) ? (string)row[cuttColumn] : string.Empty;
-                _infos.Add(new Live3dData(id, cutt, musicId));
-            }
         }
     }
 }

@@ -147,7 +147,6 @@ namespace Stage
                 int column_circle_type = query.GetInt(6);
                 int column_live_bg = query.GetInt(7);
                 int column_cyalume = query.GetInt(8);
-                int column_chara_all_flag = query.GetInt(9);
                 string column_chara_id = query.GetText(10);
                 int column_type = query.GetInt(11);
                 int column_sp_type = query.GetInt(12);
@@ -159,7 +158,7 @@ namespace Stage
                 int column_event_type = query.GetInt(18);
                 int column_difficulty_5 = query.GetInt(19);
                 int column_member_number = query.GetInt(20);
-                record = new LiveData(id, column_music_data_id, column_sort, column_difficulty_1, column_difficulty_2, column_difficulty_3, column_difficulty_4, column_circle_type, column_live_bg, column_cyalume, column_chara_all_flag, column_chara_id, column_type, column_sp_type, column_jacket_id, column_prp_flag, column_release_type, column_start_date, column_end_date, column_event_type, column_difficulty_5, column_member_number);
+                record = new LiveData(id, column_music_data_id, column_sort, column_difficulty_1, column_difficulty_2, column_difficulty_3, column_difficulty_4, column_circle_type, column_live_bg, column_cyalume, column_chara_id, column_type, column_sp_type, column_jacket_id, column_prp_flag, column_release_type, column_start_date, column_end_date, column_event_type, column_difficulty_5, column_member_number);
             }
             query.Reset();
             return record;
@@ -181,7 +180,6 @@ namespace Stage
                     int column_circle_type = query.GetInt(7);
                     int column_live_bg = query.GetInt(8);
                     int column_cyalume = query.GetInt(9);
-                    int column_chara_all_flag = query.GetInt(10);
                     string column_chara_id = query.GetText(11);
                     int column_type = query.GetInt(12);
                     int column_sp_type = query.GetInt(13);
@@ -195,7 +193,7 @@ namespace Stage
                     int column_member_number = query.GetInt(21);
                     if (!_lazyPrimaryKeyDictionary.ContainsKey(column_id))
                     {
-                        _lazyPrimaryKeyDictionary.Add(column_id, new LiveData(column_id, column_music_data_id, column_sort, column_difficulty_1, column_difficulty_2, column_difficulty_3, column_difficulty_4, column_circle_type, column_live_bg, column_cyalume, column_chara_all_flag, column_chara_id, column_type, column_sp_type, column_jacket_id, column_prp_flag, column_release_type, column_start_date, column_end_date, column_event_type, column_difficulty_5, column_member_number));
+                        _lazyPrimaryKeyDictionary.Add(column_id, new LiveData(column_id, column_music_data_id, column_sort, column_difficulty_1, column_difficulty_2, column_difficulty_3, column_difficulty_4, column_circle_type, column_live_bg, column_cyalume, column_chara_id, column_type, column_sp_type, column_jacket_id, column_prp_flag, column_release_type, column_start_date, column_end_date, column_event_type, column_difficulty_5, column_member_number));
                     }
                 }
             }
@@ -259,7 +257,6 @@ namespace Stage
             protected ObscuredInt _circleType;
             protected ObscuredInt _liveBg;
             protected ObscuredInt _cyalume;
-            protected ObscuredInt _charaAllFlag;
             protected ObscuredInt[] _charaId;
             protected ObscuredInt _type;
             protected ObscuredInt _spType;
@@ -284,7 +281,6 @@ namespace Stage
                 _circleType = int.Parse(record[7]);
                 _liveBg = int.Parse(record[8]);
                 _cyalume = int.Parse(record[9]);
-                _charaAllFlag = int.Parse(record[10]);
                 _charaId = _ParseIds(record[11]);
                 _type = int.Parse(record[12]);
                 _spType = int.Parse(record[13]);
@@ -298,7 +294,7 @@ namespace Stage
                 _memberNumber = int.Parse(record[21]);
             }
 
-            public LiveData(int id = 0, int musicDataId = 0, int sort = 0, int difficulty1 = 0, int difficulty2 = 0, int difficulty3 = 0, int difficulty4 = 0, int circleType = 0, int liveBg = 0, int cyalume = 0, int charaAllFlag = 0, string charaId = "", int type = 0, int spType = 0, int jacketId = 0, int prpFlag = 0, int releaseType = 0, string startDate = "", string endDate = "", int eventType = 0, int difficulty5 = 0, int memberNumber = 0)
+            public LiveData(int id = 0, int musicDataId = 0, int sort = 0, int difficulty1 = 0, int difficulty2 = 0, int difficulty3 = 0, int difficulty4 = 0, int circleType = 0, int liveBg = 0, int cyalume = 0, string charaId = "", int type = 0, int spType = 0, int jacketId = 0, int prpFlag = 0, int releaseType = 0, string startDate = "", string endDate = "", int eventType = 0, int difficulty5 = 0, int memberNumber = 0)
             {
                 _id = id;
                 _musicDataId = musicDataId;
@@ -310,7 +306,6 @@ namespace Stage
                 _circleType = circleType;
                 _liveBg = liveBg;
                 _cyalume = cyalume;
-                _charaAllFlag = charaAllFlag;
                 _charaId = _ParseIds(charaId);
                 _type = type;
                 _spType = spType;
@@ -327,14 +322,9 @@ namespace Stage
             public ObscuredInt id { get { return _id; } }
             public ObscuredInt musicDataId { get { return _musicDataId; } }
             public ObscuredInt sort { get { return _sort; } }
-            public ObscuredInt difficulty1 { get { return _difficulty1; } }
-            public ObscuredInt difficulty2 { get { return _difficulty2; } }
-            public ObscuredInt difficulty3 { get { return _difficulty3; } }
-            public ObscuredInt difficulty4 { get { return _difficulty4; } }
             public ObscuredInt circleType { get { return _circleType; } }
             public ObscuredInt liveBg { get { return _liveBg; } }
             public ObscuredInt cyalume { get { return _cyalume; } }
-            public ObscuredInt charaAllFlag { get { return _charaAllFlag; } }
             public ObscuredInt[] charaId { get { return _charaId; } }
             public ObscuredInt type { get { return _type; } }
             public ObscuredInt spType { get { return _spType; } }

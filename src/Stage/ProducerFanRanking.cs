@@ -253,12 +253,12 @@ namespace Stage
             // 自分の順位をもとにロードすべきページを計算
             int myRank = 0;
             if(_producerRankingType == eProducerRankingType.NowSeasonRanking){
-                myRank = (int)prodRankingTempData.myNowFanRank;
+                myRank = GetMyRank();
                 _toggleLeftTab.value = true;
                 _noRankLabel.text = masterString.GetText(MasterString.eCategory.ProducerRankCommon, INDEX_TXT_NO_DATA);
                 _noRankLabel.gameObject.SetActive(true);
             }else{
-                myRank = (int)prodRankingTempData.myPreFanRank;
+                myRank = GetMyRank();
                 _noRankLabel.text = masterString.GetText(MasterString.eCategory.ProducerRankCommon, INDEX_TXT_DATA_COLLECTING);
                 _noRankLabel.gameObject.SetActive(true);
                 _toggleRightTab.value = true; 
@@ -319,8 +319,7 @@ namespace Stage
             _isLoading = true;
             _addCardIdList.Clear(); 
 
-            ProducerRankRankingTask task = new ProducerRankRankingTask(this);
-            task.SetParameter((int)_producerRankingType, page, resetDictionary);
+            Cute.NetworkTask task = CreateRankingTask(page, resetDictionary);
 
             // 一番初めにロードした時には初期位置に設定する
             if( resetDictionary )
@@ -337,25 +336,48 @@ namespace Stage
             }
 
             // ランキング表示制御
-            TempData.ProducerFanRankingTempData tempData = SingletonMonoBehaviour<TempData>.instance.producerFanRankingTemp;
             MasterString masterString = SingletonMonoBehaviour<MasterDataManager>.instance.masterString;
             // Current-season empty results show the "no data" text. Previous-season empty results
             // show the "collecting" text instead.
             if(_producerRankingType == eProducerRankingType.NowSeasonRanking){
-                if(0 == tempData._rankingDictionary.Count){
+                if(0 == GetRankingCount()){
                     _noRankLabel.text = masterString.GetText(MasterString.eCategory.ProducerRankCommon, INDEX_TXT_NO_DATA);
                     _noRankLabel.gameObject.SetActive(true);
                 }else{
                     _noRankLabel.gameObject.SetActive(false);
                 }
             }else{            
-                if(0 == tempData._rankingDictionary.Count){
+                if(0 == GetRankingCount()){
                     _noRankLabel.text = masterString.GetText(MasterString.eCategory.ProducerRankCommon, INDEX_TXT_DATA_COLLECTING);
                     _noRankLabel.gameObject.SetActive(true);
                 }else{
                     _noRankLabel.gameObject.SetActive(false);
                 }
             }
+        }
+
+        /// <summary>
+        /// The request for one page of the ranking; the tour's ranking sends its own.
+        /// </summary>
+        protected virtual Cute.NetworkTask CreateRankingTask(int page, bool resetDictionary)
+        {
+            ProducerRankRankingTask task = new ProducerRankRankingTask(this);
+            task.SetParameter((int)_producerRankingType, page, resetDictionary);
+            return task;
+        }
+
+        /// <summary>
+        /// The count of ranks loaded, and the player's own rank in the shown ranking (0 unranked).
+        /// </summary>
+        protected virtual int GetRankingCount()
+        {
+            return SingletonMonoBehaviour<TempData>.instance.producerFanRankingTemp._rankingDictionary.Count;
+        }
+
+        protected virtual int GetMyRank()
+        {
+            TempData.ProducerFanRankingTempData tempData = SingletonMonoBehaviour<TempData>.instance.producerFanRankingTemp;
+            return _producerRankingType == eProducerRankingType.NowSeasonRanking ? (int)tempData.myNowFanRank : (int)tempData.myPreFanRank;
         }
 
         // 取得時にエラーが発生したらここが呼ばれます
@@ -516,22 +538,21 @@ namespace Stage
         // スクロールビューを再生成
         public virtual void ResetScrollView(bool isResetPos = true, System.Action callback = null)
         {
-            Dictionary<int, TempData.ProducerFanRankingTempData.RankingInfo> rankingDictionary
-                = SingletonMonoBehaviour<TempData>.instance.producerFanRankingTemp._rankingDictionary;
+            int rankingCount = GetRankingCount();
 
-            _wrapScrollManager.RecreateScrollView(rankingDictionary.Count, isResetPos, callback, false);
+            _wrapScrollManager.RecreateScrollView(rankingCount, isResetPos, callback, false);
 
             // ランキング表示制御
             MasterString masterString = SingletonMonoBehaviour<MasterDataManager>.instance.masterString;
             if(_producerRankingType == eProducerRankingType.NowSeasonRanking){
-                if(0 == rankingDictionary.Count){
+                if(0 == rankingCount){
                     _noRankLabel.text = masterString.GetText(MasterString.eCategory.ProducerRankCommon, INDEX_TXT_NO_DATA);
                     _noRankLabel.gameObject.SetActive(true);
                 }else{
                     _noRankLabel.gameObject.SetActive(false);
                 }
             }else{            
-                if(0 == rankingDictionary.Count){
+                if(0 == rankingCount){
                     _noRankLabel.text = masterString.GetText(MasterString.eCategory.ProducerRankCommon, INDEX_TXT_DATA_COLLECTING);
                     _noRankLabel.gameObject.SetActive(true);
                 }else{
@@ -565,9 +586,6 @@ namespace Stage
                 _isStartCoroutine = true;
                 StartCoroutine("WaitOneFrame");
             }
-
-            Dictionary<int, TempData.ProducerFanRankingTempData.RankingInfo> rankingDictionary
-                = SingletonMonoBehaviour<TempData>.instance.producerFanRankingTemp._rankingDictionary;
 
             // リクエストするページ数を更新
             // レスポンスが返ってきたら、Dicからデータを取り出せる
@@ -607,6 +625,17 @@ namespace Stage
                 SetCallbackAfterDataLoad(_wrapScrollManager.GetScrollView().DisableSpring);
                 StartCoroutine(this.LoadRankingData( page ));           
             }
+
+            SetPlateRankingData(obj, showRank);
+        }
+
+        /// <summary>
+        /// Sets the plate to the loaded entry of the given rank, if there is one.
+        /// </summary>
+        protected virtual void SetPlateRankingData(UnityEngine.GameObject obj, int showRank)
+        {
+            Dictionary<int, TempData.ProducerFanRankingTempData.RankingInfo> rankingDictionary
+                = SingletonMonoBehaviour<TempData>.instance.producerFanRankingTemp._rankingDictionary;
 
             // プレートにセットするデータがあったら設定
             if (rankingDictionary.ContainsKey(showRank))
@@ -738,18 +767,8 @@ namespace Stage
         //　自分のランキングに移動します
         protected virtual void MoveMyRank()
         {  
-            int myRank;
-            TempData.ProducerFanRankingTempData tempData = SingletonMonoBehaviour<TempData>.instance.producerFanRankingTemp;
-
             // 自分の順位を計算
-            if (_producerRankingType == eProducerRankingType.NowSeasonRanking)
-            {
-                myRank = (int)tempData.myNowFanRank;
-            }
-            else
-            {
-                myRank = (int)tempData.myPreFanRank;
-            }
+            int myRank = GetMyRank();
 
             // An unranked player (rank 0) gets the first range button selected: GetPageByRank(1)
             // is 1, the index of that button.
@@ -868,15 +887,7 @@ namespace Stage
                 rankArray.rankMax = RANKING_BUTTON_DEFAULT_MAX_VALUE;
             }
 
-            int currentRank = 0;        
-            if (_producerRankingType == eProducerRankingType.NowSeasonRanking)
-            {
-                currentRank = (int)tempData.myNowFanRank;
-            }
-            else
-            {
-                currentRank = (int)tempData.myPreFanRank;
-            }
+            int currentRank = GetMyRank();
             
             Dictionary<int, int> rankingDictionary = new Dictionary<int, int>(); // キーが最小値、値が最大値 
 
@@ -1030,16 +1041,7 @@ namespace Stage
             // 自分の順位
             else
             {
-                TempData.ProducerFanRankingTempData tempData = SingletonMonoBehaviour<TempData>.instance.producerFanRankingTemp;
-                int myRank;
-                if (_producerRankingType == eProducerRankingType.NowSeasonRanking)
-                {
-                    myRank = (int)tempData.myNowFanRank;
-                }
-                else
-                {
-                    myRank = (int)tempData.myPreFanRank;
-                }
+                int myRank = GetMyRank();
                 
                 // ロード前に
                 nowMin = MIN_RANKING_NUM;

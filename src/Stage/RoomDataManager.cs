@@ -40,7 +40,6 @@ namespace Stage {
 			ChangeAfter,			// 遷移してから処理した
 
 			Max = 3,
-			None,
 		}
 
 		/// <summary>

@@ -336,8 +336,6 @@ namespace Stage
 			/// Count of real directions (2), for sizing arrays and loops.
 			/// </summary>
 			Max,
-			RIGHT = Right,
-			LEFT = Left,
 			TYPE_00 = Right,
 		}
 

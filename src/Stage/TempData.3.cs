@@ -198,8 +198,6 @@ namespace Stage
                 commu_musicvideo,
                 tour,
                 debugLive,
-                medley_3,
-                medley_4,
                 Daikoku,
             }
 

@@ -1,0 +1,161 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using Cute;
+using Stage;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Events and missions through the loopback server: the missions a live end clears wait in
+    // WorkMissionData.rewardList for the cleared notice, and the caravan exchange's row button
+    // sends the exchange of its chosen count, whose reply sets the holdings.
+    [Collection("Engine")]
+    public class EventTests
+    {
+        private static WorkDataManager AddWork(params string[] fields)
+        {
+            WorkDataManager work = new GameObject("WorkDataManager").AddComponent<WorkDataManager>();
+            foreach (string field in fields)
+            {
+                FieldInfo info = typeof(WorkDataManager).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
+                info.SetValue(work, Activator.CreateInstance(info.FieldType));
+            }
+            return work;
+        }
+
+        [Fact]
+        public void MissionsClearedByALiveEndWaitForTheClearedNotice()
+        {
+            Loopback.SetUpScene();
+            WorkMissionData missions = AddWork("_missionData").missionData;
+            string reply = "{\"cleared_missions\":[" +
+                "{\"mission_type\":1,\"mission_id\":101,\"reward_type\":5,\"reward_id\":2001,\"reward_num\":3}," +
+                "{\"mission_type\":3,\"mission_id\":305,\"reward_type\":1,\"reward_id\":0,\"reward_num\":500}]}";
+            using (Loopback server = new Loopback(r => Loopback.Reply(1, reply)))
+            {
+                // The live end sent again for a play the server has not taken yet.
+                TempData.instance.liveTemp._liveErrorApiState = LiveDefine.eLiveErrorApiState.End;
+                LiveEndTask task = new LiveEndTask();
+                task.SetParameter();
+                Assert.Equal(NetworkTask.ResultCode.SUCCESS, Loopback.Send(task).success);
+                Assert.Equal("/live/end", server.requests[0].path);
+
+                Assert.True(TempData.instance.missionTempData.isMissionClear);
+                Assert.Equal(new[] { 101, 305 }, missions.rewardList.ConvertAll(m => (int)m.missionId).ToArray());
+                Assert.Equal(new[] { 1, 3 }, missions.rewardList.ConvertAll(m => (int)m.missionType).ToArray());
+                Assert.Equal(500, (int)missions.rewardList[1].rewardNum);
+
+                // Once a screen has shown the notice, the next clears replace the shown ones.
+                TempData.instance.missionTempData.isMissionClear = false;
+                TempData.instance.liveTemp._liveErrorApiState = LiveDefine.eLiveErrorApiState.End;
+                task = new LiveEndTask();
+                task.SetParameter();
+                Loopback.Send(task);
+                Assert.Equal(2, missions.rewardList.Count);
+                Assert.True(TempData.instance.missionTempData.isMissionClear);
+            }
+        }
+
+        // Gives each serialized object field still empty an object of its own under the holder,
+        // as the view prefab holds it: a bare object, or one with the field's component.
+        private static void Fill(Component holder)
+        {
+            for (Type t = holder.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                {
+                    bool serialized = field.IsPublic || field.GetCustomAttribute<SerializeField>() != null;
+                    bool isObject = field.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(field.FieldType);
+                    if (!serialized || !isObject || field.GetValue(holder) != null) continue;
+                    GameObject child = new GameObject(field.Name);
+                    child.transform.SetParent(holder.transform);
+                    if (field.FieldType == typeof(GameObject)) field.SetValue(holder, child);
+                    else field.SetValue(holder, child.AddComponent(field.FieldType));
+                }
+            }
+        }
+
+        private static T Prefab<T>(string name, params Type[] with) where T : Component
+        {
+            GameObject prefab = new GameObject(name);
+            foreach (Type type in with) prefab.AddComponent(type);
+            T component = prefab.AddComponent<T>();
+            Fill(component);
+            return component;
+        }
+
+        private static ArrayList Rows(params string[] rows)
+        {
+            ArrayList list = new ArrayList();
+            foreach (string row in rows) list.Add(new ArrayList(row.Split(',')));
+            return list;
+        }
+
+        [Fact]
+        public void TheRowExchangeButtonSendsTheCaravanExchangeOfItsChosenCount()
+        {
+            Loopback.SetUpScene();
+            MasterDataManager master = MasterDataManager.instance;
+            // Exchange rows: id, type, event, group, limit, cost type, cost id, cost, discount count,
+            // discount cost, reward type, reward id, reward value. The caravan shown is event 7001.
+            typeof(MasterDataManager).GetProperty("masterEventExchangeData").SetValue(master, new MasterEventExchangeData(Rows(
+                "11,2,7001,501,5,2,3101,10,0,0,5,2001,1", "12,2,7002,502,0,2,3101,10,0,0,5,2001,1")));
+            typeof(MasterDataManager).GetProperty("masterItemData").SetValue(master, new MasterItemData(Rows("2001,1,Ticket,,,0,0,0,0,0,0,0,,0")));
+            int common = (int)MasterString.eCategory.EventCommon, atapon = (int)MasterString.eCategory.EventAtapon;
+            typeof(MasterDataManager).GetProperty("masterString").SetValue(master, new MasterString(Rows(
+                common + ",4,{0}", common + ",8,{0} left", common + ",10,Exchange", atapon + ",71,{0} x{1}{2}")));
+            WorkDataManager work = AddWork("_eventData", "_itemData", "_exchangeUserData", "_presentData");
+            work.itemData.Set(3101, 35);
+            new GameObject("ResourcesManager").AddComponent<ResourcesManager>();
+            Loopback.SetField(Stage.SceneManager.instance, "_loadingPlate", new GameObject("Loading").AddComponent<Loading>());
+            TempData.instance.eventExchangeData.eventId = 7001;     // as the caravan top sets it
+
+            // The view as its prefab holds it: the list with one row plate, and its popups.
+            EventTradeList list = new GameObject("EventTradeListPanel").AddComponent<EventTradeList>();
+            Fill(list);
+            EventTradePlate plate = Prefab<EventTradePlate>("Plate");
+            CardIcon cardIcon = Prefab<CardIcon>("CardIcon", typeof(UITexture), typeof(BoxCollider));
+            cardIcon.transform.Find("_cardFrame").gameObject.AddComponent<UISprite>();
+            Loopback.SetField(plate, "_prefabCardIcon", cardIcon.gameObject);
+            plate.transform.Find("_textBox").gameObject.AddComponent<TradeTextBox>();
+            WrapScrollManager scroll = list.GetComponentInChildren<WrapScrollManager>();
+            Fill(scroll);
+            Loopback.SetField(scroll, "_prefabPlate", plate.gameObject);
+            Fill(scroll.GetComponentInChildren<WrapScrollBar>());
+            UIScrollBar bar = scroll.GetComponentInChildren<UIScrollBar>();
+            bar.foregroundWidget = bar.gameObject.AddComponent<UISprite>();
+            EventTradePopupManager popups = list.GetComponentInChildren<EventTradePopupManager>();
+            Fill(popups);
+            Popup frame = Prefab<Popup>("NoTitlePopup");
+            Loopback.SetField(frame, "_buttons", new[] { Prefab<StageButton2D>("Button").gameObject });
+            Loopback.SetField(popups, "_prefabNoTitlePopup", frame.gameObject);
+            Loopback.SetField(popups, "_prefabPopupRoomItemInfo", Prefab<RoomPopupInfo>("RoomItemInfo").gameObject);
+            MemberPopupIdolDetail idolDetail = Prefab<MemberPopupIdolDetail>("IdolInfo");
+            Loopback.SetField(idolDetail, "_cardIcon", cardIcon.gameObject);
+            Loopback.SetField(popups, "_prefabPopupIdleInfo", idolDetail.gameObject);
+
+            using (Loopback server = new Loopback(r => Loopback.Reply(1, "{\"cost_id\":3101,\"cost_num\":15,\"present_count\":1}")))
+            {
+                Engine.Frame();             // Start: the lineup of event 7001
+                list.FinishLoad();          // the load done: the rows are made
+                EventTradePlate row = scroll.GetComponentInChildren<EventTradePlate>();
+                row.OnPlusButton();
+                row.OnPlusButton();
+                scroll.ResetPlatePosition();    // the rows set again, as a scroll does: the count stays
+                row.OnPushExchange();
+                Loopback.RunUntil(() => work.exchangeUserData.dictionary.ContainsKey(501), "no exchange reply");
+
+                Loopback.Request request = server.requests[0];
+                Assert.Equal("/caravan/exchange", request.path);
+                Assert.Equal(501, (int)request.body["group_id"]);
+                Assert.Equal(2, (int)request.body["exchange_num"]);
+                Assert.Equal(20, (int)request.body["cost_num"]);
+                Assert.Equal(15, (int)work.itemData.dictionary[3101].num);
+                Assert.Equal(2, (int)work.exchangeUserData.dictionary[501].changeCount);
+                Assert.Equal(1, (int)work.presentData.presentNumber);
+            }
+        }
+    }
+}
