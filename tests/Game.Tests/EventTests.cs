@@ -157,5 +157,39 @@ namespace Game.Tests
                 Assert.Equal(1, (int)work.presentData.presentNumber);
             }
         }
+
+        [Fact]
+        public void TheTourRankingLoadsAndCountsTheTourRanking()
+        {
+            Loopback.SetUpScene();
+            typeof(MasterDataManager).GetProperty("masterString").SetValue(MasterDataManager.instance, new MasterString(new ArrayList()));
+            AddWork("_tourUserData");
+            Loopback.SetField(Stage.SceneManager.instance, "_loadingPlate", new GameObject("Loading").AddComponent<Loading>());
+            // The producer ranking holds a rank; the tour's own ranking is empty.
+            TempData.instance.producerFanRankingTemp._rankingDictionary.Add(1, new TempData.ProducerFanRankingTempData.RankingInfo());
+
+            // The view as its prefab holds it.
+            TourRanking ranking = new GameObject("TourRankingPanel").AddComponent<TourRanking>();
+            Fill(ranking);
+            WrapScrollManager scroll = ranking.GetComponentInChildren<WrapScrollManager>();
+            Fill(scroll);
+            Fill(scroll.GetComponentInChildren<WrapScrollBar>());
+            UIScrollBar bar = scroll.GetComponentInChildren<UIScrollBar>();
+            bar.foregroundWidget = bar.gameObject.AddComponent<UISprite>();
+
+            using (Loopback server = new Loopback(r => Loopback.Reply(1, "{\"ranking_list\":[],\"user_data\":false}")))
+            {
+                Engine.Frame();             // Start: the first page of this season's ranking
+                Loopback.RunUntil(() => ranking.nowDicKeyMax == 0, "no ranking reply");     // the reply clears the loaded range
+                Engine.Frame();
+
+                Loopback.Request request = server.requests[0];
+                Assert.Equal("/tour/ranking", request.path);
+                Assert.Equal(1, (int)request.body["page"]);
+                Assert.Equal((int)ProducerFanRanking.eProducerRankingType.NowSeasonRanking, (int)request.body["ranking_type"]);
+                UILabel noRank = (UILabel)typeof(ProducerFanRanking).GetField("_noRankLabel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ranking);
+                Assert.True(noRank.gameObject.activeSelf);
+            }
+        }
     }
 }
