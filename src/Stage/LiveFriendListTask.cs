@@ -124,7 +124,7 @@ namespace Stage {
 				return;
 			}
 			
-			// Potential data is looked up by the same phase as the chosen card.
+			// Potential data is that of the chosen card's idol.
 			NetworkUtil.SetPotentialWorkCardData(data, info.cardData, notePhase);
 			
 			info.cardData.exp = notePhaseJson["exp"].ToInt();

@@ -367,13 +367,16 @@ namespace Stage
         }
 
         /// <summary>
-        /// The count of ranks loaded, and the player's own rank in the shown ranking (0 unranked).
+        /// The count of ranks loaded.
         /// </summary>
         protected virtual int GetRankingCount()
         {
             return SingletonMonoBehaviour<TempData>.instance.producerFanRankingTemp._rankingDictionary.Count;
         }
 
+        /// <summary>
+        /// The player's own rank in the shown ranking (0 unranked).
+        /// </summary>
         protected virtual int GetMyRank()
         {
             TempData.ProducerFanRankingTempData tempData = SingletonMonoBehaviour<TempData>.instance.producerFanRankingTemp;

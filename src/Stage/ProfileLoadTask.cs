@@ -73,8 +73,8 @@ namespace Stage
                 // SetPotentialWorkCardData fills it in.
                 temp.cardData.SetCardId				( user_info["leader_card_info"]["card_id"].ToInt() );
 
-                // Potentials are read from the whole friend_info, keyed by slot; the leader uses
-                // attribute.eAttribute.Leader.
+                // Potentials are read from the whole friend_info, the entry of the card's idol; the
+                // leader's slot is attribute.eAttribute.Leader.
                 NetworkUtil.SetPotentialWorkCardData(user_info, temp.cardData, (int)attribute.eAttribute.Leader);
 
                 temp.cardData.step				= user_info["leader_card_info"]["step"].ToInt();
