@@ -94,5 +94,29 @@ namespace Game.Tests
             Assert.Equal(3, (int)work.itemData.dictionary[12].num);
             Assert.Equal(45, work.userData.userData.GetStamina());
         }
+
+        [Fact]
+        public void DressPaidOnlyWithBoughtJewelsSendsThatBalanceAndIsOwnedAfter()
+        {
+            WorkDataManager work = SetUp();
+            Loopback.SetField(work, "_dressData", new WorkDressData());
+            // Exchange rows: id, view (3 dress), tab, order, limit type and count, cost type (3 bought
+            // jewels), cost id and value, discount count and value, get type, id and value, period.
+            WorkData.SetMaster("masterExchangeShopItem", new MasterExchangeShopItem(new ArrayList {
+                new ArrayList { "900", "3", "1", "1", "0", "0", "3", "0", "30", "0", "0", "8", "41", "1", "", "" } }));
+            WorkData.SetMaster("masterDressData", new MasterDressData(new ArrayList { new ArrayList { "41", "stage dress", "" } }));
+            using (Loopback server = new Loopback(r => Loopback.Reply(1, "{\"get_id\":41,\"free_jewel\":30,\"jewel\":0}")))
+            {
+                BuyDressTask task = new BuyDressTask();
+                task.SetParameter(new WorkDressData.DressData(41));
+                Loopback.Send(task);
+                Assert.Equal(900, (int)server.requests[0].body["shop_item_id"]);
+                // Only the bought jewels can pay: their balance is what the server checks.
+                Assert.Equal(20, (int)server.requests[0].body["cost_num"]);
+            }
+            Assert.True(work.dressData.IsOwnDress(41));
+            Assert.Equal(0, (int)work.userData.userData.jewelPurchase);
+            Assert.Equal(30, (int)work.userData.userData.jewelFree);
+        }
     }
 }
