@@ -1,6 +1,8 @@
-// The engine's part at launch: data paths, the first scene, the frame loop and the log.
+// Stand-in for the engine's player at launch: data paths, the first scene, the frame loop and the log.
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using System.Linq;
 using UnityEngine;
 
@@ -21,7 +23,11 @@ namespace Player
             return 0;
         }
 
-        /// <summary>Starts from _Boot and runs frames (a count, or until Application.Quit when negative).</summary>
+        /// <summary>
+        /// Starts from _Boot and runs frames (a count, or until Application.Quit when negative), sixty a second by the
+        /// clock: each frame waits for its time, and is as long as the time that really passed, so that game time keeps
+        /// step with real waits (downloads, sockets). At the end the game is told that the application quits.
+        /// </summary>
         public static int Run(int frames, string dataRoot)
         {
             Engine.Reset();
@@ -29,12 +35,21 @@ namespace Player
             Engine.SceneLoader = Scenes.Load;
             Engine.SceneNames = Scenes.Table.Keys.ToList();
             Engine.LoadScene("_Boot", false);
+            const double frameSeconds = 1.0 / 60.0;
+            var clock = Stopwatch.StartNew();
+            double last = 0.0;
             int ran = 0;
             while ((frames < 0 || ran < frames) && !Engine.QuitRequested)
             {
-                Engine.Frame();
+                double wait = last + frameSeconds - clock.Elapsed.TotalSeconds;
+                if (wait > 0.0) Thread.Sleep(TimeSpan.FromSeconds(wait));
+                double now = clock.Elapsed.TotalSeconds;
+                // A frame that came very late (a pause in the debugger) counts as a quarter second at most.
+                Engine.Frame((float)Math.Min(now - last, 0.25));
+                last = now;
                 ran++;
             }
+            Engine.EndRun();
             return ran;
         }
     }

@@ -1,5 +1,5 @@
-// The engine's scene files are not here: this table holds, for each scene the code loads by name,
-// its root objects and the components on them, as type names created by reflection.
+// Stand-in for the engine's scene files: for each scene the code loads by name, its root objects and the
+// components on them, as type names created by reflection.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

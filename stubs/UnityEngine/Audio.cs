@@ -1,7 +1,7 @@
-// Stand-in for the engine's audio: AudioSource keeps its settings and whether it plays; no sound is made.
+// Stand-in for the engine's audio: AudioSource keeps the settings it is given; Play and Stop do nothing, as no sound is made.
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
+    public enum AudioRolloffMode { Linear }
 
     public sealed class AudioClip : Object { }
 
@@ -11,8 +11,8 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public float maxDistance { get; set; } = 500f;
-        public AudioRolloffMode rolloffMode { get; set; } = AudioRolloffMode.Logarithmic;
+        public float maxDistance { get; set; }
+        public AudioRolloffMode rolloffMode { get; set; }
 
         public void Play() { }
 

@@ -9,40 +9,28 @@ namespace UnityEngine
 {
     public class Component : Object
     {
-        internal GameObject m_gameObject;
+        internal GameObject _gameObject;
 
-        public GameObject gameObject { get { return m_gameObject; } }
-        public Transform transform { get { return m_gameObject.transform; } }
-        public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
-        public override string name { get { return m_gameObject != null ? m_gameObject.name : base.name; } set { if (m_gameObject != null) m_gameObject.name = value; else base.name = value; } }
+        public GameObject gameObject { get { return _gameObject; } }
+        public Transform transform { get { return _gameObject.transform; } }
+        public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
+        public override string name { get { return _gameObject != null ? _gameObject.name : base.name; } set { if (_gameObject != null) _gameObject.name = value; else base.name = value; } }
 
-        public bool CompareTag(string t) { return m_gameObject.CompareTag(t); }
-        public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
-        public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-        public Component[] GetComponents(Type type) { return m_gameObject.GetComponents(type); }
-        public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
-        public Component GetComponentInChildren(Type type) { return m_gameObject.GetComponentInChildren(type); }
-        public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
-        public Component[] GetComponentsInChildren(Type type) { return m_gameObject.GetComponentsInChildren(type); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return m_gameObject.GetComponentsInChildren(type, includeInactive); }
-        public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public Component GetComponentInParent(Type type) { return m_gameObject.GetComponentInParent(type); }
-        public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
+        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
+        public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
+        public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
 
-        internal virtual void ResetForClone(GameObject owner) { m_gameObject = owner; }
+        internal virtual void ResetForClone(GameObject owner) { _gameObject = owner; }
 
         internal override void DestroyNow()
         {
-            if (m_destroyed) return;
-            if (this is Transform && !m_gameObject.m_destroyed) { m_gameObject.DestroyNow(); return; }
+            if (_destroyed) return;
+            if (this is Transform && !_gameObject._destroyed) { _gameObject.DestroyNow(); return; }
             OnDestroying();
-            m_destroyed = true;
-            m_gameObject?.m_components.Remove(this);
+            _destroyed = true;
+            _gameObject?._components.Remove(this);
         }
 
         internal virtual void OnDestroying() { }
@@ -50,68 +38,68 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        private bool m_enabled = true;
-        internal bool m_awoken;
-        internal bool m_enableCalled;
+        private bool _enabled = true;
+        internal bool _awoken;
+        internal bool _enableCalled;
 
         public bool enabled
         {
-            get { return m_enabled; }
+            get { return _enabled; }
             set
             {
-                if (m_enabled == value) return;
-                m_enabled = value;
-                if (!m_awoken || !gameObject.activeInHierarchy) return;
+                if (_enabled == value) return;
+                _enabled = value;
+                if (!_awoken || !gameObject.activeInHierarchy) return;
                 if (value) CallEnable(); else CallDisable();
             }
         }
 
-        public bool isActiveAndEnabled { get { return m_enabled && m_gameObject.activeInHierarchy; } }
+        public bool isActiveAndEnabled { get { return _enabled && _gameObject.activeInHierarchy; } }
 
         internal override void ResetForClone(GameObject owner)
         {
             base.ResetForClone(owner);
-            m_awoken = false;
-            m_enableCalled = false;
+            _awoken = false;
+            _enableCalled = false;
         }
 
         internal void OnBecameActive()
         {
-            if (m_destroyed) return;
-            if (!m_awoken)
+            if (_destroyed) return;
+            if (!_awoken)
             {
-                m_awoken = true;
+                _awoken = true;
                 Engine.Track(this);
                 OnAwake();
             }
-            if (m_enabled && !m_destroyed && gameObject.activeInHierarchy) CallEnable();
+            if (_enabled && !_destroyed && gameObject.activeInHierarchy) CallEnable();
         }
 
         internal void OnBecameInactive()
         {
-            if (m_enabled && m_awoken) CallDisable();
+            if (_enabled && _awoken) CallDisable();
             OnStopCoroutines();
         }
 
         private void CallEnable()
         {
-            if (m_enableCalled) return;
-            m_enableCalled = true;
+            if (_enableCalled) return;
+            _enableCalled = true;
             OnEnableMessage();
         }
 
         private void CallDisable()
         {
-            if (!m_enableCalled) return;
-            m_enableCalled = false;
+            if (!_enableCalled) return;
+            _enableCalled = false;
             OnDisableMessage();
         }
 
         internal override void OnDestroying()
         {
-            if (m_awoken)
+            if (_awoken)
             {
-                if (m_enabled && m_gameObject.activeInHierarchy) CallDisable();
+                if (_enabled && _gameObject.activeInHierarchy) CallDisable();
                 OnDestroyMessage();
             }
             OnStopCoroutines();
@@ -127,23 +115,23 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        private static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
-        internal bool m_started;
-        internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
+        private static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
+        internal bool _started;
+        internal List<Coroutine> _coroutines = new List<Coroutine>();
 
         // Finds a message method by name, private or public, declared on the class or a base class.
         internal static MethodInfo FindMethod(Type type, string name)
         {
-            lock (s_methods)
+            lock (_methods)
             {
-                if (s_methods.TryGetValue((type, name), out MethodInfo m)) return m;
+                if (_methods.TryGetValue((type, name), out MethodInfo m)) return m;
                 for (Type t = type; t != null && t != typeof(MonoBehaviour) && m == null; t = t.BaseType)
                 {
                     m = t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                         .Where(x => x.Name == name && !x.IsGenericMethodDefinition)
                         .OrderBy(x => x.GetParameters().Length).FirstOrDefault();
                 }
-                s_methods[(type, name)] = m;
+                _methods[(type, name)] = m;
                 return m;
             }
         }
@@ -172,7 +160,7 @@ namespace UnityEngine
         internal void SendLifecycle(string name, params object[] args)
         {
             object result = CallByName(name, args);
-            if (result is IEnumerator e && !m_destroyed) StartCoroutine(e);
+            if (result is IEnumerator e && !_destroyed) StartCoroutine(e);
         }
 
         internal override void OnAwake() { SendLifecycle("Awake"); }
@@ -185,21 +173,21 @@ namespace UnityEngine
         internal override void ResetForClone(GameObject owner)
         {
             base.ResetForClone(owner);
-            m_started = false;
-            typeof(MonoBehaviour).GetField(nameof(m_coroutines), BindingFlags.Instance | BindingFlags.NonPublic).SetValue(this, new List<Coroutine>());
+            _started = false;
+            _coroutines = new List<Coroutine>();
         }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            if (routine == null) throw new NullReferenceException("routine is null");
+            if (routine == null) throw new NullReferenceException("StartCoroutine was given no routine.");
             var co = new Coroutine(this, routine);
             if (!gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
-                co.m_done = true;
+                Debug.LogError("No coroutine starts on '" + name + "': the object is inactive.");
+                co._done = true;
                 return co;
             }
-            m_coroutines.Add(co);
+            _coroutines.Add(co);
             co.Step();
             return co;
         }
@@ -210,41 +198,33 @@ namespace UnityEngine
         {
             object result = CallByName(methodName, value == null ? new object[0] : new[] { value });
             var e = result as IEnumerator;
-            if (e == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+            if (e == null) { Debug.LogError("No coroutine starts from '" + methodName + "': no such method gives one."); return null; }
             Coroutine co = StartCoroutine(e);
-            co.m_methodName = methodName;
+            co._methodName = methodName;
             return co;
         }
 
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
-
         public void StopCoroutine(IEnumerator routine)
         {
-            foreach (var c in m_coroutines.Where(c => c.m_routine == routine).ToList()) c.Stop();
+            foreach (var c in _coroutines.Where(c => c._routine == routine).ToList()) c.Stop();
         }
 
         public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
 
         public void StopCoroutine(string methodName)
         {
-            foreach (var c in m_coroutines.Where(c => c.m_methodName == methodName).ToList()) c.Stop();
+            foreach (var c in _coroutines.Where(c => c._methodName == methodName).ToList()) c.Stop();
         }
 
         public void StopAllCoroutines()
         {
-            foreach (var c in m_coroutines.ToList()) c.Stop();
+            foreach (var c in _coroutines.ToList()) c.Stop();
         }
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -9,37 +9,43 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        private static readonly List<GameObject> s_objects = new List<GameObject>();
-        private static readonly List<Behaviour> s_behaviours = new List<Behaviour>();
-        private static readonly List<(Object obj, float time)> s_destroy = new List<(Object, float)>();
-        private static readonly List<(string name, bool additive)> s_loads = new List<(string, bool)>();
-        private static readonly List<Invocation> s_invokes = new List<Invocation>();
-        private static List<GameObject> s_loading;
+        private static readonly List<GameObject> _objects = new List<GameObject>();
+        private static readonly List<Behaviour> _behaviours = new List<Behaviour>();
+        private static readonly List<(Object obj, float time)> _destroy = new List<(Object, float)>();
+        private static readonly List<(string name, bool additive)> _loads = new List<(string, bool)>();
+        private static readonly List<Invocation> _invokes = new List<Invocation>();
+        private static List<GameObject> _loading;
+        private static List<GameObject> _unwoken;
+        private static float _fixedTime;
 
         /// <summary>Builds the named scene's root objects; false when there is no such scene.</summary>
         public static Func<string, bool> SceneLoader;
-        /// <summary>Scene names in build order, for LoadLevel(int) and loadedLevel.</summary>
+        /// <summary>Scene names in build order, for OnLevelWasLoaded's index.</summary>
         public static List<string> SceneNames = new List<string>();
         /// <summary>Raised after each scene load with the scene's name.</summary>
         public static event Action<string> SceneLoaded;
 
-        public static bool QuitRequested { get; internal set; }
-        public static int FrameCount { get; private set; }
+        public static bool QuitRequested { get; private set; }
+        internal static int FrameCount { get; private set; }
 
-        internal static bool DeferAwake { get { return s_loading != null; } }
-        internal static bool IsLoading { get { return s_loads.Count > 0; } }
+        internal static bool DeferAwake { get { return _loading != null; } }
+        internal static bool IsLoading { get { return _loads.Count > 0; } }
 
         internal static void Register(GameObject go)
         {
-            s_objects.Add(go);
-            s_loading?.Add(go);
+            _objects.Add(go);
+            _loading?.Add(go);
         }
 
-        internal static void Unregister(GameObject go) { s_objects.Remove(go); }
-        internal static void Track(Behaviour b) { s_behaviours.Add(b); }
-        internal static void Untrack(Behaviour b) { s_behaviours.Remove(b); }
+        internal static void Unregister(GameObject go) { _objects.Remove(go); }
+        internal static void Track(Behaviour b) { _behaviours.Add(b); }
+        internal static void Untrack(Behaviour b) { _behaviours.Remove(b); }
 
-        internal static IEnumerable<GameObject> AllObjects() { return s_objects.Where(g => !g.m_destroyed).ToList(); }
+        // A scene's new objects are left out of lookups while the old scene goes.
+        internal static IEnumerable<GameObject> AllObjects()
+        {
+            return _objects.Where(g => !g._destroyed && (_unwoken == null || !_unwoken.Contains(g))).ToList();
+        }
         internal static IEnumerable<GameObject> Roots() { return AllObjects().Where(g => g.transform.parent == null); }
 
         internal static IEnumerable<Object> FindObjectsOfType(Type type)
@@ -47,25 +53,25 @@ namespace UnityEngine
             foreach (GameObject go in AllObjects().Where(g => g.activeInHierarchy))
             {
                 if (type.IsInstanceOfType(go)) yield return go;
-                foreach (Component c in go.m_components.ToList())
-                    if (!c.m_destroyed && type.IsInstanceOfType(c)) yield return c;
+                foreach (Component c in go._components.ToList())
+                    if (!c._destroyed && type.IsInstanceOfType(c)) yield return c;
             }
         }
 
-        internal static void ScheduleDestroy(Object obj, float delay) { s_destroy.Add((obj, Time.time + delay)); }
+        internal static void ScheduleDestroy(Object obj, float delay) { _destroy.Add((obj, Time.time + delay)); }
 
-        internal static void RequestLoad(string name, bool additive) { s_loads.Add((name, additive)); }
+        internal static void RequestLoad(string name, bool additive) { _loads.Add((name, additive)); }
 
         internal static void Quit() { QuitRequested = true; }
 
-        /// <summary>Loads a scene now, as the player does at launch.</summary>
+        /// <summary>
+        /// Loads a scene now, as the player does at launch. The scene is built first; a name the loader does not
+        /// know is logged and the current scene stays. Otherwise the old roots go (unless kept), the scene's
+        /// name is set, and the new objects wake.
+        /// </summary>
         public static void LoadScene(string name, bool additive)
         {
-            if (!additive)
-            {
-                foreach (GameObject root in Roots().Where(r => !r.m_keepOnLoad).ToList()) root.DestroyNow();
-            }
-            s_loading = new List<GameObject>();
+            _loading = new List<GameObject>();
             bool found;
             List<GameObject> made;
             try
@@ -74,16 +80,31 @@ namespace UnityEngine
             }
             finally
             {
-                made = s_loading;
-                s_loading = null;
+                made = _loading;
+                _loading = null;
             }
             if (!found)
             {
-                Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
+                foreach (GameObject go in made) go.DestroyNow();
+                Debug.LogError("Scene '" + name + "' is not in the scene table, so it was not loaded.");
                 return;
             }
+            if (!additive)
+            {
+                _unwoken = made;
+                try
+                {
+                    foreach (GameObject root in Roots().Where(r => !r._keepOnLoad).ToList()) root.DestroyNow();
+                }
+                finally
+                {
+                    _unwoken = null;
+                }
+                Application._loadedLevelName = name;
+            }
             foreach (GameObject go in made.Where(g => g.transform.parent == null)) go.AwakeTree();
-            if (!additive) Application.s_loadedLevelName = name;
+            // What Awake destroyed is gone before anything else is sent to it.
+            RunDueDestroys();
             SceneLoaded?.Invoke(name);
             if (!additive)
             {
@@ -94,93 +115,128 @@ namespace UnityEngine
 
         private static List<Behaviour> Alive()
         {
-            return s_behaviours.Where(b => !b.m_destroyed && b.enabled && b.gameObject.activeInHierarchy).ToList();
+            return _behaviours.Where(b => !b._destroyed && b.enabled && b.gameObject.activeInHierarchy).ToList();
         }
 
-        /// <summary>Runs one frame: Start, Update, Invoke, coroutines, LateUpdate, then the end of the frame.</summary>
-        public static void Frame()
+        private static void SendAll(string message, params object[] args)
+        {
+            foreach (var mb in Alive().OfType<MonoBehaviour>())
+                if (!mb._destroyed) mb.CallByName(message, args);
+        }
+
+        /// <summary>Runs one frame of a sixtieth of a second.</summary>
+        public static void Frame() { Frame(Time.FrameTime); }
+
+        /// <summary>
+        /// Runs one frame of the given length: Start, FixedUpdate (once per fixed step passed), Update, Invoke,
+        /// coroutines, LateUpdate, then the end of the frame: end-of-frame coroutines, due destroys and scene loads.
+        /// </summary>
+        public static void Frame(float seconds)
         {
             FrameCount++;
-            Time.Advance();
+            Time.Advance(seconds);
+            RunDueDestroys();
             foreach (var mb in Alive().OfType<MonoBehaviour>())
             {
-                if (mb.m_started || mb.m_destroyed) continue;
-                mb.m_started = true;
+                if (mb._started || mb._destroyed) continue;
+                mb._started = true;
                 mb.SendLifecycle("Start");
             }
-            foreach (var mb in Alive().OfType<MonoBehaviour>())
-                if (mb.m_started && mb.isActiveAndEnabled && !mb.m_destroyed) mb.CallByName("Update");
+            while (_fixedTime + Time.FixedStep <= Time.time)
+            {
+                _fixedTime += Time.FixedStep;
+                SendStarted("FixedUpdate");
+            }
+            SendStarted("Update");
             RunInvokes();
             RunCoroutines(false);
-            foreach (var mb in Alive().OfType<MonoBehaviour>())
-                if (mb.m_started && mb.isActiveAndEnabled && !mb.m_destroyed) mb.CallByName("LateUpdate");
+            SendStarted("LateUpdate");
             RunCoroutines(true);
-            foreach (var d in s_destroy.Where(d => d.time <= Time.time).ToList())
+            RunDueDestroys();
+            while (_loads.Count > 0)
             {
-                s_destroy.Remove(d);
-                if (d.obj) d.obj.DestroyNow();
-            }
-            while (s_loads.Count > 0)
-            {
-                var load = s_loads[0];
+                var load = _loads[0];
                 LoadScene(load.name, load.additive);
-                s_loads.RemoveAt(0);
+                _loads.RemoveAt(0);
             }
         }
 
+        private static void SendStarted(string message)
+        {
+            foreach (var mb in Alive().OfType<MonoBehaviour>())
+                if (mb._started && mb.isActiveAndEnabled && !mb._destroyed) mb.CallByName(message);
+        }
+
+        /// <summary>
+        /// What the player sends when its run ends: the application pauses, loses focus and quits. The objects stay,
+        /// as the process ends next.
+        /// </summary>
+        public static void EndRun()
+        {
+            SendAll("OnApplicationPause", true);
+            SendAll("OnApplicationFocus", false);
+            SendAll("OnApplicationQuit");
+        }
+
+        private static void RunDueDestroys()
+        {
+            foreach (var d in _destroy.Where(d => d.time <= Time.time).ToList())
+            {
+                _destroy.Remove(d);
+                if (d.obj) d.obj.DestroyNow();
+            }
+        }
+
+        // Coroutines of an object that is no longer active stop, as the engine stops them.
         private static void RunCoroutines(bool endOfFrame)
         {
-            var all = s_behaviours.OfType<MonoBehaviour>().Where(b => !b.m_destroyed)
-                .SelectMany(b => b.m_coroutines.ToList()).ToList();
+            var all = _behaviours.OfType<MonoBehaviour>().Where(b => !b._destroyed)
+                .SelectMany(b => b._coroutines.ToList()).ToList();
             foreach (Coroutine co in all)
             {
-                if (co.m_done || co.m_owner.m_destroyed) continue;
-                if (co.m_atEndOfFrame != endOfFrame || (!endOfFrame && co.m_stepFrame == FrameCount)) continue;
+                if (co._done || co._owner._destroyed) continue;
+                if (!co._owner.gameObject.activeInHierarchy) { co.Stop(); continue; }
+                if (co._atEndOfFrame != endOfFrame || (!endOfFrame && co._stepFrame == FrameCount)) continue;
                 if (co.Ready()) co.Step();
             }
         }
 
         private static void RunInvokes()
         {
-            foreach (Invocation inv in s_invokes.ToList())
+            foreach (Invocation inv in _invokes.ToList())
             {
-                if (inv.owner.m_destroyed) { s_invokes.Remove(inv); continue; }
+                if (inv.owner._destroyed) { _invokes.Remove(inv); continue; }
                 if (inv.time > Time.time) continue;
-                if (inv.repeat < 0f) s_invokes.Remove(inv); else inv.time += Math.Max(inv.repeat, Time.deltaTime);
+                if (inv.repeat < 0f) _invokes.Remove(inv); else inv.time += Math.Max(inv.repeat, Time.deltaTime);
                 if (inv.owner.isActiveAndEnabled || inv.repeat < 0f) inv.owner.CallByName(inv.method);
             }
         }
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
         {
-            s_invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + delay, repeat = repeat });
+            _invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + delay, repeat = repeat });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
-            s_invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_invokes.Any(i => i.owner == owner && i.method == method);
+            _invokes.RemoveAll(i => i.owner == owner && (i.method == method));
         }
 
         /// <summary>Destroys every object and clears all state, as at a fresh launch.</summary>
         public static void Reset()
         {
             foreach (GameObject go in Roots().ToList()) go.DestroyNow();
-            s_objects.Clear();
-            s_behaviours.Clear();
-            s_destroy.Clear();
-            s_loads.Clear();
-            s_invokes.Clear();
+            _objects.Clear();
+            _behaviours.Clear();
+            _destroy.Clear();
+            _loads.Clear();
+            _invokes.Clear();
             QuitRequested = false;
             FrameCount = 0;
-            Application.s_loadedLevelName = "";
+            _fixedTime = 0f;
+            Application._loadedLevelName = "";
             Time.Reset();
             Resources.Clear();
-            Input.ResetState();
         }
 
         private class Invocation
@@ -192,71 +248,66 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction { }
-
     /// <summary>What a coroutine waits on that finishes by itself (AsyncOperation, WWW).</summary>
-    public interface IEngineWait
+    internal interface IEngineWait
     {
         bool isDone { get; }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
-        internal readonly float m_Seconds;
-        public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+        internal readonly float _seconds;
+        public WaitForSeconds(float seconds) { _seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForFixedUpdate { }
 
-    public class AsyncOperation : YieldInstruction, IEngineWait
+    public class AsyncOperation : IEngineWait
     {
         public bool isDone { get; internal set; } = true;
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
-        internal readonly MonoBehaviour m_owner;
-        internal readonly IEnumerator m_routine;
-        internal string m_methodName;
-        internal bool m_done;
-        internal bool m_atEndOfFrame;
-        internal int m_stepFrame = -1;
-        private readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
-        private object m_wait;
-        private float m_resumeAt;
+        internal readonly MonoBehaviour _owner;
+        internal readonly IEnumerator _routine;
+        internal string _methodName;
+        internal bool _done;
+        internal bool _atEndOfFrame;
+        internal int _stepFrame = -1;
+        private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
+        private object _wait;
+        private float _resumeAt;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            m_owner = owner;
-            m_routine = routine;
-            m_stack.Push(routine);
+            _owner = owner;
+            _routine = routine;
+            _stack.Push(routine);
         }
 
         internal void Stop()
         {
-            m_done = true;
-            m_owner.m_coroutines.Remove(this);
+            _done = true;
+            _owner._coroutines.Remove(this);
         }
 
         internal bool Ready()
         {
-            if (m_wait is WaitForSeconds) return Time.time >= m_resumeAt;
-            if (m_wait is Coroutine c) return c.m_done;
-            if (m_wait is IEngineWait w) return w.isDone;
+            if (_wait is WaitForSeconds) return Time.time >= _resumeAt;
+            if (_wait is Coroutine c) return c._done;
+            if (_wait is IEngineWait w) return w.isDone;
             return true;
         }
 
         internal void Step()
         {
-            m_stepFrame = Engine.FrameCount;
-            while (!m_done)
+            _stepFrame = Engine.FrameCount;
+            while (!_done)
             {
-                IEnumerator top = m_stack.Peek();
+                IEnumerator top = _stack.Peek();
                 bool more;
                 try
                 {
@@ -268,19 +319,19 @@ namespace UnityEngine
                     Stop();
                     return;
                 }
-                if (m_done) return;
+                if (_done) return;
                 if (!more)
                 {
-                    m_stack.Pop();
-                    if (m_stack.Count == 0) { Stop(); return; }
+                    _stack.Pop();
+                    if (_stack.Count == 0) { Stop(); return; }
                     continue;
                 }
                 object current = top.Current;
-                if (current is IEnumerator nested) { m_stack.Push(nested); continue; }
-                m_wait = current;
-                m_atEndOfFrame = current is WaitForEndOfFrame;
-                if (current is WaitForSeconds s) m_resumeAt = Time.time + s.m_Seconds;
-                if (current is Coroutine c && c.m_done) continue;
+                if (current is IEnumerator nested) { _stack.Push(nested); continue; }
+                _wait = current;
+                _atEndOfFrame = current is WaitForEndOfFrame;
+                if (current is WaitForSeconds s) _resumeAt = Time.time + s._seconds;
+                if (current is Coroutine c && c._done) continue;
                 return;
             }
         }

@@ -1,9 +1,9 @@
 // Stand-in for the engine's immediate-mode GUI (GUI, GUILayout): nothing is drawn and no button is ever pressed.
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
+    public enum TextAnchor { MiddleCenter }
 
-    public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
+    public enum ScaleMode { StretchToFill }
 
     public static class GUI
     {
@@ -17,19 +17,13 @@ namespace UnityEngine
         public static void Label(Rect position, string text) { }
     }
 
-    public sealed class GUILayoutOption
-    {
-        internal readonly string m_kind;
-        internal readonly float m_value;
-
-        internal GUILayoutOption(string kind, float value) { m_kind = kind; m_value = value; }
-    }
+    public sealed class GUILayoutOption { }
 
     public static class GUILayout
     {
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption("Width", width); }
+        public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
 
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption("Height", height); }
+        public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 
         public static void Label(string text, params GUILayoutOption[] options) { }
 

@@ -3,33 +3,32 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
     public class Object
     {
-        private static int s_nextId = 1;
-        private readonly int m_id = s_nextId++;
-        private string m_name = "";
-        internal bool m_destroyed;
+        private string _name = "";
+        internal bool _destroyed;
 
-        public virtual string name { get { return m_name; } set { m_name = value; } }
+        public virtual string name { get { return _name; } set { _name = value; } }
 
-        public int GetInstanceID() { return m_id; }
+        // Objects compare by reference; a destroyed object also compares equal to null.
+        public override bool Equals(object other)
+        {
+            if (other != null && !(other is Object)) return false;
+            return this == (Object)other;
+        }
 
-        public override int GetHashCode() { return m_id; }
+        public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
 
-        public override bool Equals(object other) { return this == other as Object; }
+        private static bool IsAlive(Object o) { return !ReferenceEquals(o, null) && !o._destroyed; }
 
-        public override string ToString() { return name + " (" + GetType().Name + ")"; }
-
-        private static bool IsAlive(Object o) { return !ReferenceEquals(o, null) && !o.m_destroyed; }
-
-        // A destroyed object compares equal to null, as in the engine.
         public static bool operator ==(Object a, Object b)
         {
-            bool aAlive = IsAlive(a), bAlive = IsAlive(b);
-            if (!aAlive || !bAlive) return aAlive == bAlive;
+            if (ReferenceEquals(a, null)) return !IsAlive(b);
+            if (ReferenceEquals(b, null)) return !IsAlive(a);
             return ReferenceEquals(a, b);
         }
 
@@ -51,16 +50,18 @@ namespace UnityEngine
 
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
         {
-            if (!IsAlive(obj)) return;
-            obj.DestroyNow();
+            if (IsAlive(obj)) obj.DestroyNow();
         }
 
-        internal virtual void DestroyNow() { m_destroyed = true; }
+        internal virtual void DestroyNow() { _destroyed = true; }
 
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.m_keepOnLoad = true;
+            if (go == null) return;
+            Transform t = go.transform;
+            while (t.parent != null) t = t.parent;
+            t.gameObject._keepOnLoad = true;
         }
 
         public static Object FindObjectOfType(Type type)
@@ -77,34 +78,23 @@ namespace UnityEngine
             return Engine.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
         }
 
-        public static Object Instantiate(Object original) { return Clone(original, null); }
+        public static Object Instantiate(Object original) { return Clone(original); }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original); }
+
+        private static Object Clone(Object original)
         {
-            Object o = Clone(original, null);
-            Transform t = o is GameObject g ? g.transform : (o as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return o;
-        }
-
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent); }
-
-        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent); }
-
-        private static Object Clone(Object original, Transform parent)
-        {
-            if (!IsAlive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (!IsAlive(original)) throw new ArgumentException("Instantiate was given no object.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if (source == null)
             {
                 Object copy = (Object)original.MemberwiseClone();
-                copy.m_name = original.m_name + "(Clone)";
+                copy.name = original.name + "(Clone)";
+                copy.OwnCopy();
                 return copy;
             }
             var map = new Dictionary<Object, Object>();
-            GameObject clone = source.CloneTree(map, parent);
+            GameObject clone = source.CloneTree(map, null);
             clone.name = source.name + "(Clone)";
             foreach (var pair in map.ToList())
             {
@@ -116,8 +106,11 @@ namespace UnityEngine
 
         internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 
-        // The engine copies what a component holds: references into the copied tree point at the copies, and
-        // lists, arrays and serializable classes are copied too; other objects and assets stay shared.
+        // After a memberwise copy: gives the copy its own copies of what it holds, so that it shares nothing with the original.
+        internal virtual void OwnCopy() { }
+
+        // A cloned component's fields: references into the copied tree point at the copies, and lists,
+        // arrays and serializable classes are copied too; other objects and assets stay shared.
         private static void RemapFields(Component c, Dictionary<Object, Object> map)
         {
             var copies = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -131,7 +124,7 @@ namespace UnityEngine
             }
         }
 
-        private static readonly MethodInfo s_memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+        private static readonly MethodInfo _memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
         private static object CopyValue(object v, Dictionary<Object, Object> map, Dictionary<object, object> copies, int depth)
         {
@@ -156,7 +149,7 @@ namespace UnityEngine
                 return copy;
             }
             if (!t.IsValueType && !t.IsDefined(typeof(SerializableAttribute), false)) return v;
-            object clone = t.IsValueType ? v : s_memberwiseClone.Invoke(v, null);
+            object clone = t.IsValueType ? v : _memberwiseClone.Invoke(v, null);
             if (!t.IsValueType) copies[v] = clone;
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {

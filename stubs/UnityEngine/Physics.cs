@@ -23,25 +23,25 @@ namespace UnityEngine
 
     public sealed class PolygonCollider2D : Collider2D
     {
-        private Vector2[] m_points = new Vector2[0];
+        private Vector2[] _points = new Vector2[0];
 
         /// <summary>The outline in the object's local space, before offset.</summary>
         public Vector2[] points
         {
-            get { return (Vector2[])m_points.Clone(); }
-            set { m_points = (Vector2[])(value ?? new Vector2[0]).Clone(); }
+            get { return (Vector2[])_points.Clone(); }
+            set { _points = (Vector2[])(value ?? new Vector2[0]).Clone(); }
         }
 
         /// <summary>Whether a world point lies inside the outline (even-odd rule); a disabled collider takes no part.</summary>
         public bool OverlapPoint(Vector2 point)
         {
-            if (!isActiveAndEnabled || m_points.Length < 3) return false;
+            if (!isActiveAndEnabled || _points.Length < 3) return false;
             Vector3 local3 = transform.InverseTransformPoint(new Vector3(point.x, point.y, transform.position.z));
             Vector2 p = new Vector2(local3.x, local3.y) - offset;
             bool inside = false;
-            for (int i = 0, j = m_points.Length - 1; i < m_points.Length; j = i++)
+            for (int i = 0, j = _points.Length - 1; i < _points.Length; j = i++)
             {
-                Vector2 a = m_points[i], b = m_points[j];
+                Vector2 a = _points[i], b = _points[j];
                 if ((a.y > p.y) != (b.y > p.y) && p.x < (b.x - a.x) * (p.y - a.y) / (b.y - a.y) + a.x) inside = !inside;
             }
             return inside;

@@ -8,28 +8,28 @@ namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        private static Dictionary<string, string> s_values;
-        private static string s_path;
+        private static Dictionary<string, string> _values;
+        private static string _path;
 
         private static Dictionary<string, string> Values
         {
             get
             {
                 string path = Path.Combine(Application.persistentDataPath, "playerprefs.txt");
-                if (s_values == null || s_path != path)
+                if (_values == null || _path != path)
                 {
-                    s_path = path;
-                    s_values = new Dictionary<string, string>();
+                    _path = path;
+                    _values = new Dictionary<string, string>();
                     if (File.Exists(path))
                     {
                         foreach (string line in File.ReadAllLines(path))
                         {
                             int tab = line.IndexOf('\t');
-                            if (tab > 0) s_values[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
+                            if (tab > 0) _values[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
                         }
                     }
                 }
-                return s_values;
+                return _values;
             }
         }
 
@@ -51,16 +51,13 @@ namespace UnityEngine
         }
 
         public static void SetString(string key, string value) { Values[key] = value ?? ""; }
-        public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); }
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue)
         {
             return Values.TryGetValue(key, out string v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : defaultValue;
         }
         public static void SetFloat(string key, float value) { Values[key] = value.ToString("R", CultureInfo.InvariantCulture); }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue)
         {
             return Values.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
@@ -71,7 +68,7 @@ namespace UnityEngine
 
         public static void Save()
         {
-            File.WriteAllLines(s_path ?? Path.Combine(Application.persistentDataPath, "playerprefs.txt"),
+            File.WriteAllLines(_path ?? Path.Combine(Application.persistentDataPath, "playerprefs.txt"),
                 Values.Select(p => Escape(p.Key) + "\t" + Escape(p.Value)));
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the engine's Quaternion: real rotation maths (Euler angles in degrees, Z-X-Y order as the engine).
+// Stand-in for the engine's Quaternion: real rotation maths (Euler angles in degrees, turned about z, then x, then y).
 using System;
 
 namespace UnityEngine
@@ -26,16 +26,13 @@ namespace UnityEngine
         public static Vector3 operator *(Quaternion q, Vector3 v)
         {
             var u = new Vector3(q.x, q.y, q.z);
-            Vector3 t = 2f * Vector3.Cross(u, v);
-            return v + q.w * t + Vector3.Cross(u, t);
+            Vector3 t = Vector3.Cross(u, v) * 2f;
+            return v + t * q.w + Vector3.Cross(u, t);
         }
 
-        public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
+        private static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
-        public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-
-        public static Quaternion Inverse(Quaternion q)
+        internal static Quaternion Inverse(Quaternion q)
         {
             float n = Dot(q, q);
             return n == 0f ? identity : new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
@@ -62,7 +59,7 @@ namespace UnityEngine
         {
             Vector3 f = forward.normalized;
             Vector3 r = Vector3.Cross(up, f).normalized;
-            if (r.sqrMagnitude < 1E-10f) r = Vector3.Cross(Vector3.right, f).normalized;
+            if (r.sqrMagnitude < 1e-9f) r = Vector3.Cross(Vector3.right, f).normalized;
             Vector3 u = Vector3.Cross(f, r);
             float m00 = r.x, m01 = u.x, m02 = f.x, m10 = r.y, m11 = u.y, m12 = f.y, m20 = r.z, m21 = u.z, m22 = f.z;
             float trace = m00 + m11 + m22;
@@ -90,23 +87,19 @@ namespace UnityEngine
             return q;
         }
 
-        public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-
         public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
 
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
-
-        public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
+        // The shorter way round; nearly equal rotations are blended straight and normalised.
+        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {
+            t = Mathf.Clamp01(t);
             float d = Dot(a, b);
             if (d < 0f) { b = new Quaternion(-b.x, -b.y, -b.z, -b.w); d = -d; }
-            if (d > 0.9995f) return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
+            if (d > 1f - 1e-4f) return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
             double th = Math.Acos(d), s = Math.Sin(th);
             float wa = (float)(Math.Sin((1 - t) * th) / s), wb = (float)(Math.Sin(t * th) / s);
             return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
         }
-
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return Slerp(a, b, t); }
 
         private static Quaternion Normalize(Quaternion q)
         {
@@ -121,7 +114,7 @@ namespace UnityEngine
                 // Inverse of Euler(x, y, z) = Ry * Rx * Rz.
                 float sinX = 2f * (w * x - y * z);
                 float ex, ey, ez;
-                if (Math.Abs(sinX) >= 0.9999f)
+                if (Math.Abs(sinX) >= 1f - 1e-4f)
                 {
                     ex = (float)Math.PI / 2f * Math.Sign(sinX);
                     ey = (float)Math.Atan2(2f * (x * z - w * y), 1f - 2f * (y * y + z * z)) * -1f;
@@ -139,9 +132,5 @@ namespace UnityEngine
         }
 
         private static float Wrap(float a) { return Mathf.Repeat(a, 360f); }
-
-        public override bool Equals(object other) { return other is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w); }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-        public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
     }
 }

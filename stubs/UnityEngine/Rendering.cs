@@ -8,107 +8,97 @@ namespace UnityEngine
 {
     public class Shader : Object
     {
-        private static readonly Dictionary<string, int> s_ids = new Dictionary<string, int>();
-        private static readonly Dictionary<int, Vector4> s_globalVectors = new Dictionary<int, Vector4>();
+        private static readonly Dictionary<string, int> _ids = new Dictionary<string, int>();
+        private static readonly Dictionary<int, Vector4> _globalVectors = new Dictionary<int, Vector4>();
 
         public static int PropertyToID(string name)
         {
-            lock (s_ids)
+            lock (_ids)
             {
-                if (!s_ids.TryGetValue(name, out int id))
+                if (!_ids.TryGetValue(name, out int id))
                 {
-                    id = s_ids.Count + 1;
-                    s_ids[name] = id;
+                    id = _ids.Count + 1;
+                    _ids[name] = id;
                 }
                 return id;
             }
         }
 
-        public static void SetGlobalVector(string propertyName, Vector4 vec) { SetGlobalVector(PropertyToID(propertyName), vec); }
-
-        public static void SetGlobalVector(int nameID, Vector4 vec) { lock (s_globalVectors) s_globalVectors[nameID] = vec; }
+        public static void SetGlobalVector(string propertyName, Vector4 vec)
+        {
+            lock (_globalVectors) _globalVectors[PropertyToID(propertyName)] = vec;
+        }
     }
 
     /// <summary>Shader properties by id, as a Material and a MaterialPropertyBlock hold them.</summary>
     internal sealed class PropertySheet
     {
-        internal readonly Dictionary<int, object> values = new Dictionary<int, object>();
+        private readonly Dictionary<int, object> _values = new Dictionary<int, object>();
 
-        internal void Set(int id, object value) { values[id] = value; }
+        internal void Set(int id, object value) { _values[id] = value; }
 
-        internal T Get<T>(int id, T fallback) { return values.TryGetValue(id, out object v) && v is T t ? t : fallback; }
+        internal T Get<T>(int id) { return _values.TryGetValue(id, out object v) && v is T t ? t : default(T); }
 
         internal PropertySheet Copy()
         {
             var copy = new PropertySheet();
-            foreach (var p in values) copy.values[p.Key] = p.Value;
+            foreach (var p in _values) copy._values[p.Key] = p.Value;
             return copy;
         }
     }
 
     public class Material : Object
     {
-        private static readonly int s_mainTex = Shader.PropertyToID("_MainTex");
-        private PropertySheet m_properties = new PropertySheet();
-        private int m_renderQueue = -1;
+        private PropertySheet _properties = new PropertySheet();
+        private int _renderQueue = -1;
 
-        public Material(Shader shader) { this.shader = shader; }
-
-        public Material(Material source)
-        {
-            shader = source.shader;
-            m_properties = source.m_properties.Copy();
-            m_renderQueue = source.m_renderQueue;
-            name = source.name;
-        }
+        private Material() { }
 
         public Shader shader { get; set; }
 
-        /// <summary>-1 means the shader's own queue, which is the geometry queue (2000) here.</summary>
-        public int renderQueue { get { return m_renderQueue < 0 ? 2000 : m_renderQueue; } set { m_renderQueue = value; } }
+        /// <summary>-1 means the shader's own queue, which is taken as 2000 here.</summary>
+        public int renderQueue { get { return _renderQueue < 0 ? 2000 : _renderQueue; } set { _renderQueue = value; } }
 
-        public Texture mainTexture { get { return GetTexture(s_mainTex); } set { SetTexture(s_mainTex, value); } }
+        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
-        public Texture GetTexture(string name) { return GetTexture(Shader.PropertyToID(name)); }
-        public Texture GetTexture(int nameID) { return m_properties.Get<Texture>(nameID, null); }
-        public void SetTexture(string name, Texture value) { SetTexture(Shader.PropertyToID(name), value); }
-        public void SetTexture(int nameID, Texture value) { m_properties.Set(nameID, value); }
+        public Texture GetTexture(string name) { return _properties.Get<Texture>(Shader.PropertyToID(name)); }
+        public void SetTexture(string name, Texture value) { _properties.Set(Shader.PropertyToID(name), value); }
 
-        public void SetTextureOffset(string name, Vector2 value) { m_properties.Set(Shader.PropertyToID(name + "_ST_offset"), value); }
+        public void SetTextureOffset(string name, Vector2 value) { _properties.Set(Shader.PropertyToID(name + " offset"), value); }
+
+        // A copy (Instantiate, or a renderer's own instance) keeps the values but not the sheet.
+        internal override void OwnCopy() { _properties = _properties.Copy(); }
+
+        internal Material Copy(string copyName)
+        {
+            var copy = (Material)ShallowCopy();
+            copy.OwnCopy();
+            copy.name = copyName;
+            return copy;
+        }
     }
 
     public sealed class MaterialPropertyBlock
     {
-        internal readonly PropertySheet m_properties = new PropertySheet();
+        private readonly PropertySheet _properties = new PropertySheet();
 
-        public void SetColor(int nameID, Color value) { m_properties.Set(nameID, value); }
-        public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
+        public void SetColor(int nameID, Color value) { _properties.Set(nameID, value); }
         public void AddColor(int nameID, Color value) { SetColor(nameID, value); }
-        public void AddColor(string name, Color value) { SetColor(name, value); }
-
-        public void SetFloat(int nameID, float value) { m_properties.Set(nameID, value); }
-        public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
+        public void SetFloat(int nameID, float value) { _properties.Set(nameID, value); }
         public void AddFloat(int nameID, float value) { SetFloat(nameID, value); }
-        public void AddFloat(string name, float value) { SetFloat(name, value); }
     }
 
     public sealed class Mesh : Object
     {
-        private Vector3[] m_vertices = new Vector3[0];
+        private Vector3[] _vertices = new Vector3[0];
 
-        public Vector3[] vertices { get { return (Vector3[])m_vertices.Clone(); } set { m_vertices = (Vector3[])(value ?? new Vector3[0]).Clone(); } }
+        public Vector3[] vertices { get { return (Vector3[])_vertices.Clone(); } set { _vertices = (Vector3[])(value ?? new Vector3[0]).Clone(); } }
         public Vector2[] uv { get; set; } = new Vector2[0];
         public Color[] colors { get; set; } = new Color[0];
         public int[] triangles { get; set; } = new int[0];
-        public Bounds bounds { get; set; }
 
-        public void RecalculateBounds()
-        {
-            if (m_vertices.Length == 0) { bounds = new Bounds(); return; }
-            var b = new Bounds(m_vertices[0], Vector3.zero);
-            foreach (Vector3 v in m_vertices) b.Encapsulate(v);
-            bounds = b;
-        }
+        /// <summary>Nothing reads a mesh's bounds here, so there are none to work out.</summary>
+        public void RecalculateBounds() { }
 
         public void Optimize() { }
 
@@ -119,78 +109,84 @@ namespace UnityEngine
     {
         public Mesh sharedMesh { get; set; }
 
-        /// <summary>The engine hands out a copy the first time a shared mesh is read through here; setting it makes it this filter's own.</summary>
+        /// <summary>The filter's mesh, taken as the shared one: nothing here draws it.</summary>
         public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
     }
 
     public class Renderer : Component
     {
-        private Material[] m_sharedMaterials = new Material[0];
-        private bool m_instanced;
-        private MaterialPropertyBlock m_block;
+        private Material[] _sharedMaterials = new Material[0];
+        private bool _instanced;
 
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
         public Material sharedMaterial
         {
-            get { return m_sharedMaterials.Length > 0 ? m_sharedMaterials[0] : null; }
+            get { return _sharedMaterials.Length > 0 ? _sharedMaterials[0] : null; }
             set
             {
-                if (m_sharedMaterials.Length == 0) m_sharedMaterials = new Material[1];
-                m_sharedMaterials[0] = value;
-                m_instanced = false;
+                if (_sharedMaterials.Length == 0) _sharedMaterials = new Material[1];
+                _sharedMaterials[0] = value;
+                _instanced = false;
             }
         }
 
         public Material[] sharedMaterials
         {
-            get { return (Material[])m_sharedMaterials.Clone(); }
-            set { m_sharedMaterials = (Material[])(value ?? new Material[0]).Clone(); m_instanced = false; }
+            get { return (Material[])_sharedMaterials.Clone(); }
+            set { _sharedMaterials = (Material[])(value ?? new Material[0]).Clone(); _instanced = false; }
         }
 
-        // Reading material or materials gives this renderer copies of its shared materials, once, as the engine does.
+        // Reading material or materials gives this renderer copies of its shared materials, once.
         private void Instance()
         {
-            if (m_instanced) return;
-            m_instanced = true;
-            for (int i = 0; i < m_sharedMaterials.Length; i++)
+            if (_instanced) return;
+            _instanced = true;
+            for (int i = 0; i < _sharedMaterials.Length; i++)
             {
-                Material m = m_sharedMaterials[i];
-                if (m != null) m_sharedMaterials[i] = new Material(m) { name = m.name + " (Instance)" };
+                Material m = _sharedMaterials[i];
+                if (m != null) _sharedMaterials[i] = m.Copy(m.name + " (Instance)");
             }
         }
 
         public Material material
         {
             get { Instance(); return sharedMaterial; }
-            set { sharedMaterial = value; m_instanced = true; }
+            set { sharedMaterial = value; _instanced = true; }
         }
 
         public Material[] materials
         {
             get { Instance(); return sharedMaterials; }
-            set { sharedMaterials = value; m_instanced = true; }
+            set { sharedMaterials = value; _instanced = true; }
         }
 
-        public void SetPropertyBlock(MaterialPropertyBlock properties) { m_block = properties; }
+        /// <summary>Nothing is drawn, so the block is not kept.</summary>
+        public void SetPropertyBlock(MaterialPropertyBlock properties) { }
+
+        // A cloned renderer holds its own material array.
+        internal override void ResetForClone(GameObject owner)
+        {
+            base.ResetForClone(owner);
+            _sharedMaterials = (Material[])_sharedMaterials.Clone();
+        }
     }
 
     public class MeshRenderer : Renderer { }
 
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Depth }
 
-    /// <summary>Holds its settings and projects points between world, viewport and screen as the engine does.</summary>
+    /// <summary>Holds its settings and projects points between world, viewport and screen.</summary>
     public sealed class Camera : Behaviour
     {
-        private float m_aspect = -1f;
+        private float _aspect = -1f;
 
         public static Camera main
         {
             get
             {
-                return Object.FindObjectsOfType<Camera>().Where(c => c.enabled && c.CompareTag("MainCamera"))
+                return Object.FindObjectsOfType<Camera>().Where(c => c.enabled && c.gameObject.tag == "MainCamera")
                     .OrderBy(c => c.depth).FirstOrDefault();
             }
         }
@@ -202,8 +198,8 @@ namespace UnityEngine
         public float fieldOfView { get; set; } = 60f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
+        public CameraClearFlags clearFlags { get; set; }
+        public Color backgroundColor { get; set; } = Color.black;
         public RenderTexture targetTexture { get; set; }
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
@@ -223,11 +219,11 @@ namespace UnityEngine
         {
             get
             {
-                if (m_aspect > 0f) return m_aspect;
+                if (_aspect > 0f) return _aspect;
                 Rect p = pixelRect;
                 return p.height > 0f ? p.width / p.height : 1f;
             }
-            set { m_aspect = value; }
+            set { _aspect = value; }
         }
 
         public void Render() { }
@@ -296,34 +292,19 @@ namespace UnityEngine
         public float startSize { get; set; } = 1f;
         public float startSpeed { get; set; } = 5f;
 
-        /// <summary>Play and Stop set it; no particles are simulated, so nothing ends by itself.</summary>
+        /// <summary>Play sets it; no particles are simulated, so nothing ends by itself.</summary>
         public bool isPlaying { get; private set; }
 
-        public void Play() { Play(true); }
-        public void Play(bool withChildren) { SetPlaying(withChildren, true); }
-        public void Stop() { Stop(true); }
-        public void Stop(bool withChildren) { SetPlaying(withChildren, false); }
-
-        private void SetPlaying(bool withChildren, bool playing)
+        /// <summary>Plays this system and the ones below it.</summary>
+        public void Play()
         {
-            if (withChildren) foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) p.isPlaying = playing;
-            else isPlaying = playing;
+            foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) p.isPlaying = true;
         }
 
-        public bool IsAlive() { return IsAlive(true); }
-
-        public bool IsAlive(bool withChildren)
-        {
-            return withChildren ? GetComponentsInChildren<ParticleSystem>(true).Any(p => p.isPlaying) : isPlaying;
-        }
+        public bool IsAlive() { return GetComponentsInChildren<ParticleSystem>(true).Any(p => p.isPlaying); }
     }
 
-    public sealed class Font : Object
-    {
-        public Font() { }
-
-        internal Font(string name) { this.name = name; }
-    }
+    public sealed class Font : Object { }
 
     public static class Graphics
     {
@@ -357,7 +338,6 @@ namespace UnityEngine
 {
     public sealed class TextMesh : Component
     {
-        public string text { get; set; }
         public int fontSize { get; set; }
         public float lineSpacing { get; set; } = 1f;
     }

@@ -4,19 +4,19 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
+    public enum TextureFormat { RGBA32, ARGB32, RGB24 }
 
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum FilterMode { Bilinear }
 
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+    public enum TextureWrapMode { Repeat }
 
-    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7 }
+    public enum RenderTextureFormat { Default, ARGBHalf }
 
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public int width { get; internal set; }
+        public int height { get; internal set; }
+        public FilterMode filterMode { get; set; }
         public TextureWrapMode wrapMode { get; set; }
         public int anisoLevel { get; set; } = 1;
     }
@@ -24,9 +24,7 @@ namespace UnityEngine
     /// <summary>Pixels are kept row by row from the bottom row up, as the engine keeps them.</summary>
     public class Texture2D : Texture
     {
-        private int m_width;
-        private int m_height;
-        private Color32[] m_pixels;
+        private Color32[] _pixels;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
@@ -38,17 +36,14 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; }
 
-        public override int width { get { return m_width; } set { throw new Exception("not implemented"); } }
-        public override int height { get { return m_height; } set { throw new Exception("not implemented"); } }
-
-        private bool HasAlpha { get { return format != TextureFormat.RGB24 && format != TextureFormat.RGB565; } }
+        private bool HasAlpha { get { return format != TextureFormat.RGB24; } }
 
         private void Allocate(int w, int h)
         {
-            m_width = Math.Max(w, 0);
-            m_height = Math.Max(h, 0);
-            m_pixels = new Color32[m_width * m_height];
-            if (!HasAlpha) for (int i = 0; i < m_pixels.Length; i++) m_pixels[i].a = 255;
+            width = Math.Max(w, 0);
+            height = Math.Max(h, 0);
+            _pixels = new Color32[width * height];
+            if (!HasAlpha) for (int i = 0; i < _pixels.Length; i++) _pixels[i].a = 255;
         }
 
         private Color32 Stored(Color c)
@@ -60,27 +55,25 @@ namespace UnityEngine
 
         public void SetPixel(int x, int y, Color color)
         {
-            if (x < 0 || y < 0 || x >= m_width || y >= m_height) return;
-            m_pixels[y * m_width + x] = Stored(color);
+            if (x < 0 || y < 0 || x >= width || y >= height) return;
+            _pixels[y * width + x] = Stored(color);
         }
 
         public void SetPixels(Color[] colors)
         {
-            if (colors == null || colors.Length < m_pixels.Length)
-                throw new ArgumentException("Texture2D.SetPixels: size of data to be filled was larger than the size of data provided");
-            for (int i = 0; i < m_pixels.Length; i++) m_pixels[i] = Stored(colors[i]);
+            if (colors == null || colors.Length < _pixels.Length)
+                throw new ArgumentException("SetPixels was given fewer colours than the texture has pixels.");
+            for (int i = 0; i < _pixels.Length; i++) _pixels[i] = Stored(colors[i]);
         }
 
         public Color[] GetPixels()
         {
-            var colors = new Color[m_pixels.Length];
-            for (int i = 0; i < colors.Length; i++) colors[i] = m_pixels[i];
+            var colors = new Color[_pixels.Length];
+            for (int i = 0; i < colors.Length; i++) colors[i] = _pixels[i];
             return colors;
         }
 
         public void Apply() { }
-
-        public void Apply(bool updateMipmaps) { }
 
         /// <summary>Reads from the screen or the active RenderTexture; nothing is drawn here, so the pixels stay as they are.</summary>
         public void ReadPixels(Rect source, int destX, int destY) { }
@@ -102,11 +95,11 @@ namespace UnityEngine
             bool alpha = image.SourceComp == StbImageSharp.ColorComponents.RedGreenBlueAlpha || image.SourceComp == StbImageSharp.ColorComponents.GreyAlpha;
             format = alpha ? TextureFormat.ARGB32 : TextureFormat.RGB24;
             Allocate(image.Width, image.Height);
-            for (int y = 0; y < m_height; y++)
+            for (int y = 0; y < height; y++)
             {
-                int src = (m_height - 1 - y) * m_width * 4;
-                for (int x = 0; x < m_width; x++, src += 4)
-                    m_pixels[y * m_width + x] = new Color32(image.Data[src], image.Data[src + 1], image.Data[src + 2], alpha ? image.Data[src + 3] : (byte)255);
+                int src = (height - 1 - y) * width * 4;
+                for (int x = 0; x < width; x++, src += 4)
+                    _pixels[y * width + x] = new Color32(image.Data[src], image.Data[src + 1], image.Data[src + 2], alpha ? image.Data[src + 3] : (byte)255);
             }
             return true;
         }
@@ -114,13 +107,13 @@ namespace UnityEngine
         // Rows from the top down, as image files hold them.
         private byte[] TopDown(int channels)
         {
-            var data = new byte[m_width * m_height * channels];
+            var data = new byte[width * height * channels];
             int dst = 0;
-            for (int y = m_height - 1; y >= 0; y--)
+            for (int y = height - 1; y >= 0; y--)
             {
-                for (int x = 0; x < m_width; x++)
+                for (int x = 0; x < width; x++)
                 {
-                    Color32 p = m_pixels[y * m_width + x];
+                    Color32 p = _pixels[y * width + x];
                     data[dst++] = p.r;
                     data[dst++] = p.g;
                     data[dst++] = p.b;
@@ -135,19 +128,17 @@ namespace UnityEngine
             int channels = HasAlpha ? 4 : 3;
             using (var stream = new MemoryStream())
             {
-                new StbImageWriteSharp.ImageWriter().WritePng(TopDown(channels), m_width, m_height,
+                new StbImageWriteSharp.ImageWriter().WritePng(TopDown(channels), width, height,
                     channels == 4 ? StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha : StbImageWriteSharp.ColorComponents.RedGreenBlue, stream);
                 return stream.ToArray();
             }
         }
 
-        public byte[] EncodeToJPG() { return EncodeToJPG(75); }
-
         public byte[] EncodeToJPG(int quality)
         {
             using (var stream = new MemoryStream())
             {
-                new StbImageWriteSharp.ImageWriter().WriteJpg(TopDown(3), m_width, m_height,
+                new StbImageWriteSharp.ImageWriter().WriteJpg(TopDown(3), width, height,
                     StbImageWriteSharp.ColorComponents.RedGreenBlue, stream, Mathf.Clamp(quality, 1, 100));
                 return stream.ToArray();
             }
@@ -158,7 +149,7 @@ namespace UnityEngine
     {
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
 
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
+        private RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         {
             this.width = width;
             this.height = height;
@@ -174,8 +165,6 @@ namespace UnityEngine
 
         public static RenderTexture GetTemporary(int width, int height) { return GetTemporary(width, height, 0, RenderTextureFormat.Default); }
 
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return GetTemporary(width, height, depthBuffer, RenderTextureFormat.Default); }
-
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
         {
             return new RenderTexture(width, height, depthBuffer, format);
@@ -188,14 +177,6 @@ namespace UnityEngine
     {
         private Sprite() { }
 
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            // The pivot is given in fractions of the rect and kept in pixels, as the engine keeps it.
-            return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
-        }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(); }
     }
 }

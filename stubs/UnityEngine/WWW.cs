@@ -8,16 +8,14 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public sealed class WWW : IEngineWait, IDisposable
+    public sealed class WWW : IEngineWait
     {
-        private static readonly HttpClient s_client = new HttpClient();
-        private volatile bool m_isDone;
-        private byte[] m_bytes = new byte[0];
-        private string m_error;
+        private static readonly HttpClient _client = new HttpClient();
+        private volatile bool _isDone;
+        private byte[] _bytes = new byte[0];
+        private string _error;
 
         public WWW(string url) : this(url, null, null) { }
-
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
@@ -25,14 +23,14 @@ namespace UnityEngine
         }
 
         /// <summary>True once the response (or the failure) has arrived.</summary>
-        public bool isDone { get { return m_isDone; } }
+        public bool isDone { get { return _isDone; } }
 
         /// <summary>Null on success; otherwise the status line (e.g. "404 Not Found") or why the request failed.</summary>
-        public string error { get { return m_isDone ? m_error : null; } }
+        public string error { get { return _isDone ? _error : null; } }
 
-        public byte[] bytes { get { return m_isDone ? m_bytes : new byte[0]; } }
+        public byte[] bytes { get { return _isDone ? _bytes : new byte[0]; } }
 
-        public string text { get { return m_isDone ? Encoding.UTF8.GetString(m_bytes) : ""; } }
+        public string text { get { return _isDone ? Encoding.UTF8.GetString(_bytes) : ""; } }
 
         private async Task Send(string url, byte[] postData, Dictionary<string, string> headers)
         {
@@ -60,29 +58,26 @@ namespace UnityEngine
                             }
                         }
                     }
-                    using (HttpResponseMessage response = await s_client.SendAsync(request).ConfigureAwait(false))
+                    using (HttpResponseMessage response = await _client.SendAsync(request).ConfigureAwait(false))
                     {
-                        m_bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                        if ((int)response.StatusCode >= 400) m_error = (int)response.StatusCode + " " + response.ReasonPhrase;
+                        _bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                        if ((int)response.StatusCode >= 400) _error = (int)response.StatusCode + " " + response.ReasonPhrase;
                     }
                 }
             }
             catch (Exception e)
             {
-                m_error = e.InnerException != null ? e.InnerException.Message : e.Message;
+                _error = e.InnerException != null ? e.InnerException.Message : e.Message;
             }
             finally
             {
-                m_isDone = true;
+                _isDone = true;
             }
         }
 
-        public void Dispose() { }
-
         private const string Forbidden = "@&;:<>=?\"'/\\!#%+$,{}|^[]`";
 
-        /// <summary>Escapes as the engine does: UTF-8 bytes, a space as '+', and %xx (lower-case hex) for
-        /// reserved and non-printable characters.</summary>
+        /// <summary>UTF-8 bytes, a space as '+', and %xx (lower-case hex) for reserved and non-printable characters.</summary>
         public static string EscapeURL(string s)
         {
             if (s == null) return null;
