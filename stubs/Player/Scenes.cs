@@ -57,7 +57,7 @@ namespace Player
                     if (type == null || !typeof(Component).IsAssignableFrom(type))
                     {
                         // Named in full: the game's own global Debug class hides the engine's one here.
-                        UnityEngine.Debug.LogWarning("The referenced script (" + row[i] + ") on this Behaviour (Game Object '" + row[0] + "') is missing!");
+                        UnityEngine.Debug.LogWarning("Scene " + scene + ", object " + row[0] + ": the script " + row[i] + " is not in the build.");
                         continue;
                     }
                     go.AddComponent(type);

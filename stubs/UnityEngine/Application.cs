@@ -13,8 +13,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-
         private static string _dataRoot = Path.Combine(Path.GetTempPath(), "game-player");
 
         /// <summary>Set by the host: the folder under which persistent, cache and data paths lie.</summary>
@@ -24,7 +22,7 @@ namespace UnityEngine
             set { _dataRoot = value; }
         }
 
-        public static event LogCallback logMessageReceived;
+        public static event Action<string, string, LogType> logMessageReceived;
 
         public static string persistentDataPath { get { return Folder("persistent"); } }
         public static string temporaryCachePath { get { return Folder("cache"); } }

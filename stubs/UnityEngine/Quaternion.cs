@@ -6,15 +6,16 @@ namespace UnityEngine
     public struct Quaternion
     {
         public float x;
-        public float y;
-        public float z;
-        public float w;
+        internal float y;
+        internal float z;
+        internal float w;
 
-        public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+        internal Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-        public static Quaternion operator *(Quaternion a, Quaternion b)
+        // The turn b followed by the turn a.
+        internal static Quaternion Combine(Quaternion a, Quaternion b)
         {
             return new Quaternion(
                 a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -48,7 +49,7 @@ namespace UnityEngine
 
         public static Quaternion Euler(float x, float y, float z)
         {
-            return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
+            return Combine(AngleAxis(y, Vector3.up), Combine(AngleAxis(x, Vector3.right), AngleAxis(z, Vector3.forward)));
         }
 
         public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }

@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { RGBA32, ARGB32, RGB24 }
+    public enum TextureFormat { ARGB32, RGB24 }
 
     public enum FilterMode { Bilinear }
 
@@ -26,17 +26,17 @@ namespace UnityEngine
     {
         private Color32[] _pixels;
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
 
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
-            this.format = format;
+            _format = format;
             Allocate(width, height);
         }
 
-        public TextureFormat format { get; private set; }
+        private TextureFormat _format;
 
-        private bool HasAlpha { get { return format != TextureFormat.RGB24; } }
+        private bool HasAlpha { get { return _format != TextureFormat.RGB24; } }
 
         private void Allocate(int w, int h)
         {
@@ -93,7 +93,7 @@ namespace UnityEngine
             }
             if (image == null || image.Data == null) return false;
             bool alpha = image.SourceComp == StbImageSharp.ColorComponents.RedGreenBlueAlpha || image.SourceComp == StbImageSharp.ColorComponents.GreyAlpha;
-            format = alpha ? TextureFormat.ARGB32 : TextureFormat.RGB24;
+            _format = alpha ? TextureFormat.ARGB32 : TextureFormat.RGB24;
             Allocate(image.Width, image.Height);
             for (int y = 0; y < height; y++)
             {
@@ -159,7 +159,7 @@ namespace UnityEngine
         /// <summary>The render target that ReadPixels reads; null is the screen.</summary>
         public static RenderTexture active { get; set; }
 
-        public RenderTextureFormat format { get; set; }
+        public RenderTextureFormat format { get; }
 
         public void Release() { }
 

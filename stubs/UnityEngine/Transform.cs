@@ -33,8 +33,8 @@ namespace UnityEngine
 
         public Quaternion rotation
         {
-            get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
-            set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
+            get { return _parent == null ? _localRotation : Quaternion.Combine(_parent.rotation, _localRotation); }
+            set { _localRotation = _parent == null ? value : Quaternion.Combine(Quaternion.Inverse(_parent.rotation), value); }
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
@@ -63,7 +63,7 @@ namespace UnityEngine
 
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
-        public void Rotate(Vector3 eulerAngles) { _localRotation = _localRotation * Quaternion.Euler(eulerAngles); }
+        public void Rotate(Vector3 eulerAngles) { _localRotation = Quaternion.Combine(_localRotation, Quaternion.Euler(eulerAngles)); }
 
         public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z)); }
 
