@@ -42,7 +42,7 @@ namespace Player
                 new[] { "SoundGapTestScene", "Stage.SoundGapTestScene" } } },
         };
 
-        private static readonly Assembly Game = Assembly.Load("Assembly-CSharp");
+        private static readonly Assembly _game = Assembly.Load("Assembly-CSharp");
 
         /// <summary>Builds the scene's root objects; false when the table has no such scene.</summary>
         public static bool Load(string scene)
@@ -53,7 +53,7 @@ namespace Player
                 var go = new GameObject(row[0]);
                 for (int i = 1; i < row.Length; i++)
                 {
-                    Type type = Game.GetType(row[i]);
+                    Type type = _game.GetType(row[i]);
                     if (type == null || !typeof(Component).IsAssignableFrom(type))
                     {
                         // Named in full: the game's own global Debug class hides the engine's one here.

@@ -155,8 +155,6 @@ namespace UnityEngine
             }
         }
 
-        internal bool HasMessage(string name) { return FindMethod(GetType(), name) != null; }
-
         internal void SendLifecycle(string name, params object[] args)
         {
             object result = CallByName(name, args);
