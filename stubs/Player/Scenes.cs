@@ -1,5 +1,5 @@
-// The engine's scene files are not here: this table holds, for each scene the code loads by name,
-// its root objects and the components on them, as type names created by reflection.
+// Stand-in for the engine's scene files: for each scene the code loads by name, its root objects and the
+// components on them, as type names created by reflection.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -53,7 +53,7 @@ namespace Player
                 new[] { "SoundGapTestController", "Stage.SoundGapTestController" } } },
         };
 
-        private static readonly Assembly Game = Assembly.Load("Assembly-CSharp");
+        private static readonly Assembly _game = Assembly.Load("Assembly-CSharp");
 
         /// <summary>Builds the scene's root objects; false when the table has no such scene.</summary>
         public static bool Load(string scene)
@@ -64,11 +64,11 @@ namespace Player
                 var go = new GameObject(row[0]);
                 for (int i = 1; i < row.Length; i++)
                 {
-                    Type type = Game.GetType(row[i]);
+                    Type type = _game.GetType(row[i]);
                     if (type == null || !typeof(Component).IsAssignableFrom(type))
                     {
                         // Named in full: the game's own global Debug class hides the engine's one here.
-                        UnityEngine.Debug.LogWarning("The referenced script (" + row[i] + ") on this Behaviour (Game Object '" + row[0] + "') is missing!");
+                        UnityEngine.Debug.LogWarning("Scene " + scene + ", object " + row[0] + ": the script " + row[i] + " is not in the build.");
                         continue;
                     }
                     go.AddComponent(type);
