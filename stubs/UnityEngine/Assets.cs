@@ -52,6 +52,9 @@ namespace UnityEngine
 
         public string text { get { return Encoding.UTF8.GetString(_bytes); } }
 
+        /// <summary>The text, as Load3DLiveSettingsCSV reads it.</summary>
+        public override string ToString() { return text; }
+
         public byte[] bytes { get { return (byte[])_bytes.Clone(); } }
     }
 
