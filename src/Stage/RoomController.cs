@@ -36,6 +36,7 @@ namespace Stage
 		/// </summary>
 		private RoomItemButton.eButtonType[] ITEM_BUTTON_SHOP = new RoomItemButton.eButtonType[] {
 			RoomItemButton.eButtonType.REVERSE,
+			RoomItemButton.eButtonType.STORE_BUY,
 			RoomItemButton.eButtonType.SET_BUY,
 			RoomItemButton.eButtonType.CANCEL,
 		};
@@ -51,6 +52,7 @@ namespace Stage
 		private int		_shopItemId = -1;
 		private string	_musicBgmName = string.Empty;
 		private bool	_isMusicPlay = false;
+		private bool	_likeLogGetFlag = false;
 		private List<string> _musicDownloadList = new List<string>();
 
 		/// <summary>楽曲購入ポップアップで「はい」を押した時の処理</summary>
@@ -186,7 +188,74 @@ namespace Stage
 		{
 			base.CreateCallback();
 
+			// 部屋のボタン.
+			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.SHOP, new EventDelegate(this, "CallbackFuncShop"));
+			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.STOREHOUSE, new EventDelegate(this, "CallbackFuncStoreHouse"));
+			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.GIVE_PRESENT_WARE_HOUSE, new EventDelegate(this, "CallbackFuncGivePresentWareHouse"));
+			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.ROOM_EFFECT, new EventDelegate(this, "CallbackFuncRoomEffect"));
+			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.ALL_RECEIPT, new EventDelegate(this, "CallbackFuncAllReceipt"));
+			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.MY_SET, new EventDelegate(delegate () { StartCoroutine(CallbackFuncMySet()); }));
+			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.LIKE_LOG, new EventDelegate(delegate () { StartCoroutine(CallbackFuncLikeLog()); }));
+
+			// 閉じるだけのポップアップ.
+			RoomUIManager.ePopupType[] closeOnly = new RoomUIManager.ePopupType[] {
+				RoomUIManager.ePopupType.SHOP,
+				RoomUIManager.ePopupType.STOREHOUSE,
+				RoomUIManager.ePopupType.GIVE_PRESENT,
+				RoomUIManager.ePopupType.ROOM_EFFECT,
+				RoomUIManager.ePopupType.MYSET_LIST,
+				RoomUIManager.ePopupType.INFO_SHOP,
+				RoomUIManager.ePopupType.INFO_STOREHOUSE,
+				RoomUIManager.ePopupType.INFO_EFFECT,
+				RoomUIManager.ePopupType.INFO_GIVE_PRESENT,
+				RoomUIManager.ePopupType.STORE_CONCLUDE,
+				RoomUIManager.ePopupType.ALL_RECEIPT_RESULT,
+				// 購入結果は閉じた後の処理（CallbackFuncPopupBuy*Conclude）で設置を終える.
+				RoomUIManager.ePopupType.BUY_SET_CONCLUDE,
+				RoomUIManager.ePopupType.BUY_SET_REPEAT_CONCLUDE,
+				RoomUIManager.ePopupType.BUY_STORE_CONCLUDE,
+			};
+			for (int i = 0; i < closeOnly.Length; i++)
+			{
+				List<EventDelegate> close = new List<EventDelegate>();
+				close.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+				_roomUIManager.SetCallbackFuncForPopupButton(closeOnly[i], close);
+			}
+
+			// いいね履歴：閉じたらフッターの NEW を更新.
+			List<EventDelegate> likeLog = new List<EventDelegate>();
+			likeLog.Add(new EventDelegate(this, "CallbackFuncPopupLikeLogClose"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.LIKE_LOG, likeLog);
+
+			// 一括受け取り：いいえ・はい.
+			List<EventDelegate> allReceipt = new List<EventDelegate>();
+			allReceipt.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			allReceipt.Add(new EventDelegate(this, "CallbackFuncPopupDecideAllReceipt"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.ALL_RECEIPT, allReceipt);
+
+			// 購入して設置：キャンセル・購入して設置・続けて購入（後の二つに roomItemId が入る）.
+			List<EventDelegate> buySet = new List<EventDelegate>();
+			buySet.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			buySet.Add(new EventDelegate(this, "CallbackFuncPopupDecideBuySet"));
+			buySet.Add(new EventDelegate(this, "CallbackFuncPopupDecideBuyRepeat"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.BUY_SET_CONFIRM, buySet);
+
+			// 倉庫へ購入：いいえ・はい（はいに roomItemId が入る）.
+			List<EventDelegate> buyStore = new List<EventDelegate>();
+			buyStore.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			buyStore.Add(new EventDelegate(this, "CallbackFuncPopupDecideBuyStore"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.BUY_STORE_CONFIRM, buyStore);
+
+			// 片付け：いいえ・はい（はいに roomItemId、level が入る）.
+			List<EventDelegate> store = new List<EventDelegate>();
+			store.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			store.Add(new EventDelegate(this, "CallbackFuncPopupDecideStore"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.STORE_CONFIRM, store);
+
 			// アイテムボタン.
+			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.MOVE, new EventDelegate(this, "CallbackFuncMove"));
+			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.STORE, new EventDelegate(this, "CallbackFuncStore"));
+			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.STORE_BUY, new EventDelegate(this, "CallbackFuncStoreBuy"));
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.REVERSE, new EventDelegate(this, "CallbackFuncReverse"));
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.SET, new EventDelegate(this, "CallbackFuncSet"));
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.SET_BUY, new EventDelegate(this, "CallbackFuncSetBuy"));
@@ -376,7 +445,13 @@ namespace Stage
 				SingletonMonoBehaviour<TouchManager>.instance.SetLayerMask(32);
 				_roomTouchManager.SetRayCheckOn();
 
+				// 設置済みアイテムの移動は、ドラッグの後も設置済みアイテムの移動のまま.
+				bool isSelectItemMove = (stateOld == StateType.SelectItemMove);
 				state = (state == StateType.OtherRoomTakeMove) ? StateType.OtherRoomMove : StateType.TakeSelectMove;
+				if (isSelectItemMove)
+				{
+					state = StateType.SelectItemMove;
+				}
 				if (_shopItemId != -1)
 				{
 					state = StateType.ShopSelectMove;
@@ -447,6 +522,8 @@ namespace Stage
 			RoomWorkTempItemSetData itemData = _roomItemManager.GetRoomItem(_selectItemIndex).workItemData;
 			_roomItemButtonManager.SetButtonDataList(ITEM_BUTTON_MAIN);
 			_roomItemButtonManager.SetRoomItemInfo(itemData._itemID, itemData._level);
+			// 片付けられないアイテムは片付けボタンを押せない.
+			_roomItemButtonManager.SetEnableRoomItemButton(RoomItemButton.eButtonType.STORE, itemData._masterItem.IsRemove());
 			_roomItemButtonManager.OpenRoomItemButton();
 			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, false);
 			_roomItemManager.GetRoomItem(_selectItemIndex).SelectOn();
@@ -536,7 +613,8 @@ namespace Stage
 			if (panelType == RoomItemPanel.ePanelType.SHOP)
 			{
 				_shopItemId = (int)masterItem.id;
-				_roomUIManager.OpenPopup(RoomUIManager.ePopupType.BUY_SET_CONFIRM, (int)masterItem.id);
+				// テーマは一つずつなので「続けて購入」は押せない.
+				_roomUIManager.OpenPopup(RoomUIManager.ePopupType.BUY_SET_CONFIRM, (int)masterItem.id, false);
 				state = StateType.Shop;
 			}
 			else
@@ -665,7 +743,89 @@ namespace Stage
 				return;
 			}
 
-			_roomUIManager.OpenPopup(RoomUIManager.ePopupType.BUY_SET_CONFIRM, _shopItemId);
+			// guess: 「続けて購入」はもう一つ買える所持金がある時だけ押せる.
+			int price = (int)SingletonMonoBehaviour<MasterDataManager>.instance.masterRoomItem.GetDataFromId(_shopItemId).costItemNum;
+			bool isRepeat = price * 2 <= (int)SingletonMonoBehaviour<WorkDataManager>.instance.userData.userData.money;
+			_roomUIManager.OpenPopup(RoomUIManager.ePopupType.BUY_SET_CONFIRM, _shopItemId, isRepeat);
+		}
+
+		/// <summary>
+		/// 倉庫へ購入ボタン：買える数（所持金と倉庫の空き）まで選んで購入確認へ.
+		/// </summary>
+		private void CallbackFuncStoreBuy()
+		{
+			if (!_roomTouchEventManager.IsTouchItemButtonStoreBuy())
+			{
+				return;
+			}
+
+			// guess: 選べる数の上限は、所持金で買える数と倉庫の空きの小さい方.
+			int price = (int)SingletonMonoBehaviour<MasterDataManager>.instance.masterRoomItem.GetDataFromId(_shopItemId).costItemNum;
+			int money = (int)SingletonMonoBehaviour<WorkDataManager>.instance.userData.userData.money;
+			int space = _roomDataManager.storeHouseItemMax - _roomDataManager.GetRoomItemCountOfStoreHouseData();
+			int buyMax = Mathf.Max(1, Mathf.Min((price == 0) ? space : money / price, space));
+			_roomUIManager.OpenPopup(RoomUIManager.ePopupType.BUY_STORE_CONFIRM, _shopItemId, 0, buyMax);
+		}
+
+		/// <summary>
+		/// 移動ボタン：設置済みのアイテムを持ち上げる.
+		/// </summary>
+		private void CallbackFuncMove()
+		{
+			if (!_roomTouchEventManager.IsTouchItemButtonMove())
+			{
+				return;
+			}
+
+			RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+			_shopItemId = -1;
+			_touchNo = roomItem.posNo;
+			_selectItemDirType = roomItem.dirType;
+			roomItem.MoveOn();
+
+			ShowGrid(roomItem);
+			_roomGridManager.UpdatePosition((_selectItemType == RoomDefine.eItemType.Floor) ? RoomUtil.FloorNoToPos(_touchNo) : RoomUtil.WallNoToPos(_touchNo));
+			SetObjectColor(roomItem.IsMovePosNo(_touchNo, _selectItemDirType) ? RoomDefine.eColor.Green : RoomDefine.eColor.Red);
+
+			_roomItemButtonManager.SetButtonDataList(ITEM_BUTTON_MOVE);
+			_roomItemButtonManager.SetRoomItemInfo(roomItem.itemID, roomItem.level);
+			_roomItemButtonManager.OpenRoomItemButton();
+			UpdateSetButton();
+
+			state = StateType.SelectItemMove;
+		}
+
+		/// <summary>
+		/// 片付けボタン：倉庫へ片付ける確認.
+		/// </summary>
+		private void CallbackFuncStore()
+		{
+			if (!_roomTouchEventManager.IsTouchItemButtonStore())
+			{
+				return;
+			}
+
+			RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+			_roomUIManager.OpenPopup(RoomUIManager.ePopupType.STORE_CONFIRM, roomItem.itemID, roomItem.level);
+			_roomItemButtonManager.CloseRoomItemButton();
+			// 「いいえ」は情報を閉じた時と同じく選択中へ戻る.
+			state = StateType.SelectItemInfo;
+		}
+
+		/// <summary>
+		/// 片付け確認「はい」：選んでいるアイテムを倉庫へ.
+		/// </summary>
+		private void CallbackFuncPopupDecideStore(int roomItemId, int roomItemLevel)
+		{
+			RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+			_roomDataManager.SetUpdateApiEnable(roomItem.itemType);
+			SingletonMonoBehaviour<RoomResourceDownloadManager>.instance.RemoveDownLoadRoomItemResource(roomItemId, roomItemLevel);
+			_roomItemManager.ReceiptItem(_selectItemIndex);
+			_selectItemIndex = -1;
+
+			_roomUIManager.ClosePopup();
+			_roomUIManager.OpenPopup(RoomUIManager.ePopupType.STORE_CONCLUDE, roomItemId, roomItemLevel);
+			state = StateType.Usually;
 		}
 
 		private void CallbackFuncCancel()
@@ -690,14 +850,206 @@ namespace Stage
 		}
 
 		//=========================================================================
+		// 部屋のボタン
+		//=========================================================================
+
+		/// <summary>
+		/// ショップボタン.
+		/// </summary>
+		private void CallbackFuncShop()
+		{
+			if (!_roomTouchEventManager.IsTouchShop())
+			{
+				return;
+			}
+			OpenListPopup(RoomUIManager.ePopupType.SHOP, StateType.Shop);
+		}
+
+		/// <summary>
+		/// 倉庫ボタン.
+		/// </summary>
+		private void CallbackFuncStoreHouse()
+		{
+			if (!_roomTouchEventManager.IsTouchSroteHouse())
+			{
+				return;
+			}
+			OpenListPopup(RoomUIManager.ePopupType.STOREHOUSE, StateType.StoreHouse);
+		}
+
+		/// <summary>
+		/// ギフトボタン：渡すアイテムの倉庫.
+		/// </summary>
+		private void CallbackFuncGivePresentWareHouse()
+		{
+			if (!_roomTouchEventManager.IsTouchGivePresent())
+			{
+				return;
+			}
+			OpenListPopup(RoomUIManager.ePopupType.GIVE_PRESENT, StateType.GivePresentWareHouse);
+		}
+
+		private void OpenListPopup(RoomUIManager.ePopupType popupType, StateType listState)
+		{
+			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, false);
+			_roomUIManager.OpenPopup(popupType);
+			state = listState;
+		}
+
+		/// <summary>
+		/// 部屋エフェクトボタン.
+		/// </summary>
+		private void CallbackFuncRoomEffect()
+		{
+			if (!_roomTouchEventManager.IsTouchRoomEffect())
+			{
+				return;
+			}
+			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, false);
+			_roomUIManager.OpenPopup(RoomUIManager.ePopupType.ROOM_EFFECT);
+		}
+
+		/// <summary>
+		/// 一括受け取りボタン：床・壁・エフェクトのどれを倉庫へ戻すか選ぶ.
+		/// </summary>
+		private void CallbackFuncAllReceipt()
+		{
+			if (!_roomTouchEventManager.IsTouchAllReceipt())
+			{
+				return;
+			}
+			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, false);
+			_roomUIManager.CreateAllReceiptPopup();
+		}
+
+		/// <summary>
+		/// 一括受け取り「はい」：選んだ種類を倉庫へ戻して結果を出す.
+		/// </summary>
+		private void CallbackFuncPopupDecideAllReceipt()
+		{
+			AllReceiptController allReceipt = new AllReceiptController();
+			allReceipt.AllReceipt(_roomUIManager.IsChoiceFloorItem(), _roomUIManager.IsChoiceWallItem(), _roomUIManager.IsChoiceEffectItem());
+
+			_roomUIManager.ClosePopup();
+			_roomUIManager.CreateAllReceiptResultPopup(allReceipt.receiptErrorFlag, allReceipt.receiptCount);
+		}
+
+		/// <summary>
+		/// マイセットボタン：マイセットを読み込んで一覧を開く.
+		/// </summary>
+		private IEnumerator CallbackFuncMySet()
+		{
+			if (!_roomTouchEventManager.IsTouchMySet())
+			{
+				yield break;
+			}
+
+			RoomMySetLoadTask loadTask = new RoomMySetLoadTask();
+			loadTask.SetParameter(RoomMySetLoadTask.eLoadType.LOAD_ROOM_INFO);
+
+			state = StateType.Connect;
+			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, false);
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(loadTask, (resultCode) =>
+			{
+				_roomUIManager.CreateMysetListPopup(true);
+				state = StateType.MySet;
+			}, CallbackConnectError, CallbackError));
+		}
+
+		/// <summary>
+		/// いいね履歴ボタン：初めは受信して開き、二度目からは受信済みのものを開く.
+		/// </summary>
+		private IEnumerator CallbackFuncLikeLog()
+		{
+			if (!_roomTouchEventManager.IsTouchLikeLog())
+			{
+				yield break;
+			}
+
+			state = StateType.LikeLog;
+			yield return StartCoroutine(_roomUIManager.StartTutorial(TutorialDefine.eTutorialHelp.RoomLikeHistory));
+
+			if (_likeLogGetFlag == false)
+			{
+				// 受信したら履歴タスクが開いてボタンを戻す.
+				StartCoroutine(LikeLogApi(RoomLikeHistoryTask.eGetInfoType.LIKED, true, null));
+				_roomUIManager.SetEnableRoomButton(RoomUIManager.eButtonType.LIKE_LOG, false);
+				_likeLogGetFlag = true;
+			}
+			else if (_roomUIManager.openPopupCount == 0)
+			{
+				_roomUIManager.OpenPopup(RoomUIManager.ePopupType.LIKE_LOG);
+			}
+		}
+
+		/// <summary>
+		/// いいね履歴を閉じたら、フッターの NEW を更新.
+		/// </summary>
+		private void CallbackFuncPopupLikeLogClose()
+		{
+			CallbackFuncPopupClose();
+			UpdateShopNew();
+		}
+
+		//=========================================================================
 		// 購入
 		//=========================================================================
+
+		/// <summary>
+		/// 購入確認「購入して設置」.
+		/// </summary>
+		private void CallbackFuncPopupDecideBuySet(int roomItemId)
+		{
+			StartCoroutine(BuyApi(roomItemId, RoomUIManager.ePopupType.BUY_SET_CONCLUDE));
+		}
+
+		/// <summary>
+		/// 購入確認「続けて購入」.
+		/// </summary>
+		private void CallbackFuncPopupDecideBuyRepeat(int roomItemId)
+		{
+			StartCoroutine(BuyApi(roomItemId, RoomUIManager.ePopupType.BUY_SET_REPEAT_CONCLUDE));
+		}
+
+		/// <summary>
+		/// 一つ買って、結果のポップアップ（type）を閉じたら設置する.
+		/// </summary>
+		private IEnumerator BuyApi(int roomItemId, RoomUIManager.ePopupType type)
+		{
+			RoomBuyTask buyTask = new RoomBuyTask();
+			buyTask.SetParameter(roomItemId, _roomDataManager.GetItemPossessionNum(roomItemId, _selectItemType), type);
+
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(buyTask, (resultCode) => { _roomUIManager.AddPossessionNumShop(1, roomItemId); }, CallbackConnectError, CallbackError));
+		}
+
+		/// <summary>
+		/// 倉庫へ購入「はい」：選んだ数を倉庫へ買う.
+		/// </summary>
+		private void CallbackFuncPopupDecideBuyStore(int roomItemId)
+		{
+			StartCoroutine(BuyToStorageApi(roomItemId, _roomUIManager.popupSellConfirm.sellNumber));
+		}
+
+		private IEnumerator BuyToStorageApi(int roomItemId, int buyNum)
+		{
+			RoomBuyToStorageTask buyTask = new RoomBuyToStorageTask();
+			buyTask.SetParameter(roomItemId, _roomDataManager.GetItemPossessionNum(roomItemId, _selectItemType), RoomUIManager.ePopupType.BUY_STORE_CONCLUDE, buyNum);
+
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(buyTask, (resultCode) => { _roomUIManager.AddPossessionNumShop(buyNum, roomItemId); }, CallbackConnectError, CallbackError));
+		}
 
 		/// <summary>
 		/// 購入して設置：ポップアップを閉じたら設置を終える.
 		/// </summary>
 		public void CallbackFuncPopupBuySetConclude()
 		{
+			// テーマはショップの一覧から買うので、一覧に戻る.
+			if (state == StateType.Shop)
+			{
+				_shopItemId = -1;
+				CheckMissionReward();
+				return;
+			}
 			if (_selectItemIndex != -1)
 			{
 				RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
@@ -989,8 +1341,61 @@ namespace Stage
 		{
 		}
 
+		/// <summary>
+		/// 部屋の状態がサーバと合わない時のエラーは、部屋を読み直す.
+		/// </summary>
 		public void CallbackError(int resultCode)
 		{
+			string okTextId = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Room0090);
+			string messageTextId = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.ServerError9997);
+			switch (resultCode)
+			{
+				case 1302:
+				case 1303:
+				case 1304:
+				case 1305:
+				case 1306:
+				case 1307:
+				case 1308:
+				case 1309:
+				case 1310:
+				case 1311:
+				case 1312:
+				case 1313:
+				case 1315:
+				case 1317:
+				case 1318:
+				case 1319:
+				case 1320:
+				case 1321:
+				case 1322:
+				case 1327:
+				case 1328:
+				case 1329:
+				case 1330:
+				case 1331:
+				case 1332:
+				case 3204:
+					// 空画面から自分の部屋（201）へ戻る.
+					SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(messageTextId, okTextId, Popup.eButtonType.OK, null, () =>
+					{
+						SingletonMonoBehaviour<WorkDataManager>.instance.roomData.blankSceneViewId = 201;
+						SingletonMonoBehaviour<SceneManager>.instance.ChangeView(StageSceneDefine.eViewId.Room_Blank, false);
+						// ルームタイプを戻す.
+						RoomSingleton<RoomDataManager>.instance.ResetRoomChangeStatus();
+					}, true);
+					break;
+				case 1323:
+					SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(messageTextId, okTextId, Popup.eButtonType.OK, null, () =>
+					{
+						SingletonMonoBehaviour<SceneManager>.instance.ChangeView(StageSceneDefine.eViewId.Room_Blank, false);
+						// ルームタイプを戻す.
+						RoomSingleton<RoomDataManager>.instance.ResetRoomChangeStatus();
+					}, true);
+					break;
+				default:
+					break;
+			}
 		}
 
 		/// <summary>
@@ -1015,6 +1420,18 @@ namespace Stage
 					break;
 				case StateType.FullDisp:
 					_roomUIManager.ClosePopup();
+					break;
+				case StateType.Shop:
+				case StateType.StoreHouse:
+				case StateType.GivePresentWareHouse:
+				case StateType.MySet:
+					// 一覧の上の情報などを閉じた時は一覧のまま.
+					_roomUIManager.ClosePopup();
+					if (_roomUIManager.openPopupCount == 0)
+					{
+						_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, true);
+						state = StateType.Usually;
+					}
 					break;
 				default:
 					_roomUIManager.ClosePopup();

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Linq;
 using System.Reflection;
 using Stage;
@@ -96,6 +97,221 @@ namespace Game.Tests
             Assert.False(map.IsWalk(37));
             Assert.Equal(taken ? 2 : 0, Enumerable.Range(0, 256).Count(map.IsAnime));
             Assert.Equal(taken, map.IsAnime(69));
+        }
+
+        // The own room's shop: a background theme's buy popup is answered "buy and set", the buy goes
+        // to the server and its reply becomes the room's background and the player's money.
+        [Fact]
+        public void BuyingAThemeInTheShopSendsTheBuyAndTheReplyBecomesTheRoomsBackground()
+        {
+            RoomController room = SetUpMyRoom();
+            using (Loopback server = new Loopback(r => Loopback.Reply(1, "{\"serial_id\":777,\"gold\":4000,\"delivery_box\":null,\"ticket_board\":null}")))
+            {
+                // What the shop panel's buy button leads to: state Shop, then the item is taken.
+                room.state = RoomControllerBase<RoomControllerBaseSingleton>.StateType.Shop;
+                room.CreateItem(RoomItemPanel.ePanelType.SHOP, ThemeId, 1, false);
+                Popup confirm = OpenedFrame("_popupTitleS");
+
+                Press(confirm, 1);
+                Loopback.RunUntil(() => RoomDataManager.instance.bgData._serialID == 777, "the buy reply was not applied");
+
+                Loopback.Request request = server.requests.Single();
+                Assert.Equal(ThemeId, (int)request.body["room_item_id"]);
+                Assert.Equal(0, (int)request.body["own_num"]);
+                Assert.Equal(ThemeId, RoomDataManager.instance.bgData._itemID);
+                Assert.Equal(4000, (int)WorkDataManager.instance.userData.userData.money);
+                // The buy popup gave way to the bought popup; the room stays in the shop.
+                Assert.Equal(1, RoomUIManager.instance.openPopupCount);
+                Assert.Equal(RoomControllerBase<RoomControllerBaseSingleton>.StateType.Shop, room.state);
+            }
+        }
+
+        // A room error code from the server answers the buy: nothing is applied and the room's
+        // error popup opens, the one whose OK reloads the room, as the other room's controller does.
+        [Fact]
+        public void ARoomErrorCodeOnABuyOpensTheRoomsErrorPopup()
+        {
+            RoomController room = SetUpMyRoom();
+            using (new Loopback(r => Loopback.Reply(1302, "[]")))
+            {
+                room.state = RoomControllerBase<RoomControllerBaseSingleton>.StateType.Shop;
+                room.CreateItem(RoomItemPanel.ePanelType.SHOP, ThemeId, 1, false);
+                Press(OpenedFrame("_popupTitleS"), 1);
+                Loopback.RunUntil(() => Stage.SceneManager.instance.IsErrorPopup(), "no error popup");
+
+                Assert.Equal(-1, RoomDataManager.instance.bgData._itemID);
+                Assert.Equal(5000, (int)WorkDataManager.instance.userData.userData.money);
+                SimplePopup error = (SimplePopup)typeof(Stage.SceneManager).GetField("_errorPopup", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Stage.SceneManager.instance);
+                UILabel title = (UILabel)typeof(SimplePopup).GetField("_titleText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(error);
+                UILabel explain = (UILabel)typeof(SimplePopup).GetField("_explainText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(error);
+                Assert.Equal(MasterDataManager.instance.GetStaticText(StaticText.TextId.ServerError9997), title.text);
+                Assert.Equal(MasterDataManager.instance.GetStaticText(StaticText.TextId.Room0090), explain.text);
+            }
+        }
+
+        private const int ThemeId = 5001;
+
+        // The loopback scene with the own room's controller and managers as RoomScene makes them,
+        // the shop's theme in the master data, and the popup frames the room UI's prefabs hold.
+        private static RoomController SetUpMyRoom()
+        {
+            Loopback.SetUpScene();
+            GameObject game = GameObject.Find("_Game");
+            MasterDataManager master = MasterDataManager.instance;
+            typeof(MasterDataManager).GetProperty("masterRoomItem").SetValue(master, new MasterRoomItem(new ArrayList { ThemeRow() }));
+            // WorkUserData's constructor derives the level bar from the user level master.
+            ArrayList levels = new ArrayList { new ArrayList { "1", "30", "20", "0" }, new ArrayList { "2", "31", "20", "10" } };
+            typeof(MasterDataManager).GetProperty("masterUserLevel").SetValue(master, new MasterUserLevel(levels));
+            WorkDataManager work = game.AddComponent<WorkDataManager>();
+            Loopback.SetField(work, "_userData", new WorkUserData());
+            Loopback.SetField(work, "_roomData", new WorkRoomData());
+            work.userData.userData.money = 5000;
+            work.userData.userData.roomStrageMaxNum = 100;
+
+            GameObject header = new GameObject("Header");
+            header.SetActive(false);
+            Loopback.SetField(Stage.SceneManager.instance, "_headerLeft", header.AddComponent<Header>());
+            SimplePopup error = (SimplePopup)typeof(Stage.SceneManager).GetField("_errorPopup", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Stage.SceneManager.instance);
+            Loopback.SetField(error, "_titleText", new GameObject("Title").AddComponent<UILabel>());
+            Loopback.SetField(error, "_explainText", new GameObject("Explain").AddComponent<UILabel>());
+            Loopback.SetField(error, "_popupTitleS", PopupFrame("ErrorFrame"));
+            Loopback.SetField(error, "_popup", new GameObject("ErrorBody"));
+
+            RoomSingleton<RoomTouchManager>.DeleteInstance();
+            RoomSingleton<RoomTouchManager>.CreateInstance();
+            RoomSingleton<RoomMapDataManager>.DeleteInstance();
+            RoomSingleton<RoomMapDataManager>.CreateInstance();
+            RoomSingleton<RoomItemManager>.DeleteInstance();
+            RoomSingleton<RoomItemManager>.CreateInstance();
+            RoomSingleton<RoomCharacterManager>.DeleteInstance();
+            RoomSingleton<RoomCharacterManager>.CreateInstance();
+            RoomSingleton<RoomEffectManager>.DeleteInstance();
+            RoomSingleton<RoomEffectManager>.CreateInstance();
+            RoomSingleton<RoomDataManager>.DeleteInstance();
+            RoomSingleton<RoomDataManager>.CreateInstance();
+            RoomSingleton<RoomGridManager>.DeleteInstance();
+            RoomSingleton<RoomGridManager>.CreateInstance();
+            RoomSingleton<RoomSortOrderManager>.DeleteInstance();
+            RoomSingleton<RoomSortOrderManager>.CreateInstance();
+            RoomSingleton<RoomTouchEventManager>.DeleteInstance();
+            RoomSingleton<RoomTouchEventManager>.CreateInstance();
+            new GameObject("RoomLoad").AddComponent<StageRoomLoadManager>();
+            RoomSingleton<StageRoomLoadObjectThumbnailManager>.DeleteInstance();
+            RoomSingleton<StageRoomLoadObjectThumbnailManager>.CreateInstance();
+            Loopback.SetField(RoomDataManager.instance, "_roomId", 1);
+
+            // The room UI as its prefab holds it; Start is the scene's and is left out.
+            GameObject ui = new GameObject("RoomUI");
+            RoomUIManager uiManager = ui.AddComponent<RoomUIManager>();
+            uiManager.enabled = false;
+            foreach (FieldInfo field in typeof(RoomUIManager).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+            {
+                if (field.FieldType == typeof(StageButton2D))
+                {
+                    field.SetValue(uiManager, new GameObject(field.Name).AddComponent<StageButton2D>());
+                }
+            }
+            Loopback.SetField(uiManager, "_roomDataManager", RoomDataManager.instance);
+            Loopback.SetField(uiManager, "_roomPopupGameObject", new GameObject("Popups"));
+            Loopback.SetField(uiManager, "_prefabPopupTitleS", PopupFrame("TitleS"));
+            Loopback.SetField(uiManager, "_prefabPopupNoTitleS", PopupFrame("NoTitleS"));
+            Loopback.SetField(uiManager, "_prefabPopupBuyConfirm", Inner<RoomPopupBuyConfirm>("BuyConfirm",
+                "_labelMoney", "_labelRoomItemName", "_labelSubText", "_labelBeforeMoney", "_labelAfterMoney", "_warningLabel", "_labelTitle", "_labelPossessionNum"));
+            GameObject confirm = (GameObject)typeof(RoomUIManager).GetField("_prefabPopupBuyConfirm", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(uiManager);
+            Loopback.SetField(confirm.GetComponent<RoomPopupBuyConfirm>(), "_warning", new GameObject("Warning"));
+            Loopback.SetField(uiManager, "_prefabPopupBuyConclude", Inner<RoomPopupBuyConclude>("BuyConclude",
+                "_labelMoney", "_labelRoomItemName", "_labelNumber", "_labelSubText", "_labelTitle"));
+            Loopback.SetField(new GameObject("ItemButtons").AddComponent<RoomItemButtonManager>(), "_roomItemButton", new RoomItemButton[0]);
+
+            RoomController room = new GameObject("Room").AddComponent<RoomController>();
+            // The scene's frames run the popups and the server call; the room's own update is the scene's.
+            room.enabled = false;
+            typeof(RoomController).GetMethod("CreateCallback", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(room, null);
+            return room;
+        }
+
+        // A background theme on sale for 1000.
+        private static ArrayList ThemeRow()
+        {
+            string[] row = Enumerable.Repeat("0", 51).ToArray();
+            row[(int)MasterRoomItem.RoomItem.eParam.Id] = ThemeId.ToString();
+            row[(int)MasterRoomItem.RoomItem.eParam.Type] = ((int)RoomDefine.eItemType.BgTheme).ToString();
+            row[(int)MasterRoomItem.RoomItem.eParam.Name] = "Blue sky";
+            row[(int)MasterRoomItem.RoomItem.eParam.GridHeight] = "1";
+            row[(int)MasterRoomItem.RoomItem.eParam.GridWidth] = "1";
+            row[(int)MasterRoomItem.RoomItem.eParam.IsShop] = "1";
+            row[(int)MasterRoomItem.RoomItem.eParam.CostItemNum] = "1000";
+            row[(int)MasterRoomItem.RoomItem.eParam.changeTermStart] = "";
+            row[(int)MasterRoomItem.RoomItem.eParam.changeTermEnd] = "";
+            return new ArrayList(row);
+        }
+
+        // A popup frame: the panel it shows and hides, the framed sprite its opening scales, three
+        // buttons with labels and the node its contents go under.
+        private static GameObject PopupFrame(string name)
+        {
+            GameObject frame = new GameObject(name);
+            frame.SetActive(false);
+            Popup popup = frame.AddComponent<Popup>();
+            frame.AddComponent<UIPanel>();
+            GameObject root = new GameObject("Popup");
+            root.transform.SetParent(frame.transform);
+            UIAtlas atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+            atlas.spriteList.Add(new UISpriteData { name = "frame", width = 536, height = 400 });
+            UISprite sprite = root.AddComponent<UISprite>();
+            sprite.atlas = atlas;
+            sprite.spriteName = "frame";
+            GameObject buttonRow = new GameObject("Button");
+            buttonRow.transform.SetParent(root.transform);
+            GameObject[] buttons = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                buttons[i] = new GameObject("Button" + (i + 1));
+                buttons[i].transform.SetParent(buttonRow.transform);
+                buttons[i].AddComponent<UISprite>();
+                buttons[i].AddComponent<BoxCollider>();
+                buttons[i].AddComponent<StageButton2D>();
+                GameObject label = new GameObject("TextLabel");
+                label.transform.SetParent(buttons[i].transform);
+                label.AddComponent<UILabel>();
+            }
+            GameObject baseNode = new GameObject("Base");
+            baseNode.transform.SetParent(root.transform);
+            Loopback.SetField(popup, "_popupObject", root);
+            Loopback.SetField(popup, "_popupRoot", frame);
+            Loopback.SetField(popup, "_baseNode", baseNode);
+            Loopback.SetField(popup, "_buttons", buttons);
+            Loopback.SetField(popup, "_popupScale", root.AddComponent<TweenScale>());
+            Loopback.SetField(popup, "_mask", new GameObject("Mask"));
+            return frame;
+        }
+
+        // A popup's contents with the labels it fills.
+        private static GameObject Inner<T>(string name, params string[] labels) where T : MonoBehaviour
+        {
+            GameObject inner = new GameObject(name);
+            inner.SetActive(false);
+            T contents = inner.AddComponent<T>();
+            foreach (string label in labels)
+            {
+                Loopback.SetField(contents, label, new GameObject(label).AddComponent<UILabel>());
+            }
+            return inner;
+        }
+
+        // The room UI's frame once it has opened.
+        private static Popup OpenedFrame(string field)
+        {
+            Popup popup = (Popup)typeof(RoomUIManager).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RoomUIManager.instance);
+            Loopback.RunUntil(() => popup.IsCanClose(), "the popup did not open");
+            return popup;
+        }
+
+        // A tap on one of the frame's buttons.
+        private static void Press(Popup popup, int index)
+        {
+            GameObject[] buttons = (GameObject[])typeof(Popup).GetField("_buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup);
+            EventDelegate.Execute(buttons[index].GetComponent<StageButton2D>().onClick);
         }
     }
 }
