@@ -252,6 +252,21 @@ namespace Stage
 			store.Add(new EventDelegate(this, "CallbackFuncPopupDecideStore"));
 			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.STORE_CONFIRM, store);
 
+			// マイセット：消す・記録する・上書きする確認（いいえは一覧へ戻る）と、その結果.
+			List<EventDelegate> mysetClear = new List<EventDelegate>();
+			mysetClear.Add(new EventDelegate(this, "CallbackFuncPopupMysetList"));
+			mysetClear.Add(new EventDelegate(this, "CallbackFuncPopupDecideMysetClear"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_CONFIRM_CLEAR, mysetClear);
+			List<EventDelegate> mysetSave = new List<EventDelegate>();
+			mysetSave.Add(new EventDelegate(this, "CallbackFuncPopupMysetList"));
+			mysetSave.Add(new EventDelegate(this, "CallbackFuncPopupDecideMysetSave"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_CONFIRM_SAVE, mysetSave);
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_CONFIRM_OVER_WRITE, mysetSave);
+			List<EventDelegate> mysetResult = new List<EventDelegate>();
+			mysetResult.Add(new EventDelegate(this, "CallbackFuncPopupMysetList"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_RESULT_SAVE, mysetResult);
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_RESULT_DELETE, mysetResult);
+
 			// アイテムボタン.
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.MOVE, new EventDelegate(this, "CallbackFuncMove"));
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.STORE, new EventDelegate(this, "CallbackFuncStore"));
@@ -1180,6 +1195,49 @@ namespace Stage
 			{
 				_roomUIManager.CreateMysetConfirmLoadPopup(mysetId, beforeStore, afterStore, isStoreLimit);
 			}
+		}
+
+		/// <summary>
+		/// マイセットの確認や結果を閉じて一覧へ戻る.
+		/// </summary>
+		private void CallbackFuncPopupMysetList()
+		{
+			_roomUIManager.ClosePopup();
+			_roomUIManager.CreateMysetListPopup(false);
+			state = StateType.MySet;
+		}
+
+		/// <summary>
+		/// 消す確認「はい」.
+		/// </summary>
+		private void CallbackFuncPopupDecideMysetClear()
+		{
+			RoomMySetDeleteTask deleteTask = new RoomMySetDeleteTask();
+			deleteTask.SetParameter(_mysetSeledctId);
+			StartCoroutine(MysetApi(deleteTask, _roomUIManager.CreateMysetResultDeletePopup));
+		}
+
+		/// <summary>
+		/// 記録する・上書きする確認「はい」：今の部屋を記録.
+		/// </summary>
+		private void CallbackFuncPopupDecideMysetSave()
+		{
+			RoomMySetSaveTask saveTask = new RoomMySetSaveTask();
+			saveTask.SetParameter(_mysetSeledctId);
+			StartCoroutine(MysetApi(saveTask, _roomUIManager.CreateMysetResultSavePopup));
+		}
+
+		/// <summary>
+		/// 受信したら確認を閉じて結果を出す.
+		/// </summary>
+		private IEnumerator MysetApi(BaseTask task, System.Action<int> openResult)
+		{
+			int mysetId = _mysetSeledctId;
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, (resultCode) =>
+			{
+				_roomUIManager.ClosePopup();
+				openResult(mysetId);
+			}, CallbackConnectError, CallbackError));
 		}
 
 		//=========================================================================
