@@ -34,6 +34,13 @@ namespace Stage
 		/// <summary>
 		/// ショップのアイテムを持っている時のボタン.
 		/// </summary>
+		/// <summary>
+		/// プレゼントを渡すキャラを選んでいる時のボタン.
+		/// </summary>
+		private RoomItemButton.eButtonType[] ITEM_BUTTON_GIVE_PRESENT = new RoomItemButton.eButtonType[] {
+			RoomItemButton.eButtonType.CANCEL,
+		};
+
 		private RoomItemButton.eButtonType[] ITEM_BUTTON_SHOP = new RoomItemButton.eButtonType[] {
 			RoomItemButton.eButtonType.REVERSE,
 			RoomItemButton.eButtonType.STORE_BUY,
@@ -49,6 +56,7 @@ namespace Stage
 		private bool	_isOtherItemLevelUp = false;
 		private bool	_isGivePrsentAnimeSkip = false;
 		private int		_givePresentItemId = -1;
+		private int		_givePresentCharaIndex = -1;
 		private int		_shopItemId = -1;
 		private string	_musicBgmName = string.Empty;
 		private bool	_isMusicPlay = false;
@@ -121,11 +129,14 @@ namespace Stage
 					UpdateCommon();
 					CheckFullDisp();
 					break;
+				case StateType.GivePresentCharaSelect:
+					UpdateCommon();
+					GivePresentCharaSelect();
+					break;
 				case StateType.SelectItemInfo:
 				case StateType.Shop:
 				case StateType.StoreHouse:
 				case StateType.GivePresentWareHouse:
-				case StateType.GivePresentCharaSelect:
 				case StateType.MySet:
 				case StateType.MysetConfirm:
 				case StateType.MysetPreview:
@@ -214,6 +225,8 @@ namespace Stage
 				RoomUIManager.ePopupType.BUY_SET_CONCLUDE,
 				RoomUIManager.ePopupType.BUY_SET_REPEAT_CONCLUDE,
 				RoomUIManager.ePopupType.BUY_STORE_CONCLUDE,
+				// 好感度の演出の後（閉じたら演出を終える）.
+				RoomUIManager.ePopupType.GIVE_HEART,
 			};
 			for (int i = 0; i < closeOnly.Length; i++)
 			{
@@ -245,6 +258,12 @@ namespace Stage
 			buyStore.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
 			buyStore.Add(new EventDelegate(this, "CallbackFuncPopupDecideBuyStore"));
 			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.BUY_STORE_CONFIRM, buyStore);
+
+			// プレゼントを渡す確認：キャンセル・OK.
+			List<EventDelegate> givePresent = new List<EventDelegate>();
+			givePresent.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			givePresent.Add(new EventDelegate(this, "CallbackFuncPopupDecideGivePresent"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.GIVE_PRESENT_CONF, givePresent);
 
 			// 片付け：いいえ・はい（はいに roomItemId、level が入る）.
 			List<EventDelegate> store = new List<EventDelegate>();
@@ -357,6 +376,13 @@ namespace Stage
 				case StateType.ShopSelectMove:
 				case StateType.OtherRoomMove:
 					CancelMoveItem();
+					return;
+				case StateType.GivePresentCharaSelect:
+					SingletonMonoBehaviour<AudioManager>.instance.PlaySeFromId(SoundDefine.eSeId.Common_Cancel);
+					if (_roomUIManager.ClosePopup() == false)
+					{
+						EndGivePresent();
+					}
 					return;
 				case StateType.FullDisp:
 					SingletonMonoBehaviour<AudioManager>.instance.PlaySeFromId(SoundDefine.eSeId.Common_Cancel);
@@ -849,6 +875,11 @@ namespace Stage
 			{
 				return;
 			}
+			if (state == StateType.GivePresentCharaSelect)
+			{
+				EndGivePresent();
+				return;
+			}
 			CancelMoveItem();
 		}
 
@@ -901,6 +932,7 @@ namespace Stage
 			{
 				return;
 			}
+			_givePresentItemId = -1;
 			OpenListPopup(RoomUIManager.ePopupType.GIVE_PRESENT, StateType.GivePresentWareHouse);
 		}
 
@@ -1153,10 +1185,82 @@ namespace Stage
 			ChangeGivePresentCharaSelect();
 		}
 
+		/// <summary>
+		/// キャラ選択へ（ギフト倉庫を閉じた後にも呼ばれるので、渡すアイテムを選んでいなければ何もしない）.
+		/// </summary>
 		public void ChangeGivePresentCharaSelect()
 		{
+			if (_givePresentItemId == -1 || state == StateType.GivePresentCharaSelect)
+			{
+				return;
+			}
 			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, false);
+			_roomItemButtonManager.SetButtonDataList(ITEM_BUTTON_GIVE_PRESENT);
+			_roomItemButtonManager.OpenGivePresentButton();
 			state = StateType.GivePresentCharaSelect;
+		}
+
+		/// <summary>
+		/// キャラ選択中：タップしたキャラに渡す確認.
+		/// </summary>
+		private void GivePresentCharaSelect()
+		{
+			if (!_touchManager.IsUp() || _touchManager.IsPrevDrag() || _roomUIManager.openPopupCount != 0)
+			{
+				return;
+			}
+			if (_roomTouchManager.roomCharaIndex == -1)
+			{
+				return;
+			}
+			_roomTouchEventManager.TouchExec();
+
+			_givePresentCharaIndex = _roomTouchManager.roomCharaIndex;
+			WorkCardData.CardData cardData = _roomCharacterManager.roomCharacter[_givePresentCharaIndex].characterData.GetWorkCard();
+			_roomUIManager.OpenPopup(RoomUIManager.ePopupType.GIVE_PRESENT_CONF, (int)cardData.serialId, _givePresentItemId);
+		}
+
+		/// <summary>
+		/// 渡す確認「OK」：選んだ数を渡し、キャラが喜ぶ（好感度の演出はスキップしなければ出す）.
+		/// </summary>
+		private void CallbackFuncPopupDecideGivePresent()
+		{
+			RoomCharacter chara = _roomCharacterManager.roomCharacter[_givePresentCharaIndex];
+			WorkCardData.CardData cardData = chara.characterData.GetWorkCard();
+			int itemNum = (int)SingletonMonoBehaviour<WorkDataManager>.instance.itemData.dictionary[_givePresentItemId].num;
+
+			RoomGivePresentTask givePresentTask = new RoomGivePresentTask();
+			givePresentTask.SetParameter((int)cardData.serialId, _givePresentItemId, _roomUIManager.popupGivePresentConfirm.useNum, itemNum, cardData.IsBirthDay());
+			StartCoroutine(GivePresentApi(givePresentTask, chara, cardData));
+		}
+
+		private IEnumerator GivePresentApi(RoomGivePresentTask givePresentTask, RoomCharacter chara, WorkCardData.CardData cardData)
+		{
+			int charaIndex = _givePresentCharaIndex;
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(givePresentTask, (resultCode) =>
+			{
+				_roomUIManager.ClosePopup();
+				_roomCharacterManager.GiveHeartExec(charaIndex);
+
+				WorkRoomGivePresentData given = SingletonMonoBehaviour<WorkDataManager>.instance.roomData.givePresentData;
+				RoomGiveHeartAnimeManager.AnimeType anime = RoomGiveHeartAnimeManager.CheckGiveHeartAnime(cardData, (int)given.before_love, (int)given.after_love);
+				if (!_isGivePrsentAnimeSkip && anime != RoomGiveHeartAnimeManager.AnimeType.NONE)
+				{
+					// guess: 演出ではカードのボイスも読む.
+					RoomSingleton<RoomGiveHeartAnimeManager>.CreateInstance().LoadAndPlay(cardData, anime, chara.transform, true);
+				}
+			}, CallbackConnectError, CallbackError));
+		}
+
+		/// <summary>
+		/// キャラ選びを取りやめて通常に戻る.
+		/// </summary>
+		private void EndGivePresent()
+		{
+			_givePresentItemId = -1;
+			_roomItemButtonManager.CloseRoomItemButtonAll();
+			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, true);
+			state = StateType.Usually;
 		}
 
 		/// <summary>
@@ -1473,7 +1577,8 @@ namespace Stage
 				case StateType.ShopSelectMove:
 				case StateType.TakeSelectMove:
 				case StateType.OtherRoomMove:
-					// 持っているアイテムはそのまま.
+				case StateType.GivePresentCharaSelect:
+					// 持っているアイテムや、渡すキャラ選びはそのまま.
 					_roomUIManager.ClosePopup();
 					break;
 				case StateType.FullDisp:
