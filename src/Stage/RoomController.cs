@@ -23,6 +23,31 @@ namespace Stage
 		};
 
 		/// <summary>
+		/// guess: レベルのある設置済みアイテムを選んだ時のボタン（最大レベルなら LEVEL_MAX を押せない形で出す）.
+		/// </summary>
+		private RoomItemButton.eButtonType[] ITEM_BUTTON_LEVEL_UP = new RoomItemButton.eButtonType[] {
+			RoomItemButton.eButtonType.INFO,
+			RoomItemButton.eButtonType.LEVEL_UP,
+			RoomItemButton.eButtonType.MOVE,
+			RoomItemButton.eButtonType.STORE,
+		};
+		private RoomItemButton.eButtonType[] ITEM_BUTTON_LEVEL_MAX = new RoomItemButton.eButtonType[] {
+			RoomItemButton.eButtonType.INFO,
+			RoomItemButton.eButtonType.LEVEL_MAX,
+			RoomItemButton.eButtonType.MOVE,
+			RoomItemButton.eButtonType.STORE,
+		};
+
+		/// <summary>
+		/// guess: レベルアップ中のアイテムを選んだ時のボタン（動かせず、片付けられない）.
+		/// </summary>
+		private RoomItemButton.eButtonType[] ITEM_BUTTON_LEVEL_UP_NOW = new RoomItemButton.eButtonType[] {
+			RoomItemButton.eButtonType.INFO,
+			RoomItemButton.eButtonType.LEVEL_UP_CANCEL,
+			RoomItemButton.eButtonType.LEVEL_UP_SHORTEN,
+		};
+
+		/// <summary>
 		/// 倉庫や部屋のアイテムを持っている時のボタン.
 		/// </summary>
 		private RoomItemButton.eButtonType[] ITEM_BUTTON_MOVE = new RoomItemButton.eButtonType[] {
@@ -227,6 +252,7 @@ namespace Stage
 				RoomUIManager.ePopupType.BUY_STORE_CONCLUDE,
 				// 好感度の演出の後（閉じたら演出を終える）.
 				RoomUIManager.ePopupType.GIVE_HEART,
+				RoomUIManager.ePopupType.LEVELUP_CANCEL_CONCLUDE,
 			};
 			for (int i = 0; i < closeOnly.Length; i++)
 			{
@@ -265,6 +291,20 @@ namespace Stage
 			givePresent.Add(new EventDelegate(this, "CallbackFuncPopupDecideGivePresent"));
 			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.GIVE_PRESENT_CONF, givePresent);
 
+			// レベルアップ：確認（いいえ・はい）、取りやめ確認（はいに roomItemId、level が入る）、時間短縮（はいに足りるかが入る）.
+			List<EventDelegate> levelUp = new List<EventDelegate>();
+			levelUp.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			levelUp.Add(new EventDelegate(this, "CallbackFuncPopupDecideLevelUp"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.LEVELUP_CONFIRM, levelUp);
+			List<EventDelegate> levelUpCancel = new List<EventDelegate>();
+			levelUpCancel.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			levelUpCancel.Add(new EventDelegate(this, "CallbackFuncPopupDecideLevelUpCancel"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.LEVELUP_CANCEL_CONFIRM, levelUpCancel);
+			List<EventDelegate> levelUpShorten = new List<EventDelegate>();
+			levelUpShorten.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			levelUpShorten.Add(new EventDelegate(this, "CallbackFuncPopupDecideLevelUpShorten"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.LEVELUP_SHORTENING, levelUpShorten);
+
 			// 片付け：いいえ・はい（はいに roomItemId、level が入る）.
 			List<EventDelegate> store = new List<EventDelegate>();
 			store.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
@@ -290,6 +330,9 @@ namespace Stage
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.MOVE, new EventDelegate(this, "CallbackFuncMove"));
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.STORE, new EventDelegate(this, "CallbackFuncStore"));
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.STORE_BUY, new EventDelegate(this, "CallbackFuncStoreBuy"));
+			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.LEVEL_UP, new EventDelegate(this, "CallbackFuncLevelUp"));
+			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.LEVEL_UP_CANCEL, new EventDelegate(this, "CallbackFuncLevelUpCancel"));
+			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.LEVEL_UP_SHORTEN, new EventDelegate(this, "CallbackFuncLevelUpShorten"));
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.REVERSE, new EventDelegate(this, "CallbackFuncReverse"));
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.SET, new EventDelegate(this, "CallbackFuncSet"));
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.SET_BUY, new EventDelegate(this, "CallbackFuncSetBuy"));
@@ -560,17 +603,49 @@ namespace Stage
 			_roomTouchEventManager.TouchExec();
 			SingletonMonoBehaviour<AudioManager>.instance.PlaySeFromId(SoundDefine.eSeId.Decide_1);
 
-			RoomWorkTempItemSetData itemData = _roomItemManager.GetRoomItem(_selectItemIndex).workItemData;
-			_roomItemButtonManager.SetButtonDataList(ITEM_BUTTON_MAIN);
-			_roomItemButtonManager.SetRoomItemInfo(itemData._itemID, itemData._level);
-			// 片付けられないアイテムは片付けボタンを押せない.
-			_roomItemButtonManager.SetEnableRoomItemButton(RoomItemButton.eButtonType.STORE, itemData._masterItem.IsRemove());
-			_roomItemButtonManager.OpenRoomItemButton();
+			if (_roomItemManager.GetRoomItem(_selectItemIndex).IsLevelUpPossible())
+			{
+				// 時間の過ぎたレベルアップは、選んだ時に受け取る.
+				StartCoroutine(LevelUpCompleteApi());
+			}
+			else
+			{
+				OpenSelectItemButton();
+			}
 			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, false);
 			_roomItemManager.GetRoomItem(_selectItemIndex).SelectOn();
 			_roomItemManager.GetRoomItem(_selectItemIndex).TouchExec();
 
 			return true;
+		}
+
+		/// <summary>
+		/// 選んでいる設置済みアイテムのボタンを開く.
+		/// </summary>
+		private void OpenSelectItemButton()
+		{
+			RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+			RoomWorkTempItemSetData itemData = roomItem.workItemData;
+			RoomItemButton.eButtonType[] buttons = ITEM_BUTTON_MAIN;
+			if (itemData._masterItem.IsLevel())
+			{
+				if (roomItem.IsNowLevelUp())
+				{
+					buttons = ITEM_BUTTON_LEVEL_UP_NOW;
+				}
+				else
+				{
+					buttons = (itemData._level < itemData._masterItem.maxLevel) ? ITEM_BUTTON_LEVEL_UP : ITEM_BUTTON_LEVEL_MAX;
+				}
+			}
+			_roomItemButtonManager.SetButtonDataList(buttons);
+			_roomItemButtonManager.SetRoomItemInfo(itemData._itemID, itemData._level);
+			// 片付けられないアイテムは片付けボタンを押せない.
+			_roomItemButtonManager.SetEnableRoomItemButton(RoomItemButton.eButtonType.STORE, itemData._masterItem.IsRemove());
+			// レベルアップは一度に一つ.
+			_roomItemButtonManager.SetEnableRoomItemButton(RoomItemButton.eButtonType.LEVEL_UP, !_roomItemManager.IsNowLevelUp());
+			_roomItemButtonManager.SetEnableRoomItemButton(RoomItemButton.eButtonType.LEVEL_MAX, false);
+			_roomItemButtonManager.OpenRoomItemButton();
 		}
 
 		private void EndSelectItem()
@@ -893,6 +968,128 @@ namespace Stage
 			_roomUIManager.OpenPopup(RoomUIManager.ePopupType.INFO_ROOM_ITEM_BUTTON, _roomItemManager.GetRoomItem(_selectItemIndex).itemID, _roomItemManager.GetRoomItem(_selectItemIndex).level);
 			_roomItemButtonManager.CloseRoomItemButton();
 			state = StateType.SelectItemInfo;
+		}
+
+		//=========================================================================
+		// レベルアップ
+		//=========================================================================
+
+		/// <summary>
+		/// レベルアップボタン：確認へ.
+		/// </summary>
+		private void CallbackFuncLevelUp()
+		{
+			if (!_roomTouchEventManager.IsTouchItemButtonLevelUp())
+			{
+				return;
+			}
+			RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+			OpenSelectItemPopup(RoomUIManager.ePopupType.LEVELUP_CONFIRM, roomItem.itemID, roomItem.level);
+		}
+
+		/// <summary>
+		/// レベルアップ取りやめボタン：確認へ.
+		/// </summary>
+		private void CallbackFuncLevelUpCancel()
+		{
+			if (!_roomTouchEventManager.IsTouchItemButtonLevelUpCancel())
+			{
+				return;
+			}
+			RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+			OpenSelectItemPopup(RoomUIManager.ePopupType.LEVELUP_CANCEL_CONFIRM, roomItem.itemID, roomItem.level);
+		}
+
+		/// <summary>
+		/// 時間短縮ボタン：残り時間からジュエルの数を出す確認へ.
+		/// </summary>
+		private void CallbackFuncLevelUpShorten()
+		{
+			if (!_roomTouchEventManager.IsTouchItemButtonLevelUpShorten())
+			{
+				return;
+			}
+			OpenSelectItemPopup(RoomUIManager.ePopupType.LEVELUP_SHORTENING, (int)_roomItemManager.GetRoomItem(_selectItemIndex).GetLevelUpRealTime());
+		}
+
+		/// <summary>
+		/// 選んでいるアイテムの確認を開く（閉じたら選択中へ戻る）.
+		/// </summary>
+		private void OpenSelectItemPopup(RoomUIManager.ePopupType popupType, params System.Object[] arg)
+		{
+			_roomUIManager.OpenPopup(popupType, arg);
+			_roomItemButtonManager.CloseRoomItemButton();
+			state = StateType.SelectItemInfo;
+		}
+
+		/// <summary>
+		/// レベルアップ確認「はい」.
+		/// </summary>
+		private void CallbackFuncPopupDecideLevelUp()
+		{
+			RoomLevelUpStartTask startTask = new RoomLevelUpStartTask();
+			startTask.SetParameter(_roomItemManager.GetRoomItem(_selectItemIndex).serialID);
+			StartCoroutine(LevelUpApi(startTask, () => { CallbackFuncPopupClose(); }));
+		}
+
+		/// <summary>
+		/// レベルアップ取りやめ確認「はい」：取りやめて結果を出す.
+		/// </summary>
+		private void CallbackFuncPopupDecideLevelUpCancel(int roomItemId, int roomItemLevel)
+		{
+			RoomLevelUpStopTask stopTask = new RoomLevelUpStopTask();
+			stopTask.SetParameter(_roomItemManager.GetRoomItem(_selectItemIndex).serialID);
+			StartCoroutine(LevelUpApi(stopTask, () =>
+			{
+				_roomUIManager.ClosePopup();
+				_roomUIManager.OpenPopup(RoomUIManager.ePopupType.LEVELUP_CANCEL_CONCLUDE, roomItemId, roomItemLevel);
+			}));
+		}
+
+		/// <summary>
+		/// 時間短縮確認「はい」：ジュエルが足りればすぐにレベルアップ.
+		/// </summary>
+		private void CallbackFuncPopupDecideLevelUpShorten(RoomPopupLevelupShortenConfirm.eType type)
+		{
+			if (type != RoomPopupLevelupShortenConfirm.eType.ENOUGH && type != RoomPopupLevelupShortenConfirm.eType.OTHER_NORMAL)
+			{
+				// guess: ジュエルが足りない時の「ジュエル購入」は、ここでは確認を閉じるだけ.
+				CallbackFuncPopupClose();
+				return;
+			}
+			RoomLevelUpCutTimeTask cutTimeTask = new RoomLevelUpCutTimeTask();
+			cutTimeTask.SetParameter(_roomItemManager.GetRoomItem(_selectItemIndex).serialID, _roomDataManager.roomId);
+			// 確認はタスクが閉じる.
+			StartCoroutine(LevelUpApi(cutTimeTask, () =>
+			{
+				_roomItemManager.GetRoomItem(_selectItemIndex).LevelUpExec();
+				OpenSelectItemButton();
+				state = StateType.SelectItem;
+			}));
+		}
+
+		private IEnumerator LevelUpApi(BaseTask task, System.Action callback)
+		{
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, (resultCode) => { callback(); }, CallbackConnectError, CallbackError));
+		}
+
+		/// <summary>
+		/// 時間の過ぎたレベルアップを受け取って、新しいレベルのボタンを出す.
+		/// </summary>
+		private IEnumerator LevelUpCompleteApi()
+		{
+			RoomLevelUpCompleteTask completeTask = new RoomLevelUpCompleteTask();
+			completeTask.SetParameter(_roomItemManager.GetRoomItem(_selectItemIndex).serialID);
+
+			// 選択中になってから、受信まで他のタッチは受けない.
+			yield return null;
+			state = StateType.Connect;
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(completeTask, (resultCode) =>
+			{
+				_roomItemManager.GetRoomItem(_selectItemIndex).LevelUpExec();
+				OpenSelectItemButton();
+				state = StateType.SelectItem;
+			}, CallbackConnectError, CallbackError));
 		}
 
 		//=========================================================================
@@ -1568,9 +1765,7 @@ namespace Stage
 			switch (state)
 			{
 				case StateType.SelectItemInfo:
-					_roomItemButtonManager.SetButtonDataList(ITEM_BUTTON_MAIN);
-					_roomItemButtonManager.SetRoomItemInfo(_roomItemManager.GetRoomItem(_selectItemIndex).workItemData._itemID, _roomItemManager.GetRoomItem(_selectItemIndex).workItemData._level);
-					_roomItemButtonManager.OpenRoomItemButton();
+					OpenSelectItemButton();
 					state = StateType.SelectItem;
 					_roomUIManager.ClosePopup();
 					break;
