@@ -57,15 +57,15 @@ namespace Stage
 		};
 
 		/// <summary>
-		/// ショップのアイテムを持っている時のボタン.
-		/// </summary>
-		/// <summary>
 		/// プレゼントを渡すキャラを選んでいる時のボタン.
 		/// </summary>
 		private RoomItemButton.eButtonType[] ITEM_BUTTON_GIVE_PRESENT = new RoomItemButton.eButtonType[] {
 			RoomItemButton.eButtonType.CANCEL,
 		};
 
+		/// <summary>
+		/// ショップのアイテムを持っている時のボタン.
+		/// </summary>
 		private RoomItemButton.eButtonType[] ITEM_BUTTON_SHOP = new RoomItemButton.eButtonType[] {
 			RoomItemButton.eButtonType.REVERSE,
 			RoomItemButton.eButtonType.STORE_BUY,
@@ -922,10 +922,7 @@ namespace Stage
 			}
 
 			RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
-			_roomUIManager.OpenPopup(RoomUIManager.ePopupType.STORE_CONFIRM, roomItem.itemID, roomItem.level);
-			_roomItemButtonManager.CloseRoomItemButton();
-			// 「いいえ」は情報を閉じた時と同じく選択中へ戻る.
-			state = StateType.SelectItemInfo;
+			OpenSelectItemPopup(RoomUIManager.ePopupType.STORE_CONFIRM, roomItem.itemID, roomItem.level);
 		}
 
 		/// <summary>
