@@ -59,19 +59,18 @@ namespace Sqlite3Plugin {
 
 		/// <summary>
 		/// A statement whose '?' are bound by BindInt/BindText/BindBlob (first '?' is 1).
-		/// Null when the database is not open or the SQL does not prepare.
+		/// Over no statement (Step gives no row) when the database is not open or the SQL does not prepare.
 		/// </summary>
 		public PreparedQuery PreparedQuery(string sql) {
-			sqlite3_stmt stmt = _Prepare(sql);
-			return stmt == null ? null : new PreparedQuery(stmt);
+			return new PreparedQuery(_Prepare(sql));
 		}
 
 		/// <summary>
-		/// A statement without parameters. Null when the database is not open or the SQL does not prepare.
+		/// A statement without parameters. Over no statement (Step gives no row) when the database is
+		/// not open or the SQL does not prepare.
 		/// </summary>
 		public Query Query(string sql) {
-			sqlite3_stmt stmt = _Prepare(sql);
-			return stmt == null ? null : new Query(stmt);
+			return new Query(_Prepare(sql));
 		}
 
 		public bool Exec(string sql) {

@@ -10,15 +10,15 @@ namespace Sqlite3Plugin {
 		}
 
 		public bool BindInt(int index, int value) {
-			return raw.sqlite3_bind_int(_stmt, index, value) == raw.SQLITE_OK;
+			return _stmt != null && raw.sqlite3_bind_int(_stmt, index, value) == raw.SQLITE_OK;
 		}
 
 		public bool BindText(int index, string value) {
-			return raw.sqlite3_bind_text(_stmt, index, value) == raw.SQLITE_OK;
+			return _stmt != null && raw.sqlite3_bind_text(_stmt, index, value) == raw.SQLITE_OK;
 		}
 
 		public bool BindBlob(int index, byte[] value) {
-			return raw.sqlite3_bind_blob(_stmt, index, value) == raw.SQLITE_OK;
+			return _stmt != null && raw.sqlite3_bind_blob(_stmt, index, value) == raw.SQLITE_OK;
 		}
 
 		/// <summary>

@@ -178,7 +178,7 @@ namespace Game.Tests
             TempData temp = new GameObject("_System").AddComponent<TempData>();
             Make<LocalData>();
             Make<TouchEventManager>();
-            ((CriAtomSource)Get(Make<AudioManager>(), "_songSource")).Play();
+            ((CriAtomSource)Get(Make<AudioManager>(), "_songSource")).Play("song");
 
             GameObject live = new GameObject("LiveController");
             live.SetActive(false);

@@ -74,7 +74,12 @@ namespace Game.Tests
                 "INSERT INTO namecard_bg VALUES (1, NULL)");
             var db = new DBProxy();
             Assert.True(db.Open(path));
-            Assert.Null(db.PreparedQuery("SELECT `name` FROM `no_such_table` WHERE `id`=?;"));
+            // A bad statement gives a query that binds nothing and steps no row, as AssetHandle steps it at once.
+            using (PreparedQuery bad = db.PreparedQuery("SELECT `name` FROM `no_such_table` WHERE `id`=?;"))
+            {
+                Assert.False(bad.BindInt(1, 1));
+                Assert.False(bad.Step());
+            }
 
             // The master database classes reopen a closed proxy on its dbPath.
             db.CloseDB();

@@ -4,7 +4,7 @@ using System;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     [Serializable]
-    public struct ObscuredLong : IEquatable<ObscuredLong>, IComparable<ObscuredLong>, IComparable<long>, IComparable, IFormattable
+    public struct ObscuredLong : IFormattable
     {
         private long hiddenValue;
 
@@ -17,30 +17,15 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator long(ObscuredLong value) { return value.hiddenValue; }
 
-        public bool Equals(ObscuredLong other) { return hiddenValue.Equals(other.hiddenValue); }
-
-        public override bool Equals(object obj) { return obj is ObscuredLong && Equals((ObscuredLong)obj); }
+        public override bool Equals(object obj) { return obj is ObscuredLong && hiddenValue.Equals(((ObscuredLong)obj).hiddenValue); }
 
         public override int GetHashCode() { return hiddenValue.GetHashCode(); }
-
-        public int CompareTo(ObscuredLong other) { return hiddenValue.CompareTo(other.hiddenValue); }
-
-        public int CompareTo(long other) { return hiddenValue.CompareTo(other); }
-
-        public int CompareTo(object obj)
-        {
-            if (obj == null) return 1;
-            if (obj is ObscuredLong) return CompareTo((ObscuredLong)obj);
-            if (obj is long) return CompareTo((long)obj);
-            throw new ArgumentException("Argument must be ObscuredLong or long");
-        }
 
         public override string ToString() { return hiddenValue.ToString(); }
 
         public string ToString(string format) { return hiddenValue.ToString(format); }
 
-        public string ToString(IFormatProvider provider) { return hiddenValue.ToString(provider); }
-
+        // string.Format passes its format through here when it boxes the value.
         public string ToString(string format, IFormatProvider provider) { return hiddenValue.ToString(format, provider); }
     }
 }

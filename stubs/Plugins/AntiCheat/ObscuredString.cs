@@ -4,7 +4,7 @@ using System;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     [Serializable]
-    public sealed class ObscuredString : IEquatable<ObscuredString>, IComparable<ObscuredString>, IComparable<string>, IComparable
+    public sealed class ObscuredString
     {
         private readonly string hiddenValue;
 
@@ -15,25 +15,16 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredString(string value) { return value == null ? null : new ObscuredString(value); }
 
-        public static implicit operator string(ObscuredString value) { return value == null ? null : value.hiddenValue; }
+        public static implicit operator string(ObscuredString value) { return (object)value == null ? null : value.hiddenValue; }
 
-        public bool Equals(ObscuredString other) { return !ReferenceEquals(other, null) && string.Equals(hiddenValue, other.hiddenValue); }
+        // Two values are equal when their texts are (both null counts as equal).
+        public static bool operator ==(ObscuredString a, ObscuredString b) { return (string)a == (string)b; }
 
-        public override bool Equals(object obj) { return Equals(obj as ObscuredString); }
+        public static bool operator !=(ObscuredString a, ObscuredString b) { return (string)a != (string)b; }
+
+        public override bool Equals(object obj) { return obj is ObscuredString && hiddenValue == ((ObscuredString)obj).hiddenValue; }
 
         public override int GetHashCode() { return hiddenValue.GetHashCode(); }
-
-        public int CompareTo(ObscuredString other) { return string.CompareOrdinal(hiddenValue, (string)other); }
-
-        public int CompareTo(string other) { return string.CompareOrdinal(hiddenValue, other); }
-
-        public int CompareTo(object obj)
-        {
-            if (obj == null) return 1;
-            if (obj is ObscuredString) return CompareTo((ObscuredString)obj);
-            if (obj is string) return CompareTo((string)obj);
-            throw new ArgumentException("Argument must be ObscuredString or string");
-        }
 
         public override string ToString() { return hiddenValue; }
     }

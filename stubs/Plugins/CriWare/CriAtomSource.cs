@@ -1,4 +1,6 @@
 // Stand-in for CRIWARE's CriAtomSource: plays nothing, but keeps the cue, volume, loop flag and playing state, and counts play time.
+// No sound file is read, so every cue gets the stand-in's own length, CueLength: a cue that does not loop reaches PlayEnd on
+// the first frame at which it has played that long (paused time not counted); a looping cue plays until stopped.
 using UnityEngine;
 
 public class CriAtomSource : MonoBehaviour
@@ -22,7 +24,16 @@ public class CriAtomSource : MonoBehaviour
     private float m_startTime;
     private float m_pausedTime;
 
-    public Status status { get { return m_status; } }
+    private const float CueLength = 3f;
+
+    public Status status
+    {
+        get
+        {
+            if (m_status == Status.Playing && !loop && !m_paused && Time.time - m_startTime >= CueLength) m_status = Status.PlayEnd;
+            return m_status;
+        }
+    }
 
     // Milliseconds since the cue started, as CRIWARE counts it.
     public long time
@@ -33,11 +44,6 @@ public class CriAtomSource : MonoBehaviour
             float now = m_paused ? m_pausedTime : Time.time;
             return (long)((now - m_startTime) * 1000f);
         }
-    }
-
-    public void Play()
-    {
-        Play(cueName);
     }
 
     public void Play(string cueName)

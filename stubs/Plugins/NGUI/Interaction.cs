@@ -310,11 +310,11 @@ public class UIProgressBar : UIWidgetContainer
         }
     }
 
-    // A filled foreground sprite shows the value as its fill amount.
+    // The foreground sprite shows the value as its fill amount.
     public virtual void ForceUpdate()
     {
         UIBasicSprite sprite = mFG as UIBasicSprite;
-        if (sprite != null && sprite.type == UIBasicSprite.Type.Filled) sprite.fillAmount = value;
+        if (sprite != null) sprite.fillAmount = value;
     }
 }
 

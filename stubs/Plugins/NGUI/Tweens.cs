@@ -1,201 +1,116 @@
-// Stand-in for NGUI's tweens (UITweener, TweenPosition, TweenScale, TweenAlpha, TweenRotation): they run each frame from `from` to `to` and then call onFinished.
+// Stand-in for NGUI's tweens (UITweener and TweenPosition, TweenScale, TweenAlpha, TweenRotation): while enabled, a tween
+// moves its value from `from` to `to` over `duration` seconds, after `delay`; at the end it stops and calls onFinished.
 using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
+    // How the time share is shaped before the curve: evenly, slowing down at the end, or slowing at both ends.
     public enum Method
     {
         Linear,
-        EaseIn,
         EaseOut,
         EaseInOut,
-        BounceIn,
-        BounceOut,
     }
 
     public enum Style
     {
         Once,
-        Loop,
-        PingPong,
     }
-
-    public static UITweener current;
 
     public Method method = Method.Linear;
     public Style style = Style.Once;
-    public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
+    public AnimationCurve animationCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
     public bool ignoreTimeScale = true;
-    public float delay = 0f;
+    public float delay;
     public float duration = 1f;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-    private bool mStarted = false;
-    private float mStartTime = 0f;
-    private float mDuration = 0f;
-    private float mAmountPerDelta = 1000f;
-    private float mFactor = 0f;
-    private List<EventDelegate> mTemp = null;
+    // The share of the way from `from` (0) to `to` (1), and the way it runs.
+    private float _share;
+    private bool _forward = true;
+    private float _waited;
 
-    public float amountPerDelta
-    {
-        get
-        {
-            if (mDuration != duration)
-            {
-                mDuration = duration;
-                mAmountPerDelta = Mathf.Abs(duration > 0f ? 1f / duration : 1000f) * Mathf.Sign(mAmountPerDelta);
-            }
-            return mAmountPerDelta;
-        }
-    }
-
-    protected virtual void Start() { Update(); }
-
-    // Advances the factor by the frame's time; a one-shot tween that reaches its end stops and runs onFinished.
+    // One step a frame: the delay first, then the share moves on by the frame's time.
     private void Update()
     {
-        float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-        float time = ignoreTimeScale ? Time.unscaledTime : Time.time;
-        if (!mStarted)
+        float step = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+        if (_waited < delay)
         {
-            mStarted = true;
-            mStartTime = time + delay;
+            _waited += step;
+            return;
         }
-        if (time < mStartTime) return;
-        mFactor += amountPerDelta * delta;
-        if (style == Style.Loop)
+        float move = duration > 0f ? step / duration : 1f;
+        _share = Mathf.Clamp01(_share + (_forward ? move : -move));
+        bool finished = _forward ? _share >= 1f : _share <= 0f;
+        Apply(finished);
+        if (finished)
         {
-            if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-        }
-        else if (style == Style.PingPong)
-        {
-            if (mFactor > 1f)
-            {
-                mFactor = 1f - (mFactor - Mathf.Floor(mFactor));
-                mAmountPerDelta = -mAmountPerDelta;
-            }
-            else if (mFactor < 0f)
-            {
-                mFactor = -mFactor;
-                mFactor -= Mathf.Floor(mFactor);
-                mAmountPerDelta = -mAmountPerDelta;
-            }
-        }
-        if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f))
-        {
-            mFactor = Mathf.Clamp01(mFactor);
-            Sample(mFactor, true);
             enabled = false;
-            if (current == null)
-            {
-                UITweener before = current;
-                current = this;
-                if (onFinished != null)
-                {
-                    mTemp = onFinished;
-                    onFinished = new List<EventDelegate>();
-                    EventDelegate.Execute(mTemp);
-                    for (int i = 0; i < mTemp.Count; ++i)
-                    {
-                        EventDelegate ed = mTemp[i];
-                        if (ed != null && !ed.oneShot) EventDelegate.Add(onFinished, ed, ed.oneShot);
-                    }
-                    mTemp = null;
-                }
-                current = before;
-            }
+            EventDelegate.Execute(onFinished);
         }
-        else Sample(mFactor, false);
     }
 
-    private void OnDisable() { mStarted = false; }
-
-    public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
-
-    public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
-
-    public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
-
-    public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
-
-    public void RemoveOnFinished(EventDelegate del)
+    private void Apply(bool finished)
     {
-        if (onFinished != null) onFinished.Remove(del);
-        if (mTemp != null) mTemp.Remove(del);
+        float t = _share;
+        if (method == Method.EaseOut) t = Mathf.Sin(t * Mathf.PI * 0.5f);
+        else if (method == Method.EaseInOut) t = 0.5f - 0.5f * Mathf.Cos(t * Mathf.PI);
+        OnUpdate(animationCurve != null ? animationCurve.Evaluate(t) : t, finished);
     }
 
-    public void Sample(float factor, bool isFinished)
-    {
-        float val = Mathf.Clamp01(factor);
-        if (method == Method.EaseIn)
-        {
-            val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val));
-        }
-        else if (method == Method.EaseOut)
-        {
-            val = Mathf.Sin(0.5f * Mathf.PI * val);
-        }
-        else if (method == Method.EaseInOut)
-        {
-            const float pi2 = Mathf.PI * 2f;
-            val = val - Mathf.Sin(val * pi2) / pi2;
-        }
-        else if (method == Method.BounceIn)
-        {
-            val = BounceLogic(val);
-        }
-        else if (method == Method.BounceOut)
-        {
-            val = 1f - BounceLogic(1f - val);
-        }
-        OnUpdate(animationCurve != null ? animationCurve.Evaluate(val) : val, isFinished);
-    }
+    public void SetOnFinished(EventDelegate.Callback callback) { EventDelegate.Set(onFinished, callback); }
 
-    private static float BounceLogic(float val)
-    {
-        if (val < 0.363636f) val = 7.5685f * val * val;
-        else if (val < 0.727272f) val = 7.5625f * (val -= 0.545454f) * val + 0.75f;
-        else if (val < 0.90909f) val = 7.5625f * (val -= 0.818181f) * val + 0.9375f;
-        else val = 7.5625f * (val -= 0.9545454f) * val + 0.984375f;
-        return val;
-    }
+    public void SetOnFinished(EventDelegate callback) { EventDelegate.Set(onFinished, callback); }
 
-    public void Play(bool forward)
-    {
-        mAmountPerDelta = Mathf.Abs(amountPerDelta);
-        if (!forward) mAmountPerDelta = -mAmountPerDelta;
-        enabled = true;
-        Update();
-    }
+    public void AddOnFinished(EventDelegate.Callback callback) { EventDelegate.Add(onFinished, callback); }
+
+    public void RemoveOnFinished(EventDelegate callback) { onFinished.Remove(callback); }
 
     public void PlayForward() { Play(true); }
 
     public void PlayReverse() { Play(false); }
 
+    private void Play(bool forward)
+    {
+        _forward = forward;
+        enabled = true;
+    }
+
+    // Back to the start of the way it runs (`from` forward, `to` in reverse), with its delay to wait again.
     public void ResetToBeginning()
     {
-        mStarted = false;
-        mFactor = amountPerDelta < 0f ? 1f : 0f;
-        Sample(mFactor, false);
+        _share = _forward ? 0f : 1f;
+        _waited = 0f;
+        Apply(false);
     }
 
     protected abstract void OnUpdate(float factor, bool isFinished);
 
-    // Finds or adds the tween on the object and starts it over from the beginning.
-    public static T Begin<T>(GameObject go, float duration) where T : UITweener
+    // The tween of the object (added if it has none), started afresh: forward from the start over the duration, with no
+    // delay, no earlier onFinished handlers, and the default method and curve. With no duration it ends at once.
+    protected static T Begin<T>(GameObject go, float duration) where T : UITweener
     {
-        T comp = go.GetComponent<T>();
-        if (comp == null) comp = go.AddComponent<T>();
-        comp.mStarted = false;
-        comp.duration = duration;
-        comp.mFactor = 0f;
-        comp.mAmountPerDelta = Mathf.Abs(comp.amountPerDelta);
-        comp.style = Style.Once;
-        comp.animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
-        comp.enabled = true;
-        return comp;
+        T tween = go.GetComponent<T>();
+        if (tween == null) tween = go.AddComponent<T>();
+        tween.duration = duration;
+        tween.delay = 0f;
+        tween.method = Method.Linear;
+        tween.animationCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        tween.onFinished.Clear();
+        tween._forward = true;
+        tween._share = 0f;
+        tween._waited = 0f;
+        tween.enabled = duration > 0f;
+        return tween;
+    }
+
+    // Called by each Begin once from and to are set: a tween without duration takes its end value now.
+    protected void EndIfNoDuration()
+    {
+        if (duration > 0f) return;
+        _share = 1f;
+        Apply(true);
     }
 }
 
@@ -210,19 +125,15 @@ public class TweenPosition : UITweener
         set { transform.localPosition = value; }
     }
 
-    protected override void OnUpdate(float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
+    protected override void OnUpdate(float factor, bool isFinished) { value = Vector3.LerpUnclamped(from, to, factor); }
 
     public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
     {
-        TweenPosition comp = Begin<TweenPosition>(go, duration);
-        comp.from = comp.value;
-        comp.to = pos;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
+        TweenPosition tween = Begin<TweenPosition>(go, duration);
+        tween.from = tween.value;
+        tween.to = pos;
+        tween.EndIfNoDuration();
+        return tween;
     }
 }
 
@@ -237,20 +148,7 @@ public class TweenScale : UITweener
         set { transform.localScale = value; }
     }
 
-    protected override void OnUpdate(float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
-
-    public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
-    {
-        TweenScale comp = Begin<TweenScale>(go, duration);
-        comp.from = comp.value;
-        comp.to = scale;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
-    }
+    protected override void OnUpdate(float factor, bool isFinished) { value = Vector3.LerpUnclamped(from, to, factor); }
 }
 
 public class TweenAlpha : UITweener
@@ -258,36 +156,30 @@ public class TweenAlpha : UITweener
     public float from = 1f;
     public float to = 1f;
 
-    private UIRect mRect;
-
     // The alpha of the widget or panel on the same object.
     public float value
     {
         get
         {
-            if (mRect == null) mRect = GetComponent<UIRect>();
-            return mRect != null ? mRect.alpha : 1f;
+            UIRect rect = GetComponent<UIRect>();
+            return rect != null ? rect.alpha : 1f;
         }
         set
         {
-            if (mRect == null) mRect = GetComponent<UIRect>();
-            if (mRect != null) mRect.alpha = value;
+            UIRect rect = GetComponent<UIRect>();
+            if (rect != null) rect.alpha = value;
         }
     }
 
-    protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.Lerp(from, to, factor); }
+    protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.LerpUnclamped(from, to, factor); }
 
     public static TweenAlpha Begin(GameObject go, float duration, float alpha)
     {
-        TweenAlpha comp = Begin<TweenAlpha>(go, duration);
-        comp.from = comp.value;
-        comp.to = alpha;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
+        TweenAlpha tween = Begin<TweenAlpha>(go, duration);
+        tween.from = tween.value;
+        tween.to = alpha;
+        tween.EndIfNoDuration();
+        return tween;
     }
 }
 
@@ -296,17 +188,5 @@ public class TweenRotation : UITweener
     public Vector3 from;
     public Vector3 to;
 
-    public Quaternion value
-    {
-        get { return transform.localRotation; }
-        set { transform.localRotation = value; }
-    }
-
-    protected override void OnUpdate(float factor, bool isFinished)
-    {
-        value = Quaternion.Euler(new Vector3(
-            Mathf.Lerp(from.x, to.x, factor),
-            Mathf.Lerp(from.y, to.y, factor),
-            Mathf.Lerp(from.z, to.z, factor)));
-    }
+    protected override void OnUpdate(float factor, bool isFinished) { transform.localRotation = Quaternion.Euler(Vector3.LerpUnclamped(from, to, factor)); }
 }

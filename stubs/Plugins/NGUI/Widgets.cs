@@ -1,50 +1,44 @@
-// Stand-in for NGUI's rectangles and widgets (UIRect, UIWidget, UIBasicSprite, UISprite, UITexture, UI2DSprite, UILabel): they keep their state and draw nothing.
+// Stand-in for NGUI's rectangles and widgets (UIRect, UIWidget, UIBasicSprite, UISprite, UITexture, UI2DSprite, UILabel):
+// they keep their settings and sizes and draw nothing; a label's size follows its text.
 using System;
 using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour
 {
-    [Serializable]
+    // One side's anchor: a share of the target's size and a number of pixels from there. Kept, not laid out.
     public class AnchorPoint
     {
         public Transform target;
-        public float relative = 0f;
-        public int absolute = 0;
-
-        public AnchorPoint() { }
+        public float relative;
+        public int absolute;
 
         public AnchorPoint(float relative) { this.relative = relative; }
-
-        public void Set(float relative, float absolute)
-        {
-            this.relative = relative;
-            this.absolute = Mathf.FloorToInt(absolute + 0.5f);
-        }
-
-        public void Set(Transform target, float relative, float absolute)
-        {
-            this.target = target;
-            Set(relative, absolute);
-        }
     }
 
-    public AnchorPoint leftAnchor = new AnchorPoint();
+    public AnchorPoint leftAnchor = new AnchorPoint(0f);
     public AnchorPoint rightAnchor = new AnchorPoint(1f);
-    public AnchorPoint bottomAnchor = new AnchorPoint();
+    public AnchorPoint bottomAnchor = new AnchorPoint(0f);
     public AnchorPoint topAnchor = new AnchorPoint(1f);
 
     public abstract float alpha { get; set; }
 
+    // Anchors all four sides to the object, each side by its pixel offset.
     public void SetAnchor(GameObject go, int left, int bottom, int right, int top)
     {
-        Transform t = go != null ? go.transform : null;
-        leftAnchor.Set(t, 0f, left);
-        rightAnchor.Set(t, 1f, right);
-        bottomAnchor.Set(t, 0f, bottom);
-        topAnchor.Set(t, 1f, top);
+        Transform target = go != null ? go.transform : null;
+        SetSide(leftAnchor, target, left);
+        SetSide(bottomAnchor, target, bottom);
+        SetSide(rightAnchor, target, right);
+        SetSide(topAnchor, target, top);
     }
 
-    // Anchored layout is drawing work: the anchors keep their settings only.
+    private static void SetSide(AnchorPoint side, Transform target, int pixels)
+    {
+        side.target = target;
+        side.absolute = pixels;
+    }
+
+    // Laying out by anchors is drawing work, which is not done here.
     public void ResetAnchors() { }
 
     public void UpdateAnchors() { }
@@ -65,60 +59,48 @@ public class UIWidget : UIRect
     {
         TopLeft,
         Top,
-        TopRight,
         Left,
         Center,
-        Right,
         BottomLeft,
         Bottom,
-        BottomRight,
     }
 
-    [SerializeField] protected Color mColor = Color.white;
-    [SerializeField] protected Pivot mPivot = Pivot.Center;
-    [SerializeField] protected int mWidth = 100;
-    [SerializeField] protected int mHeight = 100;
-    [SerializeField] protected int mDepth = 0;
+    private int _width = 100;
+    private int _height = 100;
+    private Color _color = Color.white;
 
     public Color color
     {
-        get { return mColor; }
-        set { mColor = value; }
+        get { return _color; }
+        set { _color = value; }
     }
 
     public override float alpha
     {
-        get { return mColor.a; }
-        set { mColor.a = value; }
+        get { return _color.a; }
+        set { _color.a = value; }
     }
 
-    public Pivot pivot
-    {
-        get { return mPivot; }
-        set { mPivot = value; }
-    }
+    public Pivot pivot = Pivot.Center;
 
-    public int depth
-    {
-        get { return mDepth; }
-        set { mDepth = value; }
-    }
+    public int depth;
 
+    // A widget is never narrower or lower than 2 pixels.
     public int width
     {
-        get { return mWidth; }
-        set { mWidth = Math.Max(value, 2); }
+        get { return _width; }
+        set { _width = Math.Max(value, 2); }
     }
 
     public int height
     {
-        get { return mHeight; }
-        set { mHeight = Math.Max(value, 2); }
+        get { return _height; }
+        set { _height = Math.Max(value, 2); }
     }
 
     public Vector2 localSize
     {
-        get { return new Vector2(mWidth, mHeight); }
+        get { return new Vector2(_width, _height); }
     }
 
     public void SetDimensions(int w, int h)
@@ -129,7 +111,7 @@ public class UIWidget : UIRect
 
     public virtual void MakePixelPerfect() { }
 
-    public virtual void MarkAsChanged() { }
+    public void MarkAsChanged() { }
 }
 
 public class UIBasicSprite : UIWidget
@@ -138,96 +120,59 @@ public class UIBasicSprite : UIWidget
     {
         Simple,
         Sliced,
-        Tiled,
-        Filled,
-        Advanced,
     }
 
-    [SerializeField] protected Type mType = Type.Simple;
-    [SerializeField] protected float mFillAmount = 1.0f;
+    public Type type = Type.Simple;
 
-    public Type type
-    {
-        get { return mType; }
-        set { mType = value; }
-    }
+    private float _fillAmount = 1f;
 
     public float fillAmount
     {
-        get { return mFillAmount; }
-        set { mFillAmount = Mathf.Clamp01(value); }
+        get { return _fillAmount; }
+        set { _fillAmount = Mathf.Clamp01(value); }
+    }
+
+    // An even size that holds the picture: an odd side gets one pixel more.
+    protected void SetEvenSize(int w, int h)
+    {
+        SetDimensions(w + (w & 1), h + (h & 1));
     }
 }
 
 public class UISprite : UIBasicSprite
 {
-    [SerializeField] private UIAtlas mAtlas;
-    [SerializeField] private string mSpriteName;
-
-    public UIAtlas atlas
-    {
-        get { return mAtlas; }
-        set { mAtlas = value; }
-    }
-
-    public string spriteName
-    {
-        get { return mSpriteName; }
-        set { mSpriteName = value; }
-    }
+    public UIAtlas atlas;
+    public string spriteName;
 
     public UISpriteData GetAtlasSprite()
     {
-        return mAtlas != null && !string.IsNullOrEmpty(mSpriteName) ? mAtlas.GetSprite(mSpriteName) : null;
+        return atlas != null && !string.IsNullOrEmpty(spriteName) ? atlas.GetSprite(spriteName) : null;
     }
 
-    // A simple or filled sprite takes the size of its atlas entry, padding included, rounded up to even.
+    // A simple sprite takes the size of its atlas picture with its padding.
     public override void MakePixelPerfect()
     {
-        if (type != Type.Simple && type != Type.Filled) return;
-        UISpriteData sp = GetAtlasSprite();
-        if (sp == null) return;
-        int x = sp.width + sp.paddingLeft + sp.paddingRight;
-        int y = sp.height + sp.paddingTop + sp.paddingBottom;
-        if ((x & 1) == 1) ++x;
-        if ((y & 1) == 1) ++y;
-        width = x;
-        height = y;
+        UISpriteData picture = GetAtlasSprite();
+        if (type != Type.Simple || picture == null) return;
+        SetEvenSize(picture.paddingLeft + picture.width + picture.paddingRight, picture.paddingTop + picture.height + picture.paddingBottom);
     }
 }
 
 public class UITexture : UIBasicSprite
 {
-    [SerializeField] private Texture mTexture;
+    public Texture mainTexture;
 
-    public Texture mainTexture
-    {
-        get { return mTexture; }
-        set { mTexture = value; }
-    }
-
-    // A simple or filled texture takes the texture's size, rounded up to even.
+    // A simple texture widget takes the texture's size.
     public override void MakePixelPerfect()
     {
-        if (mTexture == null || (type != Type.Simple && type != Type.Filled)) return;
-        int w = mTexture.width;
-        int h = mTexture.height;
-        if ((w & 1) == 1) ++w;
-        if ((h & 1) == 1) ++h;
-        width = w;
-        height = h;
+        if (type != Type.Simple || mainTexture == null) return;
+        SetEvenSize(mainTexture.width, mainTexture.height);
     }
 }
 
 public class UI2DSprite : UIBasicSprite
 {
-    [SerializeField] private Sprite mSprite;
-
-    public Sprite sprite2D
-    {
-        get { return mSprite; }
-        set { mSprite = value; }
-    }
+    public Sprite sprite2D;
 }
 
 public class UILabel : UIWidget
@@ -235,7 +180,6 @@ public class UILabel : UIWidget
     public enum Effect
     {
         None,
-        Shadow,
         Outline,
         Outline8,
     }
@@ -251,74 +195,68 @@ public class UILabel : UIWidget
         FOT_RodinNTLGPro_EB,
     }
 
-    [SerializeField] private string mText = "";
-    [SerializeField] private int mFontSize = 16;
-    [SerializeField] private int mSpacingX = 0;
-    [SerializeField] private int mSpacingY = 0;
-    [SerializeField] private NGUIText.Alignment mAlignment = NGUIText.Alignment.Automatic;
-    [SerializeField] private Effect mEffectStyle = Effect.None;
-    [SerializeField] private Color mEffectColor = Color.black;
-    [SerializeField] private Vector2 mEffectDistance = Vector2.one;
-    [SerializeField] private bool mApplyGradient = false;
+    private string _text = "";
+    private int _fontSize = 16;
+    private int _spacingX;
+    private int _spacingY;
+
+    public NGUIText.Alignment alignment = NGUIText.Alignment.Left;
+    public Effect effectStyle = Effect.None;
+    public Color effectColor = Color.black;
+    public Vector2 effectDistance = Vector2.one;
+    public bool applyGradient;
 
     public string text
     {
-        get { return mText; }
-        set { mText = value ?? ""; }
+        get { return _text; }
+        set
+        {
+            _text = value ?? "";
+            ProcessText();
+        }
     }
 
     public int fontSize
     {
-        get { return mFontSize; }
-        set { mFontSize = Mathf.Clamp(value, 0, 256); }
+        get { return _fontSize; }
+        set
+        {
+            _fontSize = value;
+            ProcessText();
+        }
     }
 
     public int spacingX
     {
-        get { return mSpacingX; }
-        set { mSpacingX = value; }
+        get { return _spacingX; }
+        set
+        {
+            _spacingX = value;
+            ProcessText();
+        }
     }
 
     public int spacingY
     {
-        get { return mSpacingY; }
-        set { mSpacingY = value; }
+        get { return _spacingY; }
+        set
+        {
+            _spacingY = value;
+            ProcessText();
+        }
     }
 
-    public float effectiveSpacingY { get { return mSpacingY; } }
+    public float effectiveSpacingY { get { return _spacingY; } }
 
-    public NGUIText.Alignment alignment
+    // No font is read here, so the size is an estimate: each character fontSize wide and each line fontSize high, with
+    // spacingX between characters and spacingY between lines. The width is the longest line's.
+    public void ProcessText()
     {
-        get { return mAlignment; }
-        set { mAlignment = value; }
+        string[] lines = _text.Split('\n');
+        int longest = 0;
+        foreach (string line in lines) longest = Math.Max(longest, line.Length);
+        SetDimensions(longest * (_fontSize + _spacingX) - _spacingX, lines.Length * (_fontSize + _spacingY) - _spacingY);
     }
-
-    public Effect effectStyle
-    {
-        get { return mEffectStyle; }
-        set { mEffectStyle = value; }
-    }
-
-    public Color effectColor
-    {
-        get { return mEffectColor; }
-        set { mEffectColor = value; }
-    }
-
-    public Vector2 effectDistance
-    {
-        get { return mEffectDistance; }
-        set { mEffectDistance = value; }
-    }
-
-    public bool applyGradient
-    {
-        get { return mApplyGradient; }
-        set { mApplyGradient = value; }
-    }
-
-    // Text layout needs the font, which is not drawn here: the label keeps its size.
-    public void ProcessText() { }
 
     // The game's addition: takes the font of the label's font type; fonts are not drawn here.
     public void UpdateFont() { }

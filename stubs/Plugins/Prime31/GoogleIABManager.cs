@@ -1,4 +1,6 @@
-// Stand-in for Prime31's GoogleIABManager: the object that receives the billing service's answers and raises them as static events on the main thread.
+// Stand-in for Prime31's GoogleIABManager: the billing service's object, which raises its answers as static events on a
+// later frame. Its state (bound or not, the purchases owned and not consumed) lives on the object, so a run or a test that
+// starts a fresh scene owns nothing; nothing is bought but what GoogleIAB.AllowOnePurchase let through.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,73 +19,86 @@ namespace Prime31
         public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
         public static event Action<string> consumePurchaseFailedEvent;
 
-        private static GoogleIABManager instance;
-        private static readonly Queue<Action> answers = new Queue<Action>();
+        // Google's billing answer for a purchase that cannot be made.
+        private const int ItemUnavailable = 4;
 
-        /// <summary>Makes the plug-in's object once (again after it was destroyed).</summary>
-        internal static void Create()
+        private static GoogleIABManager s_service;
+
+        private readonly Queue<Action> m_answers = new Queue<Action>();
+        private readonly List<GooglePurchase> m_owned = new List<GooglePurchase>();
+        private bool m_bound;
+        private bool m_purchaseAllowed;
+        private int m_orders;
+
+        internal static GoogleIABManager Service()
         {
-            if (instance == null)
+            if (s_service == null)
             {
                 GameObject go = new GameObject("GoogleIABManager");
                 DontDestroyOnLoad(go);
-                instance = go.AddComponent<GoogleIABManager>();
+                s_service = go.AddComponent<GoogleIABManager>();
             }
+            return s_service;
         }
 
-        /// <summary>An answer reaches the game on a later frame, as the service's callbacks do.</summary>
-        internal static void Answer(Action answer)
+        internal void Bind(bool bound)
         {
-            Create();
-            answers.Enqueue(answer);
+            m_bound = bound;
+            if (bound) m_answers.Enqueue(() => { if (billingSupportedEvent != null) billingSupportedEvent(); });
         }
 
-        internal static void RaiseBillingSupported()
+        internal void AllowOnePurchase()
         {
-            if (billingSupportedEvent != null) billingSupportedEvent();
+            m_purchaseAllowed = true;
         }
 
-        internal static void RaiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
+        // The purchases owned and not consumed; the store lists no products.
+        internal void QueryInventory()
         {
-            if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(purchases, skus);
+            if (!m_bound)
+            {
+                m_answers.Enqueue(() => { if (queryInventoryFailedEvent != null) queryInventoryFailedEvent("billing is not started"); });
+                return;
+            }
+            List<GooglePurchase> owned = new List<GooglePurchase>(m_owned);
+            m_answers.Enqueue(() => { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(owned, new List<GoogleSkuInfo>()); });
         }
 
-        internal static void RaiseQueryInventoryFailed(string error)
+        internal void Purchase(string sku)
         {
-            if (queryInventoryFailedEvent != null) queryInventoryFailedEvent(error);
+            bool allowed = m_purchaseAllowed;
+            m_purchaseAllowed = false;
+            if (!m_bound || !allowed || m_owned.Exists(p => p.productId == sku))
+            {
+                m_answers.Enqueue(() => { if (purchaseFailedEvent != null) purchaseFailedEvent("no payment taken for " + sku, ItemUnavailable); });
+                return;
+            }
+            m_orders++;
+            GooglePurchase purchase = new GooglePurchase();
+            purchase.orderId = "order-" + m_orders;
+            purchase.productId = sku;
+            purchase.originalJson = "{\"orderId\":\"" + purchase.orderId + "\",\"productId\":\"" + sku + "\",\"purchaseState\":0}";
+            purchase.signature = "";
+            m_owned.Add(purchase);
+            m_answers.Enqueue(() => { if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase); });
         }
 
-        internal static void RaisePurchaseCompleteAwaitingVerification(string purchaseData, string signature)
+        internal void Consume(string sku)
         {
-            if (purchaseCompleteAwaitingVerificationEvent != null) purchaseCompleteAwaitingVerificationEvent(purchaseData, signature);
+            GooglePurchase purchase = m_owned.Find(p => p.productId == sku);
+            if (!m_bound || purchase == null)
+            {
+                m_answers.Enqueue(() => { if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(sku + " is not owned"); });
+                return;
+            }
+            m_owned.Remove(purchase);
+            m_answers.Enqueue(() => { if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(purchase); });
         }
 
-        internal static void RaisePurchaseSucceeded(GooglePurchase purchase)
-        {
-            if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase);
-        }
-
-        internal static void RaisePurchaseFailed(string error, int response)
-        {
-            if (purchaseFailedEvent != null) purchaseFailedEvent(error, response);
-        }
-
-        internal static void RaiseConsumePurchaseSucceeded(GooglePurchase purchase)
-        {
-            if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(purchase);
-        }
-
-        internal static void RaiseConsumePurchaseFailed(string error)
-        {
-            if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(error);
-        }
-
+        // The answers given before this frame reach the game now.
         private void Update()
         {
-            while (answers.Count > 0)
-            {
-                answers.Dequeue()();
-            }
+            for (int count = m_answers.Count; count > 0; count--) m_answers.Dequeue()();
         }
     }
 }

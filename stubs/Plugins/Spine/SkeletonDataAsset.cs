@@ -1,8 +1,8 @@
 // Stand-in for the Spine runtime's SkeletonDataAsset (as the game's runtime has it): holds one SkeletonData; the game's packed animation files are not read.
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using Spine;
+using Stage;
 using UnityEngine;
 
 public class SkeletonDataAsset : ScriptableObject
@@ -30,15 +30,10 @@ public class SkeletonDataAsset : ScriptableObject
     // Loads the animations of a packed animation file into the skeleton data. The file is not
     // read here, so no animation is added; a given table still gets the file under the request's
     // key (with no animation names), as the game's resource manager reads it back from there.
-    public IEnumerator AddAnimationCyspCoroutine(MonoBehaviour loader, object request, TextAsset asset, object table, bool quiet)
+    public IEnumerator AddAnimationCyspCoroutine(MonoBehaviour loader, StageSpineResourceManager.LoadDataRequest request, TextAsset asset, StageSpineAnimationAssetTable table, bool quiet)
     {
         GetSkeletonData(quiet);
-        if (table != null && request != null)
-        {
-            PropertyInfo key = request.GetType().GetProperty("key");
-            MethodInfo add = table.GetType().GetMethod("Add", new[] { typeof(int), typeof(TextAsset), typeof(List<string>) });
-            if (key != null && add != null) add.Invoke(table, new object[] { key.GetValue(request, null), asset, new List<string>() });
-        }
+        if (table != null) table.Add(request.key, asset, new List<string>());
         yield break;
     }
 
