@@ -4,14 +4,13 @@ using UnityEngine;
 
 public class CriAtom : MonoBehaviour
 {
-    private static readonly Dictionary<string, CriAtomCueSheet> s_cueSheets = new Dictionary<string, CriAtomCueSheet>();
+    // The cue table of each added cue sheet, by its name.
+    private static readonly Dictionary<string, CriAtomExAcb> s_cueSheets = new Dictionary<string, CriAtomExAcb>();
 
-    // Adding a name again replaces the sheet kept under it.
-    public static CriAtomCueSheet AddCueSheet(string name, string acbFile, string awbFile)
+    // Adding a name again replaces the sheet kept under it; the files are not read.
+    public static void AddCueSheet(string name, string acbFile, string awbFile)
     {
-        var cueSheet = new CriAtomCueSheet(name, acbFile, awbFile);
-        s_cueSheets[name] = cueSheet;
-        return cueSheet;
+        s_cueSheets[name] = new CriAtomExAcb();
     }
 
     public static void RemoveCueSheet(string name)
@@ -22,7 +21,7 @@ public class CriAtom : MonoBehaviour
     // Null when no cue sheet of that name was added.
     public static CriAtomExAcb GetAcb(string cueSheetName)
     {
-        CriAtomCueSheet cueSheet;
-        return s_cueSheets.TryGetValue(cueSheetName, out cueSheet) ? cueSheet.acb : null;
+        CriAtomExAcb acb;
+        return s_cueSheets.TryGetValue(cueSheetName, out acb) ? acb : null;
     }
 }

@@ -8,7 +8,6 @@ namespace MELVEFEN.Main
         private FlRoot m_root;
         private GameObject m_gameObject;
         private int m_sortOffset;
-        private bool m_visible = true;
 
         public Color _currentColor = Color.white;
 
@@ -26,8 +25,6 @@ namespace MELVEFEN.Main
 
         public int SortOffset { get { return m_sortOffset; } }
 
-        public bool Visible { get { return m_visible; } }
-
         public void SetSortOffset(int sortOffset)
         {
             m_sortOffset = sortOffset;
@@ -35,7 +32,6 @@ namespace MELVEFEN.Main
 
         public void SetVisible(bool visible)
         {
-            m_visible = visible;
         }
 
         public void SetMultiplyColor(Color color)

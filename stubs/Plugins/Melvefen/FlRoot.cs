@@ -8,9 +8,6 @@ namespace MELVEFEN.Main
     public class FlRoot : MonoBehaviour
     {
         private readonly Dictionary<GameObject, FlBase> m_objects = new Dictionary<GameObject, FlBase>();
-        private bool m_visible = true;
-
-        public bool Visible { get { return m_visible; } }
 
         // The root's first motion named after FlCommon.RootName.
         public FlMotion RootMotion
@@ -20,7 +17,6 @@ namespace MELVEFEN.Main
 
         public void SetVisible(bool visible)
         {
-            m_visible = visible;
         }
 
         // The object under parent at path ("a/b/c", names split by '/'), wrapped as T. With

@@ -81,8 +81,6 @@ public class EventDelegate
         return _method;
     }
 
-    private bool IsSet { get { return _callback != null || (_target != null && !string.IsNullOrEmpty(_methodName)); } }
-
     public void Execute()
     {
         if (_callback != null)
@@ -108,11 +106,6 @@ public class EventDelegate
     {
         foreach (EventDelegate item in list.ToArray())
             if (item != null) item.Execute();
-    }
-
-    public static bool IsValid(List<EventDelegate> list)
-    {
-        return list != null && list.Exists(item => item != null && item.IsSet);
     }
 
     public static void Set(List<EventDelegate> list, Callback callback)

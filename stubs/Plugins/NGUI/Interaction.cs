@@ -1,51 +1,61 @@
-// Stand-in for NGUI's interactive widgets (UIWidgetContainer, UIButtonColor, UIButton, UIToggle, UIProgressBar, UISlider, UIScrollBar, UIInput): their state, values and event lists.
+// Stand-in for NGUI's interactive widgets (UIWidgetContainer, UIButtonColor, UIButton, UIToggle, UIProgressBar, UISlider,
+// UIScrollBar, UIInput): their state, values and lists of what to call; touches reach them only through the game's calls.
 using System.Collections.Generic;
+using System.Text;
 using UnityEngine;
 
 public abstract class UIWidgetContainer : MonoBehaviour
 {
 }
 
+// Tints the widget on its object by its state: its own colour when normal, one colour each when pressed or disabled.
 public class UIButtonColor : UIWidgetContainer
 {
     public enum State
     {
         Normal,
-        Hover,
         Pressed,
         Disabled,
     }
 
-    public GameObject tweenTarget;
-    public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
-    public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
-    public Color disabledColor = Color.grey;
+    // Kept for the game: no pointer hovers here.
+    public Color hover = Color.white;
+    public Color pressed = new Color(0.75f, 0.75f, 0.75f, 1f);
+    public Color disabledColor = new Color(0.5f, 0.5f, 0.5f, 1f);
 
-    protected Color mDefaultColor;
-    protected bool mInitDone = false;
-    protected UIWidget mWidget;
-    protected State mState = State.Normal;
+    private bool _initDone;
+    private UIWidget _widget;
+    private Color _normalColor = Color.white;
+    private State _state = State.Normal;
+
+    protected UIWidget widget
+    {
+        get
+        {
+            CacheDefaultColor();
+            return _widget;
+        }
+    }
 
     public State state
     {
-        get { return mState; }
+        get { return _state; }
         set { SetState(value, false); }
     }
 
+    // The widget's colour in the normal state, taken from the widget when the button starts.
     public Color defaultColor
     {
         get
         {
-            if (!mInitDone) OnInit();
-            return mDefaultColor;
+            CacheDefaultColor();
+            return _normalColor;
         }
         set
         {
-            if (!mInitDone) OnInit();
-            mDefaultColor = value;
-            State st = mState;
-            mState = State.Disabled;
-            SetState(st, false);
+            CacheDefaultColor();
+            _normalColor = value;
+            UpdateColor(true);
         }
     }
 
@@ -57,12 +67,14 @@ public class UIButtonColor : UIWidgetContainer
 
     public void CacheDefaultColor()
     {
-        if (!mInitDone) OnInit();
+        if (_initDone) return;
+        _initDone = true;
+        OnInit();
     }
 
     private void Awake()
     {
-        if (!mInitDone) OnInit();
+        CacheDefaultColor();
     }
 
     private void Start()
@@ -72,63 +84,47 @@ public class UIButtonColor : UIWidgetContainer
 
     protected virtual void OnInit()
     {
-        mInitDone = true;
-        if (tweenTarget == null) tweenTarget = gameObject;
-        mWidget = tweenTarget != null ? tweenTarget.GetComponent<UIWidget>() : null;
-        if (mWidget != null) mDefaultColor = mWidget.color;
+        _widget = GetComponent<UIWidget>();
+        if (_widget != null) _normalColor = _widget.color;
     }
 
     protected virtual void OnPress(bool isPressed)
     {
-        if (!isEnabled) return;
-        if (!mInitDone) OnInit();
-        if (tweenTarget != null) SetState(isPressed ? State.Pressed : State.Normal, false);
+        if (isEnabled) SetState(isPressed ? State.Pressed : State.Normal, false);
     }
 
     protected virtual void OnDragOver()
     {
-        if (!isEnabled) return;
-        if (!mInitDone) OnInit();
-        if (tweenTarget != null) SetState(State.Pressed, false);
+        if (isEnabled) SetState(State.Pressed, false);
     }
 
     protected virtual void OnDragOut()
     {
-        if (!isEnabled) return;
-        if (!mInitDone) OnInit();
-        if (tweenTarget != null) SetState(State.Normal, false);
+        if (isEnabled) SetState(State.Normal, false);
     }
 
     public virtual void SetState(State state, bool instant)
     {
-        if (!mInitDone)
-        {
-            mInitDone = true;
-            OnInit();
-        }
-        if (mState != state)
-        {
-            mState = state;
-            UpdateColor(instant);
-        }
+        CacheDefaultColor();
+        if (_state == state) return;
+        _state = state;
+        UpdateColor(instant);
     }
 
-    // The colour of the state is given to the widget at once (the colour tween is not drawn).
+    // The widget takes the state's colour at once: colour fades are drawing, which is not done here.
     public void UpdateColor(bool instant)
     {
-        if (mWidget == null) return;
-        switch (mState)
-        {
-            case State.Hover: mWidget.color = hover; break;
-            case State.Pressed: mWidget.color = pressed; break;
-            case State.Disabled: mWidget.color = disabledColor; break;
-            default: mWidget.color = mDefaultColor; break;
-        }
+        if (_widget == null) return;
+        if (_state == State.Pressed) _widget.color = pressed;
+        else if (_state == State.Disabled) _widget.color = disabledColor;
+        else _widget.color = _normalColor;
     }
 }
 
+// A button: a click runs onClick while it is enabled; a sprite widget shows the sprite named for the state.
 public class UIButton : UIButtonColor
 {
+    // The button whose onClick is running.
     public static UIButton current;
 
     public string hoverSprite;
@@ -136,185 +132,149 @@ public class UIButton : UIButtonColor
     public string disabledSprite;
     public List<EventDelegate> onClick = new List<EventDelegate>();
 
-    private UISprite mSprite;
-    private string mNormalSprite;
-    private bool mIsEnabled = true;
+    private string _normalSprite;
+    private bool _isEnabled = true;
 
     public override bool isEnabled
     {
-        get { return enabled && mIsEnabled; }
+        get { return enabled && _isEnabled; }
         set
         {
             if (isEnabled == value) return;
-            mIsEnabled = value;
+            _isEnabled = value;
             if (value) enabled = true;
             SetState(value ? State.Normal : State.Disabled, false);
         }
     }
 
+    // The sprite of the normal state, at first the one the sprite widget shows.
     public string normalSprite
     {
         get
         {
-            if (!mInitDone) OnInit();
-            return mNormalSprite;
+            CacheDefaultColor();
+            return _normalSprite;
         }
         set
         {
-            if (!mInitDone) OnInit();
-            mNormalSprite = value;
-            if (mState == State.Normal) SetSprite(value);
+            CacheDefaultColor();
+            _normalSprite = value;
+            if (state == State.Normal) ShowSprite(value);
         }
     }
 
     protected override void OnInit()
     {
         base.OnInit();
-        mSprite = mWidget as UISprite;
-        if (mSprite != null) mNormalSprite = mSprite.spriteName;
-    }
-
-    protected override void OnDragOver()
-    {
-        if (isEnabled) base.OnDragOver();
-    }
-
-    protected override void OnDragOut()
-    {
-        if (isEnabled) base.OnDragOut();
+        UISprite sprite = widget as UISprite;
+        if (sprite != null) _normalSprite = sprite.spriteName;
     }
 
     protected virtual void OnClick()
     {
-        if (current == null && isEnabled)
-        {
-            current = this;
-            EventDelegate.Execute(onClick);
-            current = null;
-        }
+        if (current != null || !isEnabled) return;
+        current = this;
+        EventDelegate.Execute(onClick);
+        current = null;
     }
 
     public override void SetState(State state, bool immediate)
     {
         base.SetState(state, immediate);
-        switch (state)
-        {
-            case State.Normal: SetSprite(mNormalSprite); break;
-            case State.Hover: SetSprite(string.IsNullOrEmpty(hoverSprite) ? mNormalSprite : hoverSprite); break;
-            case State.Pressed: SetSprite(pressedSprite); break;
-            case State.Disabled: SetSprite(disabledSprite); break;
-        }
+        if (state == State.Pressed) ShowSprite(pressedSprite);
+        else if (state == State.Disabled) ShowSprite(disabledSprite);
+        else ShowSprite(_normalSprite);
     }
 
-    protected void SetSprite(string sp)
+    private void ShowSprite(string name)
     {
-        if (mSprite != null && !string.IsNullOrEmpty(sp) && mSprite.spriteName != sp) mSprite.spriteName = sp;
+        UISprite sprite = widget as UISprite;
+        if (sprite != null && !string.IsNullOrEmpty(name)) sprite.spriteName = name;
     }
 }
 
+// An on/off toggle. A value set before it starts is its starting value, which it announces through onChange when it
+// starts; afterwards each change runs onChange.
 public class UIToggle : UIWidgetContainer
 {
+    // The toggle whose onChange is running.
     public static UIToggle current;
 
-    public bool startsActive = false;
-    public bool instantTween = false;
-    public bool optionCanBeNone = false;
+    // Kept for the game: the check mark's fade is drawing, which is not done here.
+    public bool instantTween;
+    public bool optionCanBeNone;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
-    private bool mIsActive = true;
-    private bool mStarted = false;
+    private bool _value = true;
+    private bool _started;
 
     public bool value
     {
-        get { return mStarted ? mIsActive : startsActive; }
+        get { return _value; }
         set
         {
-            if (!mStarted) startsActive = value;
-            else Set(value);
+            if (_started && value == _value) return;
+            _value = value;
+            if (_started) Announce();
         }
+    }
+
+    public void Set(bool state)
+    {
+        value = state;
     }
 
     private void Start()
     {
-        if (mStarted) return;
-        mIsActive = !startsActive;
-        mStarted = true;
-        bool instant = instantTween;
-        instantTween = true;
-        Set(startsActive);
-        instantTween = instant;
+        _started = true;
+        Announce();
     }
 
-    // Sets the state and runs onChange when it changes; before Start it only sets the starting state.
-    public void Set(bool state)
+    private void Announce()
     {
-        if (!mStarted)
-        {
-            mIsActive = state;
-            startsActive = state;
-            return;
-        }
-        if (mIsActive == state) return;
-        mIsActive = state;
-        if (current == null)
-        {
-            UIToggle tog = current;
-            current = this;
-            EventDelegate.Execute(onChange);
-            current = tog;
-        }
+        if (current != null) return;
+        current = this;
+        EventDelegate.Execute(onChange);
+        current = null;
     }
 }
 
+// A bar that shows a value from 0 to 1 as the fill of its foreground sprite; a change runs onChange.
 public class UIProgressBar : UIWidgetContainer
 {
     public delegate void OnDragFinished();
 
+    // The bar whose onChange is running.
     public static UIProgressBar current;
 
     public OnDragFinished onDragFinished;
     public Transform thumb;
+    public UIWidget foregroundWidget;
+    public UIWidget backgroundWidget;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
-    [SerializeField] protected UIWidget mBG;
-    [SerializeField] protected UIWidget mFG;
-    [SerializeField] protected float mValue = 1f;
-
-    public UIWidget foregroundWidget
-    {
-        get { return mFG; }
-        set { mFG = value; }
-    }
-
-    public UIWidget backgroundWidget
-    {
-        get { return mBG; }
-        set { mBG = value; }
-    }
+    private float _value = 1f;
 
     public float value
     {
-        get { return mValue; }
+        get { return _value; }
         set
         {
-            float val = Mathf.Clamp01(value);
-            if (mValue == val) return;
-            mValue = val;
+            float clamped = Mathf.Clamp01(value);
+            if (clamped == _value) return;
+            _value = clamped;
             ForceUpdate();
-            if (current == null && NGUITools.GetActive(this) && EventDelegate.IsValid(onChange))
-            {
-                current = this;
-                EventDelegate.Execute(onChange);
-                current = null;
-            }
+            if (current != null || !NGUITools.GetActive(this)) return;
+            current = this;
+            EventDelegate.Execute(onChange);
+            current = null;
         }
     }
 
-    // The foreground sprite shows the value as its fill amount.
-    public virtual void ForceUpdate()
+    public void ForceUpdate()
     {
-        UIBasicSprite sprite = mFG as UIBasicSprite;
-        if (sprite != null) sprite.fillAmount = value;
+        UIBasicSprite sprite = foregroundWidget as UIBasicSprite;
+        if (sprite != null) sprite.fillAmount = _value;
     }
 }
 
@@ -326,8 +286,11 @@ public class UIScrollBar : UISlider
 {
 }
 
+// A text input: its value shows on its label (the label's first text when empty); while it is selected it takes the
+// text of the open on-screen keyboard, and submits when the keyboard closes unless cancelled.
 public class UIInput : MonoBehaviour
 {
+    // The engine's on-screen keyboard kinds, by their numbers.
     public enum KeyboardType
     {
         Default = 0,
@@ -340,15 +303,16 @@ public class UIInput : MonoBehaviour
         Integer,
     }
 
-    // The open on-screen keyboard's state (the engine's TouchScreenKeyboard, which the engine stand-in does not have).
+    // The open on-screen keyboard (the engine stand-in has none, so nothing opens one).
     public class Keyboard
     {
         public string text = "";
         public bool active = true;
-        public bool done = false;
-        public bool wasCanceled = false;
+        public bool done;
+        public bool wasCanceled;
     }
 
+    // The input whose onSubmit or onChange is running, and the selected input.
     public static UIInput current;
     public static UIInput selection;
     protected static Keyboard mKeyboard;
@@ -356,29 +320,23 @@ public class UIInput : MonoBehaviour
     public UILabel label;
     public Validation validation = Validation.None;
     public KeyboardType keyboardType = KeyboardType.Default;
-    public int characterLimit = 0;
+    public int characterLimit;
     public List<EventDelegate> onSubmit = new List<EventDelegate>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
-    [SerializeField] protected string mValue = "";
-    protected string mDefaultText = "";
-    protected bool mDoInit = true;
+    private string _value = "";
+    private string _emptyText;
 
     public string value
     {
-        get
-        {
-            if (mDoInit) Init();
-            return mValue;
-        }
+        get { return _value; }
         set
         {
-            if (mDoInit) Init();
-            value = Validate(value ?? "");
-            if (mValue == value) return;
-            mValue = value;
-            UpdateLabel();
-            ExecuteOnChange();
+            string text = Allowed(value ?? "");
+            if (text == _value) return;
+            _value = text;
+            ShowValue();
+            Run(onChange);
         }
     }
 
@@ -392,82 +350,51 @@ public class UIInput : MonoBehaviour
         }
     }
 
-    protected void Init()
-    {
-        if (mDoInit && label != null)
-        {
-            mDoInit = false;
-            mDefaultText = label.text;
-        }
-    }
-
     private void Start()
     {
-        if (mDoInit) Init();
-        UpdateLabel();
+        ShowValue();
     }
 
     private void OnDisable()
     {
-        if (isSelected) isSelected = false;
+        isSelected = false;
     }
 
-    // Takes the text typed on the on-screen keyboard while selected, and submits when it closes.
     protected virtual void Update()
     {
         if (mKeyboard == null || !isSelected) return;
-        string text = mKeyboard.text;
-        if (mValue != text) value = text;
-        if (mKeyboard.done || !mKeyboard.active)
-        {
-            if (!mKeyboard.wasCanceled) Submit();
-            mKeyboard = null;
-            isSelected = false;
-        }
+        value = mKeyboard.text;
+        if (mKeyboard.active && !mKeyboard.done) return;
+        if (!mKeyboard.wasCanceled && NGUITools.GetActive(this)) Run(onSubmit);
+        mKeyboard = null;
+        isSelected = false;
     }
 
-    public void Submit()
+    private void Run(List<EventDelegate> list)
     {
-        if (!NGUITools.GetActive(this)) return;
-        if (current == null)
-        {
-            current = this;
-            EventDelegate.Execute(onSubmit);
-            current = null;
-        }
+        if (current != null) return;
+        current = this;
+        EventDelegate.Execute(list);
+        current = null;
     }
 
-    protected void ExecuteOnChange()
-    {
-        if (current == null && EventDelegate.IsValid(onChange))
-        {
-            current = this;
-            EventDelegate.Execute(onChange);
-            current = null;
-        }
-    }
-
-    protected void UpdateLabel()
+    private void ShowValue()
     {
         if (label == null) return;
-        if (mDoInit) Init();
-        label.text = string.IsNullOrEmpty(mValue) ? mDefaultText : mValue;
+        if (_emptyText == null) _emptyText = label.text;
+        label.text = _value.Length > 0 ? _value : _emptyText;
     }
 
-    // Keeps the characters the validation allows, up to the character limit.
-    protected string Validate(string val)
+    // Integer validation keeps digits and a leading minus sign; the character limit cuts the rest.
+    private string Allowed(string text)
     {
         if (validation == Validation.Integer)
         {
-            var sb = new System.Text.StringBuilder(val.Length);
-            foreach (char ch in val)
-            {
-                if (ch >= '0' && ch <= '9') sb.Append(ch);
-                else if (ch == '-' && sb.Length == 0) sb.Append(ch);
-            }
-            val = sb.ToString();
+            StringBuilder kept = new StringBuilder();
+            foreach (char c in text)
+                if (char.IsDigit(c) || (c == '-' && kept.Length == 0)) kept.Append(c);
+            text = kept.ToString();
         }
-        if (characterLimit > 0 && val.Length > characterLimit) val = val.Substring(0, characterLimit);
-        return val;
+        return characterLimit > 0 && text.Length > characterLimit ? text.Substring(0, characterLimit) : text;
     }
 }

@@ -1,12 +1,11 @@
-// Stand-in for NGUI's helpers (NGUITools, NGUIText, and the bits of NGUIMath they use): children, activation, lookups and layout maths.
-using System.Collections.Generic;
+// Stand-in for NGUI's helpers (NGUITools, NGUIText): adding and removing children, lookups up the tree, and the small
+// layout sums that the grid and the scroll view share.
 using UnityEngine;
 
 public static class NGUIText
 {
     public enum Alignment
     {
-        Automatic,
         Left,
         Center,
     }
@@ -19,194 +18,108 @@ public static class NGUITools
         get { return new Vector2(Screen.width, Screen.height); }
     }
 
-    internal static bool GetActive(Behaviour mb)
+    internal static bool GetActive(Behaviour behaviour)
     {
-        return mb && mb.enabled && mb.gameObject.activeInHierarchy;
+        return behaviour != null && behaviour.enabled && behaviour.gameObject.activeInHierarchy;
     }
 
     internal static bool GetActive(GameObject go)
     {
-        return go && go.activeInHierarchy;
+        return go != null && go.activeInHierarchy;
     }
 
-    // A new empty object under the parent, on the parent's layer.
+    // A new empty object under the parent.
     public static GameObject AddChild(GameObject parent)
     {
-        GameObject go = new GameObject();
-        if (parent != null)
-        {
-            Transform t = go.transform;
-            t.parent = parent.transform;
-            t.localPosition = Vector3.zero;
-            t.localRotation = Quaternion.identity;
-            t.localScale = Vector3.one;
-            go.layer = parent.layer;
-        }
-        return go;
+        return PutUnder(parent, new GameObject());
     }
 
-    // A copy of the prefab under the parent, at the parent's origin with unit scale; it keeps the "(Clone)" name.
+    // A copy of the prefab under the parent (named as the engine names copies).
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        GameObject go = Object.Instantiate(prefab);
-        if (go != null && parent != null)
-        {
-            Transform t = go.transform;
-            t.parent = parent.transform;
-            t.localPosition = Vector3.zero;
-            t.localRotation = Quaternion.identity;
-            t.localScale = Vector3.one;
-            go.layer = parent.layer;
-        }
-        return go;
+        return PutUnder(parent, Object.Instantiate(prefab));
     }
 
-    public static void DestroyChildren(this Transform t)
+    // The child sits at the parent's origin, unturned and at scale 1, on the parent's layer.
+    private static GameObject PutUnder(GameObject parent, GameObject child)
     {
-        while (t.childCount != 0)
+        if (parent == null || child == null) return child;
+        child.transform.parent = parent.transform;
+        child.transform.localPosition = Vector3.zero;
+        child.transform.localRotation = Quaternion.identity;
+        child.transform.localScale = Vector3.one;
+        child.layer = parent.layer;
+        return child;
+    }
+
+    // The children leave the parent at once and are destroyed at the end of the frame.
+    public static void DestroyChildren(Transform parent)
+    {
+        while (parent.childCount > 0)
         {
-            Transform child = t.GetChild(0);
+            Transform child = parent.GetChild(0);
             child.parent = null;
             Object.Destroy(child.gameObject);
         }
     }
 
+    // The component on the object or the nearest of its parents that has one.
     public static T FindInParents<T>(GameObject go) where T : Component
     {
-        if (go == null) return null;
-        T comp = go.GetComponent<T>();
-        for (Transform t = go.transform.parent; t != null && comp == null; t = t.parent) comp = t.gameObject.GetComponent<T>();
-        return comp;
-    }
-
-    public static void SetActive(GameObject go, bool state) { SetActive(go, state, true); }
-
-    // Activating in compatibility mode also activates the children when none of them is active.
-    public static void SetActive(GameObject go, bool state, bool compatibilityMode)
-    {
-        if (!go) return;
-        if (state) Activate(go.transform, compatibilityMode);
-        else go.SetActive(false);
-    }
-
-    private static void Activate(Transform t, bool compatibilityMode)
-    {
-        t.gameObject.SetActive(true);
-        if (!compatibilityMode) return;
-        for (int i = 0, imax = t.childCount; i < imax; ++i)
-            if (t.GetChild(i).gameObject.activeSelf) return;
-        for (int i = 0, imax = t.childCount; i < imax; ++i) Activate(t.GetChild(i), true);
-    }
-
-    // A box of minimum and maximum corners; the empty box sits at the origin, as the engine's Bounds does.
-    internal struct Box
-    {
-        public Vector3 min;
-        public Vector3 max;
-
-        public Vector3 center { get { return (min + max) * 0.5f; } }
-        public Vector3 size { get { return max - min; } }
-        public Vector3 extents { get { return (max - min) * 0.5f; } }
-
-        public void Encapsulate(Vector3 point)
+        for (Transform t = go != null ? go.transform : null; t != null; t = t.parent)
         {
-            min = Vector3.Min(min, point);
-            max = Vector3.Max(max, point);
+            T found = t.GetComponent<T>();
+            if (found != null) return found;
         }
+        return null;
+    }
 
-        public void Encapsulate(Box b)
+    // Where the pivot lies on a widget: 0 at the left or bottom edge, 1 at the right or top edge.
+    internal static Vector2 PivotShare(UIWidget.Pivot pivot)
+    {
+        switch (pivot)
         {
-            Encapsulate(b.min);
-            Encapsulate(b.max);
+            case UIWidget.Pivot.TopLeft: return new Vector2(0f, 1f);
+            case UIWidget.Pivot.Top: return new Vector2(0.5f, 1f);
+            case UIWidget.Pivot.Left: return new Vector2(0f, 0.5f);
+            case UIWidget.Pivot.BottomLeft: return new Vector2(0f, 0f);
+            case UIWidget.Pivot.Bottom: return new Vector2(0.5f, 0f);
+            default: return new Vector2(0.5f, 0.5f);
         }
     }
 
-    // (0,0) for bottom left to (1,1) for top right.
-    internal static Vector2 GetPivotOffset(UIWidget.Pivot pv)
+    // The rectangle that holds the active widgets under the content, in the space's local units. False when there is none.
+    internal static bool WidgetArea(Transform space, Transform content, out Vector2 min, out Vector2 max)
     {
-        int p = (int)pv;
-        return new Vector2((p % 3) * 0.5f, 1f - (p / 3) * 0.5f);
-    }
-
-    // The bounds of the enabled widgets under content, in relativeTo's local space.
-    internal static Box CalculateRelativeWidgetBounds(Transform relativeTo, Transform content, bool considerInactive)
-    {
-        bool isSet = false;
-        Vector3 vMin = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-        Vector3 vMax = new Vector3(float.MinValue, float.MinValue, float.MinValue);
-        if (content != null && relativeTo != null) AddWidgetBounds(relativeTo, content, considerInactive, ref vMin, ref vMax, ref isSet);
-        Box b = new Box();
-        if (isSet)
+        min = new Vector2(float.MaxValue, float.MaxValue);
+        max = new Vector2(float.MinValue, float.MinValue);
+        foreach (UIWidget widget in content.GetComponentsInChildren<UIWidget>())
         {
-            b.min = vMin;
-            b.max = vMax;
-        }
-        return b;
-    }
-
-    private static void AddWidgetBounds(Transform relativeTo, Transform content, bool considerInactive, ref Vector3 vMin, ref Vector3 vMax, ref bool isSet)
-    {
-        if (!considerInactive && !GetActive(content.gameObject)) return;
-        UIWidget w = content.GetComponent<UIWidget>();
-        if (w != null && w.enabled)
-        {
-            Vector2 offset = GetPivotOffset(w.pivot);
-            float x0 = -offset.x * w.width;
-            float y0 = -offset.y * w.height;
-            float x1 = x0 + w.width;
-            float y1 = y0 + w.height;
-            Transform wt = w.transform;
-            Vector3[] corners =
+            Vector2 share = PivotShare(widget.pivot);
+            float left = -share.x * widget.width;
+            float bottom = -share.y * widget.height;
+            foreach (Vector3 corner in new[] { new Vector3(left, bottom, 0f), new Vector3(left + widget.width, bottom + widget.height, 0f) })
             {
-                wt.TransformPoint(new Vector3(x0, y0, 0f)),
-                wt.TransformPoint(new Vector3(x0, y1, 0f)),
-                wt.TransformPoint(new Vector3(x1, y1, 0f)),
-                wt.TransformPoint(new Vector3(x1, y0, 0f)),
-            };
-            foreach (Vector3 c in corners)
-            {
-                Vector3 v = relativeTo.InverseTransformPoint(c);
-                vMin = Vector3.Min(vMin, v);
-                vMax = Vector3.Max(vMax, v);
+                Vector3 p = space.InverseTransformPoint(widget.transform.TransformPoint(corner));
+                min = Vector2.Min(min, p);
+                max = Vector2.Max(max, p);
             }
-            isSet = true;
         }
-        for (int i = 0, imax = content.childCount; i < imax; ++i)
-            AddWidgetBounds(relativeTo, content.GetChild(i), considerInactive, ref vMin, ref vMax, ref isSet);
+        return min.x <= max.x;
     }
 
-    internal static Vector2 ConstrainRect(Vector2 minRect, Vector2 maxRect, Vector2 minArea, Vector2 maxArea)
+    // How far content spanning min..max must move so that, on each axis, it lies within the area when it is smaller
+    // than the area, and covers the area when it is larger.
+    internal static Vector3 IntoArea(Vector2 min, Vector2 max, Vector2 areaMin, Vector2 areaMax)
     {
-        Vector2 offset = Vector2.zero;
-        float contentX = maxRect.x - minRect.x;
-        float contentY = maxRect.y - minRect.y;
-        float areaX = maxArea.x - minArea.x;
-        float areaY = maxArea.y - minArea.y;
-        if (contentX > areaX)
-        {
-            float diff = contentX - areaX;
-            minArea.x -= diff;
-            maxArea.x += diff;
-        }
-        if (contentY > areaY)
-        {
-            float diff = contentY - areaY;
-            minArea.y -= diff;
-            maxArea.y += diff;
-        }
-        if (minRect.x < minArea.x) offset.x += minArea.x - minRect.x;
-        if (maxRect.x > maxArea.x) offset.x -= maxRect.x - maxArea.x;
-        if (minRect.y < minArea.y) offset.y += minArea.y - minRect.y;
-        if (maxRect.y > maxArea.y) offset.y -= maxRect.y - maxArea.y;
-        return offset;
+        return new Vector3(IntoSpan(min.x, max.x, areaMin.x, areaMax.x), IntoSpan(min.y, max.y, areaMin.y, areaMax.y), 0f);
     }
 
-    // The spring step NGUI uses: 1 - (1 - strength/1000) per elapsed millisecond.
-    internal static Vector3 SpringLerp(Vector3 from, Vector3 to, float strength, float deltaTime)
+    private static float IntoSpan(float low, float high, float areaLow, float areaHigh)
     {
-        if (deltaTime > 1f) deltaTime = 1f;
-        int ms = Mathf.RoundToInt(deltaTime * 1000f);
-        float factor = 1f - Mathf.Pow(1f - 0.001f * strength, ms);
-        return Vector3.Lerp(from, to, factor);
+        bool fits = high - low <= areaHigh - areaLow;
+        if (fits ? low < areaLow : low > areaLow) return areaLow - low;
+        if (fits ? high > areaHigh : high < areaHigh) return areaHigh - high;
+        return 0f;
     }
 }

@@ -1,108 +1,90 @@
-// Stand-in for NGUI's panels, root, anchors and event camera (UIPanel, UIRoot, UIAnchor, UICamera): clip region maths and state, no drawing or input.
+// Stand-in for NGUI's panel, root, anchor and event camera (UIPanel, UIRoot, UIAnchor, UICamera): the panel's clipped
+// area and its moves, the root's screen height; nothing is drawn and no input is read.
 using UnityEngine;
 
 public class UIPanel : UIRect
 {
     public delegate void OnClippingMoved(UIPanel panel);
 
+    // Told of each move of the clipped area, as a scroll view moves it.
     public OnClippingMoved onClipMove;
 
-    [SerializeField] private float mAlpha = 1f;
-    [SerializeField] private int mDepth = 0;
-    [SerializeField] private int mSortingOrder = 0;
-    [SerializeField] private Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
-    [SerializeField] private Vector2 mClipOffset = Vector2.zero;
+    public int depth;
+    public int sortingOrder;
+
+    private float _alpha = 1f;
+    // Centre (x, y) and size (z, w) of the clipped area before the offset, in the panel's units.
+    private Vector4 _clip = new Vector4(0f, 0f, 300f, 200f);
+    private Vector2 _clipOffset;
 
     public override float alpha
     {
-        get { return mAlpha; }
-        set { mAlpha = Mathf.Clamp01(value); }
+        get { return _alpha; }
+        set { _alpha = Mathf.Clamp01(value); }
     }
 
-    public int depth
-    {
-        get { return mDepth; }
-        set { mDepth = value; }
-    }
-
-    public int sortingOrder
-    {
-        get { return mSortingOrder; }
-        set { mSortingOrder = value; }
-    }
-
-    // Moving the clip offset is how a scroll view scrolls; listeners hear of each move.
     public Vector2 clipOffset
     {
-        get { return mClipOffset; }
+        get { return _clipOffset; }
         set
         {
-            if (Mathf.Abs(mClipOffset.x - value.x) > 0.001f || Mathf.Abs(mClipOffset.y - value.y) > 0.001f)
-            {
-                mClipOffset = value;
-                if (onClipMove != null) onClipMove(this);
-            }
+            if (value == _clipOffset) return;
+            _clipOffset = value;
+            Moved();
         }
     }
 
     public Vector4 baseClipRegion
     {
-        get { return mClipRange; }
+        get { return _clip; }
         set
         {
-            if (Mathf.Abs(mClipRange.x - value.x) > 0.001f || Mathf.Abs(mClipRange.y - value.y) > 0.001f ||
-                Mathf.Abs(mClipRange.z - value.z) > 0.001f || Mathf.Abs(mClipRange.w - value.w) > 0.001f)
-            {
-                mClipRange = value;
-                if (onClipMove != null) onClipMove(this);
-            }
+            if (value == _clip) return;
+            _clip = value;
+            Moved();
         }
     }
 
+    // The clipped area as it is now: its centre moved by the offset.
     public Vector4 finalClipRegion
     {
-        get
-        {
-            Vector2 size = GetViewSize();
-            return new Vector4(mClipRange.x + mClipOffset.x, mClipRange.y + mClipOffset.y, size.x, size.y);
-        }
+        get { return new Vector4(_clip.x + _clipOffset.x, _clip.y + _clipOffset.y, _clip.z, _clip.w); }
     }
 
-    public float width { get { return GetViewSize().x; } }
+    public float height { get { return _clip.w; } }
 
-    public float height { get { return GetViewSize().y; } }
-
-    // The clipped area's corners in world space: bottom left, top left, top right, bottom right.
+    // The corners of the clipped area in world space: bottom left, top left, top right, bottom right.
     public Vector3[] worldCorners
     {
         get
         {
-            float x0 = mClipOffset.x + mClipRange.x - 0.5f * mClipRange.z;
-            float y0 = mClipOffset.y + mClipRange.y - 0.5f * mClipRange.w;
-            float x1 = x0 + mClipRange.z;
-            float y1 = y0 + mClipRange.w;
-            Transform t = transform;
+            Vector4 area = finalClipRegion;
+            float left = area.x - area.z / 2f, right = area.x + area.z / 2f;
+            float bottom = area.y - area.w / 2f, top = area.y + area.w / 2f;
             return new[]
             {
-                t.TransformPoint(new Vector3(x0, y0, 0f)),
-                t.TransformPoint(new Vector3(x0, y1, 0f)),
-                t.TransformPoint(new Vector3(x1, y1, 0f)),
-                t.TransformPoint(new Vector3(x1, y0, 0f)),
+                transform.TransformPoint(new Vector3(left, bottom, 0f)),
+                transform.TransformPoint(new Vector3(left, top, 0f)),
+                transform.TransformPoint(new Vector3(right, top, 0f)),
+                transform.TransformPoint(new Vector3(right, bottom, 0f)),
             };
         }
     }
 
-    public Vector2 GetViewSize() { return new Vector2(mClipRange.z, mClipRange.w); }
+    public Vector2 GetViewSize() { return new Vector2(_clip.z, _clip.w); }
 
-    // How far content with these local bounds must move to come back inside the clipped area.
-    internal Vector3 CalculateConstrainOffset(Vector2 min, Vector2 max)
+    // How far content with this extent (in the panel's units) must move to sit in the clipped area.
+    internal Vector3 OffsetIntoView(Vector2 min, Vector2 max)
     {
-        Vector4 cr = finalClipRegion;
-        float offsetX = cr.z * 0.5f;
-        float offsetY = cr.w * 0.5f;
-        Vector2 minArea = new Vector2(cr.x - offsetX, cr.y - offsetY);
-        Vector2 maxArea = new Vector2(cr.x + offsetX, cr.y + offsetY);
-        return NGUITools.ConstrainRect(min, max, minArea, maxArea);
+        Vector4 area = finalClipRegion;
+        Vector2 half = new Vector2(area.z / 2f, area.w / 2f);
+        Vector2 centre = new Vector2(area.x, area.y);
+        return NGUITools.IntoArea(min, max, centre - half, centre + half);
+    }
+
+    private void Moved()
+    {
+        if (onClipMove != null) onClipMove(this);
     }
 }
 
@@ -110,41 +92,39 @@ public class UIRoot : MonoBehaviour
 {
     public int manualWidth = 1280;
     public int manualHeight = 720;
-    public bool fitWidth = false;
+    public bool fitWidth;
     public bool fitHeight = true;
 
-    // The height of the virtual screen in UI pixels, for a root that keeps the manual size within the real screen.
+    // The screen's height in UI pixels: the manual height, or, where the manual width must fit a narrower screen,
+    // the height that width gives on this screen.
     public int activeHeight
     {
         get
         {
-            if (fitHeight && !fitWidth) return manualHeight;
-            Vector2 screen = NGUITools.screenSize;
-            float aspect = screen.x / screen.y;
-            float initialAspect = (float)manualWidth / manualHeight;
-            if (fitWidth && !fitHeight) return Mathf.RoundToInt(manualWidth / aspect);
-            if (fitWidth) return initialAspect > aspect ? Mathf.RoundToInt(manualWidth / aspect) : manualHeight;
-            return initialAspect < aspect ? Mathf.RoundToInt(manualWidth / aspect) : manualHeight;
+            float screenAspect = (float)Screen.width / Screen.height;
+            bool widthFit = fitWidth && (!fitHeight || screenAspect < (float)manualWidth / manualHeight);
+            return widthFit ? Mathf.RoundToInt(manualWidth / screenAspect) : manualHeight;
         }
     }
 }
 
 public class UIAnchor : MonoBehaviour
 {
-    public Camera uiCamera = null;
-    public GameObject container = null;
-    public Vector2 relativeOffset = Vector2.zero;
+    public Camera uiCamera;
+    public GameObject container;
+    public Vector2 relativeOffset;
 }
 
 public class UICamera : MonoBehaviour
 {
+    // A touch or the mouse while its event is sent.
     public class MouseOrTouch
     {
         public GameObject current;
     }
 
-    // The touch being handled while an event is sent; null outside of events.
-    public static MouseOrTouch currentTouch = null;
+    // Null outside of events: no input is read here.
+    public static MouseOrTouch currentTouch;
 
     public bool allowMultiTouch = true;
 }

@@ -1,20 +1,11 @@
-// Stand-in for NGUI's scrolling (UIScrollView, UIDragScrollView, UIDragObject, SpringPanel, UIWrapContent): content placement against the panel's clip region; no touch input.
-using System.Collections.Generic;
+// Stand-in for NGUI's scrolling (UIScrollView, UIDragScrollView, UIDragObject, SpringPanel, UIWrapContent): the content
+// is shown through its panel's clipped area, which the scroll view moves; no touch or wheel input is read.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
 {
-    public enum Movement
-    {
-        Horizontal,
-        Vertical,
-        Unrestricted,
-        Custom,
-    }
-
     public enum DragEffect
     {
-        None,
         Momentum,
         MomentumAndSpring,
     }
@@ -22,154 +13,89 @@ public class UIScrollView : MonoBehaviour
     public enum ShowCondition
     {
         Always,
-        OnlyIfNeeded,
-        WhenDragging,
     }
 
-    public Movement movement = Movement.Horizontal;
     public DragEffect dragEffect = DragEffect.MomentumAndSpring;
     public bool restrictWithinPanel = true;
     public UIProgressBar verticalScrollBar;
-    public ShowCondition showScrollBars = ShowCondition.OnlyIfNeeded;
+    public ShowCondition showScrollBars;
+    // The side of the content that ResetPosition shows.
     public UIWidget.Pivot contentPivot = UIWidget.Pivot.TopLeft;
+    // Kept for the game; nothing is thrown by a drag here.
+    public Vector3 currentMomentum;
 
-    protected Vector3 mMomentum = Vector3.zero;
-    protected float mScroll = 0f;
-    protected bool mPressed = false;
-    protected bool mDragStarted = false;
-    private UIPanel mPanel;
+    public UIPanel panel { get { return GetComponent<UIPanel>(); } }
 
-    public UIPanel panel
-    {
-        get
-        {
-            if (mPanel == null) mPanel = GetComponent<UIPanel>();
-            return mPanel;
-        }
-    }
-
-    public bool isDragging { get { return mPressed && mDragStarted; } }
-
-    public Vector3 currentMomentum
-    {
-        get { return mMomentum; }
-        set { mMomentum = value; }
-    }
-
-    private bool canMoveHorizontally
-    {
-        get { return movement == Movement.Horizontal || movement == Movement.Unrestricted; }
-    }
-
-    private bool canMoveVertically
-    {
-        get { return movement == Movement.Vertical || movement == Movement.Unrestricted; }
-    }
+    // A drag needs touch input, which is not read here.
+    public bool isDragging { get { return false; } }
 
     public void DisableSpring()
     {
-        SpringPanel sp = GetComponent<SpringPanel>();
-        if (sp != null) sp.enabled = false;
+        SpringPanel spring = GetComponent<SpringPanel>();
+        if (spring != null) spring.enabled = false;
     }
 
-    // Moves the content so the given fraction of it (0 = left/top, 1 = right/bottom) faces the clipped area.
-    public virtual void SetDragAmount(float x, float y, bool updateScrollbars)
+    // Shows the part of the content at the given shares of its overhang: x from its left edge (0) to its right (1), y
+    // from its top (0) to its bottom (1). The scroll bars follow the view, so updateScrollbars changes nothing here.
+    public void SetDragAmount(float x, float y, bool updateScrollbars)
     {
-        if (panel == null) return;
+        Vector2 min, max;
+        if (panel == null || !NGUITools.WidgetArea(transform, transform, out min, out max)) return;
         DisableSpring();
-        NGUITools.Box b = NGUITools.CalculateRelativeWidgetBounds(transform, transform, false);
-        if (b.min.x == b.max.x || b.min.y == b.max.y) return;
-        Vector4 clip = panel.finalClipRegion;
-        float hx = clip.z * 0.5f;
-        float hy = clip.w * 0.5f;
-        float left = b.min.x + hx;
-        float right = b.max.x - hx;
-        float bottom = b.min.y + hy;
-        float top = b.max.y - hy;
-        float ox = Mathf.Lerp(left, right, x);
-        float oy = Mathf.Lerp(top, bottom, y);
-        if (!updateScrollbars)
-        {
-            Vector3 pos = transform.localPosition;
-            if (canMoveHorizontally) pos.x += clip.x - ox;
-            if (canMoveVertically) pos.y += clip.y - oy;
-            transform.localPosition = pos;
-        }
-        if (canMoveHorizontally) clip.x = ox;
-        if (canMoveVertically) clip.y = oy;
-        Vector4 cr = panel.baseClipRegion;
-        panel.clipOffset = new Vector2(clip.x - cr.x, clip.y - cr.y);
+        Vector4 view = panel.finalClipRegion;
+        float centreX = Mathf.Lerp(min.x + view.z / 2f, max.x - view.z / 2f, x);
+        float centreY = Mathf.Lerp(max.y - view.w / 2f, min.y + view.w / 2f, y);
+        MoveRelative(new Vector3(view.x - centreX, view.y - centreY, 0f));
     }
 
     public void ResetPosition()
     {
-        if (!NGUITools.GetActive(this)) return;
-        Vector2 pv = NGUITools.GetPivotOffset(contentPivot);
-        SetDragAmount(pv.x, 1f - pv.y, false);
-        SetDragAmount(pv.x, 1f - pv.y, true);
+        Vector2 side = NGUITools.PivotShare(contentPivot);
+        SetDragAmount(side.x, 1f - side.y, false);
     }
 
-    // Places the content where the scroll bar's value says.
+    // Shows the content where the vertical scroll bar's value says.
     public void UpdatePosition()
     {
-        if (verticalScrollBar == null) return;
-        Vector2 pv = NGUITools.GetPivotOffset(contentPivot);
-        SetDragAmount(pv.x, verticalScrollBar.value, false);
+        if (verticalScrollBar != null) SetDragAmount(NGUITools.PivotShare(contentPivot).x, verticalScrollBar.value, false);
     }
 
-    public virtual void MoveRelative(Vector3 relative)
+    // Moves the content; the clipped area moves the other way, so the view stays where it is on the screen.
+    public void MoveRelative(Vector3 relative)
     {
         transform.localPosition += relative;
-        Vector2 co = panel.clipOffset;
-        co.x -= relative.x;
-        co.y -= relative.y;
-        panel.clipOffset = co;
+        panel.clipOffset -= new Vector2(relative.x, relative.y);
     }
 
-    // Brings content that has left the clipped area back inside it, at once or with a spring.
+    // Brings content that has left the clipped area back: with a spring unless instant or the drag effect has none.
+    // False when it was in place.
     public bool RestrictWithinBounds(bool instant, bool horizontal, bool vertical)
     {
-        if (panel == null) return false;
-        NGUITools.Box b = NGUITools.CalculateRelativeWidgetBounds(transform, transform, false);
-        Vector3 constraint = panel.CalculateConstrainOffset(b.min, b.max);
-        if (!horizontal) constraint.x = 0f;
-        if (!vertical) constraint.y = 0f;
-        if (constraint.sqrMagnitude <= 0.1f) return false;
-        if (!instant && dragEffect == DragEffect.MomentumAndSpring)
-        {
-            Vector3 pos = transform.localPosition + constraint;
-            pos.x = Mathf.Round(pos.x);
-            pos.y = Mathf.Round(pos.y);
-            SpringPanel.Begin(panel.gameObject, pos, 13f).strength = 8f;
-        }
+        Vector2 min, max;
+        if (panel == null || !NGUITools.WidgetArea(transform, transform, out min, out max)) return false;
+        Vector3 offset = panel.OffsetIntoView(min, max);
+        if (!horizontal) offset.x = 0f;
+        if (!vertical) offset.y = 0f;
+        if (offset.sqrMagnitude < 0.1f) return false;
+        if (!instant && dragEffect == DragEffect.MomentumAndSpring) SpringPanel.Begin(gameObject, transform.localPosition + offset, 13f);
         else
         {
-            MoveRelative(constraint);
-            if (Mathf.Abs(constraint.x) > 0.01f) mMomentum.x = 0f;
-            if (Mathf.Abs(constraint.y) > 0.01f) mMomentum.y = 0f;
-            mScroll = 0f;
+            MoveRelative(offset);
+            currentMomentum = Vector3.zero;
         }
         return true;
     }
 
+    // A touch on the content stops its spring.
     public void Press(bool pressed)
     {
-        if (enabled && NGUITools.GetActive(gameObject))
-        {
-            mPressed = pressed;
-            if (!pressed) mDragStarted = false;
-            if (pressed) DisableSpring();
-        }
+        if (pressed) DisableSpring();
     }
 
+    // The wheel stops the spring, as a touch does; the content is not thrown.
     public void Scroll(float delta)
     {
-        if (enabled && NGUITools.GetActive(gameObject))
-        {
-            DisableSpring();
-            if (Mathf.Sign(mScroll) != Mathf.Sign(delta)) mScroll *= 0.5f;
-            mScroll += delta;
-        }
+        DisableSpring();
     }
 }
 
@@ -183,168 +109,104 @@ public class UIDragObject : MonoBehaviour
     public UIRect panelRegion;
 }
 
+// Moves its panel's object towards the target a little each frame (the clipped area the other way), then calls onFinished.
 public class SpringPanel : MonoBehaviour
 {
     public delegate void OnFinished();
 
+    // The spring whose onFinished is being called.
     public static SpringPanel current;
 
-    public Vector3 target = Vector3.zero;
+    public Vector3 target;
     public float strength = 10f;
     public OnFinished onFinished;
 
-    // Moves the panel towards the target each frame, shifting the clip offset with it, and reports the arrival.
     private void Update()
     {
+        Vector3 from = transform.localPosition;
+        Vector3 to = Vector3.Lerp(from, target, 1f - Mathf.Exp(-strength * Time.unscaledDeltaTime));
+        bool arrived = (to - target).sqrMagnitude < 0.01f;
+        if (arrived) to = target;
+        transform.localPosition = to;
         UIPanel panel = GetComponent<UIPanel>();
-        Transform trans = transform;
-        Vector3 before = trans.localPosition;
-        Vector3 after = NGUITools.SpringLerp(before, target, strength, Time.unscaledDeltaTime);
-        bool trigger = false;
-        if ((after - target).sqrMagnitude < 0.01f)
-        {
-            after = target;
-            enabled = false;
-            trigger = true;
-        }
-        trans.localPosition = after;
-        if (panel != null)
-        {
-            Vector3 offset = after - before;
-            Vector2 cr = panel.clipOffset;
-            cr.x -= offset.x;
-            cr.y -= offset.y;
-            panel.clipOffset = cr;
-        }
-        if (trigger && onFinished != null)
-        {
-            current = this;
-            onFinished();
-            current = null;
-        }
+        if (panel != null) panel.clipOffset -= new Vector2(to.x - from.x, to.y - from.y);
+        if (!arrived) return;
+        enabled = false;
+        if (onFinished == null) return;
+        current = this;
+        onFinished();
+        current = null;
     }
 
     public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
     {
-        SpringPanel sp = go.GetComponent<SpringPanel>();
-        if (sp == null) sp = go.AddComponent<SpringPanel>();
-        sp.target = pos;
-        sp.strength = strength;
-        sp.onFinished = null;
-        sp.enabled = true;
-        return sp;
+        SpringPanel spring = go.GetComponent<SpringPanel>();
+        if (spring == null) spring = go.AddComponent<SpringPanel>();
+        spring.target = pos;
+        spring.strength = strength;
+        spring.onFinished = null;
+        spring.enabled = true;
+        return spring;
     }
 }
 
+// Keeps a few rows under a scroll view's panel and moves a row that scrolls out at one end to the other end, as the
+// next row of the list. Rows go downwards, itemSize apart; a row's index is its place counted downwards as 0, -1, -2...
+// Rows move only within minIndex..maxIndex, unless both are equal.
 public class UIWrapContent : MonoBehaviour
 {
     public delegate void OnInitializeItem(GameObject go, int wrapIndex, int realIndex);
 
     public int itemSize = 100;
-    public bool cullContent = true;
-    public int minIndex = 0;
-    public int maxIndex = 0;
+    public int minIndex;
+    public int maxIndex;
     public OnInitializeItem onInitializeItem;
 
-    protected Transform mTrans;
-    protected UIPanel mPanel;
-    protected UIScrollView mScroll;
-    protected bool mHorizontal = false;
-    protected bool mFirstTime = true;
-    protected List<Transform> mChildren = new List<Transform>();
-
-    protected virtual void Start()
+    private void Start()
     {
         SortBasedOnScrollMovement();
-        WrapContent();
-        if (mScroll != null) mScroll.GetComponent<UIPanel>().onClipMove = OnMove;
-        mFirstTime = false;
+        UIPanel panel = NGUITools.FindInParents<UIPanel>(gameObject);
+        if (panel != null) panel.onClipMove = moved => WrapContent();
     }
 
-    protected virtual void OnMove(UIPanel panel) { WrapContent(); }
-
-    // Lays the children out in a row or column, one item size apart, and initialises each.
+    // Puts the rows in their order from index 0 downwards and fills each.
     public void SortBasedOnScrollMovement()
     {
-        if (!CacheScrollView()) return;
-        mChildren.Clear();
-        for (int i = 0; i < mTrans.childCount; ++i) mChildren.Add(mTrans.GetChild(i));
-        if (mHorizontal) mChildren.Sort(UIGrid.SortHorizontal);
-        else mChildren.Sort(UIGrid.SortVertical);
-        ResetChildPositions();
-    }
-
-    protected bool CacheScrollView()
-    {
-        mTrans = transform;
-        mPanel = NGUITools.FindInParents<UIPanel>(gameObject);
-        mScroll = mPanel != null ? mPanel.GetComponent<UIScrollView>() : null;
-        if (mScroll == null) return false;
-        if (mScroll.movement == UIScrollView.Movement.Horizontal) mHorizontal = true;
-        else if (mScroll.movement == UIScrollView.Movement.Vertical) mHorizontal = false;
-        else return false;
-        return true;
-    }
-
-    protected virtual void ResetChildPositions()
-    {
-        for (int i = 0, imax = mChildren.Count; i < imax; ++i)
+        for (int i = 0; i < transform.childCount; i++)
         {
-            Transform t = mChildren[i];
-            t.localPosition = mHorizontal ? new Vector3(i * itemSize, 0f, 0f) : new Vector3(0f, -i * itemSize, 0f);
-            UpdateItem(t, i);
+            transform.GetChild(i).localPosition = new Vector3(0f, -i * itemSize, 0f);
+            Fill(i);
         }
     }
 
-    // Moves the children that left the visible area to its other side, within minIndex..maxIndex, and re-initialises them.
-    public virtual void WrapContent()
+    // Moves each row that is more than half the rows' span from the view's centre to the other end.
+    public void WrapContent()
     {
-        if (mPanel == null || mScroll == null) return;
-        float extents = itemSize * mChildren.Count * 0.5f;
-        Vector3[] corners = mPanel.worldCorners;
-        for (int i = 0; i < 4; ++i) corners[i] = mTrans.InverseTransformPoint(corners[i]);
-        Vector3 center = Vector3.Lerp(corners[0], corners[2], 0.5f);
-        bool allWithinRange = true;
-        float ext2 = extents * 2f;
-        int axis = mHorizontal ? 0 : 1;
-        float min = corners[0][axis] - itemSize;
-        float max = corners[2][axis] + itemSize;
-        for (int i = 0, imax = mChildren.Count; i < imax; ++i)
+        UIPanel panel = NGUITools.FindInParents<UIPanel>(gameObject);
+        if (panel == null) return;
+        Vector3[] corners = panel.worldCorners;
+        float centre = (transform.InverseTransformPoint(corners[0]).y + transform.InverseTransformPoint(corners[2]).y) / 2f;
+        float span = itemSize * transform.childCount;
+        for (int i = 0; i < transform.childCount; i++)
         {
-            Transform t = mChildren[i];
-            float distance = t.localPosition[axis] - center[axis];
-            if (distance < -extents || distance > extents)
-            {
-                Vector3 pos = t.localPosition;
-                pos[axis] += distance < -extents ? ext2 : -ext2;
-                distance = pos[axis] - center[axis];
-                int realIndex = Mathf.RoundToInt(pos[axis] / itemSize);
-                if (minIndex == maxIndex || (minIndex <= realIndex && realIndex <= maxIndex))
-                {
-                    t.localPosition = pos;
-                    UpdateItem(t, i);
-                }
-                else allWithinRange = false;
-            }
-            else if (mFirstTime) UpdateItem(t, i);
-            if (cullContent)
-            {
-                distance += (mHorizontal ? mPanel.clipOffset.x : mPanel.clipOffset.y) - mTrans.localPosition[axis];
-                NGUITools.SetActive(t.gameObject, distance > min && distance < max, false);
-            }
+            Transform row = transform.GetChild(i);
+            Vector3 position = row.localPosition;
+            float distance = position.y - centre;
+            if (Mathf.Abs(distance) <= span / 2f) continue;
+            position.y -= Mathf.Sign(distance) * span;
+            int index = Mathf.RoundToInt(position.y / itemSize);
+            if (minIndex != maxIndex && (index < minIndex || index > maxIndex)) continue;
+            row.localPosition = position;
+            Fill(i);
         }
-        mScroll.restrictWithinPanel = !allWithinRange;
     }
 
-    // The game's addition: wraps the content at once, as after a jump of the scroll view.
+    // The game's addition: wraps at once, as after a jump of the scroll view.
     public void WrapContentDirect() { WrapContent(); }
 
-    protected virtual void UpdateItem(Transform item, int index)
+    private void Fill(int i)
     {
-        if (onInitializeItem == null) return;
-        int realIndex = mScroll.movement == UIScrollView.Movement.Vertical
-            ? Mathf.RoundToInt(item.localPosition.y / itemSize)
-            : Mathf.RoundToInt(item.localPosition.x / itemSize);
-        onInitializeItem(item.gameObject, index, realIndex);
+        Transform row = transform.GetChild(i);
+        if (onInitializeItem != null) onInitializeItem(row.gameObject, i, Mathf.RoundToInt(row.localPosition.y / itemSize));
     }
 }

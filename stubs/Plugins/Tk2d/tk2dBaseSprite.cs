@@ -15,12 +15,6 @@ public abstract class tk2dBaseSprite : MonoBehaviour
         set { m_collection = value; }
     }
 
-    public int spriteId
-    {
-        get { return m_spriteId; }
-        set { m_spriteId = value; }
-    }
-
     public Color color
     {
         get { return m_color; }
@@ -61,7 +55,7 @@ public abstract class tk2dBaseSprite : MonoBehaviour
         int id = newCollection == null ? -1 : newCollection.GetSpriteIdByName(spriteName, -1);
         if (id == -1)
         {
-            Debug.LogError("SetSprite - Sprite not found in collection: " + spriteName);
+            Debug.LogError("tk2d: the sprite collection has no sprite " + spriteName);
             return false;
         }
         SetSprite(newCollection, id);

@@ -70,7 +70,7 @@ namespace BestHTTP.SocketIO
                 {
                     if (client == c)
                     {
-                        Invoke(eventName, () => callback(this, new Packet(eventName, raw), Decode(raw, false)));
+                        Invoke(eventName, () => callback(this, new Packet(), Decode(raw, false)));
                     }
                 });
                 return Task.CompletedTask;
@@ -166,7 +166,7 @@ namespace BestHTTP.SocketIO
             {
                 return;
             }
-            Packet packet = new Packet(eventName, payload);
+            Packet packet = new Packet();
             foreach (SocketIOCallback callback in list.ToArray())
             {
                 Invoke(eventName, () => callback(this, packet, args));
