@@ -11,7 +11,6 @@ public class CriAtomSource : MonoBehaviour
         Prep,
         Playing,
         PlayEnd,
-        Error
     }
 
     public string cueSheet = "";
