@@ -23,8 +23,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public override string ToString() { return hiddenValue.ToString(); }
 
-        public string ToString(string format) { return hiddenValue.ToString(format); }
-
         // string.Format passes its format through here when it boxes the value.
         public string ToString(string format, IFormatProvider provider) { return hiddenValue.ToString(format, provider); }
     }

@@ -64,7 +64,7 @@ public abstract class tk2dBaseSprite : MonoBehaviour
 
     public int GetSpriteIdByName(string name)
     {
-        return m_collection == null ? 0 : m_collection.GetSpriteIdByName(name);
+        return m_collection == null ? 0 : m_collection.GetSpriteIdByName(name, 0);
     }
 
     public void Build()

@@ -23,11 +23,6 @@ public class tk2dSpriteCollectionData : MonoBehaviour
         return data;
     }
 
-    public int GetSpriteIdByName(string name)
-    {
-        return GetSpriteIdByName(name, 0);
-    }
-
     public int GetSpriteIdByName(string name, int defaultValue)
     {
         int id = m_names.IndexOf(name);
