@@ -93,7 +93,7 @@ public static class NGUITools
     {
         min = new Vector2(float.MaxValue, float.MaxValue);
         max = new Vector2(float.MinValue, float.MinValue);
-        foreach (UIWidget widget in content.GetComponentsInChildren<UIWidget>())
+        foreach (UIWidget widget in content.GetComponentsInChildren<UIWidget>(false))
         {
             Vector2 share = PivotShare(widget.pivot);
             float left = -share.x * widget.width;
@@ -101,8 +101,8 @@ public static class NGUITools
             foreach (Vector3 corner in new[] { new Vector3(left, bottom, 0f), new Vector3(left + widget.width, bottom + widget.height, 0f) })
             {
                 Vector3 p = space.InverseTransformPoint(widget.transform.TransformPoint(corner));
-                min = Vector2.Min(min, p);
-                max = Vector2.Max(max, p);
+                min = Vector3.Min(min, p);
+                max = Vector3.Max(max, p);
             }
         }
         return min.x <= max.x;

@@ -28,7 +28,7 @@ public class UIPanel : UIRect
         get { return _clipOffset; }
         set
         {
-            if (value == _clipOffset) return;
+            if ((Vector3)value == _clipOffset) return;
             _clipOffset = value;
             Moved();
         }

@@ -124,7 +124,7 @@ public class SpringPanel : MonoBehaviour
     private void Update()
     {
         Vector3 from = transform.localPosition;
-        Vector3 to = Vector3.Lerp(from, target, 1f - Mathf.Exp(-strength * Time.unscaledDeltaTime));
+        Vector3 to = Vector3.Lerp(from, target, 1f - (float)System.Math.Exp(-strength * Time.unscaledDeltaTime));
         bool arrived = (to - target).sqrMagnitude < 0.01f;
         if (arrived) to = target;
         transform.localPosition = to;

@@ -125,7 +125,7 @@ public class TweenPosition : UITweener
         set { transform.localPosition = value; }
     }
 
-    protected override void OnUpdate(float factor, bool isFinished) { value = Vector3.LerpUnclamped(from, to, factor); }
+    protected override void OnUpdate(float factor, bool isFinished) { value = from + (to - from) * factor; }
 
     public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
     {
@@ -148,7 +148,7 @@ public class TweenScale : UITweener
         set { transform.localScale = value; }
     }
 
-    protected override void OnUpdate(float factor, bool isFinished) { value = Vector3.LerpUnclamped(from, to, factor); }
+    protected override void OnUpdate(float factor, bool isFinished) { value = from + (to - from) * factor; }
 }
 
 public class TweenAlpha : UITweener
@@ -171,7 +171,7 @@ public class TweenAlpha : UITweener
         }
     }
 
-    protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.LerpUnclamped(from, to, factor); }
+    protected override void OnUpdate(float factor, bool isFinished) { value = from + (to - from) * factor; }
 
     public static TweenAlpha Begin(GameObject go, float duration, float alpha)
     {
@@ -188,5 +188,5 @@ public class TweenRotation : UITweener
     public Vector3 from;
     public Vector3 to;
 
-    protected override void OnUpdate(float factor, bool isFinished) { transform.localRotation = Quaternion.Euler(Vector3.LerpUnclamped(from, to, factor)); }
+    protected override void OnUpdate(float factor, bool isFinished) { transform.localRotation = Quaternion.Euler(from + (to - from) * factor); }
 }
