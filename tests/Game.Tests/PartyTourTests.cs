@@ -1,13 +1,157 @@
+using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.WebSockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Cute;
+using LitJson;
 using Stage;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    // The party and tour event tops: each top's load reply fills the work data its screen shows.
+    // The party and tour events: each top's load reply fills the work data its screen shows, and
+    // the party matching screen opens the node server's Socket.IO connection to join a room.
     [Collection("Engine")]
     public class PartyTourTests
     {
+        [Fact]
+        public void PartyTopKeepsThePointsTheOwnedDeckAndTheBonuses()
+        {
+            WorkDataManager work = WorkData.SetUp("_cardData");
+            work.cardData.AddCardData(71);
+            work.cardData.AddCardData(72);
+            string empty = ",[0,0,0,0,0]";
+            string reply = "{\"event_period_type\":1,\"event_id\":6001,\"movie_load_status\":0,\"user_event_point\":320,\"user_event_score\":5000," +
+                "\"event_unit_list\":[[71,99,72,0,0]" + empty + empty + empty + "]," +
+                "\"param_rate_info\":{\"center_boost_rate\":1250,\"singer_boost_rate\":1000,\"dancer_boost_rate\":900,\"actor_boost_rate\":1100,\"leader_boost_rate_list\":[]}}";
+            TempData.EventDeckData deck = TempData.instance.eventDeckData;
+            deck.dancerBonus = 7;
+            using (Loopback server = new Loopback(r => Loopback.Reply(1, reply)))
+            {
+                PartyTopLoadTask task = new PartyTopLoadTask();
+                task.SetParameter();
+                Loopback.Send(task);
+                Assert.Equal(1, (int)server.requests[0].body["get_effect_info"]);
+            }
+            Assert.Equal(6001, (int)work.partyUserData.partyUserData.eventId);
+            Assert.Equal(320, (int)work.partyUserData.partyUserData.userEventPoint);
+            // The first of four units: a card the player does not own is an empty slot.
+            WorkEventUnitData.EventUnitData unit = work.eventUnitData.dictionary[1];
+            Assert.Equal(new[] { 71, 0, 72 }, new[] { (int)unit.GetUnitSerial(0), (int)unit.GetUnitSerial(1), (int)unit.GetUnitSerial(2) });
+            Assert.Equal(4, work.eventUnitData.dictionary.Count);
+            // Rates in tenths of a percent above 1000; one below 1000 keeps the bonus.
+            Assert.Equal(new[] { 25, 0, 7, 10 }, new[] { (int)deck.centerBonus, (int)deck.singerBonus, (int)deck.dancerBonus, (int)deck.performerBonus });
+        }
+
+        /// <summary>
+        /// A node server of one connection: Engine.IO 3 over a WebSocket, which opens the
+        /// connection and its root namespace, answers pings and keeps what the client sends.
+        /// </summary>
+        sealed class NodeServer : IDisposable
+        {
+            public readonly int port = Loopback.FreePort();
+            public string query;
+            public readonly List<string> frames = new List<string>();
+            readonly HttpListener _listener = new HttpListener();
+
+            public NodeServer()
+            {
+                _listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                _listener.Start();
+                Task.Run(Serve);
+            }
+
+            async Task Serve()
+            {
+                try
+                {
+                    HttpListenerContext context = await _listener.GetContextAsync();
+                    query = context.Request.Url.PathAndQuery;
+                    WebSocket socket = (await context.AcceptWebSocketAsync(null)).WebSocket;
+                    await Send(socket, "0{\"sid\":\"s1\",\"upgrades\":[],\"pingInterval\":25000,\"pingTimeout\":60000}");
+                    await Send(socket, "40");
+                    byte[] buffer = new byte[16384];
+                    while (socket.State == WebSocketState.Open)
+                    {
+                        WebSocketReceiveResult result = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
+                        if (result.MessageType == WebSocketMessageType.Close) return;
+                        string text = Encoding.UTF8.GetString(buffer, 0, result.Count);
+                        if (text == "2") await Send(socket, "3");
+                        else lock (frames) frames.Add(text);
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+
+            static Task Send(WebSocket socket, string text)
+            {
+                return socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(text)), WebSocketMessageType.Text, true, CancellationToken.None);
+            }
+
+            public void Dispose()
+            {
+                _listener.Stop();
+                _listener.Close();
+            }
+        }
+
+        [Fact]
+        public void PartyMatchingJoinsARoomOnTheNodeServerThePartyStartNames()
+        {
+            WorkData.SetUp();
+            new GameObject("DeviceManager").AddComponent<DeviceManager>();
+            // The socket manager that NetworkManager.CreateSocketIOManager clones from its prefab.
+            new GameObject("SocketIOManager").AddComponent<Stage.SocketIOManager>();
+            // The matching panel's texts: "{0} of {1}" for the count.
+            ArrayList texts = new ArrayList();
+            for (int index = 27; index <= 31; index++)
+                texts.Add(new ArrayList { ((int)MasterString.eCategory.EventMulti).ToString(), index.ToString(), index == 31 ? "{0} of {1}" : "t" + index });
+            WorkData.SetMaster("masterString", new MasterString(texts));
+            TempData.instance.liveTemp._selectDifficulty = LiveDefine.eLiveDifficulty.Pro;
+
+            // The matching screen as its prefab holds it; its Start (atlases, in-animation) is
+            // not run: the matching starts at its connect step.
+            PartyMatching view = new GameObject("PartyMatching").AddComponent<PartyMatching>();
+            view.enabled = false;
+            Loopback.SetField(view, "_matchingObj", new GameObject("Matching"));
+            Loopback.SetField(view, "_matchingPanel", new GameObject("MatchingPanel").AddComponent<UIPanel>());
+            UILabel count = null;
+            foreach (string label in new[] { "_matchingTitleText", "_matchingExplainText", "_matchingCountText", "_matchingCountExplainText1", "_matchingCountExplainText2" })
+            {
+                UILabel text = new GameObject(label).AddComponent<UILabel>();
+                Loopback.SetField(view, label, text);
+                if (label == "_matchingCountText") count = text;
+            }
+            Loopback.SetField(view, "_matchingCancelButton", new GameObject("Cancel").AddComponent<StageButton2D>());
+            Loopback.SetField(view, "_matchingCancelButtonCollider", new GameObject("CancelCollider").AddComponent<BoxCollider>());
+
+            using (NodeServer node = new NodeServer())
+            using (Loopback server = new Loopback(r => Loopback.Reply(1, "{\"user_node_url\":\"127.0.0.1:" + node.port + "/\"}")))
+            {
+                view.StartCoroutine("StartConnect");
+                Loopback.RunUntil(() => { lock (node.frames) return node.frames.Exists(f => f.Contains("matching")); }, "no room join reached the node server");
+                Assert.Equal("/party/start", server.requests[0].path);
+                Assert.StartsWith("/socket.io/?", node.query);
+                Assert.Contains("VIEWER_ID=1234", node.query);
+                Assert.Equal(BestHTTP.SocketIO.SocketManager.States.Open, Stage.SocketIOManager.instance.GetSocketState());
+                string frame;
+                lock (node.frames) frame = node.frames.Find(f => f.Contains("matching"));
+                JsonData emit = JsonMapper.ToObject(frame.Substring(frame.IndexOf('[')));
+                JsonData join = JsonMapper.ToObject(CryptAES.decryptForNode((string)emit[1]));
+                Assert.Equal(1001, (int)join["uri"]);
+                Assert.Equal(3, (int)join["difficulty"]);
+                Assert.Equal("0 of 5", count.text);
+                Stage.SocketIOManager.instance.Disconnect();
+            }
+        }
+
         static ArrayList Row(params object[] cells)
         {
             ArrayList row = new ArrayList();
