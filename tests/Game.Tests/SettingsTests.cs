@@ -25,6 +25,9 @@ namespace Game.Tests
         public void VolumesAndSoundQualityAreReadBackAfterARestart()
         {
             LocalData.OptionData option = Start();
+            // The saved data outlives a test run: no volume saved yet.
+            Toolbox.SavedataManager.DeleteKey("BGM_VOLUME");
+            Toolbox.SavedataManager.DeleteKey("MUTE_SE");
             // The volume page's sliders, and the quality page's radio at its first index (level 1).
             option.bgmVolume = 3;
             option.muteSe = true;
