@@ -35,9 +35,9 @@ namespace Game.Tests
             // Card 100011 (rarity 1: level 2 from 100 exp, hp 100 to 1000 over 20 levels) evolves
             // with one item 7001 into 100012.
             WorkDataManager work = WorkScene.SetUp(WorkScene.Card(100011, 3, 1, 6, 100012, 10, 1, 16, 100, 20, 1000), WorkScene.Card(100012, 3, 2));
-            WorkScene.SetMaster("masterCardRarity", new MasterCardRarity(Rows("1,20,0,10,100,50", "2,30,0,20,300,150")));
-            WorkScene.SetMaster("masterCardLevel", new MasterCardLevel(Rows("1,0,0,0,0", "2,100,200,300,400", "3,300,600,900,1200")));
-            WorkScene.SetMaster("masterCardEvolveItem", new MasterCardEvolveItem(Rows("1,7001,1,0,0,0,0")));
+            WorkScene.SetMaster("masterCardRarity", new MasterCardRarity(WorkScene.Rows("1,20,0,10,100,50", "2,30,0,20,300,150")));
+            WorkScene.SetMaster("masterCardLevel", new MasterCardLevel(WorkScene.Rows("1,0,0,0,0", "2,100,200,300,400", "3,300,600,900,1200")));
+            WorkScene.SetMaster("masterCardEvolveItem", new MasterCardEvolveItem(WorkScene.Rows("1,7001,1,0,0,0,0")));
             WorkScene.SetMaster("masterItemData", new MasterItemData(new ArrayList()));
             foreach (int serial in new[] { 11, 12, 13, 14 }) work.cardData.AddCardData(serial).SetCardId(100011);
             work.unitData.dictionary[1].SetUnitSerial(0, 11);
@@ -88,13 +88,6 @@ namespace Game.Tests
             int[] serials = work.cardData.GetMemberList().ConvertAll(c => (int)c.serialId).ToArray();
             System.Array.Sort(serials);
             return serials;
-        }
-
-        private static ArrayList Rows(params string[] rows)
-        {
-            ArrayList list = new ArrayList();
-            foreach (string row in rows) list.Add(new ArrayList(row.Split(',')));
-            return list;
         }
     }
 }

@@ -59,6 +59,14 @@ namespace Game.Tests
             typeof(MasterDataManager).GetProperty(name).SetValue(SingletonMonoBehaviour<MasterDataManager>.instance, table);
         }
 
+        /// <summary>Master rows from comma-separated texts.</summary>
+        public static ArrayList Rows(params string[] rows)
+        {
+            ArrayList list = new ArrayList();
+            foreach (string row in rows) list.Add(new ArrayList(row.Split(',')));
+            return list;
+        }
+
         /// <summary>A card_data row: id, name, chara, rarity, then the rest zero but the given columns.</summary>
         public static string[] Card(int id, params int[] columnValuePairs)
         {
