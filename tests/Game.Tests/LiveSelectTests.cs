@@ -64,5 +64,44 @@ namespace Game.Tests
                 Assert.Equal(1, (int)saved.selectUnitId);
             }
         }
+
+        [Fact]
+        public void EndReplyGivesTheScoreRewardsAndLevelUp()
+        {
+            WorkDataManager work = SetUpLive();
+            WorkScene.SetMaster("masterItemData", new MasterItemData(new ArrayList()));
+            LocalData.instance.livePlay.liveDetailId = 5012;
+            TempData.LiveTempData live = TempData.instance.liveTemp;
+            live._liveDetailId = 5012; live._score = 123456; live._combo = 300; live._perfect = 280; live._great = 20;
+            using (Loopback server = new Loopback(r => Loopback.Reply(1, "{\"max_score\":123456,\"max_combo\":300,\"clear_number\":1," +
+                "\"live_prp\":0,\"add_love\":5,\"drop_list\":[{\"id\":7001,\"reward_type\":5,\"num\":2}]," +
+                "\"item_list\":[{\"item_id\":7001,\"add_number\":2}]," +
+                "\"user_update_info\":{\"before_level\":1,\"after_level\":2,\"add_exp\":30,\"exp\":40,\"add_gold\":900," +
+                "\"gold\":5900,\"add_fan\":10,\"fan\":17,\"add_friend_pt\":5,\"friend_pt\":10}}")))
+            {
+                LiveEndTask task = new LiveEndTask();
+                task.SetParameter();
+                Assert.Equal(Cute.NetworkTask.ResultCode.SUCCESS, Loopback.Send(task).success);
+
+                LitJson.JsonData body = server.requests[0].body;
+                Assert.Equal("/live/end", server.requests[0].path);
+                Assert.Equal(5012, (int)body["live_detail_id"]);
+                Assert.Equal(123456, (int)body["live_datas"]["score"]);
+                Assert.Equal(280, (int)body["live_datas"]["perfect"]);
+
+                TempData.LiveResultTempData result = TempData.instance.liveResultTemp;
+                Assert.True(result._isUpdateMaxScore);
+                WorkLiveDetailData.LiveDetailData chart = work.liveDetailData.dicitionary[5012];
+                Assert.Equal(123456, (int)chart.highScore);
+                Assert.Equal((int)ApiDefine.Status.CLEAR, (int)chart.status);
+                Assert.Equal(7001, (int)Assert.Single(result._dropList).id);
+                Assert.Equal(2, (int)work.itemData.dictionary[7001].num);
+                Assert.Equal(2, (int)result._userUpdateInfo.afterLevel);
+                Assert.Equal(2, (int)work.userData.userData.level);
+                Assert.Equal("5,900", WorkScene.moneyLabel.text);
+                // The play kept for a resend is cleared once the result is in.
+                Assert.Equal(0, (int)LocalData.instance.livePlay.liveDetailId);
+            }
+        }
     }
 }
