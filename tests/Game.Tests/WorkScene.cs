@@ -29,6 +29,8 @@ namespace Game.Tests
             SetMaster("masterLiveDetail", new MasterLiveDetail(new ArrayList()));
             SetMaster("masterStoryExchangeData", new MasterStoryExchangeData(new ArrayList()));
 
+            // The stamina recovery time as the login's common_define gives it (other tests load 0).
+            GameDefine.STAMINA_RECOVERY_TIME = 300;
             Header header = new GameObject("Header").AddComponent<Header>();
             header.enabled = false;
             moneyLabel = new GameObject("Money").AddComponent<UILabel>();
