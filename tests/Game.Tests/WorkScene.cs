@@ -1,14 +1,12 @@
 using System.Collections;
-using System.Reflection;
 using Stage;
 using UnityEngine;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// The loopback scene with the game's work data 
-    /// the masters its constructors and the card tasks read, and a header whose labels show the
-    /// user's level, money and jewels.
+    /// The loopback scene with the game's work data, the masters its constructors and the tasks
+    /// read, and a header whose labels show the user's money and jewels.
     /// </summary>
     public static class WorkScene
     {
@@ -19,7 +17,6 @@ namespace Game.Tests
         {
             Loopback.SetUpScene();
             GameObject game = GameObject.Find("_Game");
-            MasterDataManager master = game.GetComponent<MasterDataManager>();
             SetMaster("masterUserLevel", new MasterUserLevel(new ArrayList { new ArrayList { "1", "30", "20", "0" }, new ArrayList { "2", "31", "20", "10" } }));
             ArrayList rows = new ArrayList();
             foreach (string[] card in cards) rows.Add(new ArrayList(card));
@@ -69,7 +66,7 @@ namespace Game.Tests
             return list;
         }
 
-        /// <summary>A card_data row: id, name, chara, rarity, then the rest zero but the given columns.</summary>
+        /// <summary>A card_data row: its id and name, zero in every column but the given (column, value) pairs.</summary>
         public static string[] Card(int id, params int[] columnValuePairs)
         {
             string[] row = new string[30];
