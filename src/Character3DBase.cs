@@ -238,7 +238,7 @@ public class Character3DBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The object the character's eyes follow.
+	/// Keeps the object the character's eyes are to follow; nothing here turns the eyes.
 	/// </summary>
 	public void SetEyeTarget(GameObject target)
 	{
@@ -246,7 +246,8 @@ public class Character3DBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Plays a motion on the body from its start.
+	/// Keeps the body's motion, its wrap mode and whether it is paused; nothing here plays the
+	/// motion or moves a node.
 	/// </summary>
 	public void SetBodyAnimation(AnimationClip clip, bool isPause, WrapMode wrapMode)
 	{
@@ -255,6 +256,9 @@ public class Character3DBase : MonoBehaviour
 		_isAnimationPause = isPause;
 	}
 
+	/// <summary>
+	/// Keeps whether the body's motion is paused.
+	/// </summary>
 	public void PauseAnimation(bool isPause)
 	{
 		_isAnimationPause = isPause;

@@ -15,7 +15,7 @@ namespace Cutt
 		private bool _isInitialized = false;
 
 		/// <summary>
-		/// Makes the timeline ready to play from its start.
+		/// Marks the timeline as set up and does nothing more; nothing reads the mark.
 		/// </summary>
 		public void Initialize()
 		{

@@ -23,6 +23,31 @@ namespace Stage
 		};
 
 		/// <summary>
+		/// guess: レベルのある設置済みアイテムを選んだ時のボタン（最大レベルなら LEVEL_MAX を押せない形で出す）.
+		/// </summary>
+		private RoomItemButton.eButtonType[] ITEM_BUTTON_LEVEL_UP = new RoomItemButton.eButtonType[] {
+			RoomItemButton.eButtonType.INFO,
+			RoomItemButton.eButtonType.LEVEL_UP,
+			RoomItemButton.eButtonType.MOVE,
+			RoomItemButton.eButtonType.STORE,
+		};
+		private RoomItemButton.eButtonType[] ITEM_BUTTON_LEVEL_MAX = new RoomItemButton.eButtonType[] {
+			RoomItemButton.eButtonType.INFO,
+			RoomItemButton.eButtonType.LEVEL_MAX,
+			RoomItemButton.eButtonType.MOVE,
+			RoomItemButton.eButtonType.STORE,
+		};
+
+		/// <summary>
+		/// guess: レベルアップ中のアイテムを選んだ時のボタン（動かせず、片付けられない）.
+		/// </summary>
+		private RoomItemButton.eButtonType[] ITEM_BUTTON_LEVEL_UP_NOW = new RoomItemButton.eButtonType[] {
+			RoomItemButton.eButtonType.INFO,
+			RoomItemButton.eButtonType.LEVEL_UP_CANCEL,
+			RoomItemButton.eButtonType.LEVEL_UP_SHORTEN,
+		};
+
+		/// <summary>
 		/// 倉庫や部屋のアイテムを持っている時のボタン.
 		/// </summary>
 		private RoomItemButton.eButtonType[] ITEM_BUTTON_MOVE = new RoomItemButton.eButtonType[] {
@@ -32,10 +57,18 @@ namespace Stage
 		};
 
 		/// <summary>
+		/// プレゼントを渡すキャラを選んでいる時のボタン.
+		/// </summary>
+		private RoomItemButton.eButtonType[] ITEM_BUTTON_GIVE_PRESENT = new RoomItemButton.eButtonType[] {
+			RoomItemButton.eButtonType.CANCEL,
+		};
+
+		/// <summary>
 		/// ショップのアイテムを持っている時のボタン.
 		/// </summary>
 		private RoomItemButton.eButtonType[] ITEM_BUTTON_SHOP = new RoomItemButton.eButtonType[] {
 			RoomItemButton.eButtonType.REVERSE,
+			RoomItemButton.eButtonType.STORE_BUY,
 			RoomItemButton.eButtonType.SET_BUY,
 			RoomItemButton.eButtonType.CANCEL,
 		};
@@ -48,9 +81,11 @@ namespace Stage
 		private bool	_isOtherItemLevelUp = false;
 		private bool	_isGivePrsentAnimeSkip = false;
 		private int		_givePresentItemId = -1;
+		private int		_givePresentCharaIndex = -1;
 		private int		_shopItemId = -1;
 		private string	_musicBgmName = string.Empty;
 		private bool	_isMusicPlay = false;
+		private bool	_likeLogGetFlag = false;
 		private List<string> _musicDownloadList = new List<string>();
 
 		/// <summary>楽曲購入ポップアップで「はい」を押した時の処理</summary>
@@ -119,11 +154,14 @@ namespace Stage
 					UpdateCommon();
 					CheckFullDisp();
 					break;
+				case StateType.GivePresentCharaSelect:
+					UpdateCommon();
+					GivePresentCharaSelect();
+					break;
 				case StateType.SelectItemInfo:
 				case StateType.Shop:
 				case StateType.StoreHouse:
 				case StateType.GivePresentWareHouse:
-				case StateType.GivePresentCharaSelect:
 				case StateType.MySet:
 				case StateType.MysetConfirm:
 				case StateType.MysetPreview:
@@ -186,7 +224,115 @@ namespace Stage
 		{
 			base.CreateCallback();
 
+			// 部屋のボタン.
+			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.SHOP, new EventDelegate(this, "CallbackFuncShop"));
+			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.STOREHOUSE, new EventDelegate(this, "CallbackFuncStoreHouse"));
+			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.GIVE_PRESENT_WARE_HOUSE, new EventDelegate(this, "CallbackFuncGivePresentWareHouse"));
+			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.ROOM_EFFECT, new EventDelegate(this, "CallbackFuncRoomEffect"));
+			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.ALL_RECEIPT, new EventDelegate(this, "CallbackFuncAllReceipt"));
+			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.MY_SET, new EventDelegate(delegate () { StartCoroutine(CallbackFuncMySet()); }));
+			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.LIKE_LOG, new EventDelegate(delegate () { StartCoroutine(CallbackFuncLikeLog()); }));
+
+			// 閉じるだけのポップアップ.
+			RoomUIManager.ePopupType[] closeOnly = new RoomUIManager.ePopupType[] {
+				RoomUIManager.ePopupType.SHOP,
+				RoomUIManager.ePopupType.STOREHOUSE,
+				RoomUIManager.ePopupType.GIVE_PRESENT,
+				RoomUIManager.ePopupType.ROOM_EFFECT,
+				RoomUIManager.ePopupType.MYSET_LIST,
+				RoomUIManager.ePopupType.INFO_SHOP,
+				RoomUIManager.ePopupType.INFO_STOREHOUSE,
+				RoomUIManager.ePopupType.INFO_EFFECT,
+				RoomUIManager.ePopupType.INFO_GIVE_PRESENT,
+				RoomUIManager.ePopupType.STORE_CONCLUDE,
+				RoomUIManager.ePopupType.ALL_RECEIPT_RESULT,
+				// 購入結果は閉じた後の処理（CallbackFuncPopupBuy*Conclude）で設置を終える.
+				RoomUIManager.ePopupType.BUY_SET_CONCLUDE,
+				RoomUIManager.ePopupType.BUY_SET_REPEAT_CONCLUDE,
+				RoomUIManager.ePopupType.BUY_STORE_CONCLUDE,
+				// 好感度の演出の後（閉じたら演出を終える）.
+				RoomUIManager.ePopupType.GIVE_HEART,
+				RoomUIManager.ePopupType.LEVELUP_CANCEL_CONCLUDE,
+			};
+			for (int i = 0; i < closeOnly.Length; i++)
+			{
+				List<EventDelegate> close = new List<EventDelegate>();
+				close.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+				_roomUIManager.SetCallbackFuncForPopupButton(closeOnly[i], close);
+			}
+
+			// いいね履歴：閉じたらフッターの NEW を更新.
+			List<EventDelegate> likeLog = new List<EventDelegate>();
+			likeLog.Add(new EventDelegate(this, "CallbackFuncPopupLikeLogClose"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.LIKE_LOG, likeLog);
+
+			// 一括受け取り：いいえ・はい.
+			List<EventDelegate> allReceipt = new List<EventDelegate>();
+			allReceipt.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			allReceipt.Add(new EventDelegate(this, "CallbackFuncPopupDecideAllReceipt"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.ALL_RECEIPT, allReceipt);
+
+			// 購入して設置：キャンセル・購入して設置・続けて購入（後の二つに roomItemId が入る）.
+			List<EventDelegate> buySet = new List<EventDelegate>();
+			buySet.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			buySet.Add(new EventDelegate(this, "CallbackFuncPopupDecideBuySet"));
+			buySet.Add(new EventDelegate(this, "CallbackFuncPopupDecideBuyRepeat"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.BUY_SET_CONFIRM, buySet);
+
+			// 倉庫へ購入：いいえ・はい（はいに roomItemId が入る）.
+			List<EventDelegate> buyStore = new List<EventDelegate>();
+			buyStore.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			buyStore.Add(new EventDelegate(this, "CallbackFuncPopupDecideBuyStore"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.BUY_STORE_CONFIRM, buyStore);
+
+			// プレゼントを渡す確認：キャンセル・OK.
+			List<EventDelegate> givePresent = new List<EventDelegate>();
+			givePresent.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			givePresent.Add(new EventDelegate(this, "CallbackFuncPopupDecideGivePresent"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.GIVE_PRESENT_CONF, givePresent);
+
+			// レベルアップ：確認（いいえ・はい）、取りやめ確認（はいに roomItemId、level が入る）、時間短縮（はいに足りるかが入る）.
+			List<EventDelegate> levelUp = new List<EventDelegate>();
+			levelUp.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			levelUp.Add(new EventDelegate(this, "CallbackFuncPopupDecideLevelUp"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.LEVELUP_CONFIRM, levelUp);
+			List<EventDelegate> levelUpCancel = new List<EventDelegate>();
+			levelUpCancel.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			levelUpCancel.Add(new EventDelegate(this, "CallbackFuncPopupDecideLevelUpCancel"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.LEVELUP_CANCEL_CONFIRM, levelUpCancel);
+			List<EventDelegate> levelUpShorten = new List<EventDelegate>();
+			levelUpShorten.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			levelUpShorten.Add(new EventDelegate(this, "CallbackFuncPopupDecideLevelUpShorten"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.LEVELUP_SHORTENING, levelUpShorten);
+
+			// 片付け：いいえ・はい（はいに roomItemId、level が入る）.
+			List<EventDelegate> store = new List<EventDelegate>();
+			store.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			store.Add(new EventDelegate(this, "CallbackFuncPopupDecideStore"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.STORE_CONFIRM, store);
+
+			// マイセット：消す・記録する・上書きする確認（いいえは一覧へ戻る）と、その結果.
+			List<EventDelegate> mysetClear = new List<EventDelegate>();
+			mysetClear.Add(new EventDelegate(this, "CallbackFuncPopupMysetList"));
+			mysetClear.Add(new EventDelegate(this, "CallbackFuncPopupDecideMysetClear"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_CONFIRM_CLEAR, mysetClear);
+			List<EventDelegate> mysetSave = new List<EventDelegate>();
+			mysetSave.Add(new EventDelegate(this, "CallbackFuncPopupMysetList"));
+			mysetSave.Add(new EventDelegate(this, "CallbackFuncPopupDecideMysetSave"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_CONFIRM_SAVE, mysetSave);
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_CONFIRM_OVER_WRITE, mysetSave);
+			List<EventDelegate> mysetResult = new List<EventDelegate>();
+			mysetResult.Add(new EventDelegate(this, "CallbackFuncPopupMysetList"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_RESULT_SAVE, mysetResult);
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_RESULT_DELETE, mysetResult);
+
 			// アイテムボタン.
+			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.MOVE, new EventDelegate(this, "CallbackFuncMove"));
+			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.STORE, new EventDelegate(this, "CallbackFuncStore"));
+			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.STORE_BUY, new EventDelegate(this, "CallbackFuncStoreBuy"));
+			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.LEVEL_UP, new EventDelegate(this, "CallbackFuncLevelUp"));
+			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.LEVEL_UP_CANCEL, new EventDelegate(this, "CallbackFuncLevelUpCancel"));
+			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.LEVEL_UP_SHORTEN, new EventDelegate(this, "CallbackFuncLevelUpShorten"));
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.REVERSE, new EventDelegate(this, "CallbackFuncReverse"));
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.SET, new EventDelegate(this, "CallbackFuncSet"));
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.SET_BUY, new EventDelegate(this, "CallbackFuncSetBuy"));
@@ -273,6 +419,13 @@ namespace Stage
 				case StateType.ShopSelectMove:
 				case StateType.OtherRoomMove:
 					CancelMoveItem();
+					return;
+				case StateType.GivePresentCharaSelect:
+					SingletonMonoBehaviour<AudioManager>.instance.PlaySeFromId(SoundDefine.eSeId.Common_Cancel);
+					if (_roomUIManager.ClosePopup() == false)
+					{
+						EndGivePresent();
+					}
 					return;
 				case StateType.FullDisp:
 					SingletonMonoBehaviour<AudioManager>.instance.PlaySeFromId(SoundDefine.eSeId.Common_Cancel);
@@ -376,7 +529,13 @@ namespace Stage
 				SingletonMonoBehaviour<TouchManager>.instance.SetLayerMask(32);
 				_roomTouchManager.SetRayCheckOn();
 
+				// 設置済みアイテムの移動は、ドラッグの後も設置済みアイテムの移動のまま.
+				bool isSelectItemMove = (stateOld == StateType.SelectItemMove);
 				state = (state == StateType.OtherRoomTakeMove) ? StateType.OtherRoomMove : StateType.TakeSelectMove;
+				if (isSelectItemMove)
+				{
+					state = StateType.SelectItemMove;
+				}
 				if (_shopItemId != -1)
 				{
 					state = StateType.ShopSelectMove;
@@ -444,15 +603,49 @@ namespace Stage
 			_roomTouchEventManager.TouchExec();
 			SingletonMonoBehaviour<AudioManager>.instance.PlaySeFromId(SoundDefine.eSeId.Decide_1);
 
-			RoomWorkTempItemSetData itemData = _roomItemManager.GetRoomItem(_selectItemIndex).workItemData;
-			_roomItemButtonManager.SetButtonDataList(ITEM_BUTTON_MAIN);
-			_roomItemButtonManager.SetRoomItemInfo(itemData._itemID, itemData._level);
-			_roomItemButtonManager.OpenRoomItemButton();
+			if (_roomItemManager.GetRoomItem(_selectItemIndex).IsLevelUpPossible())
+			{
+				// 時間の過ぎたレベルアップは、選んだ時に受け取る.
+				StartCoroutine(LevelUpCompleteApi());
+			}
+			else
+			{
+				OpenSelectItemButton();
+			}
 			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, false);
 			_roomItemManager.GetRoomItem(_selectItemIndex).SelectOn();
 			_roomItemManager.GetRoomItem(_selectItemIndex).TouchExec();
 
 			return true;
+		}
+
+		/// <summary>
+		/// 選んでいる設置済みアイテムのボタンを開く.
+		/// </summary>
+		private void OpenSelectItemButton()
+		{
+			RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+			RoomWorkTempItemSetData itemData = roomItem.workItemData;
+			RoomItemButton.eButtonType[] buttons = ITEM_BUTTON_MAIN;
+			if (itemData._masterItem.IsLevel())
+			{
+				if (roomItem.IsNowLevelUp())
+				{
+					buttons = ITEM_BUTTON_LEVEL_UP_NOW;
+				}
+				else
+				{
+					buttons = (itemData._level < itemData._masterItem.maxLevel) ? ITEM_BUTTON_LEVEL_UP : ITEM_BUTTON_LEVEL_MAX;
+				}
+			}
+			_roomItemButtonManager.SetButtonDataList(buttons);
+			_roomItemButtonManager.SetRoomItemInfo(itemData._itemID, itemData._level);
+			// 片付けられないアイテムは片付けボタンを押せない.
+			_roomItemButtonManager.SetEnableRoomItemButton(RoomItemButton.eButtonType.STORE, itemData._masterItem.IsRemove());
+			// レベルアップは一度に一つ.
+			_roomItemButtonManager.SetEnableRoomItemButton(RoomItemButton.eButtonType.LEVEL_UP, !_roomItemManager.IsNowLevelUp());
+			_roomItemButtonManager.SetEnableRoomItemButton(RoomItemButton.eButtonType.LEVEL_MAX, false);
+			_roomItemButtonManager.OpenRoomItemButton();
 		}
 
 		private void EndSelectItem()
@@ -536,7 +729,8 @@ namespace Stage
 			if (panelType == RoomItemPanel.ePanelType.SHOP)
 			{
 				_shopItemId = (int)masterItem.id;
-				_roomUIManager.OpenPopup(RoomUIManager.ePopupType.BUY_SET_CONFIRM, (int)masterItem.id);
+				// テーマは一つずつなので「続けて購入」は押せない.
+				_roomUIManager.OpenPopup(RoomUIManager.ePopupType.BUY_SET_CONFIRM, (int)masterItem.id, false);
 				state = StateType.Shop;
 			}
 			else
@@ -665,13 +859,97 @@ namespace Stage
 				return;
 			}
 
-			_roomUIManager.OpenPopup(RoomUIManager.ePopupType.BUY_SET_CONFIRM, _shopItemId);
+			// guess: 「続けて購入」はもう一つ買える所持金がある時だけ押せる.
+			int price = (int)SingletonMonoBehaviour<MasterDataManager>.instance.masterRoomItem.GetDataFromId(_shopItemId).costItemNum;
+			bool isRepeat = price * 2 <= (int)SingletonMonoBehaviour<WorkDataManager>.instance.userData.userData.money;
+			_roomUIManager.OpenPopup(RoomUIManager.ePopupType.BUY_SET_CONFIRM, _shopItemId, isRepeat);
+		}
+
+		/// <summary>
+		/// 倉庫へ購入ボタン：買える数（所持金と倉庫の空き）まで選んで購入確認へ.
+		/// </summary>
+		private void CallbackFuncStoreBuy()
+		{
+			if (!_roomTouchEventManager.IsTouchItemButtonStoreBuy())
+			{
+				return;
+			}
+
+			// guess: 選べる数の上限は、所持金で買える数と倉庫の空きの小さい方.
+			int price = (int)SingletonMonoBehaviour<MasterDataManager>.instance.masterRoomItem.GetDataFromId(_shopItemId).costItemNum;
+			int money = (int)SingletonMonoBehaviour<WorkDataManager>.instance.userData.userData.money;
+			int space = _roomDataManager.storeHouseItemMax - _roomDataManager.GetRoomItemCountOfStoreHouseData();
+			int buyMax = Mathf.Max(1, Mathf.Min((price == 0) ? space : money / price, space));
+			_roomUIManager.OpenPopup(RoomUIManager.ePopupType.BUY_STORE_CONFIRM, _shopItemId, 0, buyMax);
+		}
+
+		/// <summary>
+		/// 移動ボタン：設置済みのアイテムを持ち上げる.
+		/// </summary>
+		private void CallbackFuncMove()
+		{
+			if (!_roomTouchEventManager.IsTouchItemButtonMove())
+			{
+				return;
+			}
+
+			RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+			_shopItemId = -1;
+			_touchNo = roomItem.posNo;
+			_selectItemDirType = roomItem.dirType;
+			roomItem.MoveOn();
+
+			ShowGrid(roomItem);
+			_roomGridManager.UpdatePosition((_selectItemType == RoomDefine.eItemType.Floor) ? RoomUtil.FloorNoToPos(_touchNo) : RoomUtil.WallNoToPos(_touchNo));
+			SetObjectColor(roomItem.IsMovePosNo(_touchNo, _selectItemDirType) ? RoomDefine.eColor.Green : RoomDefine.eColor.Red);
+
+			_roomItemButtonManager.SetButtonDataList(ITEM_BUTTON_MOVE);
+			_roomItemButtonManager.SetRoomItemInfo(roomItem.itemID, roomItem.level);
+			_roomItemButtonManager.OpenRoomItemButton();
+			UpdateSetButton();
+
+			state = StateType.SelectItemMove;
+		}
+
+		/// <summary>
+		/// 片付けボタン：倉庫へ片付ける確認.
+		/// </summary>
+		private void CallbackFuncStore()
+		{
+			if (!_roomTouchEventManager.IsTouchItemButtonStore())
+			{
+				return;
+			}
+
+			RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+			OpenSelectItemPopup(RoomUIManager.ePopupType.STORE_CONFIRM, roomItem.itemID, roomItem.level);
+		}
+
+		/// <summary>
+		/// 片付け確認「はい」：選んでいるアイテムを倉庫へ.
+		/// </summary>
+		private void CallbackFuncPopupDecideStore(int roomItemId, int roomItemLevel)
+		{
+			RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+			_roomDataManager.SetUpdateApiEnable(roomItem.itemType);
+			SingletonMonoBehaviour<RoomResourceDownloadManager>.instance.RemoveDownLoadRoomItemResource(roomItemId, roomItemLevel);
+			_roomItemManager.ReceiptItem(_selectItemIndex);
+			_selectItemIndex = -1;
+
+			_roomUIManager.ClosePopup();
+			_roomUIManager.OpenPopup(RoomUIManager.ePopupType.STORE_CONCLUDE, roomItemId, roomItemLevel);
+			state = StateType.Usually;
 		}
 
 		private void CallbackFuncCancel()
 		{
 			if (!_roomTouchEventManager.IsTouchItemButtonCancel())
 			{
+				return;
+			}
+			if (state == StateType.GivePresentCharaSelect)
+			{
+				EndGivePresent();
 				return;
 			}
 			CancelMoveItem();
@@ -690,14 +968,329 @@ namespace Stage
 		}
 
 		//=========================================================================
+		// レベルアップ
+		//=========================================================================
+
+		/// <summary>
+		/// レベルアップボタン：確認へ.
+		/// </summary>
+		private void CallbackFuncLevelUp()
+		{
+			if (!_roomTouchEventManager.IsTouchItemButtonLevelUp())
+			{
+				return;
+			}
+			RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+			OpenSelectItemPopup(RoomUIManager.ePopupType.LEVELUP_CONFIRM, roomItem.itemID, roomItem.level);
+		}
+
+		/// <summary>
+		/// レベルアップ取りやめボタン：確認へ.
+		/// </summary>
+		private void CallbackFuncLevelUpCancel()
+		{
+			if (!_roomTouchEventManager.IsTouchItemButtonLevelUpCancel())
+			{
+				return;
+			}
+			RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+			OpenSelectItemPopup(RoomUIManager.ePopupType.LEVELUP_CANCEL_CONFIRM, roomItem.itemID, roomItem.level);
+		}
+
+		/// <summary>
+		/// 時間短縮ボタン：残り時間からジュエルの数を出す確認へ.
+		/// </summary>
+		private void CallbackFuncLevelUpShorten()
+		{
+			if (!_roomTouchEventManager.IsTouchItemButtonLevelUpShorten())
+			{
+				return;
+			}
+			OpenSelectItemPopup(RoomUIManager.ePopupType.LEVELUP_SHORTENING, (int)_roomItemManager.GetRoomItem(_selectItemIndex).GetLevelUpRealTime());
+		}
+
+		/// <summary>
+		/// 選んでいるアイテムの確認を開く（閉じたら選択中へ戻る）.
+		/// </summary>
+		private void OpenSelectItemPopup(RoomUIManager.ePopupType popupType, params System.Object[] arg)
+		{
+			_roomUIManager.OpenPopup(popupType, arg);
+			_roomItemButtonManager.CloseRoomItemButton();
+			state = StateType.SelectItemInfo;
+		}
+
+		/// <summary>
+		/// レベルアップ確認「はい」.
+		/// </summary>
+		private void CallbackFuncPopupDecideLevelUp()
+		{
+			RoomLevelUpStartTask startTask = new RoomLevelUpStartTask();
+			startTask.SetParameter(_roomItemManager.GetRoomItem(_selectItemIndex).serialID);
+			StartCoroutine(LevelUpApi(startTask, () => { CallbackFuncPopupClose(); }));
+		}
+
+		/// <summary>
+		/// レベルアップ取りやめ確認「はい」：取りやめて結果を出す.
+		/// </summary>
+		private void CallbackFuncPopupDecideLevelUpCancel(int roomItemId, int roomItemLevel)
+		{
+			RoomLevelUpStopTask stopTask = new RoomLevelUpStopTask();
+			stopTask.SetParameter(_roomItemManager.GetRoomItem(_selectItemIndex).serialID);
+			StartCoroutine(LevelUpApi(stopTask, () =>
+			{
+				_roomUIManager.ClosePopup();
+				_roomUIManager.OpenPopup(RoomUIManager.ePopupType.LEVELUP_CANCEL_CONCLUDE, roomItemId, roomItemLevel);
+			}));
+		}
+
+		/// <summary>
+		/// 時間短縮確認「はい」：ジュエルが足りればすぐにレベルアップ.
+		/// </summary>
+		private void CallbackFuncPopupDecideLevelUpShorten(RoomPopupLevelupShortenConfirm.eType type)
+		{
+			if (type != RoomPopupLevelupShortenConfirm.eType.ENOUGH && type != RoomPopupLevelupShortenConfirm.eType.OTHER_NORMAL)
+			{
+				// guess: ジュエルが足りない時の「ジュエル購入」は、ここでは確認を閉じるだけ.
+				CallbackFuncPopupClose();
+				return;
+			}
+			RoomLevelUpCutTimeTask cutTimeTask = new RoomLevelUpCutTimeTask();
+			cutTimeTask.SetParameter(_roomItemManager.GetRoomItem(_selectItemIndex).serialID, _roomDataManager.roomId);
+			// 確認はタスクが閉じる.
+			StartCoroutine(LevelUpApi(cutTimeTask, () =>
+			{
+				_roomItemManager.GetRoomItem(_selectItemIndex).LevelUpExec();
+				OpenSelectItemButton();
+				state = StateType.SelectItem;
+			}));
+		}
+
+		private IEnumerator LevelUpApi(BaseTask task, System.Action callback)
+		{
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, (resultCode) => { callback(); }, CallbackConnectError, CallbackError));
+		}
+
+		/// <summary>
+		/// 時間の過ぎたレベルアップを受け取って、新しいレベルのボタンを出す.
+		/// </summary>
+		private IEnumerator LevelUpCompleteApi()
+		{
+			RoomLevelUpCompleteTask completeTask = new RoomLevelUpCompleteTask();
+			completeTask.SetParameter(_roomItemManager.GetRoomItem(_selectItemIndex).serialID);
+
+			// 選択中になってから、受信まで他のタッチは受けない.
+			yield return null;
+			state = StateType.Connect;
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(completeTask, (resultCode) =>
+			{
+				_roomItemManager.GetRoomItem(_selectItemIndex).LevelUpExec();
+				OpenSelectItemButton();
+				state = StateType.SelectItem;
+			}, CallbackConnectError, CallbackError));
+		}
+
+		//=========================================================================
+		// 部屋のボタン
+		//=========================================================================
+
+		/// <summary>
+		/// ショップボタン.
+		/// </summary>
+		private void CallbackFuncShop()
+		{
+			if (!_roomTouchEventManager.IsTouchShop())
+			{
+				return;
+			}
+			OpenListPopup(RoomUIManager.ePopupType.SHOP, StateType.Shop);
+		}
+
+		/// <summary>
+		/// 倉庫ボタン.
+		/// </summary>
+		private void CallbackFuncStoreHouse()
+		{
+			if (!_roomTouchEventManager.IsTouchSroteHouse())
+			{
+				return;
+			}
+			OpenListPopup(RoomUIManager.ePopupType.STOREHOUSE, StateType.StoreHouse);
+		}
+
+		/// <summary>
+		/// ギフトボタン：渡すアイテムの倉庫.
+		/// </summary>
+		private void CallbackFuncGivePresentWareHouse()
+		{
+			if (!_roomTouchEventManager.IsTouchGivePresent())
+			{
+				return;
+			}
+			_givePresentItemId = -1;
+			OpenListPopup(RoomUIManager.ePopupType.GIVE_PRESENT, StateType.GivePresentWareHouse);
+		}
+
+		private void OpenListPopup(RoomUIManager.ePopupType popupType, StateType listState)
+		{
+			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, false);
+			_roomUIManager.OpenPopup(popupType);
+			state = listState;
+		}
+
+		/// <summary>
+		/// 部屋エフェクトボタン.
+		/// </summary>
+		private void CallbackFuncRoomEffect()
+		{
+			if (!_roomTouchEventManager.IsTouchRoomEffect())
+			{
+				return;
+			}
+			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, false);
+			_roomUIManager.OpenPopup(RoomUIManager.ePopupType.ROOM_EFFECT);
+		}
+
+		/// <summary>
+		/// 一括受け取りボタン：床・壁・エフェクトのどれを倉庫へ戻すか選ぶ.
+		/// </summary>
+		private void CallbackFuncAllReceipt()
+		{
+			if (!_roomTouchEventManager.IsTouchAllReceipt())
+			{
+				return;
+			}
+			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, false);
+			_roomUIManager.CreateAllReceiptPopup();
+		}
+
+		/// <summary>
+		/// 一括受け取り「はい」：選んだ種類を倉庫へ戻して結果を出す.
+		/// </summary>
+		private void CallbackFuncPopupDecideAllReceipt()
+		{
+			AllReceiptController allReceipt = new AllReceiptController();
+			allReceipt.AllReceipt(_roomUIManager.IsChoiceFloorItem(), _roomUIManager.IsChoiceWallItem(), _roomUIManager.IsChoiceEffectItem());
+
+			_roomUIManager.ClosePopup();
+			_roomUIManager.CreateAllReceiptResultPopup(allReceipt.receiptErrorFlag, allReceipt.receiptCount);
+		}
+
+		/// <summary>
+		/// マイセットボタン：マイセットを読み込んで一覧を開く.
+		/// </summary>
+		private IEnumerator CallbackFuncMySet()
+		{
+			if (!_roomTouchEventManager.IsTouchMySet())
+			{
+				yield break;
+			}
+
+			RoomMySetLoadTask loadTask = new RoomMySetLoadTask();
+			loadTask.SetParameter(RoomMySetLoadTask.eLoadType.LOAD_ROOM_INFO);
+
+			state = StateType.Connect;
+			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, false);
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(loadTask, (resultCode) =>
+			{
+				_roomUIManager.CreateMysetListPopup(true);
+				state = StateType.MySet;
+			}, CallbackConnectError, CallbackError));
+		}
+
+		/// <summary>
+		/// いいね履歴ボタン：初めは受信して開き、二度目からは受信済みのものを開く.
+		/// </summary>
+		private IEnumerator CallbackFuncLikeLog()
+		{
+			if (!_roomTouchEventManager.IsTouchLikeLog())
+			{
+				yield break;
+			}
+
+			state = StateType.LikeLog;
+			yield return StartCoroutine(_roomUIManager.StartTutorial(TutorialDefine.eTutorialHelp.RoomLikeHistory));
+
+			if (_likeLogGetFlag == false)
+			{
+				// 受信したら履歴タスクが開いてボタンを戻す.
+				StartCoroutine(LikeLogApi(RoomLikeHistoryTask.eGetInfoType.LIKED, true, null));
+				_roomUIManager.SetEnableRoomButton(RoomUIManager.eButtonType.LIKE_LOG, false);
+				_likeLogGetFlag = true;
+			}
+			else if (_roomUIManager.openPopupCount == 0)
+			{
+				_roomUIManager.OpenPopup(RoomUIManager.ePopupType.LIKE_LOG);
+			}
+		}
+
+		/// <summary>
+		/// いいね履歴を閉じたら、フッターの NEW を更新.
+		/// </summary>
+		private void CallbackFuncPopupLikeLogClose()
+		{
+			CallbackFuncPopupClose();
+			UpdateShopNew();
+		}
+
+		//=========================================================================
 		// 購入
 		//=========================================================================
+
+		/// <summary>
+		/// 購入確認「購入して設置」.
+		/// </summary>
+		private void CallbackFuncPopupDecideBuySet(int roomItemId)
+		{
+			StartCoroutine(BuyApi(roomItemId, RoomUIManager.ePopupType.BUY_SET_CONCLUDE));
+		}
+
+		/// <summary>
+		/// 購入確認「続けて購入」.
+		/// </summary>
+		private void CallbackFuncPopupDecideBuyRepeat(int roomItemId)
+		{
+			StartCoroutine(BuyApi(roomItemId, RoomUIManager.ePopupType.BUY_SET_REPEAT_CONCLUDE));
+		}
+
+		/// <summary>
+		/// 一つ買って、結果のポップアップ（type）を閉じたら設置する.
+		/// </summary>
+		private IEnumerator BuyApi(int roomItemId, RoomUIManager.ePopupType type)
+		{
+			RoomBuyTask buyTask = new RoomBuyTask();
+			buyTask.SetParameter(roomItemId, _roomDataManager.GetItemPossessionNum(roomItemId, _selectItemType), type);
+
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(buyTask, (resultCode) => { _roomUIManager.AddPossessionNumShop(1, roomItemId); }, CallbackConnectError, CallbackError));
+		}
+
+		/// <summary>
+		/// 倉庫へ購入「はい」：選んだ数を倉庫へ買う.
+		/// </summary>
+		private void CallbackFuncPopupDecideBuyStore(int roomItemId)
+		{
+			StartCoroutine(BuyToStorageApi(roomItemId, _roomUIManager.popupSellConfirm.sellNumber));
+		}
+
+		private IEnumerator BuyToStorageApi(int roomItemId, int buyNum)
+		{
+			RoomBuyToStorageTask buyTask = new RoomBuyToStorageTask();
+			buyTask.SetParameter(roomItemId, _roomDataManager.GetItemPossessionNum(roomItemId, _selectItemType), RoomUIManager.ePopupType.BUY_STORE_CONCLUDE, buyNum);
+
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(buyTask, (resultCode) => { _roomUIManager.AddPossessionNumShop(buyNum, roomItemId); }, CallbackConnectError, CallbackError));
+		}
 
 		/// <summary>
 		/// 購入して設置：ポップアップを閉じたら設置を終える.
 		/// </summary>
 		public void CallbackFuncPopupBuySetConclude()
 		{
+			// テーマはショップの一覧から買うので、一覧に戻る.
+			if (state == StateType.Shop)
+			{
+				_shopItemId = -1;
+				CheckMissionReward();
+				return;
+			}
 			if (_selectItemIndex != -1)
 			{
 				RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
@@ -786,10 +1379,82 @@ namespace Stage
 			ChangeGivePresentCharaSelect();
 		}
 
+		/// <summary>
+		/// キャラ選択へ（ギフト倉庫を閉じた後にも呼ばれるので、渡すアイテムを選んでいなければ何もしない）.
+		/// </summary>
 		public void ChangeGivePresentCharaSelect()
 		{
+			if (_givePresentItemId == -1 || state == StateType.GivePresentCharaSelect)
+			{
+				return;
+			}
 			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, false);
+			_roomItemButtonManager.SetButtonDataList(ITEM_BUTTON_GIVE_PRESENT);
+			_roomItemButtonManager.OpenGivePresentButton();
 			state = StateType.GivePresentCharaSelect;
+		}
+
+		/// <summary>
+		/// キャラ選択中：タップしたキャラに渡す確認.
+		/// </summary>
+		private void GivePresentCharaSelect()
+		{
+			if (!_touchManager.IsUp() || _touchManager.IsPrevDrag() || _roomUIManager.openPopupCount != 0)
+			{
+				return;
+			}
+			if (_roomTouchManager.roomCharaIndex == -1)
+			{
+				return;
+			}
+			_roomTouchEventManager.TouchExec();
+
+			_givePresentCharaIndex = _roomTouchManager.roomCharaIndex;
+			WorkCardData.CardData cardData = _roomCharacterManager.roomCharacter[_givePresentCharaIndex].characterData.GetWorkCard();
+			_roomUIManager.OpenPopup(RoomUIManager.ePopupType.GIVE_PRESENT_CONF, (int)cardData.serialId, _givePresentItemId);
+		}
+
+		/// <summary>
+		/// 渡す確認「OK」：選んだ数を渡し、キャラが喜ぶ（好感度の演出はスキップしなければ出す）.
+		/// </summary>
+		private void CallbackFuncPopupDecideGivePresent()
+		{
+			RoomCharacter chara = _roomCharacterManager.roomCharacter[_givePresentCharaIndex];
+			WorkCardData.CardData cardData = chara.characterData.GetWorkCard();
+			int itemNum = (int)SingletonMonoBehaviour<WorkDataManager>.instance.itemData.dictionary[_givePresentItemId].num;
+
+			RoomGivePresentTask givePresentTask = new RoomGivePresentTask();
+			givePresentTask.SetParameter((int)cardData.serialId, _givePresentItemId, _roomUIManager.popupGivePresentConfirm.useNum, itemNum, cardData.IsBirthDay());
+			StartCoroutine(GivePresentApi(givePresentTask, chara, cardData));
+		}
+
+		private IEnumerator GivePresentApi(RoomGivePresentTask givePresentTask, RoomCharacter chara, WorkCardData.CardData cardData)
+		{
+			int charaIndex = _givePresentCharaIndex;
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(givePresentTask, (resultCode) =>
+			{
+				_roomUIManager.ClosePopup();
+				_roomCharacterManager.GiveHeartExec(charaIndex);
+
+				WorkRoomGivePresentData given = SingletonMonoBehaviour<WorkDataManager>.instance.roomData.givePresentData;
+				RoomGiveHeartAnimeManager.AnimeType anime = RoomGiveHeartAnimeManager.CheckGiveHeartAnime(cardData, (int)given.before_love, (int)given.after_love);
+				if (!_isGivePrsentAnimeSkip && anime != RoomGiveHeartAnimeManager.AnimeType.NONE)
+				{
+					// guess: 演出ではカードのボイスも読む.
+					RoomSingleton<RoomGiveHeartAnimeManager>.CreateInstance().LoadAndPlay(cardData, anime, chara.transform, true);
+				}
+			}, CallbackConnectError, CallbackError));
+		}
+
+		/// <summary>
+		/// キャラ選びを取りやめて通常に戻る.
+		/// </summary>
+		private void EndGivePresent()
+		{
+			_givePresentItemId = -1;
+			_roomItemButtonManager.CloseRoomItemButtonAll();
+			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, true);
+			state = StateType.Usually;
 		}
 
 		/// <summary>
@@ -828,6 +1493,49 @@ namespace Stage
 			{
 				_roomUIManager.CreateMysetConfirmLoadPopup(mysetId, beforeStore, afterStore, isStoreLimit);
 			}
+		}
+
+		/// <summary>
+		/// マイセットの確認や結果を閉じて一覧へ戻る.
+		/// </summary>
+		private void CallbackFuncPopupMysetList()
+		{
+			_roomUIManager.ClosePopup();
+			_roomUIManager.CreateMysetListPopup(false);
+			state = StateType.MySet;
+		}
+
+		/// <summary>
+		/// 消す確認「はい」.
+		/// </summary>
+		private void CallbackFuncPopupDecideMysetClear()
+		{
+			RoomMySetDeleteTask deleteTask = new RoomMySetDeleteTask();
+			deleteTask.SetParameter(_mysetSeledctId);
+			StartCoroutine(MysetApi(deleteTask, _roomUIManager.CreateMysetResultDeletePopup));
+		}
+
+		/// <summary>
+		/// 記録する・上書きする確認「はい」：今の部屋を記録.
+		/// </summary>
+		private void CallbackFuncPopupDecideMysetSave()
+		{
+			RoomMySetSaveTask saveTask = new RoomMySetSaveTask();
+			saveTask.SetParameter(_mysetSeledctId);
+			StartCoroutine(MysetApi(saveTask, _roomUIManager.CreateMysetResultSavePopup));
+		}
+
+		/// <summary>
+		/// 受信したら確認を閉じて結果を出す.
+		/// </summary>
+		private IEnumerator MysetApi(BaseTask task, System.Action<int> openResult)
+		{
+			int mysetId = _mysetSeledctId;
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, (resultCode) =>
+			{
+				_roomUIManager.ClosePopup();
+				openResult(mysetId);
+			}, CallbackConnectError, CallbackError));
 		}
 
 		//=========================================================================
@@ -989,8 +1697,61 @@ namespace Stage
 		{
 		}
 
+		/// <summary>
+		/// 部屋の状態がサーバと合わない時のエラーは、部屋を読み直す.
+		/// </summary>
 		public void CallbackError(int resultCode)
 		{
+			string okTextId = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Room0090);
+			string messageTextId = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.ServerError9997);
+			switch (resultCode)
+			{
+				case 1302:
+				case 1303:
+				case 1304:
+				case 1305:
+				case 1306:
+				case 1307:
+				case 1308:
+				case 1309:
+				case 1310:
+				case 1311:
+				case 1312:
+				case 1313:
+				case 1315:
+				case 1317:
+				case 1318:
+				case 1319:
+				case 1320:
+				case 1321:
+				case 1322:
+				case 1327:
+				case 1328:
+				case 1329:
+				case 1330:
+				case 1331:
+				case 1332:
+				case 3204:
+					// 空画面から自分の部屋（201）へ戻る.
+					SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(messageTextId, okTextId, Popup.eButtonType.OK, null, () =>
+					{
+						SingletonMonoBehaviour<WorkDataManager>.instance.roomData.blankSceneViewId = 201;
+						SingletonMonoBehaviour<SceneManager>.instance.ChangeView(StageSceneDefine.eViewId.Room_Blank, false);
+						// ルームタイプを戻す.
+						RoomSingleton<RoomDataManager>.instance.ResetRoomChangeStatus();
+					}, true);
+					break;
+				case 1323:
+					SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(messageTextId, okTextId, Popup.eButtonType.OK, null, () =>
+					{
+						SingletonMonoBehaviour<SceneManager>.instance.ChangeView(StageSceneDefine.eViewId.Room_Blank, false);
+						// ルームタイプを戻す.
+						RoomSingleton<RoomDataManager>.instance.ResetRoomChangeStatus();
+					}, true);
+					break;
+				default:
+					break;
+			}
 		}
 
 		/// <summary>
@@ -1001,20 +1762,31 @@ namespace Stage
 			switch (state)
 			{
 				case StateType.SelectItemInfo:
-					_roomItemButtonManager.SetButtonDataList(ITEM_BUTTON_MAIN);
-					_roomItemButtonManager.SetRoomItemInfo(_roomItemManager.GetRoomItem(_selectItemIndex).workItemData._itemID, _roomItemManager.GetRoomItem(_selectItemIndex).workItemData._level);
-					_roomItemButtonManager.OpenRoomItemButton();
+					OpenSelectItemButton();
 					state = StateType.SelectItem;
 					_roomUIManager.ClosePopup();
 					break;
 				case StateType.ShopSelectMove:
 				case StateType.TakeSelectMove:
 				case StateType.OtherRoomMove:
-					// 持っているアイテムはそのまま.
+				case StateType.GivePresentCharaSelect:
+					// 持っているアイテムや、渡すキャラ選びはそのまま.
 					_roomUIManager.ClosePopup();
 					break;
 				case StateType.FullDisp:
 					_roomUIManager.ClosePopup();
+					break;
+				case StateType.Shop:
+				case StateType.StoreHouse:
+				case StateType.GivePresentWareHouse:
+				case StateType.MySet:
+					// 一覧の上の情報などを閉じた時は一覧のまま.
+					_roomUIManager.ClosePopup();
+					if (_roomUIManager.openPopupCount == 0)
+					{
+						_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, true);
+						state = StateType.Usually;
+					}
 					break;
 				default:
 					_roomUIManager.ClosePopup();

@@ -198,8 +198,6 @@ namespace Stage
                 commu_musicvideo,
                 tour,
                 debugLive,
-                medley_3,
-                medley_4,
                 Daikoku,
             }
 
@@ -234,7 +232,7 @@ namespace Stage
                 SecondLive,
                 ThirdLive,
                 EncoreLive,
-                CharaStory,
+                CharaStory = EncoreLive,    // the last step, as LiveController keeps the combo only before it
                 medley_1 = FirstLive,
                 medley_4 = EncoreLive,
                 END = EncoreLive,

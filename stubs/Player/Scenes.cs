@@ -1,5 +1,5 @@
-// The engine's scene files are not here: this table holds, for each scene the code loads by name,
-// its root objects and the components on them, as type names created by reflection.
+// Stand-in for the engine's scene files: for each scene the code loads by name, its root objects and the
+// components on them, as type names created by reflection.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -17,13 +17,17 @@ namespace Player
                 new[] { "BootApp", "Cute.BootApp" } } },
             { "_System", new[] {
                 new[] { "_System", "DontDestroyOnLoadObject", "Cute.BootSystem", "Cute.SceneManager", "Cute.AssetManager",
-                        "Cute.SavedataManager", "Cute.QualityManager", "Cute.DeviceManager", "Cute.DownloadManager" } } },
+                        "Cute.SavedataManager", "Cute.QualityManager", "Cute.DeviceManager", "Cute.DownloadManager",
+                        "Cute.NativeCallbackReceiver" },
+                // OmoteImpl keeps its own object across scene loads (DontDestroyOnLoad in its Start).
+                new[] { "Omote", "OmotePlugin", "Cute.OmoteImpl" } } },
             { "_Network", new[] {
                 new[] { "_Network", "DontDestroyOnLoadObject", "Cute.NetworkManager", "Cute.Certification", "Cute.BootNetwork" } } },
             { "_Game", new[] {
                 new[] { "_Game", "DontDestroyOnLoadObject", "Cute.BootGame", "AudioManager", "Stage.SceneManager",
                         "Stage.ResourcesManager", "Stage.MasterDataManager", "Stage.WorkDataManager", "Stage.LocalDataManager",
-                        "Stage.LocalData", "Stage.TempData", "Stage.AchievementImpl" } } },
+                        "Stage.LocalData", "Stage.TempData", "Stage.AchievementImpl", "Stage.UIAtlasManager", "Stage.FontManager",
+                        "Stage.PushNotificationManager", "Stage.MissionReward" } } },
             { "_Blank", new[] {
                 new[] { "BlankScene", "Cute.BlankScene" } } },
             { "Title", new[] {
@@ -32,17 +36,24 @@ namespace Player
                 new[] { "MainScene", "Stage.MainScene" },
                 new[] { "IconDownloadManager", "Stage.IconDownloadManager" } } },
             { "Live", new[] {
-                new[] { "LiveScene", "Stage.LiveScene" } } },
+                new[] { "LiveScene", "Stage.LiveScene" },
+                new[] { "LiveController", "Stage.LiveController" },
+                new[] { "TouchEventManager", "TouchEventManager" } } },
+            { "_3DLive", new[] {
+                new[] { "_3DLive", "_3DLive" } } },
             { "Room", new[] {
-                new[] { "RoomScene", "Stage.RoomScene" } } },
+                new[] { "RoomScene", "Stage.RoomScene" },
+                new[] { "RoomManagers", "Stage.RoomUIManager", "Stage.RoomResourceManager", "Stage.RoomResourceDownloadManager",
+                        "Stage.RoomItemButtonManager" } } },
             { "Story", new[] {
                 new[] { "StoryScene", "Stage.StoryScene" },
                 new[] { "UI Root", "UIRoot" } } },
             { "SoundGapTest", new[] {
-                new[] { "SoundGapTestScene", "Stage.SoundGapTestScene" } } },
+                new[] { "SoundGapTestScene", "Stage.SoundGapTestScene" },
+                new[] { "SoundGapTestController", "Stage.SoundGapTestController" } } },
         };
 
-        private static readonly Assembly Game = Assembly.Load("Assembly-CSharp");
+        private static readonly Assembly _game = Assembly.Load("Assembly-CSharp");
 
         /// <summary>Builds the scene's root objects; false when the table has no such scene.</summary>
         public static bool Load(string scene)
@@ -53,11 +64,11 @@ namespace Player
                 var go = new GameObject(row[0]);
                 for (int i = 1; i < row.Length; i++)
                 {
-                    Type type = Game.GetType(row[i]);
+                    Type type = _game.GetType(row[i]);
                     if (type == null || !typeof(Component).IsAssignableFrom(type))
                     {
                         // Named in full: the game's own global Debug class hides the engine's one here.
-                        UnityEngine.Debug.LogWarning("The referenced script (" + row[i] + ") on this Behaviour (Game Object '" + row[0] + "') is missing!");
+                        UnityEngine.Debug.LogWarning("Scene " + scene + ", object " + row[0] + ": the script " + row[i] + " is not in the build.");
                         continue;
                     }
                     go.AddComponent(type);

@@ -38,15 +38,19 @@ namespace Game.Tests
 
         /// <summary>
         /// Starts the server; the handler answers the reply's JSON ("data_headers" and "data") for
-        /// each request. The game's application address points here.
+        /// each request. The game's application address points here, and the key is Key, unless
+        /// pointGameHere is false (the test gives both through the Player's settings).
         /// </summary>
-        public Loopback(Func<Request, string> handler)
+        public Loopback(Func<Request, string> handler, bool pointGameHere = true)
         {
             _handler = handler;
             port = FreePort();
-            CustomPreference.SetScemeMode(CustomPreference.eSchemeType.Http);
-            CustomPreference.SetApplicationServerURL("127.0.0.1:" + port + "/");
-            CustomPreference.SetCryptKey(Key);
+            if (pointGameHere)
+            {
+                CustomPreference.SetScemeMode(CustomPreference.eSchemeType.Http);
+                CustomPreference.SetApplicationServerURL("127.0.0.1:" + port + "/");
+                CustomPreference.SetCryptKey(Key);
+            }
             _listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             _listener.Start();
             _serving = Serve();
@@ -114,6 +118,7 @@ namespace Game.Tests
         public static NetworkManager SetUpScene()
         {
             Engine.Reset();
+            LastError = null;
             GameObject system = new GameObject("_System");
             Toolbox.SavedataManager = system.AddComponent<SavedataManager>();
 
@@ -138,6 +143,17 @@ namespace Game.Tests
             Toolbox.SavedataManager.SetString("UDID", Cryptographer.encode("test-udid"));
             Toolbox.SavedataManager.SetInt("VIEWER_ID", 1234);
             return manager;
+        }
+
+        /// <summary>The last error or exception that the game logged, told when a wait fails.</summary>
+        public static string LastError;
+
+        static Loopback()
+        {
+            Application.logMessageReceived += (text, stack, type) =>
+            {
+                if (type == LogType.Exception || type == LogType.Error) LastError = text + " " + stack;
+            };
         }
 
         /// <summary>What NetworkManager.Connect hands to one of its three callbacks.</summary>
@@ -171,7 +187,7 @@ namespace Game.Tests
                 Engine.Frame();
                 System.Threading.Thread.Sleep(5);
             }
-            Assert.True(condition(), message);
+            Assert.True(condition(), message + (LastError == null ? "" : "; last error: " + LastError));
         }
 
         public static void SetField(object target, string name, object value)
