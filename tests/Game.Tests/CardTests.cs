@@ -25,7 +25,7 @@ namespace Game.Tests
                 Assert.Equal("[11,13]", server.requests[0].body["serial_ids"].ToJson());
                 Assert.Equal(new[] { 12 }, work.cardData.GetMemberList().ConvertAll(c => (int)c.serialId).ToArray());
                 Assert.Equal(1500, (int)work.userData.userData.money);
-                Assert.Equal("1,500", WorkScene.moneyLabel.text);
+                Assert.Equal("1,500", WorkData.moneyLabel.text);
             }
         }
 
@@ -35,10 +35,10 @@ namespace Game.Tests
             // Card 100011 (rarity 1: level 2 from 100 exp, hp 100 to 1000 over 20 levels) evolves
             // with one item 7001 into 100012.
             WorkDataManager work = WorkScene.SetUp(WorkScene.Card(100011, 3, 1, 6, 100012, 10, 1, 16, 100, 20, 1000), WorkScene.Card(100012, 3, 2));
-            WorkScene.SetMaster("masterCardRarity", new MasterCardRarity(WorkScene.Rows("1,20,0,10,100,50", "2,30,0,20,300,150")));
-            WorkScene.SetMaster("masterCardLevel", new MasterCardLevel(WorkScene.Rows("1,0,0,0,0", "2,100,200,300,400", "3,300,600,900,1200")));
-            WorkScene.SetMaster("masterCardEvolveItem", new MasterCardEvolveItem(WorkScene.Rows("1,7001,1,0,0,0,0")));
-            WorkScene.SetMaster("masterItemData", new MasterItemData(new ArrayList()));
+            WorkData.SetMaster("masterCardRarity", new MasterCardRarity(WorkScene.Rows("1,20,0,10,100,50", "2,30,0,20,300,150")));
+            WorkData.SetMaster("masterCardLevel", new MasterCardLevel(WorkScene.Rows("1,0,0,0,0", "2,100,200,300,400", "3,300,600,900,1200")));
+            WorkData.SetMaster("masterCardEvolveItem", new MasterCardEvolveItem(WorkScene.Rows("1,7001,1,0,0,0,0")));
+            WorkData.SetMaster("masterItemData", new MasterItemData(new ArrayList()));
             foreach (int serial in new[] { 11, 12, 13, 14 }) work.cardData.AddCardData(serial).SetCardId(100011);
             work.unitData.dictionary[1].SetUnitSerial(0, 11);
             work.userData.userData.leaderSerialId = 11;

@@ -28,7 +28,7 @@ namespace Game.Tests
                 Assert.True(work.albumData.dictionary.ContainsKey(100001));
                 Assert.Equal(100001, TempData.instance.gachaTemp.gachaGetDataCardList[0].cardNo);
                 Assert.Equal(100, (int)user.GetJewelCount());
-                Assert.Equal("100", WorkScene.jewelLabel.text);
+                Assert.Equal("100", WorkData.jewelLabel.text);
             }
         }
     }

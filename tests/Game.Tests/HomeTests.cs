@@ -17,9 +17,9 @@ namespace Game.Tests
             WorkDataManager work = WorkScene.SetUp(WorkScene.Card(100001), WorkScene.Card(100002));
             LocalData.instance.tutorialData.step = TutorialDefine.eTutorialStep.Finish;
             GameObject.Find("_Game").AddComponent<PushNotificationManager>();
-            WorkScene.SetMaster("masterEventData", new MasterEventData(new ArrayList()));
-            WorkScene.SetMaster("masterEventBetaData", new MasterEventBetaData(new ArrayList()));
-            WorkScene.SetMaster("masterLiveData", new MasterLiveData(new ArrayList()));
+            WorkData.SetMaster("masterEventData", new MasterEventData(new ArrayList()));
+            WorkData.SetMaster("masterEventBetaData", new MasterEventBetaData(new ArrayList()));
+            WorkData.SetMaster("masterLiveData", new MasterLiveData(new ArrayList()));
             Loopback.SetField(work, "_eventData", new WorkEventData());
             Loopback.SetField(work, "_scheduleData", new WorkScheduleData());
             string card = "\"exp\":0,\"step\":0,\"love\":0,\"skill_level\":1,\"protect\":0";
@@ -43,8 +43,8 @@ namespace Game.Tests
                 Assert.Equal("/load", server.requests[0].path);
                 WorkUserData.UserData user = work.userData.userData;
                 Assert.Equal("Producer", (string)user.userName);
-                Assert.Equal("5,000", WorkScene.moneyLabel.text);
-                Assert.Equal("100", WorkScene.jewelLabel.text);
+                Assert.Equal("5,000", WorkData.moneyLabel.text);
+                Assert.Equal("100", WorkData.jewelLabel.text);
                 Assert.Equal(2, work.cardData.GetMemberList().Count);
                 Assert.Equal(100002, (int)work.cardData.GetCardDataWithSerial(12).GetCardId());
                 WorkUnitData.UnitData main = work.unitData.dictionary[2];

@@ -18,9 +18,9 @@ namespace Game.Tests
             WorkDataManager work = WorkScene.SetUp(WorkScene.Card(100001));
             LocalData.instance.tutorialData.step = TutorialDefine.eTutorialStep.Finish;
             GameObject.Find("_Game").AddComponent<PushNotificationManager>();
-            WorkScene.SetMaster("masterLiveData", new MasterLiveData(WorkScene.Rows("501,1,1,5011,5012,0,0,0,0,0,0,,1,0,0,0,0,,,0,0,5")));
-            WorkScene.SetMaster("masterLiveDetail", new MasterLiveDetail(WorkScene.Rows("5012,501,2,12" + new string(',', 34).Replace(",", ",0"))));
-            WorkScene.SetMaster("masterLiveAchievementReward", new MasterLiveAchievementReward(new ArrayList()));
+            WorkData.SetMaster("masterLiveData", new MasterLiveData(WorkScene.Rows("501,1,1,5011,5012,0,0,0,0,0,0,,1,0,0,0,0,,,0,0,5")));
+            WorkData.SetMaster("masterLiveDetail", new MasterLiveDetail(WorkScene.Rows("5012,501,2,12" + new string(',', 34).Replace(",", ",0"))));
+            WorkData.SetMaster("masterLiveAchievementReward", new MasterLiveAchievementReward(new ArrayList()));
             for (int serial = 11; serial <= 17; serial++) work.cardData.AddCardData(serial).SetCardId(100001);
             for (int i = 0; i < 5; i++) work.unitData.dictionary[1].SetUnitSerial(i, 11 + i);
             work.unitData.dictionary[1].SetCostumeId(0, 7);
@@ -69,7 +69,7 @@ namespace Game.Tests
         public void EndReplyGivesTheScoreRewardsAndLevelUp()
         {
             WorkDataManager work = SetUpLive();
-            WorkScene.SetMaster("masterItemData", new MasterItemData(new ArrayList()));
+            WorkData.SetMaster("masterItemData", new MasterItemData(new ArrayList()));
             LocalData.instance.livePlay.liveDetailId = 5012;
             TempData.LiveTempData live = TempData.instance.liveTemp;
             live._liveDetailId = 5012; live._score = 123456; live._combo = 300; live._perfect = 280; live._great = 20;
@@ -98,7 +98,7 @@ namespace Game.Tests
                 Assert.Equal(2, (int)work.itemData.dictionary[7001].num);
                 Assert.Equal(2, (int)result._userUpdateInfo.afterLevel);
                 Assert.Equal(2, (int)work.userData.userData.level);
-                Assert.Equal("5,900", WorkScene.moneyLabel.text);
+                Assert.Equal("5,900", WorkData.moneyLabel.text);
                 // The play kept for a resend is cleared once the result is in.
                 Assert.Equal(0, (int)LocalData.instance.livePlay.liveDetailId);
             }

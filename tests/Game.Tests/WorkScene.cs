@@ -5,57 +5,24 @@ using UnityEngine;
 namespace Game.Tests
 {
     /// <summary>
-    /// The loopback scene with the game's work data, the masters its constructors and the tasks
-    /// read, and a header whose labels show the user's money and jewels.
+    /// WorkData's scene with the cards of the given master rows, the masters that the work data's
+    /// constructors and the home tasks read, and the work data that those screens read.
     /// </summary>
     public static class WorkScene
     {
-        public static UILabel moneyLabel;
-        public static UILabel jewelLabel;
-
         public static WorkDataManager SetUp(params string[][] cards)
         {
             Loopback.SetUpScene();
-            GameObject game = GameObject.Find("_Game");
-            SetMaster("masterUserLevel", new MasterUserLevel(new ArrayList { new ArrayList { "1", "30", "20", "0" }, new ArrayList { "2", "31", "20", "10" } }));
+            WorkData.SetMaster("masterUserLevel", new MasterUserLevel(new ArrayList { new ArrayList { "1", "30", "20", "0" }, new ArrayList { "2", "31", "20", "10" } }));
             ArrayList rows = new ArrayList();
             foreach (string[] card in cards) rows.Add(new ArrayList(card));
-            SetMaster("masterCardData", new MasterCardData(rows));
-            SetMaster("masterString", new MasterString(new ArrayList()));
-            SetMaster("masterStoryDetail", new MasterStoryDetail(new ArrayList()));
-            SetMaster("masterLiveDetail", new MasterLiveDetail(new ArrayList()));
-            SetMaster("masterStoryExchangeData", new MasterStoryExchangeData(new ArrayList()));
+            WorkData.SetMaster("masterCardData", new MasterCardData(rows));
+            WorkData.SetMaster("masterString", new MasterString(new ArrayList()));
+            WorkData.SetMaster("masterStoryDetail", new MasterStoryDetail(new ArrayList()));
+            WorkData.SetMaster("masterLiveDetail", new MasterLiveDetail(new ArrayList()));
+            WorkData.SetMaster("masterStoryExchangeData", new MasterStoryExchangeData(new ArrayList()));
 
-            // The stamina recovery time as the login's common_define gives it (other tests load 0).
-            GameDefine.STAMINA_RECOVERY_TIME = 300;
-            Header header = new GameObject("Header").AddComponent<Header>();
-            header.enabled = false;
-            moneyLabel = new GameObject("Money").AddComponent<UILabel>();
-            jewelLabel = new GameObject("Jewel").AddComponent<UILabel>();
-            Loopback.SetField(header, "_moneyLabelNormal", moneyLabel);
-            Loopback.SetField(header, "_jewelLabelNormal", jewelLabel);
-            Loopback.SetField(game.GetComponent<Stage.SceneManager>(), "_headerLeft", header);
-
-            // The work data the screens here read, as WorkDataManager.Initialize makes it.
-            WorkDataManager work = game.AddComponent<WorkDataManager>();
-            Loopback.SetField(work, "_userData", new WorkUserData());
-            Loopback.SetField(work, "_cardData", new WorkCardData());
-            Loopback.SetField(work, "_charaData", new WorkCharaData());
-            Loopback.SetField(work, "_unitData", new WorkUnitData());
-            Loopback.SetField(work, "_favoriteData", new WorkFavoriteData());
-            Loopback.SetField(work, "_itemData", new WorkItemData());
-            Loopback.SetField(work, "_storyData", new WorkStoryData());
-            Loopback.SetField(work, "_albumData", new WorkAlbumData());
-            Loopback.SetField(work, "_presentData", new WorkPresentData());
-            Loopback.SetField(work, "_liveDetailData", new WorkLiveDetailData());
-            header.SetUserDataUpdate();
-            return work;
-        }
-
-        /// <summary>Sets one master table of MasterDataManager, as its loading does.</summary>
-        public static void SetMaster(string name, object table)
-        {
-            typeof(MasterDataManager).GetProperty(name).SetValue(SingletonMonoBehaviour<MasterDataManager>.instance, table);
+            return WorkData.MakeWork("_cardData", "_charaData", "_unitData", "_favoriteData", "_itemData", "_storyData", "_albumData", "_presentData", "_liveDetailData");
         }
 
         /// <summary>Master rows from comma-separated texts.</summary>
