@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The settings pages: the options saved are read back at the next start, and the notice page
+    // The settings pages: the sound quality saved is read back at the next start, and the notice page
     // tells the server its guerrilla flag before it keeps the flags.
     [Collection("Engine")]
     public class SettingsTests
@@ -21,24 +21,20 @@ namespace Game.Tests
             return LocalData.instance.option;
         }
 
+        // The volumes saved and applied are LiveStageAndSoundTests' part.
         [Fact]
-        public void VolumesAndSoundQualityAreReadBackAfterARestart()
+        public void SoundQualityIsReadBackAfterARestart()
         {
             LocalData.OptionData option = Start();
-            // The saved data outlives a test run: no volume saved yet.
-            Toolbox.SavedataManager.DeleteKey("BGM_VOLUME");
-            Toolbox.SavedataManager.DeleteKey("MUTE_SE");
-            // The volume page's sliders, and the quality page's radio at its first index (level 1).
-            option.bgmVolume = 3;
-            option.muteSe = true;
+            // The saved data outlives a test run: no quality saved yet.
+            Toolbox.SavedataManager.DeleteKey("SOUNDQUALIY");
+            // The quality page's radio at its first index (level 1).
             option.SetSoundQuality(0 + 1);
             option.Save();
 
             option = Start();
             Assert.Equal(QualityManager.SoundQualityLevel.Level_1, QualityManager.GetSoundQualityLevel());
             option.Load();
-            Assert.Equal(3, (int)option.bgmVolume);
-            Assert.True((bool)option.muteSe);
             Assert.Equal(1, (int)option.GetSoundQuality());
         }
 
