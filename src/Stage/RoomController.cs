@@ -64,6 +64,14 @@ namespace Stage
 		};
 
 		/// <summary>
+		/// guess: マイセットのプレビュー中のボタン（決定で送り、キャンセルで元に戻す）.
+		/// </summary>
+		private RoomItemButton.eButtonType[] ITEM_BUTTON_MYSET = new RoomItemButton.eButtonType[] {
+			RoomItemButton.eButtonType.MYSET_DECIDE,
+			RoomItemButton.eButtonType.CANCEL,
+		};
+
+		/// <summary>
 		/// ショップのアイテムを持っている時のボタン.
 		/// </summary>
 		private RoomItemButton.eButtonType[] ITEM_BUTTON_SHOP = new RoomItemButton.eButtonType[] {
@@ -87,6 +95,7 @@ namespace Stage
 		private bool	_isMusicPlay = false;
 		private bool	_likeLogGetFlag = false;
 		private List<string> _musicDownloadList = new List<string>();
+		private MySetController _mySetController = new MySetController();
 
 		/// <summary>楽曲購入ポップアップで「はい」を押した時の処理</summary>
 		public System.Action callbackDecideBuyMusic;
@@ -245,6 +254,7 @@ namespace Stage
 				RoomUIManager.ePopupType.INFO_EFFECT,
 				RoomUIManager.ePopupType.INFO_GIVE_PRESENT,
 				RoomUIManager.ePopupType.STORE_CONCLUDE,
+				RoomUIManager.ePopupType.SELL_CONCLUDE,
 				RoomUIManager.ePopupType.ALL_RECEIPT_RESULT,
 				// 購入結果は閉じた後の処理（CallbackFuncPopupBuy*Conclude）で設置を終える.
 				RoomUIManager.ePopupType.BUY_SET_CONCLUDE,
@@ -253,6 +263,9 @@ namespace Stage
 				// 好感度の演出の後（閉じたら演出を終える）.
 				RoomUIManager.ePopupType.GIVE_HEART,
 				RoomUIManager.ePopupType.LEVELUP_CANCEL_CONCLUDE,
+				// マイセットを読み込んだ結果（閉じたら通常に戻る）.
+				RoomUIManager.ePopupType.MYSET_RESULT_LOAD,
+				RoomUIManager.ePopupType.MYSET_RESULT_LOAD_WARNING,
 			};
 			for (int i = 0; i < closeOnly.Length; i++)
 			{
@@ -284,6 +297,12 @@ namespace Stage
 			buyStore.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
 			buyStore.Add(new EventDelegate(this, "CallbackFuncPopupDecideBuyStore"));
 			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.BUY_STORE_CONFIRM, buyStore);
+
+			// 倉庫の売却：いいえ・はい（はいに roomItemId、level が入る）.
+			List<EventDelegate> sell = new List<EventDelegate>();
+			sell.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			sell.Add(new EventDelegate(this, "CallbackFuncPopupDecideSell"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.SELL_CONFIRM, sell);
 
 			// プレゼントを渡す確認：キャンセル・OK.
 			List<EventDelegate> givePresent = new List<EventDelegate>();
@@ -325,6 +344,18 @@ namespace Stage
 			mysetResult.Add(new EventDelegate(this, "CallbackFuncPopupMysetList"));
 			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_RESULT_SAVE, mysetResult);
 			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_RESULT_DELETE, mysetResult);
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_RESULT_CANT_REPLACE, mysetResult);
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_RESULT_CANT_REPLACE_ITEM_MAX, mysetResult);
+
+			// マイセットを読み込む確認：いいえは一覧へ、はいで部屋に並べてプレビュー. 倉庫があふれる時：キャンセルは一覧へ、「ルームアイテム」で倉庫を開く.
+			List<EventDelegate> mysetLoad = new List<EventDelegate>();
+			mysetLoad.Add(new EventDelegate(this, "CallbackFuncPopupMysetList"));
+			mysetLoad.Add(new EventDelegate(this, "CallbackFuncPopupDecideMysetLoad"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_CONFIRM_LOAD, mysetLoad);
+			List<EventDelegate> mysetOverflow = new List<EventDelegate>();
+			mysetOverflow.Add(new EventDelegate(this, "CallbackFuncPopupMysetList"));
+			mysetOverflow.Add(new EventDelegate(this, "CallbackFuncPopupMysetStoreHouse"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_CONFIRM_STORE_OVERFLOW, mysetOverflow);
 
 			// アイテムボタン.
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.MOVE, new EventDelegate(this, "CallbackFuncMove"));
@@ -337,6 +368,7 @@ namespace Stage
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.SET, new EventDelegate(this, "CallbackFuncSet"));
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.SET_BUY, new EventDelegate(this, "CallbackFuncSetBuy"));
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.CANCEL, new EventDelegate(this, "CallbackFuncCancel"));
+			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.MYSET_DECIDE, new EventDelegate(this, "CallbackFuncMysetDecide"));
 
 			// サウンドブース：楽曲購入.
 			List<EventDelegate> buyMusic = new List<EventDelegate>();
@@ -426,6 +458,10 @@ namespace Stage
 					{
 						EndGivePresent();
 					}
+					return;
+				case StateType.MysetPreview:
+					SingletonMonoBehaviour<AudioManager>.instance.PlaySeFromId(SoundDefine.eSeId.Common_Cancel);
+					CancelMysetPreview();
 					return;
 				case StateType.FullDisp:
 					SingletonMonoBehaviour<AudioManager>.instance.PlaySeFromId(SoundDefine.eSeId.Common_Cancel);
@@ -952,6 +988,11 @@ namespace Stage
 				EndGivePresent();
 				return;
 			}
+			if (state == StateType.MysetPreview)
+			{
+				CancelMysetPreview();
+				return;
+			}
 			CancelMoveItem();
 		}
 
@@ -1280,6 +1321,22 @@ namespace Stage
 		}
 
 		/// <summary>
+		/// 売却確認「はい」：選んだ数を売る（確認を閉じて結果を出すのはタスク）.
+		/// </summary>
+		private void CallbackFuncPopupDecideSell(int roomItemId, int roomItemLevel)
+		{
+			StartCoroutine(SellApi(roomItemId, roomItemLevel, _roomUIManager.popupSellConfirm.sellNumber));
+		}
+
+		private IEnumerator SellApi(int roomItemId, int roomItemLevel, int sellNum)
+		{
+			RoomSellTask sellTask = new RoomSellTask();
+			sellTask.SetParameter(roomItemId, roomItemLevel, sellNum);
+
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(sellTask, (resultCode) => { }, CallbackConnectError, CallbackError));
+		}
+
+		/// <summary>
 		/// 購入して設置：ポップアップを閉じたら設置を終える.
 		/// </summary>
 		public void CallbackFuncPopupBuySetConclude()
@@ -1523,6 +1580,204 @@ namespace Stage
 			RoomMySetSaveTask saveTask = new RoomMySetSaveTask();
 			saveTask.SetParameter(_mysetSeledctId);
 			StartCoroutine(MysetApi(saveTask, _roomUIManager.CreateMysetResultSavePopup));
+		}
+
+		/// <summary>
+		/// 倉庫があふれる確認「ルームアイテム」：倉庫を開く.
+		/// </summary>
+		private void CallbackFuncPopupMysetStoreHouse()
+		{
+			_roomUIManager.ClosePopup();
+			OpenListPopup(RoomUIManager.ePopupType.STOREHOUSE, StateType.StoreHouse);
+		}
+
+		/// <summary>
+		/// 読み込む確認「はい」：今の部屋とマイセットを突き合わせ、並べられればプレビューへ.
+		/// </summary>
+		private void CallbackFuncPopupDecideMysetLoad()
+		{
+			_roomUIManager.ClosePopup();
+			_mySetController.BuckUpSetData();
+			_mySetController.CompareReplaceData(_mysetSeledctId);
+			switch (_mySetController.compareResult)
+			{
+				case MySetController.eMysetCompareResult.Impossible:
+					_roomUIManager.CreateMysetResultCantReplacePopup();
+					return;
+				case MySetController.eMysetCompareResult.Impossible_ItemMax:
+					_roomUIManager.CreateMysetResultCantReplaceForItemMaxPopup();
+					return;
+			}
+			LoadMysetItem(() =>
+			{
+				_roomItemButtonManager.SetButtonDataList(ITEM_BUTTON_MYSET);
+				_roomItemButtonManager.OpenMysetButton(_mySetController.isNotFoundItem, _mySetController.isNotPutItem);
+				state = StateType.MysetPreview;
+			});
+		}
+
+		/// <summary>
+		/// プレビューの取りやめ：元の部屋に並べ直して一覧へ戻る.
+		/// </summary>
+		private void CancelMysetPreview()
+		{
+			_roomItemButtonManager.CloseRoomItemButtonAll();
+			_mySetController.CompareRevertData();
+			LoadMysetItem(() =>
+			{
+				_roomUIManager.CreateMysetListPopup(false);
+				state = StateType.MySet;
+			});
+		}
+
+		/// <summary>
+		/// 倉庫から出すアイテムとテーマを読み込んでから、突き合わせた結果を部屋に並べる.
+		/// </summary>
+		private void LoadMysetItem(System.Action callback)
+		{
+			MySetData complete = _mySetController.completeSetItemList;
+			List<MySetData.MySetItemData> items = new List<MySetData.MySetItemData>(complete.mySetItemListFloor);
+			items.AddRange(complete.mySetItemListWall);
+			MySetData.MySetItemData[] themes = new MySetData.MySetItemData[] { complete.mySetItemFloorTheme, complete.mySetItemWallTheme, complete.mySetItemBackTheme };
+
+			RoomResourceDownloadManager downloadManager = SingletonMonoBehaviour<RoomResourceDownloadManager>.instance;
+			foreach (MySetData.MySetItemData item in items)
+			{
+				if (item.mySetState == MySetData.eMySetState.OUT_STORE)
+				{
+					downloadManager.AddDownLoadRoomItemResource(item.itemID, item.itemLv);
+				}
+			}
+			foreach (MySetData.MySetItemData theme in themes)
+			{
+				if (theme.mySetState != MySetData.eMySetState.NO_CHANGE_THEME)
+				{
+					downloadManager.AddDownLoadRoomItemResource(theme.itemID);
+				}
+			}
+			state = StateType.Connect;
+			downloadManager.LoadExec(() =>
+			{
+				// マイセットに無いアイテムは倉庫へ.
+				foreach (MySetData.MySetItemData item in _mySetController.nowItemListFloor)
+				{
+					_roomItemManager.MySetReceiptItem(item.serialID);
+				}
+				foreach (MySetData.MySetItemData item in _mySetController.nowItemListWall)
+				{
+					_roomItemManager.MySetReceiptItem(item.serialID);
+				}
+				// 部屋にあるアイテムは一度すべて外してから置き直す（入れ替わる場所が重ならないように）.
+				foreach (MySetData.MySetItemData item in items)
+				{
+					if (item.mySetState != MySetData.eMySetState.OUT_STORE)
+					{
+						RoomItemBase roomItem = _roomItemManager.GetRoomItemFromSerialId(item.serialID);
+						roomItem.RemoveFlag(roomItem.posNo, roomItem.dirType);
+					}
+				}
+				foreach (MySetData.MySetItemData item in items)
+				{
+					if (item.mySetState == MySetData.eMySetState.OUT_STORE)
+					{
+						_roomItemManager.GetRoomItem(_roomItemManager.CreateTakeItemForMySet(item.serialID, item.itemID, item.posNo, item.dirType)).gameObject.SetActive(true);
+					}
+					else
+					{
+						_roomItemManager.GetRoomItemFromSerialId(item.serialID).ChangePosNo(item.posNo, item.dirType, true);
+					}
+				}
+				SetMysetTheme(complete.mySetItemFloorTheme);
+				SetMysetTheme(complete.mySetItemWallTheme);
+				SetMysetTheme(complete.mySetItemBackTheme);
+
+				if (_mySetController.isNeedUpdateFloor)
+				{
+					_roomDataManager.SetUpdateApiEnable(RoomDataManager.eUpdateType.Floor);
+				}
+				if (_mySetController.isNeedUpdateWall)
+				{
+					_roomDataManager.SetUpdateApiEnable(RoomDataManager.eUpdateType.Wall);
+				}
+				if (_mySetController.isNeedUpdateTheme)
+				{
+					_roomDataManager.SetUpdateApiEnable(RoomDataManager.eUpdateType.Theme);
+				}
+				callback();
+			});
+		}
+
+		/// <summary>
+		/// 倉庫や他の部屋から出すテーマを部屋のテーマにする（前のテーマは倉庫や他の部屋へ戻る）.
+		/// </summary>
+		private void SetMysetTheme(MySetData.MySetItemData theme)
+		{
+			if (theme.mySetState == MySetData.eMySetState.NO_CHANGE_THEME)
+			{
+				return;
+			}
+			// guess: テーマのレベルは買った時と同じ1.
+			if (theme.mySetState == MySetData.eMySetState.OUT_STORE)
+			{
+				_roomDataManager.RemoveStoreHouseData(theme.itemID, 1);
+			}
+			else
+			{
+				_roomDataManager.RemoveOtherRoomItmeData(theme.itemID, 1);
+			}
+			switch (theme.masterItem.type)
+			{
+				case RoomDefine.eItemType.FloorTheme:
+					_roomDataManager.AddFloorData(theme.serialID, theme.itemID, 1, theme.settingFlag);
+					_roomItemManager.ChangeSpriteFloor(theme.masterItem);
+					break;
+				case RoomDefine.eItemType.WallTheme:
+					_roomDataManager.AddWallData(theme.serialID, theme.itemID, 1, theme.settingFlag);
+					_roomItemManager.ChangeSpriteWall(theme.masterItem);
+					break;
+				case RoomDefine.eItemType.BgTheme:
+					_roomDataManager.AddBGData(theme.serialID, theme.itemID, 1, theme.settingFlag);
+					_roomItemManager.ChangeSpriteBg(theme.itemID);
+					break;
+			}
+		}
+
+		/// <summary>
+		/// プレビューの決定：並べた部屋を送り、結果を出す（見つからない・置けないアイテムがあれば警告付き）.
+		/// </summary>
+		private void CallbackFuncMysetDecide()
+		{
+			if (!_roomTouchEventManager.IsTouchItemButtonMyset())
+			{
+				return;
+			}
+			StartCoroutine(MysetUpdateApi());
+		}
+
+		private IEnumerator MysetUpdateApi()
+		{
+			RoomMySetUpdateTask updateTask = new RoomMySetUpdateTask();
+			updateTask.SetParameter();
+
+			int mysetId = _mysetSeledctId;
+			state = StateType.Connect;
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(updateTask, (resultCode) =>
+			{
+				_roomItemButtonManager.CloseRoomItemButtonAll();
+				bool notFound = _mySetController.isNotFoundItem;
+				bool notPut = _mySetController.isNotPutItem;
+				if (notFound || notPut)
+				{
+					RoomPopupMysetResult.eMysetWarningType warning = (notFound && notPut) ? RoomPopupMysetResult.eMysetWarningType.RESULT_WARNING_BOTH
+						: (notFound ? RoomPopupMysetResult.eMysetWarningType.RESULT_WARNING_NOT_FOUND : RoomPopupMysetResult.eMysetWarningType.RESULT_WARNING_NOT_PUT);
+					_roomUIManager.CreateMysetResultLoadWarningPopup(mysetId, (int)warning);
+				}
+				else
+				{
+					_roomUIManager.CreateMysetResultLoadPopup(mysetId);
+				}
+				state = StateType.MysetConfirm;
+			}, CallbackConnectError, CallbackError));
 		}
 
 		/// <summary>

@@ -149,6 +149,47 @@ namespace Game.Tests
             }
         }
 
+        // A saved my set is put back: the load confirmation's "yes" lays it out in the room and
+        // shows the preview's buttons; "decide" sends the room to the server, whose reply (a
+        // delivery box the room now holds) goes into the room's data.
+        [Fact]
+        public void LoadingAMySetPreviewsItAndItsDecideSendsTheRoomAndAppliesTheReply()
+        {
+            RoomController room = SetUpMyRoom();
+            // The delivery box the reply brings gets its local notification.
+            GameObject.Find("_Game").AddComponent<PushNotificationManager>();
+            Engine.Frame();
+            MySetData mySet = new MySetData();
+            mySet.mysetName = "Set 1";
+            mySet.AddMySetDataFloorTheme(-1);
+            mySet.AddMySetDataWallTheme(-1);
+            mySet.AddMySetDataBackTheme(-1);
+            RoomDataManager.instance.mySetData[1] = mySet;
+            string reply = "{\"effect_info\":{},\"delivery_info\":[{\"delivery_box\":{\"serial_id\":900,\"parcel_num\":3,\"stock_sec\":60,\"last_calc_time\":100}}]}";
+            using (Loopback server = new Loopback(r => Loopback.Reply(1, reply)))
+            {
+                // What the my set list's load button leaves: the chosen set and its confirmation.
+                room.state = RoomControllerBase<RoomControllerBaseSingleton>.StateType.MysetConfirm;
+                room.mysetSeledctId = 1;
+                var answers = (System.Collections.Generic.Dictionary<RoomUIManager.ePopupType, System.Collections.Generic.List<EventDelegate>>)typeof(RoomUIManager)
+                    .GetField("_popupButtonEventDelegateDatas", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RoomUIManager.instance);
+                answers[RoomUIManager.ePopupType.MYSET_CONFIRM_LOAD][1].Execute();
+                Assert.Equal(RoomControllerBase<RoomControllerBaseSingleton>.StateType.MysetPreview, room.state);
+                Assert.Empty(server.requests);
+
+                RoomItemButton row = ((RoomItemButton[])typeof(RoomItemButtonManager).GetField("_roomItemButton", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .GetValue(RoomItemButtonManager.instance)).Single(b => b.activeFlag);
+                GameObject[] buttons = (GameObject[])typeof(RoomItemButton).GetField("_buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(row);
+                RoomSingleton<RoomTouchEventManager>.instance.Update();
+                EventDelegate.Execute(buttons[0].GetComponent<StageButton2D>().onClick);
+                Loopback.RunUntil(() => RoomDataManager.instance.deliveryBoxData.ContainsKey(900), "the my set update reply was not applied");
+
+                Loopback.Request request = server.requests.Single();
+                Assert.Equal(1, (int)request.body["room_id"]);
+                Assert.Equal(3, RoomDataManager.instance.deliveryBoxData[900]._parcelNum);
+            }
+        }
+
         private const int ThemeId = 5001;
 
         // The loopback scene with the own room's controller and managers as RoomScene makes them,
@@ -221,7 +262,11 @@ namespace Game.Tests
             Loopback.SetField(confirm.GetComponent<RoomPopupBuyConfirm>(), "_warning", new GameObject("Warning"));
             Loopback.SetField(uiManager, "_prefabPopupBuyConclude", Inner<RoomPopupBuyConclude>("BuyConclude",
                 "_labelMoney", "_labelRoomItemName", "_labelNumber", "_labelSubText", "_labelTitle"));
-            Loopback.SetField(new GameObject("ItemButtons").AddComponent<RoomItemButtonManager>(), "_roomItemButton", new RoomItemButton[0]);
+            Loopback.SetField(uiManager, "_roomUIGameObject", ui);
+            Loopback.SetField(new GameObject("ItemButtons").AddComponent<RoomItemButtonManager>(), "_roomItemButton", new[] { ItemButtonRow(), ItemButtonRow() });
+            // The managers the room's item loading waits for.
+            new GameObject("Download").AddComponent<RoomResourceDownloadManager>();
+            new GameObject("Emblem").AddComponent<EmblemDownloadManager>();
 
             RoomController room = new GameObject("Room").AddComponent<RoomController>();
             // The scene's frames run the popups and the server call; the room's own update is the scene's.
@@ -284,6 +329,40 @@ namespace Game.Tests
             Loopback.SetField(popup, "_popupScale", root.AddComponent<TweenScale>());
             Loopback.SetField(popup, "_mask", new GameObject("Mask"));
             return frame;
+        }
+
+        // A row of item buttons as the room UI's prefab holds it: the row's tween, the buttons with
+        // their icon and text sprites, and the four labels; its Start runs on the next frame.
+        private static RoomItemButton ItemButtonRow()
+        {
+            RoomItemButton row = new GameObject("ItemButtonRow").AddComponent<RoomItemButton>();
+            GameObject baseNode = new GameObject("Base");
+            baseNode.AddComponent<TweenPosition>();
+            Loopback.SetField(row, "_baseRoomItemButton", baseNode);
+            int count = ((GameObject[])typeof(RoomItemButton).GetField("_buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(row)).Length;
+            GameObject[] buttons = new GameObject[count];
+            UISprite[] icons = new UISprite[count];
+            UISprite[] texts = new UISprite[count];
+            for (int i = 0; i < count; i++)
+            {
+                buttons[i] = new GameObject("Button" + i);
+                buttons[i].AddComponent<UISprite>();
+                buttons[i].AddComponent<StageButton2D>();
+                buttons[i].AddComponent<TweenAlpha>();
+                icons[i] = new GameObject("Icon").AddComponent<UISprite>();
+                texts[i] = new GameObject("Text").AddComponent<UISprite>();
+            }
+            Loopback.SetField(row, "_buttons", buttons);
+            Loopback.SetField(row, "_icons", icons);
+            Loopback.SetField(row, "_texts", texts);
+            foreach (string label in new[] { "_labelTop", "_labelBottom", "_labelExtra1", "_labelExtra2" })
+            {
+                GameObject node = new GameObject(label);
+                node.AddComponent<UILabel>();
+                node.AddComponent<TweenAlpha>();
+                Loopback.SetField(row, label, node);
+            }
+            return row;
         }
 
         // A popup's contents with the labels it fills.
