@@ -99,6 +99,32 @@ namespace Game.Tests
             Assert.Equal(new[] { 211, 221, 231 }, storyData.GetReleasedIdolTypeStoryDataList(0).Select(d => d.id));
         }
 
+        [Fact]
+        public void AnExchangedEventStoryIsOpenedAndItsCostKept()
+        {
+            // Episode 301 needs producer level 5; exchange 9 releases it for three of item 61.
+            WorkDataManager work = WorkData.SetUp("_storyData", "_itemData");
+            MasterDataManager master = MasterDataManager.instance;
+            SetMaster(master, "masterStoryCategory", new MasterStoryCategory(Rows(Categories)));
+            SetMaster(master, "masterStoryDetail", new MasterStoryDetail(Rows(new[] { Detail(301, 1, 2, 5, 0) })));
+            SetMaster(master, "masterStoryExchangeData", new MasterStoryExchangeData(Rows(new[] { new[] { "9", "301", "5", "61", "3", "", "" } })));
+            SetMaster(master, "masterItemData", new MasterItemData(Rows(new[] { new[] { "61", "2", "ticket", "", "", "0", "0", "0", "0", "99", "0", "0", "", "1" } })));
+            work.itemData.Set(61, 5);
+            // The load lists it, locked.
+            work.storyData.AddStoryDetailData(301, (int)StoryDefine.STATUS.VISIBLE);
+            Assert.Equal(StoryDefine.STATUS.VISIBLE, work.storyData.dictionaryDetail[301].status);
+
+            using (Loopback server = new Loopback(r => Loopback.Reply(1, "{\"cost_num\":2}")))
+            {
+                StoryReleaseEventStoryTask task = new StoryReleaseEventStoryTask();
+                task.SetParameter(9, 61, 3);
+                Loopback.Send(task);
+                Assert.Equal(9, (int)server.requests[0].body["story_exchange_id"]);
+            }
+            Assert.Equal(2, (int)work.itemData.dictionary[61].num);
+            Assert.Equal(StoryDefine.STATUS.OPEN, work.storyData.dictionaryDetail[301].status);
+        }
+
         private static ArrayList Rows(string[][] rows)
         {
             ArrayList list = new ArrayList();
