@@ -239,6 +239,7 @@ namespace Stage
 			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.GIVE_PRESENT_WARE_HOUSE, new EventDelegate(this, "CallbackFuncGivePresentWareHouse"));
 			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.ROOM_EFFECT, new EventDelegate(this, "CallbackFuncRoomEffect"));
 			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.ALL_RECEIPT, new EventDelegate(this, "CallbackFuncAllReceipt"));
+			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.ALL_RECEIVE, new EventDelegate(delegate () { StartCoroutine(CallbackFuncAllReceive()); }));
 			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.MY_SET, new EventDelegate(delegate () { StartCoroutine(CallbackFuncMySet()); }));
 			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.LIKE_LOG, new EventDelegate(delegate () { StartCoroutine(CallbackFuncLikeLog()); }));
 
@@ -256,6 +257,7 @@ namespace Stage
 				RoomUIManager.ePopupType.STORE_CONCLUDE,
 				RoomUIManager.ePopupType.SELL_CONCLUDE,
 				RoomUIManager.ePopupType.ALL_RECEIPT_RESULT,
+				RoomUIManager.ePopupType.ALL_RECEIVE,
 				// 購入結果は閉じた後の処理（CallbackFuncPopupBuy*Conclude）で設置を終える.
 				RoomUIManager.ePopupType.BUY_SET_CONCLUDE,
 				RoomUIManager.ePopupType.BUY_SET_REPEAT_CONCLUDE,
@@ -1214,6 +1216,49 @@ namespace Stage
 
 			_roomUIManager.ClosePopup();
 			_roomUIManager.CreateAllReceiptResultPopup(allReceipt.receiptErrorFlag, allReceipt.receiptCount);
+		}
+
+		/// <summary>
+		/// まとめて受け取りボタン：貯まっているお届け箱・支給ボード・プレゼントをまとめて受け取る（結果はタスクが出す）.
+		/// </summary>
+		private IEnumerator CallbackFuncAllReceive()
+		{
+			// guess: 押せるかは一括受取ボタンと同じ判定.
+			if (!_roomTouchEventManager.IsTouchAllReceipt())
+			{
+				yield break;
+			}
+
+			List<ReceiveInfo> receiveList = new List<ReceiveInfo>();
+			foreach (Dictionary<int, RoomItemBase> table in _roomItemManager.roomFuncItemTable.Values)
+			{
+				foreach (RoomItemBase roomItem in table.Values)
+				{
+					int num = 0;
+					switch (roomItem.type)
+					{
+						case RoomItemBase.eType.FloorDeliveryBox:
+							num = ((RoomItemFloorDeliveryBox)roomItem).deliveryBoxNum;
+							break;
+						case RoomItemBase.eType.FloorTicketBoard:
+							num = ((RoomItemFloorTicketBoard)roomItem).ticketNum;
+							break;
+						case RoomItemBase.eType.FloorGift:
+							num = ((RoomItemFloorGift)roomItem).giftNum;
+							break;
+					}
+					if (num > 0)
+					{
+						receiveList.Add(new ReceiveInfo(roomItem.serialID, num));
+					}
+				}
+			}
+			RoomReceiveAllTask receiveAllTask = new RoomReceiveAllTask();
+			receiveAllTask.SetParameter(receiveList);
+
+			state = StateType.Connect;
+			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, false);
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(receiveAllTask, (resultCode) => { state = StateType.Usually; }, CallbackConnectError, CallbackError));
 		}
 
 		/// <summary>

@@ -190,6 +190,49 @@ namespace Game.Tests
             }
         }
 
+        // The room's "receive all" button gathers what each delivery box holds into one request;
+        // the reply's box becomes the room's data and its rewards are listed in the result popup.
+        [Fact]
+        public void ReceiveAllSendsEachFullBoxAndListsTheRewards()
+        {
+            RoomController room = SetUpMyRoom();
+            Loopback.SetField(WorkDataManager.instance, "_presentData", new WorkPresentData());
+            GameObject.Find("_Game").AddComponent<PushNotificationManager>();
+            Engine.Frame();
+            // A placed delivery box that has filled up with three parcels.
+            GameObject boxObject = new GameObject("box");
+            boxObject.SetActive(false);
+            RoomItemFloorDeliveryBox box = boxObject.AddComponent<RoomItemFloorDeliveryBox>();
+            RoomWorkTempItemSetData boxData = new RoomWorkTempItemSetData();
+            boxData.Init();
+            boxData._serialID = 900;
+            Set(box, "_workItemData", boxData);
+            box._updateItemDeliveryBox = (RoomUpdateDeliveryBox)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(RoomUpdateDeliveryBox));
+            Loopback.SetField(box._updateItemDeliveryBox, "_deliveryBoxNum", 3);
+            RoomItemManager.instance.roomFuncItemTable[RoomDefine.eItemFuncType.DeliveryBox] = new System.Collections.Generic.Dictionary<int, RoomItemBase> { { 0, box } };
+            string reply = "[{\"delivery_box\":{\"serial_id\":900,\"parcel_num\":0,\"stock_sec\":0,\"last_calc_time\":200},\"item_list\":[],"
+                + "\"gacha_result\":[{\"reward_type\":7,\"reward_id\":" + ThemeId + ",\"reward_number\":2}],\"first_parcel_unixtime\":150,\"present_count\":1}]";
+            using (Loopback server = new Loopback(r => Loopback.Reply(1, reply)))
+            {
+                StageButton2D button = (StageButton2D)typeof(RoomUIManager).GetField("_allReceiveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RoomUIManager.instance);
+                room.state = RoomControllerBase<RoomControllerBaseSingleton>.StateType.Usually;
+                RoomSingleton<RoomTouchEventManager>.instance.Update();
+                EventDelegate.Execute(button.onClick);
+                Loopback.RunUntil(() => RoomDataManager.instance.deliveryBoxData.ContainsKey(900), "the receive all reply was not applied");
+
+                Loopback.Request request = server.requests.Single();
+                Assert.Equal(900, (int)request.body["receive_info"][0]["serial_id"]);
+                Assert.Equal(3, (int)request.body["receive_info"][0]["get_num"]);
+                Assert.Equal(0, RoomDataManager.instance.deliveryBoxData[900]._parcelNum);
+                Assert.Equal(200, RoomDataManager.instance.deliveryBoxData[900]._lastCalcTime);
+                Assert.Equal(1, (int)WorkDataManager.instance.presentData.presentNumber);
+                OpenedFrame("_popupNoTitleS");
+                RoomPopupAllReceive popup = (RoomPopupAllReceive)typeof(RoomUIManager).GetField("_popupAllReceive", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RoomUIManager.instance);
+                Assert.Equal("Blue sky", ((UILabel)typeof(RoomPopupAllReceive).GetField("_labelReceiveItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup)).text);
+                Assert.Equal(RoomControllerBase<RoomControllerBaseSingleton>.StateType.Usually, room.state);
+            }
+        }
+
         private const int ThemeId = 5001;
 
         // The loopback scene with the own room's controller and managers as RoomScene makes them,
@@ -252,6 +295,11 @@ namespace Game.Tests
                     field.SetValue(uiManager, new GameObject(field.Name).AddComponent<StageButton2D>());
                 }
             }
+            // What the room's buttons hide and show besides the buttons themselves.
+            Loopback.SetField(uiManager, "_roomRenameLabel", new GameObject("RoomName").AddComponent<UILabel>());
+            Loopback.SetField(uiManager, "_otherRoomNameLabel", new GameObject("OtherRoomName").AddComponent<UILabel>());
+            Loopback.SetField(uiManager, "_myRoomButtons", new GameObject[0]);
+            Loopback.SetField(uiManager, "_sideBarTween", new GameObject("SideBar").AddComponent<TweenPosition>());
             Loopback.SetField(uiManager, "_roomDataManager", RoomDataManager.instance);
             Loopback.SetField(uiManager, "_roomPopupGameObject", new GameObject("Popups"));
             Loopback.SetField(uiManager, "_prefabPopupTitleS", PopupFrame("TitleS"));
@@ -262,6 +310,15 @@ namespace Game.Tests
             Loopback.SetField(confirm.GetComponent<RoomPopupBuyConfirm>(), "_warning", new GameObject("Warning"));
             Loopback.SetField(uiManager, "_prefabPopupBuyConclude", Inner<RoomPopupBuyConclude>("BuyConclude",
                 "_labelMoney", "_labelRoomItemName", "_labelNumber", "_labelSubText", "_labelTitle"));
+            GameObject allReceive = Inner<RoomPopupAllReceive>("AllReceive", "_labelTitle", "_labelDetail", "_labelReceiveItem", "_labelReceiveItemNum");
+            GameObject scroll = new GameObject("Scroll");
+            scroll.AddComponent<UIPanel>();
+            Loopback.SetField(allReceive.GetComponent<RoomPopupAllReceive>(), "_scrollView", scroll.AddComponent<UIScrollView>());
+            UIScrollBar bar = new GameObject("Bar").AddComponent<UIScrollBar>();
+            bar.foregroundWidget = new GameObject("Fore").AddComponent<UISprite>();
+            bar.backgroundWidget = new GameObject("Back").AddComponent<UISprite>();
+            Loopback.SetField(allReceive.GetComponent<RoomPopupAllReceive>(), "_scrollBar", bar);
+            Loopback.SetField(uiManager, "_prefabPopupAllReceive", allReceive);
             Loopback.SetField(uiManager, "_roomUIGameObject", ui);
             Loopback.SetField(new GameObject("ItemButtons").AddComponent<RoomItemButtonManager>(), "_roomItemButton", new[] { ItemButtonRow(), ItemButtonRow() });
             // The managers the room's item loading waits for.
