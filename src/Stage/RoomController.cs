@@ -348,6 +348,13 @@ namespace Stage
 			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_RESULT_DELETE, mysetResult);
 			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_RESULT_CANT_REPLACE, mysetResult);
 			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_RESULT_CANT_REPLACE_ITEM_MAX, mysetResult);
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_CHANGE_NAME_CONFIRM, mysetResult);
+
+			// マイセットの名前変更：キャンセルは一覧へ、変更で新しい名前を送る（同じ名前では変更を押せない）.
+			List<EventDelegate> mysetRename = new List<EventDelegate>();
+			mysetRename.Add(new EventDelegate(this, "CallbackFuncPopupMysetList"));
+			mysetRename.Add(new EventDelegate(this, "CallbackFuncPopupDecideMysetRename"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.MYSET_RENAME, mysetRename);
 
 			// マイセットを読み込む確認：いいえは一覧へ、はいで部屋に並べてプレビュー. 倉庫があふれる時：キャンセルは一覧へ、「ルームアイテム」で倉庫を開く.
 			List<EventDelegate> mysetLoad = new List<EventDelegate>();
@@ -1625,6 +1632,16 @@ namespace Stage
 			RoomMySetSaveTask saveTask = new RoomMySetSaveTask();
 			saveTask.SetParameter(_mysetSeledctId);
 			StartCoroutine(MysetApi(saveTask, _roomUIManager.CreateMysetResultSavePopup));
+		}
+
+		/// <summary>
+		/// 名前変更「変更」：新しい名前を送り、変えたことを知らせる.
+		/// </summary>
+		private void CallbackFuncPopupDecideMysetRename()
+		{
+			RoomMySetRenameTask renameTask = new RoomMySetRenameTask();
+			renameTask.SetParameter(_mysetSeledctId, _roomUIManager.GetMysetRename());
+			StartCoroutine(MysetApi(renameTask, (mysetId) => { _roomUIManager.CreateChangeMysetNamePopup(); }));
 		}
 
 		/// <summary>

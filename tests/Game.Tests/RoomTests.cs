@@ -233,6 +233,41 @@ namespace Game.Tests
             }
         }
 
+        // A my set's new name: the rename popup's "change" sends it, the reply renames the set and
+        // the popup that tells of the change opens.
+        [Fact]
+        public void RenamingAMySetSendsTheNameAndTheReplyRenamesTheSet()
+        {
+            RoomController room = SetUpMyRoom();
+            MySetData mySet = new MySetData();
+            mySet.mysetName = "Set 1";
+            RoomDataManager.instance.mySetData[1] = mySet;
+            // The rename popup's contents as the list plate's rename button leaves them, the new name typed in.
+            GameObject renameObject = new GameObject("Rename");
+            renameObject.SetActive(false);
+            RoomPopupRename rename = renameObject.AddComponent<RoomPopupRename>();
+            rename._renameInput = new GameObject("Input").AddComponent<UIInput>();
+            rename._renameInput.label = new GameObject("InputLabel").AddComponent<UILabel>();
+            rename._renameInput.value = "Blue room";
+            Loopback.SetField(RoomUIManager.instance, "_popupRename", rename);
+            using (Loopback server = new Loopback(r => Loopback.Reply(1, "[]")))
+            {
+                room.state = RoomControllerBase<RoomControllerBaseSingleton>.StateType.MysetConfirm;
+                room.mysetSeledctId = 1;
+                var answers = (System.Collections.Generic.Dictionary<RoomUIManager.ePopupType, System.Collections.Generic.List<EventDelegate>>)typeof(RoomUIManager)
+                    .GetField("_popupButtonEventDelegateDatas", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RoomUIManager.instance);
+                answers[RoomUIManager.ePopupType.MYSET_RENAME][1].Execute();
+                Loopback.RunUntil(() => mySet.mysetName == "Blue room", "the rename reply was not applied");
+
+                Loopback.Request request = server.requests.Single();
+                Assert.Equal(1, (int)request.body["layout_id"]);
+                Assert.Equal("Blue room", (string)request.body["name"]);
+                OpenedFrame("_popupNoTitleS");
+                RoomPopupChangeNameConfirm told = (RoomPopupChangeNameConfirm)typeof(RoomUIManager).GetField("_popupChangeNameConfirm", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RoomUIManager.instance);
+                Assert.Equal(MasterDataManager.instance.GetStaticText(StaticText.TextId.Room0207), ((UILabel)typeof(RoomPopupChangeNameConfirm).GetField("_labelText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(told)).text);
+            }
+        }
+
         private const int ThemeId = 5001;
 
         // The loopback scene with the own room's controller and managers as RoomScene makes them,
@@ -319,6 +354,7 @@ namespace Game.Tests
             bar.backgroundWidget = new GameObject("Back").AddComponent<UISprite>();
             Loopback.SetField(allReceive.GetComponent<RoomPopupAllReceive>(), "_scrollBar", bar);
             Loopback.SetField(uiManager, "_prefabPopupAllReceive", allReceive);
+            Loopback.SetField(uiManager, "_prefabPopupChangeNameConfirm", Inner<RoomPopupChangeNameConfirm>("ChangeNameConfirm", "_labelText"));
             Loopback.SetField(uiManager, "_roomUIGameObject", ui);
             Loopback.SetField(new GameObject("ItemButtons").AddComponent<RoomItemButtonManager>(), "_roomItemButton", new[] { ItemButtonRow(), ItemButtonRow() });
             // The managers the room's item loading waits for.
