@@ -242,6 +242,7 @@ namespace Stage
 			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.ALL_RECEIVE, new EventDelegate(delegate () { StartCoroutine(CallbackFuncAllReceive()); }));
 			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.MY_SET, new EventDelegate(delegate () { StartCoroutine(CallbackFuncMySet()); }));
 			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.LIKE_LOG, new EventDelegate(delegate () { StartCoroutine(CallbackFuncLikeLog()); }));
+			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.ROOM_RENAME, new EventDelegate(this, "CallbackFuncRoomRename"));
 
 			// 閉じるだけのポップアップ.
 			RoomUIManager.ePopupType[] closeOnly = new RoomUIManager.ePopupType[] {
@@ -268,6 +269,10 @@ namespace Stage
 				// マイセットを読み込んだ結果（閉じたら通常に戻る）.
 				RoomUIManager.ePopupType.MYSET_RESULT_LOAD,
 				RoomUIManager.ePopupType.MYSET_RESULT_LOAD_WARNING,
+				// 部屋名・メインルームを変えた結果.
+				RoomUIManager.ePopupType.CHANGE_ROOM_NAME_CONFIRM,
+				RoomUIManager.ePopupType.CHANGE_ROOM_MAIN_SET_CONFIRM,
+				RoomUIManager.ePopupType.CHANGE_ROOM_NAME_MAIN_CONFIRM,
 			};
 			for (int i = 0; i < closeOnly.Length; i++)
 			{
@@ -286,6 +291,12 @@ namespace Stage
 			allReceipt.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
 			allReceipt.Add(new EventDelegate(this, "CallbackFuncPopupDecideAllReceipt"));
 			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.ALL_RECEIPT, allReceipt);
+
+			// 部屋名変更：キャンセル・変更.
+			List<EventDelegate> roomRename = new List<EventDelegate>();
+			roomRename.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			roomRename.Add(new EventDelegate(this, "CallbackFuncPopupDecideRoomRename"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.ROOM_RENAME, roomRename);
 
 			// 購入して設置：キャンセル・購入して設置・続けて購入（後の二つに roomItemId が入る）.
 			List<EventDelegate> buySet = new List<EventDelegate>();
@@ -1266,6 +1277,53 @@ namespace Stage
 			state = StateType.Connect;
 			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, false);
 			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(receiveAllTask, (resultCode) => { state = StateType.Usually; }, CallbackConnectError, CallbackError));
+		}
+
+		/// <summary>
+		/// 部屋名ボタン：部屋名変更（メインルームでなければメインルームにする設定も）を開く.
+		/// </summary>
+		private void CallbackFuncRoomRename()
+		{
+			// guess: 押せるかは他の部屋の部屋名ボタンと同じ判定.
+			if (!_roomTouchEventManager.IsTouchGivePresent())
+			{
+				return;
+			}
+			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, false);
+			_roomUIManager.CreateRenamePopup();
+		}
+
+		/// <summary>
+		/// 部屋名変更「変更」：変えた名前とメインルームの設定を送る（同じ名前で設定もなければ変更を押せない）.
+		/// </summary>
+		private void CallbackFuncPopupDecideRoomRename()
+		{
+			_roomUIManager.CheckRoomRenameInput();
+			RoomSettingUpdateTask settingTask = new RoomSettingUpdateTask();
+			settingTask.SetParameter(_roomUIManager.GetRoomRename(), _roomUIManager.GetRoomMainFlag() ? 1 : 0);
+			settingTask.SetCallbackPopupCreate(OpenRoomRenameResult);
+			StartCoroutine(Cute.Toolbox.NetworkManager.Connect(settingTask, (resultCode) => { }, CallbackConnectError, CallbackError));
+		}
+
+		/// <summary>
+		/// 受信したら部屋に反映して、変えたものの結果を出す.
+		/// </summary>
+		private void OpenRoomRenameResult(RoomSettingUpdateTask.eSetParamType type)
+		{
+			_roomUIManager.ClosePopup();
+			_roomUIManager.SetRoomNameByInput();
+			switch (type)
+			{
+				case RoomSettingUpdateTask.eSetParamType.NAME_ONLY:
+					_roomUIManager.CreateChangeRoomNamePopup();
+					break;
+				case RoomSettingUpdateTask.eSetParamType.MAIN_SETTING_ONLY:
+					_roomUIManager.CreateChangeMainRoomPopup();
+					break;
+				case RoomSettingUpdateTask.eSetParamType.NAME_AND_MAIN:
+					_roomUIManager.CreateChangeRoomNameWithMainPopup();
+					break;
+			}
 		}
 
 		/// <summary>

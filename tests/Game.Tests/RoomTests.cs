@@ -268,6 +268,43 @@ namespace Game.Tests
             }
         }
 
+        // The room's new name: the room rename popup's "change" sends it, the reply renames the
+        // room and its name label, and the popup that tells of the new name opens.
+        [Fact]
+        public void RenamingTheRoomSendsTheNameAndTheReplyRenamesTheRoom()
+        {
+            RoomController room = SetUpMyRoom();
+            RoomDataManager.instance.SetRoomNumMax(1);
+            RoomDataManager.instance.SetRoomData(new RoomData(1, "Room 1"));
+            typeof(MasterDataManager).GetProperty("masterString").SetValue(MasterDataManager.instance, new MasterString(new ArrayList()));
+            Loopback.SetField(WorkDataManager.instance, "_favoriteData", new WorkFavoriteData());
+            GameObject renameObject = new GameObject("Rename");
+            renameObject.SetActive(false);
+            RoomPopupRename rename = renameObject.AddComponent<RoomPopupRename>();
+            rename._renameInput = new GameObject("Input").AddComponent<UIInput>();
+            rename._renameInput.label = new GameObject("InputLabel").AddComponent<UILabel>();
+            rename._renameInput.value = "Blue room";
+            Loopback.SetField(RoomUIManager.instance, "_popupRename", rename);
+            using (Loopback server = new Loopback(r => Loopback.Reply(1, "[]")))
+            {
+                var answers = (System.Collections.Generic.Dictionary<RoomUIManager.ePopupType, System.Collections.Generic.List<EventDelegate>>)typeof(RoomUIManager)
+                    .GetField("_popupButtonEventDelegateDatas", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RoomUIManager.instance);
+                answers[RoomUIManager.ePopupType.ROOM_RENAME][1].Execute();
+                Loopback.RunUntil(() => RoomDataManager.instance.GetRoomName(1) == "Blue room", "the rename reply was not applied");
+
+                Loopback.Request request = server.requests.Single();
+                Assert.Equal(1, (int)request.body["room_id"]);
+                Assert.Equal("Blue room", (string)request.body["name"]);
+                Assert.False(request.body.Keys.Contains("main_flag"));
+                Assert.Equal("Blue room", WorkDataManager.instance.favoriteData.GetRoomName(0));
+                UILabel roomName = (UILabel)typeof(RoomUIManager).GetField("_roomRenameLabel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RoomUIManager.instance);
+                Assert.Equal("Blue room", roomName.text);
+                OpenedFrame("_popupNoTitleS");
+                RoomPopupChangeNameConfirm told = (RoomPopupChangeNameConfirm)typeof(RoomUIManager).GetField("_popupChangeNameConfirm", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RoomUIManager.instance);
+                Assert.Equal(MasterDataManager.instance.GetStaticText(StaticText.TextId.Room0147), ((UILabel)typeof(RoomPopupChangeNameConfirm).GetField("_labelText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(told)).text);
+            }
+        }
+
         private const int ThemeId = 5001;
 
         // The loopback scene with the own room's controller and managers as RoomScene makes them,
