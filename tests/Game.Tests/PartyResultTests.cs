@@ -1,0 +1,100 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using Cute;
+using Stage;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The party live's result: the party end's reply puts each member's points in the data that
+    // the points panel counts up on its plates.
+    [Collection("Engine")]
+    public class PartyResultTests
+    {
+        /// <summary>Each serialized object field of the component gets a child object of its type.</summary>
+        private static T Fill<T>(T holder) where T : Component
+        {
+            foreach (FieldInfo field in holder.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (field.GetCustomAttribute<SerializeField>() == null) continue;
+                GameObject child = new GameObject(field.Name);
+                child.transform.SetParent(holder.transform);
+                if (field.FieldType == typeof(GameObject)) field.SetValue(holder, child);
+                else if (typeof(Component).IsAssignableFrom(field.FieldType)) field.SetValue(holder, child.AddComponent(field.FieldType));
+            }
+            return holder;
+        }
+
+        private static void AddMember(int viewerId, int position, int eventPoint, TempData.LiveTempData.eNetworkUserStatus status)
+        {
+            TempData.LiveTempData.PartyUserInfo user = new TempData.LiveTempData.PartyUserInfo(position, "p" + viewerId, 10, 0, 50000);
+            user.cardData.SetCardId(100001);
+            user.eventPoint = eventPoint;
+            user.userStatus = (int)status;
+            TempData.instance.liveTemp._partyUserList[viewerId] = user;
+        }
+
+        [Fact]
+        public void PointPanelCountsUpEachMembersPointsFromThePartyEnd()
+        {
+            WorkScene.SetUp(WorkScene.Card(100001)).CreatePartyWorkData();
+            WorkData.SetMaster("masterString", new MasterString(new ArrayList { new ArrayList { ((int)MasterString.eCategory.EventMulti).ToString(), "17", "none" } }));
+            new GameObject("ResourcesManager").AddComponent<ResourcesManager>();
+            // The party as the matching left it, with each total before this live; the third
+            // member did not finish the live.
+            AddMember(1234, 0, 1000, TempData.LiveTempData.eNetworkUserStatus.Live_Over);
+            AddMember(2001, 1, 500, TempData.LiveTempData.eNetworkUserStatus.Confirmed);
+            AddMember(2002, 2, 200, 0);
+            string reply = "{\"add_love\":0,\"event_party\":{\"event_point\":1300,\"add_event_point\":300,\"contribution_value\":40,\"add_event_point_list\":[" +
+                "{\"viewer_id\":2001,\"get_event_pt\":250,\"contribution_value\":60},{\"viewer_id\":2002,\"get_event_pt\":0,\"contribution_value\":0}]}}";
+            using (Loopback server = new Loopback(r => Loopback.Reply(1, reply)))
+            {
+                PartyEndTask task = new PartyEndTask();
+                task.SetParameter();
+                Assert.Equal(NetworkTask.ResultCode.SUCCESS, Loopback.Send(task).success);
+            }
+
+            // The panel as its prefab holds it, with five plates, made current in the result scene
+            // after the score panel.
+            LiveResultSceneManager scene = new GameObject("LiveResultSceneManager").AddComponent<LiveResultSceneManager>();
+            PartyLiveResultPoint view = Fill(new GameObject("PartyResultPointPanel").AddComponent<PartyLiveResultPoint>());
+            List<PartyLiveResultPointPlate> plates = new List<PartyLiveResultPointPlate>();
+            for (int i = 0; i < 5; i++)
+            {
+                PartyLiveResultPointPlate plate = Fill(new GameObject("Plate" + i).AddComponent<PartyLiveResultPointPlate>());
+                Fill(plate.GetComponentInChildren<LiveResultTextAnime>());
+                plates.Add(plate);
+            }
+            Loopback.SetField(view, "_userPlateList", plates);
+            Loopback.SetField(scene, "_viewBase", view);
+            Engine.Frame();
+            view.FinishLoad();
+            StageButton2D next = view.GetComponentInChildren<StageButton2D>();
+            Loopback.RunUntil(() => next.isEnabled, "the points never finished counting");
+
+            string[] points = new string[3], added = new string[3], ranks = new string[3];
+            bool[] notConnected = new bool[3];
+            for (int i = 0; i < 3; i++)
+            {
+                points[i] = plates[i].GetComponentInChildren<LiveResultTextAnime>().GetComponentInChildren<UILabel>().text;
+                added[i] = plates[i].transform.Find("_addPointLabel").GetComponent<UILabel>().text;
+                UISprite rank = plates[i].transform.Find("_contributionRank").GetComponent<UISprite>();
+                ranks[i] = rank.gameObject.activeSelf ? rank.spriteName : plates[i].transform.Find("_nonContributionLabel").GetComponent<UILabel>().text;
+                notConnected[i] = plates[i].transform.Find("_nonConnectObj").gameObject.activeSelf;
+            }
+            // Each total counted up by this live's points, which show beside it.
+            Assert.Equal(new[] { "1300", "750", "200" }, points);
+            string format = MasterDataManager.instance.GetStaticText(StaticText.TextId.LiveResult0047);
+            Assert.Equal(new[] { string.Format(format, 300), string.Format(format, 250), string.Format(format, 0) }, added);
+            Assert.Equal(new[] { "ev_400_icon_rank_02", "ev_400_icon_rank_01", "none" }, ranks);
+            Assert.Equal(new[] { false, false, true }, notConnected);
+
+            // Next leaves for the evaluation panel.
+            EventDelegate.Execute(next.onClick);
+            Assert.Equal(LiveResultSceneManager.eViewId.Live_Result_Evaluation,
+                typeof(LiveResultSceneManager).GetField("_currentViewId", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scene));
+        }
+    }
+}
