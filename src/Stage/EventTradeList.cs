@@ -6,7 +6,7 @@ namespace Stage
 	/// <summary>
 	/// イベント交換所. Lists the exchange lineup of the event whose top screen opened it; a card or
 	/// room item reward opens its detail when its icon is pressed, and a row's exchange button
-	/// exchanges the count chosen on it.
+	/// asks to exchange the count chosen on it and shows what was got.
 	/// </summary>
 	public class EventTradeList : ViewBase
 	{
@@ -16,7 +16,7 @@ namespace Stage
 
 		[SerializeField] private EventTradePopupManager _popupManager;
 		[SerializeField] private WrapScrollManager _wrapScrollManager;
-		/// <summary>The count list popup (MemberPopupListDialog) that the count text box opens.</summary>
+		/// <summary>The count list popup (EventExchangePopupListDialog) that the count text box opens.</summary>
 		[SerializeField] private GameObject _prefabCountPopup;
 
 		private WorkEventData.EventType _eventType;
@@ -31,6 +31,13 @@ namespace Stage
 		/// Textures are cached by path, so each one is loaded only once per view.
 		/// </summary>
 		private Dictionary<string, Texture2D> _texturePool = new Dictionary<string, Texture2D>();
+
+		/// <summary>
+		/// The row, count and price of the exchange the open confirmation asks about.
+		/// </summary>
+		private int _tradeIndex;
+		private int _tradeNum;
+		private bool _tradeDiscountFlag;
 
 		/// <summary>
 		/// Cards whose detail assets were downloaded; they are unloaded when the view ends.
@@ -70,6 +77,8 @@ namespace Stage
 		{
 			_popupManager.CreatePopupIdleInfo(_wrapScrollManager);
 			_popupManager.CreatePopupRoomItemInfo();
+			_popupManager.CreatePopupConfirm(_eventType, new EventDelegate(this, "OnClickTradeYes"));
+			_popupManager.CreatePopupResult();
 			_wrapScrollManager.CreateList(_exchangeList.Count, new WrapScrollManager.InitPlate(this.InitPlate), new WrapScrollManager.PlateSetData(this.SetPlateData));
 			base.FinishLoad();
 		}
@@ -144,23 +153,42 @@ namespace Stage
 			popupObj.transform.parent = transform.parent;
 			popupObj.transform.localScale = Vector3.one;
 			popupObj.transform.localPosition = Vector3.zero;
-			popupObj.GetComponent<MemberPopupListDialog>().Init(num, tradePlate.CallbackSelectedNum, null);
+			popupObj.GetComponent<EventExchangePopupListDialog>().Init(num, tradePlate.CallbackSelectedNum, null);
 		}
 
 		/// <summary>
-		/// The exchange button of a row: num of the lineup entry at index are exchanged for their
-		/// cost, at the discounted price while the discount holds. The reply sets the holdings and
-		/// the exchange count; the row's count goes back to 0 and the list is shown again.
+		/// The exchange button of a row: the confirmation of num of the lineup entry at index, at
+		/// the discounted price while the discount holds, opens.
 		/// </summary>
 		private void OnTradeItem(int index, int num, bool discountFlag)
 		{
+			_tradeIndex = index;
+			_tradeNum = num;
+			_tradeDiscountFlag = discountFlag;
 			MasterEventExchangeData.EventExchangeData exchangeData = _exchangeList[index];
-			int costValue = discountFlag ? (int)exchangeData.discountCostValue : (int)exchangeData.costValue;
+			_popupManager.confirm.SetConfirmData(exchangeData, num, GetTexture(StageUtil.GetRewardIconTexturePath((int)exchangeData.getType, (int)exchangeData.getId)), discountFlag);
+			_popupManager.Open(EventTradePopupManager.ePopupType.Confirm);
+		}
+
+		/// <summary>
+		/// The confirmation's trade button: the exchange is sent for its cost. The reply sets the
+		/// holdings and the exchange count; the row's count goes back to 0, the list is shown
+		/// again and the result opens.
+		/// </summary>
+		private void OnClickTradeYes()
+		{
+			_popupManager.ClosePopup();
+			int index = _tradeIndex;
+			int num = _tradeNum;
+			MasterEventExchangeData.EventExchangeData exchangeData = _exchangeList[index];
+			int costValue = _tradeDiscountFlag ? (int)exchangeData.discountCostValue : (int)exchangeData.costValue;
 			CaravanExchangeTask task = new CaravanExchangeTask();
 			task.SetParameter((int)exchangeData.costId, (int)exchangeData.costType, costValue * num, (int)exchangeData.groupId, num);
 			StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, delegate {
 				_exchangeCountList[index] = 0;
 				_wrapScrollManager.ResetPlatePosition();
+				_popupManager.result.SetResultData(exchangeData, num, GetTexture(StageUtil.GetRewardIconTexturePath((int)exchangeData.getType, (int)exchangeData.getId)));
+				_popupManager.Open(EventTradePopupManager.ePopupType.Result);
 			}));
 		}
 

@@ -3,8 +3,9 @@ using UnityEngine;
 namespace Stage
 {
 	/// <summary>
-	/// Owns one item-info popup and one idol-detail popup, each a no-title frame wrapping a content
-	/// prefab; Open only works after the matching Create method has run.
+	/// Owns one item-info popup, one idol-detail popup and the exchange confirm and result popups,
+	/// each a no-title frame wrapping a content prefab; Open only works after the matching Create
+	/// method has run.
 	/// </summary>
 	public class EventTradePopupManager : MonoBehaviour
 	{
@@ -12,6 +13,8 @@ namespace Stage
 		{
 			RoomItemInfo,
 			IdleInfo,
+			Confirm,
+			Result,
 		}
 
 		// ページのアイテム情報揃えが 600 なので合わせます
@@ -29,6 +32,12 @@ namespace Stage
 		 */
 		[SerializeField]
 		GameObject					_prefabPopupIdleInfo;
+		/** The exchange confirmation and the exchange result
+		 */
+		[SerializeField]
+		GameObject					_prefabPopupConfirm;
+		[SerializeField]
+		GameObject					_prefabPopupResult;
 
 		// アイテム情報ポップアップ
 		Popup						_popupRoomItemInfo;
@@ -40,6 +49,10 @@ namespace Stage
 		// アイドル情報ポップアップ
 		Popup						_popupIdleInfo;
 		MemberPopupIdolDetail		_idleInfo;
+		Popup						_popupConfirm;
+		EventExchangeConfirmPopup	_confirm;
+		Popup						_popupResult;
+		EventExchangeResultPopup	_result;
 
 		/// <summary>
 		/// Whichever popup was opened last; ClosePopup and IsPopupOpen look only at this one.
@@ -50,6 +63,8 @@ namespace Stage
 
 		public RoomPopupInfo roomItemInfo	{ get{ return _roomItemInfo; } }
 		public MemberPopupIdolDetail idleInfo	{	get	{	return _idleInfo;	}	}
+		public EventExchangeConfirmPopup confirm	{ get{ return _confirm; } }
+		public EventExchangeResultPopup result	{ get{ return _result; } }
 
 		/** ポップアップを開く
 		 */
@@ -87,6 +102,14 @@ namespace Stage
 				_popupIdleInfo.Open();
 				_activePopup = _popupIdleInfo;
 				break;
+			case ePopupType.Confirm:
+				_popupConfirm.Open();
+				_activePopup = _popupConfirm;
+				break;
+			case ePopupType.Result:
+				_popupResult.Open();
+				_activePopup = _popupResult;
+				break;
 			}
 		}
 
@@ -119,6 +142,32 @@ namespace Stage
 			_popupIdleInfo.SetCallbackFuncForButton( Popup.eButtonIndex.FIRST, event_delegate );
 
 			_scrollManager = scrollManager;
+		}
+
+		/** Makes the exchange confirmation: its first button closes it, its second (trade) calls
+		 *  tradeCallback.
+		 */
+		public void CreatePopupConfirm( WorkEventData.EventType eventType, EventDelegate tradeCallback )
+		{
+			// guess: the trade and cancel pair, as the shop's exchange confirmation has.
+			_popupConfirm = CreateInnerPopupNoTitleL<EventExchangeConfirmPopup>( out _confirm, _prefabPopupConfirm, Popup.eButtonType.TRADE_CANCEL );
+			_confirm.Init( eventType );
+			EventDelegate event_delegate = new EventDelegate( this, "OnPushCloseButton" );
+			event_delegate.parameters[0].value = _popupConfirm;
+			_popupConfirm.SetCallbackFuncForButton( Popup.eButtonIndex.FIRST, event_delegate );
+			_popupConfirm.SetCallbackFuncForButton( Popup.eButtonIndex.SECOND, tradeCallback );
+		}
+
+		/** Makes the exchange result
+		 */
+		public void CreatePopupResult()
+		{
+			// guess: an OK button, as the shop's exchange result has.
+			_popupResult = CreateInnerPopupNoTitleL<EventExchangeResultPopup>( out _result, _prefabPopupResult, Popup.eButtonType.OK );
+			_result.Init();
+			EventDelegate event_delegate = new EventDelegate( this, "OnPushCloseButton" );
+			event_delegate.parameters[0].value = _popupResult;
+			_popupResult.SetCallbackFuncForButton( Popup.eButtonIndex.FIRST, event_delegate );
 		}
 
 		/** クローズボタンのコールバック関数

@@ -10,7 +10,8 @@ namespace Game.Tests
 {
     // Events and missions through the loopback server: the missions a live end clears wait in
     // WorkMissionData.rewardList for the cleared notice, and the caravan exchange's row button
-    // sends the exchange of its chosen count, whose reply sets the holdings.
+    // opens the confirmation of its chosen count, whose trade button sends the exchange; the
+    // reply sets the holdings and opens the result.
     [Collection("Engine")]
     public class EventTests
     {
@@ -86,6 +87,11 @@ namespace Game.Tests
             return component;
         }
 
+        private static T Get<T>(object holder, string field)
+        {
+            return (T)holder.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(holder);
+        }
+
         private static ArrayList Rows(params string[] rows)
         {
             ArrayList list = new ArrayList();
@@ -105,7 +111,8 @@ namespace Game.Tests
             typeof(MasterDataManager).GetProperty("masterItemData").SetValue(master, new MasterItemData(Rows("2001,1,Ticket,,,0,0,0,0,0,0,0,,0")));
             int common = (int)MasterString.eCategory.EventCommon, atapon = (int)MasterString.eCategory.EventAtapon;
             typeof(MasterDataManager).GetProperty("masterString").SetValue(master, new MasterString(Rows(
-                common + ",4,{0}", common + ",8,{0} left", common + ",10,Exchange", atapon + ",71,{0} x{1}{2}")));
+                common + ",4,{0}", common + ",8,{0} left", common + ",10,Exchange", atapon + ",71,{0} x{1}{2}",
+                common + ",6,{0} x{1}", common + ",15,{0}", common + ",16,{1}", common + ",27,{0}")));
             WorkDataManager work = AddWork("_eventData", "_itemData", "_exchangeUserData", "_presentData");
             work.itemData.Set(3101, 35);
             new GameObject("ResourcesManager").AddComponent<ResourcesManager>();
@@ -128,13 +135,17 @@ namespace Game.Tests
             bar.foregroundWidget = bar.gameObject.AddComponent<UISprite>();
             EventTradePopupManager popups = list.GetComponentInChildren<EventTradePopupManager>();
             Fill(popups);
-            Popup frame = Prefab<Popup>("NoTitlePopup");
-            Loopback.SetField(frame, "_buttons", new[] { Prefab<StageButton2D>("Button").gameObject });
-            Loopback.SetField(popups, "_prefabNoTitlePopup", frame.gameObject);
+            Loopback.SetField(popups, "_prefabNoTitlePopup", RoomTests.PopupFrame("NoTitlePopup"));
             Loopback.SetField(popups, "_prefabPopupRoomItemInfo", Prefab<RoomPopupInfo>("RoomItemInfo").gameObject);
             MemberPopupIdolDetail idolDetail = Prefab<MemberPopupIdolDetail>("IdolInfo");
             Loopback.SetField(idolDetail, "_cardIcon", cardIcon.gameObject);
             Loopback.SetField(popups, "_prefabPopupIdleInfo", idolDetail.gameObject);
+            EventExchangeConfirmPopup confirm = Prefab<EventExchangeConfirmPopup>("Confirm");
+            Loopback.SetField(confirm, "_prefabCardIcon", cardIcon.gameObject);
+            Loopback.SetField(popups, "_prefabPopupConfirm", confirm.gameObject);
+            EventExchangeResultPopup result = Prefab<EventExchangeResultPopup>("Result");
+            Loopback.SetField(result, "_prefabCardIcon", cardIcon.gameObject);
+            Loopback.SetField(popups, "_prefabPopupResult", result.gameObject);
 
             using (Loopback server = new Loopback(r => Loopback.Reply(1, "{\"cost_id\":3101,\"cost_num\":15,\"present_count\":1}")))
             {
@@ -144,8 +155,13 @@ namespace Game.Tests
                 row.OnPlusButton();
                 row.OnPlusButton();
                 scroll.ResetPlatePosition();    // the rows set again, as a scroll does: the count stays
-                row.OnPushExchange();
-                Loopback.RunUntil(() => work.exchangeUserData.dictionary.ContainsKey(501), "no exchange reply");
+                row.OnPushExchange();       // the confirmation opens: 35 held, 15 after
+                Popup confirmFrame = Get<Popup>(popups, "_popupConfirm");
+                Loopback.RunUntil(() => confirmFrame.IsCanClose(), "the confirmation did not open");
+                Assert.Empty(server.requests);
+                Assert.Equal("35 15", Get<UILabel>(popups.confirm, "_beforeMedal").text + " " + Get<UILabel>(popups.confirm, "_afterMedal").text);
+                EventDelegate.Execute(Get<GameObject[]>(confirmFrame, "_buttons")[1].GetComponent<StageButton2D>().onClick);     // its trade button
+                Loopback.RunUntil(() => Get<Popup>(popups, "_popupResult").IsCanClose(), "no exchange result");
 
                 Loopback.Request request = server.requests[0];
                 Assert.Equal("/caravan/exchange", request.path);
@@ -155,6 +171,7 @@ namespace Game.Tests
                 Assert.Equal(15, (int)work.itemData.dictionary[3101].num);
                 Assert.Equal(2, (int)work.exchangeUserData.dictionary[501].changeCount);
                 Assert.Equal(1, (int)work.presentData.presentNumber);
+                Assert.Equal("Ticket x2", Get<UILabel>(popups.result, "_nameLabel").text);
             }
         }
 

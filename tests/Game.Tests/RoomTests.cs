@@ -293,7 +293,7 @@ namespace Game.Tests
 
         // A popup frame: the panel it shows and hides, the framed sprite its opening scales, three
         // buttons with labels and the node its contents go under.
-        private static GameObject PopupFrame(string name)
+        internal static GameObject PopupFrame(string name)
         {
             GameObject frame = new GameObject(name);
             frame.SetActive(false);
