@@ -59,34 +59,6 @@ namespace Game.Tests
             }
         }
 
-        // Gives each serialized object field still empty an object of its own under the holder,
-        // as the view prefab holds it: a bare object, or one with the field's component.
-        private static void Fill(Component holder)
-        {
-            for (Type t = holder.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
-                {
-                    bool serialized = field.IsPublic || field.GetCustomAttribute<SerializeField>() != null;
-                    bool isObject = field.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(field.FieldType);
-                    if (!serialized || !isObject || field.GetValue(holder) != null) continue;
-                    GameObject child = new GameObject(field.Name);
-                    child.transform.SetParent(holder.transform);
-                    if (field.FieldType == typeof(GameObject)) field.SetValue(holder, child);
-                    else field.SetValue(holder, child.AddComponent(field.FieldType));
-                }
-            }
-        }
-
-        private static T Prefab<T>(string name, params Type[] with) where T : Component
-        {
-            GameObject prefab = new GameObject(name);
-            foreach (Type type in with) prefab.AddComponent(type);
-            T component = prefab.AddComponent<T>();
-            Fill(component);
-            return component;
-        }
-
         private static T Get<T>(object holder, string field)
         {
             return (T)holder.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(holder);
@@ -121,29 +93,29 @@ namespace Game.Tests
 
             // The view as its prefab holds it: the list with one row plate, and its popups.
             EventTradeList list = new GameObject("EventTradeListPanel").AddComponent<EventTradeList>();
-            Fill(list);
-            EventTradePlate plate = Prefab<EventTradePlate>("Plate");
-            CardIcon cardIcon = Prefab<CardIcon>("CardIcon", typeof(UITexture), typeof(BoxCollider));
+            Prefab.Fill(list);
+            EventTradePlate plate = Prefab.Make<EventTradePlate>("Plate");
+            CardIcon cardIcon = Prefab.Make<CardIcon>("CardIcon", typeof(UITexture), typeof(BoxCollider));
             cardIcon.transform.Find("_cardFrame").gameObject.AddComponent<UISprite>();
             Loopback.SetField(plate, "_prefabCardIcon", cardIcon.gameObject);
             plate.transform.Find("_textBox").gameObject.AddComponent<TradeTextBox>();
             WrapScrollManager scroll = list.GetComponentInChildren<WrapScrollManager>();
-            Fill(scroll);
+            Prefab.Fill(scroll);
             Loopback.SetField(scroll, "_prefabPlate", plate.gameObject);
-            Fill(scroll.GetComponentInChildren<WrapScrollBar>());
+            Prefab.Fill(scroll.GetComponentInChildren<WrapScrollBar>());
             UIScrollBar bar = scroll.GetComponentInChildren<UIScrollBar>();
             bar.foregroundWidget = bar.gameObject.AddComponent<UISprite>();
             EventTradePopupManager popups = list.GetComponentInChildren<EventTradePopupManager>();
-            Fill(popups);
+            Prefab.Fill(popups);
             Loopback.SetField(popups, "_prefabNoTitlePopup", RoomTests.PopupFrame("NoTitlePopup"));
-            Loopback.SetField(popups, "_prefabPopupRoomItemInfo", Prefab<RoomPopupInfo>("RoomItemInfo").gameObject);
-            MemberPopupIdolDetail idolDetail = Prefab<MemberPopupIdolDetail>("IdolInfo");
+            Loopback.SetField(popups, "_prefabPopupRoomItemInfo", Prefab.Make<RoomPopupInfo>("RoomItemInfo").gameObject);
+            MemberPopupIdolDetail idolDetail = Prefab.Make<MemberPopupIdolDetail>("IdolInfo");
             Loopback.SetField(idolDetail, "_cardIcon", cardIcon.gameObject);
             Loopback.SetField(popups, "_prefabPopupIdleInfo", idolDetail.gameObject);
-            EventExchangeConfirmPopup confirm = Prefab<EventExchangeConfirmPopup>("Confirm");
+            EventExchangeConfirmPopup confirm = Prefab.Make<EventExchangeConfirmPopup>("Confirm");
             Loopback.SetField(confirm, "_prefabCardIcon", cardIcon.gameObject);
             Loopback.SetField(popups, "_prefabPopupConfirm", confirm.gameObject);
-            EventExchangeResultPopup result = Prefab<EventExchangeResultPopup>("Result");
+            EventExchangeResultPopup result = Prefab.Make<EventExchangeResultPopup>("Result");
             Loopback.SetField(result, "_prefabCardIcon", cardIcon.gameObject);
             Loopback.SetField(popups, "_prefabPopupResult", result.gameObject);
 
@@ -187,10 +159,10 @@ namespace Game.Tests
 
             // The view as its prefab holds it.
             TourRanking ranking = new GameObject("TourRankingPanel").AddComponent<TourRanking>();
-            Fill(ranking);
+            Prefab.Fill(ranking);
             WrapScrollManager scroll = ranking.GetComponentInChildren<WrapScrollManager>();
-            Fill(scroll);
-            Fill(scroll.GetComponentInChildren<WrapScrollBar>());
+            Prefab.Fill(scroll);
+            Prefab.Fill(scroll.GetComponentInChildren<WrapScrollBar>());
             UIScrollBar bar = scroll.GetComponentInChildren<UIScrollBar>();
             bar.foregroundWidget = bar.gameObject.AddComponent<UISprite>();
 

@@ -13,34 +13,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class MemberPotentialTests
     {
-        // Every serialized object field (and each empty slot of an object array) gets a child
-        // object of its type, as the prefab holds them.
-        private static void Fill(Component holder)
-        {
-            foreach (FieldInfo field in holder.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
-            {
-                if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null) continue;
-                Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
-                if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) continue;
-                Array slots = field.FieldType.IsArray ? (Array)field.GetValue(holder) : null;
-                for (int i = 0; i < (slots == null ? 1 : slots.Length); i++)
-                {
-                    if ((slots == null ? field.GetValue(holder) : slots.GetValue(i)) != null) continue;
-                    GameObject child = new GameObject(field.Name + i);
-                    child.transform.SetParent(holder.transform);
-                    object value = type == typeof(GameObject) ? (object)child : child.AddComponent(type);
-                    if (slots == null) field.SetValue(holder, value); else slots.SetValue(value, i);
-                }
-            }
-        }
-
-        private static T Prefab<T>(string name) where T : Component
-        {
-            T component = new GameObject(name).AddComponent<T>();
-            Fill(component);
-            return component;
-        }
-
         [Fact]
         public void TheRaiseSendsTheAddedLevelsAndTheIdolTakesTheRepliedPotential()
         {
@@ -58,14 +30,14 @@ namespace Game.Tests
             Loopback.SetField(Stage.SceneManager.instance, "_loadingPlate", new GameObject("Loading").AddComponent<Loading>());
 
             // The view as its prefab holds it.
-            MemberPotential view = Prefab<MemberPotential>("MemberPotentialPanel");
-            MemberPotentialIdolPlate idolPlate = Prefab<MemberPotentialIdolPlate>("IdolPlate");
+            MemberPotential view = Prefab.Make<MemberPotential>("MemberPotentialPanel");
+            MemberPotentialIdolPlate idolPlate = Prefab.Make<MemberPotentialIdolPlate>("IdolPlate");
             Loopback.SetField(view, "_prefabIdolPlate", idolPlate.gameObject);
             MemberPotentialPlate[] plates = (MemberPotentialPlate[])typeof(MemberPotential).GetField("_potentialPlates", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
-            foreach (MemberPotentialPlate plate in plates) Fill(plate);
+            foreach (MemberPotentialPlate plate in plates) Prefab.Fill(plate);
             MemberPotentialPopupUpConfirm confirm = view.GetComponentInChildren<MemberPotentialPopupUpConfirm>();
-            Fill(confirm);
-            Loopback.SetField(confirm, "_prefabItemIcon", Prefab<MemberItemIcon>("ItemIcon").gameObject);
+            Prefab.Fill(confirm);
+            Loopback.SetField(confirm, "_prefabItemIcon", Prefab.Make<MemberItemIcon>("ItemIcon").gameObject);
 
             using (Loopback server = new Loopback(r => Loopback.Reply(1, "{\"after_param_1\":2,\"after_param_2\":0,\"after_param_3\":0,\"after_param_4\":0}")))
             {

@@ -13,20 +13,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class PartyResultTests
     {
-        /// <summary>Each serialized object field of the component gets a child object of its type.</summary>
-        private static T Fill<T>(T holder) where T : Component
-        {
-            foreach (FieldInfo field in holder.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (field.GetCustomAttribute<SerializeField>() == null) continue;
-                GameObject child = new GameObject(field.Name);
-                child.transform.SetParent(holder.transform);
-                if (field.FieldType == typeof(GameObject)) field.SetValue(holder, child);
-                else if (typeof(Component).IsAssignableFrom(field.FieldType)) field.SetValue(holder, child.AddComponent(field.FieldType));
-            }
-            return holder;
-        }
-
         private static void AddMember(int viewerId, int position, int eventPoint, TempData.LiveTempData.eNetworkUserStatus status)
         {
             TempData.LiveTempData.PartyUserInfo user = new TempData.LiveTempData.PartyUserInfo(position, "p" + viewerId, 10, 0, 50000);
@@ -59,12 +45,12 @@ namespace Game.Tests
             // The panel as its prefab holds it, with five plates, made current in the result scene
             // after the score panel.
             LiveResultSceneManager scene = new GameObject("LiveResultSceneManager").AddComponent<LiveResultSceneManager>();
-            PartyLiveResultPoint view = Fill(new GameObject("PartyResultPointPanel").AddComponent<PartyLiveResultPoint>());
+            PartyLiveResultPoint view = Prefab.Fill(new GameObject("PartyResultPointPanel").AddComponent<PartyLiveResultPoint>());
             List<PartyLiveResultPointPlate> plates = new List<PartyLiveResultPointPlate>();
             for (int i = 0; i < 5; i++)
             {
-                PartyLiveResultPointPlate plate = Fill(new GameObject("Plate" + i).AddComponent<PartyLiveResultPointPlate>());
-                Fill(plate.GetComponentInChildren<LiveResultTextAnime>());
+                PartyLiveResultPointPlate plate = Prefab.Fill(new GameObject("Plate" + i).AddComponent<PartyLiveResultPointPlate>());
+                Prefab.Fill(plate.GetComponentInChildren<LiveResultTextAnime>());
                 plates.Add(plate);
             }
             Loopback.SetField(view, "_userPlateList", plates);
