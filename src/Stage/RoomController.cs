@@ -273,6 +273,8 @@ namespace Stage
 				RoomUIManager.ePopupType.CHANGE_ROOM_NAME_CONFIRM,
 				RoomUIManager.ePopupType.CHANGE_ROOM_MAIN_SET_CONFIRM,
 				RoomUIManager.ePopupType.CHANGE_ROOM_NAME_MAIN_CONFIRM,
+				// その場での受け取り（閉じたら CallbackPopupItemReceive）.
+				RoomUIManager.ePopupType.ITEM_RECEIVE,
 			};
 			for (int i = 0; i < closeOnly.Length; i++)
 			{
@@ -618,6 +620,16 @@ namespace Stage
 		{
 			if (_touchManager.IsUp() == false)
 			{
+				return false;
+			}
+
+			// アイドルプレゼント：プレゼントを持って待つアイドルか、そのアイコンをタッチした.
+			int presentCharaIndex = TouchCheckIdolPresent();
+			if (presentCharaIndex != -1)
+			{
+				RoomSingleton<RoomCharacterManager>.instance.TouchExec(presentCharaIndex);
+				_roomTouchEventManager.TouchExec();
+				StartCoroutine(IdolPresentReceiveApi(presentCharaIndex));
 				return false;
 			}
 
@@ -1529,7 +1541,62 @@ namespace Stage
 			_roomItemButtonManager.CloseRoomItemButtonAll();
 			_roomUIManager.SetActiveRoomButton(StageSceneDefine.eViewId.Room_Mine, true);
 			state = StateType.Usually;
+			// 受け取りの演出をしていたアイドルは、いつもの動きに戻る.
+			_roomCharacterManager.ForceWaitAI(_idolPresentCharaIndex);
+			_idolPresentCharaIndex = -1;
 			CheckMissionReward();
+		}
+
+		//=========================================================================
+		// アイドルプレゼント
+		//=========================================================================
+
+		/// <summary>
+		/// 受け取りの演出をしているアイドル.
+		/// </summary>
+		private int _idolPresentCharaIndex = -1;
+
+		/// <summary>
+		/// プレゼントを持って待つアイドルのインデックス（アイコンは自分のコライダーを持つので、親のアイドルを見る）. なければ -1.
+		/// </summary>
+		private int TouchCheckIdolPresent()
+		{
+			int charaIndex = _roomTouchManager.roomCharaIndex;
+			GameObject touchObject = _roomTouchManager.touchGameObject;
+			if (charaIndex == -1 && touchObject != null && touchObject.GetComponent<RoomIdolPresentIcon>() != null)
+			{
+				charaIndex = touchObject.transform.parent.GetComponent<RoomCharacter>().charaIndex;
+			}
+			if (charaIndex == -1 || _roomCharacterManager.roomCharacter[charaIndex].IsIdolPresentReceiveEnable() == false)
+			{
+				return -1;
+			}
+			return charaIndex;
+		}
+
+		/// <summary>
+		/// アイドルプレゼントを受け取り、アイドルの演出と受け取ったものを出す.
+		/// </summary>
+		private IEnumerator IdolPresentReceiveApi(int charaIndex)
+		{
+			RoomCharacter chara = _roomCharacterManager.roomCharacter[charaIndex];
+			List<RoomIdolPresent.Data> receiveDataList = chara.idolPresent.GetNowProcessingReceiveDataList();
+			RoomIdolPresentReceiveTask receiveTask = new RoomIdolPresentReceiveTask();
+			receiveTask.SetParameter(chara.characterData.GetCharaId(), receiveDataList);
+
+			// 受信まで他のタッチは受けない（選択中から来た時は、先に通常へ戻るのを待つ）.
+			yield return null;
+			state = StateType.Connect;
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(receiveTask, (resultCode) =>
+			{
+				_idolPresentCharaIndex = charaIndex;
+				chara.RunCharaIdolPresentRun();
+				// 受け取りは一度に一つ（RoomIdolPresent.Update）. 終了がリストを空にするので、先に開く.
+				RoomIdolPresent.Data data = receiveDataList[0];
+				_roomUIManager.OpenPopup(RoomUIManager.ePopupType.ITEM_RECEIVE, data.rewardType, data.rewardId, data.rewardNum, data.imageName);
+				chara.idolPresent.ReceiveCompletion(receiveDataList);
+				state = StateType.Usually;
+			}, CallbackConnectError, CallbackError));
 		}
 
 		//=========================================================================

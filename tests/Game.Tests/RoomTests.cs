@@ -309,7 +309,7 @@ namespace Game.Tests
 
         // The loopback scene with the own room's controller and managers as RoomScene makes them,
         // the shop's theme in the master data, and the popup frames the room UI's prefabs hold.
-        private static RoomController SetUpMyRoom()
+        internal static RoomController SetUpMyRoom()
         {
             Loopback.SetUpScene();
             GameObject game = GameObject.Find("_Game");
@@ -509,7 +509,7 @@ namespace Game.Tests
         }
 
         // The room UI's frame once it has opened.
-        private static Popup OpenedFrame(string field)
+        internal static Popup OpenedFrame(string field)
         {
             Popup popup = (Popup)typeof(RoomUIManager).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RoomUIManager.instance);
             Loopback.RunUntil(() => popup.IsCanClose(), "the popup did not open");
