@@ -48,6 +48,16 @@ namespace Stage
 		};
 
 		/// <summary>
+		/// guess: サウンドブースを選んだ時のボタン（情報の次にサウンドブース）.
+		/// </summary>
+		private RoomItemButton.eButtonType[] ITEM_BUTTON_SOUND_BOOTH = new RoomItemButton.eButtonType[] {
+			RoomItemButton.eButtonType.INFO,
+			RoomItemButton.eButtonType.SOUND_BOOTH,
+			RoomItemButton.eButtonType.MOVE,
+			RoomItemButton.eButtonType.STORE,
+		};
+
+		/// <summary>
 		/// 倉庫や部屋のアイテムを持っている時のボタン.
 		/// </summary>
 		private RoomItemButton.eButtonType[] ITEM_BUTTON_MOVE = new RoomItemButton.eButtonType[] {
@@ -390,9 +400,16 @@ namespace Stage
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.CANCEL, new EventDelegate(this, "CallbackFuncCancel"));
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.MYSET_DECIDE, new EventDelegate(this, "CallbackFuncMysetDecide"));
 
+			// サウンドブース：ボタンでトップを開き、トップ・詳細の×で閉じる.
+			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.SOUND_BOOTH, new EventDelegate(this, "CallbackFuncSoundBooth"));
+			List<EventDelegate> soundBoothClose = new List<EventDelegate>();
+			soundBoothClose.Add(new EventDelegate(this, "CallbackFuncPopupSoundBoothClose"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.SOUND_BOOTH_TOP, soundBoothClose);
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.SOUND_BOOTH_DETAIL, soundBoothClose);
+
 			// サウンドブース：楽曲購入.
 			List<EventDelegate> buyMusic = new List<EventDelegate>();
-			buyMusic.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			buyMusic.Add(new EventDelegate(this, "CallbackFuncPopupSoundBoothBuyNo"));
 			buyMusic.Add(new EventDelegate(this, "CallbackFuncPopupDecideBuyMusic"));
 			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.SOUND_BOOTH_BUY_MUSIC, buyMusic);
 
@@ -694,6 +711,10 @@ namespace Stage
 					buttons = (itemData._level < itemData._masterItem.maxLevel) ? ITEM_BUTTON_LEVEL_UP : ITEM_BUTTON_LEVEL_MAX;
 				}
 			}
+			else if (roomItem.type == RoomItemBase.eType.FloorSoundBooth)
+			{
+				buttons = ITEM_BUTTON_SOUND_BOOTH;
+			}
 			_roomItemButtonManager.SetButtonDataList(buttons);
 			_roomItemButtonManager.SetRoomItemInfo(itemData._itemID, itemData._level);
 			// 片付けられないアイテムは片付けボタンを押せない.
@@ -903,6 +924,45 @@ namespace Stage
 			roomItem.ChangePosNo(_touchNo, _selectItemDirType);
 			roomItem.StartSetupAnimation();
 			EndMoveItem();
+		}
+
+		/// <summary>
+		/// サウンドブースボタン：選んでいるブースを動かしてトップを開く（閉じたら選択中へ戻る）.
+		/// </summary>
+		private void CallbackFuncSoundBooth()
+		{
+			if (!_roomTouchEventManager.IsTouchItemButtonSoundBooth())
+			{
+				return;
+			}
+			// guess: ブースが動き出すのは開いた時.
+			_roomItemManager.PlaySoundBoothAnime();
+			OpenSelectItemPopup(RoomUIManager.ePopupType.SOUND_BOOTH_TOP);
+		}
+
+		/// <summary>
+		/// サウンドブースの×：全曲を見ていればブースのアイコンを消して（作る時と同じ判定. guess: 消すのは閉じた時）、選択中へ戻る.
+		/// </summary>
+		private void CallbackFuncPopupSoundBoothClose()
+		{
+			RoomItemFloorSoundBooth soundBooth = (RoomItemFloorSoundBooth)_roomItemManager.GetRoomItem(_selectItemIndex);
+			if (soundBooth.IsSoundBoothIcon() && SingletonMonoBehaviour<LocalData>.instance.roomSaveData.IsAlreadyLookedAllMusic())
+			{
+				soundBooth.DeleteSoundBoothIcon();
+			}
+			CallbackFuncPopupClose();
+		}
+
+		/// <summary>
+		/// 楽曲購入ポップアップ「いいえ」：購入の間止めていた詳細の操作を戻して閉じる.
+		/// </summary>
+		private void CallbackFuncPopupSoundBoothBuyNo()
+		{
+			if (!_roomTouchEventManager.IsTouchSoundBoothBuyNo())
+			{
+				return;
+			}
+			CallbackFuncPopupClose();
 		}
 
 		/// <summary>
@@ -1962,6 +2022,10 @@ namespace Stage
 		/// </summary>
 		private void CallbackFuncPopupDecideBuyMusic()
 		{
+			if (!_roomTouchEventManager.IsTouchSoundBoothBuyYes())
+			{
+				return;
+			}
 			if (callbackDecideBuyMusic != null)
 			{
 				callbackDecideBuyMusic();
@@ -2137,9 +2201,13 @@ namespace Stage
 			switch (state)
 			{
 				case StateType.SelectItemInfo:
-					OpenSelectItemButton();
-					state = StateType.SelectItem;
+					// サウンドブースの上の購入やダウンロードを閉じた時はブースのまま.
 					_roomUIManager.ClosePopup();
+					if (_roomUIManager.openPopupCount == 0)
+					{
+						OpenSelectItemButton();
+						state = StateType.SelectItem;
+					}
 					break;
 				case StateType.ShopSelectMove:
 				case StateType.TakeSelectMove:
