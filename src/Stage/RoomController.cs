@@ -101,6 +101,7 @@ namespace Stage
 		private int		_givePresentItemId = -1;
 		private int		_givePresentCharaIndex = -1;
 		private int		_shopItemId = -1;
+		private int		_goGetFromRoomId = 0;
 		private string	_musicBgmName = string.Empty;
 		private bool	_isMusicPlay = false;
 		private bool	_likeLogGetFlag = false;
@@ -768,6 +769,11 @@ namespace Stage
 			else
 			{
 				_shopItemId = -1;
+				// 他の部屋のアイテムは、どの部屋から持ってきたかを覚えておく（SetUpItem と同じく先頭のもの）.
+				if (isOtherRoomItem)
+				{
+					_goGetFromRoomId = _roomDataManager.otherRoomData[roomItemId][level][0].GetSettingRoomID();
+				}
 				_selectItemIndex = _roomItemManager.CreateTakeItem(roomItemId, level, posNo, isOtherRoomItem);
 			}
 
@@ -920,10 +926,31 @@ namespace Stage
 			}
 
 			RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+			bool isOtherRoomItem = (state == StateType.OtherRoomMove);
 			_roomDataManager.SetUpdateApiEnable(roomItem.itemType);
 			roomItem.ChangePosNo(_touchNo, _selectItemDirType);
 			roomItem.StartSetupAnimation();
 			EndMoveItem();
+			if (isOtherRoomItem)
+			{
+				StartCoroutine(GoGetItemApi(roomItem.serialID));
+			}
+		}
+
+		/// <summary>
+		/// 他の部屋から持ってきたアイテムを置いた：この部屋へ移したことを送り、受信したら他の部屋でのレベルアップの印を外す.
+		/// </summary>
+		private IEnumerator GoGetItemApi(int serialId)
+		{
+			RoomGoGetItemTask goGetTask = new RoomGoGetItemTask();
+			goGetTask.SetParameter(_goGetFromRoomId, serialId);
+
+			state = StateType.Connect;
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(goGetTask, (resultCode) =>
+			{
+				_roomItemManager.GoGetLvupItem(serialId);
+				state = StateType.Usually;
+			}, CallbackConnectError, CallbackError));
 		}
 
 		/// <summary>
