@@ -48,6 +48,16 @@ namespace Stage
 		};
 
 		/// <summary>
+		/// guess: サウンドブースを選んだ時のボタン（情報の次にサウンドブース）.
+		/// </summary>
+		private RoomItemButton.eButtonType[] ITEM_BUTTON_SOUND_BOOTH = new RoomItemButton.eButtonType[] {
+			RoomItemButton.eButtonType.INFO,
+			RoomItemButton.eButtonType.SOUND_BOOTH,
+			RoomItemButton.eButtonType.MOVE,
+			RoomItemButton.eButtonType.STORE,
+		};
+
+		/// <summary>
 		/// 倉庫や部屋のアイテムを持っている時のボタン.
 		/// </summary>
 		private RoomItemButton.eButtonType[] ITEM_BUTTON_MOVE = new RoomItemButton.eButtonType[] {
@@ -91,6 +101,7 @@ namespace Stage
 		private int		_givePresentItemId = -1;
 		private int		_givePresentCharaIndex = -1;
 		private int		_shopItemId = -1;
+		private int		_goGetFromRoomId = 0;
 		private string	_musicBgmName = string.Empty;
 		private bool	_isMusicPlay = false;
 		private bool	_likeLogGetFlag = false;
@@ -392,9 +403,16 @@ namespace Stage
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.CANCEL, new EventDelegate(this, "CallbackFuncCancel"));
 			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.MYSET_DECIDE, new EventDelegate(this, "CallbackFuncMysetDecide"));
 
+			// サウンドブース：ボタンでトップを開き、トップ・詳細の×で閉じる.
+			_roomItemButtonManager.SetCallbackFuncForButton(RoomItemButton.eButtonType.SOUND_BOOTH, new EventDelegate(this, "CallbackFuncSoundBooth"));
+			List<EventDelegate> soundBoothClose = new List<EventDelegate>();
+			soundBoothClose.Add(new EventDelegate(this, "CallbackFuncPopupSoundBoothClose"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.SOUND_BOOTH_TOP, soundBoothClose);
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.SOUND_BOOTH_DETAIL, soundBoothClose);
+
 			// サウンドブース：楽曲購入.
 			List<EventDelegate> buyMusic = new List<EventDelegate>();
-			buyMusic.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			buyMusic.Add(new EventDelegate(this, "CallbackFuncPopupSoundBoothBuyNo"));
 			buyMusic.Add(new EventDelegate(this, "CallbackFuncPopupDecideBuyMusic"));
 			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.SOUND_BOOTH_BUY_MUSIC, buyMusic);
 
@@ -706,6 +724,10 @@ namespace Stage
 					buttons = (itemData._level < itemData._masterItem.maxLevel) ? ITEM_BUTTON_LEVEL_UP : ITEM_BUTTON_LEVEL_MAX;
 				}
 			}
+			else if (roomItem.type == RoomItemBase.eType.FloorSoundBooth)
+			{
+				buttons = ITEM_BUTTON_SOUND_BOOTH;
+			}
 			_roomItemButtonManager.SetButtonDataList(buttons);
 			_roomItemButtonManager.SetRoomItemInfo(itemData._itemID, itemData._level);
 			// 片付けられないアイテムは片付けボタンを押せない.
@@ -759,6 +781,11 @@ namespace Stage
 			else
 			{
 				_shopItemId = -1;
+				// 他の部屋のアイテムは、どの部屋から持ってきたかを覚えておく（SetUpItem と同じく先頭のもの）.
+				if (isOtherRoomItem)
+				{
+					_goGetFromRoomId = _roomDataManager.otherRoomData[roomItemId][level][0].GetSettingRoomID();
+				}
 				_selectItemIndex = _roomItemManager.CreateTakeItem(roomItemId, level, posNo, isOtherRoomItem);
 			}
 
@@ -911,10 +938,70 @@ namespace Stage
 			}
 
 			RoomItemBase roomItem = _roomItemManager.GetRoomItem(_selectItemIndex);
+			bool isOtherRoomItem = (state == StateType.OtherRoomMove);
 			_roomDataManager.SetUpdateApiEnable(roomItem.itemType);
 			roomItem.ChangePosNo(_touchNo, _selectItemDirType);
 			roomItem.StartSetupAnimation();
 			EndMoveItem();
+			if (isOtherRoomItem)
+			{
+				StartCoroutine(GoGetItemApi(roomItem.serialID));
+			}
+		}
+
+		/// <summary>
+		/// 他の部屋から持ってきたアイテムを置いた：この部屋へ移したことを送り、受信したら他の部屋でのレベルアップの印を外す.
+		/// </summary>
+		private IEnumerator GoGetItemApi(int serialId)
+		{
+			RoomGoGetItemTask goGetTask = new RoomGoGetItemTask();
+			goGetTask.SetParameter(_goGetFromRoomId, serialId);
+
+			state = StateType.Connect;
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(goGetTask, (resultCode) =>
+			{
+				_roomItemManager.GoGetLvupItem(serialId);
+				state = StateType.Usually;
+			}, CallbackConnectError, CallbackError));
+		}
+
+		/// <summary>
+		/// サウンドブースボタン：選んでいるブースを動かしてトップを開く（閉じたら選択中へ戻る）.
+		/// </summary>
+		private void CallbackFuncSoundBooth()
+		{
+			if (!_roomTouchEventManager.IsTouchItemButtonSoundBooth())
+			{
+				return;
+			}
+			// guess: ブースが動き出すのは開いた時.
+			_roomItemManager.PlaySoundBoothAnime();
+			OpenSelectItemPopup(RoomUIManager.ePopupType.SOUND_BOOTH_TOP);
+		}
+
+		/// <summary>
+		/// サウンドブースの×：全曲を見ていればブースのアイコンを消して（作る時と同じ判定. guess: 消すのは閉じた時）、選択中へ戻る.
+		/// </summary>
+		private void CallbackFuncPopupSoundBoothClose()
+		{
+			RoomItemFloorSoundBooth soundBooth = (RoomItemFloorSoundBooth)_roomItemManager.GetRoomItem(_selectItemIndex);
+			if (soundBooth.IsSoundBoothIcon() && SingletonMonoBehaviour<LocalData>.instance.roomSaveData.IsAlreadyLookedAllMusic())
+			{
+				soundBooth.DeleteSoundBoothIcon();
+			}
+			CallbackFuncPopupClose();
+		}
+
+		/// <summary>
+		/// 楽曲購入ポップアップ「いいえ」：購入の間止めていた詳細の操作を戻して閉じる.
+		/// </summary>
+		private void CallbackFuncPopupSoundBoothBuyNo()
+		{
+			if (!_roomTouchEventManager.IsTouchSoundBoothBuyNo())
+			{
+				return;
+			}
+			CallbackFuncPopupClose();
 		}
 
 		/// <summary>
@@ -2029,6 +2116,10 @@ namespace Stage
 		/// </summary>
 		private void CallbackFuncPopupDecideBuyMusic()
 		{
+			if (!_roomTouchEventManager.IsTouchSoundBoothBuyYes())
+			{
+				return;
+			}
 			if (callbackDecideBuyMusic != null)
 			{
 				callbackDecideBuyMusic();
@@ -2204,9 +2295,13 @@ namespace Stage
 			switch (state)
 			{
 				case StateType.SelectItemInfo:
-					OpenSelectItemButton();
-					state = StateType.SelectItem;
+					// サウンドブースの上の購入やダウンロードを閉じた時はブースのまま.
 					_roomUIManager.ClosePopup();
+					if (_roomUIManager.openPopupCount == 0)
+					{
+						OpenSelectItemButton();
+						state = StateType.SelectItem;
+					}
 					break;
 				case StateType.ShopSelectMove:
 				case StateType.TakeSelectMove:
