@@ -220,6 +220,9 @@ namespace Stage
 
 			_roomScaling = SingletonMonoBehaviour<RoomResourceManager>.instance.scalingGameObj.GetComponent<RoomScaling>();
 
+			// guess: 受け取りの箱の演出は部屋を作る時に一つ作り、受け取るたびに使い回す（番号は作る側が使わない）.
+			_roomEffectManager.CreateDeliveryBoxAnime(0);
+
 			CreateCallback();
 
 			// 強制ビューリフレッシュ.
@@ -621,6 +624,15 @@ namespace Stage
 				return false;
 			}
 
+			// お届け箱・プレゼント・支給ボードのアイコン.
+			if (_roomTouchManager.touchGameObject != null)
+			{
+				if (TouchCheckReceiveIcon() == true)
+				{
+					return false;
+				}
+			}
+
 			// キャラタッチ.
 			if (_roomTouchManager.roomCharaIndex != -1)
 			{
@@ -673,6 +685,62 @@ namespace Stage
 			_roomItemManager.GetRoomItem(_selectItemIndex).TouchExec();
 
 			return true;
+		}
+
+		/// <summary>
+		/// お届け箱・プレゼント・支給ボードのアイコンを押したら、そのアイテムに貯まっている分を受け取る.
+		/// </summary>
+		private bool TouchCheckReceiveIcon()
+		{
+			RoomDeliveryBoxIcon deliveryBoxIcon = _roomTouchManager.touchGameObject.GetComponent<RoomDeliveryBoxIcon>();
+			RoomTicketBoardIcon ticketBoardIcon = _roomTouchManager.touchGameObject.GetComponent<RoomTicketBoardIcon>();
+			if (deliveryBoxIcon == null && ticketBoardIcon == null)
+			{
+				return false;
+			}
+			// guess: 押せるかは一括受取ボタンと同じ判定.
+			if (!_roomTouchEventManager.IsTouchAllReceipt())
+			{
+				return false;
+			}
+			StartCoroutine(ReceiveApi(_roomItemManager.GetRoomItem((deliveryBoxIcon != null) ? deliveryBoxIcon.itemIndex : ticketBoardIcon.itemIndex)));
+			return true;
+		}
+
+		private IEnumerator ReceiveApi(RoomItemBase roomItem)
+		{
+			BaseTask receiveTask = null;
+			switch (roomItem.type)
+			{
+				case RoomItemBase.eType.FloorDeliveryBox:
+					RoomDeliveryBoxReceiveTask deliveryBoxTask = new RoomDeliveryBoxReceiveTask();
+					deliveryBoxTask.SetParameter(roomItem.serialID, ((RoomItemFloorDeliveryBox)roomItem).deliveryBoxNum);
+					receiveTask = deliveryBoxTask;
+					break;
+				case RoomItemBase.eType.FloorGift:
+					RoomGiftReceiveTask giftTask = new RoomGiftReceiveTask();
+					giftTask.SetParameter(roomItem.serialID, ((RoomItemFloorGift)roomItem).giftNum);
+					receiveTask = giftTask;
+					break;
+				case RoomItemBase.eType.FloorTicketBoard:
+					RoomTicketBoardReceiveTask ticketBoardTask = new RoomTicketBoardReceiveTask();
+					ticketBoardTask.SetParameter(roomItem.serialID, ((RoomItemFloorTicketBoard)roomItem).ticketNum);
+					receiveTask = ticketBoardTask;
+					break;
+			}
+
+			state = StateType.Connect;
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(receiveTask, (resultCode) => { CallbackReceiveConnect(roomItem); }, CallbackConnectError, CallbackError));
+		}
+
+		/// <summary>
+		/// 受け取ったらアイテムの表示を直して箱の演出を出す（演出が終わったら通常に戻る）.
+		/// </summary>
+		private void CallbackReceiveConnect(RoomItemBase roomItem)
+		{
+			roomItem.UpdateConnect();
+			_roomEffectManager.deliveryBoxAnime.EntryCallBack(null, () => { state = StateType.Usually; });
+			_roomEffectManager.deliveryBoxAnime.PlayAnime();
 		}
 
 		/// <summary>

@@ -32,7 +32,7 @@ namespace Game.Tests
             return item;
         }
 
-        private static void Set(RoomItemBase item, string name, object value)
+        internal static void Set(RoomItemBase item, string name, object value)
         {
             typeof(RoomItemBase).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(item, value);
         }
@@ -309,7 +309,7 @@ namespace Game.Tests
 
         // The loopback scene with the own room's controller and managers as RoomScene makes them,
         // the shop's theme in the master data, and the popup frames the room UI's prefabs hold.
-        private static RoomController SetUpMyRoom()
+        internal static RoomController SetUpMyRoom()
         {
             Loopback.SetUpScene();
             GameObject game = GameObject.Find("_Game");
