@@ -32,7 +32,7 @@ namespace Game.Tests
             return item;
         }
 
-        private static void Set(RoomItemBase item, string name, object value)
+        internal static void Set(RoomItemBase item, string name, object value)
         {
             typeof(RoomItemBase).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(item, value);
         }
