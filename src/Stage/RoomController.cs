@@ -176,6 +176,7 @@ namespace Stage
 				case StateType.MysetPreview:
 				case StateType.LikeLog:
 				case StateType.OtherProfile:
+				case StateType.RoomChange:
 					UpdateCommon();
 					break;
 			}
@@ -192,7 +193,15 @@ namespace Stage
 
 		public override void StartApiExec()
 		{
-			StartCoroutine(StartApi());
+			// 部屋の切り替え中は、今の部屋を送って次の部屋を受け取る.
+			if (_roomDataManager.roomChangeStatus == RoomDataManager.eRoomChangeStatus.Change)
+			{
+				StartCoroutine(ReStartApi());
+			}
+			else
+			{
+				StartCoroutine(StartApi());
+			}
 		}
 
 		private IEnumerator StartApi()
@@ -205,6 +214,62 @@ namespace Stage
 			SingletonMonoBehaviour<WorkDataManager>.instance.roomData.shopNewTimeUpdateEnable = false;
 			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(startTask, CallbackStartConnect, CallbackConnectError, CallbackError));
 			SingletonMonoBehaviour<WorkDataManager>.instance.roomData.shopNewTimeUpdateEnable = true;
+		}
+
+		//=========================================================================
+		// 部屋の切り替え（他の人の部屋の切り替えと同じ流れ）
+		//=========================================================================
+
+		/// <summary>
+		/// 切り替えた先の部屋を開く：部屋のデータは RoomScene が残しているので、前の部屋のキャラと声だけ消して送る.
+		/// </summary>
+		private IEnumerator ReStartApi()
+		{
+			_roomDataManager.InitRoomChangeAfter();
+			RoomReStartTask reStartTask = new RoomReStartTask();
+			reStartTask.SetParameter();
+
+			state = StateType.Connect;
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(reStartTask, CallbackReStartConnect, CallbackConnectError, CallbackError));
+		}
+
+		private void CallbackReStartConnect(Cute.NetworkTask.ResultCode resultCode)
+		{
+			// guess: 受け取ったら切り替えは済み（Change のままでは、この部屋で変えたものを出る時に送らない）.
+			_roomDataManager.roomChangeStatus = RoomDataManager.eRoomChangeStatus.ChangeAfter;
+			CallbackStartConnect(resultCode);
+		}
+
+		/// <summary>
+		/// 部屋切り替えボタン：部屋が二つ以上あれば次の部屋へ切り替える確認、なければ切り替えられないことを出す.
+		/// </summary>
+		private void CallbackFuncRoomChange()
+		{
+			if (!_roomTouchEventManager.IsTouchRoomChange())
+			{
+				return;
+			}
+
+			if (1 < _roomDataManager.roomNumMax)
+			{
+				state = StateType.RoomChange;
+				_roomUIManager.OpenPopup(RoomUIManager.ePopupType.ROOM_CHANGE);
+			}
+			else
+			{
+				_roomUIManager.OpenPopup(RoomUIManager.ePopupType.ROOM_CHANGE_IMPOSSIBLE);
+			}
+		}
+
+		/// <summary>
+		/// 部屋切り替え「はい」：次の部屋を覚えて、空画面から自分の部屋を開き直す.
+		/// </summary>
+		private void CallbackFuncPopupRoomChangeDecide()
+		{
+			SingletonMonoBehaviour<TempData>.instance.roomTemp.nextEnterRoomNo = GetNextRoomId();
+			_roomDataManager.roomChangeStatus = RoomDataManager.eRoomChangeStatus.Change;
+			SingletonMonoBehaviour<WorkDataManager>.instance.roomData.blankSceneViewId = 201;
+			SingletonMonoBehaviour<SceneManager>.instance.ChangeView(StageSceneDefine.eViewId.Room_Blank, false);
 		}
 
 		public void Create()
@@ -401,6 +466,16 @@ namespace Stage
 			musicDownload.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
 			musicDownload.Add(new EventDelegate(this, "CallbackFuncPopupMusicDownload"));
 			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.SOUND_BOOTH_MUSIC_DOWNLOAD, musicDownload);
+
+			// 部屋切り替え：ボタン、確認（いいえ・はい）、切り替えられない時（閉じる）.
+			_roomUIManager.SetCallbackFuncForButton(RoomUIManager.eButtonType.ROOM_CHANGE, new EventDelegate(this, "CallbackFuncRoomChange"));
+			List<EventDelegate> roomChange = new List<EventDelegate>();
+			roomChange.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			roomChange.Add(new EventDelegate(this, "CallbackFuncPopupRoomChangeDecide"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.ROOM_CHANGE, roomChange);
+			List<EventDelegate> roomChangeImpossible = new List<EventDelegate>();
+			roomChangeImpossible.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
+			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.ROOM_CHANGE_IMPOSSIBLE, roomChangeImpossible);
 		}
 
 		public override void OpenPopupSystem()

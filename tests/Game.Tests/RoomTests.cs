@@ -309,7 +309,7 @@ namespace Game.Tests
 
         // The loopback scene with the own room's controller and managers as RoomScene makes them,
         // the shop's theme in the master data, and the popup frames the room UI's prefabs hold.
-        private static RoomController SetUpMyRoom()
+        internal static RoomController SetUpMyRoom()
         {
             Loopback.SetUpScene();
             GameObject game = GameObject.Find("_Game");
@@ -496,7 +496,7 @@ namespace Game.Tests
         }
 
         // A popup's contents with the labels it fills.
-        private static GameObject Inner<T>(string name, params string[] labels) where T : MonoBehaviour
+        internal static GameObject Inner<T>(string name, params string[] labels) where T : MonoBehaviour
         {
             GameObject inner = new GameObject(name);
             inner.SetActive(false);
@@ -509,7 +509,7 @@ namespace Game.Tests
         }
 
         // The room UI's frame once it has opened.
-        private static Popup OpenedFrame(string field)
+        internal static Popup OpenedFrame(string field)
         {
             Popup popup = (Popup)typeof(RoomUIManager).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RoomUIManager.instance);
             Loopback.RunUntil(() => popup.IsCanClose(), "the popup did not open");
@@ -517,7 +517,7 @@ namespace Game.Tests
         }
 
         // A tap on one of the frame's buttons.
-        private static void Press(Popup popup, int index)
+        internal static void Press(Popup popup, int index)
         {
             GameObject[] buttons = (GameObject[])typeof(Popup).GetField("_buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup);
             EventDelegate.Execute(buttons[index].GetComponent<StageButton2D>().onClick);
