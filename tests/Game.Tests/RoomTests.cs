@@ -496,7 +496,7 @@ namespace Game.Tests
         }
 
         // A popup's contents with the labels it fills.
-        private static GameObject Inner<T>(string name, params string[] labels) where T : MonoBehaviour
+        internal static GameObject Inner<T>(string name, params string[] labels) where T : MonoBehaviour
         {
             GameObject inner = new GameObject(name);
             inner.SetActive(false);
@@ -517,7 +517,7 @@ namespace Game.Tests
         }
 
         // A tap on one of the frame's buttons.
-        private static void Press(Popup popup, int index)
+        internal static void Press(Popup popup, int index)
         {
             GameObject[] buttons = (GameObject[])typeof(Popup).GetField("_buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup);
             EventDelegate.Execute(buttons[index].GetComponent<StageButton2D>().onClick);
