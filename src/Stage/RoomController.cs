@@ -1683,13 +1683,16 @@ namespace Stage
 		}
 
 		/// <summary>
-		/// 記録する・上書きする確認「はい」：今の部屋を記録.
+		/// 記録する・上書きする確認「はい」：今の部屋を記録し、確認で撮った部屋を受信した保存時刻でサムネイルに残してから結果を出す（結果と一覧はその時刻で読む）.
 		/// </summary>
 		private void CallbackFuncPopupDecideMysetSave()
 		{
 			RoomMySetSaveTask saveTask = new RoomMySetSaveTask();
 			saveTask.SetParameter(_mysetSeledctId);
-			StartCoroutine(MysetApi(saveTask, _roomUIManager.CreateMysetResultSavePopup));
+			StartCoroutine(MysetApi(saveTask, (mysetId) =>
+			{
+				SingletonMonoBehaviour<RoomResourceManager>.instance.mysetThumbnailManager.AddSaveAsync(mysetId, _roomDataManager.mySetData[mysetId].saveTime, (error) => { _roomUIManager.CreateMysetResultSavePopup(mysetId); });
+			}));
 		}
 
 		/// <summary>
