@@ -133,7 +133,7 @@ public class DebugMenu : MonoBehaviour
       lstButtonData[3].childs[0].childs.Add(new ButtonData() { label = "ルームデバッグ有効", name = "RoomDebug" });
       lstButtonData[3].childs[0].childs.Add(new ButtonData() { label = "フレーム数切り替え", name = "FrameChange" });
       lstButtonData[3].childs[0].childs.Add(new ButtonData() { label = "アイドルトピックス開放", name = "GossipOpen" });
-      lstButtonData[3].childs[0].childs.Add(new ButtonData() { label = "サンプルI", name = "SampleI" });
+      lstButtonData[3].childs[0].childs.Add(new ButtonData() { label = "サンプルI", name = "CommandSampleI" });
       option_menu_[1] = CreateDebugMenu(gameObject, gameObject, "OnClickOptionDebug", lstButtonData[3].childs[0].childs, true);
 
       lstButtonData[3].childs[1].childs.Add(new ButtonData() { label = "全アセットバンドルクリア", name = "ClearBandleAll" });
