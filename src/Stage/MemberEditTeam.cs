@@ -52,6 +52,9 @@ namespace Stage
 		[SerializeField]
 		private UILabel _unitNameLabel;
 
+		[SerializeField]
+		private MemberEditSwitch _editSwitch;
+
 		private const int CARD_MAX = 5;
 		private const float DECK_CARD_POSITION_Y = 81.0f;
 		private const int FRAME_MAX = 6;
@@ -239,11 +242,9 @@ namespace Stage
 					if (index != editIndex && (int)favoriteData.GetUnitSerial(index) == selectedUserCardId)
 					{
 						favoriteData.SetUnitSerial(index, (int)favoriteData.GetUnitSerial(editIndex));
-						favoriteData.SetUnitChangeFlag(index, true);
 					}
 				}
 				favoriteData.SetUnitSerial(editIndex, selectedUserCardId);
-				favoriteData.SetUnitChangeFlag(editIndex, true);
 				favoriteChangeFlag = true;
 				return;
 			}
@@ -331,15 +332,17 @@ namespace Stage
 		{
 			WorkDataManager workDataManager = SingletonMonoBehaviour<WorkDataManager>.instance;
 			WorkUnitData.UnitData unitData = workDataManager.unitData.dictionary[unitNum + 1];
+			// A favourite unit shows the cards of its room.
+			WorkFavoriteData.FavoriteData favoriteData = (deckTypeId == (int)eUnitType.UNIT_FAVORITE) ? workDataManager.favoriteData.dictionary[favoriteSelectUnit] : null;
 
 			if (_unitNameLabel != null)
 			{
-				_unitNameLabel.text = unitData.unitName;
+				_unitNameLabel.text = (favoriteData != null) ? favoriteData.roomName : unitData.unitName;
 			}
 
 			for (int index = 0; index < CARD_MAX; index++)
 			{
-				int serialId = (int)unitData.GetUnitSerial(index);
+				int serialId = (favoriteData != null) ? (int)favoriteData.GetUnitSerial(index) : (int)unitData.GetUnitSerial(index);
 				dispCardIconList_[index].serialId = serialId;
 				if (serialId > 0)
 				{
@@ -488,6 +491,54 @@ namespace Stage
 				_rightButton.SetActive(false);
 				_leftButton.SetActive(false);
 			}
+		}
+
+		/// <summary>
+		/// A group button: the main units (eUnitType.UNIT_DECK) or the favourite units
+		/// (UNIT_FAVORITE). The switch takes the group and the plate slides to its chosen unit.
+		/// </summary>
+		public void OnClickGroupButton(int typeId)
+		{
+			if (_tapOnFlag == false || moveStatus_ != (int)ePlateMoveStatus.Plate_Non)
+			{
+				return;
+			}
+
+			deckTypeId = typeId;
+			// The switch's types are in the order of eUnitType.
+			_editSwitch.SetSwitchType((MemberEditSwitch.eEditSwitchType)typeId);
+			OnClickUnitButton((typeId == (int)eUnitType.UNIT_FAVORITE) ? favoriteSelectUnit : selectUnit);
+		}
+
+		/// <summary>
+		/// A unit button of the shown group, zero-based: the switch's mark moves over it and the
+		/// plate slides to that unit.
+		/// </summary>
+		public void OnClickUnitButton(int buttonNum)
+		{
+			if (_tapOnFlag == false || moveStatus_ != (int)ePlateMoveStatus.Plate_Non)
+			{
+				return;
+			}
+
+			_editSwitch.SetMainSpritePosition(buttonNum);
+			if (deckTypeId == (int)eUnitType.UNIT_FAVORITE)
+			{
+				favoriteSelectUnit = buttonNum;
+			}
+			else
+			{
+				selectUnit = buttonNum;
+			}
+			SingletonMonoBehaviour<AudioManager>.instance.PlaySeFromId(SoundDefine.eSeId.Common_Slide);
+			SetTapFlag(false);
+			SetDispCardIconTapEnable(false);
+			editPlate_.SetCostumeChangeColEnable(false);
+			moveStatus_ = (int)ePlateMoveStatus.Plate_Left_Out;
+			frameCount_ = 0;
+
+			_rightButton.SetActive(false);
+			_leftButton.SetActive(false);
 		}
 
 		public void SetTapFlagFromEdit(bool flag)
