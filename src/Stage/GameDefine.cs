@@ -538,13 +538,15 @@ namespace Stage
 		}
 
 		/// <summary>
-		/// ガチャ種別 (values not shown by the code)
+		/// ガチャ種別: gacha_data.type, whose values GachaSelect2, GachaSelectConfirmPopup and
+		/// GachaCategoryButton show: 3 the jewel (premium) draw, 1 the friend-point (free) draw, 2 the
+		/// ticket (item) draw
 		/// </summary>
 		public static class eGACHA_TYPE_MAIN
 		{
-			public const int GACHA = 1;
-			public const int PRESENT = 2;
-			public const int ITEM = 3;
+			public const int GACHA = 3;
+			public const int PRESENT = 1;
+			public const int ITEM = 2;
 		}
 
 		/// <summary>

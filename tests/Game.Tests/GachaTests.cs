@@ -1,3 +1,4 @@
+using System.Collections;
 using Stage;
 using Xunit;
 
@@ -30,6 +31,34 @@ namespace Game.Tests
                 Assert.Equal(100, (int)user.GetJewelCount());
                 Assert.Equal("100", WorkData.jewelLabel.text);
             }
+        }
+
+        // The gacha screen's load: the open jewel draw (type 3) turns the premium tab on and the
+        // free friend-point draw (type 1) the free tab, and both are listed.
+        [Fact]
+        public void LoadListsTheOpenPremiumAndFreeDraws()
+        {
+            WorkData.SetUp("_itemData", "_jewelShopData", "_scData");
+            WorkData.SetMaster("masterGachaData", new MasterGachaData(new ArrayList { Row(30001, 3), Row(10001, 1) }));
+            using (new Loopback(r => Loopback.Reply(1, "{\"open_gacha_list\":[{\"gacha_id\":30001},{\"gacha_id\":10001,\"is_free\":1}]}")))
+            {
+                Assert.Equal(Cute.NetworkTask.ResultCode.SUCCESS, Loopback.Send(new GachaLoadTask()).success);
+            }
+            TempData.GachaSelectTempData select = TempData.instance.gachaSelectTemp;
+            Assert.True(select.isGachaPremiumExist);
+            Assert.True(select.isGachaFreeExist);
+            Assert.True(select.isFreeLocalGacha);
+            Assert.Equal(new[] { 30001, 10001 }, select.gachaIdList);
+        }
+
+        // A gacha_data row: its id and type, zero elsewhere.
+        static ArrayList Row(int id, int type)
+        {
+            string[] row = new string[48];
+            for (int i = 0; i < row.Length; i++) row[i] = "0";
+            row[0] = id.ToString();
+            row[3] = type.ToString();
+            return new ArrayList(row);
         }
     }
 }
