@@ -1821,11 +1821,17 @@ namespace Stage
 			{
 				_idolPresentCharaIndex = charaIndex;
 				chara.RunCharaIdolPresentRun();
-				// 受け取りは一度に一つ（RoomIdolPresent.Update）. 終了がリストを空にするので、先に開く.
+				// 受け取りは一度に一つ（RoomIdolPresent.Update）. 終了がリストを空にするので、先に取り出す.
 				RoomIdolPresent.Data data = receiveDataList[0];
-				_roomUIManager.OpenPopup(RoomUIManager.ePopupType.ITEM_RECEIVE, data.rewardType, data.rewardId, data.rewardNum, data.imageName);
+				// ポップアップが出す絵は部屋の読み込みに無いので、読んでから開く.
+				RoomResourceDownloadManager downloadManager = SingletonMonoBehaviour<RoomResourceDownloadManager>.instance;
+				downloadManager.AddDownLoadResourceGift((GameDefine.eRewardType)data.rewardType, data.rewardId, data.imageName);
+				downloadManager.LoadExec(() =>
+				{
+					_roomUIManager.OpenPopup(RoomUIManager.ePopupType.ITEM_RECEIVE, data.rewardType, data.rewardId, data.rewardNum, data.imageName);
+					state = StateType.Usually;
+				});
 				chara.idolPresent.ReceiveCompletion(receiveDataList);
-				state = StateType.Usually;
 			}, CallbackConnectError, CallbackError));
 		}
 

@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     // The own room's idol waiting with a present: a tap on its present icon sends the receive, and
-    // the reply opens the popup that shows the present's reward.
+    // the reply loads the reward's icon and then opens the popup that shows the reward.
     [Collection("Engine")]
     public class RoomIdolPresentTests
     {
@@ -18,6 +18,8 @@ namespace Game.Tests
             RoomController room = RoomTests.SetUpMyRoom();
             new GameObject("AudioManager").AddComponent<AudioManager>();
             new GameObject("ResourcesManager").AddComponent<ResourcesManager>();
+            GameObject.Find("_System").AddComponent<Cute.AssetManager>();
+            Loopback.SetField(Stage.SceneManager.instance, "_loadingPlate", Prefab.Make<Loading>("Loading"));
             Loopback.SetField(WorkDataManager.instance, "_presentData", new WorkPresentData());
             Loopback.SetField(RoomUIManager.instance, "_prefabPopupItemReceive", Prefab.Make<RoomPopupItemReceive>("ItemReceive").gameObject);
             // Present 3: two of the room's theme (5001, "Blue sky"), in its term since the room started.
@@ -48,7 +50,7 @@ namespace Game.Tests
             using (Loopback server = new Loopback(r => Loopback.Reply(1, "{\"present_count\":1}")))
             {
                 typeof(RoomController).GetMethod("TouchCheck", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(room, null);
-                Loopback.RunUntil(() => present.state == RoomIdolPresent.State.None, "the receive reply was not applied");
+                Loopback.RunUntil(() => present.state == RoomIdolPresent.State.None && !RoomResourceDownloadManager.instance.isRunning, "the receive reply was not applied or the icon not loaded");
                 RoomTests.OpenedFrame("_popupNoTitleS");
 
                 Loopback.Request request = server.requests[0];
@@ -60,6 +62,11 @@ namespace Game.Tests
                 UILabel reward = (UILabel)typeof(RoomPopupItemReceive).GetField("_labelReceiveItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup);
                 Assert.Equal("Blue sky" + string.Format(MasterDataManager.instance.GetStaticText(StaticText.TextId.Common0079), 2), reward.text);
                 Assert.Equal(1, (int)WorkDataManager.instance.presentData.presentNumber);
+                // The popup opened once the room had loaded the icon's bundle (no bundle opens
+                // here, so the icon itself comes from Resources).
+                RoomResourceDownloadManager download = RoomResourceDownloadManager.instance;
+                RoomResourceDownloadManager.DOWNLOAD_PARAM gift = Assert.Single(download.downloadListDictionary[RoomResourceDownloadManager.eDownloadType.GIFT]);
+                Assert.Equal("room_icon_005001.unity3d", download.GetAssetBundleName(RoomResourceDownloadManager.eDownloadType.GIFT, gift.id, gift.level));
             }
         }
     }
