@@ -6,8 +6,9 @@ namespace Stage
 	/// <summary>
 	/// アイドルポテンシャル
 	/// The view of StageSceneDefine.eViewId.Member_Potential (prefab MemberPotentialPanel): a plate
-	/// for each listed idol, the four potential plates of the chosen idol, and the raise confirmation that
-	/// sends MemberPotentialUpTask and then plays the potential animation.
+	/// for each listed idol, the four potential plates of the chosen idol, the raise confirmation that
+	/// sends MemberPotentialUpTask with the items the raise costs and then plays the potential animation,
+	/// the chosen idol's potential information, and the reset confirmation that sends MemberPotentialInitTask.
 	/// </summary>
 	public class MemberPotential : ViewBase
 	{
@@ -58,6 +59,10 @@ namespace Stage
 		private MemberPotentialPlate[] _potentialPlates = new MemberPotentialPlate[(int)GameDefine.ePotentialType.Max];	// ePotentialType order
 		[SerializeField]
 		private MemberPotentialPopupUpConfirm _popupUpConfirm;	// 解放確認
+		[SerializeField]
+		private MemberPotentialPopupInitConfirm _popupInitConfirm;	// 初期化確認
+		[SerializeField]
+		private MemberPotentialPopupInfo _popupInfo;	// ポテンシャル情報
 
 		private List<MemberPotentialManager.MemberPotentialData> _potentialDataList;
 		private MemberPotentialManager.MemberPotentialData _selectData;
@@ -85,6 +90,8 @@ namespace Stage
 				_potentialPlates[i].Init((GameDefine.ePotentialType)i, OnChangeLevel, OnChangeLevel);
 			}
 			_popupUpConfirm.Init();
+			_popupInitConfirm.Init();
+			_popupInfo.Init();
 			_potentialDataList = new List<MemberPotentialManager.MemberPotentialData>(MemberPotentialManager.instance.dictionary.Values);
 			for (int i = 0; i < _potentialDataList.Count; i++)
 			{
@@ -169,10 +176,84 @@ namespace Stage
 			SingletonMonoBehaviour<SceneManager>.instance.ChangeView(StageSceneDefine.eViewId.Member_Potential_Anim, false);
 		}
 
-		// guess: the growth-condition items of the raised levels are not counted here; none is sent
+		/// <summary>
+		/// 情報ボタン: the chosen idol's potential, fans and the fans the next level needs.
+		/// </summary>
+		public void OnClickInfoButton()
+		{
+			_popupInfo.gameObject.SetActive(true);	// guess: the prefab's popup frame opens it
+			_popupInfo.SetData(_selectData);
+		}
+
+		/// <summary>
+		/// 初期化ボタン: the reset confirmation.
+		/// </summary>
+		public void OnClickInitButton()
+		{
+			_popupInitConfirm.gameObject.SetActive(true);	// guess: the prefab's popup frame opens it
+		}
+
+		/// <summary>
+		/// 初期化確認の決定: sends MemberPotentialInitTask; the reply sets the idol's levels to 0, which
+		/// the idol's record, its plate and the four potential plates take.
+		/// </summary>
+		public void OnClickInitConfirmDecide()
+		{
+			_popupInitConfirm.gameObject.SetActive(false);
+
+			int charaId = (int)_selectData.charaId;
+			MemberPotentialInitTask task = new MemberPotentialInitTask();
+			task.SetParameter(charaId);
+			StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task,
+				(Cute.NetworkTask.ResultCode result) =>
+				{
+					MemberPotentialManager.instance.UpdateCharacterData(charaId);
+					int index = (int)SingletonMonoBehaviour<TempData>.instance.potentialTemp.selectedCharaIndex;
+					foreach (MemberPotentialIdolPlate plate in _idolPlateParent.GetComponentsInChildren<MemberPotentialIdolPlate>())
+					{
+						if (plate.chraId == charaId) plate.SetPlateData(_selectData, index);
+					}
+					OnClickIdolPlate(index);
+				},
+				(Cute.NetworkTask.ResultCode error) => { },
+				(int errorCode) => { }));
+		}
+
+		/// <summary>
+		/// The items the raise costs: each level the idol's total potential gains takes the items of
+		/// its growth condition row, summed by item, with the number the user holds.
+		/// </summary>
 		MemberPotentialUseItemInfo[] GetUseItemInfo()
 		{
-			return new MemberPotentialUseItemInfo[0];
+			List<MemberPotentialUseItemInfo> items = new List<MemberPotentialUseItemInfo>();
+			int beforeLevel = (int)_selectData.GetAllPotential();
+			int afterLevel = (int)CreateAfterData().GetAllPotential();
+			// guess: a row's level is the idol's total potential level (as in the fan condition) and its attribute the idol's
+			foreach (MasterPotentialGrowthCondition.PotentialGrowthCondition row in SingletonMonoBehaviour<MasterDataManager>.instance.masterPotentialGrowthCondition.GetListWithAttributeOrderByPotentialLevelAsc((byte)(int)_selectData.attribute))
+			{
+				if (row.potentialLevel <= beforeLevel || row.potentialLevel > afterLevel) continue;
+				AddUseItem(items, row.conditionId1, row.conditionValue1);
+				AddUseItem(items, row.conditionId2, row.conditionValue2);
+				AddUseItem(items, row.conditionId3, row.conditionValue3);
+				AddUseItem(items, row.conditionId4, row.conditionValue4);
+				AddUseItem(items, row.conditionId5, row.conditionValue5);
+			}
+			return items.ToArray();
+		}
+
+		// guess: every condition slot with an id is an item (the id) and its number (the value); an unused slot holds 0
+		void AddUseItem(List<MemberPotentialUseItemInfo> items, int id, int number)
+		{
+			if (id == 0) return;
+			MemberPotentialUseItemInfo item = items.Find(i => i.id == id);
+			if (item != null)
+			{
+				item.number += number;
+				return;
+			}
+			WorkItemData.ItemData own;
+			SingletonMonoBehaviour<WorkDataManager>.instance.itemData.dictionary.TryGetValue(id, out own);
+			items.Add(new MemberPotentialUseItemInfo(id, number, own != null ? (int)own.num : 0));
 		}
 
 		MemberPotentialManager.MemberPotentialData CreateAfterData()
