@@ -366,7 +366,10 @@ namespace Stage
 				}
 			}
 
-			editPlate_.SetUnitCostumeIcon(unitNum + 1);
+			if (favoriteData == null)
+			{
+				editPlate_.SetUnitCostumeIcon(unitNum + 1);
+			}
 		}
 
 		void Update()
@@ -429,11 +432,13 @@ namespace Stage
 					case (int)ePlateMoveStatus.Plate_Left_In:
 					case (int)ePlateMoveStatus.Plate_Right_In:
 						moveStatus_ = (int)ePlateMoveStatus.Plate_Non;
-						_rightButton.SetActive(true);
-						_leftButton.SetActive(true);
+						// The arrows step through the main units only; a favourite unit is chosen by its button.
+						_rightButton.SetActive(deckTypeId != (int)eUnitType.UNIT_FAVORITE);
+						_leftButton.SetActive(deckTypeId != (int)eUnitType.UNIT_FAVORITE);
 						SetTapFlag(true);
 						SetDispCardIconTapEnable(true);
-						editPlate_.SetCostumeChangeColEnable(true);
+						// Costumes belong to the main units.
+						editPlate_.SetCostumeChangeColEnable(deckTypeId != (int)eUnitType.UNIT_FAVORITE);
 						break;
 				}
 			}
@@ -441,7 +446,7 @@ namespace Stage
 
 		public void NextMove()
 		{
-			if (_tapOnFlag == false)
+			if (_tapOnFlag == false || deckTypeId == (int)eUnitType.UNIT_FAVORITE)
 			{
 				return;
 			}
@@ -468,7 +473,7 @@ namespace Stage
 
 		public void PrevMove()
 		{
-			if (_tapOnFlag == false)
+			if (_tapOnFlag == false || deckTypeId == (int)eUnitType.UNIT_FAVORITE)
 			{
 				return;
 			}

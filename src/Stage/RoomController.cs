@@ -1109,7 +1109,7 @@ namespace Stage
 		}
 
 		/// <summary>
-		/// サウンドブースボタン：選んでいるブースを動かしてトップを開く（閉じたら選択中へ戻る）.
+		/// サウンドブースボタン：トップを開く（閉じたら選択中へ戻る）.
 		/// </summary>
 		private void CallbackFuncSoundBooth()
 		{
@@ -1117,8 +1117,6 @@ namespace Stage
 			{
 				return;
 			}
-			// guess: ブースが動き出すのは開いた時.
-			_roomItemManager.PlaySoundBoothAnime();
 			OpenSelectItemPopup(RoomUIManager.ePopupType.SOUND_BOOTH_TOP);
 		}
 
@@ -2326,6 +2324,8 @@ namespace Stage
 
 			audioManager.AddSongCueSheet(musicId);
 			audioManager.PlaySong(0.0f, true);
+			// guess: 選んでいるブースは曲の間動く.
+			_roomItemManager.PlaySoundBoothAnime();
 
 			CancelInvoke("UpdateMusicTime");
 			_isMusicPlay = true;
@@ -2343,6 +2343,7 @@ namespace Stage
 			}
 			CancelInvoke("UpdateMusicTime");
 			_isMusicPlay = false;
+			_roomItemManager.StopSoundBoothAnime();
 
 			AudioManager audioManager = SingletonMonoBehaviour<AudioManager>.instance;
 			if (audioManager.IsPlayingSong())

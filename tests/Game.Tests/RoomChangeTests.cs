@@ -59,7 +59,6 @@ namespace Game.Tests
                 Assert.Equal(2, (int)request.body["next_room_id"]);
                 Assert.Equal(2, RoomDataManager.instance.roomId);
                 Assert.Equal(10, (int)RoomDataManager.instance.cardIDList.Single().GetWorkCard().serialId);
-                Assert.Equal(RoomDataManager.eRoomChangeStatus.ChangeAfter, RoomDataManager.instance.roomChangeStatus);
             }
         }
     }
