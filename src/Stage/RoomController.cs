@@ -812,24 +812,42 @@ namespace Stage
 			return true;
 		}
 
+		/// <summary>
+		/// お届け箱・プレゼント・支給ボードに貯まっている数（ほかのアイテムは 0）.
+		/// </summary>
+		private static int GetReceiveNum(RoomItemBase roomItem)
+		{
+			switch (roomItem.type)
+			{
+				case RoomItemBase.eType.FloorDeliveryBox:
+					return ((RoomItemFloorDeliveryBox)roomItem).deliveryBoxNum;
+				case RoomItemBase.eType.FloorTicketBoard:
+					return ((RoomItemFloorTicketBoard)roomItem).ticketNum;
+				case RoomItemBase.eType.FloorGift:
+					return ((RoomItemFloorGift)roomItem).giftNum;
+			}
+			return 0;
+		}
+
 		private IEnumerator ReceiveApi(RoomItemBase roomItem)
 		{
+			int num = GetReceiveNum(roomItem);
 			BaseTask receiveTask = null;
 			switch (roomItem.type)
 			{
 				case RoomItemBase.eType.FloorDeliveryBox:
 					RoomDeliveryBoxReceiveTask deliveryBoxTask = new RoomDeliveryBoxReceiveTask();
-					deliveryBoxTask.SetParameter(roomItem.serialID, ((RoomItemFloorDeliveryBox)roomItem).deliveryBoxNum);
+					deliveryBoxTask.SetParameter(roomItem.serialID, num);
 					receiveTask = deliveryBoxTask;
 					break;
 				case RoomItemBase.eType.FloorGift:
 					RoomGiftReceiveTask giftTask = new RoomGiftReceiveTask();
-					giftTask.SetParameter(roomItem.serialID, ((RoomItemFloorGift)roomItem).giftNum);
+					giftTask.SetParameter(roomItem.serialID, num);
 					receiveTask = giftTask;
 					break;
 				case RoomItemBase.eType.FloorTicketBoard:
 					RoomTicketBoardReceiveTask ticketBoardTask = new RoomTicketBoardReceiveTask();
-					ticketBoardTask.SetParameter(roomItem.serialID, ((RoomItemFloorTicketBoard)roomItem).ticketNum);
+					ticketBoardTask.SetParameter(roomItem.serialID, num);
 					receiveTask = ticketBoardTask;
 					break;
 			}
@@ -1492,19 +1510,7 @@ namespace Stage
 			{
 				foreach (RoomItemBase roomItem in table.Values)
 				{
-					int num = 0;
-					switch (roomItem.type)
-					{
-						case RoomItemBase.eType.FloorDeliveryBox:
-							num = ((RoomItemFloorDeliveryBox)roomItem).deliveryBoxNum;
-							break;
-						case RoomItemBase.eType.FloorTicketBoard:
-							num = ((RoomItemFloorTicketBoard)roomItem).ticketNum;
-							break;
-						case RoomItemBase.eType.FloorGift:
-							num = ((RoomItemFloorGift)roomItem).giftNum;
-							break;
-					}
+					int num = GetReceiveNum(roomItem);
 					if (num > 0)
 					{
 						receiveList.Add(new ReceiveInfo(roomItem.serialID, num));

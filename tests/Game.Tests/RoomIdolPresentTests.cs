@@ -40,12 +40,7 @@ namespace Game.Tests
             Loopback.SetField(chara, "_idolPresent", present);
             Loopback.SetField(RoomCharacterManager.instance, "_roomCharacter", new[] { chara });
             GameObject icon = RoomIdolPresentIcon.CreateObject(charaObject);
-            Loopback.SetField(RoomTouchManager.instance, "_touchGameObject", icon);
-            GameObject touchObject = new GameObject("Touch");
-            touchObject.SetActive(false);
-            TouchManager touch = touchObject.AddComponent<TouchManager>();
-            ((TouchManager.TouchParam[])typeof(TouchManager).GetField("_touchParams", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(touch))[0]._type = TouchManager.eTouch.Up;
-            Loopback.SetField(room, "_touchManager", touch);
+            RoomTests.LiftFinger(room, icon);
 
             using (Loopback server = new Loopback(r => Loopback.Reply(1, "{\"present_count\":1}")))
             {

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using MELVEFEN.Main;
 using Stage;
 using UnityEngine;
@@ -41,12 +40,8 @@ namespace Game.Tests
             RoomEffectManager.instance.CreateDeliveryBoxAnime(0);
 
             // A placed delivery box (slot 7) holding three parcels, one every hour up to five, with its icon.
-            GameObject boxObject = new GameObject("box");
-            boxObject.SetActive(false);
-            RoomItemFloorDeliveryBox box = boxObject.AddComponent<RoomItemFloorDeliveryBox>();
-            RoomWorkTempItemSetData boxData = new RoomWorkTempItemSetData();
-            boxData.Init();
-            boxData._serialID = 900;
+            RoomItemFloorDeliveryBox box = RoomTests.FullDeliveryBox(900, 3);
+            RoomWorkTempItemSetData boxData = box.workItemData;
             boxData._masterDetail = new MasterRoomItemDetail.RoomItemDetail(effectValue1: 3600, effectValue2: 5);
             RoomTests.Set(box, "_workItemData", boxData);
             ((RoomItemBase[])typeof(RoomItemManager).GetField("_roomItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RoomItemManager.instance))[7] = box;
@@ -54,21 +49,9 @@ namespace Game.Tests
             RoomSingleton<RoomFlashCallbackManager>.CreateInstance();
             RoomDeliveryBoxIcon icon = new GameObject("RoomDeliveryBoxIcon").AddComponent<RoomDeliveryBoxIcon>();
             icon.Init(7, Flash("pf_fl_rom_iconBox_00(Clone)"));
-            box._updateItemDeliveryBox = (RoomUpdateDeliveryBox)RuntimeHelpers.GetUninitializedObject(typeof(RoomUpdateDeliveryBox));
             typeof(RoomUpdateBase).GetField("_objIns", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(box._updateItemDeliveryBox, box);
             Loopback.SetField(box._updateItemDeliveryBox, "_deliveryBoxIcon", icon);
-            Loopback.SetField(box._updateItemDeliveryBox, "_deliveryBoxNum", 3);
-
-            // The finger lifts off the icon (the touch manager's Awake needs the scene's camera and is left out).
-            GameObject touchObject = new GameObject("Touch");
-            touchObject.SetActive(false);
-            TouchManager touch = touchObject.AddComponent<TouchManager>();
-            System.Array touches = (System.Array)typeof(TouchManager).GetField("_touchParams", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(touch);
-            object first = touches.GetValue(0);
-            first.GetType().GetField("_type").SetValue(first, TouchManager.eTouch.Up);
-            touches.SetValue(first, 0);
-            Loopback.SetField(room, "_touchManager", touch);
-            Loopback.SetField(RoomTouchManager.instance, "_touchGameObject", icon.gameObject);
+            RoomTests.LiftFinger(room, icon.gameObject);
 
             string reply = "{\"delivery_box\":{\"serial_id\":900,\"parcel_num\":0,\"stock_sec\":0,\"last_calc_time\":1500000000},\"item_list\":[],"
                 + "\"gacha_result\":[{\"reward_id\":2001,\"reward_rare\":1}],\"present_count\":1}";

@@ -199,16 +199,7 @@ namespace Game.Tests
             Loopback.SetField(WorkDataManager.instance, "_presentData", new WorkPresentData());
             GameObject.Find("_Game").AddComponent<PushNotificationManager>();
             Engine.Frame();
-            // A placed delivery box that has filled up with three parcels.
-            GameObject boxObject = new GameObject("box");
-            boxObject.SetActive(false);
-            RoomItemFloorDeliveryBox box = boxObject.AddComponent<RoomItemFloorDeliveryBox>();
-            RoomWorkTempItemSetData boxData = new RoomWorkTempItemSetData();
-            boxData.Init();
-            boxData._serialID = 900;
-            Set(box, "_workItemData", boxData);
-            box._updateItemDeliveryBox = (RoomUpdateDeliveryBox)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(RoomUpdateDeliveryBox));
-            Loopback.SetField(box._updateItemDeliveryBox, "_deliveryBoxNum", 3);
+            RoomItemFloorDeliveryBox box = FullDeliveryBox(900, 3);
             RoomItemManager.instance.roomFuncItemTable[RoomDefine.eItemFuncType.DeliveryBox] = new System.Collections.Generic.Dictionary<int, RoomItemBase> { { 0, box } };
             string reply = "[{\"delivery_box\":{\"serial_id\":900,\"parcel_num\":0,\"stock_sec\":0,\"last_calc_time\":200},\"item_list\":[],"
                 + "\"gacha_result\":[{\"reward_type\":7,\"reward_id\":" + ThemeId + ",\"reward_number\":2}],\"first_parcel_unixtime\":150,\"present_count\":1}]";
@@ -403,6 +394,32 @@ namespace Game.Tests
             room.enabled = false;
             typeof(RoomController).GetMethod("CreateCallback", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(room, null);
             return room;
+        }
+
+        // A placed delivery box that has filled up with num parcels.
+        internal static RoomItemFloorDeliveryBox FullDeliveryBox(int serialId, int num)
+        {
+            GameObject boxObject = new GameObject("box");
+            boxObject.SetActive(false);
+            RoomItemFloorDeliveryBox box = boxObject.AddComponent<RoomItemFloorDeliveryBox>();
+            RoomWorkTempItemSetData boxData = new RoomWorkTempItemSetData();
+            boxData.Init();
+            boxData._serialID = serialId;
+            Set(box, "_workItemData", boxData);
+            box._updateItemDeliveryBox = (RoomUpdateDeliveryBox)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(RoomUpdateDeliveryBox));
+            Loopback.SetField(box._updateItemDeliveryBox, "_deliveryBoxNum", num);
+            return box;
+        }
+
+        // The finger lifting off the touched object (the touch manager's Awake needs the scene's camera and is left out).
+        internal static void LiftFinger(RoomController room, GameObject touched)
+        {
+            GameObject touchObject = new GameObject("Touch");
+            touchObject.SetActive(false);
+            TouchManager touch = touchObject.AddComponent<TouchManager>();
+            ((TouchManager.TouchParam[])typeof(TouchManager).GetField("_touchParams", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(touch))[0]._type = TouchManager.eTouch.Up;
+            Loopback.SetField(room, "_touchManager", touch);
+            Loopback.SetField(RoomTouchManager.instance, "_touchGameObject", touched);
         }
 
         // A background theme on sale for 1000.
