@@ -388,11 +388,11 @@ public class CharaViewer3DCamera : MonoBehaviour
 		{
 			// localEulerAngles.x reads back in 0 to 360, so any upward tilt shows here as a value
 			// near 360 and also passes this test.
-			if (transform.localEulerAngles.x > 0f)
+			if (transform.localEulerAngles.x > 0f && _maxGuardAngle > 0f)
 			{
 				Vector3 ang = transform.localEulerAngles;
 				// Scales the current tilt by the ratio of the new guard angle to the previous one;
-				// while _maxGuardAngle is still 0 this divides by zero.
+				// skipped until a previous guard angle has been set.
 				float rate = ang.x / _maxGuardAngle;
 				float guardAngle = CalcGuardAngle(_minHeight, transform.position);
 				ang.x = guardAngle * rate;
