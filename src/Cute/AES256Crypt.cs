@@ -71,7 +71,7 @@ namespace Cute
                     {
                         using (StreamReader reader = new StreamReader(cryptoStream))
                         {
-                            decrypted = reader.ReadToEnd();
+                            decrypted = reader.ReadToEnd().TrimEnd('\0');
                         }
                     }
                 }
