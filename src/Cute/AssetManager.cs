@@ -630,6 +630,12 @@ namespace Cute
 
         public bool OpenManifestDB(string absolutePath)
         {
+            if (assetHandleQuery != null)
+            {
+                assetHandleQuery.Dispose();
+                assetHandleQuery = null;
+            }
+
             if (manifestDB != null)
             {
                 manifestDB.CloseDB();
