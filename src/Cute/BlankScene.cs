@@ -29,7 +29,7 @@ namespace Cute {
         /// </summary>
         private IEnumerator ClearResource(bool keep_assets) {
 
-            yield return Toolbox.AssetManager.UnloadAssetAll();
+            if (!keep_assets) yield return Toolbox.AssetManager.UnloadAssetAll();
             yield return Resources.UnloadUnusedAssets();
 
             System.GC.Collect();
