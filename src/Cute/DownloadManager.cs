@@ -106,6 +106,7 @@ namespace Cute
         Object syncObj = new Object();
 
         AssetHandle temporaryAssetHandle;
+        Thread downloadThread;
 
         private void Start()
         {
@@ -125,8 +126,7 @@ namespace Cute
         void Update()
         {
             // Only one finished handle is held at a time. If the worker finishes a second task
-            // before this frame runs, the earlier handle is replaced and its after-processing
-            // never starts.
+            // before this frame runs, it waits until the earlier handle has been taken here.
             if (temporaryAssetHandle != null)
             {
                 // 1フレームで読み込んでも問題がない処理なのでStartCoroutineで十分間に合う
@@ -164,6 +164,11 @@ namespace Cute
                         // ダウンロードが終わったらローカルに読み込む処理へ移る
                         task.isEnd = true;
 
+                        while (temporaryAssetHandle != null)
+                        {
+                            System.Threading.Thread.Sleep(0);
+                        }
+
                         lock (syncObj)
                         {
                             // 前処理と後処理を行う
@@ -187,6 +192,13 @@ namespace Cute
             {
                 AsyncDownloadTask task = new AsyncDownloadTask(handle);
                 taskList.Add(task);
+                // The worker starts with the first request, so no thread runs while nothing is asked.
+                if (downloadThread == null)
+                {
+                    downloadThread = new Thread(downloadThreadWork);
+                    downloadThread.IsBackground = true;
+                    downloadThread.Start();
+                }
             }
         }
 
