@@ -32,7 +32,14 @@ namespace Cute
             {
                 if (_action != null)
                 {
-                    _action();
+                    try
+                    {
+                        _action();
+                    }
+                    catch (System.Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
                     _action = null;
                 }
 
