@@ -136,7 +136,10 @@ namespace Cute
         {
             // Puts the screen back to the resolution captured at startup, undoing any cap or
             // scaling applied while this manager was alive.
-            Screen.SetResolution((int)_deviceResolution.x, (int)_deviceResolution.y, true);
+            if (this._isDeviceResolutionSetting)
+            {
+                Screen.SetResolution((int)_deviceResolution.x, (int)_deviceResolution.y, true);
+            }
         }
 
 
@@ -417,7 +420,7 @@ namespace Cute
         }
 
         /// <summary>
-        /// The cap scales by width. For example 2560×1440 gives a ratio of 0.5 and becomes
+        /// The cap scales by the longer side. For example 2560×1440 gives a ratio of 0.5 and becomes
         /// 1280×720; rounding adds 0.5 before truncating.
         /// </summary>
         public void LimitResolution()
@@ -425,9 +428,9 @@ namespace Cute
             this._gameResolution = this._deviceResolution;
             if (this._deviceResolution.x > 1280.0f || this._deviceResolution.y > 1280.0f)
             {
-                // The test accepts portrait sizes (height over 1280), but the ratio still comes
-                // from width, so 1080×1920 becomes 1280×2276 and is enlarged.
-                float ratio = 1280.0f / this._deviceResolution.x;
+                // The test accepts portrait sizes (height over 1280), and the ratio comes from
+                // the longer side, so 1080×1920 becomes 720×1280.
+                float ratio = 1280.0f / Mathf.Max(this._deviceResolution.x, this._deviceResolution.y);
                 this._gameResolution = new Vector2(this._deviceResolution.x * ratio, this._deviceResolution.y * ratio);
 
                 int x = (int)(this._gameResolution.x + 0.5f);
