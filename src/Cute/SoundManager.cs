@@ -57,6 +57,7 @@ namespace Cute
         public void UnityPlayBGM(AudioClip clip,float volume)
         {
             UnityAudioSourceBGM.clip = clip;
+            UnityAudioSourceBGM.volume = volume;
             UnityAudioSourceBGM.Play();
         }
 
