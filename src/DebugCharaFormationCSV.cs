@@ -80,6 +80,12 @@ public class DebugCharaFormationCSV
 			}
 		}
 
+		if(_indexOfKeyVisualSpFormation >= _specialFormationList.Count)
+		{
+			_indexOfKeyVisualSpFormation = -1;
+			return null;
+		}
+
 		return _specialFormationList[_indexOfKeyVisualSpFormation]._formation;
 	}
 

@@ -211,11 +211,14 @@ public class LiveDirect : MonoBehaviour
 				// DebugCharaFormationCSV
 				_charaFormationCSV.Load();
 				DebugCharaFormationCSV.Formation data = _charaFormationCSV.GetKeyVisualData();
-				_selectedChara[_locatorIndex[0]] = data.left2.charaID;
-				_selectedChara[_locatorIndex[1]] = data.left1.charaID;
-				_selectedChara[_locatorIndex[2]] = data.center.charaID;
-				_selectedChara[_locatorIndex[3]] = data.right1.charaID;
-				_selectedChara[_locatorIndex[4]] = data.right2.charaID;
+				if (data != null)
+				{
+					_selectedChara[_locatorIndex[0]] = data.left2.charaID;
+					_selectedChara[_locatorIndex[1]] = data.left1.charaID;
+					_selectedChara[_locatorIndex[2]] = data.center.charaID;
+					_selectedChara[_locatorIndex[3]] = data.right1.charaID;
+					_selectedChara[_locatorIndex[4]] = data.right2.charaID;
+				}
 			}
 
 			// The button labels are built while _selectedChara still holds chara IDs. An unknown
