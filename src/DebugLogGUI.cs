@@ -21,6 +21,11 @@ public class DebugLogGUI : MonoBehaviour
 		Application.logMessageReceived += LogCallBackHandler;//ログコールバック
 	}
 
+	private void OnDestroy()
+	{
+		Application.logMessageReceived -= LogCallBackHandler;
+	}
+
 	private void LogCallBackHandler(string condition, string stackTrace, LogType type)
 	{
 		// Captured from inside the callback, so this trace includes the log dispatch frames as
