@@ -119,9 +119,9 @@ namespace Stage {
 							maxId = id;
 						}
 					}
-					// If the preloaded table is empty, maxId stays 0 and this indexer throws
-					// KeyNotFoundException unless id 0 exists.
-					_lastItem = _lazyPrimaryKeyDictionary[maxId];
+					// If the preloaded table is empty, maxId stays 0 and this lookup yields
+					// null unless id 0 exists.
+					_lazyPrimaryKeyDictionary.TryGetValue(maxId, out _lastItem);
 					_lastItemCached = true;
 				}
 				else{

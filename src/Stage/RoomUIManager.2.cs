@@ -337,7 +337,7 @@ public partial class RoomUIManager : SingletonMonoBehaviour<RoomUIManager>
         // Shown once per announcement id. It is skipped when the saved id is already at or past
         // the current one, or when the current time is outside the start/end term. For example,
         // saved 5 and current 5 skips it, while saved 4 and current 5 shows it.
-        if (nowSaveId >= (int)announcement.id || !TimeUtil.IsTermTime(announcement.startTime, announcement.endTime, 0L))
+        if (announcement == null || nowSaveId >= (int)announcement.id || !TimeUtil.IsTermTime(announcement.startTime, announcement.endTime, 0L))
         {
             SingletonMonoBehaviour<RoomResourceManager>.instance.roomMask.SetActive(false);
             RoomController.instance.CheckMissionReward();
