@@ -230,13 +230,11 @@ namespace Stage
             bool bClear_Pro = false;
             bool bClear_Master = false;
             bool bFullCombo = false;
-            // Only keys 1 to Count are visited; a missing key in that range is skipped by the
-            // catch below. With keys {1, 2, 4}, Count is 3, so key 4 is never read.
-            for (int i = 1; i <= num; i++)
+            // Every stored live is visited, whatever its key, so gaps in the ids are harmless.
+            foreach (WorkLiveDetailData.LiveDetailData liveDetailData in SingletonMonoBehaviour<WorkDataManager>.instance.liveDetailData.dicitionary.Values)
             {
                 try
                 {
-                    WorkLiveDetailData.LiveDetailData liveDetailData = SingletonMonoBehaviour<WorkDataManager>.instance.liveDetailData.dicitionary[i];
                     // Clears are summed over all lives, so one song cleared 10 times reaches LIVE1
                     // just as 10 songs cleared once do.
                     accNumber += liveDetailData.clearNumber;
@@ -336,10 +334,16 @@ namespace Stage
                 }
             }
 
-            // Read and unread characters are counted separately and then added, so a character
-            // with one read tip and one unread tip counts twice. For example, 8 read plus 3 unread
-            // gives 11, which releases TOPICS1.
-            num = readCharaDict.Count + unreadCharaDict.Count;
+            // Read characters are counted, plus unread characters that have no read tip, so a
+            // character with one read tip and one unread tip counts once.
+            num = readCharaDict.Count;
+            foreach (int charaId in unreadCharaDict.Keys)
+            {
+                if (!readCharaDict.ContainsKey(charaId))
+                {
+                    num++;
+                }
+            }
             if (num >= 10)
             {
                 ReleaseAchievement(eAchievementID.TOPICS1);
