@@ -40,6 +40,11 @@ namespace Stage
 		private float _timer;
 
 		/// <summary>
+		/// 長押しでクリック済みの判定
+		/// </summary>
+		private bool _longPressFired;
+
+		/// <summary>
 		/// キャラクタアイコンが押された時処理
 		/// </summary>
 		private System.Action<MasterCardData.CardData> _callbackClick;
@@ -100,6 +105,11 @@ namespace Stage
 		/// </summary>
 		private void OnClick()
 		{
+			if (_longPressFired)
+			{
+				_longPressFired = false;
+				return;
+			}
 			// Taps on the hidden-card icon are ignored, with no sound and no callback.
 			if (_spriteCharaIcon.gameObject.activeSelf)
 			{
@@ -127,6 +137,10 @@ namespace Stage
 		{
 			_pressFlag = flag;
 			_timer = 0.0f;
+			if (flag)
+			{
+				_longPressFired = false;
+			}
 		}
 
 
@@ -143,6 +157,7 @@ namespace Stage
 				if (_timer >= 1)
 				{
 					OnClick();
+					_longPressFired = true;
 				}
 			}
 		}
