@@ -371,6 +371,13 @@ namespace Stage
 			_enableSizeH = false;
 			_minSizeH = 0;
 			_maxSizeH = 0;
+			_heightIndex = 0;
+			_ageIndex = 0;
+			_birthIndex = 0;
+			_bloodIndex = 0;
+			_sizeBIndex = 0;
+			_sizeWIndex = 0;
+			_sizeHIndex = 0;
 			_labelSelectHeight.text = _listHeight[0]._name;
 			_labelSelectAge.text = _listAge[0]._name;
 			_labelSelectBirth.text = _listBirth[0]._name;
