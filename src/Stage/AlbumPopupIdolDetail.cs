@@ -478,8 +478,7 @@ namespace Stage
 			this.SetFrameType((int)this._cardData.attribute);
 			this._rarityIcon.spriteName = string.Format("icon_rarity_{0:00}", this._cardData.rarity);
 			// Looks up the card's comment entry by key, with fixed arguments 5 and 1. When there
-			// is none, the comment text, voice icon and _voiceFlag keep their values from the
-			// previously shown card.
+			// is none, the comment text is cleared, the voice icon hidden and _voiceFlag reset.
 			ulong key = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardComments.GetKey((int)cardData.id, 5, 1);
 			MasterCardComments.CardComments cardComments = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardComments.Get(key);
 			if (cardComments != null)
@@ -501,6 +500,12 @@ namespace Stage
 					this._voiceIconObject.SetActive(false);
 					this._voiceFlag = false;
 				}
+			}
+			else
+			{
+				this._commentLabel.text = string.Empty;
+				this._voiceIconObject.SetActive(false);
+				this._voiceFlag = false;
 			}
 			SingletonMonoBehaviour<AudioManager>.instance.PlaySeFromId(SoundDefine.eSeId.Tap_Long, false);
 			if (callback != null)

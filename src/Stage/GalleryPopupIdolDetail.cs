@@ -373,6 +373,11 @@ namespace Stage
 					_voiceFlag = false;
 				}
 			}
+			else {
+				_commentLabel.text = string.Empty;
+				_voiceIconObject.SetActive( false );
+				_voiceFlag = false;
+			}
 
 			// The long-tap sound plays on every call, even when no comment was found.
 			SingletonMonoBehaviour<AudioManager>.instance.PlaySeFromId( SoundDefine.eSeId.Tap_Long, false );
