@@ -1454,7 +1454,7 @@ namespace Stage
 
             //コールバック削除
             socket.RemoveAllDisconnectResponseCallback();
-            socket.RemoveUriResponseCallback(SocketIODefine.eResponseUri.PARTY_MATCHING_RECONNECT_MATCHING_DATA);
+            socket.RemoveUriResponseCallback(SocketIODefine.eResponseUri.COMMON_STATUS_CHECK);
             socket.SetExecReconnect(true);
             socket.SetDisconnectCallback(SocketIODefine.eDisconnectType.EVENT_PARTY, null);
 

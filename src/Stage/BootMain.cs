@@ -1252,7 +1252,7 @@ public class BootMain : ViewBase
 		var soketIOManager = SocketIOManager.instance;
 		// パーティ処理に必要なコールバック設定削除
 		soketIOManager.RemoveAllDisconnectResponseCallback ();
-		soketIOManager.RemoveUriResponseCallback (SocketIODefine.eResponseUri.PARTY_MATCHING_RECONNECT_MATCHING_DATA);
+		soketIOManager.RemoveUriResponseCallback (SocketIODefine.eResponseUri.COMMON_STATUS_CHECK);
 		// 通信エラー時の再接続防止用
 		soketIOManager.SetExecReconnect( true );
 		soketIOManager.SetDisconnectCallback ( SocketIODefine.eDisconnectType.EVENT_PARTY, null );
