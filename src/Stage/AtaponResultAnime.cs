@@ -314,6 +314,7 @@ namespace Stage
             {
                 SetSe(_motion, "se_atapon_result_" + i);
             }
+            _motion.SetMotionPlay("eventName");
         }
 
         private void CallbackLimitAnim()

@@ -234,6 +234,7 @@ namespace Stage
 			{
 				SetSe(_motion, "se_groove_result_" + i.ToString());
 			}
+			_motion.SetMotionPlay(EVENT_NAME);
 		}
 
 		private void CallbackLimitAnim()

@@ -354,6 +354,7 @@ namespace Stage
 				// decides which of them actually sound.
 				SetSe(_motion, "se_tour_result_" + i);
 			}
+			_motion.SetMotionPlay(EVENT_NAME);
 		}
 
 		void CallbackLimitAnim()
