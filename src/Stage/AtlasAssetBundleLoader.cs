@@ -63,8 +63,8 @@ namespace Stage
 
 			if(assetBundleName != null)
 			{
-				StartCoroutine(SingletonMonoBehaviour<ResourcesManager>.instance.LoadAssetAsync(assetBundleName, CompleteAssetBundleLoad, false));
 				_loading = true;
+				StartCoroutine(SingletonMonoBehaviour<ResourcesManager>.instance.LoadAssetAsync(assetBundleName, CompleteAssetBundleLoad, false));
 			}
 			else
 			{
@@ -81,6 +81,7 @@ namespace Stage
 		
 		public void CompleteAssetBundleLoad()
 		{
+			_loading = false;
 			var atlasManager = SingletonMonoBehaviour<UIAtlasManager>.instance;
 
 			atlasManager.RegistAssetBundle(_atlasPath, _assetBundleName);
