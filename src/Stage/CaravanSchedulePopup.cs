@@ -59,6 +59,10 @@ namespace Stage
 		{
 			MasterDataManager masterDataManager = SingletonMonoBehaviour<MasterDataManager>.instance;
 			_caravanList = masterDataManager.masterCaravanData.MaybeListWithEventId(eventId);
+			if (_caravanList == null)
+			{
+				_caravanList = new System.Collections.Generic.List<MasterCaravanData.CaravanData>();
+			}
 			// Sorted by day order so plate index matches the day sequence in the grid.
 			_caravanList.Sort((a, b) => a.dateOrder - b.dateOrder);
 
