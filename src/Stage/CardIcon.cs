@@ -926,9 +926,9 @@ namespace Stage
         /// </summary>
         void OnDrag(Vector2 delta)
         {
-            // moveTotal is reset only in OnDragStart and keeps accumulating after the threshold.
-            // Once it is past ±50, every further OnDrag event fires the next or previous callback
-            // again. A left swipe (negative x) means next, and a right swipe means previous.
+            // moveTotal is reset in OnDragStart and whenever the next or previous callback fires,
+            // so each further ±50 of movement is needed before firing again. A left swipe
+            // (negative x) means next, and a right swipe means previous.
             moveTotal = moveTotal + delta;
             if (_dragMoveFlag && !_onPressPopupFlag)
             {
@@ -939,6 +939,7 @@ namespace Stage
                     {
                         CardIconDragNext();
                     }
+                    moveTotal = Vector2.zero;
                 }
                 else if (moveTotal.x > DRAG_MOVE)
                 {
@@ -946,6 +947,7 @@ namespace Stage
                     {
                         CardIconDragPrev();
                     }
+                    moveTotal = Vector2.zero;
                 }
             }
         }

@@ -54,8 +54,9 @@ namespace Stage
 			moveTotal = Vector2.zero;
 		}
 		/// <summary>
-		/// The callback fires on every drag event once past the threshold, not just once, because
-		/// moveTotal is only reset at drag start. Swipes do nothing until SetDrag is called.
+		/// moveTotal is reset at drag start and whenever the callback fires, so each further
+		/// threshold of movement is needed before firing again. Swipes do nothing until SetDrag is
+		/// called.
 		/// </summary>
 		private void OnDrag(Vector2 delta)
 		{
@@ -66,10 +67,12 @@ namespace Stage
 					if(DefaultIconDragNext != null){
 						DefaultIconDragNext ();
 					}
+					moveTotal = Vector2.zero;
 				}else if(moveTotal.x > DRAG_MOVE){
 					if(DefaultIconDragPrev != null){
 						DefaultIconDragPrev ();
 					}
+					moveTotal = Vector2.zero;
 				}
 			}
 		}
