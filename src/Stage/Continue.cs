@@ -262,8 +262,8 @@ namespace Stage
 		 *-----------------------------------*/
 		private void PushLeftButton()
 		{
-			// One press per opened panel: _pushedButton is cleared only in OpenPopup, so a second
-			// tap before the next panel opens is dropped.
+			// One press per opened panel: _pushedButton is cleared in OpenPopup or when a continue
+			// request fails, so a second tap before the next panel opens is dropped.
 			if( _pushedButton ) return;
 			// Ignored while the popup is still animating, so the close callbacks set below never
 			// overlap.
@@ -303,8 +303,8 @@ namespace Stage
 		 *-----------------------------------*/
 		private void PushRightButton()
 		{
-			// Same single-press guard as the left button; after a continue or retire request the
-			// flag stays set, because no panel is reopened.
+			// Same single-press guard as the left button; after a retire request or a successful
+			// continue request the flag stays set, because no panel is reopened.
 			if( _pushedButton ) return;
 			if( !_popupClass.IsCanClose() ) return;		// ポップアップの状態が可以外の時は実行しない
 
@@ -586,6 +586,7 @@ namespace Stage
 				// Only on failure is the flag cleared here; on success it stays set until the
 				// continue request answers.
 				_taskRequestFlags[(int)eTaskFlag.liveContinue] = false;
+				_pushedButton = false;
 			}
 		}
 
@@ -613,6 +614,10 @@ namespace Stage
 
 				_popupClass.SetCallbackFuncAfterClosingPopup( Resume );
 				_popupClass.Close();
+			}
+			else
+			{
+				_pushedButton = false;
 			}
 			// Cleared on both outcomes, so the player can press continue again after a failure.
 			_taskRequestFlags[(int)eTaskFlag.liveContinue] = false;
