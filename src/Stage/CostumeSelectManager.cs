@@ -286,8 +286,11 @@ namespace Stage
 			MasterCardData.CardData cardData = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardData.Get(card_id);
 			ObscuredInt charaId = cardData?.charaId ?? (-1);
 			AddCharaCostume(_visibleCostumeIdList, charaId);
-			GameDefine.eAttributeType attribute = (GameDefine.eAttributeType)(int)cardData.attribute;
-			AddAttributeCostume(_visibleCostumeIdList, attribute);
+			if (cardData != null)
+			{
+				GameDefine.eAttributeType attribute = (GameDefine.eAttributeType)(int)cardData.attribute;
+				AddAttributeCostume(_visibleCostumeIdList, attribute);
+			}
 		}
 
 		public void AddCostumeAsset(int costume_id)
