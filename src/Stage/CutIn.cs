@@ -286,6 +286,10 @@ namespace Stage
 
 						// This needs the objects built in SetTk2DCollection, that is, 2D quality
 						// outside commu.
+						if (_anime == null || _plane == null)
+						{
+								return;
+						}
 						_anime.gameObject.SetActive(true);
 						UnityEngine.Texture2D texture = (UnityEngine.Texture2D)SingletonMonoBehaviour<LiveController>.instance.characterTexture[charaId];
 						_plane.SetOuterResizeTexture(texture);
