@@ -449,6 +449,10 @@ namespace Stage.Cyalume
             // Guard.
             if( _anchorMaxX == _anchorMinX )
             {
+                for( Int32 r = 0; r < ROW_COUNT; r++ )
+                {
+                    _cyalumeObjectInfo[r] = new CyalumeObjectInfo[0];
+                }
                 return;
             }
 
@@ -600,7 +604,7 @@ namespace Stage.Cyalume
         {
             // 音楽をポーズしていたらモーションを止める
             var info = _cyalumeControllerCommon.getNowChoreographyCyalumeData();
-            if( AudioManager.IsInstanceEmpty() == false )
+            if( AudioManager.IsInstanceEmpty() == false && info.choreographyData != null )
             {
                 var isPause = AudioManager.instance.IsPauseSong();
                 _RootFlBase.SetMotionSpeed( ( isPause ) ? 0.0f : info.choreographyData._playSpeed, true );
