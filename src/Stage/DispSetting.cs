@@ -690,6 +690,7 @@ namespace Stage
 			if( _isInit ) {
 				return;
 			}
+			_isInit = true;
 
 			_speedSetting.Init( settingType );
 			_mirrorSetting.Init();
