@@ -1230,6 +1230,7 @@ namespace Stage
 
 		public override void OnPressCancel()
 		{
+			_isOpen = false;
 			base.OnPressCancel();
 		}
 

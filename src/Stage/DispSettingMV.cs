@@ -195,6 +195,7 @@ public class DispSettingMV : SettingBase
 	/// </summary>
 	public override void OnPressCancel()
 	{
+		_isOpen = false;
 		base.OnPressCancel();
 	}
 }
