@@ -332,9 +332,9 @@ namespace Stage
             if (_activePopup != null && _activePopupType == ePopupType.Detail)
                 _detail.ResetPosition();
             
-            // Throws when no popup has been opened yet, because the null check above guards only
-            // the reset step.
-            _activePopup.Close ();
+            // Does nothing when no popup has been opened yet.
+            if (_activePopup != null)
+                _activePopup.Close ();
         }
     }
 }
