@@ -342,7 +342,9 @@ namespace Stage
 			}
 
 			// Saves the state so ResumeScroll returns to it, instead of forcing scrolling on.
-			this._isEnablePrevScroll = this._scrollView.enabled;
+			if( !this._updateFlag ){
+				this._isEnablePrevScroll = this._scrollView.enabled;
+			}
 			this._scrollView.enabled = false;
 			this._updateFlag = true;
 		}
