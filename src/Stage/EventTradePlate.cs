@@ -494,6 +494,7 @@ namespace Stage
 					break;
 				case GameDefine.eRewardType.Card:
 					_charaObject.SetActive(true);
+					_nameLabel.gameObject.SetActive(true);
 					_cardIcon.gameObject.SetActive(true);
 					MasterCardData masterCardData = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardData;
 
@@ -528,8 +529,8 @@ namespace Stage
 					break;
 				case GameDefine.eRewardType.LiveData:
 					_itemObject.SetActive(true);
-					// The card name label is hidden for songs, and no shown code turns it back on
-					// for other types.
+					// The card name label is hidden for songs, and the card case turns it back on
+					// when the row is reused.
 					_nameLabel.gameObject.SetActive(false);
 
 					// ライブデータマスタ
@@ -827,7 +828,7 @@ namespace Stage
 					// 交換制限回数を取得
 					int limitCount = LIMIT_NUM_PER_EXCHANGE;
 					if (_exchangeData.limitNum > 0) {
-						limitCount = (int)_exchangeData.limitNum - changeCount;
+						limitCount = Math.Min((int)_exchangeData.limitNum - changeCount, LIMIT_NUM_PER_EXCHANGE);
 					}
 
 					if (limitCount > 0) {
