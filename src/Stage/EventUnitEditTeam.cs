@@ -250,12 +250,15 @@ namespace Stage
 				// The texture callback may fire late. Its card id is checked against the slot's
 				// card so a stale download does not overwrite a slot that now shows a different
 				// card.
-				manager_.RequestGetTexture((int)cardData.GetCardId(), (texture, id) => {
-					if ((int)cardData.GetCardId() == id)
-					{
-						dispCardIconList_[iconIndex].SetTexture(texture);
-					}
-				}, (int)TextureDefine.DownloadQuality.Medium);
+				if (cardData != null)
+				{
+					manager_.RequestGetTexture((int)cardData.GetCardId(), (texture, id) => {
+						if ((int)cardData.GetCardId() == id)
+						{
+							dispCardIconList_[iconIndex].SetTexture(texture);
+						}
+					}, (int)TextureDefine.DownloadQuality.Medium);
+				}
                 dispCardIconList_[index].SetActiveAll(false);
                 dispCardIconList_[index].SetCardFrame((int)CardIcon.eCARD_FLAME_KIND.Coomon);
                 dispCardIconList_[index].SetTouchStateOn();
