@@ -409,7 +409,7 @@ namespace Stage
 				
 
 			// The after-exchange amount shown is capped at the item's holding limit.
-			if (_exchangeItemData != null && afterGetNum >= _exchangeItemData.limitNum)
+			if (_exchangeItemData != null && _exchangeItemData.limitNum > 0 && afterGetNum >= _exchangeItemData.limitNum)
 			{
 				afterGetNum = _exchangeItemData.limitNum;
 				_labelGetItemAfterCommon.text = afterGetNum.ToString();
@@ -520,7 +520,7 @@ namespace Stage
 			int afterGetNum = _myGetNum + addItemNum;
 			int afterCostValue = _myCostNum - _useCostNum;
 
-			if (_exchangeItemData != null && afterGetNum >= _exchangeItemData.limitNum)
+			if (_exchangeItemData != null && _exchangeItemData.limitNum > 0 && afterGetNum >= _exchangeItemData.limitNum)
 			{
 				afterGetNum = _exchangeItemData.limitNum;
 				_labelGetItemAfterCommon.text = afterGetNum.ToString();
@@ -545,7 +545,7 @@ namespace Stage
 			{
 				Vector3 vec = _costItemObj.transform.localPosition;
 				int num = (_shopData.getValue * (_exchangeCount + 1)) + _myGetNum;
-				if (num > _exchangeItemData.limitNum)
+				if (_exchangeItemData.limitNum > 0 && num > _exchangeItemData.limitNum)
 				{
 					_labelCaution.gameObject.SetActive(true);
 					vec.y = CAUTION_POS_Y;
@@ -738,7 +738,7 @@ namespace Stage
 				payVal = num;
 			}
 
-			if(_exchangeItemData.limitNum < _myGetNum + payVal)
+			if(_exchangeItemData.limitNum < _myGetNum + (payVal * _shopData.getValue))
 			{
 				_labelCautionMS.gameObject.SetActive(true);
 				topVec.y = POPUP_CONFIRM_TOP_POS_WARNING;
