@@ -342,9 +342,9 @@ namespace Stage
 						}
 						else
 						{
-							// Equal display orders also return 1, so items tied on both keys keep
+							// Equal display orders return 0, so items tied on both keys keep
 							// no defined order between them.
-							return 1;
+							return 0;
 						}
 					}
 				}
