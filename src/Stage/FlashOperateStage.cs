@@ -240,8 +240,8 @@ namespace Stage
         //
         public void SearchObjChild(int ObjIdx, FlBase parentObj, string pathChild, bool fullMatch = false)
         {
-            // Searches from the root object, not from the parent given.
-            _flObjs[ObjIdx] = FlUtility.Find(flRoot.gameObject, pathChild, fullMatch); 
+            // Searches from the parent given.
+            _flObjs[ObjIdx] = FlUtility.Find(parentObj.GameObject, pathChild, fullMatch); 
         }
 
         //
@@ -626,12 +626,12 @@ namespace Stage
         private const string DEFAULT_VIEW = "";
 
         /// <summary>
-        /// Switches the reset mode to None and then plays the label.
+        /// For a stage label, switches the reset mode to None; then plays the label.
         /// </summary>
         static public void ChangeCheckNamingRule(this FlMotion motion, string labelName)
         {
-            if(STAGE_ID.StartsWith(STAGE_ID)) {
-                string front = STAGE_ID.Substring(STAGE_ID.Length, VIEW_LENGTH);
+            if(labelName.StartsWith(STAGE_ID)) {
+                string front = labelName.Substring(STAGE_ID.Length, VIEW_LENGTH);
                 if(front.Contains(DEFAULT_VIEW)) {
                     motion.SetResetModeType(FlMotion.ResetModeTypes.None);
                 }
