@@ -165,7 +165,7 @@ namespace Stage
 		private IEnumerator StartFriendRequestApi( int requestId, Popup popup )
 		{
 			// _isActive blocks a second request while one is in flight; it is set back to true
-			// only in the success close callback or the result-code close callback.
+			// in the success close callback, the result-code close callback or on a network failure.
 			if( _isActive )
 			{
 				_isActive			= false;
@@ -190,6 +190,7 @@ namespace Stage
 
 		private void CallbackFailureFriendRequestApi( Cute.NetworkTask.ResultCode error )
 		{
+			_isActive		= true;
 		}
 
 		private void CallbackResultFriendRequestApi( int code )

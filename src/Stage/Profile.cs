@@ -1066,6 +1066,7 @@ namespace Stage
         /// <param name="error"></param>
         private void CallbackFailureFriendRequestApi(NetworkTask.ResultCode error)
         {
+            this._isActive = true;
         }
         /// <summary>
         /// リザルト
