@@ -735,12 +735,11 @@ namespace Stage
 		private void SetSheetOff(int sheetCount)
 		{
 			// レアごとのGameObjectSetを切り替える
-			for(int idx = 0; idx < _dictionaryFlashOperates.Count; idx++)
+			foreach(GachaAnimeFlashOperateBase.eFlashType at in _dictionaryFlashOperates.Keys)
 			{
-				// Enum values are taken by ordinal from 0 up to the number of registered flashes.
-				// ContainsKey guards the rarity flashes that were not loaded.
-				GachaAnimeFlashOperateBase.eFlashType at = (GachaAnimeFlashOperateBase.eFlashType)idx;
-				switch ((GachaAnimeFlashOperateBase.eFlashType)idx)
+				// Every registered flash is visited by its key, so rarity flashes that were not
+				// loaded are never touched.
+				switch (at)
 				{
 					case GachaAnimeFlashOperateBase.eFlashType.EffectNormal:
 					case GachaAnimeFlashOperateBase.eFlashType.EffectR:
