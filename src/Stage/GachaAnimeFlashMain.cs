@@ -268,10 +268,16 @@ namespace Stage
 				_motionFussens = new FlMotion[3];
 				string fusenOffsetPath = "OBJ_fusen/offset/MOT_mc_fusen_set_00";
 				FlMotion motionSheetWait = FlUtility.FindUI<FlMotion>(_motion.Root, _motion.GameObject, "OBJ_sheet_wait/MOT_mc_sheet_wait", true);
-				// Dereferences both motionScroll and motionSheetResize, so getting this far with
-				// only one of them throws. The wait motion is optional.
-				_motionFussens[0] = FlUtility.FindUI<FlMotion>(motionScroll.Root, motionScroll.GameObject, fusenOffsetPath, true);
-				_motionFussens[1] = FlUtility.FindUI<FlMotion>(motionSheetResize.Root, motionSheetResize.GameObject, fusenOffsetPath, true);
+				// Each of the scroll, resize and wait motions is optional; a missing one leaves its
+				// tag motion null.
+				if (motionScroll != null)
+				{
+					_motionFussens[0] = FlUtility.FindUI<FlMotion>(motionScroll.Root, motionScroll.GameObject, fusenOffsetPath, true);
+				}
+				if (motionSheetResize != null)
+				{
+					_motionFussens[1] = FlUtility.FindUI<FlMotion>(motionSheetResize.Root, motionSheetResize.GameObject, fusenOffsetPath, true);
+				}
 				if (motionSheetWait != null)
 				{
 					_motionFussens[2] = FlUtility.FindUI<FlMotion>(motionSheetWait.Root, motionSheetWait.GameObject, fusenOffsetPath, true);
