@@ -386,7 +386,7 @@ namespace Stage
                                 motionNext.SetMotionPlay("rarity" + ((int)rareType).ToString().PadLeft(2, '0'));
 
                                 // 終了位置に無理やり移動
-                                sheetNext.myMotionRare.SetMotionPause(nextOperate.GetBaseSheetSetInEnd(nowIdx));
+                                sheetNext.myMotionRare.SetMotionPause(nextOperate.GetBaseSheetSetInEnd(nextIdx));
 
                                 // イン演出開始
                                 nextOperate.In(nextOperate.CallBackEffectFlashIn, nextIdx, sheetNext);
