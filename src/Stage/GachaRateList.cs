@@ -267,7 +267,7 @@ namespace Stage{
 				this._cardDataTable[(Stage.GachaSelectDefine.eGachaRareType)i].Clear();
 			}
 
-			for( int i = 0; i < alistAvailable.Count; i++ ){
+			for( int i = 0; alistAvailable != null && i < alistAvailable.Count; i++ ){
 				gacha = alistAvailable[i];
 
 				// 배율이 0인 건 표시하지 않는다.
