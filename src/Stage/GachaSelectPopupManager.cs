@@ -186,6 +186,7 @@ namespace Stage
 			component.SetEnable(true);
 			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this._popupObjLabelOnly.gameObject);
 			PopupLabelOnly component2 = gameObject2.GetComponent<PopupLabelOnly>();
+			this._popupLabelOnly = component2;
 			component2.SetText(SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Gacha0036));
 			gameObject2.SetActive(true);
 			this._addIdolInfoManager = UnityEngine.Object.Instantiate<GameObject>(this._popupObjAddIconInfoManager.gameObject).GetComponent<GachaSelectPopupAddIdolInfoManager>();
