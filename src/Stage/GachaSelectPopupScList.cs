@@ -1003,7 +1003,7 @@ namespace Stage
                                 return -1;
                             }
 
-                            if (GetUpParameter(sortParameter, x) < GetUpParameter(sortParameter, y))
+                            if (GetUpParameter(sortBaseParameter, x) < GetUpParameter(sortBaseParameter, y))
                             {
                                 return 1;
                             }
