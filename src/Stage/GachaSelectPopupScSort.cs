@@ -113,8 +113,8 @@ namespace Stage
             }
 
             // ボタン操作用一時取得
-            _nowAttributeSelectIndex = ATTRIBUTE_TYPE_ALL;
-            _nowTypeSelectIndex = 0;
+            _nowAttributeSelectIndex = _attributeRadioButton.selectIndex;
+            _nowTypeSelectIndex = _typeRadioButton.selectIndex;
         }
         #endregion
 
