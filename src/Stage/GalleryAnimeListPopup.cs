@@ -290,6 +290,10 @@ namespace Stage
             GalleryManager.GalleryAnimeData animeData;
             int dearnessCount = 1;
             bool isEvolution = false;
+            _evolutionDataList.Clear();
+            _dearnessDataList.Clear();
+            _eventDataList.Clear();
+            _gashaDataList.Clear();
 		    for(int i=0; i < cardDatas.Count; i++)
             {
                 album = null;
