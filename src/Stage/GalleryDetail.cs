@@ -686,6 +686,7 @@ public class GalleryDetail : ViewBase
 		{
 			// The list is reordered by album id after being fetched in id order.
 			if( a.albumId < b.albumId ) return -1; //! 降順: -1 昇順: 1.
+			if( a.albumId > b.albumId ) return 1;
 			return 0;
 		});
 
@@ -2292,6 +2293,7 @@ public class GalleryDetail : ViewBase
 					}
 					else
 					{
+						_backKeyFlag = true;
 						return;
 					}
 					break;
@@ -2417,6 +2419,9 @@ public class GalleryDetail : ViewBase
 	    //.※スライドインを基に演出を入れる場合はこれを使う.
 	private void FinishSceneInAnime()
 	{
+		_slideFlag = false;
+		_backKeyFlag = true;
+
 		//! アニメを見た後ならアニメポップアップへ.
 		if( GalleryManager.Instance.returnPopupState == GalleryManager.eReturnPopup.Anime )
 		{
@@ -2435,9 +2440,6 @@ public class GalleryDetail : ViewBase
 			OnIdolDetailOpen();
 			_returnFromProfCardId = 0;
 		}
-
-		_slideFlag = false;
-		_backKeyFlag = true;
 	}
 
 	    //.タイマー経過後にSlideFlagをfalseにする.
