@@ -331,7 +331,7 @@ namespace Stage
             List<WorkLiveData.LiveData> LiveDataList = GalleryManager.Instance.liveDataList;
 
             // Last row holds fewer than four jackets: e.g. 9 jackets, row 2 gets 9-8 = 1. A row
-            // past the end (fillUpNumber <= 0) is left untouched and keeps its old contents.
+            // past the end (fillUpNumber <= 0) is given empty data so its old contents are cleared.
             if (jacketSortDataListSize < realIndex * WIDTH_PANEL_NUMBER + WIDTH_PANEL_NUMBER)
             {
                 int fillUpNumber = jacketSortDataListSize - realIndex * WIDTH_PANEL_NUMBER;
@@ -352,6 +352,10 @@ namespace Stage
 
                     _jacketsLineList[inIndex].SetJacketDatas(jacketIdData, jacketOpenData, idJacketIndex, LiveDataList, NonOpneLiveDataIdList);
                     _jacketsLineList[inIndex].CallbackDetailOpenLine = CallbackDetailOpen;
+                }
+                else
+                {
+                    _jacketsLineList[inIndex].SetJacketDatas(new int[0], new bool[0], new int[0], LiveDataList, NonOpneLiveDataIdList);
                 }
             }
             else
