@@ -378,7 +378,7 @@ namespace Stage
 				// backwards so RemoveAt does not skip entries.
 				for (int i = _filteredGossipList.Count - 1; i >= 0; i--)
 				{
-					int attr = (int)dic[_filteredGossipList[i].charaId].attribute;
+					int attr = dic.ContainsKey(_filteredGossipList[i].charaId) ? (int)dic[_filteredGossipList[i].charaId].attribute : 0;
 					if (attr == 1 || attr == 2 || attr == 3)
 					{
 						_filteredGossipList.RemoveAt(i);
@@ -386,7 +386,7 @@ namespace Stage
 				}
 				for (int i = _filteredComicList.Count - 1; i >= 0; i--)
 				{
-					int attr = (int)dic[_filteredComicList[i].charaId].attribute;
+					int attr = dic.ContainsKey(_filteredComicList[i].charaId) ? (int)dic[_filteredComicList[i].charaId].attribute : 0;
 					if (attr == 1 || attr == 2 || attr == 3)
 					{
 						_filteredComicList.RemoveAt(i);
@@ -411,14 +411,14 @@ namespace Stage
 			{
 				// Compares the enum's integer value with the character attribute, so Cute, Cool
 				// and Passion must stay at 1, 2 and 3.
-				if ((int)dic[_filteredGossipList[i].charaId].attribute != (int)filterType)
+				if (!dic.ContainsKey(_filteredGossipList[i].charaId) || (int)dic[_filteredGossipList[i].charaId].attribute != (int)filterType)
 				{
 					_filteredGossipList.RemoveAt(i);
 				}
 			}
 			for (int i = _filteredComicList.Count - 1; i >= 0; i--)
 			{
-				if ((int)dic[_filteredComicList[i].charaId].attribute != (int)filterType)
+				if (!dic.ContainsKey(_filteredComicList[i].charaId) || (int)dic[_filteredComicList[i].charaId].attribute != (int)filterType)
 				{
 					_filteredComicList.RemoveAt(i);
 				}
