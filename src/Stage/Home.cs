@@ -991,6 +991,7 @@ namespace Stage
 				string errorMessage = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Common0099);
 
 				SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(title, errorMessage, Popup.eButtonType.CLOSE, null, null, true);
+				return;
 			}
 
 			_homeCharaPlate.SetEnableUpdate( false );
