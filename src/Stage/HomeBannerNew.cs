@@ -859,11 +859,11 @@ namespace Stage
 
             _flickDist += (int)delta.x;
 
-            if (_flickDist > FLICK_DIST)
+            if (_idList.Count > 1 && _flickDist > FLICK_DIST)
             {
                 Prev();
             }
-            else if (_flickDist < -FLICK_DIST)
+            else if (_idList.Count > 1 && _flickDist < -FLICK_DIST)
             {
                 Next();
             }
