@@ -565,7 +565,7 @@ namespace Stage
 					//愛情度MAX
 					maxType = 5;
 				} else {
-					if( _changeFlagList[ _index]){
+					if( GetChangeFlag( _index)){
 						maxType = 5;
 					} else {
 						maxType = 3;
@@ -583,7 +583,7 @@ namespace Stage
 						//愛情度MAX
 						maxType = 5;
 					} else {
-						if( _changeFlagList[ _index]){
+						if( GetChangeFlag( _index)){
 							maxType = 5;
 						} else {
 							maxType = 3;
@@ -597,7 +597,7 @@ namespace Stage
 						//愛情度MAX
 						maxType = 11;
 					} else {
-						if( _changeFlagList[ _index]){
+						if( GetChangeFlag( _index)){
 							maxType = 11;
 						} else {
 							maxType = 9;
@@ -850,6 +850,15 @@ namespace Stage
 		/// アニメーション終了
 		/// </summary>
 		void FinishAnimation(){
+		}
+
+		/// <summary>
+		/// 表示スロットに対応するお気に入りの変更フラグを取得
+		/// </summary>
+		/// <param name="slot">表示スロット</param>
+		private bool GetChangeFlag( int slot){
+			int[] favoriteOrder = { 0, 2, 4, 3, 1 };
+			return _changeFlagList[ favoriteOrder[ slot]];
 		}
 
 		/// <summary>
