@@ -16,6 +16,7 @@ namespace Stage
         private UILabel _lbProgress;
 
         private bool _isActive = true;
+        private int _campaignId;
         private string[] _bannerTexName = new string[]{  "Banner/Banner_000003/bnr_000003"
                                                          , "Banner/Banner_000004/bnr_000004"
                                                          , "Banner/Banner_000005/bnr_000005"};
@@ -38,6 +39,7 @@ namespace Stage
             // Setting the selected campaign must come first because GetCurrentRap and the reward
             // request both read it.
             panelMissionData.selectedCampaign = campaign_id;
+            _campaignId = campaign_id;
             var rap = panelMissionData.GetCurrentRap();
 
             //テクスチャ
@@ -108,6 +110,7 @@ namespace Stage
         private void reqPanelMissionGetReward()
         {
             var panelMissionData = SingletonMonoBehaviour<WorkDataManager>.instance.panelMissionData;
+            if (_campaignId > 0) panelMissionData.selectedCampaign = _campaignId;
             PanelMissionTask task = new PanelMissionTask(panelMissionData.selectedCampaign);
 
             StartCoroutine(Cute.Toolbox.NetworkManager.Connect
