@@ -397,8 +397,7 @@ namespace Stage
         }
 
         /// <summary>
-        /// Same as RequestGetSingleTexture, but the caller receives a Sprite. The Petit type has no
-        /// branch here, so it leaves the asset name and path null.
+        /// Same as RequestGetSingleTexture, but the caller receives a Sprite.
         /// </summary>
         public void RequestGetSprite2(int cardId, DownloadType type, Action<Sprite, int> callback, int size = 0)
         {
@@ -444,6 +443,11 @@ namespace Stage
             {
                 task.assetName = String.Format(ROOMITEM_ASSET_NAME, task.id);
                 task.assetPath = String.Format(ROOMITEM_ASSET_PATH, task.id);
+            }
+            else if (type == DownloadType.Petit)
+            {
+                task.assetName = String.Format(CARD_ASSET_PETIT_NAME, task.id);
+                task.assetPath = String.Format(CARD_ASSET_PETIT_PATH, task.id);
             }
 
             Action method = () =>
@@ -581,17 +585,20 @@ namespace Stage
                                 StartCoroutine(SingletonMonoBehaviour<ResourcesManager>.instance.LoadAssetAsync(task.assetName, () =>
                                 {
                                     texSprite = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(task.assetPath);
-                                    Sprite spr = Sprite.Create(texSprite, new Rect(0, 0, texSprite.width, texSprite.height), Vector2.zero);
+                                    Sprite spr = texSprite != null ? Sprite.Create(texSprite, new Rect(0, 0, texSprite.width, texSprite.height), Vector2.zero) : null;
 
                                     task.CallbackDownloadSprite(spr, task.id);
 
-                                    if (!_textureDic.ContainsKey(task.indexDic))
+                                    if (texSprite != null && !_textureDic.ContainsKey(task.indexDic))
                                     {
                                         _textureDic[task.indexDic] = texSprite;
                                         _loadedAssetBundleNames.Add(task.assetName);
                                     }
 
-                                    _spriteDic[task.indexDic] = spr;
+                                    if (spr != null)
+                                    {
+                                        _spriteDic[task.indexDic] = spr;
+                                    }
 
                                     done = true;
                                 }));
