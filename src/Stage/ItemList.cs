@@ -45,24 +45,26 @@ namespace Stage
 		private const int HEIGHT_POPUP_STAMINA_MAX_WARNING = 282;
 
 		/// <summary>
-		/// Holds five entries while ItemViewType has six, so Init with Rehearsal (5) would index
-		/// past the end.
+		/// Holds one entry per ItemViewType, indexed by (int)_itemViewType; Rehearsal shares the
+		/// ticket texts of Chicket.
 		/// </summary>
-		private StaticText.TextId[] _titleBarTitleStrings = new StaticText.TextId[5]
+		private StaticText.TextId[] _titleBarTitleStrings = new StaticText.TextId[6]
 		{
 			StaticText.TextId.Item0003,   // 消費アイテム
 			StaticText.TextId.Item0004,   // トレーニング
 			StaticText.TextId.Item0031,   // ならののみち
 			StaticText.TextId.Item0028,   // 特訓/引退式
+			StaticText.TextId.Item0031,
 			StaticText.TextId.Item0031
 		};   // ならののみち
 
-		private StaticText.TextId[] _titleBarExplainStrings = new StaticText.TextId[5]
+		private StaticText.TextId[] _titleBarExplainStrings = new StaticText.TextId[6]
 		{
 			StaticText.TextId.Item0007,   // 消費アイテムの説明文
 			StaticText.TextId.Item0014,   // シナリオを解放する　など
 			StaticText.TextId.Item0032,   // ならののチケットの説明文 
 			StaticText.TextId.Item0029,   // 特訓/引退式の説明文
+			StaticText.TextId.Item0032,
 			StaticText.TextId.Item0032
 		};   // ならののチケットの説明文
 
