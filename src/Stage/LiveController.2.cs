@@ -609,9 +609,8 @@ namespace Stage
 					}
 					int skillID = tempData._unitCardData[i].liveSkillData.GetId();
 					int position = LiveDefine.NUM_CHARACTER_POSITION[i];
-					// This check passes the mapped position rather than the slot index that
-					// LoadCard passes.
-					if (tempData.GetPlayUnitCardID(position) != 0) {
+					// This check passes the slot index, as LoadCard does.
+					if (tempData.GetPlayUnitCardID(i) != 0) {
 						skillTexture[position] = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(string.Format("skill_{0:D5}.unity3d", skillID), string.Format("Skill/skill{0:D5}/skill_{0:D5}", skillID), true) as Texture;
 					}
 				}
