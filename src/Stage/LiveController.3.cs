@@ -573,6 +573,7 @@ namespace Stage
             foreach (KeyValuePair<int, TempData.LiveTempData.PartyUserInfo> pair in liveTempData._partyUserList)
             {
                 this._characterParams[pair.Value.position].SetParam(pair.Value.cardData);
+                if (pair.Value.cardData == null) continue;
 
                 // パーティスキル各パラメータ処理
                 ObscuredInt[] sp = WorkDataUtil.GetEventPartyParameter(partyEventId, liveData.type, pair.Value.position, pair.Value,attributeArray, true);
