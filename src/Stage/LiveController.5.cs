@@ -301,8 +301,8 @@ namespace Stage
 
 				if (posIndex >= 0)
 				{
-					// Update_Skill is given the character parameters at the loop index i.
-					if (checkCharacterButton.Update_Skill(this._characterParams[i], bCompensation))
+					// Update_Skill is given the character parameters at the skill's position index.
+					if (checkCharacterButton.Update_Skill(this._characterParams[posIndex], bCompensation))
 					{
 						//無敵は値がないのでスキップ
 						if (checkCharacterButton.cardData.liveSkillData.GetSkillType() != GameDefine.eSkillType.Life_Guard)
