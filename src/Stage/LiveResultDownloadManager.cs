@@ -420,7 +420,7 @@ public class LiveResultDownloadManager : SingletonMonoBehaviour<LiveResultDownlo
 	public Texture2D GetTextureByName(string textureName)
 	{
 		// A texture that was not built during loading is loaded here on first request. The result
-		// is stored under its name, so later calls return the stored value without loading again.
+		// is stored under its name when it loads, so later calls return the stored value without loading again.
 		if(_textureList.ContainsKey(textureName))
 		{
 			return _textureList[textureName];
@@ -436,7 +436,10 @@ public class LiveResultDownloadManager : SingletonMonoBehaviour<LiveResultDownlo
 			Texture2D tex = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(textureName, true, false) as Texture2D;
 
 			// リストに追加
-			_textureList.Add(textureName, tex);
+			if(tex != null)
+			{
+				_textureList.Add(textureName, tex);
+			}
 
 			return tex;
 		}
