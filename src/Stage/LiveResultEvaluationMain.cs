@@ -1930,6 +1930,8 @@ namespace Stage
 			_nowStatus = eLiveResultStatus.Finish;
 			_nowSkipStatus = eSkipState.Finish;
 			SingletonMonoBehaviour<LiveResultSceneManager>.instance.PlayTitleLoopAnimation();
+			_evaluationPlayer.gameObject.SetActive(true);
+			_charaPlayer.gameObject.SetActive(true);
 			_evaluationMainText.ForceFinishAnimation();
 			_evaluationPlayer.SetMotion(MOTION_EVALUATION_MAIN);
 			_evaluationPlayer.Play(ANIME_NAME_END, null);
