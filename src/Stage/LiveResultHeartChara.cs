@@ -455,7 +455,7 @@ namespace Stage {
 			}
 
 			// ボーナスの表示オブジェクトの表示位置決め
-			float initY = _fanRoomBonusWidget.transform.localPosition.x;
+			float initY = _fanRoomBonusWidget.transform.localPosition.y;
 			for (int i=0; i<_fanBonusAnimeList.Count; i++) {
 				BonusObjectInfo info = _fanBonusAnimeList[i];
 				Vector3 initPosition = info.parentWidget.transform.localPosition;
