@@ -402,7 +402,8 @@ namespace Stage
             for (int infoIndex = 0; infoIndex < _itemDataList.Count; infoIndex++)
             {
                 // Dictionaryにアセット情報がない場合は追加する
-                if (!_textureList.ContainsKey(_itemDataList[infoIndex].textureName))
+                if (_itemDataList[infoIndex].textureName != null
+                        && !_textureList.ContainsKey(_itemDataList[infoIndex].textureName))
                 {
                     Texture2D newTexture
                         = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(_itemDataList[infoIndex].textureName, true, false) as Texture2D;
