@@ -278,8 +278,8 @@ namespace Stage
 
             _itemInfoList[infoIndex].itemClass.SetIcon(StageUtil.GetRewardIconTexturePath((int)_itemDataList[dataIndex].type, (int)_itemDataList[dataIndex].id));
 
-            // Reward types not listed below still get an icon, but their explanation text is not
-            // changed.
+            // Reward types not listed below still get an icon, but their explanation text is
+            // cleared.
             if (_itemDataList[dataIndex].type == MasterDataDefineLabel.RewardType.ITEM)
             {
                 // The item ID must exist in the master item data, or the dictionary lookup throws.
@@ -297,6 +297,10 @@ namespace Stage
             else if (_itemDataList[dataIndex].type == MasterDataDefineLabel.RewardType.JEWEL_CONSUME || _itemDataList[dataIndex].type == MasterDataDefineLabel.RewardType.RENTAL_JEWEL_DRAW)
             {
                 _itemInfoList[infoIndex].itemClass.SetExplainText(string.Format(SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(STATIC_TEXT_JEWEL), _itemDataList[dataIndex].num));
+            }
+            else
+            {
+                _itemInfoList[infoIndex].itemClass.SetExplainText(string.Empty);
             }
         }
 
