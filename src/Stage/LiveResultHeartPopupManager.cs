@@ -227,18 +227,20 @@ namespace Stage
 				return;
 			}
 			SetBitFlg( eBitFlg.ExistAddRoomPopup, true );
-			GameObject objectAddRoomPopupTitle = (GameObject)GameObject.Instantiate( _popupTitleS );
-			objectAddRoomPopupTitle.transform.parent = gameObject.transform;
-			objectAddRoomPopupTitle.transform.localScale = Vector3.one;
-			_popupTitleSClass = objectAddRoomPopupTitle.GetComponent<Popup>();
-			EventDelegate closeDelegate = new EventDelegate( this, "OnPushCloseButton" );
-			_popupTitleSClass.SetCallbackFuncForButton( Popup.eButtonIndex.FIRST, closeDelegate );
+			if( _popupTitleSClass == null ){
+				GameObject objectAddRoomPopupTitle = (GameObject)GameObject.Instantiate( _popupTitleS );
+				objectAddRoomPopupTitle.transform.parent = gameObject.transform;
+				objectAddRoomPopupTitle.transform.localScale = Vector3.one;
+				_popupTitleSClass = objectAddRoomPopupTitle.GetComponent<Popup>();
+				EventDelegate closeDelegate = new EventDelegate( this, "OnPushCloseButton" );
+				_popupTitleSClass.SetCallbackFuncForButton( Popup.eButtonIndex.FIRST, closeDelegate );
 
-			EventDelegate okDelegate = new EventDelegate( this, "OnPushOkButton" );
-			_popupTitleSClass.SetCallbackFuncForButton( Popup.eButtonIndex.SECOND, okDelegate );
+				EventDelegate okDelegate = new EventDelegate( this, "OnPushOkButton" );
+				_popupTitleSClass.SetCallbackFuncForButton( Popup.eButtonIndex.SECOND, okDelegate );
 
-			_popupTitleSClass.SetCallbackFuncAfterClosingPopup( OnFinishClose );
-			_popupTitleSClass.SetCallbackFuncAfterOpningPopup( OnFinishOpen );
+				_popupTitleSClass.SetCallbackFuncAfterClosingPopup( OnFinishClose );
+				_popupTitleSClass.SetCallbackFuncAfterOpningPopup( OnFinishOpen );
+			}
 
 			GameObject objectAddRoomStory = (GameObject)GameObject.Instantiate( _addRoomStoryPopup );
 			_addRoomStoryPopupClass = objectAddRoomStory.GetComponent<LiveResultAtaponStoryPopup>();

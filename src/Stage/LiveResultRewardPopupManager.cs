@@ -181,9 +181,9 @@ namespace Stage
 		}
 
 		/// <summary>
-		/// Both story pages create a separate titled frame and store it in the same
-		/// _popupTitleSClass. If both are created, the field holds the frame created later, and
-		/// Close reaches only that one.
+		/// Both story pages store their titled frame in the same _popupTitleSClass. The add-room
+		/// page reuses an existing frame, but the event story page always creates its own, so if
+		/// it is created later the field holds that frame, and Close reaches only that one.
 		/// </summary>
 		public void CreateAtaponStoryPopup()
 		{
@@ -221,19 +221,22 @@ namespace Stage
             }
             SetBitFlg(eBitFlg.ExistAddRoomStoryPopup, true);
 
-            GameObject popupTitleS = Instantiate(_popupTitleS) as GameObject;
-            popupTitleS.transform.SetParent(this.gameObject.transform);
-            popupTitleS.transform.localScale = Vector3.one;
-            _popupTitleSClass = popupTitleS.GetComponent<Popup>();
+            if (_popupTitleSClass == null)
+            {
+                GameObject popupTitleS = Instantiate(_popupTitleS) as GameObject;
+                popupTitleS.transform.SetParent(this.gameObject.transform);
+                popupTitleS.transform.localScale = Vector3.one;
+                _popupTitleSClass = popupTitleS.GetComponent<Popup>();
 
-            EventDelegate ed1 = new EventDelegate(this, "OnPushCloseButton");
-            _popupTitleSClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, ed1);
+                EventDelegate ed1 = new EventDelegate(this, "OnPushCloseButton");
+                _popupTitleSClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, ed1);
 
-            EventDelegate ed2 = new EventDelegate(this, "OnPushOkButton");
-            _popupTitleSClass.SetCallbackFuncForButton(Popup.eButtonIndex.SECOND, ed2);
+                EventDelegate ed2 = new EventDelegate(this, "OnPushOkButton");
+                _popupTitleSClass.SetCallbackFuncForButton(Popup.eButtonIndex.SECOND, ed2);
 
-            _popupTitleSClass.SetCallbackFuncAfterClosingPopup(OnFinishClose);
-            _popupTitleSClass.SetCallbackFuncAfterOpningPopup(OnFinishOpen);
+                _popupTitleSClass.SetCallbackFuncAfterClosingPopup(OnFinishClose);
+                _popupTitleSClass.SetCallbackFuncAfterOpningPopup(OnFinishOpen);
+            }
 
             GameObject ataponStoryPopup = Instantiate(_addRoomStoryPopup) as GameObject;
             _addRoomStoryPopupClass = ataponStoryPopup.GetComponent<LiveResultAtaponStoryPopup>();
