@@ -63,6 +63,8 @@ namespace Stage
 		private Popup _popupClass;
 		private Popup _popupTitleSClass;
 		private Popup _popupNoTitleLClass;
+		private Popup _popupFriendRequestClass;
+		private Popup _popupAddRoomStoryClass;
 
 		//LevelUp
 		private LiveResultReleasePopup _releaseRewardPopupClass;
@@ -167,12 +169,13 @@ namespace Stage
 				return;
 			}
 			SetBitFlg(eBitFlg.ExistFriendRequestPopup, true);
-			// _popupTitleSClass is also assigned in CreateAddRoomStoryPopup. Whichever of the two
-			// ran last is the one this field refers to.
+			// _popupTitleSClass is also assigned in CreateAddRoomStoryPopup. Each Open method points
+			// this field at its own popup.
 			GameObject popupSObj = GameObject.Instantiate(_popupTitleS) as GameObject;
 			popupSObj.transform.SetParent(this.gameObject.transform);
 			popupSObj.transform.localScale = Vector3.one;
 			_popupTitleSClass = popupSObj.GetComponent<Popup>();
+			_popupFriendRequestClass = _popupTitleSClass;
 			_popupTitleSClass.buttonType = Popup.eButtonType.YES_NO;
 			_popupTitleSClass.height = FRIEND_REQUEST_POPUP_HEIGHT;
 			EventDelegate cancelButtonEvent = new EventDelegate(this, "OnPushCloseButton");
@@ -240,6 +243,7 @@ namespace Stage
 			popupSObj.transform.SetParent(this.gameObject.transform);
 			popupSObj.transform.localScale = Vector3.one;
 			_popupTitleSClass = popupSObj.GetComponent<Popup>();
+			_popupAddRoomStoryClass = _popupTitleSClass;
 			EventDelegate cancelButtonEvent = new EventDelegate(this, "OnPushCloseButton");
 			_popupTitleSClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, cancelButtonEvent);
 			EventDelegate okButtonEvent = new EventDelegate(this, "OnPushOkButton");
@@ -406,6 +410,7 @@ namespace Stage
 			_openPopupType = ePopupType.Friend_Request;
 			
 			CreateFriendRequestPopup();
+			_popupTitleSClass = _popupFriendRequestClass;
 			// The approval child is built now, because OnFinishClose shows it once the request
 			// succeeds.
 			CreateApprovalPopup();
@@ -547,6 +552,7 @@ namespace Stage
 		{
 			SetBitFlg(eBitFlg.Active, true);
 			CreateAddRoomStoryPopup();
+			_popupTitleSClass = _popupAddRoomStoryClass;
 
 			_popupTitleSClass.SetActiveALLChildren(false);
 			_popupTitleSClass.SetActiveChild( (int)ePopupType.Add_Room_Story, true );
