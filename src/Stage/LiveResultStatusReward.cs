@@ -523,7 +523,8 @@ namespace Stage {
             }
 
             // 保有アイドル人数増減処理が行われているかどうか
-            if (this._idolTextAnimeFlag && this._nowIdolValue == this._havingIdolTextAnime.nowValue) {
+            if (this._idolTextAnimeFlag && this._nowIdolValue != this._havingIdolTextAnime.nowValue) {
+                this._nowIdolValue = this._havingIdolTextAnime.nowValue;
                 this._havingIdolText.text = string.Format(this._havingIdolStr,
                                                           this._nowIdolValue,
                                                           this._maxHaveIdolNumber);
@@ -1115,8 +1116,8 @@ namespace Stage {
             //SE開始
             _rewardSeId = SingletonMonoBehaviour<AudioManager>.instance.PlayLoopSeFromIdWithFadeOut(SoundDefine.eSeId.Live_Result_Countup, SE_FADE_TIME);
 
-            // Tracks the counter's start value so Update can detect when the widget is at that
-            // value.
+            // Tracks the counter's start value so Update can detect when the widget's value
+            // changes.
             this._nowIdolValue = this._havingIdolTextAnime.startValue;
             this._idolTextAnimeFlag = true;
             this._havingIdolTextAnime.StartAnime();
