@@ -1045,6 +1045,10 @@ namespace Stage
 				}
 			}
 
+			//カウント用SEの終了処理
+			_nowPlayingCountAnime = 0;
+			SingletonMonoBehaviour<AudioManager>.instance.StopSe( _countAnimeSeId );
+
 			TempData.LiveResultTempData liveResultTemp = SingletonMonoBehaviour<TempData>.instance.liveResultTemp;
 
 			for( i = 0;i < _conditionAnimeNum;++i)
