@@ -398,7 +398,9 @@ namespace Stage {
                 return null;
             }
             var texture = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject( textureName ) as Texture2D;
-            _textureList.Add( textureName, texture );
+            if ( null != texture ) {
+                _textureList.Add( textureName, texture );
+            }
             return texture;
         }
 
