@@ -159,7 +159,7 @@ namespace Stage
 				LiveSelectSceneManager.instance.AddLoadDataWithCreateTexture(LiveSelectDownloadManager.eTextureType.Live_Sub_Bg, (int)workdata.GetCyalume());
 				LiveSelectDownloadManager.instance.AddLoadData(string.Format("l/song_{0:D4}.acb", workdata.GetMusicId()));
 				
-                LiveSelectDownloadManager.instance.AddLoadData(string.Format("musicscores_m{0:D3}.bdb", workdata));
+                LiveSelectDownloadManager.instance.AddLoadData(string.Format("musicscores_m{0:D3}.bdb", workdata.GetId()));
 			}
 			
 			
