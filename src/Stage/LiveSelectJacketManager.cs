@@ -1358,7 +1358,7 @@ namespace Stage
 						// In Tour mode, a song that has been cleared at least once is left out
 						// even when its status reads NotClear.
 						if( _liveSelectType == eLiveSelectType.Tour &&
-						   detailData.clearNumber > 0  )
+						   detailData != null && detailData.clearNumber > 0  )
 						{
 							break;
 						}
@@ -1484,7 +1484,7 @@ namespace Stage
                                 return 0;
                             }
 
-                            return 0;
+                            return 1;
 
                         case LiveDefine.eLiveSelectSortType.SongLv:
                             WorkLiveDetailData.LiveDetailData detailDataC = null;
