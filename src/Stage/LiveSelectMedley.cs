@@ -855,10 +855,10 @@ namespace Stage
 			liveTemp._medleyMaxHakoyure = (int)(rankSMedleyCondition * ((float)rate.vibrationMaxRate / 1000) + .5f);
 
 			// Lunatic譜面にジャケットをセット
-			if (_medleyData != null)
+			if (_medleyData != null && masterLiveData.dictionary.ContainsKey((int)_medleyData.eventLiveId))
 			{
-				// No ContainsKey guard here, unlike the level lookup above, so this throws when
-				// eventLiveId is missing from live data.
+				// Guarded by ContainsKey, like the level lookup above, so a missing eventLiveId
+				// leaves the jacket unset.
 				MasterLiveData.LiveData liveData = masterLiveData.dictionary[(int)_medleyData.eventLiveId];
 				_jacketAnime[_jacketAnime.Length - 1].SetTexture(IMG_MUSIC_JACKET_NAME, SingletonMonoBehaviour<LiveSelectDownloadManager>.instance.GetTextureById(LiveSelectDownloadManager.eTextureType.Jacket_M, (int)liveData.jacketId), true);
 			}
@@ -974,9 +974,9 @@ namespace Stage
 			// グルーヴ再抽選ポップアップの表示設定を行う
 			if (_nGrooveChangeCost > 0)
 			{
-				_nGrooveChangeCost = liveTemp._medleyGrooveChangeNeedMoney;
 				SingletonMonoBehaviour<SceneManager>.instance.UpdateDispMoney();
 			}
+			_nGrooveChangeCost = liveTemp._medleyGrooveChangeNeedMoney;
 
 			UpdateGrooveChangeButton();
 		}
