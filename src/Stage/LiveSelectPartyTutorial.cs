@@ -295,7 +295,7 @@ namespace Stage
 			// Reports server step Live_2.
 			task.SetParameter( TutorialDefine.eTutorialServerStep.Live_2, false );
 
-			_liveResultDropDataList = new List<WorkCardData.CardData>();
+			_liveResultDropDataList = new List<WorkCardData.CardData>( _liveResultDropDataList );
 			WorkCardData workCardData = SingletonMonoBehaviour<WorkDataManager>.instance.cardData;
 			for( int i = 0; i < _liveResultDropDataList.Count; i++ )
 			{
