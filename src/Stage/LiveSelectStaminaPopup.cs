@@ -216,7 +216,7 @@ namespace Stage
 
 			pos = _button3Pos;
 			pos.x -= ADJUST_OFFSET;
-			_button2.transform.localPosition = pos;
+			_button3.transform.localPosition = pos;
 		}
 
 		/// <summary>
