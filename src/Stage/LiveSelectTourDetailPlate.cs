@@ -202,8 +202,7 @@ namespace Stage
 				WorkUnitData.UnitData unitData = workUnitData.dictionary[ unitNum ];
 				for( int i = 0; i < 5; ++i )
 				{
-					// Empty slots and unknown serials are skipped and keep whatever texture they
-					// already had.
+					// Empty slots and unknown serials have their texture cleared.
 					if( workCardData.ContainsSerialId( (int)unitData.GetUnitSerial( i ) ) )
 					{
 						WorkCardData.CardData cardDat = workCardData.GetCardDataWithSerial( (int)unitData.GetUnitSerial( i ) );
@@ -215,6 +214,10 @@ namespace Stage
 							CardIcon iconScript = _cardIconObjecttList[ i ].GetComponent<CardIcon>();
 							iconScript.SetTexture( tex );
 						}
+					}
+					else
+					{
+						_cardIconObjecttList[ i ].GetComponent<CardIcon>().SetTexture( null );
 					}
 				}
 			}
