@@ -2033,11 +2033,15 @@ namespace Stage
                         if(data != null)
                         {
                             // Shops other than DisplayOnlyJewelShop are skipped. A null entry
-                            // falls through and is dereferenced below.
+                            // is skipped as well.
                             if(data.viewType != MasterDefine.eJewelShopViewType.DisplayOnlyJewelShop)
                             {
                                 continue;
                             }
+                        }
+                        else
+                        {
+                            continue;
                         }
 
 
