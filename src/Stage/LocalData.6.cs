@@ -840,9 +840,8 @@ namespace Stage
                 var nowTime = TimeUtil.GetServerTimeStamp();
 
                 var enableList = new List<CustomTitleCallInfo>();
-                // The lowest groupId is taken over every entry that has all strings set, including
-                // those outside their time window. So if the lowest group is not active, the
-                // result is empty even when a higher group is.
+                // The lowest groupId is taken over the entries inside their time window, so the
+                // lowest active group is used even when a lower group is not active.
                 int goupId = int.MaxValue;
                 if (_customTitleCallInfoList != null)
                 {
@@ -871,7 +870,7 @@ namespace Stage
 			            if (startTime < nowTime && nowTime < endTime) {
 				            enableList.Add(_customTitleCallInfoList[index]);
 			            }
-                        if (goupId > _customTitleCallInfoList[index].groupId)
+                        if (startTime < nowTime && nowTime < endTime && goupId > _customTitleCallInfoList[index].groupId)
                         {
                             goupId = _customTitleCallInfoList[index].groupId;
                         }
@@ -897,8 +896,7 @@ namespace Stage
 			public bool IsCustomTitleSettings()
             {
                 var infos = GetEnabledCustomTitleSettings();
-                // This is true only when the lowest group has at least one entry inside its
-                // window.
+                // This is true only when at least one entry is inside its window.
                 return infos.Count > 0;
 			}
 			/// <summary>
