@@ -155,8 +155,8 @@ namespace Stage
             }
 
             public void ResetTempData() {
-                _partyTempStartList = _partyStampStartList;
-                _partyTempEndList = _partyStampEndList;
+                _partyTempStartList = new List<int>(_partyStampStartList);
+                _partyTempEndList = new List<int>(_partyStampEndList);
             }
 
             /// <summary>
@@ -168,7 +168,7 @@ namespace Stage
                     string keyName = string.Format(KEY_PARTY_STAMP_START, i);
                     SavedataManager.SetInt(keyName, _partyTempStartList[i]);
                 }
-                _partyStampStartList = _partyTempStartList;
+                _partyStampStartList = new List<int>(_partyTempStartList);
             }
 
             /// <summary>
@@ -179,7 +179,7 @@ namespace Stage
                     string keyName = string.Format(KEY_PARTY_STAMP_END, i);
                     SavedataManager.SetInt(keyName, _partyTempEndList[i]);
                 }
-                _partyStampEndList = _partyTempEndList;
+                _partyStampEndList = new List<int>(_partyTempEndList);
             }
 
             /// <summary>
@@ -244,8 +244,8 @@ namespace Stage
                         _partyStampStartList.Add(dataList[i]);
                     }
                 }
-                // The working list is set to the same list instance as the committed one.
-                _partyTempStartList = _partyStampStartList;
+                // The working list is set to a separate copy of the committed one.
+                _partyTempStartList = new List<int>(_partyStampStartList);
 
                 dataList = SingletonMonoBehaviour<MasterDataManager>.instance.masterStampData.GetDefaultEndData();
                 bool_reset = false;
@@ -278,7 +278,7 @@ namespace Stage
                         _partyStampEndList.Add(dataList[i]);
                     }
                 }
-                _partyTempEndList = _partyStampEndList;
+                _partyTempEndList = new List<int>(_partyStampEndList);
             }
 
             public void Reset() {
