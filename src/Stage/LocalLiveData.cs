@@ -910,6 +910,9 @@ namespace Stage
         case LIVEPLAY_NODE_STEP:
           this.updateTextBuilder.Append( this.GetAddCarryValue( ( int )this._nodeStep ) );
           break;
+        case LIVEPLAY_SINGLE_PLAYED_FLAG:
+          this.updateTextBuilder.Append( this.GetAddCarryValue( this.fnBToI( ( bool )this._isPartySinglePlayed ) ) );
+          break;
         case PARTY_PLAY_VIEWER_ID:
           this.SetIntArray( this._partyViewerIdArray );
           break;
@@ -1263,6 +1266,10 @@ namespace Stage
         case LIVEPLAY_NODE_STEP:
           this._nodeStep = (LocalData.LivePlayData.eNodeStep)this.GetAddCarryValue( int.Parse( value ) );
           break;
+        case LIVEPLAY_SINGLE_PLAYED_FLAG:
+          // Saves made before this key had a case hold an empty value, which reads as false.
+          this._isPartySinglePlayed = (ObscuredBool)( value != string.Empty && this.GetAddCarryValue( int.Parse( value ) ) == 1 );
+          break;
         case PARTY_PLAY_VIEWER_ID:
           this.SetLoadStringToIntArray( value, ref this._partyViewerIdArray );
           break;
@@ -1550,6 +1557,7 @@ namespace Stage
       this.CheckUpdateList( PARTY_PLAY_MAX_COMBO );
       this.CheckUpdateList( PARTY_PLAY_EVENT_POINT );
       this.CheckUpdateList( PARTY_PLAY_EMBLEM_ID );
+      this.CheckUpdateList( PARTY_PLAY_COSTUME_ID );
       this.CheckUpdateList( PARTY_PLAY_IS_FRIEND );
       this.CheckUpdateList( PARTY_PLAY_USER_STATUS );
       this.CheckUpdateList( PARTY_PLAY_IS_HOST );
