@@ -110,9 +110,9 @@ namespace Stage
 
 				if( numCnt >= _itemIconArray.Length )
 				{ // UI枠数を超えたな、処理を抜ける
-					// Returns from the whole method, so with more rows than slots the hiding,
-					// layout, rank icon and lot count steps are all skipped.
-					return;
+					// Leaves only the loop, so the hiding, layout, rank icon and lot count
+					// steps still run when there are more rows than slots.
+					break;
 				}
 
 				UITexture rewItem = _itemIconArray[numCnt];
