@@ -237,9 +237,13 @@ namespace Stage
 					}
 					_dictionaryWithId.Add(key, list);
 				} else {
-					// May store null if the query is unavailable or binding fails. That null is
-					// cached, and MaybeListWithId would then throw on Count.
-					_dictionaryWithId.Add(key, _ListSelectWithId(id));
+					// Returns null without caching it if the query is unavailable or binding fails,
+					// so a later call tries the query again.
+					List<AnnounceAnimDetailData> list = _ListSelectWithId(id);
+					if (list == null) {
+						return null;
+					}
+					_dictionaryWithId.Add(key, list);
 				}
 			}
 			return _dictionaryWithId[key];
@@ -248,7 +252,7 @@ namespace Stage
 		{
 			List<AnnounceAnimDetailData> list = GetListWithId(id);
 			// Turns an empty result into null for callers that test presence.
-			return list.Count > 0 ? list : null;
+			return list != null && list.Count > 0 ? list : null;
 		}
 		
 		private List<AnnounceAnimDetailData> _ListSelectWithId(int id)
