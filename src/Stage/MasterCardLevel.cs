@@ -272,10 +272,10 @@ namespace Stage
             GameDefine.eCardRaritySimple rarityS = StageUtil.GetSimpleRarityFromRarity(rarity,false);
 
             // The scan takes the last level whose threshold is at most exp and stops at the first
-            // one above it. It relies on the dictionary enumerating levels in ascending order with
-            // rising thresholds. For example, with thresholds 0, 100 and 250 for levels 1 to 3,
+            // one above it. It walks the levels in ascending order and relies on rising
+            // thresholds. For example, with thresholds 0, 100 and 250 for levels 1 to 3,
             // exp 180 gives level 2.
-            foreach(KeyValuePair<int,MasterCardLevel.CardLevel> obj in dictionary)
+            foreach(KeyValuePair<int,MasterCardLevel.CardLevel> obj in new SortedDictionary<int,MasterCardLevel.CardLevel>(dictionary))
             {
                 CardLevel data = obj.Value;
                 if (exp >= data.GetExp(rarityS))
