@@ -166,6 +166,10 @@ namespace Stage
 						{
 							return -1;
 						}
+						if(x.sort > y.sort)
+						{
+							return 1;
+						}
 						return 0;
 					});
                     dic.Add(groupType, list);
