@@ -455,7 +455,12 @@ namespace Stage
 				}
 				else
 				{
-					this._dictionaryWithBaseId.Add(key, this._ListSelectWithBaseId(baseId));
+					System.Collections.Generic.List<GachaData> selected = this._ListSelectWithBaseId(baseId);
+					if (selected == null)
+					{
+						return new System.Collections.Generic.List<GachaData>();
+					}
+					this._dictionaryWithBaseId.Add(key, selected);
 				}
 			}
 			return this._dictionaryWithBaseId[key];
