@@ -199,7 +199,12 @@ namespace Stage
                 }
                 else
                 {
-                    _dictionaryWithEventIdAndDifficultyType.Add(keyColval, _ListSelectWithEventIdAndDifficultyTypeOrderByIdAsc( eventId,  difficultyType));
+                    var listFromDb = _ListSelectWithEventIdAndDifficultyTypeOrderByIdAsc( eventId,  difficultyType);
+                    if (listFromDb == null)
+                    {
+                        return null;
+                    }
+                    _dictionaryWithEventIdAndDifficultyType.Add(keyColval, listFromDb);
                 }
             }
             return _dictionaryWithEventIdAndDifficultyType[keyColval];
@@ -211,7 +216,7 @@ namespace Stage
         public List<MedleyVibrationChange> MaybeListWithEventIdAndDifficultyTypeOrderByIdAsc(int eventId, int difficultyType)
         {
             var r = GetListWithEventIdAndDifficultyTypeOrderByIdAsc(eventId, difficultyType);
-            return r.Count > 0 ? r : null;
+            return r != null && r.Count > 0 ? r : null;
         }
 
         /// <summary>

@@ -224,9 +224,14 @@ namespace Stage
 				}
 				else
 				{
-					// A null from a failed query is cached too, so later calls return null for
-					// this key without retrying.
-					_dictionaryWithEventIdAndDifficultyType.Add( groupKey, _ListSelectWithEventIdAndDifficultyTypeOrderByIdAsc( eventId, difficultyType ) );
+					// A null from a failed query is not cached, so a later call tries the query
+					// again.
+					var listFromDb = _ListSelectWithEventIdAndDifficultyTypeOrderByIdAsc( eventId, difficultyType );
+					if( listFromDb == null )
+					{
+						return null;
+					}
+					_dictionaryWithEventIdAndDifficultyType.Add( groupKey, listFromDb );
 				}
 			}
 			return _dictionaryWithEventIdAndDifficultyType[ groupKey ];
@@ -237,7 +242,7 @@ namespace Stage
 			var list = GetListWithEventIdAndDifficultyTypeOrderByIdAsc(eventId, difficultyType);
 			// Null is returned for an empty list as well as a missing one, so callers need only
 			// one check.
-			return (list.Count > 0 ? list : null);
+			return (list != null && list.Count > 0 ? list : null);
 		}
 
 		private List<MedleyVibrationRank> _ListSelectWithEventIdAndDifficultyTypeOrderByIdAsc( int eventId, byte difficultyType )
