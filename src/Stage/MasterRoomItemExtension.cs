@@ -204,9 +204,9 @@ namespace Stage
 
 		static bool IsOldCsv( string[] record)
 		{
-			// Records shorter than 24 fields lack the draw flag columns at 22 to 24, and every
+			// Records shorter than 25 fields lack some of the draw flag columns at 22 to 24, and every
 			// effect is then treated as drawn.
-			return record.Length < 24;
+			return record.Length <= (int)RoomItemExtension.eBaseParam.EffectName3IsDraw;
 		}
 		
 		
