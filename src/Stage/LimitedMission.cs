@@ -432,8 +432,13 @@ namespace Stage
 				}
 				else
 				{
-					// The database result is stored as returned.
-					_dictionaryWithLimitedMissionId.Add(key, _ListSelectWithLimitedMissionId(limitedMissionId));
+					// The database result is stored as returned, unless it is null.
+					List<LimitedMission> list = _ListSelectWithLimitedMissionId(limitedMissionId);
+					if (list == null)
+					{
+						return null;
+					}
+					_dictionaryWithLimitedMissionId.Add(key, list);
 				}
 			}
 			return _dictionaryWithLimitedMissionId[key];
@@ -448,7 +453,7 @@ namespace Stage
 			List<LimitedMission> list = GetListWithLimitedMissionId(limitedMissionId);
 			// An empty list becomes null. A non-empty list is the cached instance, so changes made
 			// by the caller affect later lookups.
-			return list.Count > 0 ? list : null;
+			return list != null && list.Count > 0 ? list : null;
 		}
 
 		/// <summary>

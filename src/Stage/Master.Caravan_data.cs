@@ -116,9 +116,14 @@ namespace Stage
 				}
 				else
 				{
-					// On a failed query or bind this stores and returns null, which IsLast and
-					// GetLastDateInt would then dereference.
-					_dictionaryWithEventId.Add(key, _ListSelectWithEventId(eventId));
+					// On a failed query or bind this returns null without storing it. IsLast and
+					// GetLastDateInt would still dereference that null.
+					List<MasterCaravanData.CaravanData> list = _ListSelectWithEventId(eventId);
+					if (list == null)
+					{
+						return null;
+					}
+					_dictionaryWithEventId.Add(key, list);
 				}
 			}
 
@@ -128,7 +133,7 @@ namespace Stage
 		public List<MasterCaravanData.CaravanData> MaybeListWithEventId(int eventId)
 		{
 			List<MasterCaravanData.CaravanData> list = GetListWithEventId(eventId);
-			return list.Count > 0 ? list : null;
+			return list != null && list.Count > 0 ? list : null;
 		}
 		
 		private List<MasterCaravanData.CaravanData> _ListSelectWithEventId(int eventId)

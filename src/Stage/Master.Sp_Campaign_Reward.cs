@@ -240,9 +240,14 @@ namespace Stage
 				}
 				else
 				{
-					// On a failed query or bind this stores and returns null, and MaybeList...
-					// would then throw on Count.
-					_dictionaryWithCampaignId.Add(key, _ListSelectWithCampaignIdOrderByCampaignIdAsc(campaignId));
+					// On a failed query or bind this returns null without storing it, so a later
+					// call tries the query again.
+					List<MasterSpCampaignReward.SpCampaignReward> list = _ListSelectWithCampaignIdOrderByCampaignIdAsc(campaignId);
+					if (list == null)
+					{
+						return null;
+					}
+					_dictionaryWithCampaignId.Add(key, list);
 				}
 			}
 
@@ -253,7 +258,7 @@ namespace Stage
 		{
 			List<MasterSpCampaignReward.SpCampaignReward> list = GetListWithCampaignIdOrderByCampaignIdAsc(campaignId);
 			// Turns an empty result into null for callers that test for absence.
-			return list.Count > 0 ? list : null;
+			return list != null && list.Count > 0 ? list : null;
 		}
 		
 		private List<MasterSpCampaignReward.SpCampaignReward> _ListSelectWithCampaignIdOrderByCampaignIdAsc(int campaignId)
@@ -404,7 +409,12 @@ namespace Stage
 				}
 				else
 				{
-					_dictionaryWithCampaignIdAndRank.Add(key, _ListSelectWithCampaignIdAndRankOrderByRankAsc(campaignId, rank));
+					List<MasterSpCampaignReward.SpCampaignReward> list = _ListSelectWithCampaignIdAndRankOrderByRankAsc(campaignId, rank);
+					if (list == null)
+					{
+						return null;
+					}
+					_dictionaryWithCampaignIdAndRank.Add(key, list);
 				}
 			}
 
@@ -414,7 +424,7 @@ namespace Stage
 		public List<MasterSpCampaignReward.SpCampaignReward> MaybeListWithCampaignIdAndRankOrderByRankAsc(int campaignId, int rank)
 		{
 			List<MasterSpCampaignReward.SpCampaignReward> list = GetListWithCampaignIdAndRankOrderByRankAsc(campaignId, rank);
-			return list.Count > 0 ? list : null;
+			return list != null && list.Count > 0 ? list : null;
 		}
 		
 		private List<MasterSpCampaignReward.SpCampaignReward> _ListSelectWithCampaignIdAndRankOrderByRankAsc(int campaignId, int rank)

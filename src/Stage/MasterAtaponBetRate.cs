@@ -124,9 +124,14 @@ namespace Stage
                 }
                 else
                 {
-                    // A failed query or bind returns null, and that null is cached; later calls
-                    // then return null without retrying.
-                    _dictionaryWithBetTypeId.Add(key, _ListSelectWithBetTypeId(betTypeId));
+                    // A failed query or bind returns null, and that null is not cached; later
+                    // calls then try the query again.
+                    List<AtaponBetRate> list = _ListSelectWithBetTypeId(betTypeId);
+                    if (list == null)
+                    {
+                        return null;
+                    }
+                    _dictionaryWithBetTypeId.Add(key, list);
                 }
             }
 
@@ -138,8 +143,7 @@ namespace Stage
             var asset = GetListWithBetTypeId(
                 betTypeId: betTypeId
                 );
-            // Throws if the cached list is null because the query could not be prepared or bound.
-            return ((asset.Count > 0) ? asset : null);
+            return ((asset != null && asset.Count > 0) ? asset : null);
         }
 
         private List<AtaponBetRate> _ListSelectWithBetTypeId(int betTypeId)

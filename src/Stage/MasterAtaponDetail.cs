@@ -204,9 +204,14 @@ namespace Stage
                 }
                 else
                 {
-                    // The database path relies on the index query for ordering and caches null if
-                    // the query cannot run.
-                    _dictionaryWithEventId.Add(key, _ListSelectWithEventIdOrderByIdAsc(eventId));
+                    // The database path relies on the index query for ordering and does not cache
+                    // null if the query cannot run.
+                    List<AtaponDetail> list = _ListSelectWithEventIdOrderByIdAsc(eventId);
+                    if (list == null)
+                    {
+                        return null;
+                    }
+                    _dictionaryWithEventId.Add(key, list);
                 }
             }
 
@@ -218,8 +223,7 @@ namespace Stage
             var asset = GetListWithEventIdOrderByIdAsc(
                 eventId: eventId
                 );
-            // Throws if the cached list is null after a failed query.
-            return ((asset.Count > 0) ? asset : null);
+            return ((asset != null && asset.Count > 0) ? asset : null);
         }
 
         private List<AtaponDetail> _ListSelectWithEventIdOrderByIdAsc(int eventId)

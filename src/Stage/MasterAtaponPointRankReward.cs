@@ -207,9 +207,13 @@ public class MasterAtaponPointRankReward : AbstractMasterData
 				_dictionaryWithEventId.Add(memoryCacheKey, orderedList);
 			}
 			else {
-				// A null list from a failed query is cached too, so later calls keep returning
-				// null for that event.
-				_dictionaryWithEventId.Add(memoryCacheKey, _ListSelectWithEventIdOrderByIdAsc(eventId));
+				// A null list from a failed query is not cached, so a later call for that event
+				// tries the query again.
+				List<AtaponPointRankReward> list = _ListSelectWithEventIdOrderByIdAsc(eventId);
+				if (list == null) {
+					return null;
+				}
+				_dictionaryWithEventId.Add(memoryCacheKey, list);
 			}
 		}
 		return _dictionaryWithEventId[memoryCacheKey];
@@ -219,16 +223,15 @@ public class MasterAtaponPointRankReward : AbstractMasterData
 	public List<AtaponPointRankReward> MaybeListWithEventIdOrderByIdAsc(int eventId)
 	{
 		List<AtaponPointRankReward> result = GetListWithEventIdOrderByIdAsc(eventId);
-		// Turns an empty result into null. It still throws if the list itself is null.
-		return result.Count > 0 ? result : null;
+		// Turns an empty result into null; a null list also gives null.
+		return result != null && result.Count > 0 ? result : null;
 	}
 
 	private List<AtaponPointRankReward> _ListSelectWithEventIdOrderByIdAsc(int eventId)
         {
 			List<AtaponPointRankReward> list = new List<AtaponPointRankReward>();
             Sqlite3Plugin.PreparedQuery query = _db.GetSelectQueryWithIndex_AtaponPointRankReward_EventId();
-            // These early returns give null rather than an empty list, and the caller caches that
-            // null.
+            // These early returns give null rather than an empty list.
             if (query == null) {
 	            return null;
             }

@@ -177,7 +177,7 @@ public class MasterAtaponPointReward : AbstractMasterData
 	public List<AtaponPointReward> GetListWithEventIdOrderByIdAsc(int eventId)
 	{
 		int memoryCacheKey = eventId;
-		// The per-event list is computed once and cached, even when it is empty or null.
+		// The per-event list is computed once and cached, even when it is empty, but never null.
 		if (!_dictionaryWithEventId.ContainsKey(memoryCacheKey)) {
 			if (_loadFromMemory) {
 				List<AtaponPointReward> orderedList = new List<AtaponPointReward>();
@@ -194,7 +194,11 @@ public class MasterAtaponPointReward : AbstractMasterData
 				_dictionaryWithEventId.Add(memoryCacheKey, orderedList);
 			}
 			else {
-				_dictionaryWithEventId.Add(memoryCacheKey, _ListSelectWithEventIdOrderByIdAsc(eventId));
+				List<AtaponPointReward> list = _ListSelectWithEventIdOrderByIdAsc(eventId);
+				if (list == null) {
+					return null;
+				}
+				_dictionaryWithEventId.Add(memoryCacheKey, list);
 			}
 		}
 		return _dictionaryWithEventId[memoryCacheKey];
@@ -205,8 +209,8 @@ public class MasterAtaponPointReward : AbstractMasterData
 	{
 		List<AtaponPointReward> result = GetListWithEventIdOrderByIdAsc(eventId);
 		// An empty list becomes null for callers that test for null; a null list from a failed
-		// query throws here.
-		return result.Count > 0 ? result : null;
+		// query stays null.
+		return result != null && result.Count > 0 ? result : null;
 	}
 
 	private List<AtaponPointReward> _ListSelectWithEventIdOrderByIdAsc(int eventId)

@@ -255,7 +255,9 @@ namespace Stage
 				{
 					// The database path relies on the indexed query to return rows already ordered
 					// by id.
-					_dictionaryWithEventId.Add(hash, _ListSelectWithEventIdOrderByIdAsc(eventId));
+					var list = _ListSelectWithEventIdOrderByIdAsc(eventId);
+					if (list == null) return null;
+					_dictionaryWithEventId.Add(hash, list);
 				}
 			}
 			return _dictionaryWithEventId[hash];
@@ -267,7 +269,7 @@ namespace Stage
 		public List<AtaponScoreRankReward> MaybeListWithEventIdOrderByIdAsc(int eventId)
 		{
 			var list = GetListWithEventIdOrderByIdAsc(eventId);
-			return list.Count > 0 ? list : null;
+			return list != null && list.Count > 0 ? list : null;
 		}
 		
 		private List<AtaponScoreRankReward> _ListSelectWithEventIdOrderByIdAsc(int eventId)

@@ -266,7 +266,12 @@ namespace Stage
                     this._dictionaryWithPosition.Add(key, list);
                 }
                 else
-                    this._dictionaryWithPosition.Add(key, this._ListSelectWithPositionOrderByPositionAsc(position));
+                {
+                    System.Collections.Generic.List<LeaderSkillBoostRate> list = this._ListSelectWithPositionOrderByPositionAsc(position);
+                    if (list == null)
+                        return null;
+                    this._dictionaryWithPosition.Add(key, list);
+                }
             }
             return this._dictionaryWithPosition[key];
         }
@@ -275,7 +280,7 @@ namespace Stage
         {
             var list = this.GetListWithPositionOrderByPositionAsc(position);
             // An empty result is turned into null so callers can use a single null check.
-            return (list.Count > 0 ? list : null);
+            return (list != null && list.Count > 0 ? list : null);
         }
 
         private System.Collections.Generic.List<LeaderSkillBoostRate> _ListSelectWithPositionOrderByPositionAsc(int position)

@@ -105,7 +105,12 @@ namespace Stage
 				}
 				else
 				{
-			        _dictionaryWithEventId.Add(key, _ListSelectWithEventId(eventId));
+			        var list = _ListSelectWithEventId(eventId);
+			        if(null == list)
+			        {
+			            return null;
+			        }
+			        _dictionaryWithEventId.Add(key, list);
 				}
 			}
 			return _dictionaryWithEventId[key];
@@ -116,7 +121,7 @@ namespace Stage
 	    public System.Collections.Generic.List<EventAvailable> MaybeListWithEventId(int eventId)
 	    {
 		    var list = GetListWithEventId(eventId);
-		    return list.Count > 0 ? list : null;
+		    return list != null && list.Count > 0 ? list : null;
 	    }
 		
 		private System.Collections.Generic.List<MasterEventAvailable.EventAvailable> _ListSelectWithEventId(int eventId)

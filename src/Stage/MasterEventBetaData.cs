@@ -201,7 +201,12 @@ namespace Stage
 				}
 				else
 				{
-			        _dictionaryWithType.Add(key, _ListSelectWithType(type));
+			        var list = _ListSelectWithType(type);
+			        if(null == list)
+			        {
+			            return null;
+			        }
+			        _dictionaryWithType.Add(key, list);
 				}
 			}
 			return _dictionaryWithType[key];
@@ -209,7 +214,7 @@ namespace Stage
 	    public System.Collections.Generic.List<EventBetaData> MaybeListWithType(byte type)
 	    {
 		    var list = GetListWithType(type);
-		    return list.Count > 0 ? list : null;
+		    return list != null && list.Count > 0 ? list : null;
 	    }
 		
 		/// <summary>

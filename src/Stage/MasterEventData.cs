@@ -342,8 +342,8 @@ namespace Stage
 		}
 
 		/// <summary>
-		/// Caches the list per type, including empty lists. In database mode a failed query stores
-		/// null, and that null is then returned for this type until Unload.
+		/// Caches the list per type, including empty lists. In database mode a failed query returns
+		/// null without storing it, so a later call for this type queries again.
 		/// </summary>
 		public List<EventData> GetListWithType(byte type)
 		{
@@ -358,7 +358,11 @@ namespace Stage
 					}
 					_dictionaryWithType.Add(key, resultList);
 				} else {
-					_dictionaryWithType.Add(key, _ListSelectWithType(type));
+					List<EventData> list = _ListSelectWithType(type);
+					if (list == null) {
+						return null;
+					}
+					_dictionaryWithType.Add(key, list);
 				}
 			}
 			return _dictionaryWithType[key];
@@ -367,8 +371,8 @@ namespace Stage
 		public List<EventData> MaybeListWithType(byte type)
 		{
 			List<EventData> list = GetListWithType(type);
-			// Turns an empty list into null. It throws if the cached list is itself null.
-			return list.Count > 0 ? list : null;
+			// Turns an empty list into null.
+			return list != null && list.Count > 0 ? list : null;
 		}
 
 		private List<EventData> _ListSelectWithType(byte type)

@@ -240,7 +240,12 @@ namespace Stage
                 }
                 else
                 {
-                    _dictionaryWithGachaId.Add(key, _ListSelectWithGachaId(gachaId));
+                    List<GachaAvailable> list = _ListSelectWithGachaId(gachaId);
+                    if (list == null)
+                    {
+                        return null;
+                    }
+                    _dictionaryWithGachaId.Add(key, list);
                 }
             }
             return _dictionaryWithGachaId[key];
@@ -253,7 +258,7 @@ namespace Stage
         public List<GachaAvailable> MaybeListWithGachaId(int gachaId)
         {
             List<GachaAvailable> list = GetListWithGachaId(gachaId);
-            return (list.Count > 0) ? list : null;
+            return (list != null && list.Count > 0) ? list : null;
         }
 
         private List<GachaAvailable> _ListSelectWithGachaId(int gachaId)

@@ -234,8 +234,10 @@ public class MasterGachaSpEffect : AbstractMasterData {
 				_dictionaryWithGachaId.Add(key1, list);
 			} else {
 				// _ListSelectWithGachaId returns null when the query or the binding fails. That
-				// null is cached, and MaybeListWithGachaId then dereferences it.
-				_dictionaryWithGachaId.Add(key1, _ListSelectWithGachaId(gachaId));
+				// null is not cached, so a later call tries the query again.
+				System.Collections.Generic.List<GachaSpEffect> list = _ListSelectWithGachaId(gachaId);
+				if (list == null) return null;
+				_dictionaryWithGachaId.Add(key1, list);
 			}
 		}
 		return _dictionaryWithGachaId[key1];
@@ -243,7 +245,7 @@ public class MasterGachaSpEffect : AbstractMasterData {
 	public System.Collections.Generic.List<GachaSpEffect> MaybeListWithGachaId(int gachaId) {
 		System.Collections.Generic.List<GachaSpEffect> list = GetListWithGachaId(gachaId);
 		// Turns an empty result into null. Callers can test for null instead of Count.
-		return (list.Count > 0) ? list : null;
+		return (list != null && list.Count > 0) ? list : null;
 	}
 
 	private System.Collections.Generic.List<GachaSpEffect> _ListSelectWithGachaId(int gachaId) {
@@ -335,14 +337,16 @@ public class MasterGachaSpEffect : AbstractMasterData {
 				}
 				_dictionaryWithCardId.Add(key1, list);
 			} else {
-				_dictionaryWithCardId.Add(key1, _ListSelectWithCardId(cardId));
+				System.Collections.Generic.List<GachaSpEffect> list = _ListSelectWithCardId(cardId);
+				if (list == null) return null;
+				_dictionaryWithCardId.Add(key1, list);
 			}
 		}
 		return _dictionaryWithCardId[key1];
 	}
 	public System.Collections.Generic.List<GachaSpEffect> MaybeListWithCardId(int cardId) {
 		System.Collections.Generic.List<GachaSpEffect> list = GetListWithCardId(cardId);
-		return (list.Count > 0) ? list : null;
+		return (list != null && list.Count > 0) ? list : null;
 	}
 
 	private System.Collections.Generic.List<GachaSpEffect> _ListSelectWithCardId(int cardId) {

@@ -126,8 +126,8 @@ public class MasterIndividualTutorial : AbstractMasterData
 	public List<IndividualTutorial> GetListWithId(int tutorialId)
 	{
 		int key = tutorialId;
-		// Each tutorialId's list is cached, including empty lists. The database path can cache
-		// null when the query or bind fails.
+		// Each tutorialId's list is cached, including empty lists. The database path does not
+		// cache null when the query or bind fails.
 		if (!_dictionaryWithId.ContainsKey(key)) {
 			if (_loadFromMemory) {
 				var result = new List<IndividualTutorial>();
@@ -138,7 +138,11 @@ public class MasterIndividualTutorial : AbstractMasterData
 				}
 				_dictionaryWithId.Add(key, result);
 			} else {
-				_dictionaryWithId.Add(key, _ListSelectWithId(tutorialId));
+				var result = _ListSelectWithId(tutorialId);
+				if (result == null) {
+					return null;
+				}
+				_dictionaryWithId.Add(key, result);
 			}
 		}
 		// Row order from the database is whatever the index query returns; the in-memory path
@@ -152,7 +156,7 @@ public class MasterIndividualTutorial : AbstractMasterData
 	public List<IndividualTutorial> MaybeListWithId(int tutorialId)
 	{
 		var result = GetListWithId(tutorialId);
-		return result.Count > 0 ? result : null;
+		return result != null && result.Count > 0 ? result : null;
 	}
 
 	private List<IndividualTutorial> _ListSelectWithId(int tutorialId)

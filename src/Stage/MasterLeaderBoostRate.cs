@@ -192,9 +192,13 @@ namespace Stage
 					});
 					this._dictionaryWithEventId.Add(key, list);
 				} else {
-					// The query result is cached per eventId, whether it holds rows, is empty, or
-					// is null when the query could not be prepared or bound.
-					this._dictionaryWithEventId.Add(key, this._ListSelectWithEventIdOrderByIdAsc(eventId));
+					// The query result is cached per eventId, whether it holds rows or is empty,
+					// but not when it is null because the query could not be prepared or bound.
+					List<LeaderBoostRate> list = this._ListSelectWithEventIdOrderByIdAsc(eventId);
+					if (list == null) {
+						return null;
+					}
+					this._dictionaryWithEventId.Add(key, list);
 				}
 			}
             return this._dictionaryWithEventId[key];
@@ -205,7 +209,7 @@ namespace Stage
 			List<LeaderBoostRate> list = this.GetListWithEventIdOrderByIdAsc (eventId);
 			// An event with no rows gives null instead of an empty list. Callers test for null,
 			// not for Count.
-			return (list.Count > 0) ? list : null;
+			return (list != null && list.Count > 0) ? list : null;
 		}
 
 		private List<LeaderBoostRate> _ListSelectWithEventIdOrderByIdAsc(Int32 eventId)

@@ -252,7 +252,11 @@ namespace Stage
                 } else {
                     // In database mode the rows read are also put into the primary-key cache by
                     // _ListSelectWithTypeId.
-                    _dictionaryWithTypeId.Add(indexKey, _ListSelectWithTypeId(typeId));
+                    System.Collections.Generic.List<LiveAchievementReward> list = _ListSelectWithTypeId(typeId);
+                    if (list == null) {
+                        return null;
+                    }
+                    _dictionaryWithTypeId.Add(indexKey, list);
                 }
             }
 
@@ -267,7 +271,7 @@ namespace Stage
         {
             // Turns the empty-list result into null for callers that test for absence.
             System.Collections.Generic.List<LiveAchievementReward> list = this.GetListWithTypeId(typeId);
-            if (list.Count <= 0) {
+            if (list == null || list.Count <= 0) {
                 return null;
             }
 

@@ -263,7 +263,11 @@ namespace Stage
                     // again.
                     _dictionaryWithSeasonId.Add(indexKey, list);
                 } else {
-                    _dictionaryWithSeasonId.Add(indexKey, _ListSelectWithSeasonId(seasonId));
+                    System.Collections.Generic.List<LiveBgReplace> list = _ListSelectWithSeasonId(seasonId);
+                    if (list == null) {
+                        return null;
+                    }
+                    _dictionaryWithSeasonId.Add(indexKey, list);
                 }
             }
 
@@ -277,7 +281,7 @@ namespace Stage
         public System.Collections.Generic.List<LiveBgReplace> MaybeListWithSeasonId(int seasonId)
         {
             System.Collections.Generic.List<LiveBgReplace> list = this.GetListWithSeasonId(seasonId);
-            if (list.Count <= 0) {
+            if (list == null || list.Count <= 0) {
                 return null;
             }
 

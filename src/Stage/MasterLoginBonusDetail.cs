@@ -278,7 +278,12 @@ namespace Stage
                 }
                 else
                 {
-                    this._dictionaryWithCampaignIdAndRapAndCount.Add(key, this._ListSelectWithCampaignIdAndRapAndCount(campaignId, rap, count));
+                    System.Collections.Generic.List<MasterLoginBonusDetail.LoginBonusDetail> list = this._ListSelectWithCampaignIdAndRapAndCount(campaignId, rap, count);
+                    if (list == null)
+                    {
+                        return null;
+                    }
+                    this._dictionaryWithCampaignIdAndRapAndCount.Add(key, list);
                 }
             }
 
@@ -291,7 +296,7 @@ namespace Stage
         {
             System.Collections.Generic.List<MasterLoginBonusDetail.LoginBonusDetail> list = this.GetListWithCampaignIdAndRapAndCount(campaignId, rap, count);
             // An empty list becomes null, so callers only need to check for null.
-            return (list.Count < 1) ? null : list;
+            return (list == null || list.Count < 1) ? null : list;
         }
 
         // キーによるデータの取得.

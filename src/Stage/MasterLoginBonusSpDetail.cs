@@ -269,7 +269,12 @@ namespace Stage
                 }
                 else
                 {
-                    this._dictionaryWithType.Add(key, this._ListSelectWithType(type));
+                    System.Collections.Generic.List<MasterLoginBonusSpDetail.LoginBonusSpDetail> list = this._ListSelectWithType(type);
+                    if (list == null)
+                    {
+                        return null;
+                    }
+                    this._dictionaryWithType.Add(key, list);
                 }
             }
 
@@ -282,7 +287,7 @@ namespace Stage
         {
             System.Collections.Generic.List<MasterLoginBonusSpDetail.LoginBonusSpDetail> list = this.GetListWithType(type);
             // An empty result becomes null here.
-            return (list.Count < 1) ? null : list;
+            return (list == null || list.Count < 1) ? null : list;
         }
 
         // キーによるデータの取得.

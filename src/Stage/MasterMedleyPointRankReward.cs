@@ -312,7 +312,12 @@ namespace Stage
 				}
 				else
 				{
-					_dictionaryWithEventId.Add(cacheKey, _ListSelectWithEventIdOrderByIdAsc(eventId));
+					var list = _ListSelectWithEventIdOrderByIdAsc(eventId);
+					if (list == null)
+					{
+						return null;
+					}
+					_dictionaryWithEventId.Add(cacheKey, list);
 				}
 			}
 			return _dictionaryWithEventId[cacheKey];
@@ -324,7 +329,7 @@ namespace Stage
 		public List<MedleyPointRankReward> MaybeListWithEventIdOrderByIdAsc(int eventId)
 		{
 			var loaded = GetListWithEventIdOrderByIdAsc(eventId);
-			return loaded.Count > 0 ? loaded : null;
+			return loaded != null && loaded.Count > 0 ? loaded : null;
 		}
 		
 		/// <summary>

@@ -288,7 +288,12 @@ namespace Stage
 				}
 				else
 				{
-					_dictionaryWithEventId.Add(cacheKey, _ListSelectWithEventIdOrderByIdAsc(eventId));
+					var list = _ListSelectWithEventIdOrderByIdAsc(eventId);
+					if (list == null)
+					{
+						return null;
+					}
+					_dictionaryWithEventId.Add(cacheKey, list);
 				}
 			}
 			return _dictionaryWithEventId[cacheKey];
@@ -300,7 +305,7 @@ namespace Stage
 		public List<MedleyPointReward> MaybeListWithEventIdOrderByIdAsc(int eventId)
 		{
 			var loaded = GetListWithEventIdOrderByIdAsc(eventId);
-			return loaded.Count > 0 ? loaded : null;
+			return loaded != null && loaded.Count > 0 ? loaded : null;
 		}
 		
 		/// <summary>

@@ -225,7 +225,9 @@ namespace Stage
 					_dictionaryWithEventId.Add( key, lazyListWithEventIdOrderByIdAsc );
 				}
 				else {
-					_dictionaryWithEventId.Add( key, _ListSelectWithEventIdOrderByIdAsc( eventId ) ); // SELECT
+					var list = _ListSelectWithEventIdOrderByIdAsc( eventId ); // SELECT
+					if( list == null ) return null;
+					_dictionaryWithEventId.Add( key, list );
 				}
 			}
 			return _dictionaryWithEventId[ key ];
@@ -233,7 +235,7 @@ namespace Stage
 		public List< MedleyScoreRankReward > MaybeListWithEventIdOrderByIdAsc( int eventId )
 		{
 			var list = GetListWithEventIdOrderByIdAsc( eventId );
-			return list.Count > 0 ? list : null;
+			return list != null && list.Count > 0 ? list : null;
 		}
 
 		List< MedleyScoreRankReward > _ListSelectWithEventIdOrderByIdAsc( int eventId )

@@ -301,7 +301,9 @@ namespace Stage
                 }
                 else
                 {
-                    _dictionaryWithMusicDataId.Add(key, _ListSelectWithMusicDataId(musicDataId));
+                    var list = _ListSelectWithMusicDataId(musicDataId);
+                    if (list == null) return null;
+                    _dictionaryWithMusicDataId.Add(key, list);
                 }
             }
 
@@ -314,7 +316,7 @@ namespace Stage
         {
             var list = GetListWithMusicDataId(musicDataId);
 
-            return list.Count > 0 ? list : null;
+            return list != null && list.Count > 0 ? list : null;
         }
 
         /// <summary>
@@ -448,7 +450,9 @@ namespace Stage
                 }
                 else
                 {
-                    _dictionaryWithCharaId.Add(key, _ListSelectWithCharaId(charaId));
+                    var list = _ListSelectWithCharaId(charaId);
+                    if (list == null) return null;
+                    _dictionaryWithCharaId.Add(key, list);
                 }
             }
 
@@ -458,7 +462,7 @@ namespace Stage
         {
             var list = GetListWithCharaId(charaId);
 
-            return list.Count > 0 ? list : null;
+            return list != null && list.Count > 0 ? list : null;
         }
 
         private List<MusicVocalist> _ListSelectWithCharaId(int charaId)

@@ -411,7 +411,11 @@ namespace Stage {
 					}
 					this._dictionaryWithNormalMissionId.Add( key, cache );
 				} else {
-					this._dictionaryWithNormalMissionId.Add( key, this._ListSelectWithNormalMissionId( normalMissionId ) );
+					List<NormalMission> list = this._ListSelectWithNormalMissionId( normalMissionId );
+					if ( list == null ) {
+						return null;
+					}
+					this._dictionaryWithNormalMissionId.Add( key, list );
 				}
 			}
 			return this._dictionaryWithNormalMissionId[key];
@@ -420,7 +424,7 @@ namespace Stage {
 		public List<NormalMission> MaybeListWithNormalMissionId( int normalMissionId ) {
 			List<NormalMission> result = this.GetListWithNormalMissionId( normalMissionId );
 			// Turns an empty list into null, so callers can test for null instead of Count.
-			return result.Count > 0 ? result : null;
+			return result != null && result.Count > 0 ? result : null;
 		}
 		
 		private List<NormalMission> _ListSelectWithNormalMissionId( int normalMissionId ) {

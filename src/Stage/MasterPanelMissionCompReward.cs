@@ -235,7 +235,12 @@ namespace Stage
                 {
                     // In database mode, rows come in the query's order and are merged into the id
                     // dictionary as they are read.
-                    this._dictionaryWithCampaignId.Add(INDEX_KEY, this._ListSelectWithCampaignIdOrderByRapAsc(campaign_id));
+                    System.Collections.Generic.List<PanelMissionCompReward> list = this._ListSelectWithCampaignIdOrderByRapAsc(campaign_id);
+                    if (list == null)
+                    {
+                        return null;
+                    }
+                    this._dictionaryWithCampaignId.Add(INDEX_KEY, list);
                 }
             }
             
@@ -247,7 +252,7 @@ namespace Stage
             System.Collections.Generic.List<PanelMissionCompReward> result = this.GetListWithCampaignIdOrderByRapAsc(campaign_id);
             // Turns an empty result into null, so callers can test for "no rewards" with a null
             // check.
-            return result.Count <= 0 ? null : result;  
+            return result == null || result.Count <= 0 ? null : result;  
         } 
 		
         private System.Collections.Generic.List<PanelMissionCompReward> _ListSelectWithCampaignIdOrderByRapAsc(int campaign_id)

@@ -144,7 +144,11 @@ namespace Stage
 					});
 					_dictionaryWithCampaignId.Add(dictionaryKey, list);
 				} else {
-	             _dictionaryWithCampaignId.Add(dictionaryKey, _ListSelectWithCampaignIdOrderByRapAsc(campaign_id));	
+					List<PanelMissionDetail> list = _ListSelectWithCampaignIdOrderByRapAsc(campaign_id);
+					if (null == list) {
+						return null;
+					}
+					_dictionaryWithCampaignId.Add(dictionaryKey, list);
 				}
 		    }
 		    return _dictionaryWithCampaignId[dictionaryKey];
@@ -156,7 +160,7 @@ namespace Stage
 		/// </summary>
 		public List<PanelMissionDetail> MaybeListWithCampaignIdOrderByRapAsc(int campaign_id){
             List<PanelMissionDetail> list = GetListWithCampaignIdOrderByRapAsc(campaign_id);
-            return (0 < list.Count) ? list : null;
+            return (null != list && 0 < list.Count) ? list : null;
 		}
 		
 		private List<PanelMissionDetail> _ListSelectWithCampaignIdOrderByRapAsc(int campaign_id){
@@ -264,7 +268,11 @@ namespace Stage
 					});
 					_dictionaryWithCampaignIdAndRap.Add(dictionaryKey, list);
 				} else {
-	             _dictionaryWithCampaignIdAndRap.Add(dictionaryKey, _ListSelectWithCampaignIdAndRapOrderByDispOrderAsc(campaign_id, rap));	
+					List<PanelMissionDetail> list = _ListSelectWithCampaignIdAndRapOrderByDispOrderAsc(campaign_id, rap);
+					if (null == list) {
+						return null;
+					}
+					_dictionaryWithCampaignIdAndRap.Add(dictionaryKey, list);
 				}
 		    }
 		    return _dictionaryWithCampaignIdAndRap[dictionaryKey];
@@ -275,7 +283,7 @@ namespace Stage
 		/// </summary>
 		public List<PanelMissionDetail> MaybeListWithCampaignIdAndRapOrderByDispOrderAsc(int campaign_id, int rap){
             List<PanelMissionDetail> list = GetListWithCampaignIdAndRapOrderByDispOrderAsc(campaign_id, rap);
-            return (0 < list.Count) ? list : null;
+            return (null != list && 0 < list.Count) ? list : null;
 		}
 		
 		private List<PanelMissionDetail> _ListSelectWithCampaignIdAndRapOrderByDispOrderAsc(int campaign_id, int rap){

@@ -219,8 +219,12 @@ namespace Stage
 					_dictionaryWithEventId.Add (primaryKey, localList);
 				} else {
 					// The query returns null when the prepared query is missing or binding fails,
-					// and that null is cached for this eventId.
-					_dictionaryWithEventId.Add (primaryKey, _ListSelectWithEventIdOrderByIdAsc (eventId));
+					// and that null is not cached for this eventId.
+					List<PartyDetail> list = _ListSelectWithEventIdOrderByIdAsc (eventId);
+					if (list == null) {
+						return null;
+					}
+					_dictionaryWithEventId.Add (primaryKey, list);
 				}
 			}
 
@@ -235,7 +239,7 @@ namespace Stage
 			List<PartyDetail> list = GetListWithEventIdOrderByIdAsc (eventId);
 
 			// An empty list becomes null here, so callers can test a single value.
-			if (list.Count > 0) {
+			if (list != null && list.Count > 0) {
 				return list;
 			} else {
 				return null;

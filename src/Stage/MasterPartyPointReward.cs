@@ -223,8 +223,8 @@ namespace Stage
 
 		/// <summary>
 		/// The result is cached per event, including an empty list, so a later call reuses the
-		/// first answer even if the table changes. The database path may store null when the query
-		/// cannot be prepared or bound.
+		/// first answer even if the table changes. The database path returns null, storing nothing,
+		/// when the query cannot be prepared or bound.
 		/// </summary>
 		public	List<PartyPointReward>		GetListWithEventIdOrderByIdAsc(int eventId)
 		{
@@ -250,7 +250,12 @@ namespace Stage
 				}
 				else
 				{
-					_dictionaryWithEventId.Add(key, _ListSelectWithEventIdOrderByIdAsc(eventId));
+					List<PartyPointReward> list = _ListSelectWithEventIdOrderByIdAsc(eventId);
+					if (list == null)
+					{
+						return null;
+					}
+					_dictionaryWithEventId.Add(key, list);
 				}
 			}
 			return _dictionaryWithEventId[key];
@@ -259,8 +264,8 @@ namespace Stage
 		public	List<PartyPointReward>		MaybeListWithEventIdOrderByIdAsc(int eventId)
 		{
 			List<PartyPointReward> list = GetListWithEventIdOrderByIdAsc(eventId);
-			// An empty list comes back as null. A null list from a failed query would throw here.
-			return (list.Count > 0) ? (list) : (null);
+			// An empty list comes back as null, as does a null list from a failed query.
+			return (list != null && list.Count > 0) ? (list) : (null);
 		}
 
 		private List<PartyPointReward>	_ListSelectWithEventIdOrderByIdAsc(int eventId)

@@ -325,7 +325,12 @@ namespace Stage
                 }
                 else
                 {
-                    _dictionaryWithAttribute.Add(key, _ListSelectWithAttributeOrderByPotentialLevelAsc(attribute));
+                    var list = _ListSelectWithAttributeOrderByPotentialLevelAsc(attribute);
+                    if (list == null)
+                    {
+                        return null;
+                    }
+                    _dictionaryWithAttribute.Add(key, list);
                 }
             }
             
@@ -341,7 +346,7 @@ namespace Stage
             // with at least one row.
             var list = GetListWithAttributeOrderByPotentialLevelAsc(attribute);
             
-            return list.Count > 0 ? list : null;
+            return list != null && list.Count > 0 ? list : null;
         }
         private List<PotentialGrowthCondition> _ListSelectWithAttributeOrderByPotentialLevelAsc(byte attribute)
         {

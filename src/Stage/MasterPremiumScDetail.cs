@@ -191,8 +191,8 @@ public class MasterPremiumScDetail : AbstractMasterData {
 
 	public System.Collections.Generic.List<PremiumScDetail> GetListWithJewelShopId(int jewelShopId) {
 		int key1 = jewelShopId;
-		// Empty lists are cached too. A null from a failed query is also cached and breaks
-		// MaybeListWithJewelShopId.
+		// Empty lists are cached too. A null from a failed query is not cached, so a later
+		// call tries the query again.
 		if (!_dictionaryWithJewelShopId.ContainsKey(key1)) {
 			if (_loadFromMemory) {
 				System.Collections.Generic.List<PremiumScDetail> list = new System.Collections.Generic.List<PremiumScDetail>();
@@ -203,14 +203,16 @@ public class MasterPremiumScDetail : AbstractMasterData {
 				}
 				_dictionaryWithJewelShopId.Add(key1, list);
 			} else {
-				_dictionaryWithJewelShopId.Add(key1, _ListSelectWithJewelShopId(jewelShopId));
+				System.Collections.Generic.List<PremiumScDetail> list = _ListSelectWithJewelShopId(jewelShopId);
+				if (list == null) return null;
+				_dictionaryWithJewelShopId.Add(key1, list);
 			}
 		}
 		return _dictionaryWithJewelShopId[key1];
 	}
 	public System.Collections.Generic.List<PremiumScDetail> MaybeListWithJewelShopId(int jewelShopId) {
 		System.Collections.Generic.List<PremiumScDetail> list = GetListWithJewelShopId(jewelShopId);
-		return (list.Count > 0) ? list : null;
+		return (list != null && list.Count > 0) ? list : null;
 	}
 
 	private System.Collections.Generic.List<PremiumScDetail> _ListSelectWithJewelShopId(int jewelShopId) {

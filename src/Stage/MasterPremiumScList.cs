@@ -262,8 +262,12 @@ public class MasterPremiumScList : AbstractMasterData
 				_dictionaryWithCostId.Add(key, result);
 			} else {
 				// _ListSelectWithCostId can return null when the query or bind fails; that null is
-				// cached and makes MaybeListWithCostId throw.
-				_dictionaryWithCostId.Add(key, _ListSelectWithCostId(costId));
+				// not cached, so a later call tries the query again.
+				var result = _ListSelectWithCostId(costId);
+				if (result == null) {
+					return null;
+				}
+				_dictionaryWithCostId.Add(key, result);
 			}
 		}
 		return _dictionaryWithCostId[key];
@@ -276,7 +280,7 @@ public class MasterPremiumScList : AbstractMasterData
 	{
 		var result = GetListWithCostId(costId);
 		// An empty list becomes null, so callers only need one check for "no rows".
-		return result.Count > 0 ? result : null;
+		return result != null && result.Count > 0 ? result : null;
 	}
 
 	private List<PremiumScList> _ListSelectWithCostId(int costId)

@@ -273,22 +273,27 @@ namespace Stage
 				}
 				else
 				{
-					// A failed query prepare or bind stores null here, and later calls return that
-					// null rather than retrying.
-					_dictionaryWithRoomItemId.Add(key, _ListSelectWithRoomItemIdOrderByIdAsc(itemId));
+					// A failed query prepare or bind returns null here without storing it, so a
+					// later call retries.
+					List<RoomItemGift> list = _ListSelectWithRoomItemIdOrderByIdAsc(itemId);
+					if (list == null)
+					{
+						return null;
+					}
+					_dictionaryWithRoomItemId.Add(key, list);
 				}
 			}
 			return _dictionaryWithRoomItemId[key];
 		}
 
 		/// <summary>
-		/// Returns null instead of an empty list; a null cached list from a failed query makes
-		/// Count throw here.
+		/// Returns null instead of an empty list, and also when a failed query gave a null
+		/// list.
 		/// </summary>
 		public List<RoomItemGift> MaybeListWithRoomItemIdOrderByIdAsc(int itemId)
 		{
 			var l = GetListWithRoomItemIdOrderByIdAsc(itemId);
-			return l.Count > 0 ? l : null;
+			return l != null && l.Count > 0 ? l : null;
 		}
 
 		private List<RoomItemGift> _ListSelectWithRoomItemIdOrderByIdAsc(int itemId)
@@ -450,7 +455,7 @@ namespace Stage
 		{
 			var dataList = GetListWithRoomItemIdOrderByIdAsc(roomItemId);
 			RoomItemGift returnData = null;
-			// The null check covers the null list cached after a failed query.
+			// The null check covers the null list returned after a failed query.
 			if( (dataList != null) && (0 < dataList.Count) )
 			{
 				returnData = dataList[0];

@@ -414,9 +414,11 @@ namespace Stage
 				}
 				else
 				{
-					// Stores whatever the select returns, and it can return null. Later calls then
-					// return that cached null without querying again.
-					_dictionaryWithStoryDetailType.Add(key, _ListSelectWithStoryDetailTypeOrderByIdAsc(storyDetailType));
+					// Stores whatever the select returns unless it is null, so a later call queries
+					// again after a failed select.
+					var list = _ListSelectWithStoryDetailTypeOrderByIdAsc(storyDetailType);
+					if (null == list) return null;
+					_dictionaryWithStoryDetailType.Add(key, list);
 				}
 			}
 			return _dictionaryWithStoryDetailType[key];
@@ -429,7 +431,7 @@ namespace Stage
 		public List<StoryDetail> MaybeListWithStoryDetailTypeOrderByIdAsc(int storyDetailType)
 		{
 			List<StoryDetail> list = GetListWithStoryDetailTypeOrderByIdAsc(storyDetailType);
-			return (0 < list.Count) ? list : null;
+			return (null != list && 0 < list.Count) ? list : null;
 		}
 
 		/// <summary>
@@ -617,7 +619,9 @@ namespace Stage
 				}
 				else
 				{
-					_dictionaryWithCategoryId.Add(key, _ListSelectWithCategoryIdOrderByDispOrderAsc(categoryId));
+					var list = _ListSelectWithCategoryIdOrderByDispOrderAsc(categoryId);
+					if (null == list) return null;
+					_dictionaryWithCategoryId.Add(key, list);
 				}
 			}
 			return _dictionaryWithCategoryId[key];
@@ -626,7 +630,7 @@ namespace Stage
 		public List<StoryDetail> MaybeListWithCategoryIdOrderByDispOrderAsc(int categoryId)
 		{
 			List<StoryDetail> list = GetListWithCategoryIdOrderByDispOrderAsc(categoryId);
-			return (0 < list.Count) ? list : null;
+			return (null != list && 0 < list.Count) ? list : null;
 		}
 
 		private List<StoryDetail> _ListSelectWithCategoryIdOrderByDispOrderAsc(int categoryId)

@@ -284,7 +284,12 @@ namespace Stage
                 else
                 {
                     // Rows read for the list are also placed in the id cache.
-                    _dictionaryWithEventId.Add(key, _ListSelectWithEventIdOrderByIdAsc(eventId));
+                    List<TourArea> list = _ListSelectWithEventIdOrderByIdAsc(eventId);
+                    if (list == null)
+                    {
+                        return null;
+                    }
+                    _dictionaryWithEventId.Add(key, list);
                 }
             }
             return _dictionaryWithEventId[key];
@@ -298,7 +303,7 @@ namespace Stage
         {
             List<TourArea> list = GetListWithEventIdOrderByIdAsc(eventId);
             // An empty list comes back as null, so callers can test for null instead of Count.
-            return (list.Count > 0) ? list : null;
+            return (list != null && list.Count > 0) ? list : null;
         }
 
         /// <summary>

@@ -203,7 +203,9 @@ namespace Stage
                     });
                     _dictionaryWithEventId.Add(key, list);
                 } else {
-                    _dictionaryWithEventId.Add(key, _ListSelectWithEventIdOrderByIdAsc(eventId));
+                    var list = _ListSelectWithEventIdOrderByIdAsc(eventId);
+                    if (list == null) return null;
+                    _dictionaryWithEventId.Add(key, list);
                 }
             }
             return _dictionaryWithEventId[key];
@@ -213,7 +215,7 @@ namespace Stage
             var list = GetListWithEventIdOrderByIdAsc(eventId);
             // An empty list is turned into null, so callers can test for "no rewards" with one
             // null check.
-            return list.Count > 0 ? list : null;
+            return list != null && list.Count > 0 ? list : null;
         }
 
         private List<TourAudienceReward> _ListSelectWithEventIdOrderByIdAsc(int eventId)

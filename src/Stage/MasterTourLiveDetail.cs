@@ -386,20 +386,24 @@ public class MasterTourLiveDetail : AbstractMasterData {
 				this._dictionaryWithEventId.Add(key, v);
 			} else {
 				// The database helper returns null when the query is unavailable or binding fails.
-				// That null is then cached for this event until Unload.
-				this._dictionaryWithEventId.Add(key, this._ListSelectWithEventIdOrderByIdAsc(eventId));
+				// That null is not cached, so a later call tries the query again.
+				System.Collections.Generic.List<MasterTourLiveDetail.TourLiveDetail> v = this._ListSelectWithEventIdOrderByIdAsc(eventId);
+				if (v == null) {
+					return null;
+				}
+				this._dictionaryWithEventId.Add(key, v);
 			}
 		}
 		return this._dictionaryWithEventId[ key ];
 	}
 
 	/// <summary>
-	/// An empty list becomes null for callers that test for absence. This throws
-	/// NullReferenceException if the database path cached a null list.
+	/// An empty list becomes null for callers that test for absence, as does a null list
+	/// from a failed query on the database path.
 	/// </summary>
 	public System.Collections.Generic.List<MasterTourLiveDetail.TourLiveDetail> MaybeListWithEventIdOrderByIdAsc(int eventId) {
 		System.Collections.Generic.List<MasterTourLiveDetail.TourLiveDetail> v = this.GetListWithEventIdOrderByIdAsc(eventId);
-		return v.Count > 0 ? v : null;
+		return v != null && v.Count > 0 ? v : null;
 	}
 
 	/// <summary>

@@ -260,7 +260,12 @@ namespace Stage
                 }
                 else
                 {
-                    _dictionaryWithEventId.Add(_key, _ListSelectWithEventIdOrderByLiveIdAsc(eventId));
+                    var list = _ListSelectWithEventIdOrderByLiveIdAsc(eventId);
+                    if (list == null)
+                    {
+                        return null;
+                    }
+                    _dictionaryWithEventId.Add(_key, list);
                 }
             }
 
@@ -273,7 +278,7 @@ namespace Stage
         public System.Collections.Generic.List<Stage.MasterTourLiveExclude.TourLiveExclude> MaybeListWithEventIdOrderByLiveIdAsc(int eventId)
         {
             var list = GetListWithEventIdOrderByLiveIdAsc(eventId);
-            return (list.Count > 0 ? list : null);
+            return (list != null && list.Count > 0 ? list : null);
         }
 
         private System.Collections.Generic.List<Stage.MasterTourLiveExclude.TourLiveExclude> _ListSelectWithEventIdOrderByLiveIdAsc(int eventId)

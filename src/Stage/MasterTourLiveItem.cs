@@ -232,7 +232,12 @@ namespace Stage
                 }
                 else
                 {
-                    _dictionaryWithEventId.Add(_key, _ListSelectWithEventIdOrderByIdAsc(eventId));
+                    var list = _ListSelectWithEventIdOrderByIdAsc(eventId);
+                    if (list == null)
+                    {
+                        return null;
+                    }
+                    _dictionaryWithEventId.Add(_key, list);
                 }
             }
 
@@ -245,7 +250,7 @@ namespace Stage
         public System.Collections.Generic.List<Stage.MasterTourLiveItem.TourLiveItem> MaybeListWithEventIdOrderByIdAsc(int eventId)
         {
             var list = GetListWithEventIdOrderByIdAsc(eventId);
-            return (list.Count > 0 ? list : null);
+            return (list != null && list.Count > 0 ? list : null);
         }
 
         private System.Collections.Generic.List<Stage.MasterTourLiveItem.TourLiveItem> _ListSelectWithEventIdOrderByIdAsc(int eventId)

@@ -324,9 +324,14 @@ namespace Stage
 				}
 				else
 				{
-					// A null list from a failed query is cached too, so later calls for this event
-					// return null instead of retrying.
-					this._dictionaryWithEventId.Add(key, this._ListSelectWithEventIdOrderByIdAsc(eventId));
+					// A null list from a failed query is not cached, so a later call for this event
+					// tries the query again.
+					List<TourPointReward> list = this._ListSelectWithEventIdOrderByIdAsc(eventId);
+					if (list == null)
+					{
+						return null;
+					}
+					this._dictionaryWithEventId.Add(key, list);
 				}
 			}
 
@@ -337,9 +342,7 @@ namespace Stage
 		public List<TourPointReward> MaybeListWithEventIdOrderByIdAsc(int eventId)
 		{
 			List<TourPointReward> list = this.GetListWithEventIdOrderByIdAsc(eventId);
-			// Throws if the list is null, which happens when the indexed query could not be
-			// prepared or bound.
-			return (list.Count > 0) ? list : null;
+			return (list != null && list.Count > 0) ? list : null;
 		}
 
 		private List<TourPointReward> _ListSelectWithEventIdOrderByIdAsc(int eventId)

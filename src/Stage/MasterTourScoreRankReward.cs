@@ -328,7 +328,12 @@ namespace Stage
 				}
 				else
 				{
-					_dictionaryWithEventId.Add(key, _ListSelectWithEventIdOrderByIdAsc(eventId));
+					var list = _ListSelectWithEventIdOrderByIdAsc(eventId);
+					if (list == null)
+					{
+						return null;
+					}
+					_dictionaryWithEventId.Add(key, list);
 				}
 			}
 			return _dictionaryWithEventId[key];
@@ -341,7 +346,7 @@ namespace Stage
 		public List<TourScoreRankReward> MaybeListWithEventIdOrderByIdAsc(int eventId)
 		{
 			var list = GetListWithEventIdOrderByIdAsc(eventId);
-			return list.Count > 0 ? list : null;
+			return list != null && list.Count > 0 ? list : null;
 		}			
 		
 		private List<TourScoreRankReward> _ListSelectWithEventIdOrderByIdAsc(int eventId)

@@ -248,9 +248,13 @@ namespace Stage
 					_dictionaryWithEventId.Add(key, notOrderedList);
 					return _dictionaryWithEventId[key];
 		    	}
+				var list = _ListSelectWithEventIdOrderByIdAsc(eventId);
+				if (list == null) {
+					return null;
+				}
 				_dictionaryWithEventId.Add(
 					key,
-					_ListSelectWithEventIdOrderByIdAsc(eventId)
+					list
 				);
 			}
 			return _dictionaryWithEventId[key];
@@ -261,7 +265,7 @@ namespace Stage
 			var ret = GetListWithEventIdOrderByIdAsc(eventId);
 			// An empty list becomes null, so callers can test for "no rows" with a single null
 			// check.
-			return ret.Count > 0 ? ret : null;
+			return ret != null && ret.Count > 0 ? ret : null;
 		}
 
 		private List<TourTrendLive> _ListSelectWithEventIdOrderByIdAsc(int eventId)

@@ -177,7 +177,11 @@ namespace Stage {
 					this._dictionaryWithWeeklyMissionId.Add( ___key,  ___list);
 				}
 				else {
-					this._dictionaryWithWeeklyMissionId.Add( ___key, this._ListSelectWithWeeklyMissionId( weeklyMissionId));
+					System.Collections.Generic.List<MasterWeeklyMission.WeeklyMission> ___list = this._ListSelectWithWeeklyMissionId( weeklyMissionId);
+					if (null == ___list) {
+						return null;
+					}
+					this._dictionaryWithWeeklyMissionId.Add( ___key, ___list);
 				}
 			}
 			return this._dictionaryWithWeeklyMissionId[___key];
@@ -191,7 +195,7 @@ namespace Stage {
 		/// <param name="weeklyMissionId">weekly_mission_id</param>
 		public System.Collections.Generic.List<MasterWeeklyMission.WeeklyMission> MaybeListWithWeeklyMissionId( int weeklyMissionId) {
 			System.Collections.Generic.List<MasterWeeklyMission.WeeklyMission> _list = this.GetListWithWeeklyMissionId(weeklyMissionId);
-			return ((_list.Count > 0) ? _list : null);
+			return ((_list != null && _list.Count > 0) ? _list : null);
 		}
 
 		private System.Collections.Generic.List<MasterWeeklyMission.WeeklyMission> _ListSelectWithWeeklyMissionId( int weeklyMissionId) {

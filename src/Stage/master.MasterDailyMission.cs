@@ -194,7 +194,11 @@ public class MasterDailyMission : AbstractMasterData
 				this._dictionaryWithDailyMissionId.Add(cacheKey, ormList);
 			}
 			else {
-				this._dictionaryWithDailyMissionId.Add(cacheKey, this._ListSelectWithDailyMissionId(dailyMissionId));
+				System.Collections.Generic.List<Stage.MasterDailyMission.DailyMission> ormList = this._ListSelectWithDailyMissionId(dailyMissionId);
+				if (ormList == null) {
+					return null;
+				}
+				this._dictionaryWithDailyMissionId.Add(cacheKey, ormList);
 			}
 		}
 		return this._dictionaryWithDailyMissionId[cacheKey];
@@ -206,7 +210,7 @@ public class MasterDailyMission : AbstractMasterData
 	public System.Collections.Generic.List<Stage.MasterDailyMission.DailyMission> MaybeListWithDailyMissionId(int dailyMissionId)
 	{
 		System.Collections.Generic.List<Stage.MasterDailyMission.DailyMission> ormList = this.GetListWithDailyMissionId(dailyMissionId);
-		return ((ormList.Count == 0) ? null : ormList);
+		return ((ormList == null || ormList.Count == 0) ? null : ormList);
 	}
 	
 	/// <summary>
