@@ -702,7 +702,7 @@ namespace Stage
             {
                 var dbProxy = _GetOpenedDBProxy();
                     
-                _selectQuery_masterTourLiveExclude = dbProxy.PreparedQuery("SELECT  FROM `tour_live_exclude` WHERE `event_id`=? AND `live_id`=?;");
+                _selectQuery_masterTourLiveExclude = dbProxy.PreparedQuery("SELECT `live_id` FROM `tour_live_exclude` WHERE `event_id`=? AND `live_id`=?;");
             }
 
             return _selectQuery_masterTourLiveExclude;
