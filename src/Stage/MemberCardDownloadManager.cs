@@ -293,10 +293,12 @@ public class MemberCardDownloadManager : MonoBehaviour {
                     }else{
                         _requestedList.Add( index );
                         SetCardSize( task.size );
-                        StartCoroutine( SingletonMonoBehaviour< ResourcesManager >.instance.DownloadAsset( string.Format( assetName, task.id ), delegate() {
-                            StartCoroutine( SingletonMonoBehaviour<ResourcesManager>.instance.LoadAssetAsync( string.Format( assetName, task.id ), delegate() {
-                                              _instanceDeleteList.Add(string.Format( assetName, task.id ));
-                                              Texture2D tex = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject( string.Format( assetPath, task.id ) ) as Texture2D;
+                        string taskName = assetName;
+                        string taskPath = assetPath;
+                        StartCoroutine( SingletonMonoBehaviour< ResourcesManager >.instance.DownloadAsset( string.Format( taskName, task.id ), delegate() {
+                            StartCoroutine( SingletonMonoBehaviour<ResourcesManager>.instance.LoadAssetAsync( string.Format( taskName, task.id ), delegate() {
+                                              _instanceDeleteList.Add(string.Format( taskName, task.id ));
+                                              Texture2D tex = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject( string.Format( taskPath, task.id ) ) as Texture2D;
                                               MemberSingleton<MemberTextureManager>.instance.textureDic[index] = tex;
                                               if (!_memberTemp.CheckIndexList(index))
                                               {
@@ -344,10 +346,12 @@ public class MemberCardDownloadManager : MonoBehaviour {
                             task.CallbackDownloadSprite( sp, task.id );
                             _spriteDic[index] = sp;
                           }else{
-                            StartCoroutine( SingletonMonoBehaviour< ResourcesManager >.instance.DownloadAsset( string.Format( assetName, task.id ), delegate() {
-                                StartCoroutine( SingletonMonoBehaviour<ResourcesManager>.instance.LoadAssetAsync( string.Format( assetName, task.id ), delegate() {
-                                                  texSprite = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject( string.Format( assetPath, task.id ) ) as Texture2D;
-                                                  Sprite sp = Sprite.Create( texSprite, new Rect( 0.0f, 0.0f, texSprite.width, texSprite.height ), Vector2.zero );
+                            string spriteName = assetName;
+                            string spritePath = assetPath;
+                            StartCoroutine( SingletonMonoBehaviour< ResourcesManager >.instance.DownloadAsset( string.Format( spriteName, task.id ), delegate() {
+                                StartCoroutine( SingletonMonoBehaviour<ResourcesManager>.instance.LoadAssetAsync( string.Format( spriteName, task.id ), delegate() {
+                                                  texSprite = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject( string.Format( spritePath, task.id ) ) as Texture2D;
+                                                  Sprite sp = texSprite != null ? Sprite.Create( texSprite, new Rect( 0.0f, 0.0f, texSprite.width, texSprite.height ), Vector2.zero ) : null;
                                                   task.CallbackDownloadSprite( sp, task.id );
                                                   _spriteDic[index] = sp;
                                                   done = true;
@@ -361,8 +365,8 @@ public class MemberCardDownloadManager : MonoBehaviour {
             }
         }
 
-        // AllDone reflects only the queue being empty; a download can still be in flight.
-        if ( _queueTask.Count == 0 ) {
+        // AllDone is set once the queue is empty and no queued download is in flight.
+        if ( _queueTask.Count == 0 && done ) {
             AllDone = true;
         }
         else {
@@ -408,10 +412,12 @@ public class MemberCardDownloadManager : MonoBehaviour {
         /// </summary>
         private void DownloadAndSetTexture(int cardId, int index, Action callback)
         {
-            StartCoroutine(SingletonMonoBehaviour<ResourcesManager>.instance.DownloadAsset(string.Format(assetName, cardId), delegate () {
-                StartCoroutine(SingletonMonoBehaviour<ResourcesManager>.instance.LoadAssetAsync(string.Format(assetName, cardId), delegate () {
-                    _instanceDeleteList.Add(string.Format(assetName, cardId));
-                    Texture2D tex = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(string.Format(assetPath, cardId)) as Texture2D;
+            string bundleName = assetName;
+            string texPath = assetPath;
+            StartCoroutine(SingletonMonoBehaviour<ResourcesManager>.instance.DownloadAsset(string.Format(bundleName, cardId), delegate () {
+                StartCoroutine(SingletonMonoBehaviour<ResourcesManager>.instance.LoadAssetAsync(string.Format(bundleName, cardId), delegate () {
+                    _instanceDeleteList.Add(string.Format(bundleName, cardId));
+                    Texture2D tex = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(string.Format(texPath, cardId)) as Texture2D;
                     MemberSingleton<MemberTextureManager>.instance.textureDic[index] = tex;
                     if (!_memberTemp.CheckIndexList( index ) )
                     {
@@ -484,6 +490,8 @@ public class MemberCardDownloadManager : MonoBehaviour {
             }
             if (assetBundleList.Count > 0)
             {
+                string groupName = assetName;
+                string groupPath = assetPath;
                 StartCoroutine(SingletonMonoBehaviour<ResourcesManager>.instance.DownloadAssetGroupWithLoadAsset(assetBundleList, delegate () {
                     // Reloads every card in the list, including ones already cached, and adds each
                     // bundle name to the delete list again. Duplicate names can end up in the
@@ -491,8 +499,8 @@ public class MemberCardDownloadManager : MonoBehaviour {
                     for (int i = 0; i < cardList.Count; i++)
                     {
                         var index = CalcIndex(cardList[i], size);
-                        _instanceDeleteList.Add(string.Format(assetName, cardList[i]));
-                        Texture2D tex = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(string.Format(assetPath, cardList[i])) as Texture2D;
+                        _instanceDeleteList.Add(string.Format(groupName, cardList[i]));
+                        Texture2D tex = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(string.Format(groupPath, cardList[i])) as Texture2D;
                         MemberSingleton<MemberTextureManager>.instance.textureDic[index] = tex;
                         if (!_memberTemp.CheckIndexList(index))
                         {
