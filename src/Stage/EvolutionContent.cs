@@ -308,8 +308,8 @@ namespace Stage
 				// メイン画像取得.
 				_manager.RequestGetTexture (cardData.GetCardId(), (texture, id) => {
 					// The texture callback may arrive after a newer request; comparing the
-					// returned id with the requested card id drops replies meant for another card.
-					if (cardData.GetCardId() == id)	_cardIconScript.SetTexture (texture);
+					// plate's current card with the requested one drops replies meant for another card.
+					if (_workCardData == cardData && cardData.GetCardId() == id)	_cardIconScript.SetTexture (texture);
 				}, 6);
 
 				// カードの状態.

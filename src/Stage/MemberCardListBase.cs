@@ -391,9 +391,9 @@ namespace Stage
                                 (Texture2D texture, int id) =>
                                 {
                                     // The icon may be reused for another card before the download
-                                    // finishes; the id check keeps a late texture off the wrong
+                                    // finishes; the serial check keeps a late texture off the wrong
                                     // card.
-                                    if ((int)cardData.GetCardId() == id)
+                                    if (cardIconScript.serialId == (int)cardData.serialId && (int)cardData.GetCardId() == id)
                                     {
                                         cardIconScript.SetTexture(texture);
                                     }
