@@ -881,13 +881,13 @@ namespace Stage
 
         public void OnClickConfirmOKButton(Popup popup)
         {
-            // Guards against a second tap starting another change task. Nothing shown here ever
-            // sets _confirmFlag to true, so this guard does not trigger.
+            // Guards against a second tap starting another change task. _confirmFlag is set to
+            // true here and cleared by ClearList or OnClickDecideButton.
             if (_confirmFlag)
             {
                 return;
             }
-            _confirmFlag = false;
+            _confirmFlag = true;
 
             _popup = popup;
             StartCoroutine(StartChangeCardStorageTask());
