@@ -219,9 +219,10 @@ namespace Stage
 		protected virtual void PlateSetData( GameObject plateObj, int dataIndex )
 		{
 			this._plate[plateObj].SetCardDownloadManager( _manager );
-			// The index is the scroll data index into the current list; entries may be null, since
-			// the count skips nulls but indexing does not.
-			this._plate[plateObj].CreateEvolutionContents( _workCardList[dataIndex], dataIndex );
+			// The scroll data index counts only non-null entries, so it is mapped to the position
+			// of that entry in the current list.
+			int listIndex = GetCardListIndex( dataIndex );
+			this._plate[plateObj].CreateEvolutionContents( _workCardList[listIndex], listIndex );
 		}
 
 		/// <summary>
@@ -568,6 +569,26 @@ namespace Stage
 					_noIdolLabel.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText( StaticText.TextId.Idle0047 );		// 未取得labelのセット
 					break;
 			}
+		}
+
+		/// <summary>
+		/// 非nullのn番目のリスト内index
+		/// </summary>
+		private int GetCardListIndex( int dataIndex )
+		{
+			int cnt = 0;
+			for( int i = 0; i < this._workCardList.Count; i++ )
+			{
+				if( this._workCardList[i] != null )
+				{
+					if( cnt == dataIndex )
+					{
+						return i;
+					}
+					cnt++;
+				}
+			}
+			return dataIndex;
 		}
 
 		/// <summary>
