@@ -117,6 +117,7 @@ namespace Stage{
 			itemIcon.SetDimensions(width, height);
 
 			_itemEmpty.SetActive(false);
+			_itemIcon.SetActive(true);
 			_spriteFrame.SetActive(false);
 		}
 
