@@ -448,10 +448,10 @@ namespace Stage
 					//	星の数を減らしておく.
 					WorkCardData.CardData tmpCard =
                         SingletonMonoBehaviour<WorkDataManager>.instance.cardData.GetCardDataWithSerial(serialId);
-					// This subtracts tmpCard.step, while TrainingCallbackMemberList counts
-					// starLessonStep + 1. The star total is recomputed from the list on the next
+					// This subtracts starLessonStep + 1, the same amount TrainingCallbackMemberList
+					// counts. The star total is recomputed from the list on the next
 					// partner tap.
-					_nowSelectedStarRank -= tmpCard.step;
+					_nowSelectedStarRank -= (tmpCard.starLessonStep + ADD_STAR_RANK);
 					_limitTrainer.SetStarSprite(_nowSelectedStarRank);
 					CheckChangingLimitOverFlag();
 
