@@ -68,6 +68,7 @@ namespace Stage
 			this._cardIconObject = UnityEngine.Object.Instantiate( _cardIcon ) as GameObject;
 			_cardIconObject.transform.parent = _cardObject.transform;  //カードを表示させる場所に移動。
 			_cardIconObject.transform.localPosition = Vector3.zero;
+			_cardIconObject.transform.localScale = Vector3.one;
 			_cardIconScript = _cardIconObject.GetComponent<CardIcon> ();
 
 			// 最初はカード画像をOffしておく

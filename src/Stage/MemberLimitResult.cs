@@ -137,6 +137,7 @@ namespace Stage
 			this._baseCardIcon = Instantiate(this._cardIcon) as GameObject;
 			this._baseCardIcon.transform.parent = this._cardObject.transform;
 			this._baseCardIcon.transform.localPosition = Vector3.zero;
+			this._baseCardIcon.transform.localScale = Vector3.one;
 			this._cardIconScript = _baseCardIcon.GetComponent<CardIcon>();
 			this._cardIconScript.SetActiveAll(false);
 			this._cardIconScript.SetCardFrame(3);
