@@ -226,11 +226,17 @@ namespace Stage
             _itemUIGrid.Reposition();
 
             // For two or fewer materials (one row with COLUMN_NUM 2) the grid moves to y = -10;
-            // nothing here ever sets the three-material position.
+            // otherwise it moves to the three-material position.
             if(num <= COLUMN_NUM)
             {
                 Vector3 vec = _itemGrid.transform.localPosition;
                 vec.y = TWO_MATERIAL_POSITION;
+                _itemGrid.transform.localPosition = vec;
+            }
+            else
+            {
+                Vector3 vec = _itemGrid.transform.localPosition;
+                vec.y = THREE_MATERIAL_POSITION;
                 _itemGrid.transform.localPosition = vec;
             }
 
