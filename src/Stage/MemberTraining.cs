@@ -728,6 +728,7 @@ namespace Stage
 			else
 			{
 				_idolTrainerStatus = (int)MemberTrainingBase.eTrainingMode.Idol;
+				_useTrainerList.Clear();
 				_trainingTrainer.SetClearList();
 			}
 
@@ -856,6 +857,7 @@ namespace Stage
 				_memberPopupListDialog.Init(limitMaxValue , delegate (int selectNum)
 				                            {
 					_trainerNumFlag = false;
+					_backInvalidFlag = false;
 					trainerContent.SetUseCount(selectNum);
 					
 					// Callback of the count dialog. It adds the picked count to the totals that
@@ -891,6 +893,10 @@ namespace Stage
 					_backInvalidFlag = false;
 				});
 				_trainerNumFlag = true;
+			}
+			else
+			{
+				_backInvalidFlag = false;
 			}
 		}
 		
@@ -1355,7 +1361,7 @@ namespace Stage
 								}
 							}
 							
-							_selectedSerialList[j] = array[j];
+							_selectedSerialList[num] = array[j];
 							num++;
 						}
 					}
@@ -1529,6 +1535,7 @@ namespace Stage
 																	{
 																		totalRate -= Mathf.CeilToInt(MemberSingleton<MemberTrainingManager>.instance.CalcSkillLevelRateByNormalTrainer(cardData, recommendItemDataList[j].GetId(), 1));
 																		recommendList[recommendItemDataList[j].GetId()]--;
+																		SetUseTrainerList(recommendItemDataList[j].GetId(), recommendList[recommendItemDataList[j].GetId()]);
 																		num--;
 																	}
 																	else
