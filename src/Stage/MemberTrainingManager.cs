@@ -294,7 +294,7 @@ namespace Stage
                 GameDefine.eCardRaritySimple itemCardRarity = StageUtil.GetSimpleRarityFromRarity((GameDefine.eCardRarity)addAbilityLv, true);
 
                 int rarityDifference = 8 + 2 * (itemCardRarity - baseRarity);
-                float probability = GetSkillUpValue(itemData.effectType2, rarityDifference);
+                float probability = GetSkillUpValue((itemData.effectType2 == (int)GameDefine.eMasterLevelUpEffect.SKILL || itemData.effectType2 == (int)GameDefine.eMasterLevelUpEffect.GROWTH) ? itemData.effectType2 : itemData.effectType1, rarityDifference);
                 // The count follows from totalRate * (skill level + 1) / (2 * probability),
                 // rounded up; e.g. rate 30, level 2, probability 0.5 gives ceil(90 / 1) = 90.
                 ret = UnityEngine.Mathf.CeilToInt(totalRate * (baseCardData.liveSkillData.level + 1) / (2 * probability));
@@ -341,7 +341,7 @@ namespace Stage
                 GameDefine.eCardRaritySimple itemCardRarity = StageUtil.GetSimpleRarityFromRarity((GameDefine.eCardRarity)addAbilityLv, true);
 
                 int rarityDifference = 8 + 2 * (itemCardRarity - baseRarity);
-                float probability = GetSkillUpValue(itemData.effectType2, rarityDifference);
+                float probability = GetSkillUpValue((itemData.effectType2 == (int)GameDefine.eMasterLevelUpEffect.SKILL || itemData.effectType2 == (int)GameDefine.eMasterLevelUpEffect.GROWTH) ? itemData.effectType2 : itemData.effectType1, rarityDifference);
                 ret = (2f * itemNum) / (baseCardData.liveSkillData.level + 1) * probability;
             }
 
