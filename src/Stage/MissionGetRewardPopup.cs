@@ -189,7 +189,7 @@ namespace Stage
             {
                 size = MAX_LINE_NUMBER;
             }
-            for (int i = 0; i < size; i++)
+            for (int i = _rewardPanels.Count; i < size; i++)
             {
                 // The y values here are only a start: ResetScrollView moves row i to i * -120.
                 UnityEngine.GameObject obj = CreatePrefab(_prefRewardContents, _wrapContent.gameObject, 0, (i - 1) * -(PLATE_HEIGHT + PLATE_OFFSET));
