@@ -779,6 +779,7 @@ namespace Stage
             // Switching tabs always drops any normal-mission filter and restores the full list
             // before sorting.
             _infoNormaList = FilterMissionEmpty();
+            _nowFilter = Filter.AllSearch;
             SetSort();
 
             AudioManager audioManager = SingletonMonoBehaviour<AudioManager>.instance;
@@ -2359,10 +2360,12 @@ namespace Stage
             _nowFilter = filter;
             _nowStatusFilter = status;
             _nowNameFilter = filterString;
-            // AllSearch changes nothing here, so the list stays as it was. A tab switch is what
-            // restores the full list.
+            // AllSearch restores the full list.
             switch (filter)
             {
+                case Filter.AllSearch:
+                    _infoNormaList = FilterMissionEmpty();
+                    break;
                 //アイドル名で絞る場合
                 case Filter.NameSearch:
                     _infoNormaList = FilterMissionIdolName(filterString);
