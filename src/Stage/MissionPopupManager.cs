@@ -246,6 +246,7 @@ namespace Stage
 				_popupDetailReward.buttonType = global::Stage.Popup.eButtonType.CLOSE;
                 
 				callback = new EventDelegate( this, "OnPushCloseButton");
+				callback.parameters[0].value = _popupDetailReward;
 				break;
 			}
             
