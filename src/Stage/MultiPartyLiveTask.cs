@@ -75,10 +75,14 @@ namespace Stage
 						}
 
 						TempData.LiveTempData.PartyUserInfo info = liveTempData._partyUserList[ userId ];
-						// Both keys are read without checking, but EmitPlayData can leave either
+						// Each key is read only when present, since EmitPlayData can leave either
 						// one out. A packet relayed without it would not contain the key.
-						info.score = responseData[ "live_score" ].ToInt();
-						info.combo = responseData[ "live_combo" ].ToInt();
+						if ( responseData.Keys.Contains( "live_score" ) ) {
+							info.score = responseData[ "live_score" ].ToInt();
+						}
+						if ( responseData.Keys.Contains( "live_combo" ) ) {
+							info.combo = responseData[ "live_combo" ].ToInt();
+						}
 						liveTempData._partyUserList[ userId ] = info;
 					} break;
 
