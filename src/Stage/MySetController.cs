@@ -322,6 +322,7 @@ public class MySetController {
 							// Displaced occupants go back into the now list to be dealt with
 							// later. Because they are appended past index i, this loop does not
 							// revisit them, and any left over end up in _roomItemToMakeItem.
+							RemoveRoomMapFloor( item );
 							nowItemListFloor.Add(item);
 							roomItemList.Remove(item);
 						}
@@ -385,6 +386,7 @@ public class MySetController {
 							if( item.serialID == 0 ){
 								continue;
 							}
+							RemoveRoomMapFloor( item );
 							nowItemListFloor.Add(item);
 							roomItemList.Remove(item);
 						}
@@ -857,6 +859,22 @@ public class MySetController {
 			for( int j = 0; j < sizeY; j++ ) {
 				_roomMapFloorData[ srcX-i, srcY+j ].serialID = item.serialID;
 				_roomMapFloorData[ srcX-i, srcY+j ].mySetState = item.mySetState;
+			}
+		}
+	}
+
+	private void RemoveRoomMapFloor( MySetData.MySetItemData item )
+	{
+		int srcX = item.posNo % RoomDefine.FLOOR_GRID_NUM_X;
+		int srcY = item.posNo / RoomDefine.FLOOR_GRID_NUM_X;
+		int sizeX = (byte)( ( item.dirType == RoomDefine.DirType.TYPE_00 )? item.masterItem.gridWidth : item.masterItem.gridHeight );
+		int sizeY = (byte)( ( item.dirType == RoomDefine.DirType.TYPE_00 )? item.masterItem.gridHeight : item.masterItem.gridWidth );
+		for( int i = 0; i < sizeX; i++ ) {
+			for( int j = 0; j < sizeY; j++ ) {
+				if( _roomMapFloorData[ srcX-i, srcY+j ].serialID == item.serialID ) {
+					_roomMapFloorData[ srcX-i, srcY+j ].serialID = 0;
+					_roomMapFloorData[ srcX-i, srcY+j ].mySetState = MySetData.eMySetState.UNKNOWN;
+				}
 			}
 		}
 	}
