@@ -58,7 +58,7 @@ namespace Stage
 			// Must follow Init, which sets the master data manager used here.
 			MasterNamecardBg.NamecardBg namecardBg = this._masterDataManager.masterNamecardBg.Get(bgId);
 
-			// When the data or thumbnail is missing, the plate keeps its previous name, texture
+			// When the data is missing, the plate keeps its previous name, texture
 			// and bgId unchanged.
 			if( namecardBg == null )
 			{
@@ -71,17 +71,20 @@ namespace Stage
 			}
 
 			// The small thumbnail must already be loaded through the background download manager;
-			// otherwise null is returned and nothing is set.
+			// otherwise null is returned and the texture is cleared.
 			UnityEngine.Texture2D thumbnailTexture = SingletonMonoBehaviour<NameCardBgDownloadManager>.instance.LoadTexture(bgId, NameCardDefine.IconSize.S);
 
 			if( thumbnailTexture == null )
 			{
+				this._nameLabel.text = namecardBg.name;
+				this._thumbnailTexture.mainTexture = null;
+				this._bgId = bgId;
 				return;
 			}
 
 			this._nameLabel.text = namecardBg.name;
 			this._thumbnailTexture.mainTexture = thumbnailTexture;
-			// bgId is stored last, so it only changes once a thumbnail has actually been shown.
+			// bgId is stored together with the name.
 			this._bgId = bgId;
 		}
 
