@@ -28,6 +28,7 @@ namespace Stage
 		/// </summary>
 		private bool				_pressFlag;
 		private float				_timer	= 0.0f;
+		private bool				_longPressed;
 
 		System.Action<MasterCardData.CardData>	_callbackClick;
 		System.Action<NameCardCardIcon>			_callback2;
@@ -105,6 +106,11 @@ namespace Stage
 		private void OnClick()
 		{
 			// Hidden icons, meaning unowned cards, ignore taps and long presses.
+			if (_longPressed)
+			{
+				_longPressed = false;
+				return;
+			}
 			if (_spriteCharaIcon.gameObject.activeSelf)	// 表示されていない場合は何も処理しない
 			{
 				SingletonMonoBehaviour<AudioManager>.instance.PlaySeFromId(SoundDefine.eSeId.Decide_1);
@@ -127,6 +133,10 @@ namespace Stage
 		{
 			_pressFlag = flag;
 			_timer = 0.0f;
+			if (flag)
+			{
+				_longPressed = false;
+			}
 		}
 
 		/// <summary>
@@ -142,6 +152,7 @@ namespace Stage
 				if(_timer >= 1f)
 				{
 					OnClick ();
+					_longPressed = true;
 				}
 			}
 		}
