@@ -172,16 +172,20 @@ namespace Stage
 
 		public void ChangeSelectEmblem( int emblemId1, int emblemId2 = 0 )
 		{
-			// An id of 0 leaves the stored info unchanged. An id that is not in the visible list
+			// An id of 0 resets the stored info to an empty one. An id that is not in the visible list
 			// gives index -1, and the indexer then throws.
 			if ( emblemId1 > 0 ) {
 				int index1					= SearchVisibleEmblemIndex( emblemId1 );
 				_selectEmblemInfo1			= _visibleEmblemList[index1];
+			} else {
+				_selectEmblemInfo1			= new EmblemInfo();
 			}
 
 			if ( emblemId2 > 0 ) {
 				int index2					= SearchVisibleEmblemIndex( emblemId2 );
 				_selectEmblemInfo2			= _visibleEmblemList[index2];
+			} else {
+				_selectEmblemInfo2			= new EmblemInfo();
 			}
 
 			_selectEmblemIndex[0] = emblemId1;
