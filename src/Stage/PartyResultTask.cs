@@ -136,7 +136,7 @@ namespace Stage
       livePlay.step = LocalData.LivePlayData.eStep.PartyEndWait;
       // When the flag is absent, the earlier single-play value is kept. Values 1 and 2 both mean
       // played alone.
-      if (responseData.Keys.Contains("single_play_flag"))
+      if (responseData.IsObject && responseData.Keys.Contains("single_play_flag"))
       {
         int num3 = responseData["single_play_flag"].ToInt();
         if (num3 == 1 || num3 == 2)
