@@ -223,6 +223,7 @@ namespace Stage
 			// Paging restarts at 1 on every reload; LoadPresentData post-increments it, so the
 			// first request is page 1 and the next scroll-driven request is page 2.
 			_nowPage = 1;
+			_nowPageHistory = 1;
 
 			//表示されたプレゼントかを判定するフラグ
 			_showPageID = UnityEngine.Random.Range(0, 100000000);
@@ -353,11 +354,16 @@ namespace Stage
 
 		//プレゼントが見つからない場合はエラーポップアップを表示
 		private void CallbackError(int errorCode){
-			// Only this code gets a popup. Every other error code, and every transport failure, is
-			// ignored here, which leaves _isActive and _isLoading as they were.
+			// Only this code gets a popup. The other codes of the skip list get neither a popup nor
+			// a retry, so they clear _isLoading and restore _isActive so paging and claims can
+			// continue. A transport failure or any other code waits for the retry that
+			// NetworkManager offers.
 			if (errorCode == ERR_PRESENT_NOT_FOUND) {
 				GameObject errorPopupObject = NGUITools.AddChild(gameObject, _prefabPopup);
 				errorPopupObject.GetComponent<PresentErrorPopup>().SetUp(SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Present0044), SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.ServerError2001), this);
+			} else if (SkipCuteServerCheckResultCode.IsHaving(errorCode)) {
+				_isLoading = false;
+				_isActive = true;
 			}
 		}
 
@@ -451,8 +457,8 @@ namespace Stage
 		private void CallbackSuccessPresentLoad(NetworkTask.ResultCode result){
 			StartCoroutine (AddPreLoadResources());
 			ResetScrollView(false);
-			// _isLoading is cleared only in the success callbacks. After a fail or error it stays
-			// true, and SetPlateData then starts no further page loads.
+			// _isLoading is cleared here, and also after an error that gets no retry, so
+			// SetPlateData can start further page loads.
 			_isLoading = false;
 
 		}
