@@ -291,8 +291,11 @@ namespace Stage
 				}
 				break;
 			case MessageType.PANELMISSION_TITLE:
-				// Unlike the other lookups, this one has no null check before the field is read.
-				retString = SingletonMonoBehaviour<MasterDataManager>.instance.masterPanelMissionDetail.Get(id).discription;
+				// Like the other lookups, a missing entry leaves the text empty.
+				if (masterData.masterPanelMissionDetail.Get(id) != null)
+				{
+					retString = SingletonMonoBehaviour<MasterDataManager>.instance.masterPanelMissionDetail.Get(id).discription;
+				}
 				break;
 			case MessageType.PANELMISSION_LAP_NUM:
 			case MessageType.PANELMISSION_COMP_LAP_NUM:
