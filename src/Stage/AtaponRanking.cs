@@ -142,6 +142,7 @@ namespace Stage
 		private List<int> _idleDetailList = new List<int>();
 	
 		protected bool _isLoading;
+		private int _loadCount;
 		protected bool _isHeadPage;
 		protected bool _isEndPage;
 		protected bool _isReloadMyRank;
@@ -294,6 +295,7 @@ namespace Stage
 		private IEnumerator LoadRankingData(int page, bool resetDictionary = false)
 		{
 			_isLoading = true;
+			_loadCount++;
 			_addCardIdList.Clear();
 			AtaponRankingTask task = new AtaponRankingTask(this);
 			task.SetParameter((int)_ataponRankingType, page, resetDictionary);
@@ -367,12 +369,17 @@ namespace Stage
 				else
 				{
 					ResetScrollView(true, delegate {
+						int loadCount = _loadCount;
 						// ロード時の挙動をセット
 						if(_AfterDataLoadCallback != null)
 						{
 							_AfterDataLoadCallback();
 						}
-						_isLoading = false;
+						// Stays set when that action has started another load.
+						if(loadCount == _loadCount)
+						{
+							_isLoading = false;
+						}
 						_wrapContent.WrapContent();
 					});
 				}

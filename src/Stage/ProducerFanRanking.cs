@@ -81,6 +81,7 @@ namespace Stage
         protected bool _isActing;
         protected bool _isScrollViewInit;
         protected bool _isStartCoroutine;
+        private int _loadCount;
 
         public int nowMin = MIN_RANKING_NUM;
         public int nowMax = MAX_RANKING_NUM;
@@ -317,6 +318,7 @@ namespace Stage
         private IEnumerator LoadRankingData( int page, bool resetDictionary = false )
         {
             _isLoading = true;
+            _loadCount++;
             _addCardIdList.Clear(); 
 
             Cute.NetworkTask task = CreateRankingTask(page, resetDictionary);
@@ -411,13 +413,18 @@ namespace Stage
                     {
                         ResetScrollView(true, () =>
                         {
+                            int loadCount = _loadCount;
                             if (_afterDataLoadCallback != null)
                             {
                                 _afterDataLoadCallback();
                             }
                             // _isLoading is cleared only after the post-load action has run, so
-                            // scroll-driven loads cannot start in the middle of it.
-                            _isLoading = false;
+                            // scroll-driven loads cannot start in the middle of it. It stays set
+                            // when that action has started another load.
+                            if (loadCount == _loadCount)
+                            {
+                                _isLoading = false;
+                            }
                             _wrapContent.WrapContent();
                         });
                     }
