@@ -1143,6 +1143,7 @@ namespace Stage {
 		{//倉庫内からアイテムを持ってきて設置する。
 			int levelHouseNum = 0;
 			// ↓目的の配置物があるのかレベルを回せるようになるまで調べる
+			if( !_storeHouseData.ContainsKey(itemID) ) { return new RoomWorkTempItemSetData(); }
 			foreach( int levelKey in _storeHouseData[itemID].Keys ) {
 				levelHouseNum = _storeHouseData[itemID][levelKey].Count;
 				if(levelHouseNum == 0) { continue;}
@@ -1154,7 +1155,7 @@ namespace Stage {
 						// entry is removed, and then the placement is overwritten with flag 0 and
 						// the first call's level-up start time. No match returns an empty set
 						// data.
-						RoomWorkTempItemSetData returnData = AddSetUpData( serialID, itemID, levelKey, 0, posNo, dirType, _storeHouseData[itemID][levelKey][i]._settingFlag );
+						RoomWorkTempItemSetData returnData = AddSetUpData( serialID, itemID, levelKey, setData._levelUpStartTime, posNo, dirType, _storeHouseData[itemID][levelKey][i]._settingFlag );
 				        _storeHouseData[itemID][levelKey].RemoveAt(i);
 						return AddSetUpData( serialID, itemID, levelKey, returnData._levelUpStartTime, posNo, dirType, 0 );
 					}
