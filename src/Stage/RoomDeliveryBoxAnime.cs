@@ -176,6 +176,11 @@ namespace Stage
 		/// <param name="setParam">アイテム詳細</param>
 		public void AddDeliveryBoxParam( DeliveryBoxParam setParam )
 		{
+			// Only five slots and animations exist, so later entries are not shown.
+			if( _deliveryBoxParamList.Count >= PARAM_MAX )
+			{
+				return;
+			}
 			_deliveryBoxParamList.Add( setParam );
 		}
 
@@ -285,8 +290,8 @@ namespace Stage
 						switch( box.type )
 						{
 							case eType.Basic:
-								// Index i also selects the plane, text and motion slot, so more
-								// than five entries would overrun them.
+								// Index i also selects the plane, text and motion slot, so only
+								// the first five entries are shown.
 								texture =  SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>( string.Format( "Item/item_{0:00000}_s",box.itemID ) );
 								if( masterItemData.dictionary.ContainsKey( box.itemID) == false )
 								{
