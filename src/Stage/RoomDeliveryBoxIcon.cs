@@ -206,6 +206,8 @@ namespace Stage
                 }
                 else if (parcelNum <= 5)
                 {
+                    _flashOperate.gameObject.SetActive(true);
+
                     // When the count equals max, balloon frame 1 is shown; below max, frame 0.
                     // Counts above 5 change nothing, so the previous frame stays on screen.
                     if (max == parcelNum)
