@@ -65,6 +65,8 @@ namespace Stage
     //! 要求があったIDから、使ってないエフェクトアイテム返して～する↓
     public RoomEffect GetEffectData(int effectID, int depth = 6600)
     {
+      // The no-effect id has no pool, as in AddEffectData.
+      if (effectID == 99999999) return null;
       List<RoomEffect> effectOnly = _effectData[effectID];
       int i = 0;
       int l = effectOnly.Count;
@@ -83,6 +85,7 @@ namespace Stage
 
       // あるだけすべて使ってた場合、新規で生成して渡す
       tmp = AddEffectData(effectID);
+      if (tmp == null) return null;
       tmp.SetDepth(depth);
       tmp.UseOn();
 

@@ -1018,6 +1018,7 @@ public abstract class RoomItemBase : RoomObjectBase {
                             for(int j = 0 ; j < height ; j++){
                                     // effectObjの変数
                                     RoomEffect roomEffect = effectList[i * height + j];
+                                    if (roomEffect == null) continue;
 
                                     // エフェクトオブジェクトの取得
                                     roomEffect.gameObject.SetActive(true);
@@ -1036,6 +1037,7 @@ public abstract class RoomItemBase : RoomObjectBase {
                             for(int j = 0 ; j < width ; j++){
                                     // effectObjの変数
                                     RoomEffect roomEffect = effectList[i*width + j];
+                                    if (roomEffect == null) continue;
 
                                     // エフェクトオブジェクトの取得
                                     roomEffect.gameObject.SetActive(true);
