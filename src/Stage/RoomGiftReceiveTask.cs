@@ -106,7 +106,8 @@ namespace Stage
 				roomData.Load();
 				// itemData here is whatever the last loop pass left; with an empty item_list it is
 				// still null.
-				roomData.AddReceivableGiftData( _serialId, ( int )itemData.itemId, ( int )itemData.saveNewId, giftParam.last_time.ToString() );
+				if( itemData != null )
+					roomData.AddReceivableGiftData( _serialId, ( int )itemData.itemId, ( int )itemData.saveNewId, giftParam.last_time.ToString() );
 				roomData.Save();
 
 				// 新しいアイテム通知
