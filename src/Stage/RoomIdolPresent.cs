@@ -242,6 +242,7 @@ namespace Stage
 			var masterRoomIdolPresent = SingletonMonoBehaviour<MasterDataManager>.instance.masterRoomIdolPresent;
 
 			_receiveDataDictionary = new Dictionary<int, Data>();
+			_nowProcessingReceiveDataList.Clear();
 
 			// DBより取得したidをもとにマスタからデータを取得、同時に受け取りデータもつくる
 			for (int i = 0; i < idolPresentJsonData.Count; ++i)
