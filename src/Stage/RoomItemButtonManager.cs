@@ -114,6 +114,13 @@ namespace Stage
                 _roomItemButton[_nowUseIdx].Close(false);
                 _oldUseIdx = _nowUseIdx;
                 this._nowUseIdx = (_nowUseIdx == 0) ? 1 : 0;
+                if (_itemButtonParam._typeList == null)
+                {
+                    _itemButtonParam._typeList = _nowTypeList;
+                    _itemButtonParam._itemID = _nowItemID;
+                    _itemButtonParam._itemLevel = _nowItemLevel;
+                    _itemButtonParam._itemIndex = _nowItemIndex;
+                }
                 UpdateRoomItemButton();
 
             }
