@@ -68,17 +68,22 @@ namespace Stage
 			base.SetObjectSortDepth( depth );
 
 			// お届け箱アイコンの深度設定.
-			_updateItemDeliveryBox.deliveryBoxIcon.SetDepth( depth );
+			if( _updateItemDeliveryBox != null )
+				_updateItemDeliveryBox.deliveryBoxIcon.SetDepth( depth );
 		}
 
 		// オブジェクトトランスフォーム更新.
 		public override void UpdateObjectTransform( Vector2 scale, Vector2 pos )
 		{
-			// This dereferences _updateItemDeliveryBox without a null check, so it relies on the
-			// item being in the player's own room.
+			// Outside the player's own room _updateItemDeliveryBox is null and only the base update
+			// runs.
 			base.UpdateObjectTransform( scale, pos );
 
 			// お届け箱アイコンのトランスフォーム更新.
+			if( _updateItemDeliveryBox == null )
+			{
+				return;
+			}
 			_updateItemDeliveryBox.deliveryBoxIcon.transform.localScale		= scale;
 			_updateItemDeliveryBox.deliveryBoxIcon.transform.localPosition	= pos;
 		}

@@ -71,7 +71,8 @@ namespace Stage
 			base.SetObjectSortDepth( depth );
 
 			// ギフトアイコンの深度設定.
-			_updateItemGift.giftIcon.SetDepth( depth );
+			if( _updateItemGift != null )
+				_updateItemGift.giftIcon.SetDepth( depth );
 		}
 
 		// オブジェクトトランスフォーム更新.
@@ -80,6 +81,10 @@ namespace Stage
 			base.UpdateObjectTransform( scale, pos );
 
 			// ギフトアイコンのトランスフォーム更新.
+			if( _updateItemGift == null )
+			{
+				return;
+			}
 			_updateItemGift.giftIcon.transform.localScale		= scale;
 			_updateItemGift.giftIcon.transform.localPosition	= pos;
 		}

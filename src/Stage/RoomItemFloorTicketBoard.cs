@@ -67,7 +67,8 @@ namespace Stage
 			base.SetObjectSortDepth( depth );
 
 			// チケットボードアイコンの深度設定.
-			_updateItemTicketBoard.ticketBoardIcon.SetDepth( depth );
+			if( _updateItemTicketBoard != null )
+				_updateItemTicketBoard.ticketBoardIcon.SetDepth( depth );
 		}
 
 		// オブジェクトトランスフォーム更新.
@@ -78,6 +79,10 @@ namespace Stage
 			base.UpdateObjectTransform( scale, pos );
 
 			// チケットボードアイコンのトランスフォーム更新.
+			if( _updateItemTicketBoard == null )
+			{
+				return;
+			}
 			_updateItemTicketBoard.ticketBoardIcon.transform.localScale			= scale;
 			_updateItemTicketBoard.ticketBoardIcon.transform.localPosition		= pos;
 		}
