@@ -500,7 +500,7 @@ public class RoomItemPanel : MonoBehaviour {
 			_labelWarningUserLevel.gameObject.SetActive(true);
 			_labelWarningUserLevel.text = string.Format(SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Room0087), masterRoomItem.shopOpenValue);
 		}
-		else if (masterRoomItem.shopOpenType == GameDefine.eRewardType.LiveData)
+		else if (masterRoomItem.shopOpenType == GameDefine.eRewardType.LiveData && !_workDataManager.liveData.GetIsClear((int)masterRoomItem.shopOpenID,(int)masterRoomItem.shopOpenValue))
 		{
 			//ライブクリア状態がおかしかった場合
 			WorkLiveData workLiveData = _workDataManager.liveData;
