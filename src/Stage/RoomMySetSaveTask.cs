@@ -38,9 +38,12 @@ namespace Stage
 
 		protected override int Parse()
 		{
-			// The return code is not checked, so the local preset is rebuilt even when the server
-			// reports failure.
+			// The local preset is rebuilt only when the server reports success.
 			int retCode = base.Parse();
+			if(retCode != 1)
+			{
+				return retCode;
+			}
 
 			JsonData data = ResponseData["data"];
 
