@@ -45,8 +45,8 @@ namespace Stage
 			_errorType = textureIO.errorType;
 
 			_isRun = true;														// 実行中に設定
-			LoadFile( textureData, width, height, mySetNo, saveTime, out loadTexture, textureIO );	// ファイルから読み込み
-			return( true );
+			bool result = LoadFile( textureData, width, height, mySetNo, saveTime, out loadTexture, textureIO );	// ファイルから読み込み
+			return( result );
 		}
 		/*
 		 * 保存
