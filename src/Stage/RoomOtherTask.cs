@@ -132,7 +132,7 @@ namespace Stage
 
 			List<int> setCastIDList = new List<int> ();
 			MasterCardData masterCard = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardData;
-			itemList = data["room_unit_card_ids"];
+			itemList = data.Keys.Contains("room_unit_card_ids") ? data["room_unit_card_ids"] : null;
 
 			// Room-specific supporting cards come first; duplicates of the same character are
 			// skipped, and unknown card ids are ignored.
@@ -171,9 +171,8 @@ namespace Stage
 				}
 			}
 
-			// && binds tighter than ||, so a missing key is checked with the right side, which
-			// then calls ToInt on the value read.
-			if (!data.Keys.Contains ("liked_flag") && data ["liked_flag"] == null || data ["liked_flag"].ToInt () == 0) {
+			// A missing or null liked_flag is treated the same as 0.
+			if (!data.Keys.Contains ("liked_flag") || data ["liked_flag"] == null || data ["liked_flag"].ToInt () == 0) {
 				SingletonMonoBehaviour<TempData>.instance.roomTemp.todayLikedFlag = false;
 			} else {
 				SingletonMonoBehaviour<TempData>.instance.roomTemp.todayLikedFlag = true;

@@ -154,7 +154,7 @@ namespace Stage
             List<int> cardCharaId = new List<int>();
             MasterCardData md_carD = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardData;
             // 部屋で使用されているカード
-            work = json["room_unit_card_ids"];
+            work = json.Keys.Contains("room_unit_card_ids") ? json["room_unit_card_ids"] : null;
             // Only one card per character is kept, so a second card of the same character is
             // ignored.
             if (json.Keys.Contains("room_unit_card_ids"))
