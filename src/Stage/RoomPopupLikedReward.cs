@@ -100,6 +100,7 @@ namespace Stage
 				
 				//友達ポイント
 				SetUserFriendPoint(afterFriendPoint, addFriendPoint);
+				_labelFriendPoint.transform.parent.gameObject.SetActive(true);
 
 				//位置の調整
 				_top.transform.localPosition = new Vector3(0, TOP_POS_ADD_FRIEND_POINT_TEXT1, 0);
