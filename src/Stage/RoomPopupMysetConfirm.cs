@@ -211,7 +211,7 @@ namespace Stage
 			//	サムネイル
 			RoomMysetThumbnailManager mysetThumbnailManager = SingletonMonoBehaviour<RoomResourceManager>.instance.mysetThumbnailManager;
 			// Save time of the set, passed to the thumbnail loader for the set's stored image.
-			long nowTime = RoomSingleton<RoomDataManager>.instance.mySetData[mysetId].saveTime;
+			long nowTime = (mysetData != null) ? mysetData.saveTime : 0;
 			
 			switch(type)
 			{
