@@ -130,7 +130,7 @@ namespace Stage
 		/// </summary>
 		private void SetWarning( int id, int effectId1 )
 		{
-			// Only NORMAL is checked for an effect warning; WARNING_EFFECT and WARNING_BOTH leave
+			// Only NORMAL is checked for an effect warning; WARNING_EFFECT leaves
 			// both warning objects in their current state.
 			if ( _type == eType.NORMAL )
 			{
@@ -151,6 +151,11 @@ namespace Stage
 			else if ( _type == eType.WARNING_MAX_STORAGE )
 			{
 				_warningRoomEffect.SetActive( false );
+				_warningStoreMax.SetActive( true );
+			}
+			else if ( _type == eType.WARNING_BOTH )
+			{
+				_warningRoomEffect.SetActive( true );
 				_warningStoreMax.SetActive( true );
 			}
 		}
