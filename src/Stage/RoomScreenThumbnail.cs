@@ -412,8 +412,8 @@ namespace Stage
         {
             Vector3 startPos = new Vector3(166f, 88f);
             
-            SetPos(startPos);
             SetCullingSize(eCullingType.L);
+            SetPos(startPos);
 
         }
 
@@ -913,6 +913,10 @@ namespace Stage
             for (int i = 0; i < trueEffectList.Count; ++i)
             {
                 trueEffectList[i].SetActive(true);
+            }
+            for (int i = 0; i < trueBalloonList.Count; ++i)
+            {
+                trueBalloonList[i].SetActive(true);
             }
 
             if (gridFloorOld)
