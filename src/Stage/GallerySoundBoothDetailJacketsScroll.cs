@@ -67,6 +67,7 @@ public class GallerySoundBoothDetailJacketsScroll : LiveSelectJacketManager
     public override void OnTouchEnded(int jacketIndex = -1)
     {
       base.OnTouchEnded(jacketIndex);
+      this._jacketFrame.SetActive(true);
     }
 
     public override void PushArrowRButton()

@@ -71,6 +71,7 @@ namespace Stage
 		public override void OnTouchEnded( int jacketIndex = -1 )
 		{
 			base.OnTouchEnded( jacketIndex );
+			_jacketFrame.SetActive( true );
 		}
 		/*
 		 * 右矢印ボタン押下
