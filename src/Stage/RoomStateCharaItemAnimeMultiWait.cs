@@ -73,6 +73,7 @@ namespace Stage
 
 				RoomSingleton<RoomMultiAnimationManager>.instance.Remove(charaIns);
 				RoomSingleton<RoomMapDataManager>.instance.AnimeUseOff(charaIns._aiParam.trgNo);
+				RoomSingleton<RoomMapDataManager>.instance.WaitOff(charaIns.floorNo);	// WAIT終了
 				return;
 			}
 
