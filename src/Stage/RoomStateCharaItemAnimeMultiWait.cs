@@ -48,7 +48,7 @@ namespace Stage
 
 			// アイテム情報のアニメ終了
 			RoomItemBase roomItem = RoomSingleton<RoomItemManager>.instance.GetRoomItem(charaIns._aiParam.itemIndex);
-			roomItem.SetAnimeFlagOff(charaIns.aiParam.itemAnimePosNo);
+			if( roomItem != null) roomItem.SetAnimeFlagOff(charaIns.aiParam.itemAnimePosNo);
 			RoomSingleton<RoomMapDataManager>.instance.AnimeUseOff(charaIns._aiParam.trgNo);
 		}
 

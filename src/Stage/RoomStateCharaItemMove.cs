@@ -22,12 +22,12 @@ namespace Stage
 			{
 				// アイテム情報のアニメ終了
 				RoomItemBase roomItem = RoomSingleton<RoomItemManager>.instance.GetRoomItem(charaIns._aiParam.itemIndex);
-				roomItem.SetAnimeFlagOff(charaIns.aiParam.itemAnimePosNo);
+				if( roomItem != null) roomItem.SetAnimeFlagOff(charaIns.aiParam.itemAnimePosNo);
 			}
 			else
 			{
 				RoomItemBase roomItem = RoomSingleton<RoomItemManager>.instance.GetRoomItem(charaIns._aiParam.itemIndex);
-				roomItem.SetAnimeFlagOff(charaIns.aiParam.itemAnimePosNo);
+				if( roomItem != null) roomItem.SetAnimeFlagOff(charaIns.aiParam.itemAnimePosNo);
 			}
 			RoomSingleton<RoomMapDataManager>.instance.AnimeUseOff(charaIns._aiParam.trgNo);
 		}
