@@ -104,13 +104,14 @@ namespace Stage
             {
                 byte[] keyData = Convert.FromBase64String(password);
 
-                // The IV length is taken from the key size, so this split only matches Encrypt
-                // when key size and block size are equal.
+                // The key length is taken from the key size and the IV length from the block
+                // size, so this split matches Encrypt.
                 int length = _keySize / 8;
+                int ivLength = _blockSize / 8;
                 byte[] key = new byte[length];
-                byte[] iv = new byte[length];
+                byte[] iv = new byte[ivLength];
                 Array.Copy(keyData, 0, key, 0, length);
-                Array.Copy(keyData, length, iv, 0, length);
+                Array.Copy(keyData, length, iv, 0, ivLength);
 
                 byte[] data = null;
                 using (RijndaelManaged managed = new RijndaelManaged())
