@@ -74,6 +74,7 @@ namespace Stage
             {
                 return;
             }
+            _flashOperate.gameObject.SetActive(true);
             // When the count equals max, balloon frame 1 is shown; otherwise frame 0.
             if (max == parcelNum)
             {
