@@ -573,8 +573,8 @@ namespace Stage
 		private void SetEnableRoomButton(bool flag)
 		{
 			int j;
-			// Enables or disables the buttons for the current view, but sprites are tinted gray
-			// whichever value flag has.
+			// Enables or disables the buttons for the current view, tinting sprites gray when
+			// disabled.
 			if(SceneManager.instance.GetCurrentViewId() == StageSceneDefine.eViewId.Room_Mine) {
 				for(int i=0; i<_myRoomButtons.Length; i++) {
 					StageButton2D[] buttons = _myRoomButtons[i].GetComponentsInChildren<StageButton2D>();
@@ -584,7 +584,7 @@ namespace Stage
 
 					UISprite[] sprites = _myRoomButtons[i].GetComponentsInChildren<UISprite>();
 					for(j=0; j<sprites.Length; j++) {
-						sprites[j].color = Define.gray;
+						sprites[j].color = flag ? Color.white : Define.gray;
 					}
 				}
 			} else if(SceneManager.instance.GetCurrentViewId() == StageSceneDefine.eViewId.Room_Other) {
@@ -595,7 +595,7 @@ namespace Stage
 					}
 					UISprite[] sprites = _othersRoomButtons[i].GetComponentsInChildren<UISprite>();
 					for(j=0; j<sprites.Length; j++) {
-						sprites[j].color = Define.gray;
+						sprites[j].color = flag ? Color.white : Define.gray;
 					}
 				}
 			}
