@@ -79,9 +79,10 @@ public class RoomUpdateGift : RoomUpdateBase
 		/// 現在貯まっているパーツ数を計算
 		if( fb != _giftNum ) {
 			// This returns before anything is applied, so the change is still picked up on the
-			// first frame after deselection, because _giftNum has already been stored.
+			// first frame after deselection, because _giftNum is put back to the earlier count.
 			if( IsChoosingItem( _giftData._serialID) ) {
 				// アイテム選択中ならパーツの残数増えない
+				_giftNum = fb;
 				return;
 			}
 
@@ -254,7 +255,7 @@ public class RoomUpdateGift : RoomUpdateBase
 		MasterRoomItemExtension.RoomItemExtensionGiftAddData giftAddData = itemIns.workItemData._masterExtensionMain as MasterRoomItemExtension.RoomItemExtensionGiftAddData;
 
 		// Only version 2 uses the icon start and end idle names.
-		return (int)(giftAddData.version) == 2;
+		return giftAddData != null && (int)(giftAddData.version) == 2;
     }
 
 
