@@ -167,9 +167,10 @@ public class RoomUpdateDeliveryBox : RoomUpdateBase
 
 	/// <summary>配達ボックスが次に配達を終えるまでの残り時間(秒単位)を返す</summary>
 	public int GetDeliveryBoxParcelTime() {
-		// Seconds until the next parcel. This is only right for the first interval; once past it,
-		// the value is held at 0 and does not wrap around.
-		int remainTime = (int)(objIns as RoomItemBase).workItemData._masterDetail.effectValue1 - (int)( TimeUtil.GetServerTimeStamp() - (_deliveryBoxData._lastCalcTime - _deliveryBoxData._stockSec) );
+		// Seconds left within the current issue interval; 0 while the box is not running.
+		if (0 == _deliveryBoxData._lastCalcTime) return 0;
+		int interval = (int)(objIns as RoomItemBase).workItemData._masterDetail.effectValue1;
+		int remainTime = interval - (int)( ( TimeUtil.GetServerTimeStamp() - (_deliveryBoxData._lastCalcTime - _deliveryBoxData._stockSec) ) % interval );
 		return remainTime < 0 ? 0 : remainTime;
 	}
 

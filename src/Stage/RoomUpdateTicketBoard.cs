@@ -169,8 +169,10 @@ public class RoomUpdateTicketBoard : RoomUpdateBase
 
 	/// <summary>チケットボードが次にチケットを発行するまでの残り時間(秒単位)を返す</summary>
 	public int GetTicketBoardParcelTime() {
-		// Only right within the first interval; after that the value is held at 0.
-		int remainTime = (int)(objIns as RoomItemBase).workItemData._masterDetail.effectValue1 - (int)( TimeUtil.GetServerTimeStamp() - (_ticketBoardData._lastCalcTime - _ticketBoardData._stockSec) );
+		// Seconds left within the current issue interval; 0 while the board is not running.
+		if (0 == _ticketBoardData._lastCalcTime) return 0;
+		int interval = (int)(objIns as RoomItemBase).workItemData._masterDetail.effectValue1;
+		int remainTime = interval - (int)( ( TimeUtil.GetServerTimeStamp() - (_ticketBoardData._lastCalcTime - _ticketBoardData._stockSec) ) % interval );
 		return remainTime < 0 ? 0 : remainTime;
 	}
 
