@@ -226,7 +226,7 @@ namespace Stage
 						SingletonMonoBehaviour<AudioManager>.instance.PlaySeFromId(SoundDefine.eSeId.Cancel_1);
 					}
 				}
-				else if(_settingPopup != null)
+				else if(_settingPopup != null && _settingPopup.gameObject.activeInHierarchy)
 				{
 					//セッティングポップアップ表示
 					_settingPopup.OnPushBackButton();
