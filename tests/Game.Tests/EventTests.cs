@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Reflection;
 using Cute;
+using MELVEFEN.Main;
 using Stage;
 using UnityEngine;
 using Xunit;
@@ -11,7 +12,8 @@ namespace Game.Tests
     // Events and missions through the loopback server: the missions a live end clears wait in
     // WorkMissionData.rewardList for the cleared notice, and the caravan exchange's row button
     // opens the confirmation of its chosen count, whose trade button sends the exchange; the
-    // reply sets the holdings and opens the result.
+    // reply sets the holdings and opens the result. The event unit's team edit opens on a main
+    // unit whose slots are empty.
     [Collection("Engine")]
     public class EventTests
     {
@@ -179,6 +181,87 @@ namespace Game.Tests
                 UILabel noRank = (UILabel)typeof(ProducerFanRanking).GetField("_noRankLabel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ranking);
                 Assert.True(noRank.gameObject.activeSelf);
             }
+        }
+
+        // Once the atapon result screen has loaded, its flash starts on the event-name intro, whose
+        // end shows the skip button that moves the screen on.
+        [Fact]
+        public void TheAtaponResultStartsOnTheEventNameIntro()
+        {
+            Loopback.SetUpScene();
+            GameObject flash = new GameObject("pf_fl_eventResult_atapon_00");
+            GameObject root = new GameObject(FlCommon.RootName);
+            root.transform.SetParent(flash.transform);
+            root.AddComponent<FlRoot>();
+            // The root's own motion, and below it the animation's MOT_root with the point text.
+            GameObject rootMotion = new GameObject("MOT_root");
+            rootMotion.transform.SetParent(root.transform);
+            GameObject motion = new GameObject("MOT_root");
+            motion.transform.SetParent(rootMotion.transform);
+            new GameObject("TXT_txt_getPoint_00").transform.SetParent(motion.transform);
+            Resources.Register("Anime/Event/Atapon/pf_fl_eventResult_atapon_00", flash);
+            // The view as its prefab holds it, with the event's user data that its load keeps.
+            AtaponResultAnime view = Prefab.Make<AtaponResultAnime>("AtaponResultAnime");
+            WorkAtaponUserData.AtaponUserData user = new WorkAtaponUserData.AtaponUserData();
+            user.userEventPoint = 1200;
+            user.pointRank = 45;
+            Loopback.SetField(view, "_ataponUserData", user);
+
+            view.SetAndStart();
+
+            FlMotion intro = Get<FlMotion>(view, "_motion");
+            Assert.Equal("eventName", intro.CurrentLabelName);
+            Assert.Equal(FlMotionStates.Play, intro.CurrentState);
+        }
+
+        // An event whose caravan master holds no days: the caravan top's schedule popup still sets
+        // itself up, with no plates.
+        [Fact]
+        public void TheCaravanScheduleOfAnEventWithNoDaysStillSetsUp()
+        {
+            Loopback.SetUpScene();
+            int caravan = (int)MasterString.eCategory.EventCaravan;
+            WorkData.SetMaster("masterCaravanData", new MasterCaravanData(new ArrayList()));
+            WorkData.SetMaster("masterString", new MasterString(Rows(caravan + ",3,Schedule", caravan + ",4,Idols", caravan + ",5,Note")));
+            CaravanSchedulePopup popup = Prefab.Make<CaravanSchedulePopup>("SchedulePopup");
+
+            popup.Init(7001);
+
+            Assert.Equal("Schedule", Get<UILabel>(popup, "_titleLabel").text);
+            Assert.Equal("Note", Get<UILabel>(popup, "_cautionLabel").text);
+        }
+
+        [Fact]
+        public void EventTeamEditOpensOnAMainUnitWithEmptySlots()
+        {
+            WorkDataManager work = WorkScene.SetUp();
+            Loopback.SetField(work, "_eventUnitData", new WorkEventUnitData(7001, 4));   // four units, every slot empty
+            TempData.instance.eventDeckData.eventId = 7001;
+            new GameObject("CostumeSelectManager").AddComponent<CostumeSelectManager>();
+
+            // The screen as its prefab holds it: the card icon, the plate, the costume buttons and the popups.
+            EventUnitEditTeam team = new GameObject("EventEditTeam").AddComponent<MemberCardDownloadManager>().gameObject.AddComponent<EventUnitEditTeam>();
+            CardIcon icon = Prefab.Make<CardIcon>("CardIcon", typeof(UITexture), typeof(BoxCollider));
+            icon.transform.Find("_cardFrame").gameObject.AddComponent<UISprite>();
+            Loopback.SetField(team, "_cardIcon", icon.gameObject);
+            GameObject plate = new GameObject("EditPlate").AddComponent<EventUnitEditPlate>().gameObject;
+            Loopback.SetField(team, "_editPlateObject", plate);
+            Loopback.SetField(team, "_switchButtons", new GameObject[0]);
+            Loopback.SetField(team, "_editButtons", new GameObject[0]);
+            StageButton2D[] costumeButtons = new StageButton2D[5];
+            for (int i = 0; i < 5; i++) costumeButtons[i] = Prefab.Make<StageButton2D>("Costume" + i, typeof(UITexture), typeof(BoxCollider));
+            Loopback.SetField(team, "_costumeButtons", costumeButtons);
+            Loopback.SetField(team, "_basePopupNoTitleL", RoomTests.PopupFrame("NoTitleL"));
+            MemberPopupIdolDetail detail = Prefab.Make<MemberPopupIdolDetail>("IdolDetail");
+            Loopback.SetField(detail, "_cardIcon", icon.gameObject);
+            Loopback.SetField(team, "_memberPopupDetail", detail.gameObject);
+            Prefab.Fill(team);
+
+            Engine.Frame();                                       // Start: the costume buttons
+            team.CreateEditTeam(team.GetComponent<MemberCardDownloadManager>());
+            CardIcon[] icons = plate.GetComponentsInChildren<CardIcon>(true);
+            Assert.Equal(5, icons.Length);
+            Assert.All(icons, slot => Assert.False(slot.gameObject.activeSelf));   // each empty slot hidden
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using Stage;
 using UnityEngine;
 using Xunit;
@@ -102,6 +103,22 @@ namespace Game.Tests
                 // The play kept for a resend is cleared once the result is in.
                 Assert.Equal(0, (int)LocalData.instance.livePlay.liveDetailId);
             }
+        }
+
+        // The tour's song list filtered by "not cleared" on the music video difficulty, which has
+        // no per-difficulty results: every song stays in the list.
+        [Fact]
+        public void TourNotClearFilterOnMusicVideoKeepsTheSongs()
+        {
+            WorkScene.SetUp();
+            LiveSelectJacketManager jackets = new GameObject("JacketManager").AddComponent<LiveSelectJacketManager>();
+            jackets.enabled = false;
+            jackets.liveSelectType = LiveSelectJacketManager.eLiveSelectType.Tour;
+            List<WorkLiveData.LiveData> songs = new List<WorkLiveData.LiveData> { new WorkLiveData.LiveData() };
+            Loopback.SetField(jackets, "_datas", songs);
+            Loopback.SetField(jackets, "_selectDataList", songs);
+
+            Assert.True(jackets.SetSortList(LiveDefine.eLiveDifficulty.MV, LiveDefine.eLiveSelectFliterType.NotClear, LiveDefine.eLiveSelectSortType.Default));
         }
     }
 }

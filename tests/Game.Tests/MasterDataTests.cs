@@ -117,5 +117,25 @@ namespace Game.Tests
             Assert.Same(row, table.Get(3));
             proxy.CloseDB();
         }
+
+        [Fact]
+        public void CardLevelFromExpWalksTheLevelsInOrderAfterALevelWasFetchedAlone()
+        {
+            string path = WriteDb("master.mdb",
+                "CREATE TABLE card_level (level INTEGER, rare_1_exp INTEGER, rare_3_exp INTEGER, rare_5_exp INTEGER, rare_7_exp INTEGER)",
+                "INSERT INTO card_level VALUES (1, 0, 0, 0, 0)",
+                "INSERT INTO card_level VALUES (2, 100, 200, 300, 400)",
+                "INSERT INTO card_level VALUES (3, 250, 500, 750, 1000)");
+            var proxy = new DBProxy();
+            proxy.Open(path);
+            var table = new Stage.MasterCardDatabase(proxy).masterCardLevel;
+
+            // A screen shows the next level's threshold before any level is read from exp.
+            Assert.Equal(250, (int)table.Get(3).rare1Exp);
+            Stage.MasterCardLevel.CardLevel level = table.GetLevelDataFromExp(Stage.GameDefine.eCardRarity.Normal, 180);
+            Assert.NotNull(level);
+            Assert.Equal(2, (int)level.level);
+            proxy.CloseDB();
+        }
     }
 }

@@ -9,7 +9,8 @@ namespace Game.Tests
 {
     // The team edit screen's group switch: the main mark moves over the unit button that was
     // pressed, on the row of the group (nine main units or two favourite rooms) being edited;
-    // and the team edit's card change, which keeps the units to save.
+    // the team edit's card change, which keeps the units to save; and a swipe across a team
+    // card, which moves one place per 50 units.
     [Collection("Engine")]
     public class MemberTests
     {
@@ -62,6 +63,23 @@ namespace Game.Tests
             team.selectUnit = 2; team.editIndex = 0;
             team.SetCardChangeUnit(21);
             Assert.Equal(new Dictionary<int, int> { { 0, 1 }, { 1, 3 } }, team.GetChangeUnitList());
+        }
+
+        [Fact]
+        public void ASwipeAcrossATeamCardMovesOnePlacePerThreshold()
+        {
+            Engine.Reset();
+            CardIcon icon = new GameObject("CardIcon").AddComponent<BoxCollider>().gameObject.AddComponent<CardIcon>();
+            icon.SetDrag();                                       // as the team edit sets its card icons
+            int next = 0;
+            icon.CardIconDragNext = () => next++;
+            MethodInfo drag = typeof(CardIcon).GetMethod("OnDrag", BindingFlags.Instance | BindingFlags.NonPublic);
+            typeof(CardIcon).GetMethod("OnDragStart", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(icon, null);
+            foreach (float x in new[] { -30f, -30f, -30f })      // one 90 unit swipe to the left
+            {
+                drag.Invoke(icon, new object[] { new Vector2(x, 0f) });
+            }
+            Assert.Equal(1, next);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Stage;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -44,6 +45,34 @@ namespace Game.Tests
             Assert.Equal(new[] { "UI_LOCK:0:0", "TAB_CHANGE:1:0", "PANEL_ANI:1:11", "PANEL_ANI:1:12", "MISSION_REWARD_POPUP:1:0", "REQ_NEXT:2:0" }, steps.ToArray());
             Assert.Equal(WorkPanelMissionData.eState.LOCK, panel.GetRap(1, 2).state);
             Assert.Equal(2, (int)work.presentData.presentNumber);
+        }
+
+        // Two campaigns' home banners: a click on the first one set up claims that campaign's
+        // reward, not the campaign of the banner set up last.
+        [Fact]
+        public void BannerClaimsTheRewardOfItsOwnCampaign()
+        {
+            WorkDataManager work = WorkData.SetUp("_panelMissionData", "_presentData");
+            WorkData.SetMaster("masterPanelMissionDetail", new MasterPanelMissionDetail(new ArrayList {
+                Detail(10, 1, 1), new ArrayList { "30", "2", "1", "m", "1", "0", "0", "0", "1", "0", "100" } }));
+            WorkData.SetMaster("masterPanelMissionCompReward", new MasterPanelMissionCompReward(new ArrayList {
+                new ArrayList { "1", "1", "1", "1", "0", "500" }, new ArrayList { "3", "2", "1", "1", "0", "500" } }));
+            WorkPanelMissionData panel = work.panelMissionData;
+            panel.CreateCampaign(1).SetCurrentRap(1, WorkPanelMissionData.eState.OPEN);
+            panel.CreateCampaign(2).SetCurrentRap(1, WorkPanelMissionData.eState.OPEN);
+            new GameObject("ResourcesManager").AddComponent<ResourcesManager>();
+            HomePanelMissionBanner first = Prefab.Make<HomePanelMissionBanner>("Banner1");
+            HomePanelMissionBanner second = Prefab.Make<HomePanelMissionBanner>("Banner2");
+            first.SetBanner(1);
+            second.SetBanner(2);
+
+            string reply = "{\"campaign_id\":1,\"rap\":1,\"mission_list\":[10],\"present_count\":1,\"next_rap\":0}";
+            using (Loopback server = new Loopback(r => Loopback.Reply(1, reply)))
+            {
+                first.OnClick();
+                Loopback.RunUntil(() => server.requests.Count == 1, "the banner sent no claim");
+                Assert.Equal(1, (int)server.requests[0].body["campaign_id"]);
+            }
         }
     }
 }

@@ -82,5 +82,24 @@ namespace Game.Tests
             Assert.Equal(LiveResultSceneManager.eViewId.Live_Result_Evaluation,
                 typeof(LiveResultSceneManager).GetField("_currentViewId", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scene));
         }
+
+        // The party live's score sent when the server answers with a bare true as its data: the
+        // reply counts as a normal result, and the play is saved as waiting for the party's end.
+        [Fact]
+        public void PartyResultRepliedWithABareDataValueSavesThePlayAsWaitingForThePartyEnd()
+        {
+            WorkScene.SetUp(WorkScene.Card(100001)).CreatePartyWorkData();
+            WorkData.SetMaster("masterLiveData", new MasterLiveData(WorkScene.Rows("501,1,1,5011,5012,0,0,0,0,0,0,,1,0,0,0,0,,,0,0,5")));
+            WorkData.SetMaster("masterLeaderBoostRate", new MasterLeaderBoostRate(new ArrayList()));
+            TempData.instance.liveTemp._liveId = 501;
+            AddMember(1234, 0, 1000, TempData.LiveTempData.eNetworkUserStatus.Live_Over);
+            using (Loopback server = new Loopback(r => Loopback.Reply(1, "true")))
+            {
+                PartyResultTask task = new PartyResultTask();
+                task.SetParameter();
+                Assert.Equal(NetworkTask.ResultCode.SUCCESS, Loopback.Send(task).success);
+            }
+            Assert.Equal(LocalData.LivePlayData.eStep.PartyEndWait, LocalData.instance.livePlay.step);
+        }
     }
 }

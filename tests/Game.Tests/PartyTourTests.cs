@@ -152,6 +152,25 @@ namespace Game.Tests
             }
         }
 
+        // A member's play data relayed during a party live holds only what its EmitPlayData was
+        // given, here the combo: that member's combo is taken and the score kept.
+        [Fact]
+        public void RelayedPlayDataWithOnlyTheComboUpdatesThatMembersCombo()
+        {
+            WorkData.SetUp();
+            new GameObject("DeviceManager").AddComponent<DeviceManager>();
+            new GameObject("SocketIOManager").AddComponent<Stage.SocketIOManager>();
+            TempData.LiveTempData live = TempData.instance.liveTemp;
+            live._partyUserList[77] = new TempData.LiveTempData.PartyUserInfo(1, "p77", 10, 0, 9000);
+
+            MultiPartyLiveTask task = new MultiPartyLiveTask();
+            Assert.True(task.OnRecvData(SocketIODefine.eResponseUri.PARTY_LIVE_RECV_LIVE_DATA, 77, JsonMapper.ToObject("{\"live_combo\":12}")));
+
+            Assert.Equal(12, (int)live._partyUserList[77].combo);
+            Assert.Equal(9000, (int)live._partyUserList[77].score);
+            Stage.SocketIOManager.instance.Disconnect();
+        }
+
         static ArrayList Row(params object[] cells)
         {
             ArrayList row = new ArrayList();

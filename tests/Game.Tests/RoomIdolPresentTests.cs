@@ -64,5 +64,26 @@ namespace Game.Tests
                 Assert.Equal("room_icon_005001.unity3d", download.GetAssetBundleName(RoomResourceDownloadManager.eDownloadType.GIFT, gift.id, gift.level));
             }
         }
+
+        // Entering the room again while the idol waits with a present starts the room's idol
+        // presents over from the server's list, and the present is waiting again to be received.
+        [Fact]
+        public void EnteringTheRoomAgainKeepsTheWaitingPresentReceivable()
+        {
+            RoomTests.SetUpMyRoom();
+            typeof(MasterDataManager).GetProperty("masterRoomIdolPresent").SetValue(MasterDataManager.instance, new MasterRoomIdolPresent(new ArrayList {
+                new ArrayList { "3", "", "", ((int)GameDefine.eRewardType.RoomItem).ToString(), "5001", "2", "present" } }));
+            RoomIdolPresent present = RoomDataManager.instance.roomIdolPresent;
+            string start = "{\"idol_present\":[{\"id\":3,\"reward_date\":0,\"receive_limit_date\":9999999999}]}";
+            present.Init(JsonMapper.ToObject(start), 1);
+            present.Update();
+            Assert.True(present.IsReceiveEnable());
+
+            present.Init(JsonMapper.ToObject(start), 1);
+            present.Update();
+
+            Assert.True(present.IsReceiveEnable());
+            Assert.Equal(3, Assert.Single(present.GetNowProcessingReceiveDataList()).id);
+        }
     }
 }

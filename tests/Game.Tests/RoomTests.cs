@@ -259,6 +259,51 @@ namespace Game.Tests
             }
         }
 
+        // Saving the room into a my set that the server turns down leaves the set as it was and
+        // opens the room's error popup.
+        [Fact]
+        public void AMySetSaveTheServerTurnsDownLeavesTheSetAsItWas()
+        {
+            RoomController room = SetUpMyRoom();
+            MySetData mySet = new MySetData();
+            mySet.saveTime = 100;
+            mySet.AddMySetDataFloor(ThemeId, 1, 37);
+            RoomDataManager.instance.mySetData[1] = mySet;
+            using (Loopback server = new Loopback(r => Loopback.Reply(1302, "[]")))
+            {
+                room.state = RoomControllerBase<RoomControllerBaseSingleton>.StateType.MysetConfirm;
+                room.mysetSeledctId = 1;
+                var answers = (System.Collections.Generic.Dictionary<RoomUIManager.ePopupType, System.Collections.Generic.List<EventDelegate>>)typeof(RoomUIManager)
+                    .GetField("_popupButtonEventDelegateDatas", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RoomUIManager.instance);
+                answers[RoomUIManager.ePopupType.MYSET_CONFIRM_OVER_WRITE][1].Execute();
+                Loopback.RunUntil(() => Stage.SceneManager.instance.IsErrorPopup(), "no error popup");
+
+                Assert.Equal(1, (int)server.requests.Single().body["layout_id"]);
+                Assert.Equal(ThemeId, mySet.mySetItemListFloor.Single().itemID);
+                Assert.Equal(100, mySet.saveTime);
+            }
+        }
+
+        // Another player's room whose reply leaves out the optional room idols and liked flag
+        // opens with the player's idols, as not liked yet today.
+        [Fact]
+        public void AnOtherRoomReplyWithoutItsOptionalKeysOpensAsNotLikedYet()
+        {
+            SetUpMyRoom();
+            SingletonMonoBehaviour<TempData>.instance.roomTemp.todayLikedFlag = true;
+            RoomOtherTask task = new RoomOtherTask();
+            task.SetParameter(false);
+            string reply = "{\"item_list\":[],\"room_info\":{\"floor\":[],\"wall\":[],\"theme\":[]},\"unit_card_ids\":[],"
+                + "\"main_room_id\":1,\"room_id\":1,\"max_room_num\":1,\"room_unit_list\":[{\"room_id\":1,\"name\":\"Their room\"}]}";
+            using (new Loopback(r => Loopback.Reply(1, reply)))
+            {
+                Assert.NotNull(Loopback.Send(task).success);
+            }
+
+            Assert.False(SingletonMonoBehaviour<TempData>.instance.roomTemp.todayLikedFlag);
+            Assert.Equal("Their room", RoomDataManager.instance.GetRoomName(1));
+        }
+
         // The room's new name: the room rename popup's "change" sends it, the reply renames the
         // room and its name label, and the popup that tells of the new name opens.
         [Fact]

@@ -1,5 +1,8 @@
 using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
 using Stage;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -48,6 +51,59 @@ namespace Game.Tests
             Assert.False(gossip._checkedGossipDictionary["8"]);
             Assert.Equal(1, (int)gossip._LoadedFromServerFlag);
             Assert.Equal(0, (int)gossip.isDirtyLocalData);
+        }
+
+        // The gossip board's Cute filter, chosen while one tip's character (id 0, as a tip's
+        // value may be) is not in the character master: that tip is left out and the list is
+        // rebuilt from the rest.
+        [Fact]
+        public void GossipFilterLeavesOutATipWhoseCharacterTheMasterLacks()
+        {
+            Loopback.SetUpScene();
+            string[] cute = new string[24];
+            for (int i = 0; i < cute.Length; i++) cute[i] = "0";
+            cute[0] = "101";
+            cute[15] = "";
+            cute[16] = "";
+            cute[23] = "1";
+            WorkData.SetMaster("masterCharaData", new MasterCharaData(new ArrayList { new ArrayList(cute) }));
+
+            // The board as its prefab holds it, with the lists its Start builds from the tips; it
+            // is not woken.
+            GameObject board = new GameObject("Gossip");
+            board.SetActive(false);
+            Gossip view = board.AddComponent<Gossip>();
+            List<Gossip.GossipData> tips = new List<Gossip.GossipData> {
+                new Gossip.GossipData { charaId = 101, gossipId = 7 }, new Gossip.GossipData { charaId = 0, gossipId = 8 } };
+            Loopback.SetField(view, "_gossipList", tips);
+            Loopback.SetField(view, "_comicList", new List<Gossip.GossipData> { new Gossip.GossipData { charaId = 0, gossipId = 9 } });
+            UIScrollView scrollView = new GameObject("ScrollView").AddComponent<UIScrollView>();
+            scrollView.gameObject.AddComponent<UIPanel>();
+            UIWrapContent wrap = new GameObject("Wrap").AddComponent<UIWrapContent>();
+            wrap.transform.parent = scrollView.transform;
+            WrapScrollBar bar = new GameObject("Bar").AddComponent<WrapScrollBar>();
+            Loopback.SetField(bar, "_wrapContent", wrap);
+            Loopback.SetField(bar, "_widget", bar.gameObject.AddComponent<UISprite>());
+            UIScrollBar uiBar = new GameObject("UIScrollBar").AddComponent<UIScrollBar>();
+            uiBar.foregroundWidget = uiBar.gameObject.AddComponent<UISprite>();
+            WrapScrollManager scroll = new GameObject("ScrollManager").AddComponent<WrapScrollManager>();
+            Loopback.SetField(scroll, "_scrollView", scrollView);
+            Loopback.SetField(scroll, "_wrapContent", wrap);
+            Loopback.SetField(scroll, "_prefabPlate", new GameObject("GossipPlate"));
+            Loopback.SetField(scroll, "_wrapScrollBar", bar);
+            Loopback.SetField(scroll, "_uiScrollBar", uiBar);
+            Loopback.SetField(view, "_wrapScrollManager", scroll);
+            GameObject filter = new GameObject("Filter");
+            filter.SetActive(false);
+            view._instanceGossipFilterPopupDialog = filter.AddComponent<GossipFilterPopupDialog>();
+            filter.AddComponent<Popup>();
+
+            view._instanceGossipFilterPopupDialog._attributeFilterType = Gossip.AttributeType.Cute;
+            view.DecideSearchPopup();
+
+            List<Gossip.GossipData> shown = (List<Gossip.GossipData>)typeof(Gossip).GetField("_filteredGossipList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+            Assert.Equal(new[] { 101 }, shown.ConvertAll(g => g.charaId).ToArray());
+            Assert.Empty((List<Gossip.GossipData>)typeof(Gossip).GetField("_filteredComicList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view));
         }
 
         [Fact]

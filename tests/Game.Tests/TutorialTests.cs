@@ -61,5 +61,36 @@ namespace Game.Tests
                 Assert.Equal(2, (int)saved.type);
             }
         }
+
+        // The party live select of the tutorial hides the cards that the first live drops, and
+        // gives them back when the live starts.
+        [Fact]
+        public void PartyLiveStartGivesBackTheDropCards()
+        {
+            WorkDataManager work = WorkScene.SetUp(WorkScene.Card(100001), WorkScene.Card(100009));
+            // The starter unit, serials 11 to 15, and card 100009 (serial 21) that the live drops.
+            for (int serial = 11; serial <= 15; serial++) work.cardData.AddCardData(serial).SetCardId(100001);
+            for (int i = 0; i < 5; i++) work.unitData.dictionary[1].SetUnitSerial(i, 11 + i);
+            work.cardData.AddCardData(21).SetCardId(100009);
+
+            // The hints as their prefab holds them.
+            GameObject holder = new GameObject("PartyTutorial");
+            holder.SetActive(false);
+            LiveSelectPartyTutorial view = Prefab.Fill(holder.AddComponent<LiveSelectPartyTutorial>());
+            holder.SetActive(true);
+            view.Init();
+            Assert.False(work.cardData.ContainsSerialId(21));
+
+            using (Loopback server = new Loopback(r => Loopback.Reply(1, "{}")))
+            {
+                // What the quality popup's OK starts.
+                view.StartCoroutine("StartConnect");
+                Loopback.RunUntil(() => server.requests.Count > 0, "the live start sent no request");
+
+                Assert.Equal((int)TutorialDefine.eTutorialServerStep.Live_2, (int)server.requests[0].body["step"]);
+                Assert.True(work.cardData.ContainsSerialId(21));
+                Assert.Equal(100009, (int)work.cardData.GetCardDataWithSerial(21).GetCardId());
+            }
+        }
     }
 }
