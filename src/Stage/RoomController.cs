@@ -354,6 +354,8 @@ namespace Stage
 				RoomUIManager.ePopupType.CHANGE_ROOM_NAME_MAIN_CONFIRM,
 				// その場での受け取り（閉じたら CallbackPopupItemReceive）.
 				RoomUIManager.ePopupType.ITEM_RECEIVE,
+				// 他の部屋がない.
+				RoomUIManager.ePopupType.ROOM_CHANGE_IMPOSSIBLE,
 			};
 			for (int i = 0; i < closeOnly.Length; i++)
 			{
@@ -496,9 +498,6 @@ namespace Stage
 			roomChange.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
 			roomChange.Add(new EventDelegate(this, "CallbackFuncPopupRoomChangeDecide"));
 			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.ROOM_CHANGE, roomChange);
-			List<EventDelegate> roomChangeImpossible = new List<EventDelegate>();
-			roomChangeImpossible.Add(new EventDelegate(this, "CallbackFuncPopupClose"));
-			_roomUIManager.SetCallbackFuncForPopupButton(RoomUIManager.ePopupType.ROOM_CHANGE_IMPOSSIBLE, roomChangeImpossible);
 		}
 
 		public override void OpenPopupSystem()
