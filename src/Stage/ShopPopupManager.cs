@@ -437,9 +437,8 @@ namespace Stage
 					popup.buttonType = Popup.eButtonType.OK_CANCEL;
 					// setInnerDataOfPopup first calls RemoveChild on the frame, then AddChild
 					// registers the content under a type key. Later openings only reactivate that
-					// key. The two confirm types share one cached object but register it under
-					// different keys, so the key given to SetActiveChild in the else branch only
-					// matches if the same type created the cache.
+					// key. The two confirm types share one cached object and both register it under
+					// the EXTEND_STOREHOUSE key, so either type can reactivate it.
 					if (this._popupExpandStoreHouseConfirm == null)
 					{
 						this.setInnerDataOfPopup(popup, _popupExpandStoreHouse, 0, 0);
@@ -482,12 +481,12 @@ namespace Stage
 					{
 						this.setInnerDataOfPopup(popup, _popupExpandStoreHouseResult, 0, 0);
 						this._popupExpandStoreHouseConclude = this._currentPopupInnerData.GetComponent<RoomPopupExpandStoreHouseConclude>();
-						popup.AddChild((int) ePopupType.EXTEND_STOREHOUSE_MAX, this._popupExpandStoreHouseConclude.gameObject, 0, 0);
+						popup.AddChild((int) ePopupType.EXTEND_STOREHOUSE_RESULT, this._popupExpandStoreHouseConclude.gameObject, 0, 0);
 						this._popupExpandStoreHouseConclude.Init();
 					}
 					else
 					{
-						popup.SetActiveChild((int) ePopupType.EXTEND_STOREHOUSE_MAX, true);
+						popup.SetActiveChild((int) ePopupType.EXTEND_STOREHOUSE_RESULT, true);
 					}
 					popup.SetCallbackFuncForTimingAction(Popup.eCallbackTiming.AFTER_OPEN,
 														 () =>
@@ -512,12 +511,12 @@ namespace Stage
 					{
 						this.setInnerDataOfPopup(popup, _popupExpandStoreHouse, 0, 0);
 						this._popupExpandStoreHouseConfirm = this._currentPopupInnerData.GetComponent<RoomPopupExpandStorehouseConfirm>();
-						popup.AddChild((int) ePopupType.EXTEND_STOREHOUSE_NO_JEWEL, this._popupExpandStoreHouseConfirm.gameObject, 0, 0);
+						popup.AddChild((int) ePopupType.EXTEND_STOREHOUSE, this._popupExpandStoreHouseConfirm.gameObject, 0, 0);
 						this._popupExpandStoreHouseConfirm.Init();
 					}
 					else
 					{
-						popup.SetActiveChild((int) ePopupType.EXTEND_STOREHOUSE_NO_JEWEL, true);
+						popup.SetActiveChild((int) ePopupType.EXTEND_STOREHOUSE, true);
 					}
 					popup.SetCallbackFuncForTimingAction(Popup.eCallbackTiming.AFTER_OPEN,
 														 () =>
