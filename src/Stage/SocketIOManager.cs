@@ -316,6 +316,9 @@ namespace Stage
             {
                 return;
             }
+            // The flag is set on entry, so a handler that re-enters this method during the calls
+            // below returns at once.
+            _isCalledDisconnectCallback = true;
 
             // The built-in handler for the type runs first, followed by any callback registered
             // for that same type.
@@ -344,10 +347,6 @@ namespace Stage
             {
                 RemoveAllDisconnectResponseCallback();
             }
-
-            // The flag is set last, so a handler that re-enters this method during the calls above
-            // would run again.
-            _isCalledDisconnectCallback = true;
         }
 
         /// <summary>
