@@ -330,12 +330,15 @@ namespace Stage
 
             // スケール
             Vector3 scale = Vector3.one;
-            scale.x = _tex2D.width;
-            scale.y = _tex2D.height;
-            scale.x = ResourcesManager.calcTextureSize( (int)scale.x );
-            scale.y = ResourcesManager.calcTextureSize( (int)scale.y );
+            if ( _tex2D != null )
+            {
+                scale.x = _tex2D.width;
+                scale.y = _tex2D.height;
+                scale.x = ResourcesManager.calcTextureSize( (int)scale.x );
+                scale.y = ResourcesManager.calcTextureSize( (int)scale.y );
 
-            gameObject.transform.localScale = scale;
+                gameObject.transform.localScale = scale;
+            }
 
             // Grid-style objects are left inactive whether or not the material loaded. The caller
             // activates them when needed.
