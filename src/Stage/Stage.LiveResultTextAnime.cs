@@ -308,11 +308,11 @@ namespace Stage
 				else if (_animeType == eAnimeType.linear)
 				{
 					// The step is fixed by the whole start-to-finish range, not by the remaining
-					// gap. A range under 10 gives one digit and an index of -1, which throws.
+					// gap. A range under 10 gives one digit and uses UP_VALUE[0].
 					int digit2 = GetDigit(_finishValue - _startValue);
 					// Example: range 5000 has 4 digits, so the step is UP_VALUE[2] * 4 = 172 per
 					// frame.
-					int num2 = UP_VALUE[digit2 - 2] * 4;
+					int num2 = UP_VALUE[Mathf.Max(digit2 - 2, 0)] * 4;
 					_nowValue += num2;
 					if (_nowValue >= _finishValue)
 					{
