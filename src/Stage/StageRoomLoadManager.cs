@@ -237,9 +237,10 @@ namespace Stage
             StopCoroutine( _runCoroutine );
             _runCoroutine = null;
 
+            bool objectRunHadFlg = false;
+
             if ( _runLoadObject != null )
             {
-                bool objectRunHadFlg = false;
                 
                 if ( _runObjectCoroutine != null )
                 {
@@ -251,10 +252,6 @@ namespace Stage
 
                 _runLoadObject.Stop();
                 _runLoadObject = null;
-
-                // If an object was running, this returns early and the waiting lists are not
-                // cleared or reset.
-                return objectRunHadFlg;
             }
 
             for ( int priority = 0; priority < _demandListArray.Length; ++priority )
@@ -272,7 +269,7 @@ namespace Stage
                 }
             }
 
-            return false;
+            return objectRunHadFlg;
         }
 
         /// <summary>
@@ -307,7 +304,7 @@ namespace Stage
                         yield return null;
                     }
 
-                    _runObjectCoroutine = StartCoroutine( _runLoadObject.Run() );
+                    _runObjectCoroutine = _runLoadObject != null ? StartCoroutine( _runLoadObject.Run() ) : null;
 
                     if ( _runObjectCoroutine != null )
                     {
@@ -440,6 +437,7 @@ namespace Stage
 
             InitOverride();
 
+            SetBitFlg( eBit.Stop, false );
             SetBitFlg( eBit.Init, true );
         }
 
@@ -448,8 +446,7 @@ namespace Stage
         /// </summary>
         public void RunEndCallback()
         {
-            // Once stopped, the end callback never runs again, because no method here clears the
-            // Stop flag.
+            // Once stopped, the end callback does not run until Init clears the Stop flag.
             if ( IsBitFlg( eBit.Stop ) )
             {
                 return;
@@ -477,7 +474,7 @@ namespace Stage
 
             SetBitFlg( eBit.Init, false );
             SetBitFlg( eBit.Use,  false );
-            // Stop alone sets the Stop flag, which blocks RunEndCallback from then on; Reset
+            // Stop alone sets the Stop flag, which blocks RunEndCallback until the next Init; Reset
             // leaves it unchanged.
             SetBitFlg( eBit.Stop, true );
         }
