@@ -153,7 +153,7 @@ namespace Stage
 			{
 				// Only keys that compare equal to null are removed, such as destroyed Unity
 				// objects.
-				if (tmpArray[i] != null) continue;
+				if (!(tmpArray[i] is UnityEngine.Object) || (UnityEngine.Object)tmpArray[i] != null) continue;
 
 				_objectTable.Remove(tmpArray[i]);
 			}
