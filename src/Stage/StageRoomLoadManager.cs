@@ -54,8 +54,7 @@ namespace Stage
         /// 初期化処理.
         /// </summary>
         public void Awake(){
-            // The first instance wins; a later one is ignored, but destroying it still clears the
-            // shared reference in OnDestroy.
+            // The first instance wins; a later one is ignored.
             if( _instance == null )
             {
                 _instance = this;
@@ -66,7 +65,10 @@ namespace Stage
         /// 終了処理.
         /// </summary>
         void OnDestroy(){		
-            _instance = null;
+            if( _instance == this )
+            {
+                _instance = null;
+            }
         }
 
         /// <summary>

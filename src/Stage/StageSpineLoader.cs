@@ -18,7 +18,10 @@ namespace Stage
 
         private void OnDestroy()
         {
-            instance = null;
+            if (instance == this)
+            {
+                instance = null;
+            }
         }
 
         public static StageSpineLoader GetInstance()
