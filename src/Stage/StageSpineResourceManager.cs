@@ -358,11 +358,8 @@ namespace Stage
             
             if (asset == null)
             {
-                WorkRoomData roomData = SingletonMonoBehaviour<WorkDataManager>.instance.roomData;
-                if (roomData.isSpineNewSystem)
-                {
-                    this.NextRun();
-                }
+                _assetLoadStageTable.Remove(request.key);
+                this.NextRun();
                 yield break;
             }
 
@@ -391,12 +388,18 @@ namespace Stage
 
         private IEnumerator AnimationCreateCoroutine(LoadDataRequest request)
         {
-            // Polls once per frame until this key's file has finished loading.
+            // Polls once per frame until this key's file has finished loading. A failed load
+            // clears the key's state, and then the queue is released as the load releases it.
             while (true)
             {
                 if (GetLoadState(request.key) == LoadState.LoadEnd)
                 {
                     break;
+                }
+                if (GetLoadState(request.key) == LoadState.None)
+                {
+                    this.NextRun();
+                    yield break;
                 }
                 yield return null;
             }
