@@ -105,6 +105,7 @@ namespace Stage
 			}
 			
 			_jobDic.Remove(uniqueId);
+			_uniqueIdCreater.RemoveUniqueId(uniqueId);
 		}
 	}
 }

@@ -79,6 +79,7 @@ namespace Stage {
                 }
             }
 
+            useHash.Add(_id);
             return _id;
         }
 
