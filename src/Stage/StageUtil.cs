@@ -1381,6 +1381,7 @@ namespace Stage
                     
                     // 行の最大カウント
                     int maxLength = getLineCharCount(checkString, lineCharCount);
+                    int defaultMaxLength = maxLength;
                     
                     // 禁則行頭文字が含まれていないかチェック
                     // TC462(禁則文字を含めて改行される)対策
@@ -1402,6 +1403,11 @@ namespace Stage
                         }
                     }
 
+                    if (maxLength <= 0)
+                    {
+                        maxLength = defaultMaxLength;
+                    }
+
                     // 規定文字数で行に置換
                     targetChar = "^(.{" + maxLength + "})(.*)";
                     Regex reg = new Regex(targetChar, regOption);
@@ -1417,7 +1423,7 @@ namespace Stage
                     
                     // 今回分の改行部分削除
                     // 改行区切りで正規表現文字列を置換
-                    Regex deleteRegLine = new Regex(divideString[0] + "\n*", regOption);
+                    Regex deleteRegLine = new Regex("^" + divideString[0] + "\n*", regOption);
                     checkString = deleteRegLine.Replace(checkString, string.Empty);
                 }
                 retConvertString = removeLastLineBreak(retConvertString);
