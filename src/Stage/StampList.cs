@@ -143,8 +143,8 @@ public class StampList : ViewBase {
 		this._selectedFrameList = new List<int>();
 
 		MasterStampData masterStampData = MasterDataManager.instance.masterStampData;
-		// The count includes every master entry, while the index list below keeps only ids above
-		// zero; if any id is zero or less, the last row's slots index past the end of the list.
+		// The index list below keeps only ids above zero, and the count is taken from that list
+		// so every grid slot maps to an entry in it.
 		this._stampListCount = masterStampData.dictionary.Count;
 
 		foreach (var pair in masterStampData.dictionary) {
@@ -152,6 +152,8 @@ public class StampList : ViewBase {
 				this._masterStampIndexList.Add((int)pair.Value.id);
 			}
 		}
+
+		this._stampListCount = this._masterStampIndexList.Count;
 
 		// Rows are rounded up so a partial last row still gets a plate, e.g. 23 stamps with xNum 5
 		// gives 4.6, so 5 rows.
