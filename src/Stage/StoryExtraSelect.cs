@@ -167,7 +167,7 @@ namespace Stage {
         OpenReleaseRequirPopup( detailId );
       } else {
         // Stored so that coming back from the story restores the current category (see Init).
-        SingletonMonoBehaviour<TempData>.instance.storyTemp.selectOnetimeStoryId = _selectOnetimeStoryId;
+        SingletonMonoBehaviour<TempData>.instance.storyTemp.selectOnetimeStoryId = detailId;
         CheckOpenVoiceDownloadPopup( () => {
           plate.ChangeView();
         });
