@@ -76,6 +76,7 @@ namespace Stage {
       if( charaBundleInfo.iconTexture == null ) {
         SetCharaIcon( charaBundleInfo.charaId, charaBundleInfo.iconTextureAssetName);
       } else {
+        _wantId = charaBundleInfo.charaId;
         _storyImage.mainTexture = charaBundleInfo.iconTexture;
       }
     }
