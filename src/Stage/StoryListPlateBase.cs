@@ -89,18 +89,18 @@ namespace Stage
 			
 			string storyOpenConditionString = StoryStaticText.GetStaticString(StaticText.TextId.Story0042);
 			
+			if(openCardId > 0)
+			{
+				// The card text carries its own header, so it takes the place of the header; the
+				// clauses below are added after it.
+				storyOpenConditionString = StoryStaticText.GetStaticString(StaticText.TextId.Story0044);
+			}
+			
 			if(openLevel > 0)
 			{
 				storyOpenConditionString += string.Format(StoryStaticText.GetStaticString(StaticText.TextId.Story0043), openLevel);
 			}
 					
-			if(openCardId > 0)
-			{
-				// A card condition replaces the whole text so far instead of adding to it,
-				// including the level clause.
-				storyOpenConditionString = StoryStaticText.GetStaticString(StaticText.TextId.Story0044);
-			}
-			
 			if(openLiveId > 0)
 			{
 				MasterDataManager masterDataManager = SingletonMonoBehaviour<MasterDataManager>.instance;
