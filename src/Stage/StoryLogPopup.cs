@@ -54,7 +54,7 @@ namespace Stage
 		{
 			if ( _creatingScrollView )
 			{
-				if ( 0 == _plateSetEndItemCount )
+				if ( 0 == _plateSetEndItemCount && 0 < Manager.Instance.execCommandLogList.Count )
 					return;
 				
 				if ( _plateSetEndItemCount == _prevPlateSetEndItemCount )
