@@ -268,10 +268,10 @@ namespace Stage
 				int start = liEnd - 10;
 				// 先に発生させる
 				WorkStoryData.StoryDetailData data = null;
-				int count = _tempWorkStoryData.Count;
+				int count = Math.Min(_tempWorkStoryData.Count, liEnd);
 				// 範囲で読めてるワークのコンディションを満たす最後が10の位の最終か、何もないか
 				// 全然読めない場合は何もしちゃいけない
-				for (int i = start; i < count; ++i)
+				for (int i = start; i < _tempWorkStoryData.Count; ++i)
 				{
 					if (i >= liEnd)
 					{
