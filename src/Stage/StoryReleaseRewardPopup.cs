@@ -201,6 +201,22 @@ namespace Stage
                     false
                     );
             }
+
+            // An empty list fills no plate, so the callback is raised here instead, after the
+            // same short timer as in SetPlateData, so that the caller has finished building first.
+            if (_maxSetupEndPlateCount == 0)
+            {
+                NGUISurpport.Timer(this, 0.01f,
+                    () =>
+                    {
+                        if (_setupCallback != null)
+                        {
+                            _setupCallback.Invoke();
+                            _setupCallback = null;
+                        }
+                    }
+                );
+            }
         }
 
         /// <summary>
@@ -266,8 +282,7 @@ namespace Stage
             if (_setupEndPlateCount == _maxSetupEndPlateCount)
             {
                 // The callback fires once, and only when the counter exactly equals
-                // _maxSetupEndPlateCount. If the list is empty, the maximum is 0 and the counter
-                // starts above it after the first plate, so nothing here invokes _setupCallback.
+                // _maxSetupEndPlateCount; an empty list raises it from InitScrollView instead.
                 // The short timer and the SetActive(false/true) toggle run one step after the last
                 // visible plate is filled; the callback is then cleared so a later plate refresh
                 // cannot raise it a second time.
