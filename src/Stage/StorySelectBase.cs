@@ -847,6 +847,7 @@ namespace Stage
             if (_releaseRewardPopupClass.GetVisibleItemNum() == 0)
             {
                 OnFinishClose();
+                StartInOutAnimation(true);
             }
             else
             {
