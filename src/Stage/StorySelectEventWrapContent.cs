@@ -129,7 +129,7 @@ namespace Stage
 
             // When the panel's bottom edge reaches below the last created plate, every plate fits,
             // so scrolling and the scroll bar are turned off.
-            if (yMin <= _transformList[_bottomIndex] )
+            if (_bottomIndex < 0 || yMin <= _transformList[_bottomIndex] )
             {
 				_mScroll.enabled = false;
 				_mScrollBar.gameObject.SetActive(false);
