@@ -91,8 +91,8 @@ namespace Stage
 				// relative to _onTextInitPosY.
 				InitSetPosition();
 				//	非選択のボタンは非アクティブに
-				SetButtonImage(true, _defaultActiveIndex);
 				SetButtonImage(false, _activeIndex);
+				SetButtonImage(true, _defaultActiveIndex);
 				
 				_activeIndex	= _defaultActiveIndex;
 			}
@@ -138,6 +138,7 @@ namespace Stage
 		/// </summary>
 		public void Init()
 		{
+			_activeIndex = _defaultActiveIndex;
 			InitSetPosition();
 
 			SetButtonImage(true, _defaultActiveIndex);
