@@ -204,14 +204,17 @@ namespace Stage
 					if (tourLiveDetailData.liveDictionary.ContainsKey(idx))
 					{
 						WorkTourLiveDetailData.TourLiveDetailData.LiveMusicUnitData liveMusicUnitData = tourLiveDetailData.liveDictionary[idx];
-						MasterLiveDetail.LiveDetail liveDetail = masterDataManager.masterLiveDetail.dictionary[(int)liveMusicUnitData.liveDetailId];
-						MasterLiveData.LiveData liveData = masterDataManager.masterLiveData.dictionary[(int)liveDetail.liveDataId];
+						MasterLiveDetail.LiveDetail liveDetail = masterDataManager.masterLiveDetail.Get((int)liveMusicUnitData.liveDetailId);
+						if (liveDetail != null)
+						{
+							MasterLiveData.LiveData liveData = masterDataManager.masterLiveData.dictionary[(int)liveDetail.liveDataId];
 
-						// ジャケット
-						SceneManager.instance.AddLoadResource(string.Format("jacket_{0:D4}.unity3d", liveData.jacketId));
-						// 曲譜
-						SceneManager.instance.AddLoadResource(string.Format("musicscores_m{0:D3}.bdb", liveData.id));
-						_selectJacketIdList.Add((int)liveData.id);
+							// ジャケット
+							SceneManager.instance.AddLoadResource(string.Format("jacket_{0:D4}.unity3d", liveData.jacketId));
+							// 曲譜
+							SceneManager.instance.AddLoadResource(string.Format("musicscores_m{0:D3}.bdb", liveData.id));
+							_selectJacketIdList.Add((int)liveData.id);
+						}
 
 
 						if (unitData.dictionary.ContainsKey((int)liveMusicUnitData.unitId))
@@ -464,7 +467,7 @@ namespace Stage
 
 				LiveSelectTourDetailPlate plate = _tourDetailPlateList[idx];
 
-				if (masterLiveData.dictionary.ContainsKey((int)detail.liveDataId))
+				if (detail != null && masterLiveData.dictionary.ContainsKey((int)detail.liveDataId))
 				{
 					liveData = masterLiveData.Get((int)detail.liveDataId);
 
@@ -963,7 +966,7 @@ namespace Stage
 			}
 			// Second pass: if trend songs did not fill every slot, draw from all playable songs
 			// within the player's saved level range.
-			if (doqnloadCount < downloadPosition)
+			if (doqnloadCount < _liveNum)
 			{
 				numberList.Clear();
 				for (int idx = 0; idx < liveDetailDataList.Count; idx++)
@@ -974,7 +977,7 @@ namespace Stage
 				// Cleared because the indices now refer to liveDetailDataList and no longer to the
 				// trend-only list.
 				selectLiveDetailId.Clear();
-				while ((doqnloadCount < downloadPosition) && (i > 0))
+				while ((doqnloadCount < _liveNum) && (i > 0))
 				{
 					int randomIndex = UnityEngine.Random.Range(0, numberList.Count);
 					if (!selectLiveDetailId.Contains(numberList[randomIndex]))
@@ -1006,12 +1009,12 @@ namespace Stage
 				}
 			}
 			//DL配置でもまだ足りない場合にトレンドで追加
-			if (doqnloadCount < downloadPosition)
+			if (doqnloadCount < _liveNum)
 			{
 				int loopCount = doqnloadCount;
-				// Runs one step past downloadPosition, but a step whose slot key is missing does
+				// Runs one step past _liveNum, but a step whose slot key is missing does
 				// nothing, so at most the existing slots are filled.
-				for (int f = loopCount; f <= downloadPosition; f++)
+				for (int f = loopCount; f <= _liveNum; f++)
 				{
 					if (workLiveData.liveDictionary.ContainsKey(doqnloadCount))
 					{
@@ -1046,12 +1049,12 @@ namespace Stage
 
 			// Last pass: use the Debut chart of each song in the temp tour list, in order,
 			// skipping songs that are already on the tour.
-			if (doqnloadCount < downloadPosition)
+			if (doqnloadCount < _liveNum)
 			{
 				var liveList = tempData.tourWorkLiveDataList;
 				for (int rp = 0; rp < liveList.Count; rp++)
 				{
-					if (doqnloadCount >= downloadPosition)
+					if (doqnloadCount >= _liveNum)
 					{
 						break;
 					}
@@ -1151,7 +1154,7 @@ namespace Stage
 							}
 
 							MasterLiveDetail.LiveDetail liveDetail = masterDataManager.masterLiveDetail.Get((int)tourData.liveDetailId);
-							MasterLiveData.LiveData liveData = SingletonMonoBehaviour<MasterDataManager>.instance.masterLiveData.Get((int)liveDetail.liveDataId);
+							MasterLiveData.LiveData liveData = (liveDetail != null) ? SingletonMonoBehaviour<MasterDataManager>.instance.masterLiveData.Get((int)liveDetail.liveDataId) : null;
 							// Picks the unit with the highest total parameter for this song's
 							// type. Ties keep the lower unit id, and units with any empty card
 							// slot are skipped.
@@ -1401,12 +1404,14 @@ namespace Stage
 				System.Action<NetworkTask.ResultCode> fnConnectError = (code) =>
 				{
 					_taskRequestFlags[(int)eTaskFlag.liveStart] = false;
+					_isChangeScene = false;
 					ConnectError(code);
 				};
 
 				System.Action<int> fnCallbackConnectError = (error) =>
 				{
 					_taskRequestFlags[(int)eTaskFlag.liveStart] = false;
+					_isChangeScene = false;
 					CallbackConnectError(error);
 				};
 
@@ -1522,6 +1527,10 @@ namespace Stage
 				//カードのボイスを取っておく
 				PlayLeaderCardSe();
 				SceneManager.instance.ChangeView(StageSceneDefine.eViewId.Live_Single);
+			}
+			else
+			{
+				_isChangeScene = false;
 			}
 		}
 
