@@ -698,8 +698,11 @@ namespace Stage
                 {
                     WorkTourLiveDetailData.TourLiveDetailData.LiveMusicUnitData liveMusicUnitData = tourDetailData.liveDictionary[liveData._tourSelectedIndex];
                     // The team saved for the new slot becomes the shown team. A slot with no team
-                    // gives unitId 0 here, and in that case _selectIndex becomes 0.
-                    this._selectIndex = liveMusicUnitData.unitId;
+                    // gives unitId 0 here, and in that case the current team stays shown.
+                    if (liveMusicUnitData.unitId > 0)
+                    {
+                        this._selectIndex = liveMusicUnitData.unitId;
+                    }
                     liveData._liveDetailId = liveMusicUnitData.liveDetailId;
                     MasterLiveDetail.LiveDetail masterLiveDetail = MasterDataManager.instance.masterLiveDetail.Get(liveMusicUnitData.liveDetailId);
                     if (masterLiveDetail != null)
@@ -737,7 +740,6 @@ namespace Stage
                     {
                         this._musicSetButton.isEnabled = false;
                     }
-                    break;
                 }
             }
             // Indicator positions are 0-based, while team numbers are 1-based.
