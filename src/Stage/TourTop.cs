@@ -698,7 +698,7 @@ namespace Stage
 			_popup[(int)ePopupType.RehersalMv].AddChild(rehearsal, 0, 0);
 			
 			// The jacket and song are loaded only if LiveMaster is found. The later uses of
-			// LiveMaster.musicDataId and SetMusicLevel still assume it is not null.
+			// LiveMaster.musicDataId and SetMusicLevel also run only when it is found.
 			MasterLiveData.LiveData LiveMaster = masterDataManager.masterLiveData.Get((int)tourData.eventLiveId);
 			if(LiveMaster != null){
 				sceneManager.AddLoadResource(string.Format("jacket_{0:D4}.unity3d", LiveMaster.jacketId));
@@ -720,7 +720,7 @@ namespace Stage
 			// The rehearsal popup is filled in here, while LiveMaster from above is still in
 			// scope.
 			_tourRehearsalMvScript.InitRehearsal();
-			MasterMusicData.MusicData musicData = masterDataManager.masterMusicData.Get((int)LiveMaster.musicDataId);
+			MasterMusicData.MusicData musicData = (LiveMaster != null) ? masterDataManager.masterMusicData.Get((int)LiveMaster.musicDataId) : null;
 			if (musicData != null)
 			{
 				_tourRehearsalMvScript.SetTitle(musicData.name);
@@ -730,7 +730,10 @@ namespace Stage
 			_rehearsalPopupClass = rehearsalSelect.GetComponent<TourRehearsalSelectPopup>();
 			_rehearsalPopupClass.Init(); // スクリプト初期化
 			_popup[(int)ePopupType.RehersalSelect].AddChild(rehearsalSelect, 0, 0);
-			_rehearsalPopupClass.SetMusicLevel(LiveMaster);
+			if (LiveMaster != null)
+			{
+				_rehearsalPopupClass.SetMusicLevel(LiveMaster);
+			}
 			
 			GameObject prefabLoginReward = Instantiate(_tourLoginRewardPopup) as GameObject;
 			_loginRewardPopup = prefabLoginReward.GetComponent<TourTopLoginRewardPopup>();
@@ -1009,11 +1012,13 @@ namespace Stage
 				AdjustLayout();
 			}
 			
-			// This assumes the master data has the tour live. A missing live would throw here.
+			// The jacket and attribute are set only if the master data has the tour live.
 			MasterLiveData.LiveData liveMaster = masterDataManager.masterLiveData.Get((int)tour.eventLiveId);
-
-			_tourRehearsalMvScript.SetJacket((int)liveMaster.jacketId);
-			_tourRehearsalMvScript.SetAttributeIcon(liveMaster.type);
+			if (liveMaster != null)
+			{
+				_tourRehearsalMvScript.SetJacket((int)liveMaster.jacketId);
+				_tourRehearsalMvScript.SetAttributeIcon(liveMaster.type);
+			}
 
 
 			// キャッシュのデータ
@@ -1370,9 +1375,8 @@ namespace Stage
 						texturePath = string.Format(ROOMITEM_ASSET_PATH, _rewardAttendanceId);
 						break;
 					case GameDefine.eRewardType.LiveData:
-						// This passes _rewardType, the point reward's type, rather than
-						// _rewardAttendanceType.
-						texturePath = StageUtil.GetRewardIconTexturePath(_rewardType, _rewardAttendanceId, 0, false);
+						// This passes _rewardAttendanceType, the audience reward's type.
+						texturePath = StageUtil.GetRewardIconTexturePath(_rewardAttendanceType, _rewardAttendanceId, 0, false);
 						break;
 				}
 				_nextAttendanceTexture = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(texturePath);
@@ -1904,6 +1908,9 @@ namespace Stage
 					break;
 				case ePopupState.RehersalSelect:
 					_popup[(int)ePopupType.RehersalSelect].Close();
+					break;
+				case ePopupState.LoginRewardPopup:
+					_popup[(int)ePopupType.LoginRewardPopup].Close();
 					break;
 				case ePopupState.TrendListPopup:
 					_popup[(int)ePopupType.TrendListPopup].Close();
