@@ -193,9 +193,10 @@ namespace Stage
 							wCard.step = (ObscuredInt)step;
 							wCard.love = (ObscuredInt)love;
 						}
-						// liveTemp keeps one set of five slots, so each unit overwrites the last
-						// and the final unit in the list is what remains.
-						liveTemp.SetUnitCardData( j, wCard );
+						// liveTemp keeps one set of five slots, filled from the selected unit only.
+						if( i == index ) {
+							liveTemp.SetUnitCardData( j, wCard );
+						}
 					}
 					if( i == index ) {
 						d.isMain = (ObscuredBool)true;
