@@ -26,12 +26,17 @@ namespace Stage
 					yield return null;
 				}
 			}
-			RenderTexture rt = new RenderTexture(w, h, 0);
+			yield return new WaitForEndOfFrame();
+			RenderTexture rt = new RenderTexture(Screen.width, Screen.height, 0);
 			SingletonMonoBehaviour<SceneManager>.instance.mainCamera.targetTexture = rt;
-			Texture2D tex = new Texture2D(rt.width, rt.height, TextureFormat.RGB24, false);
-			// Pixels are read from the region given by x and y, sized to the render texture's w by
-			// h.
-			tex.ReadPixels(new Rect(x, y, rt.width, rt.height), 0, 0);
+			SingletonMonoBehaviour<SceneManager>.instance.mainCamera.Render();
+			RenderTexture prevActive = RenderTexture.active;
+			RenderTexture.active = rt;
+			Texture2D tex = new Texture2D(w, h, TextureFormat.RGB24, false);
+			// The camera draws the whole screen into rt, and the w by h region at x and y (screen
+			// pixels) is read from it.
+			tex.ReadPixels(new Rect(x, y, w, h), 0, 0);
+			RenderTexture.active = prevActive;
 			byte[] bytes = tex.EncodeToPNG(); 
 			SingletonMonoBehaviour<SceneManager>.instance.mainCamera.targetTexture = null;
 			
