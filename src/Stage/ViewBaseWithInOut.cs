@@ -150,16 +150,16 @@ namespace Stage
 		{
 			int nextRootViewOrder = Mathf.FloorToInt((int)_nextEViewId * 0.01f);
 			int thisRootViewOrder = Mathf.FloorToInt((int)_thisEViewId * 0.01f);
-			// Records the origin for the next view: Max when leaving without a target, the next id
-			// when changing group, otherwise this id, so the next view sees the same group and
-			// skips the header animation.
+			// Records the origin for the next view: Max when the header went out (no target, or
+			// another group), otherwise this id, so the next view skips the header animation only
+			// within the same group.
 			if (_nextEViewId == StageSceneDefine.eViewId.Max)
 			{
 				_prevEViewId = StageSceneDefine.eViewId.Max;
 			}
 			else if (nextRootViewOrder != thisRootViewOrder)
 			{
-				_prevEViewId = _nextEViewId;
+				_prevEViewId = StageSceneDefine.eViewId.Max;
 			}
 			else
 			{
