@@ -180,7 +180,7 @@ namespace Stage
 			{
 				// When the panel reopens, the current slider state is applied again instead of
 				// reloading from local data. Text and slider setup run only on the first call.
-				SingletonMonoBehaviour<AudioManager>.instance.VolumeUpdate_Bgm(_lastBgmLevel, _bgmSlider.mute);
+				SingletonMonoBehaviour<AudioManager>.instance.VolumeUpdate_Bgm(_bgmSlider.GetLevel(), _bgmSlider.mute);
 				SingletonMonoBehaviour<AudioManager>.instance.VolumeUpdate_Se(_seSlider.GetLevel(), _seSlider.mute);
 			}
 		}
@@ -466,6 +466,7 @@ namespace Stage
 
 			SingletonMonoBehaviour<LocalData>.instance.option.screenDirection = (LocalData.OptionData.eScreenDirection) _radioScreenDirection.selectIndex;
 			SingletonMonoBehaviour<LocalData>.instance.option.SetScreenDirection();
+			_screenDirection = (LocalData.OptionData.eScreenDirection) _radioScreenDirection.selectIndex;
 		}
 
 		/// <summary>
@@ -566,6 +567,7 @@ namespace Stage
 			if (_isLive == true)
 			{
 				SingletonMonoBehaviour<ResourcesManager>.instance.RemoveAssetGroup(_alreadyDownloadList);
+				_alreadyDownloadList.Clear();
 			}
 		}
 
