@@ -261,6 +261,11 @@ namespace Stage
 				if( ( dstCardStorage == null ) ||
 					( dstCardStorage.EnterStorage( memberIndex ) == false ) )
 				{
+					//	遷移元へ戻す
+					if( srcStorageId > 0 )
+					{
+						GetCardStorage( srcStorageId ).EnterStorage( memberIndex );
+					}
 					return;
 				}
 			}
