@@ -107,8 +107,7 @@ namespace Stage
 					_workList.Add(_sortDataList[i]);
 				}
 			}
-			// The comparer never returns 1, only -1 or 0, so the order relies on how List.Sort
-			// treats those results.
+			// Higher boosted totals come first; ties are ordered by card id, then by serial id.
 			_workList.Sort((x, y) =>
 			{
 				// ソング属性ボーナスをつける
@@ -142,17 +141,17 @@ namespace Stage
 						}
 						else
 						{
-							return 0;
+							return x.serialId == y.serialId ? 0 : 1;
 						}
 					}
 					else
 					{
-						return 0;
+						return 1;
 					}
 				}
 				else
 				{
-					return 0;
+					return 1;
 				}
 			});
 			for (int i = 0; i < LiveDefine.UNIT_MAX_MEMBERS * 2; i++)
@@ -256,17 +255,17 @@ namespace Stage
 						}
 						else
 						{
-							return 0;
+							return x.serialId == y.serialId ? 0 : 1;
 						}
 					}
 					else
 					{
-						return 0;
+						return 1;
 					}
 				}
 				else
 				{
-					return 0;
+					return 1;
 				}
 			});
 			for (int i = 0; i < LiveDefine.UNIT_MAX_MEMBERS * 2; i++)
