@@ -2185,6 +2185,15 @@ namespace Stage
                 _extraStoryIdList.Remove(id);
             }
 
+            foreach (var categoryIdList in _extraStoryIdDictionary)
+            {
+                categoryIdList.Value.Remove(id);
+                if (categoryIdList.Value.Count == 0)
+                {
+                    _releasedExtraCategoryIdList.Remove(categoryIdList.Key);
+                }
+            }
+
             if (_dictionaryDetail.ContainsKey(id))
             {
                 _dictionaryDetail.Remove(id);
