@@ -170,14 +170,10 @@ namespace Stage
 				// 500.
 				foreach( KeyValuePair<int,int> needPair in tourAreaData.needAreaDictionary )
 				{
-					if( !_dictionary.ContainsKey(pair.Key) )
-					{
-						isOpenFlg = false;
-						break;
-					}
+					// A need key that is not an area id in this table is skipped, as in the Visible
+					// pass below.
+					if( !_dictionary.ContainsKey(needPair.Key) ) continue;
 
-					// Indexing by needPair.Key throws KeyNotFoundException if a need key is not an
-					// area id in this table.
 					TourAreaData needTourAreaData = _dictionary[needPair.Key];
 					if( needTourAreaData.GetAttendanceNum() < needPair.Value )
 					{
@@ -241,11 +237,7 @@ namespace Stage
 				bool isOpenFlg = true;
 				foreach( KeyValuePair<int,int> needPair in tourAreaData.needAreaDictionary )
 				{
-					if( !_dictionary.ContainsKey(pair.Key) )
-					{
-						isOpenFlg = false;
-						break;
-					}
+					if( !_dictionary.ContainsKey(needPair.Key) ) continue;
 
 					TourAreaData needTourAreaData = _dictionary[needPair.Key];
 					int areaAudience = needTourAreaData.GetAttendanceNum();
@@ -318,6 +310,7 @@ namespace Stage
 					WorkTourLiveDetailData.TourLiveDetailData detail = detailPair.Value;
 
 					if( detail.status == WorkTourLiveDetailData.eStatus.Clear ) continue;
+					if( detail.status == WorkTourLiveDetailData.eStatus.Open ) continue;
 
 					// A concert with no needed concert opens straight away but is not added to the
 					// returned list.
