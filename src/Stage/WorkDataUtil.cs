@@ -33,7 +33,12 @@ namespace Stage
 			ObscuredInt[] _returnValue = new ObscuredInt[LiveDefine.UNIT_MAX_MEMBERS];
 
 			WorkFavoriteData _workFavoriteData = _workDataManager.favoriteData;
-			// The indexer throws when unitId has no favorite entry.
+			// Units above 1 have no favorite entry and fall back to the home room, as in
+			// GetFavoriteChangeFlagList.
+			if (1 < unitId)
+			{
+				unitId = _workFavoriteData.homeUnitNo;
+			}
 			WorkFavoriteData.FavoriteData _favoriteData = _workFavoriteData.dictionary[unitId];
 			LocalData.TutorialData _localTutorialData = SingletonMonoBehaviour<LocalData>.instance.tutorialData;
 			if (_localTutorialData.step == TutorialDefine.eTutorialStep.Finish

@@ -188,13 +188,13 @@ namespace Stage
         public ObscuredBool[] GetFavoriteChangeFlagList(int unitNo = -1)
         {
             //指定が無い場合はホームからユニット番号取得
-            if (unitNo == -1 || 2 < unitNo) {
-                // Values of -1 or above 2 fall back to the home room number taken from the
+            if (unitNo == -1 || 1 < unitNo) {
+                // Values of -1 or above 1 fall back to the home room number taken from the
                 // manager's favourite data.
                 unitNo = SingletonMonoBehaviour<WorkDataManager>.instance.favoriteData.homeUnitNo;
             }
 
-            // Throws when the key is missing, such as an index of 2 or a negative value other than
+            // Throws when the key is missing, such as a negative value other than
             // -1.
             FavoriteData favorite = _dictionary[unitNo];
 
