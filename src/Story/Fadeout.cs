@@ -73,8 +73,8 @@ namespace Story
 
 
                 // Counters are reset on every run. Completion needs as many finished fades as
-                // names given.
-                _maxFadeCharaCount = args.Length;
+                // fades started.
+                _maxFadeCharaCount = 0;
                 _fadeEndCharaCount = 0;
 
 				if( _args.Length == 2 )
@@ -101,10 +101,17 @@ namespace Story
 							chara.SetFace(0, 0.0f, 0.0f);
 			
                             ToFadeout(_charaObjects[i]);
+                            _maxFadeCharaCount++;
+                            break;
 
 						}
 					}
 					
+				}
+
+				if( _maxFadeCharaCount == 0 )
+				{
+					OnCompleteCommand();
 				}
 				
 			}
