@@ -67,6 +67,11 @@ namespace Story
 
                 // The text frame is hidden as soon as the fades start, not when they end.
                 manager.SetTextFrameVisible(false);
+
+                if (maxFadeCharaCount == 0)
+                {
+                    OnCompleteCommand();
+                }
 			}
 
 
