@@ -13,6 +13,7 @@ namespace Story
             protected float _rotateAngle = -3.2f;
             protected float _rotateTime = 0.13f;
             protected float _waitTime = 1.0f;
+            private int _pendingRotations;
 			
 
 			public QuestionRight()
@@ -23,6 +24,7 @@ namespace Story
             {
                 // Names are separated by ':', so "a:b" tilts two characters.
                 string[] charas = _args[0].Split(':');
+                _pendingRotations = charas.Length;
 
                 for (int i = 0, length = charas.Length; i < length; i++)
                 {
@@ -58,7 +60,10 @@ namespace Story
                         rotate.SetOnFinished(delegate()
                         {
                             GameObject.Destroy(rotate);
-                            OnCompleteCommand();
+                            if (--_pendingRotations <= 0)
+                            {
+                                OnCompleteCommand();
+                            }
                         });
                     });
                 });
