@@ -222,8 +222,8 @@ namespace Story
             public override bool OnTouchDelegate()
             {
                 // When touches are not intercepted, a touch cuts running slides short. On each
-                // slot the first position tween is stopped and removed, and the slot goes back to
-                // its load-time position, even when it was sliding out.
+                // slot the first position tween is stopped and removed and the slot jumps to the
+                // tween's end position. The touch is not taken, so it turns the page.
                 if (!Constants.INTERCEPT_TOUCH)
                 {
 
@@ -236,7 +236,7 @@ namespace Story
                             // Destroy only takes effect at the end of the frame.
                             tp.enabled = false;
                             GameObject.Destroy(tp);
-                            _charaObjects[index].transform.localPosition = _charaDefaultPos[index];
+                            _charaObjects[index].transform.localPosition = tp.to;
                         }
                     }
 
