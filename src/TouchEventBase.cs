@@ -39,8 +39,8 @@ public class TouchEventBase : MonoBehaviour
  }
 
  /// <summary>
- /// Empty defaults let a subclass override only the events it uses. The collider argument is always
- /// null as the manager passes it.
+ /// Empty defaults let a subclass override only the events it uses. The collider argument is what the
+ /// manager's ray hit, or null when it hit nothing.
  /// </summary>
  protected virtual void OnTouch3DUI(Collider collider, TouchParam param)
  {}

@@ -56,6 +56,7 @@ public class TouchEventManager : SingletonMonoBehaviour<TouchEventManager>
 	public event TouchEventHandler3D	_eventTouchUp3DUI;
 
 	float _updateTime = UPDATE_TIME;
+	private int _updateFrame = -1;
 	private List<TouchParam> _touchParams = new List<TouchParam>();
 	private bool _isFixedUpdate = false;
 	public ParticleAnime[] _tapEffects;	//タップ用エフェクト
@@ -221,6 +222,10 @@ public class TouchEventManager : SingletonMonoBehaviour<TouchEventManager>
 	void UpdateTouch ()
 	{
 		// Order inside one poll is Down, Up, then Trace for the same frame's touches.
+		if (_updateFrame == Time.frameCount) {
+			return;
+		}
+		_updateFrame = Time.frameCount;
 		TouchDown ();
 		TouchUp ();
 		TouchMove ();
@@ -252,7 +257,7 @@ public class TouchEventManager : SingletonMonoBehaviour<TouchEventManager>
 		bool result = false;
 
 		// UI listeners are always called before world listeners for the same touch. The result is
-		// always false as written.
+		// true when a listener's ray hits a collider.
 		for (eCheckType i = eCheckType.Start; i < eCheckType.End; i++) {
 			switch (i) {
 			case eCheckType.Start:
@@ -287,7 +292,11 @@ public class TouchEventManager : SingletonMonoBehaviour<TouchEventManager>
 			}
 
 			if (check != null) {
-				check (null, param);
+				Collider collider = RayCheck (i == eCheckType.Check3D ? _camera_3D : _camera_3DUI, ref param);
+				if (collider != null) {
+					result = true;
+				}
+				check (collider, param);
 			}
 		}
 

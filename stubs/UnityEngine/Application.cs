@@ -68,6 +68,7 @@ namespace UnityEngine
         private static readonly Stopwatch _clock = Stopwatch.StartNew();
 
         public static float time { get; private set; }
+        public static int frameCount { get; private set; }
         public static float deltaTime { get; private set; } = FrameTime;
         public static float unscaledDeltaTime { get { return deltaTime; } }
         public static float unscaledTime { get { return time; } }
@@ -78,11 +79,13 @@ namespace UnityEngine
         {
             deltaTime = seconds;
             time += seconds;
+            frameCount++;
         }
 
         internal static void Reset()
         {
             time = 0f;
+            frameCount = 0;
             deltaTime = FrameTime;
         }
     }
