@@ -42,6 +42,7 @@ public class UIAtlasResize : MonoBehaviour
 
         // 置き換え用のアトラスを作る
         _smallAtlas = (UIAtlas)Instantiate (_baseAtlas);
+        _smallAtlas.GetComponent<UIAtlasResize>().enabled = false;
 
         // 元々のアトラスの登録を解除
         _baseAtlas.replacement = _smallAtlas;
@@ -68,11 +69,11 @@ public class UIAtlasResize : MonoBehaviour
 			spriteData.y = Stage.ResourcesManager.calcAtlasValue(spriteData.y, Stage.ResourcesManager.AtlasValueRatio);
 			spriteData.width = Stage.ResourcesManager.calcAtlasValue(spriteData.width, Stage.ResourcesManager.AtlasValueRatio);
 			spriteData.height = Stage.ResourcesManager.calcAtlasValue(spriteData.height, Stage.ResourcesManager.AtlasValueRatio);
-			// Borders are scaled by the ratio squared, unlike the other fields.
-			spriteData.borderLeft = Stage.ResourcesManager.calcAtlasValue(spriteData.borderLeft, Stage.ResourcesManager.AtlasValueRatio * Stage.ResourcesManager.AtlasValueRatio);
-			spriteData.borderRight = Stage.ResourcesManager.calcAtlasValue(spriteData.borderRight, Stage.ResourcesManager.AtlasValueRatio * Stage.ResourcesManager.AtlasValueRatio);
-			spriteData.borderTop = Stage.ResourcesManager.calcAtlasValue(spriteData.borderTop, Stage.ResourcesManager.AtlasValueRatio * Stage.ResourcesManager.AtlasValueRatio);
-			spriteData.borderBottom = Stage.ResourcesManager.calcAtlasValue(spriteData.borderBottom, Stage.ResourcesManager.AtlasValueRatio * Stage.ResourcesManager.AtlasValueRatio);
+			// Borders are scaled by the ratio, like the other fields.
+			spriteData.borderLeft = Stage.ResourcesManager.calcAtlasValue(spriteData.borderLeft, Stage.ResourcesManager.AtlasValueRatio);
+			spriteData.borderRight = Stage.ResourcesManager.calcAtlasValue(spriteData.borderRight, Stage.ResourcesManager.AtlasValueRatio);
+			spriteData.borderTop = Stage.ResourcesManager.calcAtlasValue(spriteData.borderTop, Stage.ResourcesManager.AtlasValueRatio);
+			spriteData.borderBottom = Stage.ResourcesManager.calcAtlasValue(spriteData.borderBottom, Stage.ResourcesManager.AtlasValueRatio);
 			spriteData.paddingLeft = Stage.ResourcesManager.calcAtlasValue(spriteData.paddingLeft, Stage.ResourcesManager.AtlasValueRatio);
 			spriteData.paddingRight = Stage.ResourcesManager.calcAtlasValue(spriteData.paddingRight, Stage.ResourcesManager.AtlasValueRatio);
 			spriteData.paddingTop = Stage.ResourcesManager.calcAtlasValue(spriteData.paddingTop, Stage.ResourcesManager.AtlasValueRatio);
