@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.WebSockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -219,6 +220,48 @@ namespace Game.Tests
             Assert.Equal(7, (int)live.liveDictionary[0].liveDetailId);
             Assert.Equal(2, (int)live.liveDictionary[0].unitId);
             Assert.Equal(101, (int)TempData.instance.liveTemp._tourLastPlayDetailId);
+        }
+
+        // A tour slot that the random fill left without a chart: the detail screen still fills
+        // its plate, with the team panel and no song.
+        [Fact]
+        public void TourDetailFillsThePlateOfASlotWithNoChart()
+        {
+            WorkDataManager work = WorkData.SetUp("_tourLiveDetailData", "_unitData", "_cardData");
+            WorkData.SetMaster("masterTourLiveDetail", new MasterTourLiveDetail(new ArrayList { LiveDetail(101, 11) }));
+            WorkData.SetMaster("masterLiveDetail", new MasterLiveDetail(new ArrayList()));
+            WorkData.SetMaster("masterLiveData", new MasterLiveData(new ArrayList()));
+            work.tourLiveDetailData.SetWorkTourLiveDetailInitial(101);
+            TempData.instance.liveTemp._tourDetailId = 101;
+
+            // The screen as its Init leaves it, with one plate; Awake and Start are not run.
+            GameObject holder = new GameObject("TourLiveDetail");
+            holder.SetActive(false);
+            TourLiveDetail view = holder.AddComponent<TourLiveDetail>();
+            LiveSelectTourDetailPlate plate = Prefab.Make<LiveSelectTourDetailPlate>("Plate");
+            Loopback.SetField(view, "_liveNum", 1);
+            Loopback.SetField(view, "_tourDetailPlateList", new List<LiveSelectTourDetailPlate> { plate });
+
+            typeof(TourLiveDetail).GetMethod("SetMusicData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, null);
+            Assert.Equal("0", plate.transform.Find("_totalAppealText").GetComponent<UILabel>().text);
+        }
+
+        [Fact]
+        public void TourAreasOpenWhenTheEventHasFewerThanSevenAreas()
+        {
+            WorkDataManager work = WorkData.SetUp();
+            // Area 1 needs nothing; area 2 needs 500 audience in area 1. Need slots 3 to 7 name no area.
+            ArrayList areas = new ArrayList { Row(1, 500, "a", 1, 5000, 0), Row(2, 500, "b", 2, 8000, 500) };
+            foreach (ArrayList area in areas) while (area.Count < 19) area.Add("0");
+            WorkData.SetMaster("masterTourArea", new MasterTourArea(areas));
+            WorkData.SetMaster("masterTourLiveDetail", new MasterTourLiveDetail(new ArrayList()));
+            work.CreateTourAreaData();
+            work.CreateTourLiveDetailData();
+            work.tourAreaData.CreateTourAreaDataList(500);
+
+            work.tourAreaData.UpdateStatus();
+            Assert.Equal(WorkTourAreaData.eStatus.Open, work.tourAreaData.dictionary[1].status);
+            Assert.Equal(WorkTourAreaData.eStatus.Visible, work.tourAreaData.dictionary[2].status);
         }
     }
 }

@@ -341,6 +341,22 @@ namespace Game.Tests
             }
         }
 
+        // An idol's animation file that does not load frees the spine load queue, so the next
+        // animation loads.
+        [Fact]
+        public void AMissingSpineAnimationFileFreesTheLoadQueue()
+        {
+            WorkDataManager work = WorkScene.SetUp();
+            Loopback.SetField(work, "_roomData", new WorkRoomData());
+            new GameObject("ResourcesManager").AddComponent<ResourcesManager>();
+            new GameObject("StageSpineLoader").AddComponent<StageSpineLoader>();
+            StageSpineResourceManager spine = new StageSpineResourceManager();
+            spine.StartLoadAnimation(new StageSpineResourceManager.LoadDataRequest(1, "missing", new SkeletonDataAsset(), null, null, null));
+            Engine.Frame();
+
+            Assert.False(spine.isRunNowAction);
+        }
+
         private const int ThemeId = 5001;
 
         // The loopback scene with the own room's controller and managers as RoomScene makes them,
@@ -583,6 +599,43 @@ namespace Game.Tests
         {
             GameObject[] buttons = (GameObject[])typeof(Popup).GetField("_buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup);
             EventDelegate.Execute(buttons[index].GetComponent<StageButton2D>().onClick);
+        }
+
+        // A load that takes a frame and counts its completed loads.
+        private class CountedLoad : StageRoomLoadObjectBase
+        {
+            public int ended;
+            public override IEnumerator Run() { yield return null; }
+            protected override void RunEndCallbackOverride() { ended++; }
+        }
+
+        // The room's loads wait while a tutorial is open; a load stopped during that wait is
+        // dropped and the loads queued after it still run.
+        [Fact]
+        public void ALoadStoppedWhileATutorialIsOpenLeavesTheLaterLoadsRunning()
+        {
+            Engine.Reset();
+            RoomUIManager ui = new GameObject("RoomUI").AddComponent<RoomUIManager>();
+            ui.enabled = false;
+            TutorialTextureManager tutorial = new GameObject("Tutorial").AddComponent<TutorialTextureManager>();
+            GameObject view = new GameObject("TutorialView");
+            Loopback.SetField(tutorial, "_tutorialTextureView", view.AddComponent<TutorialTextureView>());
+            Loopback.SetField(ui, "_tutorialManager", tutorial);
+            StageRoomLoadManager loader = new GameObject("RoomLoad").AddComponent<StageRoomLoadManager>();
+
+            CountedLoad stopped = new CountedLoad();
+            stopped.Init(1);
+            loader.Load(stopped);
+            Engine.Frame();
+            loader.StopLoadObject(stopped);
+            view.SetActive(false);
+            CountedLoad next = new CountedLoad();
+            next.Init(1);
+            loader.Load(next);
+            for (int i = 0; i < 5; i++) Engine.Frame();
+
+            Assert.Equal(0, stopped.ended);
+            Assert.Equal(1, next.ended);
         }
     }
 }

@@ -13,13 +13,14 @@ namespace Game.Tests
     [Collection("Engine")]
     public class StorySelectTests
     {
-        // story_category: id, type (1 main, 2 idol), chara type, chara id, title, sub title, order
+        // story_category: id, type (1 main, 2 idol, 4 extra), chara type, chara id, title, sub title, order
         private static readonly string[][] Categories =
         {
             new[] { "1", "1", "0", "0", "Main", "", "1" },
             new[] { "21", "2", "1", "201", "Cute idol", "", "1" },
             new[] { "22", "2", "2", "202", "Cool idol", "", "2" },
             new[] { "23", "2", "3", "203", "Passion idol", "", "3" },
+            new[] { "41", "4", "0", "0", "Extra", "", "4" },
         };
 
         private static WorkStoryData SetUp(params string[][] details)
@@ -100,6 +101,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADeletedExtraStoryLeavesItsCategoryList()
+        {
+            // The load deletes a one-time extra story that has ended; the extra list then shows the rest.
+            WorkStoryData storyData = SetUp(Detail(401, 41, 2, 0, 0), Detail(402, 41, 2, 0, 0));
+            storyData.AddStoryDetailData(401, (int)StoryDefine.STATUS.OPEN);
+            storyData.AddStoryDetailData(402, (int)StoryDefine.STATUS.OPEN);
+            storyData.DeleteExtraStory(401);
+            Assert.Equal(new[] { 402 }, storyData.GetReleasedExtraStoryDataList(41).Select(d => d.id));
+            // With its last story gone the category leaves the extra list, whose plate reads its first story.
+            storyData.DeleteExtraStory(402);
+            Assert.DoesNotContain(41, storyData.releasedExtraCategoryIdList.Select(c => (int)c));
+        }
+
+        [Fact]
         public void AnExchangedEventStoryIsOpenedAndItsCostKept()
         {
             // Episode 301 needs producer level 5; exchange 9 releases it for three of item 61.
@@ -123,6 +138,39 @@ namespace Game.Tests
             }
             Assert.Equal(2, (int)work.itemData.dictionary[61].num);
             Assert.Equal(StoryDefine.STATUS.OPEN, work.storyData.dictionaryDetail[301].status);
+        }
+
+        [Fact]
+        public void AnEmptyEventCategoryListIsMadeWithoutScrolling()
+        {
+            // The event story screen's list as its prefab holds it, before any event story is released.
+            Engine.Reset();
+            StorySelectEventWrapContent wrap = new GameObject("EventStoryWrapContent").AddComponent<StorySelectEventWrapContent>();
+            Loopback.SetField(wrap, "_wrapcontent", new GameObject("WrapContent").transform);
+            Prefab.Fill(wrap);
+
+            wrap.CreateList(0);
+
+            Assert.False(wrap.GetComponentInChildren<UIScrollView>().enabled);
+        }
+
+        [Fact]
+        public void TheRewardTabOfAStoryWithOnlyTutorialRewardsOpens()
+        {
+            string[] detail = Detail(101, 1, 1, 0, 0);
+            detail[15] = detail[18] = detail[21] = StoryDefine.DREWARD_TYPE_TUTORIAL.ToString();
+            SetUp(detail).AddStoryDetailData(101, (int)StoryDefine.STATUS.VISIBLE);
+            // The reward tab as its prefab holds it.
+            StoryReleaseRewardPopup popup = Prefab.Make<StoryReleaseRewardPopup>("StoryReleaseRewardPopup");
+            WrapScrollManager scroll = popup.GetComponentInChildren<WrapScrollManager>();
+            Prefab.Fill(scroll);
+            Prefab.Fill(scroll.GetComponentInChildren<WrapScrollBar>());
+            UIScrollBar bar = scroll.GetComponentInChildren<UIScrollBar>();
+            bar.foregroundWidget = bar.gameObject.AddComponent<UISprite>();
+
+            bool opened = false;
+            popup.SetupReleaseInfo(101, () => opened = true);
+            Loopback.RunUntil(() => opened, "the reward tab did not open");
         }
 
         private static ArrayList Rows(string[][] rows)

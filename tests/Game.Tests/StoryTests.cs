@@ -94,6 +94,65 @@ namespace Game.Tests
             Assert.Equal(new Vector3(10f, -4f, 0f), doubleLabel.transform.localPosition);
         }
 
+        // A fade-out with nobody on screen starts no fade, and the story still goes on to the Log.
+        [Theory]
+        [InlineData("Fadeout")]
+        [InlineData("FadeoutAll")]
+        public void AFadeOutWithNobodyOnScreenStillGoesOn(string command)
+        {
+            UILabel textLabel;
+            SetUpStoryScene(out textLabel);
+            foreach (string slot in new[] { "CharaC", "CharaL", "CharaLC", "CharaR", "CharaRC" })
+            {
+                new GameObject(slot).AddComponent<UITexture>();
+            }
+            Manager manager = StartStory(44, "[{\"Name\":\"" + command + "\",\"Args\":[]}," +
+                "{\"Name\":\"Log\",\"Args\":[\"0\",\"\",\"after\"]}," +
+                "{\"Name\":\"Touch\",\"Args\":[]}]");
+            manager.ExecCurrentCommand();
+            Frames(10);
+
+            Assert.Equal("1", string.Join(",", manager.execCommandLogList));
+        }
+
+        // Two characters tilt; once the command is done, a touch turns the next page.
+        [Fact]
+        public void QuestionRightOnTwoCharactersLeavesTheTouchToTheNextPage()
+        {
+            UILabel textLabel;
+            SetUpStoryScene(out textLabel);
+            Manager manager = StartStory(45, "[{\"Name\":\"QuestionRight\",\"Args\":[\"Chara0:Chara1\"]}," +
+                "{\"Name\":\"Touch\",\"Args\":[]}," +
+                "{\"Name\":\"Log\",\"Args\":[\"0\",\"\",\"after\"]}," +
+                "{\"Name\":\"Touch\",\"Args\":[]}]");
+            // The characters join after StartStory, which would load each one's effect asset.
+            StoryScene scene = manager.storyScene;
+            StoryCharacter[] charas = new StoryCharacter[2];
+            for (int i = 0; i < 2; i++)
+            {
+                charas[i] = Child<StoryCharacter>(scene.gameObject, "Chara" + i);
+                Set(charas[i], "_charaTexture", charas[i].gameObject.AddComponent<UITexture>());
+            }
+            Set(scene, "_storyCharacters", charas);
+            manager.ExecCurrentCommand();
+            Frames(120);
+
+            manager.FeedPage(true, true);
+            Assert.Equal("2", string.Join(",", manager.execCommandLogList));
+        }
+
+        private static Manager StartStory(int id, string data)
+        {
+            Resources.Register("Story/StoryData/storydata_00000" + id, new TextAsset(data));
+            Manager manager = Manager.Instance;
+            manager.SetupTempStoryDataWithDialogId(id, StageSceneDefine.eViewId.Story_Select);
+            manager.Init();
+            string path = SingletonMonoBehaviour<TempData>.instance.storyTemp.storyDataPath;
+            manager.LoadStoryData(ref path);
+            manager.StartStory();
+            return manager;
+        }
+
         private static void Frames(int count)
         {
             for (int i = 0; i < count; i++) Engine.Frame();
