@@ -1267,7 +1267,7 @@ namespace Stage
           this._nodeStep = (LocalData.LivePlayData.eNodeStep)this.GetAddCarryValue( int.Parse( value ) );
           break;
         case LIVEPLAY_SINGLE_PLAYED_FLAG:
-          // Saves made before this key had a case hold an empty value, which reads as false.
+          // A save that holds an empty value for this key reads as false.
           this._isPartySinglePlayed = (ObscuredBool)( value != string.Empty && this.GetAddCarryValue( int.Parse( value ) ) == 1 );
           break;
         case PARTY_PLAY_VIEWER_ID:
