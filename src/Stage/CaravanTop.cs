@@ -213,9 +213,9 @@ namespace Stage
 		
 		private readonly PopupData[] _popupData = new PopupData[]
 		{
-			//0.スケジュール Issue:958
+			//0.スケジュール
 			new PopupData( ePopupBaseType.TitleL, Popup.eButtonType.OK, 607, "OnPopupClose", null, null ),
-			//1.開催報酬アイドル Issue:958
+			//1.開催報酬アイドル
 			new PopupData( ePopupBaseType.TitleL, Popup.eButtonType.OK, 600, "OnPopupClose", null, null ),
 			//2.アクセス報酬
 			new PopupData( ePopupBaseType.NoTitleS, Popup.eButtonType.OK, 340, "OnPopupClose", null, null ),
