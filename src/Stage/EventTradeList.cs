@@ -149,7 +149,7 @@ namespace Stage
 		/// </summary>
 		private void OnClickCountTextBox(int index, int num, EventTradePlate tradePlate)
 		{
-			GameObject popupObj = Instantiate(_prefabCountPopup) as GameObject;
+			GameObject popupObj = Instantiate(_prefabCountPopup);
 			popupObj.transform.parent = transform.parent;
 			popupObj.transform.localScale = Vector3.one;
 			popupObj.transform.localPosition = Vector3.zero;

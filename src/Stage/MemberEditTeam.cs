@@ -195,7 +195,7 @@ namespace Stage
 
 			for (int index = 0; index < CARD_MAX; index++)
 			{
-				deckUnitCard_[index] = (GameObject)Instantiate(_cardIcon);
+				deckUnitCard_[index] = Instantiate(_cardIcon);
 				deckUnitCard_[index].transform.parent = _editPlateObject.transform;
 				deckUnitCard_[index].transform.localScale = Vector3.one;
 				Vector3 setPos = deckUnitCard_[index].transform.localPosition;

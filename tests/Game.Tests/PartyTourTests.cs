@@ -46,7 +46,7 @@ namespace Game.Tests
             Assert.Equal(new[] { 71, 0, 72 }, new[] { (int)unit.GetUnitSerial(0), (int)unit.GetUnitSerial(1), (int)unit.GetUnitSerial(2) });
             Assert.Equal(4, work.eventUnitData.dictionary.Count);
             // Rates in tenths of a percent above 1000; one below 1000 keeps the bonus.
-            Assert.Equal(new[] { 25, 0, 7, 10 }, new[] { (int)deck.centerBonus, (int)deck.singerBonus, (int)deck.dancerBonus, (int)deck.performerBonus });
+            Assert.Equal(new[] { 25, 0, 7, 10 }, new[] { deck.centerBonus, deck.singerBonus, deck.dancerBonus, deck.performerBonus });
         }
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace Game.Tests
                         if ((slots == null ? field.GetValue(holder) : slots.GetValue(i)) != null) continue;
                         GameObject child = new GameObject(field.Name + (slots == null ? "" : i.ToString()));
                         child.transform.SetParent(holder.transform);
-                        object value = type == typeof(GameObject) ? (object)child : child.AddComponent(type);
+                        object value = type == typeof(GameObject) ? child : child.AddComponent(type);
                         if (slots == null) field.SetValue(holder, value); else slots.SetValue(value, i);
                     }
                 }
