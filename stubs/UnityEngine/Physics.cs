@@ -36,8 +36,8 @@ namespace UnityEngine
         public bool OverlapPoint(Vector2 point)
         {
             if (!isActiveAndEnabled || _points.Length < 3) return false;
-            Vector3 local3 = transform.InverseTransformPoint(new Vector3(point.x, point.y, transform.position.z));
-            Vector2 p = new Vector2(local3.x, local3.y) - offset;
+            Vector3 localPoint = transform.InverseTransformPoint(new Vector3(point.x, point.y, transform.position.z));
+            Vector2 p = new Vector2(localPoint.x, localPoint.y) - offset;
             bool inside = false;
             for (int i = 0, j = _points.Length - 1; i < _points.Length; j = i++)
             {
