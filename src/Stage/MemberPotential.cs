@@ -129,7 +129,7 @@ namespace Stage
 			int canRelease = (int)SingletonMonoBehaviour<WorkDataManager>.instance.charaData.GetCanReleasePotentialLevel((int)_selectData.charaId);
 			for (int i = 0; i < _potentialPlates.Length; i++)
 			{
-				_potentialPlates[i].SetEnabledPlusButton(allLevel < canRelease && _potentialPlates[i].GetAllReleaseLevel() < 10);
+				_potentialPlates[i].SetEnabledPlusButton(allLevel < canRelease && _potentialPlates[i].GetAllReleaseLevel() < MemberDefine.POTENTIAL_MAX_LEVEL);
 			}
 		}
 

@@ -279,7 +279,7 @@ namespace Stage
 		{
 			SingletonMonoBehaviour<TempData>.instance.roomTemp.nextEnterRoomNo = GetNextRoomId();
 			_roomDataManager.roomChangeStatus = RoomDataManager.eRoomChangeStatus.Change;
-			SingletonMonoBehaviour<WorkDataManager>.instance.roomData.blankSceneViewId = 201;
+			SingletonMonoBehaviour<WorkDataManager>.instance.roomData.blankSceneViewId = (int)StageSceneDefine.eViewId.Room_Mine;
 			SingletonMonoBehaviour<SceneManager>.instance.ChangeView(StageSceneDefine.eViewId.Room_Blank, false);
 		}
 
@@ -2426,7 +2426,7 @@ namespace Stage
 					// 空画面から自分の部屋（201）へ戻る.
 					SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(messageTextId, okTextId, Popup.eButtonType.OK, null, () =>
 					{
-						SingletonMonoBehaviour<WorkDataManager>.instance.roomData.blankSceneViewId = 201;
+						SingletonMonoBehaviour<WorkDataManager>.instance.roomData.blankSceneViewId = (int)StageSceneDefine.eViewId.Room_Mine;
 						SingletonMonoBehaviour<SceneManager>.instance.ChangeView(StageSceneDefine.eViewId.Room_Blank, false);
 						// ルームタイプを戻す.
 						RoomSingleton<RoomDataManager>.instance.ResetRoomChangeStatus();

@@ -92,7 +92,7 @@ namespace Stage
 				if( (selectUnitId == i) || (selectUnitId == ALL_UNIT_ID) )
 				{
 					EventUnitData unitData = _dictionary[i];
-					for( int j = 0; j < 5; j++ )
+					for( int j = 0; j < MemberDefine.UNIT_MEMBER_NUM; j++ )
 					{
 						if( cardSerialId == (int)unitData.GetUnitSerial( j ) )
 						{
@@ -115,7 +115,7 @@ namespace Stage
 				bool isEvolution = false;
 
 				EventUnitData unitData = _dictionary[i];
-				for( int j = 0; j < 5; j++ )
+				for( int j = 0; j < MemberDefine.UNIT_MEMBER_NUM; j++ )
 				{
 					if( unitData.GetUnitSerial( j ) > 0 )
 					{
