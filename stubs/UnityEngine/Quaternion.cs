@@ -117,7 +117,7 @@ namespace UnityEngine
                 float ex, ey, ez;
                 if (Math.Abs(sinX) >= 1f - 1e-4f)
                 {
-                    ex = (float)Math.PI / 2f * Math.Sign(sinX);
+                    ex = Mathf.PI / 2f * Math.Sign(sinX);
                     ey = (float)Math.Atan2(2f * (x * z - w * y), 1f - 2f * (y * y + z * z)) * -1f;
                     ez = 0f;
                 }
