@@ -745,7 +745,7 @@ namespace Stage
 				return false;
 			}
 
-			if ((_roomTouchManager.touchFloorNo == 99999999) && (_roomTouchManager.touchWallNo == 99999999))
+			if ((_roomTouchManager.touchFloorNo == RoomDefine.PARAM_NONE_NO) && (_roomTouchManager.touchWallNo == RoomDefine.PARAM_NONE_NO))
 			{
 				if (_selectItemIndex != -1)
 				{
@@ -755,7 +755,7 @@ namespace Stage
 				return false;
 			}
 
-			if (_roomTouchManager.touchFloorNo != 99999999)
+			if (_roomTouchManager.touchFloorNo != RoomDefine.PARAM_NONE_NO)
 			{
 				if (TouchCheckItemFloor() == true)
 				{
@@ -763,7 +763,7 @@ namespace Stage
 					return false;
 				}
 			}
-			else if (_roomTouchManager.touchWallNo != 99999999)
+			else if (_roomTouchManager.touchWallNo != RoomDefine.PARAM_NONE_NO)
 			{
 				if (TouchCheckItemWall() == true)
 				{

@@ -73,7 +73,7 @@ namespace Stage
 		protected int						_selectItemIndex = -1;
 		protected RoomDefine.eItemType		_selectItemType = RoomDefine.eItemType.Floor;
 		protected RoomDefine.DirType		_selectItemDirType = RoomDefine.DirType.Right;
-		protected int						_touchNo = 99999999;
+		protected int						_touchNo = RoomDefine.PARAM_NONE_NO;
 
 		private StateType					_state = StateType.Wait;
 		private StateType					_stateOld = StateType.Wait;
@@ -338,7 +338,7 @@ namespace Stage
 		{
 			RoomItemBase roomItem = _roomItemManager.GetRoomItem( _selectItemIndex );
 			int touchNo = ( _selectItemType == RoomDefine.eItemType.Floor ) ? _roomTouchManager.touchFloorNo : _roomTouchManager.touchWallNo;
-			if( touchNo == 99999999 )
+			if( touchNo == RoomDefine.PARAM_NONE_NO )
 			{
 				return;
 			}

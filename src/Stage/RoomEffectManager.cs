@@ -66,7 +66,7 @@ namespace Stage
     public RoomEffect GetEffectData(int effectID, int depth = 6600)
     {
       // The no-effect id has no pool, as in AddEffectData.
-      if (effectID == 99999999) return null;
+      if (effectID == RoomDefine.PARAM_NONE_NO) return null;
       List<RoomEffect> effectOnly = _effectData[effectID];
       int i = 0;
       int l = effectOnly.Count;
