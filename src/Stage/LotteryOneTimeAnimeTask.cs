@@ -31,10 +31,10 @@ namespace Stage
 		}
 		protected override int Parse()
 		{
-			int num = base.Parse();
-			if (num != 1)
+			int parseResult = base.Parse();
+			if (parseResult != 1)
 			{
-				return num;
+				return parseResult;
 			}
 			WorkLotteryData workLotteryData = SingletonMonoBehaviour<WorkDataManager>.instance.lotteryData;
 			LitJson.JsonData jsonData = this.ResponseData["data"];
@@ -45,10 +45,10 @@ namespace Stage
 				SingletonMonoBehaviour<WorkDataManager>.instance.CreateLotteryWorkData();
 				workLotteryData = SingletonMonoBehaviour<WorkDataManager>.instance.lotteryData;
 			}
-			int num2 = jsonData["present_count"].ToInt();
+			int presentCount = jsonData["present_count"].ToInt();
 			WorkPresentData workPresentData = SingletonMonoBehaviour<WorkDataManager>.instance.presentData;
 			// Adds the server's present_count to the present number.
-			workPresentData.AddPresentNumber(num2);
+			workPresentData.AddPresentNumber(presentCount);
 			LitJson.JsonData jsonData2 = jsonData["rank_info"];
 			if (jsonData2 != null)
 			{
@@ -63,7 +63,7 @@ namespace Stage
 					workLotteryData.lotteryData.getRewardsDic.Add(key, value);
 				}
 			}
-			return num;
+			return parseResult;
 		}
 	}
 }

@@ -38,9 +38,9 @@ namespace Stage
 			// treat the load as failed even though the server reported success.
 			if (jsonData["sp_campaign_id"].ToInt() == 0)
 			{
-				string text = SingletonMonoBehaviour<MasterDataManager>.instance.masterString.GetText(MasterString.eCategory.Lottery, 23);
-				string text2 = SingletonMonoBehaviour<MasterDataManager>.instance.masterString.GetText(MasterString.eCategory.Lottery, 24);
-				SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(text, text2, Popup.eButtonType.TITLE, null, delegate()
+				string errorTitle = SingletonMonoBehaviour<MasterDataManager>.instance.masterString.GetText(MasterString.eCategory.Lottery, 23);
+				string errorMessage = SingletonMonoBehaviour<MasterDataManager>.instance.masterString.GetText(MasterString.eCategory.Lottery, 24);
+				SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(errorTitle, errorMessage, Popup.eButtonType.TITLE, null, delegate()
 				{
 					ISoftwareReset.SoftwareReset();
 				}, true);

@@ -32,10 +32,10 @@ namespace Stage
 		protected override int Parse()
 		{
 			// Any result other than 1 is returned untouched and no cached data is modified.
-			int num = base.Parse();
-			if (num != 1)
+			int parseResult = base.Parse();
+			if (parseResult != 1)
 			{
-				return num;
+				return parseResult;
 			}
 			// The clear happens only after a successful response, so a failed reload keeps the old
 			// list on screen.
@@ -115,22 +115,22 @@ namespace Stage
 			JsonData jsonData2 = this.ResponseData["data"]["user_data"];
 			// user_data comes back as a boolean when the player has no ranking; both rank and
 			// score then fall to 0.
-			int num2 = jsonData2.IsBoolean ? 0 : jsonData2["score_rank"].ToInt();
-			bool flag = false;
-			if (tourUserData.scoreRank != num2)
+			int newScoreRank = jsonData2.IsBoolean ? 0 : jsonData2["score_rank"].ToInt();
+			bool scoreRankChanged = false;
+			if (tourUserData.scoreRank != newScoreRank)
 			{
-				flag = true;
+				scoreRankChanged = true;
 			}
-			tourUserData.scoreRank = num2;
+			tourUserData.scoreRank = newScoreRank;
 			tourUserData.userEventScore = (jsonData2.IsBoolean ? 0 : jsonData2["user_event_score"].ToInt());
 			// The page refreshes the player's row only when the rank changed, to avoid redundant
 			// redraws.
-			if (flag)
+			if (scoreRankChanged)
 			{
 				this._tourRankingPage.RefleshPlayerData();
 				this._tourRankingPage.SetIsReloadMyRank(true);
 			}
-			return num;
+			return parseResult;
 		}
 	}
 }

@@ -176,10 +176,10 @@ namespace Stage
 			}
 			JsonData jsonData = this.ResponseData["data"]["stamina"];
 			WorkUserData.UserData userData = SingletonMonoBehaviour<WorkDataManager>.instance.userData.userData;
-			int num2 = jsonData["stamina"].ToInt();
-			long num3 = jsonData["time"].ToLong();
-			userData.recoveryTime = num3;
-			userData.stamina = num2;
+			int stamina = jsonData["stamina"].ToInt();
+			long recoveryTime = jsonData["time"].ToLong();
+			userData.recoveryTime = recoveryTime;
+			userData.stamina = stamina;
 			if (this.ResponseData["data"].Keys.Contains("user_update_info"))
 			{
 				JsonData jsonData2 = this.ResponseData["data"]["user_update_info"];

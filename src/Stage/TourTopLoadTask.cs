@@ -24,10 +24,10 @@ namespace Stage
 		}
 		protected override int Parse()
 		{
-			int num = base.Parse();
-			if (num != 1)
+			int parseResult = base.Parse();
+			if (parseResult != 1)
 			{
-				return num;
+				return parseResult;
 			}
 			WorkDataManager instance = SingletonMonoBehaviour<WorkDataManager>.instance;
 			WorkTourUserData tourUserData = instance.tourUserData;
@@ -156,9 +156,9 @@ namespace Stage
 					}
 					if (jsonData.Keys.Contains("is_master_plus_opened"))
 					{
-						int num2 = jsonData["is_master_plus_opened"].ToInt();
+						int masterPlusOpened = jsonData["is_master_plus_opened"].ToInt();
 						// Only a value of 1 unlocks master plus for the current event.
-						if (num2 == 1)
+						if (masterPlusOpened == 1)
 						{
 							WorkLiveData liveData = instance.liveData;
 							liveData.SetTourEventMasterPlus(tourUserData.tourUserData.eventId);
@@ -170,7 +170,7 @@ namespace Stage
 					}
 				}
 			}
-			return num;
+			return parseResult;
 		}
 	}
 }
