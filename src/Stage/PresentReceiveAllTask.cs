@@ -135,9 +135,9 @@ namespace Stage
                 // Every card in card_list is added even if its present id was skipped above, so
                 // card credit depends only on this array.
                 JsonData serialIdList2 = this.ResponseData["data"]["card_list"];
-                for (int i2 = 0; i2 < serialIdList2.Count; i2++)
+                for (int cardIndex = 0; cardIndex < serialIdList2.Count; cardIndex++)
                 {
-                    JsonData cardValues = serialIdList2[i2];
+                    JsonData cardValues = serialIdList2[cardIndex];
                     int serialId = cardValues["serial_id"].ToInt();
                     // 追加していく
                     WorkCardData.CardData cardDataItem = cardData1.AddCardData(serialId);
