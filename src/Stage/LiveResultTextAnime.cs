@@ -292,8 +292,8 @@ namespace Stage
 					// slows as it nears the target. Example: gap 500 has 3 digits, so the step is
 					// UP_VALUE[2] = 43.
 					int digit = GetDigit(_nowValue - finishValue);
-					int num = UP_VALUE[digit - 1];
-					_nowValue -= num;
+					int reduceStep = UP_VALUE[digit - 1];
+					_nowValue -= reduceStep;
 					// Overshoot is allowed; FinishAnime snaps the value back to exactly
 					// finishValue.
 					if (_nowValue <= _finishValue)
@@ -312,8 +312,8 @@ namespace Stage
 					int digit2 = GetDigit(_finishValue - _startValue);
 					// Example: range 5000 has 4 digits, so the step is UP_VALUE[2] * 4 = 172 per
 					// frame.
-					int num2 = UP_VALUE[Mathf.Max(digit2 - 2, 0)] * 4;
-					_nowValue += num2;
+					int linearStep = UP_VALUE[Mathf.Max(digit2 - 2, 0)] * 4;
+					_nowValue += linearStep;
 					if (_nowValue >= _finishValue)
 					{
 						FinishAnime();
@@ -328,8 +328,8 @@ namespace Stage
 					// A zero or negative gap still counts as one digit, so each frame adds at
 					// least 1.
 					int digit3 = GetDigit(_finishValue - _nowValue);
-					int num3 = UP_VALUE[digit3 - 1];
-					_nowValue += num3;
+					int increaseStep = UP_VALUE[digit3 - 1];
+					_nowValue += increaseStep;
 					if (_nowValue >= _finishValue)
 					{
 						FinishAnime();

@@ -352,9 +352,9 @@ namespace Stage
 							// Once digit j's window has passed, the low j+1 digits are set from
 							// finishValue and the higher digits are left alone. Example: j=1,
 							// finish 4567, now 1299 gives 12*100 + 67 = 1267.
-							int num = _finishValue % (int)Mathf.Pow(10f, j + 1);
-							int num2 = _nowValue / (int)Mathf.Pow(10f, j + 1);
-							_nowValue = num2 * (int)Mathf.Pow(10f, j + 1) + num;
+							int finishLowDigits = _finishValue % (int)Mathf.Pow(10f, j + 1);
+							int nowHighDigits = _nowValue / (int)Mathf.Pow(10f, j + 1);
+							_nowValue = nowHighDigits * (int)Mathf.Pow(10f, j + 1) + finishLowDigits;
 						}
 						else if (_animeInfoArray[j].startTime < _elapsedTime)
 						{

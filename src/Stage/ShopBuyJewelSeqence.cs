@@ -454,9 +454,9 @@ namespace Stage
 		{
 			// The stored birth is a yyyymmdd number, so dividing by 10000 leaves the year;
 			// 20000131 gives 2000.
-			int num = (int)SingletonMonoBehaviour<WorkDataManager>.instance.userData.userData.birth;
-			int num2 = num / 10000;
-			if (num2 <= 0)
+			int birth = (int)SingletonMonoBehaviour<WorkDataManager>.instance.userData.userData.birth;
+			int birthYear = birth / 10000;
+			if (birthYear <= 0)
 			{
 				return false;
 			}
