@@ -214,8 +214,8 @@ namespace Stage
 				
 			// The card icon is instantiated once here and reused; SetActiveAll(false) keeps its
 			// parts hidden until the texture and frame are applied.
-			GameObject obj1 = NGUITools.AddChild(_cardIconObject, _cardIcon);
-			_cardIconScript = obj1.GetComponent<CardIcon>();
+			GameObject cardIconInstance = NGUITools.AddChild(_cardIconObject, _cardIcon);
+			_cardIconScript = cardIconInstance.GetComponent<CardIcon>();
 			_cardIconScript.SetActiveAll(false);
 
 			_cardIconObject.SetActive(false);

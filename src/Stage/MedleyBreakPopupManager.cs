@@ -161,19 +161,19 @@ namespace Stage
 			if (!_isLifeMaxPopup)
 			{
 				_isLifeMaxPopup = true;
-				GameObject gameObject = UnityEngine.Object.Instantiate(_popupNoTitleS);
-				gameObject.transform.SetParent(base.gameObject.transform);
-				gameObject.transform.localScale = Vector3.one;
-				_popupNoTitleSClass = gameObject.GetComponent<Popup>();
+				GameObject popupNoTitleSObject = UnityEngine.Object.Instantiate(_popupNoTitleS);
+				popupNoTitleSObject.transform.SetParent(base.gameObject.transform);
+				popupNoTitleSObject.transform.localScale = Vector3.one;
+				_popupNoTitleSClass = popupNoTitleSObject.GetComponent<Popup>();
 				_popupNoTitleSClass.SetDepth(1100);
 				_popupNoTitleSClass.SetSortOrder(11000);
 				_popupNoTitleSClass.SetCallbackFuncAfterClosingPopup(OnFinishClose);
 				EventDelegate eventDelegate = new EventDelegate(this, "OnPushCloseButton");
 				_popupNoTitleSClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, eventDelegate);
-				GameObject gameObject2 = UnityEngine.Object.Instantiate(_lifeMaxPopup);
-				_lifeMaxClass = gameObject2.GetComponent<MedleyLifeMaxPopup>();
+				GameObject lifeMaxPopupObject = UnityEngine.Object.Instantiate(_lifeMaxPopup);
+				_lifeMaxClass = lifeMaxPopupObject.GetComponent<MedleyLifeMaxPopup>();
 				_lifeMaxClass.Init();
-				_popupNoTitleSClass.AddChild(2, gameObject2, 0f, 0f);
+				_popupNoTitleSClass.AddChild(2, lifeMaxPopupObject, 0f, 0f);
 			}
 		}
 
