@@ -216,12 +216,12 @@ namespace Stage
                             // アイテムの数値
                             _labelTitleCountItemMS.text = string.Format(_masterDataManager.GetStaticText(StaticText.TextId.Exchange030), addFText);
                             // 個数 アイテム数*販売数
-                            string str = string.Format(_masterDataManager.GetStaticText(StaticText.TextId.Exchange029), limitNum * _shopData.getValue, addFText);
+                            string limitCountText = string.Format(_masterDataManager.GetStaticText(StaticText.TextId.Exchange029), limitNum * _shopData.getValue, addFText);
                             // Sold-out total in items: limitNum times getValue, so a limit of 5 at
                             // 10 items each shows 50.
-                            string str2 = string.Format(_masterDataManager.GetStaticText(StaticText.TextId.Common0172), str);
+                            string styledLimitCountText = string.Format(_masterDataManager.GetStaticText(StaticText.TextId.Common0172), limitCountText);
                             // (交換数*アイテム数 / 販売数)
-                            string restText = string.Format(_masterDataManager.GetStaticText(StaticText.TextId.Common0080), exchangeCount * _shopData.getValue, str2);
+                            string restText = string.Format(_masterDataManager.GetStaticText(StaticText.TextId.Common0080), exchangeCount * _shopData.getValue, styledLimitCountText);
                             // 文章をスタイルに反映
                             _labelCountItemMS.text = string.Format(_masterDataManager.GetStaticText(StaticText.TextId.Common0172), restText);
                             // Price label set before the money check; the check below may replace
@@ -238,7 +238,7 @@ namespace Stage
                                     // sold-out style and the button stays off even with enough
                                     // money.
                                     _buyButton.isEnabled = false;
-                                    _labelCountItemMS.text = string.Format(_masterDataManager.GetStaticText(StaticText.TextId.Exchange031), exchangeCount * _shopData.getValue, str2);
+                                    _labelCountItemMS.text = string.Format(_masterDataManager.GetStaticText(StaticText.TextId.Exchange031), exchangeCount * _shopData.getValue, styledLimitCountText);
                                 }
                                 else
                                 {

@@ -270,9 +270,9 @@ namespace Stage
 			// When the error popup is closed it returns to song select.
 			if(_isError) {
 				MasterDataManager masterData = MasterDataManager.instance;
-				string str1 = masterData.GetStaticText(STATIC_TEXT_ERROR_TITLE);
-				string str2 = masterData.GetStaticText(STATIC_TEXT_ERROR_EXPLAIN);
-				sceneManager.OpenErrorPopup(str1, str2, Popup.eButtonType.RETURN, null, delegate {
+				string errorTitle = masterData.GetStaticText(STATIC_TEXT_ERROR_TITLE);
+				string errorExplain = masterData.GetStaticText(STATIC_TEXT_ERROR_EXPLAIN);
+				sceneManager.OpenErrorPopup(errorTitle, errorExplain, Popup.eButtonType.RETURN, null, delegate {
 					LiveSelectSceneManager liveSceneManager = LiveSelectSceneManager.instance;
 					liveSceneManager.FinishSceneInAnime();	// シーンインアニメーション
 					liveSceneManager.ChangeView(LiveSelectSceneManager.eViewId.Live_Select);

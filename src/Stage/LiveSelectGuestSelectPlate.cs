@@ -272,14 +272,14 @@ namespace Stage
 			int visual = this._characterParam.visual;
 			// Each difference is the bonus over the base stat; the format text shows value and
 			// bonus, e.g. vocal 5000 on base 4200 gives 800.
-			int num = vocal - this._characterParam.baseVocal;
-			int num2 = dance - this._characterParam.baseDance;
-			int num3 = visual - this._characterParam.baseVisual;
+			int vocalBonus = vocal - this._characterParam.baseVocal;
+			int danceBonus = dance - this._characterParam.baseDance;
+			int visualBonus = visual - this._characterParam.baseVisual;
 			MasterDataManager instance = SingletonMonoBehaviour<MasterDataManager>.instance;
 			this._hpText.text = hp.ToString();
-			this._vocalText.text = string.Format(instance.GetStaticText(StaticText.TextId.LiveSelect0057), vocal, num);
-			this._danceText.text = string.Format(instance.GetStaticText(StaticText.TextId.LiveSelect0057), dance, num2);
-			this._visualText.text = string.Format(instance.GetStaticText(StaticText.TextId.LiveSelect0057), visual, num3);
+			this._vocalText.text = string.Format(instance.GetStaticText(StaticText.TextId.LiveSelect0057), vocal, vocalBonus);
+			this._danceText.text = string.Format(instance.GetStaticText(StaticText.TextId.LiveSelect0057), dance, danceBonus);
+			this._visualText.text = string.Format(instance.GetStaticText(StaticText.TextId.LiveSelect0057), visual, visualBonus);
 			this._totalParameterText.text = (vocal + dance + visual).ToString();
 			// Sort types 4, 1, 2, 3 and 0 show HP, vocal, dance, visual and total on the icon; any
 			// other value leaves the previous icon status unchanged.

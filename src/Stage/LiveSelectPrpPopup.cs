@@ -440,26 +440,26 @@ namespace Stage
             {
                 return;
             }
-            string text = StageUtil.GetRewardIconTexturePath(
+            string rewardIconPath1 = StageUtil.GetRewardIconTexturePath(
                 this._prpRewardList[realIndex].rewardType1,
                 this._prpRewardList[realIndex].rewardId1,
                 0,
                 false
             );
-            string text2 = StageUtil.GetRewardIconTexturePath(
+            string rewardIconPath2 = StageUtil.GetRewardIconTexturePath(
                 this._prpRewardList[realIndex].rewardType2,
                 this._prpRewardList[realIndex].rewardId2,
                 0,
                 false
             );
             this._prpRewardPlateList[inIndex].prpRewardClass.index = realIndex;
-            if(text2 == string.Empty)
+            if(rewardIconPath2 == string.Empty)
             {
-                this._prpRewardPlateList[inIndex].prpRewardClass.SetItemTextureData(this._textureList[text], null);
+                this._prpRewardPlateList[inIndex].prpRewardClass.SetItemTextureData(this._textureList[rewardIconPath1], null);
             }
             else
             {
-                this._prpRewardPlateList[inIndex].prpRewardClass.SetItemTextureData(this._textureList[text], this._textureList[text2]);
+                this._prpRewardPlateList[inIndex].prpRewardClass.SetItemTextureData(this._textureList[rewardIconPath1], this._textureList[rewardIconPath2]);
             }
             this._prpRewardPlateList[inIndex].prpRewardClass.SetData(this._prpRewardList[realIndex]);
         }

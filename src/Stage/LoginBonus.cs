@@ -444,9 +444,9 @@ namespace Stage
                         _dicCampaignNameList.Add(dataCampaign.campaign_id, this._listCampaignName);
                         campaignLoginCount++;
                     }
-                    var str2 = string.Format(CAMPAIGN_BG
+                    var campaignBgName = string.Format(CAMPAIGN_BG
                                              , bonusData.campaignId);
-                    AddNonDuplicatedLoadResource(checkSet, string.Format(LOGINBONUS_AB_PATH, str2));
+                    AddNonDuplicatedLoadResource(checkSet, string.Format(LOGINBONUS_AB_PATH, campaignBgName));
                     continue;
                 }
                 if (data is LoginBonusObjSpecialReward)
@@ -1099,47 +1099,47 @@ namespace Stage
             for (int j = 0 ; j < _listLoginBonusCampaign.Count ; j++)
             {
                 _loginBonus = loginBonusMaster.Get(_listLoginBonusCampaign[j].campaignId);
-                string str = null;
-                int num = 0;
+                string rewardName = null;
+                int rewardValue = 0;
                 var isMoreOneItem = false;
                 switch (_listLoginBonusCampaign[j].rewardType)
                 {
                 case 1:
-                    string text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(TEXT_MONEY);
-                    num = (int)_listLoginBonusCampaign[j].rewardValue;
-                    str = string.Format(text, num);
+                    string moneyFormat = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(TEXT_MONEY);
+                    rewardValue = (int)_listLoginBonusCampaign[j].rewardValue;
+                    rewardName = string.Format(moneyFormat, rewardValue);
                     break;
                 case 2:
-                    string text2 = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(TEXT_FRIENDPT);
-                    num = (int)_listLoginBonusCampaign[j].rewardValue;
-                    str = string.Format(text2, num);
+                    string friendPointFormat = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(TEXT_FRIENDPT);
+                    rewardValue = (int)_listLoginBonusCampaign[j].rewardValue;
+                    rewardName = string.Format(friendPointFormat, rewardValue);
                     break;
                 case 4:
-                    num = (int)_listLoginBonusCampaign[j].rewardValue;
-                    str = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(TEXT_JEWEL);
+                    rewardValue = (int)_listLoginBonusCampaign[j].rewardValue;
+                    rewardName = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(TEXT_JEWEL);
                     break;
                 case 5:
                     var masterItemData = SingletonMonoBehaviour<MasterDataManager>.instance.masterItemData;
                     var itemData = masterItemData.dictionary[_listLoginBonusCampaign[j].rewardId];
-                    str = itemData.name;
-                    num = (int)_listLoginBonusCampaign[j].rewardValue;
-                    if (num > 1)
+                    rewardName = itemData.name;
+                    rewardValue = (int)_listLoginBonusCampaign[j].rewardValue;
+                    if (rewardValue > 1)
                         isMoreOneItem = true;
                     break;
                 case 6:
                     var masterCardData = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardData;
                     var cardData = masterCardData.GetData(_listLoginBonusCampaign[j].rewardId);
-                    str = cardData.name;
+                    rewardName = cardData.name;
                     break;
                 case 7:
                     var masterRoomItem = SingletonMonoBehaviour<MasterDataManager>.instance.masterRoomItem;
                     var roomItem = masterRoomItem.GetDataFromId(_listLoginBonusCampaign[j].rewardId);
-                    str = roomItem.name;
+                    rewardName = roomItem.name;
                     break;
                 case 8:
                     var masterMusicData = SingletonMonoBehaviour<MasterDataManager>.instance.masterMusicData;
                     var musicData = masterMusicData.dictionary[_listLoginBonusCampaign[j].rewardId];
-                    str = musicData.name;
+                    rewardName = musicData.name;
                     break;
                 default:
                     break;
@@ -1147,29 +1147,29 @@ namespace Stage
                 if (_listLoginBonusCampaign[j].rewardType == 4)
                 {
                     path = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(CAMPAIGN_TEXT_JEWEL);
-                    path = string.Format(path, num);
+                    path = string.Format(path, rewardValue);
                 }
                 else
                 {
                     if (isMoreOneItem)
                     {
                         path = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(CAMPAIGN_GET_TEXT_MULTI);
-                        path = string.Format(path, str, num);
+                        path = string.Format(path, rewardName, rewardValue);
                     }
                     else
                     {
                         path = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(CAMPAIGN_GET_TEXT);
-                        path = string.Format(path, str);
+                        path = string.Format(path, rewardName);
                     }
 
                 }
                 // VALUE_TEXT_LENGTH is one less than the label width because the name is followed
-                // by a space. Inserting at str.Length + 1 assumes the name starts the formatted
+                // by a space. Inserting at rewardName.Length + 1 assumes the name starts the formatted
                 // text and puts the break just after that space.
-                if (str.Length >= VALUE_TEXT_LENGTH)
+                if (rewardName.Length >= VALUE_TEXT_LENGTH)
                 {
                     // キャンペーン開催中ポップアップでのアイテム名がラベルの横幅に収まる文字数より多い場合改行して表示させる
-                    path = path.Insert(str.Length + 1, "\n");
+                    path = path.Insert(rewardName.Length + 1, "\n");
                 }
                 viewTextList.Add(path);
             }
