@@ -127,7 +127,7 @@ namespace Stage
 		/// A null exchangeData hides the reward section, and the balance labels are left as they
 		/// were.
 		/// </summary>
-		public void SetConfirmData(MasterEventExchangeData.EventExchangeData exchangeData, int num, Texture2D texture, bool discountFlag)
+		public void SetConfirmData(MasterEventExchangeData.EventExchangeData exchangeData, int tradeCount, Texture2D texture, bool discountFlag)
 		{
 			if (exchangeData != null)
 			{
@@ -147,8 +147,8 @@ namespace Stage
 				int type = (int)exchangeData.getType;
 				int reward = (int)exchangeData.getId;
 				// Total reward shown equals per-trade amount times trades, e.g. a getValue of 50
-				// with num 3 gives 150.
-				int num2 = (int)((int)exchangeData.getValue * num);
+				// with tradeCount 3 gives 150.
+				int rewardTotal = (int)((int)exchangeData.getValue * tradeCount);
 				
 				//現在所持している勲章の数取得
 				int beforeItemNum = 0;
@@ -162,14 +162,14 @@ namespace Stage
 				//必要なアイテム数
 				int afterItemNum = 0;
 				// The discounted cost replaces the normal cost per trade, e.g. a discount cost of
-				// 8 with num 5 uses 40.
+				// 8 with tradeCount 5 uses 40.
 				if (discountFlag == true)
 				{
-					useItemNum = (int)exchangeData.discountCostValue * num;
+					useItemNum = (int)exchangeData.discountCostValue * tradeCount;
 				}
 				else
 				{
-					useItemNum = (int)exchangeData.costValue * num;
+					useItemNum = (int)exchangeData.costValue * tradeCount;
 				}
 
 				//交換にかかる勲章と所持している数から、
@@ -194,7 +194,7 @@ namespace Stage
 					_itemObject.SetActive(true);
 					//ポイント取得
 					string moneyString = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Present0036);
-					_nameLabel.text = string.Format(moneyString, num2);
+					_nameLabel.text = string.Format(moneyString, rewardTotal);
 					_rewardIcon.mainTexture = _texture;
 					break;
 
@@ -203,7 +203,7 @@ namespace Stage
 					_itemObject.SetActive(true);
 					//ポイント取得
 					string friendPointString = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Present0037);
-					_nameLabel.text = string.Format(friendPointString, num2);
+					_nameLabel.text = string.Format(friendPointString, rewardTotal);
 					_rewardIcon.mainTexture = _texture;
 					break;
 
@@ -213,7 +213,7 @@ namespace Stage
 					_itemObject.SetActive(true);
 					//ポイント取得
 					string jwelString = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Present0038);
-					_nameLabel.text = string.Format(jwelString, num2);
+					_nameLabel.text = string.Format(jwelString, rewardTotal);
 					_rewardIcon.mainTexture = _texture;
 					break;
 
@@ -223,7 +223,7 @@ namespace Stage
 					//アイテムデータ取得
 					MasterItemData item = SingletonMonoBehaviour<MasterDataManager>.instance.masterItemData;
 					//アイテム名＋追加データ反映
-					_nameLabel.text = string.Format(ms.GetText(MasterString.eCategory.EventCommon, STRING_INDEX_ITEM_NAME), item.dictionary[reward].name, num2, item.GetAddTextData(reward));
+					_nameLabel.text = string.Format(ms.GetText(MasterString.eCategory.EventCommon, STRING_INDEX_ITEM_NAME), item.dictionary[reward].name, rewardTotal, item.GetAddTextData(reward));
 					_rewardIcon.mainTexture = _texture;
 					break;
 
@@ -249,8 +249,8 @@ namespace Stage
 					// Card rewards replace the item-wording note set above with the idol-wording
 					// one.
 					_explain2.text = ms.GetText(MasterString.eCategory.EventCommon, STRING_INDEX_CHANGE_IDOL_CONFIRM);
-					// For cards the raw trade count is shown, not num2.
-					_cardCountLabel.text = string.Format(ms.GetText(MasterString.eCategory.EventCommon, STRING_INDEX_IDOL_NUM), num);
+					// For cards the raw trade count is shown, not rewardTotal.
+					_cardCountLabel.text = string.Format(ms.GetText(MasterString.eCategory.EventCommon, STRING_INDEX_IDOL_NUM), tradeCount);
 					break;
 
 				case GameDefine.eRewardType.RoomItem:

@@ -85,7 +85,7 @@ namespace Stage
 
 		/** 交換結果を表示する
 		 */
-		public void SetResultData(MasterEventExchangeData.EventExchangeData exchangeData, int num, Texture2D texture)
+		public void SetResultData(MasterEventExchangeData.EventExchangeData exchangeData, int tradeCount, Texture2D texture)
 		{
 			if (exchangeData != null)
 			{
@@ -102,8 +102,8 @@ namespace Stage
 				int type = (int)exchangeData.getType;
 				int reward = (int)exchangeData.getId;
 				// Total received equals per-trade amount times trades, e.g. a getValue of 10 with
-				// num 4 gives 40.
-				int num2 = (int)((int)exchangeData.getValue * num);
+				// tradeCount 4 gives 40.
+				int rewardTotal = (int)((int)exchangeData.getValue * tradeCount);
 				_rewardIcon.mainTexture = null;
 				_cardIcon.SetTexture(null);
 
@@ -123,7 +123,7 @@ namespace Stage
 					_itemObject.SetActive(true);
 					//ポイント取得
 					string moneyString = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Present0036);
-					_nameLabel.text = string.Format(moneyString, num2);
+					_nameLabel.text = string.Format(moneyString, rewardTotal);
 					_rewardIcon.mainTexture = texture;
 					break;
 
@@ -132,7 +132,7 @@ namespace Stage
 					_itemObject.SetActive(true);
 					//ポイント取得
 					string friendPointString = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Present0037);
-					_nameLabel.text = string.Format(friendPointString, num2);
+					_nameLabel.text = string.Format(friendPointString, rewardTotal);
 					_rewardIcon.mainTexture = texture;
 					break;
 
@@ -142,7 +142,7 @@ namespace Stage
 					_itemObject.SetActive(true);
 					//ポイント取得
 					string jwelString = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Present0038);
-					_nameLabel.text = string.Format(jwelString, num2);
+					_nameLabel.text = string.Format(jwelString, rewardTotal);
 					_rewardIcon.mainTexture = texture;
 					break;
 
@@ -152,7 +152,7 @@ namespace Stage
 					//アイテムデータ取得
 					MasterItemData item = SingletonMonoBehaviour<MasterDataManager>.instance.masterItemData;
 					//アイテム名＋追加データ反映
-					_nameLabel.text = string.Format(ms.GetText(MasterString.eCategory.EventCommon, STRING_INDEX_ITEM_NAME), item.dictionary[reward].name, num2, item.GetAddTextData(reward));
+					_nameLabel.text = string.Format(ms.GetText(MasterString.eCategory.EventCommon, STRING_INDEX_ITEM_NAME), item.dictionary[reward].name, rewardTotal, item.GetAddTextData(reward));
 					_rewardIcon.mainTexture = texture;
 					break;
 
@@ -174,8 +174,8 @@ namespace Stage
 					//レアリティ
 					_raritySprite.spriteName = string.Format(RARITY_ICON, cardData.rarity);
 					_cardIcon.SetTexture(texture);
-					// Shows the number of trades, not num2.
-					_cardCountLabel.text = string.Format(ms.GetText(MasterString.eCategory.EventCommon, STRING_INDEX_IDOL_NUM), num);
+					// Shows the number of trades, not rewardTotal.
+					_cardCountLabel.text = string.Format(ms.GetText(MasterString.eCategory.EventCommon, STRING_INDEX_IDOL_NUM), tradeCount);
 					break;
 
 				case GameDefine.eRewardType.RoomItem:
