@@ -150,48 +150,48 @@ namespace Stage
 		{
 			// Starts true, so a serial with no card data takes the common-dress branch with card
 			// id 0.
-			bool flag = true;
-			int num = GetWorkUnitCostumeId(unit_id, position_index, is_party);
-			int num2 = 0;
+			bool isCommonDress = true;
+			int costumeId = GetWorkUnitCostumeId(unit_id, position_index, is_party);
+			int cardId = 0;
 			if (SingletonMonoBehaviour<WorkDataManager>.instance.cardData.ContainsSerialId(card_serial))
 			{
 				WorkCardData.CardData cardDataWithSerial = SingletonMonoBehaviour<WorkDataManager>.instance.cardData.GetCardDataWithSerial(card_serial);
-				num2 = cardDataWithSerial.GetCardId();
-				int modelDressId = StageUtil.GetModelDressId(num2);
-				flag = StageUtil.IsModelCommonDressId(modelDressId);
+				cardId = cardDataWithSerial.GetCardId();
+				int modelDressId = StageUtil.GetModelDressId(cardId);
+				isCommonDress = StageUtil.IsModelCommonDressId(modelDressId);
 			}
-			if (flag)
+			if (isCommonDress)
 			{
-				num = ChangeCommonDressCard(num2, num);
+				costumeId = ChangeCommonDressCard(cardId, costumeId);
 			}
 			else
 			{
-				num = GetSSRCostumeId(num, 100);
+				costumeId = GetSSRCostumeId(costumeId, 100);
 			}
-			SetWorkUnitCostumeId(unit_id, position_index, num, is_party);
-			return num;
+			SetWorkUnitCostumeId(unit_id, position_index, costumeId, is_party);
+			return costumeId;
 		}
 
 		public static int ChangeCommonDressCard(int card_id, int costume_id)
 		{
 			// A non-unit dress id keeps only its last two digits, so any higher digits are
 			// dropped.
-			int num = costume_id % 100;
+			int commonDressId = costume_id % 100;
 			if (!DressUtil.IsUnitDressId(costume_id))
 			{
-				return num;
+				return commonDressId;
 			}
 			MasterCardData.CardData cardData = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardData.Get(card_id);
-			int num2 = DressUtil.ConvertRealCostumeId(costume_id);
+			int realCostumeId = DressUtil.ConvertRealCostumeId(costume_id);
 			// Both the equipable check and the null card case decide whether the real dress part
 			// is recombined or stripped from the id.
 			if (cardData != null && DressUtil.IsEquipableDress(costume_id, (int)cardData.charaId, (GameDefine.eAttributeType)(int)cardData.attribute))
 			{
-				costume_id = GetUnitCostumeId(num, num2);
+				costume_id = GetUnitCostumeId(commonDressId, realCostumeId);
 			}
 			else
 			{
-				costume_id -= num2;
+				costume_id -= realCostumeId;
 			}
 			return costume_id;
 		}

@@ -55,17 +55,17 @@ namespace Stage
 					{
 						// Index into the full list: with 4 panels per line, line 2, slot 1 gives
 						// 9. Panels past the end of the list are hidden.
-						int num = _maxPanelNum * line_index + i;
-						if (num >= costume_id_list.Count)
+						int costumeIndex = _maxPanelNum * line_index + i;
+						if (costumeIndex >= costume_id_list.Count)
 						{
 							component.gameObject.SetActive(false);
 							continue;
 						}
 						component.gameObject.SetActive(true);
-						int num2 = costume_id_list[num];
+						int costumeId = costume_id_list[costumeIndex];
 						// The matching panel is marked through the parent. All other reused panels
 						// have their mark cleared here.
-						if (select_costume_id == num2)
+						if (select_costume_id == costumeId)
 						{
 							_parentPopup.ChangeSelectPanel(component);
 						}
@@ -73,13 +73,13 @@ namespace Stage
 						{
 							component.SetActiveSetIcon(false);
 						}
-						MasterDressData.DressData dressData = SingletonMonoBehaviour<MasterDataManager>.instance.masterDressData.Get(num2);
+						MasterDressData.DressData dressData = SingletonMonoBehaviour<MasterDataManager>.instance.masterDressData.Get(costumeId);
 						component.unitId = unit_id;
 						component.unitSerialIndex = serial_index;
-						component.costumeId = num2;
+						component.costumeId = costumeId;
 						component.SetCostumeName(dressData.name);
 						// Null if the icon was not downloaded.
-						component.SetThumbnail(SingletonMonoBehaviour<CostumeSelectManager>.instance.GetCostumeIcon(num2));
+						component.SetThumbnail(SingletonMonoBehaviour<CostumeSelectManager>.instance.GetCostumeIcon(costumeId));
 					}
 				}
 			}
