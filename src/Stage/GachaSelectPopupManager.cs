@@ -173,22 +173,22 @@ namespace Stage
 		{
 			// Each call clones the hidden template made in Awake, so the template itself stays
 			// inactive and reusable.
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._switchButtonObj);
-			gameObject.gameObject.SetActive(true);
-			SwitchButton component = gameObject.GetComponent<SwitchButton>();
-			component.SetText(0, SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Gacha0036));
-			component.SetText(1, SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Gacha0037));
+			GameObject switchButtonObject = UnityEngine.Object.Instantiate<GameObject>(this._switchButtonObj);
+			switchButtonObject.gameObject.SetActive(true);
+			SwitchButton switchButton = switchButtonObject.GetComponent<SwitchButton>();
+			switchButton.SetText(0, SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Gacha0036));
+			switchButton.SetText(1, SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Gacha0037));
 			// Button 0 shows added characters and button 1 shows rates; the texts set just above
 			// use the same indices and the same text ids as the two views.
-			component.SetCallbackFunc(0, new EventDelegate(this, "ChangeViewAddIdol"));
-			component.SetCallbackFunc(1, new EventDelegate(this, "ChangeViewInfoRasio"));
-			component.Init();
-			component.SetEnable(true);
-			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this._popupObjLabelOnly.gameObject);
-			PopupLabelOnly component2 = gameObject2.GetComponent<PopupLabelOnly>();
-			this._popupLabelOnly = component2;
-			component2.SetText(SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Gacha0036));
-			gameObject2.SetActive(true);
+			switchButton.SetCallbackFunc(0, new EventDelegate(this, "ChangeViewAddIdol"));
+			switchButton.SetCallbackFunc(1, new EventDelegate(this, "ChangeViewInfoRasio"));
+			switchButton.Init();
+			switchButton.SetEnable(true);
+			GameObject labelOnlyPopupObject = UnityEngine.Object.Instantiate<GameObject>(this._popupObjLabelOnly.gameObject);
+			PopupLabelOnly labelOnlyPopup = labelOnlyPopupObject.GetComponent<PopupLabelOnly>();
+			this._popupLabelOnly = labelOnlyPopup;
+			labelOnlyPopup.SetText(SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Gacha0036));
+			labelOnlyPopupObject.SetActive(true);
 			this._addIdolInfoManager = UnityEngine.Object.Instantiate<GameObject>(this._popupObjAddIconInfoManager.gameObject).GetComponent<GachaSelectPopupAddIdolInfoManager>();
 			this._addRasioInfoManager = UnityEngine.Object.Instantiate<GameObject>(this._popupObjAddRasioInfoManager.gameObject).GetComponent<GachaSelectPopupAddRasioInfoManager>();
 		}

@@ -453,12 +453,12 @@ namespace Stage
 		public void SetLifeHealBar()
 		{
 			TempData.LiveTempData liveTemp = SingletonMonoBehaviour<TempData>.instance.liveTemp;
-			int num = (int)liveTemp._life;
-			int num2 = (int)liveTemp._lifeMax;
-			float num3 = (float)num / (float)num2;
-			_lifeBar.fillAmount = num3;
+			int life = (int)liveTemp._life;
+			int lifeMax = (int)liveTemp._lifeMax;
+			float lifeRate = (float)life / (float)lifeMax;
+			_lifeBar.fillAmount = lifeRate;
 			// Full life shows the max marker and hides the danger animation.
-			if (num3 >= 1f)
+			if (lifeRate >= 1f)
 			{
 				_lifeMaxSprite.SetActive(true);
 				NGUISurpport.ChangeSprite(_lifeBar, "gauge_hp_01");
@@ -472,7 +472,7 @@ namespace Stage
 				_lifeMaxSprite.SetActive(false);
 				// Below a quarter the bar switches to the danger look. With lifeMax 120, life 29
 				// is danger and life 30 is not.
-				if (num3 < 0.25f)
+				if (lifeRate < 0.25f)
 				{
 					// The danger animation is created once and reused on later calls.
 					if (_lifeGaugeAnime == null)
@@ -508,10 +508,10 @@ namespace Stage
 					}
 				}
 			}
-			string text = SingletonMonoBehaviour<MasterDataManager>.instance.masterString.GetText(MasterString.eCategory.EventMedley, 5);
+			string lifeFormat = SingletonMonoBehaviour<MasterDataManager>.instance.masterString.GetText(MasterString.eCategory.EventMedley, 5);
 			// The master text is a format string that takes current life and then max life, for
 			// example "90/120".
-			_lifeValueText.text = string.Format(text, num, num2);
+			_lifeValueText.text = string.Format(lifeFormat, life, lifeMax);
 		}
 	}
 }
