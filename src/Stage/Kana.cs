@@ -35,8 +35,8 @@ namespace Stage
 		/// </summary>
 		public static string HiraganaToHankatakana(string str)
 		{
-			string str2 = Kana.HiraganaToKatakana(str);
-			return Kana.ZenkatakanaToHankatakana(str2);
+			string katakana = Kana.HiraganaToKatakana(str);
+			return Kana.ZenkatakanaToHankatakana(katakana);
 		}
 
 		/// <summary>
@@ -45,21 +45,21 @@ namespace Stage
 		/// </summary>
 		public static string ExcludeNotHiraganaKatakana(string str)
 		{
-			List<char> list = new List<char>(str.ToCharArray());
-			List<char> list2 = new List<char>();
-			for (int i = 0; i < list.Count; i++)
+			List<char> sourceChars = new List<char>(str.ToCharArray());
+			List<char> kanaChars = new List<char>();
+			for (int i = 0; i < sourceChars.Count; i++)
 			{
-				char c = list[i];
+				char c = sourceChars[i];
 				if ('\u3041' <= c && c < 'ゖ')
 				{
-					list2.Add(c);
+					kanaChars.Add(c);
 				}
 				else if ('ァ' <= c && c < 'ヶ')
 				{
-					list2.Add(c);
+					kanaChars.Add(c);
 				}
 			}
-			return new string(list2.ToArray());
+			return new string(kanaChars.ToArray());
 		}
 
 		public static string HiraganaToKatakana(string str)

@@ -100,22 +100,22 @@ namespace Stage {
 					//条件1：同値なら右優先
 					if (pos._x == RoomIdolPresent.CHARA_POS_FRONT_POS.x && pos._y <= RoomIdolPresent.CHARA_POS_FRONT_POS.y)
 					{
-						float l2 = (int)RoomIdolPresent.CHARA_POS_FRONT_POS.y - pos._y;
-						if (bottomLength >= l2)
+						float distanceToBottom = (int)RoomIdolPresent.CHARA_POS_FRONT_POS.y - pos._y;
+						if (bottomLength >= distanceToBottom)
 						{
 							bottomPosNo = floorNoList.Count;
-							bottomLength = l2;
+							bottomLength = distanceToBottom;
 						}
 					}
 					else if (pos._y == RoomIdolPresent.CHARA_POS_FRONT_POS.y)
 					{
 						if (pos._x >= RoomIdolPresent.CHARA_POS_FRONT_POS.x)
 						{
-							float l2 = pos._x - RoomIdolPresent.CHARA_POS_FRONT_POS.x;
-							if (bottomLength >= l2)
+							float distanceToBottom = pos._x - RoomIdolPresent.CHARA_POS_FRONT_POS.x;
+							if (bottomLength >= distanceToBottom)
 							{
 								bottomPosNo = floorNoList.Count;
-								bottomLength = l2;
+								bottomLength = distanceToBottom;
 							}
 						}
 					}
