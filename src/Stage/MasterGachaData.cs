@@ -339,19 +339,19 @@ namespace Stage
 			GachaData result = null;
 			if (selectQuery_GachaData.Step())
 			{
-				string text = selectQuery_GachaData.GetText(0);
-				string text2 = selectQuery_GachaData.GetText(1);
-				byte b = (byte)selectQuery_GachaData.GetInt(2);
-				byte b2 = (byte)selectQuery_GachaData.GetInt(3);
-				string text3 = selectQuery_GachaData.GetText(4);
-				int num = selectQuery_GachaData.GetInt(5);
-				string text4 = selectQuery_GachaData.GetText(6);
-				string text5 = selectQuery_GachaData.GetText(7);
-				int num2 = selectQuery_GachaData.GetInt(8);
-				int num3 = selectQuery_GachaData.GetInt(9);
-				int num4 = selectQuery_GachaData.GetInt(10);
-				int num5 = selectQuery_GachaData.GetInt(11);
-				result = new GachaData(id, text, text2, b, b2, text3, num, text4, text5, num2, num3, num4, num5);
+				string name = selectQuery_GachaData.GetText(0);
+				string description = selectQuery_GachaData.GetText(1);
+				byte type = (byte)selectQuery_GachaData.GetInt(2);
+				byte typeDetail = (byte)selectQuery_GachaData.GetInt(3);
+				string source = selectQuery_GachaData.GetText(4);
+				int multiDrawNum = selectQuery_GachaData.GetInt(5);
+				string startDate = selectQuery_GachaData.GetText(6);
+				string endDate = selectQuery_GachaData.GetText(7);
+				int singleCost = selectQuery_GachaData.GetInt(8);
+				int multiCost = selectQuery_GachaData.GetInt(9);
+				int baseId = selectQuery_GachaData.GetInt(10);
+				int extendId = selectQuery_GachaData.GetInt(11);
+				result = new GachaData(id, name, description, type, typeDetail, source, multiDrawNum, startDate, endDate, singleCost, multiCost, baseId, extendId);
 			}
 			// The statement is shared and must be reset on every path that stepped it. The early
 			// returns above happen before Step.
@@ -522,19 +522,19 @@ namespace Stage
 		private GachaData _CreateOrmByQueryResultWithBaseId(Sqlite3Plugin.PreparedQuery query, int baseId)
 
 		{
-			int num = query.GetInt(0);
-			string text = query.GetText(1);
-			string text2 = query.GetText(2);
-			byte b = (byte)query.GetInt(3);
-			byte b2 = (byte)query.GetInt(4);
-			string text3 = query.GetText(5);
-			int num2 = query.GetInt(6);
-			string text4 = query.GetText(7);
-			string text5 = query.GetText(8);
-			int num3 = query.GetInt(9);
-			int num4 = query.GetInt(10);
-			int num5 = query.GetInt(11);
-			return new GachaData(num, text, text2, b, b2, text3, num2, text4, text5, num3, num4, baseId, num5);
+			int id = query.GetInt(0);
+			string name = query.GetText(1);
+			string description = query.GetText(2);
+			byte type = (byte)query.GetInt(3);
+			byte typeDetail = (byte)query.GetInt(4);
+			string source = query.GetText(5);
+			int multiDrawNum = query.GetInt(6);
+			string startDate = query.GetText(7);
+			string endDate = query.GetText(8);
+			int singleCost = query.GetInt(9);
+			int multiCost = query.GetInt(10);
+			int extendId = query.GetInt(11);
+			return new GachaData(id, name, description, type, typeDetail, source, multiDrawNum, startDate, endDate, singleCost, multiCost, baseId, extendId);
 		}
 
 

@@ -405,17 +405,17 @@ namespace Stage
 			GachaRate result = null;
 			if (selectQuery_GachaRate.Step())
 			{
-				int num = selectQuery_GachaRate.GetInt(0);
-				int num2 = selectQuery_GachaRate.GetInt(1);
-				int num3 = selectQuery_GachaRate.GetInt(2);
-				int num4 = selectQuery_GachaRate.GetInt(3);
-				int num5 = selectQuery_GachaRate.GetInt(4);
-				int num6 = selectQuery_GachaRate.GetInt(5);
-				int num7 = selectQuery_GachaRate.GetInt(6);
-				int num8 = selectQuery_GachaRate.GetInt(7);
-				string text = selectQuery_GachaRate.GetText(8);
-				string text2 = selectQuery_GachaRate.GetText(9);
-				result = new GachaRate(gacha_id, step_num, num, num2, num3, num4, num5, num6, num7, num8, text, text2);
+				int rateN = selectQuery_GachaRate.GetInt(0);
+				int rateR = selectQuery_GachaRate.GetInt(1);
+				int rateSr = selectQuery_GachaRate.GetInt(2);
+				int rateSsr = selectQuery_GachaRate.GetInt(3);
+				int rateN2 = selectQuery_GachaRate.GetInt(4);
+				int rateR2 = selectQuery_GachaRate.GetInt(5);
+				int rateSr2 = selectQuery_GachaRate.GetInt(6);
+				int rateSsr2 = selectQuery_GachaRate.GetInt(7);
+				string name = selectQuery_GachaRate.GetText(8);
+				string name2 = selectQuery_GachaRate.GetText(9);
+				result = new GachaRate(gacha_id, step_num, rateN, rateR, rateSr, rateSsr, rateN2, rateR2, rateSr2, rateSsr2, name, name2);
 			}
 			// The shared statement is reset after every step, so the next call starts fresh.
 			selectQuery_GachaRate.Reset();
