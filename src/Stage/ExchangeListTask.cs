@@ -19,10 +19,10 @@ namespace Stage
 		}
 		protected override int Parse()
 		{
-			int num = base.Parse();
-			if (num != 1)
+			int parseResult = base.Parse();
+			if (parseResult != 1)
 			{
-				return num;
+				return parseResult;
 			}
 			WorkExchangeShopData exchangeShopData = SingletonMonoBehaviour<WorkDataManager>.instance.exchangeShopData;
 			JsonData jsonData = this.ResponseData["data"];
@@ -32,49 +32,49 @@ namespace Stage
 				for (int i = 0; i < jsonData2.Count; i++)
 				{
 					JsonData jsonData3 = jsonData2[i];
-					int num2 = jsonData3["shop_item_id"].ToInt();
-					int num3 = 0;
+					int shopItemId = jsonData3["shop_item_id"].ToInt();
+					int exchangedCount = 0;
 					// The item's limit type decides which counter applies: total, day, week or
 					// month.
-					MasterExchangeShopItem.ExchangeShopItem exchangeShopItem = SingletonMonoBehaviour<MasterDataManager>.instance.masterExchangeShopItem.Get(num2);
+					MasterExchangeShopItem.ExchangeShopItem exchangeShopItem = SingletonMonoBehaviour<MasterDataManager>.instance.masterExchangeShopItem.Get(shopItemId);
 					if (exchangeShopItem != null)
 					{
-						int num4 = (int)exchangeShopItem.limitType;
-						ExchangeDefine.eLimitType eLimitType = (ExchangeDefine.eLimitType)num4;
+						int limitType = (int)exchangeShopItem.limitType;
+						ExchangeDefine.eLimitType eLimitType = (ExchangeDefine.eLimitType)limitType;
 						switch (eLimitType)
 						{
 						case ExchangeDefine.eLimitType.None:
 						case ExchangeDefine.eLimitType.Onece:
 							if (jsonData3.Keys.Contains("exchanged_total"))
 							{
-								num3 = jsonData3["exchanged_total"].ToInt();
+								exchangedCount = jsonData3["exchanged_total"].ToInt();
 							}
 							break;
 						case ExchangeDefine.eLimitType.Day:
 							if (jsonData3.Keys.Contains("exchanged_day"))
 							{
-								num3 = jsonData3["exchanged_day"].ToInt();
+								exchangedCount = jsonData3["exchanged_day"].ToInt();
 							}
 							break;
 						case ExchangeDefine.eLimitType.Week:
 							if (jsonData3.Keys.Contains("exchanged_week"))
 							{
-								num3 = jsonData3["exchanged_week"].ToInt();
+								exchangedCount = jsonData3["exchanged_week"].ToInt();
 							}
 							break;
 						case ExchangeDefine.eLimitType.Mon:
 							if (jsonData3.Keys.Contains("exchanged_month"))
 							{
-								num3 = jsonData3["exchanged_month"].ToInt();
+								exchangedCount = jsonData3["exchanged_month"].ToInt();
 							}
 							break;
 						}
 					}
 					// Items unknown to master data, or missing the counter, are stored with 0.
-					exchangeShopData.SetChangeCount(num2, num3);
+					exchangeShopData.SetChangeCount(shopItemId, exchangedCount);
 				}
 			}
-			return num;
+			return parseResult;
 		}
 		public class ExchangeListTaskParam : BaseParam
 		{

@@ -91,9 +91,9 @@ namespace Stage
 
     protected override int Parse()
     {
-      int num1 = base.Parse();
-      if (num1 != 1)
-        return num1;
+      int parseResult = base.Parse();
+      if (parseResult != 1)
+        return parseResult;
       JsonData responseData = this.ResponseData["data"];
       TempData.LiveTempData liveTemp = SingletonMonoBehaviour<TempData>.instance.liveTemp;
       // Checked before the score is stored. A data field that is a boolean or empty skips this
@@ -113,7 +113,7 @@ namespace Stage
             liveTemp._nonLiveEndUpdateState = TempData.LiveTempData.eNonUpdateState.NonUpdate;
             break;
         }
-        return num1;
+        return parseResult;
       }
       // Marks a normal result as received, so a later non-update reply for the same send does not
       // raise the popup.
@@ -123,8 +123,8 @@ namespace Stage
       // PartyUserInfo is copied by value here, so it must be written back into the dictionary for
       // the changes to stick.
       TempData.LiveTempData.PartyUserInfo partyUserInfo = liveTemp._partyUserList[Certification.ViewerId];
-      int num2 = (int) liveTemp._score;
-      partyUserInfo.score = (ObscuredInt) num2;
+      int liveScore = (int) liveTemp._score;
+      partyUserInfo.score = (ObscuredInt) liveScore;
       partyUserInfo.maxCombo = liveTemp._combo;
       partyUserInfo.userStatus = (ObscuredInt) 2;
       liveTemp._partyUserList[Certification.ViewerId] = partyUserInfo;
@@ -138,8 +138,8 @@ namespace Stage
       // played alone.
       if (responseData.IsObject && responseData.Keys.Contains("single_play_flag"))
       {
-        int num3 = responseData["single_play_flag"].ToInt();
-        if (num3 == 1 || num3 == 2)
+        int singlePlayFlag = responseData["single_play_flag"].ToInt();
+        if (singlePlayFlag == 1 || singlePlayFlag == 2)
           livePlay.isPartySinglePlayed = (ObscuredBool) true;
         else
           livePlay.isPartySinglePlayed = (ObscuredBool) false;
@@ -153,7 +153,7 @@ namespace Stage
         localLiveData.isPartySinglePlayed = livePlay.isPartySinglePlayed;
         localLiveData.Save();
       }
-      return num1;
+      return parseResult;
     }
 
     public class PartyResultTaskParam : BaseParam
