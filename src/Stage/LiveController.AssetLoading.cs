@@ -195,12 +195,12 @@ namespace Stage
 				if (tempData.isCommu == false) {
 					downloadList.Add("anime_fl_liv_cutin_00.unity3d");
 
-					for(int i2 = 0; i2 < 5; ++i2) {
-						if (tempData._unitCardData[i2].liveSkillData == null) {
+					for(int unitIndex = 0; unitIndex < 5; ++unitIndex) {
+						if (tempData._unitCardData[unitIndex].liveSkillData == null) {
 							continue;
 						}
-						int characterID = tempData._unitCardData[i2].GetCharaId();
-						int posture = tempData._unitCardData[i2].GetPose();
+						int characterID = tempData._unitCardData[unitIndex].GetCharaId();
+						int posture = tempData._unitCardData[unitIndex].GetPose();
 						downloadList.Add(string.Format("chara_{0:D3}_{1:D2}_base.unity3d", characterID, posture));
 					}
 				}
@@ -245,12 +245,12 @@ namespace Stage
 				if (SingletonMonoBehaviour<TempData>.instance.liveTemp.isCommu == false) {
 					downloadList.Add("anime_fl_liv_cutin_00.unity3d");
 
-					for(int i3 = 0; i3 < 5; ++i3) {
-						if (SingletonMonoBehaviour<TempData>.instance.liveTemp._unitCardData[i3].liveSkillData == null) {
+					for(int unitIndex = 0; unitIndex < 5; ++unitIndex) {
+						if (SingletonMonoBehaviour<TempData>.instance.liveTemp._unitCardData[unitIndex].liveSkillData == null) {
 							continue;
 						}
-						int characterID = SingletonMonoBehaviour<TempData>.instance.liveTemp._unitCardData[i3].GetCharaId();
-						int posture = SingletonMonoBehaviour<TempData>.instance.liveTemp._unitCardData[i3].GetPose();
+						int characterID = SingletonMonoBehaviour<TempData>.instance.liveTemp._unitCardData[unitIndex].GetCharaId();
+						int posture = SingletonMonoBehaviour<TempData>.instance.liveTemp._unitCardData[unitIndex].GetPose();
 						downloadList.Add(string.Format("chara_{0:D3}_{1:D2}_base.unity3d", characterID, posture));
 					}
 				}

@@ -53,14 +53,14 @@ namespace Stage
 		}
 		private void StartMainLoad()
 		{
-			List<string> list = new List<string>();
-			List<string> list2 = new List<string>();
+			List<string> assetBundleList = new List<string>();
+			List<string> soundList = new List<string>();
 			// The idol center is set before building the first list, which may depend on it.
 			this._liveController.SetIdolCenter();
-			this._liveController.Make1stLoadAssetBundleList(ref list);
-			this._liveController.MakeLoadSoundList(ref list2);
-			this._sceneManager.AddLoadResources(list);
-			this._sceneManager.AddLoadSounds(list2);
+			this._liveController.Make1stLoadAssetBundleList(ref assetBundleList);
+			this._liveController.MakeLoadSoundList(ref soundList);
+			this._sceneManager.AddLoadResources(assetBundleList);
+			this._sceneManager.AddLoadSounds(soundList);
 			BootSystem.VisibleBootCamera(false);
 			this.InitManager(false);
 			this._sceneManager.StartLoad();
@@ -99,16 +99,16 @@ namespace Stage
 			liveTemp._soundType = (ObscuredInt)0;
 			for (int i = 0; i < 5; i++)
 			{
-				int num = (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._unitCardData[i].GetCardId();
-				int num2 = (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._unitCardData[i].GetCharaId();
+				int cardId = (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._unitCardData[i].GetCardId();
+				int charaId = (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._unitCardData[i].GetCharaId();
 				// A zero id marks an empty slot or no voice, so nothing is released for it.
-				if (num2 != 0)
+				if (charaId != 0)
 				{
-					instance.ReleaseCharaVoice(num2);
+					instance.ReleaseCharaVoice(charaId);
 				}
-				if (num != 0)
+				if (cardId != 0)
 				{
-					instance.ReleaseCardVoice(num);
+					instance.ReleaseCardVoice(cardId);
 				}
 			}
 			instance.VolumeUpdate();
@@ -142,15 +142,15 @@ namespace Stage
 			SingletonMonoBehaviour<AudioManager>.instance.ResetSe();
 			// Only the first unit card's voice bundle is removed here, and only if that card has
 			// voice comments.
-			int num = (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._unitCardData[0].GetCardId();
-			if (SingletonMonoBehaviour<MasterDataManager>.instance.masterCardComments.IsVoice(num))
+			int firstCardId = (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._unitCardData[0].GetCardId();
+			if (SingletonMonoBehaviour<MasterDataManager>.instance.masterCardComments.IsVoice(firstCardId))
 			{
-				instance.RemoveAsset(string.Format("v/card_{0}.acb", num));
+				instance.RemoveAsset(string.Format("v/card_{0}.acb", firstCardId));
 			}
-			int num2 = (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._liveStartVoiceCardId;
-			if (num2 > 0)
+			int liveStartVoiceCardId = (int)SingletonMonoBehaviour<TempData>.instance.liveTemp._liveStartVoiceCardId;
+			if (liveStartVoiceCardId > 0)
 			{
-				instance.RemoveAsset(string.Format("v/card_{0}.acb", num2));
+				instance.RemoveAsset(string.Format("v/card_{0}.acb", liveStartVoiceCardId));
 			}
 			// -1 marks that no live-start voice card is pending.
 			SingletonMonoBehaviour<TempData>.instance.liveTemp._liveStartVoiceCardId = -1;
