@@ -967,9 +967,9 @@ namespace Stage
 			List<string> tmpDownloadList = new List<string>();
 			List<string> tmpAtherList = new List<string>();
 			ResourcesManager tmpResource = SingletonMonoBehaviour<ResourcesManager>.instance;
-			string str = string.Empty;
-			string str2 = string.Empty;
-			string str3 = string.Empty;
+			string songAssetName = string.Empty;
+			string soloSongAssetName = string.Empty;
+			string anotherSongAssetName = string.Empty;
 			_deleteDataList.Clear();
 			_downloadDataList.Clear();
 			
@@ -984,35 +984,35 @@ namespace Stage
 				//１、音楽のダウンロード対象になる情報
 				
 				//noAは通常ファイルのアーカイブ名
-				str = string.Format("l/song_{0:D4}.acb", pair.Value.musicDataId);
+				songAssetName = string.Format("l/song_{0:D4}.acb", pair.Value.musicDataId);
 
 				//type2はアナザーのアーカイブ
 				if ((int)pair.Value.soundType == (int)LiveConstants.SoundType.LIVE_ANOTHER)
 				{
 					//ANOTHERアーカイブ名称の取得
-					str3 = string.Format("l/song_{0:D4}_another.acb", pair.Value.musicDataId);
+					anotherSongAssetName = string.Format("l/song_{0:D4}_another.acb", pair.Value.musicDataId);
 					
 					//リストに入っていたら
-					if (tmpAtherList.Contains(str3))
+					if (tmpAtherList.Contains(anotherSongAssetName))
 					{
 						continue;
 					}
 					else
 					{
 						//ANOTHERファイルがあったら表示リストに追加
-						if (tmpResource.ExistsFileWithoutHash(str3))
+						if (tmpResource.ExistsFileWithoutHash(anotherSongAssetName))
 						{
 							// Another rows carry ANOHTER_CHARA_ID so the delete step and the sort
 							// can tell them apart from normal rows with charaId 0.
 							SoundDataInfo tmpDataInfo = new SoundDataInfo((int)pair.Value.musicDataId, (int)pair.Value.jacketId, ANOHTER_CHARA_ID, (int)pair.Value.type, (int)pair.Value.sort, false, false);
-							tmpAtherList.Add(str3);
+							tmpAtherList.Add(anotherSongAssetName);
 							_deleteDataList.Add(tmpDataInfo);
 						}
 					}
 				}
 				
 				//リストに入っていなければ
-				if (!tmpDownloadList.Contains(str))
+				if (!tmpDownloadList.Contains(songAssetName))
 				{
 					//ダウンロードの場合
 					int uid = (int)pair.Value.id;
@@ -1025,24 +1025,24 @@ namespace Stage
 							// Download rows are always the normal archive with charaId 0 and are
 							// flagged as download plates.
 							SoundDataInfo tmpDataInfo = new SoundDataInfo((int)pair.Value.musicDataId, (int)pair.Value.jacketId, 0, (int)pair.Value.type, (int)pair.Value.sort, false, true);
-							tmpDownloadList.Add(str);
+							tmpDownloadList.Add(songAssetName);
 							_downloadDataList.Add(tmpDataInfo);
 						}
 					}
 				}
 
 				//リストに入っていたら
-				if (tmpDeleteList.Contains(str))
+				if (tmpDeleteList.Contains(songAssetName))
 				{
 					continue;
 				}
 				else
 				{
 					//ファイルがあったら表示リストに追加
-					if (tmpResource.ExistsFileWithoutHash(str))
+					if (tmpResource.ExistsFileWithoutHash(songAssetName))
 					{
 						SoundDataInfo tmpDataInfo = new SoundDataInfo((int)pair.Value.musicDataId, (int)pair.Value.jacketId, 0, (int)pair.Value.type, (int)pair.Value.sort, false, false);
-						tmpDeleteList.Add(str);
+						tmpDeleteList.Add(songAssetName);
 						_deleteDataList.Add(tmpDataInfo);
 					}
 				}
@@ -1054,19 +1054,19 @@ namespace Stage
 					List<MasterCardData.CardData> cardDataList = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardData.GetListWithSoloLive((int)pair.Value.musicDataId);
 					foreach (MasterCardData.CardData cardData in cardDataList)
 					{
-						str2 = string.Format("l/song_{0:D4}_{1:D3}.acb", pair.Value.musicDataId, cardData.charaId);
+						soloSongAssetName = string.Format("l/song_{0:D4}_{1:D3}.acb", pair.Value.musicDataId, cardData.charaId);
 						
 						//リストに入っていたら
-						if (tmpDeleteList.Contains(str2))
+						if (tmpDeleteList.Contains(soloSongAssetName))
 						{
 							continue;
 						}
 						
 						//ファイルがあったら表示リストに追加
-						if (tmpResource.ExistsFileWithoutHash(str2))
+						if (tmpResource.ExistsFileWithoutHash(soloSongAssetName))
 						{
 							SoundDataInfo tmpDataInfo = new SoundDataInfo((int)pair.Value.musicDataId, (int)pair.Value.jacketId, (int)cardData.charaId, (int)pair.Value.type, (int)pair.Value.sort, false, false);
-							tmpDeleteList.Add(str2);
+							tmpDeleteList.Add(soloSongAssetName);
 							_deleteDataList.Add(tmpDataInfo);
 						}
 					}
