@@ -32,22 +32,22 @@ namespace Stage
 		}
 		protected override int Parse()
 		{
-			int num = base.Parse();
-			if (num != 1)
+			int parseResult = base.Parse();
+			if (parseResult != 1)
 			{
-				return num;
+				return parseResult;
 			}
 			WorkDataManager instance = SingletonMonoBehaviour<WorkDataManager>.instance;
 			WorkUserData.UserData userData = instance.userData.userData;
 			JsonData jsonData = this.ResponseData["data"];
-			int num2 = 0;
+			int costType = 0;
 			// Missing cost_type defaults to 0, which matches neither case and leaves balances
 			// unchanged.
 			if (jsonData.Keys.Contains("cost_type"))
 			{
-				num2 = jsonData["cost_type"].ToInt();
+				costType = jsonData["cost_type"].ToInt();
 			}
-			switch ((GameDefine.eRewardType)num2)
+			switch ((GameDefine.eRewardType)costType)
 			{
 			case GameDefine.eRewardType.Money:
 				if (jsonData.Keys.Contains("cost_num"))
@@ -75,34 +75,34 @@ namespace Stage
 				}
 				break;
 			}
-			int num3 = 0;
+			int getType = 0;
 			if (jsonData.Keys.Contains("get_type"))
 			{
-				num3 = jsonData["get_type"].ToInt();
+				getType = jsonData["get_type"].ToInt();
 			}
-			GameDefine.eRewardType eRewardType = (GameDefine.eRewardType)num3;
+			GameDefine.eRewardType eRewardType = (GameDefine.eRewardType)getType;
 			// Only item rewards are added directly; other reward types are not applied here.
 			if (eRewardType == GameDefine.eRewardType.Item && jsonData.Keys.Contains("get_id") && jsonData.Keys.Contains("get_num"))
 			{
-				int itemId2 = jsonData["get_id"].ToInt();
-				int num4 = jsonData["get_num"].ToInt();
-				instance.itemData.Add(itemId2, num4, 0L);
+				int getItemId = jsonData["get_id"].ToInt();
+				int getItemNum = jsonData["get_num"].ToInt();
+				instance.itemData.Add(getItemId, getItemNum, 0L);
 			}
 			// Reset first so a previous exchange cannot leave the present flag set.
 			SingletonMonoBehaviour<TempData>.instance.exchangeTempData.IsPresent = false;
 			if (jsonData.Keys.Contains("present_count"))
 			{
-				int num5 = jsonData["present_count"].ToInt();
-				if (num5 > 0)
+				int presentCount = jsonData["present_count"].ToInt();
+				if (presentCount > 0)
 				{
 					WorkPresentData presentData = instance.presentData;
-					presentData.AddPresentNumber(num5);
+					presentData.AddPresentNumber(presentCount);
 					SingletonMonoBehaviour<TempData>.instance.exchangeTempData.IsPresent = true;
 				}
 			}
 			// The count is added only after a successful response.
 			instance.exchangeShopData.AddChangeCount(this._id, this._exchangeCount);
-			return num;
+			return parseResult;
 		}
 		public class ExchangeItemTaskParam : BaseParam
 		{
