@@ -565,27 +565,27 @@ namespace Stage
     /// <param name="healSpan"></param>
     public void SetStamina(int stamina, int staminaMax, long recoveryTime, int healSpan)
     {
-      string text = "{0}/{1}";
+      string staminaFormat = "{0}/{1}";
       if (stamina > staminaMax)
       {
-        text = "[ffff00]{0}[-]/{1}";
+        staminaFormat = "[ffff00]{0}[-]/{1}";
       }
-      string text2 = string.Format(text, stamina, staminaMax);
+      string staminaText = string.Format(staminaFormat, stamina, staminaMax);
       if (_staminaLabelNormal != null)
       {
-        _staminaLabelNormal.text = text2;
+        _staminaLabelNormal.text = staminaText;
       }
       if (_staminaLabelLong != null)
       {
-        _staminaLabelLong.text = text2;
+        _staminaLabelLong.text = staminaText;
       }
       if (_staminaLabelJewel != null)
       {
-        _staminaLabelJewel.text = text2;
+        _staminaLabelJewel.text = staminaText;
       }
       if (_staminaLabelJewelMoney != null)
       {
-        _staminaLabelJewelMoney.text = text2;
+        _staminaLabelJewelMoney.text = staminaText;
       }
       float value = (float)stamina / (float)staminaMax;
       float value2 = ((float)stamina - (float)staminaMax) / (float)staminaMax;
@@ -670,11 +670,11 @@ namespace Stage
         _localPos.x = (value * 130.0f) - 70.0f;
         _recoverAnimJewelMoney.transform.localPosition = _localPos;
       }
-      string text3 = string.Empty;
+      string staminaTimeText = string.Empty;
       if (stamina >= staminaMax)
       {
         //フル回復状態のときは「あと●●時間回復まで」を「MAX」表示にする
-        text3 = "MAX";
+        staminaTimeText = "MAX";
         //満タン回復演出の表示
         if (_fullAnimNormal != null)
         {
@@ -698,7 +698,7 @@ namespace Stage
         int nextHealTime = healSpan - (int)(TimeUtil.GetServerTimeStamp() - recoveryTime) % healSpan;
         int nextHealTimeMin = (int)Mathf.Floor(nextHealTime / 60);
         int nextHealTimeSec = nextHealTime % 60;
-        text3 = string.Format("あと{0:D1}:{1:D2}", nextHealTimeMin, nextHealTimeSec);
+        staminaTimeText = string.Format("あと{0:D1}:{1:D2}", nextHealTimeMin, nextHealTimeSec);
         //満タン回復演出の非表示
         if (_fullAnimNormal != null)
         {
@@ -719,19 +719,19 @@ namespace Stage
       }
       if (_staminaTimeLabelNormal != null)
       {
-        _staminaTimeLabelNormal.text = text3;
+        _staminaTimeLabelNormal.text = staminaTimeText;
       }
       if (_staminaTimeLabelLong != null)
       {
-        _staminaTimeLabelLong.text = text3;
+        _staminaTimeLabelLong.text = staminaTimeText;
       }
       if (_staminaTimeLabelJewel != null)
       {
-        _staminaTimeLabelJewel.text = text3;
+        _staminaTimeLabelJewel.text = staminaTimeText;
       }
       if (_staminaTimeLabelJewelMoney != null)
       {
-        _staminaTimeLabelJewelMoney.text = text3;
+        _staminaTimeLabelJewelMoney.text = staminaTimeText;
       }
     }
 
