@@ -253,7 +253,7 @@ public class MySetController {
 		_isNeedUpdateWall = false;
 		_isNeedUpdateTheme = false;
 		bool flagmm = false;
-		bool flag2 = false;
+		bool isRemovable = false;
 
 		//現在配置されてるアイテムを移動
 		roomItemList = _completeSetItemList.mySetItemListFloor;
@@ -270,10 +270,10 @@ public class MySetController {
 		// Items appended during the loop are placed beyond i and are never visited in this pass.
 		for( int i = nowItemListFloor.Count-1;0 <= i;i--){
 			flagmm = false;
-			// flag2 marks an item for which CanMySetReceipt holds. Such an item gets state NONE
+			// isRemovable marks an item for which CanMySetReceipt holds. Such an item gets state NONE
 			// and is never force-moved or allowed to displace others. When it collides it is just
 			// recorded as not put.
-			flag2 = roomItemManager.CanMySetReceipt(nowItemListFloor[i].serialID);
+			isRemovable = roomItemManager.CanMySetReceipt(nowItemListFloor[i].serialID);
 			MySetData.MySetItemData room = new MySetData.MySetItemData();
 			for( int j = 0;j < replaceItemListFloor.Count;j++ ){
 				if( nowItemListFloor[i].itemID == replaceItemListFloor[j].itemID ){
@@ -284,13 +284,13 @@ public class MySetController {
 						replaceItemListFloor[j].posNo,
 						replaceItemListFloor[j].dirType,
 						nowItemListFloor[i].masterItem,
-						( ( flag2 ) ? MySetData.eMySetState.NONE : MySetData.eMySetState.MOVE ) );
+						( ( isRemovable ) ? MySetData.eMySetState.NONE : MySetData.eMySetState.MOVE ) );
 					List<RoomMapData> list = ChecakCollisionRoomMapFloor( room );
 					if( 0 < list.Count ){
 						_isConflictItem = true;
 						// didNotPut holds distinct target positions, so two blocked items aimed at
 						// the same posNo count once in the NotFound tally below.
-						if( flag2 ){
+						if( isRemovable ){
 							int pos =replaceItemListFloor[j].posNo;
 							if( didNotPut.Contains( pos ) == false ){
 								didNotPut.Add( pos );
@@ -349,8 +349,8 @@ public class MySetController {
 			if( flagmm == false ){
 				// 移動済みアイテムがとれなかった場合は
 				// 配置不可
-				if( flag2 ){
-					// An item with no slot in the layout stays in nowItemListFloor when flag2 is
+				if( isRemovable ){
+					// An item with no slot in the layout stays in nowItemListFloor when isRemovable is
 					// true. It is therefore picked up afterward as an item to take off the room.
 					continue;
 				}
@@ -507,10 +507,10 @@ public class MySetController {
 			for(int i = nowItemListWall.Count-1;0 <= i;i--){
 				flagmm = false;
 				MySetData.MySetItemData room = new MySetData.MySetItemData();
-				// On the wall, flag2 comes from IsRemove(). Unlike the floor pass, removable
+				// On the wall, isRemovable comes from IsRemove(). Unlike the floor pass, removable
 				// unmatched items stay in the now list, and blocked items are not marked as not
 				// put.
-				flag2 = (bool)nowItemListWall[i].masterItem.IsRemove();
+				isRemovable = (bool)nowItemListWall[i].masterItem.IsRemove();
 				for(int j = 0;j < replaceItemListWall.Count;j++){
 					if( nowItemListWall[i].itemID == replaceItemListWall[j].itemID ){
 						room.SetData(
@@ -520,7 +520,7 @@ public class MySetController {
 							replaceItemListWall[j].posNo,
 							replaceItemListWall[j].dirType,
 							nowItemListWall[i].masterItem,
-							( ( flag2 ) ? MySetData.eMySetState.NONE : MySetData.eMySetState.MOVE ) );
+							( ( isRemovable ) ? MySetData.eMySetState.NONE : MySetData.eMySetState.MOVE ) );
 						// An along-the-wall item also covers a floor row. If that row is occupied,
 						// the next slot with the same itemID is tried instead.
 						if( room.masterItem.type == RoomDefine.eItemType.AlongTheWall && 0 < ChecakCollisionRoomMapWallAlong( room ).Count ){
@@ -536,7 +536,7 @@ public class MySetController {
 					}
 				}
 				//移動対象見つからず
-				if( flagmm == false && !flag2 ){
+				if( flagmm == false && !isRemovable ){
 					room.SetData(
 						nowItemListWall[i].serialID,
 						nowItemListWall[i].itemID,
