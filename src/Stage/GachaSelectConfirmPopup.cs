@@ -321,8 +321,8 @@ namespace Stage
                     // drawNum.
                     if (data2.multiDrawNum == 10)
                     {
-                        int num2 = 10;
-                        this._ticketTextMessage.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0078), data4.name, num2);
+                        int shownDrawNum = 10;
+                        this._ticketTextMessage.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0078), data4.name, shownDrawNum);
                     }
                 }
                 WorkItemData itemData = SingletonMonoBehaviour<WorkDataManager>.instance.itemData;
@@ -386,11 +386,11 @@ namespace Stage
                     this._normalRootNormal.gameObject.SetActive(true);
                     this._normalTextFree.gameObject.SetActive(false);
                     this._normalTextJewelBefore.text = userData.friendPoint.ToString();
-                    int num3 = data2.singleCost * drawNum;
-                    this._normalTextMessage.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0080), num3, drawNum);
+                    int friendPointCost = data2.singleCost * drawNum;
+                    this._normalTextMessage.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0080), friendPointCost, drawNum);
                     // When friend points are too low, the only button offered is Close. The
                     // "after" label and the warning are not updated in that case.
-                    if (userData.friendPoint < num3)
+                    if (userData.friendPoint < friendPointCost)
                     {
                         localPosition.y = 136f;
                         this._normalTextWarning.gameObject.SetActive(false);
@@ -401,7 +401,7 @@ namespace Stage
                     else if (userData.cardMaxNum < (cardData.GetMemberCount() + drawNum))
                     {
                         this._normalTextJewelBefore.text = userData.friendPoint.ToString();
-                        this._normalTextJewelAfter.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0081), userData.friendPoint - num3);
+                        this._normalTextJewelAfter.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0081), userData.friendPoint - friendPointCost);
                         // The title and content move up by 14 and 12 units to make room for the
                         // warning line. The pop-up height grows from 340 to 370 accordingly.
                         localPosition.y = 150f;
@@ -421,7 +421,7 @@ namespace Stage
                     else
                     {
                         this._normalTextJewelBefore.text = userData.friendPoint.ToString();
-                        this._normalTextJewelAfter.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0081), userData.friendPoint - num3);
+                        this._normalTextJewelAfter.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0081), userData.friendPoint - friendPointCost);
                         localPosition.y = 136f;
                         this._normalTextWarning.gameObject.SetActive(false);
                         vector10.y = 0f;
@@ -518,7 +518,7 @@ namespace Stage
                 string rewardIconTexturePath = StageUtil.GetRewardIconTexturePath(5, gachaTicketIdList[i], 0);
                 // The default caution is Gacha0131. Only the category 8 and category 3 items below
                 // replace it with a use-limit time.
-                string str2 = instance.GetStaticText(StaticText.TextId.Gacha0131);
+                string cautionText = instance.GetStaticText(StaticText.TextId.Gacha0131);
                 Texture2D textured = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(rewardIconTexturePath, true, false);
                 // This is a direct dictionary index, so it throws if the player or the master data
                 // lacks that ticket id. The null check that follows does not guard against a
@@ -537,11 +537,11 @@ namespace Stage
                         // default caution text is kept.
                         if (scUseLimitTime <= 0L)
                         {
-                            str2 = instance.GetStaticText(StaticText.TextId.Gacha0131);
+                            cautionText = instance.GetStaticText(StaticText.TextId.Gacha0131);
                         }
                         else
                         {
-                            str2 = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0116), TimeUtil.ToUserTimeJapan(scUseLimitTime));
+                            cautionText = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0116), TimeUtil.ToUserTimeJapan(scUseLimitTime));
                         }
                     }
                     // This is a separate if, not an else-if. If an item were both category 8 and
@@ -551,14 +551,14 @@ namespace Stage
                         long useLimitDate = SingletonMonoBehaviour<WorkDataManager>.instance.itemData.dictionary[(int) data4.id].useLimitDate;
                         if (useLimitDate <= 0L)
                         {
-                            str2 = instance.GetStaticText(StaticText.TextId.Gacha0131);
+                            cautionText = instance.GetStaticText(StaticText.TextId.Gacha0131);
                         }
                         else
                         {
-                            str2 = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0116), TimeUtil.ToUserTimeJapan(useLimitDate));
+                            cautionText = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0116), TimeUtil.ToUserTimeJapan(useLimitDate));
                         }
                     }
-                    this._resultTicketCautionLabel[i].text = str2;
+                    this._resultTicketCautionLabel[i].text = cautionText;
                 }
             }
             // The variable withViewValue is not checked for null here, unlike in BuyTicketInfo. An
