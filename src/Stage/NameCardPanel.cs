@@ -1247,34 +1247,34 @@ namespace Stage
 
 		private void SetTitleBar()
 		{
-			string text = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0001);
-			string text2 = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0133);
+			string titleText = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0001);
+			string explainText = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0133);
 			switch (this._dispType)
 			{
 			case eDispType.Top:
-				text = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0001);
+				titleText = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0001);
 				if (!this._isMySelf)
 				{
-					text2 = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0134);
+					explainText = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0134);
 				}
 				break;
 			case eDispType.Edit:
-				text = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0002);
-				text2 = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0127);
+				titleText = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0002);
+				explainText = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0127);
 				break;
 			case eDispType.EditBg:
-				text = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0128);
-				text2 = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0129);
+				titleText = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0128);
+				explainText = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0129);
 				break;
 			case eDispType.Exchange:
-				text = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0003);
-				text2 = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0130);
+				titleText = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0003);
+				explainText = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0130);
 				break;
 			default:
 				break;
 			}
-			this._sceneManager.SetTitleBarTitle(text);
-			this._sceneManager.SetTitleBarExplain(text2);
+			this._sceneManager.SetTitleBarTitle(titleText);
+			this._sceneManager.SetTitleBarExplain(explainText);
 		}
 
 		private void SetStaticText()
@@ -1422,16 +1422,16 @@ namespace Stage
 		private void CreateBatchAnim()
 		{
 			ResourcesManager instance = SingletonMonoBehaviour<ResourcesManager>.instance;
-			GameObject original = instance.LoadObject<GameObject>("Anime/Common/pf_fl_cmn_fukidashi_00", true, false);
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(original);
-			this._newListCoutAnime = gameObject.AddComponent<MelvefenPlayer>();
+			GameObject listCountAnimePrefab = instance.LoadObject<GameObject>("Anime/Common/pf_fl_cmn_fukidashi_00", true, false);
+			GameObject listCountAnimeObject = UnityEngine.Object.Instantiate<GameObject>(listCountAnimePrefab);
+			this._newListCoutAnime = listCountAnimeObject.AddComponent<MelvefenPlayer>();
 			this._newListCoutAnime.sortOffset = 1200;
 			this._newListCoutAnime.transform.SetParent(this._listButton.gameObject.transform);
 			this._newListCoutAnime.transform.localScale = Vector3.one;
 			this._newListCoutAnime.transform.localPosition = Vector3.zero + this.BATCH_ANIME_SORT_OFFSET;
-			GameObject original2 = instance.LoadObject<GameObject>("Anime/Common/pf_fl_cmn_fukidashi_00", true, false);
-			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(original2);
-			this._newRequestCountAnime = gameObject2.AddComponent<MelvefenPlayer>();
+			GameObject requestCountAnimePrefab = instance.LoadObject<GameObject>("Anime/Common/pf_fl_cmn_fukidashi_00", true, false);
+			GameObject requestCountAnimeObject = UnityEngine.Object.Instantiate<GameObject>(requestCountAnimePrefab);
+			this._newRequestCountAnime = requestCountAnimeObject.AddComponent<MelvefenPlayer>();
 			this._newRequestCountAnime.sortOffset = 1200;
 			this._newRequestCountAnime.transform.SetParent(this._requestButton.gameObject.transform);
 			this._newRequestCountAnime.transform.localScale = Vector3.one;
@@ -1442,15 +1442,15 @@ namespace Stage
 			{
 				StageUtil.SetFlashFukidashiBalloonType(GameDefine.eFlashTypeFukidashiBalloon.Num, this._newListCoutAnime.root);
 				this._newListCoutAnime.gameObject.SetActive(true);
-				MELVEFEN.Main.FlText flText = MELVEFEN.Main.Utility.FlUtility.FindUI<MELVEFEN.Main.FlText>(this._newListCoutAnime.root, this._newListCoutAnime.root.gameObject, "MOT_root/OBJ_dum_num_00/MOT_dum_num_00/TXT_txt_num00", false);
+				MELVEFEN.Main.FlText listCountText = MELVEFEN.Main.Utility.FlUtility.FindUI<MELVEFEN.Main.FlText>(this._newListCoutAnime.root, this._newListCoutAnime.root.gameObject, "MOT_root/OBJ_dum_num_00/MOT_dum_num_00/TXT_txt_num00", false);
 				// Counts above 99 show as "99+". For example, 150 shows "99+" and 42 shows "42".
 				if (newExchangeCount > 99)
 				{
-					flText.SetText("99+");
+					listCountText.SetText("99+");
 				}
 				else
 				{
-					flText.SetText(newExchangeCount.ToString());
+					listCountText.SetText(newExchangeCount.ToString());
 				}
 			}
 			this._newRequestCountAnime.gameObject.SetActive(false);
@@ -1459,14 +1459,14 @@ namespace Stage
 			{
 				StageUtil.SetFlashFukidashiBalloonType(GameDefine.eFlashTypeFukidashiBalloon.Num, this._newRequestCountAnime.root);
 				this._newRequestCountAnime.gameObject.SetActive(true);
-				MELVEFEN.Main.FlText flText2 = MELVEFEN.Main.Utility.FlUtility.FindUI<MELVEFEN.Main.FlText>(this._newRequestCountAnime.root, this._newRequestCountAnime.root.gameObject, "MOT_root/OBJ_dum_num_00/MOT_dum_num_00/TXT_txt_num00", false);
+				MELVEFEN.Main.FlText requestCountText = MELVEFEN.Main.Utility.FlUtility.FindUI<MELVEFEN.Main.FlText>(this._newRequestCountAnime.root, this._newRequestCountAnime.root.gameObject, "MOT_root/OBJ_dum_num_00/MOT_dum_num_00/TXT_txt_num00", false);
 				if (approvalPendingCount > 99)
 				{
-					flText2.SetText("99+");
+					requestCountText.SetText("99+");
 				}
 				else
 				{
-					flText2.SetText(approvalPendingCount.ToString());
+					requestCountText.SetText(approvalPendingCount.ToString());
 				}
 			}
 		}
@@ -1966,17 +1966,17 @@ namespace Stage
 			{
 				return;
 			}
-			int num = this._popupManager.emblemList.selectEmblemIndex[0];
-			int num2 = this._popupManager.emblemList.selectEmblemIndex[1];
-			int rank = this._popupManager.emblemList.selectEmblemInfo.Rank;
-			int rank2 = this._popupManager.emblemList.selectEmblemInfo2.Rank;
-			this._nameCardInfo._emblemId1 = num;
-			this._nameCardInfo._emblemId2 = num2;
-			this._nameCardInfo._emblemRank1 = rank;
-			this._nameCardInfo._emblemRank2 = rank2;
-			this._nameCardPlate.SetEmblemData(num, num2, rank, rank2);
-			this._emblemSetting.SetEmblemData(num, num2, rank, rank2);
-			this._popupManager.emblemList.ChangeSelectEmblem(num, num2);
+			int emblemId1 = this._popupManager.emblemList.selectEmblemIndex[0];
+			int emblemId2 = this._popupManager.emblemList.selectEmblemIndex[1];
+			int emblemRank1 = this._popupManager.emblemList.selectEmblemInfo.Rank;
+			int emblemRank2 = this._popupManager.emblemList.selectEmblemInfo2.Rank;
+			this._nameCardInfo._emblemId1 = emblemId1;
+			this._nameCardInfo._emblemId2 = emblemId2;
+			this._nameCardInfo._emblemRank1 = emblemRank1;
+			this._nameCardInfo._emblemRank2 = emblemRank2;
+			this._nameCardPlate.SetEmblemData(emblemId1, emblemId2, emblemRank1, emblemRank2);
+			this._emblemSetting.SetEmblemData(emblemId1, emblemId2, emblemRank1, emblemRank2);
+			this._popupManager.emblemList.ChangeSelectEmblem(emblemId1, emblemId2);
 			this._popupManager.ClosePopup();
 		}
 
