@@ -843,10 +843,10 @@ namespace Stage {
 
 		public static string PerseTime(int parseTime)
 		{
-			string str1 = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Common0035);
-			string str2 = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Common0036);
-			string str3 = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Common0037);
-			string str4 = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Common0038);
+			string dayFormat = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Common0035);
+			string hourFormat = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Common0036);
+			string minuteFormat = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Common0037);
+			string secondFormat = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Common0038);
 			// The hex constants are 86400 (a day), 3600 (an hour) and 60. Each branch shows only
 			// the units down to the smallest one that is not zero.
 			int day = parseTime / 86400;
@@ -858,38 +858,38 @@ namespace Stage {
 			// A value of 0 also matches here, so it is shown as 0 days.
 			if ((parseTime % 0x15180) == 0)
 			{
-				return string.Format(str1, day);
+				return string.Format(dayFormat, day);
 			}
 			if ((parseTime > 0x15180) && ((parseTime % 0xe10) == 0))
 			{
-				return (string.Format(str1, day) + string.Format(str2, dayHour));
+				return (string.Format(dayFormat, day) + string.Format(hourFormat, dayHour));
 			}
 			if (parseTime > 0x15180)
 			{
-				return ((string.Format(str1, day) + string.Format(str2, dayHour)) + string.Format(str3, hour));
+				return ((string.Format(dayFormat, day) + string.Format(hourFormat, dayHour)) + string.Format(minuteFormat, hour));
 			}
 			if ((parseTime % 0xe10) == 0)
 			{
-				return string.Format(str2, dayHour);
+				return string.Format(hourFormat, dayHour);
 			}
 			if ((parseTime > 0xe10) && ((parseTime % 60) == 0))
 			{
-				return (string.Format(str2, dayHour) + string.Format(str3, hour));
+				return (string.Format(hourFormat, dayHour) + string.Format(minuteFormat, hour));
 			}
 			if (parseTime > 0xe10)
 			{
-				return ((string.Format(str2, dayHour) + string.Format(str3, hour)) + string.Format(str4, minute));
+				return ((string.Format(hourFormat, dayHour) + string.Format(minuteFormat, hour)) + string.Format(secondFormat, minute));
 			}
 			if ((parseTime % 60) == 0)
 			{
-				return string.Format(str3, hour);
+				return string.Format(minuteFormat, hour);
 			}
 			// Below one minute, the raw seconds are shown with the last unit string.
 			if (parseTime > 60)
 			{
-				return (string.Format(str3, hour) + string.Format(str4, minute));
+				return (string.Format(minuteFormat, hour) + string.Format(secondFormat, minute));
 			}
-			return string.Format(str4, parseTime);
+			return string.Format(secondFormat, parseTime);
 		}
 		
 		/// <summary>
