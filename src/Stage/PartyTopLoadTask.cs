@@ -26,9 +26,9 @@ namespace Stage
 
     protected override int Parse()
     {
-      int num1 = base.Parse();
-      if (num1 != 1)
-        return num1;
+      int parseResult = base.Parse();
+      if (parseResult != 1)
+        return parseResult;
       WorkDataManager instance = SingletonMonoBehaviour<WorkDataManager>.instance;
       WorkPartyUserData partyUserData = instance.partyUserData;
       JsonData responseData = this.ResponseData["data"];
@@ -54,15 +54,15 @@ namespace Stage
         JsonData jsonData1 = responseData["event_unit_list"];
         // Expects 4 units of 5 serials each, with unit keys starting at 1. Serials the player does
         // not own are stored as 0, meaning an empty slot.
-        for (int index1 = 0; index1 < 4; ++index1)
+        for (int unitIndex = 0; unitIndex < 4; ++unitIndex)
         {
-          WorkEventUnitData.EventUnitData eventUnitData1 = instance.eventUnitData.dictionary[index1 + 1];
-          for (int index2 = 0; index2 < 5; ++index2)
+          WorkEventUnitData.EventUnitData eventUnitData1 = instance.eventUnitData.dictionary[unitIndex + 1];
+          for (int slotIndex = 0; slotIndex < 5; ++slotIndex)
           {
-            if (instance.cardData.ContainsSerialId(jsonData1[index1][index2].ToInt()))
-              eventUnitData1.SetUnitSerial(index2, jsonData1[index1][index2].ToInt());
+            if (instance.cardData.ContainsSerialId(jsonData1[unitIndex][slotIndex].ToInt()))
+              eventUnitData1.SetUnitSerial(slotIndex, jsonData1[unitIndex][slotIndex].ToInt());
             else
-              eventUnitData1.SetUnitSerial(index2, 0);
+              eventUnitData1.SetUnitSerial(slotIndex, 0);
           }
         }
       }
@@ -70,20 +70,20 @@ namespace Stage
       if (responseData.Keys.Contains("param_rate_info"))
       {
         JsonData jsonData1 = responseData["param_rate_info"];
-        int num2 = jsonData1["center_boost_rate"].ToInt();
-        int num3 = jsonData1["singer_boost_rate"].ToInt();
-        int num4 = jsonData1["dancer_boost_rate"].ToInt();
-        int num5 = jsonData1["actor_boost_rate"].ToInt();
+        int centerBoostRate = jsonData1["center_boost_rate"].ToInt();
+        int singerBoostRate = jsonData1["singer_boost_rate"].ToInt();
+        int dancerBoostRate = jsonData1["dancer_boost_rate"].ToInt();
+        int actorBoostRate = jsonData1["actor_boost_rate"].ToInt();
         // Rates are in tenths of a percent above a base of 1000. For example, 1250 gives (1250 -
         // 1000) / 10 = 25. Values below 1000 leave the previous bonus unchanged.
-        if (num2 >= 1000)
-          eventDeckData.centerBonus = (num2 - 1000) / 10;
-        if (num3 >= 1000)
-          eventDeckData.singerBonus = (num3 - 1000) / 10;
-        if (num4 >= 1000)
-          eventDeckData.dancerBonus = (num4 - 1000) / 10;
-        if (num5 >= 1000)
-          eventDeckData.performerBonus = (num5 - 1000) / 10;
+        if (centerBoostRate >= 1000)
+          eventDeckData.centerBonus = (centerBoostRate - 1000) / 10;
+        if (singerBoostRate >= 1000)
+          eventDeckData.singerBonus = (singerBoostRate - 1000) / 10;
+        if (dancerBoostRate >= 1000)
+          eventDeckData.dancerBonus = (dancerBoostRate - 1000) / 10;
+        if (actorBoostRate >= 1000)
+          eventDeckData.performerBonus = (actorBoostRate - 1000) / 10;
         JsonData jsonData2 = jsonData1["leader_boost_rate_list"];
         int count = jsonData2.Count;
       }
@@ -97,7 +97,7 @@ namespace Stage
         JsonData json = responseData["login_present"];
         SingletonMonoBehaviour<TempData>.instance.eventLoginBonusData.Convert(json);
       }
-      return num1;
+      return parseResult;
     }
   }
 
