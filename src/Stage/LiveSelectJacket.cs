@@ -205,11 +205,11 @@ namespace Stage
 			{
 				return;
 			}
-			// num is the signed distance from the current position to the target slot; the sign
+			// targetDistance is the signed distance from the current position to the target slot; the sign
 			// sets the direction of this frame's step.
-			float num = this._jacketPosInfoArray[this._index].pos.x - base.gameObject.transform.localPosition.x;
+			float targetDistance = this._jacketPosInfoArray[this._index].pos.x - base.gameObject.transform.localPosition.x;
 			Vector3 localPosition = base.gameObject.transform.localPosition;
-			if (num < 0f)
+			if (targetDistance < 0f)
 			{
 				localPosition.x -= 30f * Time.deltaTime / 0.0166f;
 				// Moving toward the first or last slot jumps straight there instead of stepping.
@@ -228,26 +228,26 @@ namespace Stage
 					return;
 				}
 			}
-			float num2 = this._jacketPosInfoArray[this._index].pos.x - localPosition.x;
+			float targetDistanceAfterStep = this._jacketPosInfoArray[this._index].pos.x - localPosition.x;
 			// Stops when either distance is within one step or the step has passed the target
 			// (sign flips); without this the cover would overshoot and swing back and forth.
-			if (Mathf.Abs(num) <= 30f || Mathf.Abs(num2) <= 30f || (num < 0f && num2 > 0f) || (num > 0f && num2 < 0f))
+			if (Mathf.Abs(targetDistance) <= 30f || Mathf.Abs(targetDistanceAfterStep) <= 30f || (targetDistance < 0f && targetDistanceAfterStep > 0f) || (targetDistance > 0f && targetDistanceAfterStep < 0f))
 			{
 				this.FinishCenterAnimation();
 				return;
 			}
 			Vector3 localScale = base.gameObject.transform.localScale;
-			// num3 is the share of the remaining distance covered this frame; scale moves by the
+			// stepShare is the share of the remaining distance covered this frame; scale moves by the
 			// same share. E.g. 30 of 120 gives 0.25 of the scale gap.
-			float num3 = (localPosition.x - base.gameObject.transform.localPosition.x) / (this._jacketPosInfoArray[this._index].pos.x - base.gameObject.transform.localPosition.x);
-			localScale.x = (this._jacketPosInfoArray[this._index].scale.x - base.gameObject.transform.localScale.x) * num3 + base.gameObject.transform.localScale.x;
+			float stepShare = (localPosition.x - base.gameObject.transform.localPosition.x) / (this._jacketPosInfoArray[this._index].pos.x - base.gameObject.transform.localPosition.x);
+			localScale.x = (this._jacketPosInfoArray[this._index].scale.x - base.gameObject.transform.localScale.x) * stepShare + base.gameObject.transform.localScale.x;
 			localScale.y = localScale.x;
 			// Covers going to an edge fade slot fade out; those going to the slot just inside fade
 			// in.
 			if (this._index == this._minFadeIndex || this._index == this._maxFadeIndex)
 			{
 				Color color = this._jacketSprite.color;
-				color.a = 1f - num3;
+				color.a = 1f - stepShare;
 				this._jacketSprite.color = color;
 			}
 			else
@@ -255,7 +255,7 @@ namespace Stage
 				if (this._index == this._minFadeIndex + 1 || this._index == this._maxFadeIndex - 1)
 				{
 					Color color2 = this._jacketSprite.color;
-					color2.a = 1f * num3;
+					color2.a = 1f * stepShare;
 					this._jacketSprite.color = color2;
 				}
 			}
@@ -276,13 +276,13 @@ namespace Stage
 		/// </summary>
 		public void SetMovePosition(float ratio, LiveSelectJacket.eDirection direction)
 		{
-			int num;
+			int nextIndex;
 			if (direction == LiveSelectJacket.eDirection.Left)
 			{
-				num = this._moveIndex - 1;
-				if (num < this._minIndex)
+				nextIndex = this._moveIndex - 1;
+				if (nextIndex < this._minIndex)
 				{
-					num = this._maxIndex;
+					nextIndex = this._maxIndex;
 				}
 				if (this._moveIndex == this._maxFadeIndex)
 				{
@@ -317,10 +317,10 @@ namespace Stage
 			}
 			else
 			{
-				num = this._moveIndex + 1;
-				if (num > this._maxIndex)
+				nextIndex = this._moveIndex + 1;
+				if (nextIndex > this._maxIndex)
 				{
-					num = this._minIndex;
+					nextIndex = this._minIndex;
 				}
 				if (this._moveIndex == this._minFadeIndex)
 				{
@@ -354,42 +354,42 @@ namespace Stage
 				}
 			}
 			Vector3 pos = this._jacketPosInfoArray[this._moveIndex].pos;
-			Vector3 pos2 = this._jacketPosInfoArray[num].pos;
-			float num2 = (pos2.x - pos.x) * ratio;
-			pos.x += num2;
+			Vector3 targetPos = this._jacketPosInfoArray[nextIndex].pos;
+			float moveX = (targetPos.x - pos.x) * ratio;
+			pos.x += moveX;
 			base.gameObject.transform.localPosition = pos;
 			Vector3 scale = this._jacketPosInfoArray[this._moveIndex].scale;
-			Vector3 scale2 = this._jacketPosInfoArray[num].scale;
+			Vector3 targetScale = this._jacketPosInfoArray[nextIndex].scale;
 			// Scale eases out (1-(r-1)^4) when leaving the centre and eases in (r^4) when arriving
 			// at it, so the centre cover keeps its size longest; e.g. at ratio 0.5 the arrival
 			// step is 1/16 of the gap and the leaving step is 15/16.
-			if ((direction != LiveSelectJacket.eDirection.Left || num != this._centerJacketIndex - 1) && (direction != LiveSelectJacket.eDirection.Right || num != this._centerJacketIndex + 1))
+			if ((direction != LiveSelectJacket.eDirection.Left || nextIndex != this._centerJacketIndex - 1) && (direction != LiveSelectJacket.eDirection.Right || nextIndex != this._centerJacketIndex + 1))
 			{
-				if (num == this._centerJacketIndex)
+				if (nextIndex == this._centerJacketIndex)
 				{
-					float num3 = (scale2.x - scale.x) * Mathf.Pow(ratio, 4f);
-					scale.x += num3;
-					scale.y += num3;
+					float easeInScaleStep = (targetScale.x - scale.x) * Mathf.Pow(ratio, 4f);
+					scale.x += easeInScaleStep;
+					scale.y += easeInScaleStep;
 				}
 				else
 				{
-					float num4 = (scale2.x - scale.x) * ratio;
-					scale.x += num4;
-					scale.y += num4;
+					float linearScaleStep = (targetScale.x - scale.x) * ratio;
+					scale.x += linearScaleStep;
+					scale.y += linearScaleStep;
 				}
 			}
 			else
 			{
-				float num5 = (scale2.x - scale.x) * (-1f * Mathf.Pow(ratio - 1f, 4f) + 1f);
-				scale.x += num5;
-				scale.y += num5;
+				float easeOutScaleStep = (targetScale.x - scale.x) * (-1f * Mathf.Pow(ratio - 1f, 4f) + 1f);
+				scale.x += easeOutScaleStep;
+				scale.y += easeOutScaleStep;
 			}
 			base.gameObject.transform.localScale = scale;
 			// Depth switches to the next slot's depth halfway through, so overlapping covers swap
 			// drawing order at the midpoint.
 			if (ratio > 0.5f)
 			{
-				this._jacketSprite.depth = this._jacketPosInfoArray[num].depth;
+				this._jacketSprite.depth = this._jacketPosInfoArray[nextIndex].depth;
 			}
 			else
 			{
