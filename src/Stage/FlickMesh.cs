@@ -105,17 +105,17 @@ namespace Stage
     {
       Color first = Color.white;
       Color second = Color.white;
-      int i1 = (int)pow;
-      int i2 = i1 + 1;
+      int firstIndex = (int)pow;
+      int secondIndex = firstIndex + 1;
       pow = pow % 1f;
       int noteType = SingletonMonoBehaviour<LiveController>.instance.liveNoteType;
       // Note types above 2 use the grey/white palette regardless of the live's attribute.
       if(noteType > 2)
       {
-        i1 = i1 % 2;
-        i2 = i2 % 2;
-        first = _customNoteColor[i1];
-        second = _customNoteColor[i2];
+        firstIndex = firstIndex % 2;
+        secondIndex = secondIndex % 2;
+        first = _customNoteColor[firstIndex];
+        second = _customNoteColor[secondIndex];
       }
       else
       {
@@ -123,28 +123,28 @@ namespace Stage
         switch ((GameDefine.eAttributeType)(int)SingletonMonoBehaviour<LiveController>.instance.liveData.GetCircleType())
         {
         case GameDefine.eAttributeType.Cool:
-          i1 = i1 % 2;
-          i2 = i2 % 2;
-          first = _cool[i1];
-          second = _cool[i2];
+          firstIndex = firstIndex % 2;
+          secondIndex = secondIndex % 2;
+          first = _cool[firstIndex];
+          second = _cool[secondIndex];
           break;
         case GameDefine.eAttributeType.Cute:
-          i1 = i1 % 2;
-          i2 = i2 % 2;
-          first = _cute[i1];
-          second = _cute[i2];
+          firstIndex = firstIndex % 2;
+          secondIndex = secondIndex % 2;
+          first = _cute[firstIndex];
+          second = _cute[secondIndex];
           break;
         case GameDefine.eAttributeType.Passion:
-          i1 = i1 % 2;
-          i2 = i2 % 2;
-          first = _passion[i1];
-          second = _passion[i2];
+          firstIndex = firstIndex % 2;
+          secondIndex = secondIndex % 2;
+          first = _passion[firstIndex];
+          second = _passion[secondIndex];
           break;
         case GameDefine.eAttributeType.All:
-          i1 = i1 % 3;
-          i2 = i2 % 3;
-          first = _rainbow[i1];
-          second = _rainbow[i2];
+          firstIndex = firstIndex % 3;
+          secondIndex = secondIndex % 3;
+          first = _rainbow[firstIndex];
+          second = _rainbow[secondIndex];
           break;
         }
       }
