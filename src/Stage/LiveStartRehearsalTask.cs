@@ -27,15 +27,15 @@ namespace Stage
             // The start token is the server timestamp truncated to int. On the restore path it is
             // replaced by the saved token, so a retried request carries the same token as the
             // first attempt.
-            CodeStage.AntiCheat.ObscuredTypes.ObscuredInt num = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)(int)(TimeUtil.GetServerTimeStamp());
+            CodeStage.AntiCheat.ObscuredTypes.ObscuredInt liveStartToken = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)(int)(TimeUtil.GetServerTimeStamp());
             TempData.LiveTempData liveTemp = SingletonMonoBehaviour<TempData>.instance.liveTemp;
             LocalData.LivePlayData livePlay = SingletonMonoBehaviour<LocalData>.instance.livePlay;
-            int num2 = 0;
+            int eventType = 0;
             // The restore branch runs only when the last error state is RehearsalStart, meaning
             // the start request was interrupted.
             if (liveTemp._liveErrorApiState == LiveDefine.eLiveErrorApiState.RehearsalStart)
             {
-                num = livePlay.liveStartToken;
+                liveStartToken = livePlay.liveStartToken;
                 liveTemp._liveId = livePlay.liveId;
                 liveTemp._liveDetailId = livePlay.liveDetailId;
                 liveTemp._selectUnitId = livePlay.selectUnitId;
@@ -64,10 +64,10 @@ namespace Stage
                 // The difficulty is taken from the work live-detail data. That data must already
                 // hold _liveDetailId, or the dictionary lookup throws.
                 liveTemp._selectDifficulty = LiveDefine.INT_TO_LIVE_DEFFICULTY[(int)SingletonMonoBehaviour<WorkDataManager>.instance.liveDetailData.dicitionary[(int)liveTemp._liveDetailId].GetDifficultyType()];
-                num2 = (int)livePlay.eventType;
+                eventType = (int)livePlay.eventType;
                 // Event type 3 is restored as a medley play and event type 5 as a tour play. Both
                 // return to their own top view and use no guest supporter.
-                if (num2 == 3)
+                if (eventType == 3)
                 {
                     liveTemp.SelectSupporterInfoClear();
                     liveTemp._preSelectPlayMode = TempData.LiveTempData.eLivePlayMode.normal;
@@ -94,7 +94,7 @@ namespace Stage
                 }
                 else
                 {
-                    if (num2 == 5)
+                    if (eventType == 5)
                     {
                         liveTemp.SelectSupporterInfoClear();
                         liveTemp._preSelectPlayMode = TempData.LiveTempData.eLivePlayMode.normal;
@@ -159,7 +159,7 @@ namespace Stage
                 livePlay.Reset();
                 livePlay.step = LocalData.LivePlayData.eStep.LiveRehearsalStart;
                 livePlay.liveId = liveTemp._liveId;
-                livePlay.liveStartToken = num;
+                livePlay.liveStartToken = liveStartToken;
                 livePlay.isRehearsalPlay = (CodeStage.AntiCheat.ObscuredTypes.ObscuredBool)true;
                 // Sound type maps to the saved play mode: 1 gives 1, 2 gives 4, and anything else
                 // gives 0. The restore branch above and the local save below both depend on this
@@ -184,9 +184,9 @@ namespace Stage
                 // chooses the medley, tour or normal path, and later the request shape.
                 MasterLiveData.LiveData liveData = SingletonMonoBehaviour<MasterDataManager>.instance.masterLiveData.dictionary[(int)liveTemp._liveId];
                 livePlay.eventType = liveData.eventType;
-                num2 = (int)livePlay.eventType;
+                eventType = (int)livePlay.eventType;
                 System.Collections.Generic.List<WorkCardData.CardData> supporterList;
-                if (num2 == 3)
+                if (eventType == 3)
                 {
                     liveTemp.SelectSupporterInfoClear();
                     liveTemp._playMode = TempData.LiveTempData.eLivePlayMode.medley;
@@ -194,32 +194,32 @@ namespace Stage
                     livePlay.medleyDanceBonusPercent = liveTemp._medleyDanceBonusPercent;
                     livePlay.medleyVisualBonusPercent = liveTemp._medleyVisualBonusPercent;
                     livePlay.medleyType = liveTemp._medleyType;
-                    System.Collections.Generic.List<CodeStage.AntiCheat.ObscuredTypes.ObscuredInt> list = new System.Collections.Generic.List<CodeStage.AntiCheat.ObscuredTypes.ObscuredInt>();
-                    System.Collections.Generic.List<int> list2 = new System.Collections.Generic.List<int>();
+                    System.Collections.Generic.List<CodeStage.AntiCheat.ObscuredTypes.ObscuredInt> unitSerialIdList = new System.Collections.Generic.List<CodeStage.AntiCheat.ObscuredTypes.ObscuredInt>();
+                    System.Collections.Generic.List<int> unitSerialIntList = new System.Collections.Generic.List<int>();
                     // Medley and tour read exactly five unit slots, so _unitCardData must hold at
                     // least five entries.
                     for (int l = 0; l < 5; l++)
                     {
-                        list.Add(liveTemp._unitCardData[l].serialId);
-                        list2.Add((int)liveTemp._unitCardData[l].serialId);
+                        unitSerialIdList.Add(liveTemp._unitCardData[l].serialId);
+                        unitSerialIntList.Add((int)liveTemp._unitCardData[l].serialId);
                     }
-                    livePlay.SetMedleyUnitMemberSerialId(list);
+                    livePlay.SetMedleyUnitMemberSerialId(unitSerialIdList);
                     // Medley support members come from the event-bonus list for the medley type.
                     // The normal and tour paths use the unit and detail based list instead.
-                    supporterList = WorkDataUtil.GetSupporterListWithEventBonus(list2, (int)liveTemp._medleyType, EventDefine.eEventType.Medley);
+                    supporterList = WorkDataUtil.GetSupporterListWithEventBonus(unitSerialIntList, (int)liveTemp._medleyType, EventDefine.eEventType.Medley);
                 }
                 else
                 {
-                    if (num2 == 5)
+                    if (eventType == 5)
                     {
                         liveTemp.SelectSupporterInfoClear();
                         liveTemp._playMode = TempData.LiveTempData.eLivePlayMode.tour;
-                        System.Collections.Generic.List<CodeStage.AntiCheat.ObscuredTypes.ObscuredInt> list3 = new System.Collections.Generic.List<CodeStage.AntiCheat.ObscuredTypes.ObscuredInt>();
-                        System.Collections.Generic.List<int> list4 = new System.Collections.Generic.List<int>();
+                        System.Collections.Generic.List<CodeStage.AntiCheat.ObscuredTypes.ObscuredInt> tourUnitSerialIdList = new System.Collections.Generic.List<CodeStage.AntiCheat.ObscuredTypes.ObscuredInt>();
+                        System.Collections.Generic.List<int> tourUnitSerialIntList = new System.Collections.Generic.List<int>();
                         for (int m = 0; m < 5; m++)
                         {
-                            list3.Add(liveTemp._unitCardData[m].serialId);
-                            list4.Add((int)liveTemp._unitCardData[m].serialId);
+                            tourUnitSerialIdList.Add(liveTemp._unitCardData[m].serialId);
+                            tourUnitSerialIntList.Add((int)liveTemp._unitCardData[m].serialId);
                         }
                         supporterList = WorkDataUtil.GetSupporterList((int)liveTemp._selectUnitId, (int)liveTemp._liveDetailId);
                     }
@@ -269,15 +269,15 @@ namespace Stage
                 livePlay.selectEventItemRatio = liveTemp._selectEventItemRatio;
                 livePlay.selectStaminaRatio = liveTemp._selectStaminaRatio;
                 livePlay.selectUnitId = liveTemp._selectUnitId;
-                System.Collections.Generic.List<CodeStage.AntiCheat.ObscuredTypes.ObscuredInt> list5 = new System.Collections.Generic.List<CodeStage.AntiCheat.ObscuredTypes.ObscuredInt>();
+                System.Collections.Generic.List<CodeStage.AntiCheat.ObscuredTypes.ObscuredInt> supporterSerialIdList = new System.Collections.Generic.List<CodeStage.AntiCheat.ObscuredTypes.ObscuredInt>();
                 // The support-member serials are taken from supporterList in order. The same list
                 // goes to the temp data, the play data and the local save.
                 for (int n = 0; n < supporterList.Count; n++)
                 {
-                    list5.Add(supporterList[n].serialId);
+                    supporterSerialIdList.Add(supporterList[n].serialId);
                 }
-                liveTemp._supporterSerialIdList = list5;
-                livePlay.SetSupporterMemberSerialId(list5);
+                liveTemp._supporterSerialIdList = supporterSerialIdList;
+                livePlay.SetSupporterMemberSerialId(supporterSerialIdList);
                 // The local live data is saved only when the LocalDataManager instance exists. If
                 // it does not, only livePlay is saved, at the end of the method.
                 if (!SingletonMonoBehaviour<LocalDataManager>.IsInstanceEmpty())
@@ -286,7 +286,7 @@ namespace Stage
                     localLiveData.Reset();
                     localLiveData.step = LocalData.LivePlayData.eStep.LiveRehearsalStart;
                     localLiveData.liveId = liveTemp._liveId;
-                    localLiveData.liveStartToken = num;
+                    localLiveData.liveStartToken = liveStartToken;
                     if ((int)liveTemp._soundType == 1)
                     {
                         localLiveData.livePlayMode = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)1;
@@ -337,7 +337,7 @@ namespace Stage
                         localLiveData.selectGuestCardLove = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)0;
                         localLiveData.selectGuestCardSkilLevel = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)1;
                     }
-                    localLiveData.SetSupporterMemberSerialId(list5);
+                    localLiveData.SetSupporterMemberSerialId(supporterSerialIdList);
                     localLiveData.Save();
                 }
             }
@@ -348,44 +348,44 @@ namespace Stage
             liveStartRehearsalTaskParam.live_info.mainmember_serial_ids = new int[5];
             // Medley sends the five unit serials as main members and no supporter. Tour sends
             // neither. Normal sends the guest supporter, with the main members left as zeros.
-            if (num2 == 3)
+            if (eventType == 3)
             {
                 liveStartRehearsalTaskParam.live_info.supporter_id = 0;
                 liveStartRehearsalTaskParam.live_info.supporter_serial_id = 0;
-                for (int num3 = 0; num3 < 5; num3++)
+                for (int memberIndex = 0; memberIndex < 5; memberIndex++)
                 {
-                    liveStartRehearsalTaskParam.live_info.mainmember_serial_ids[num3] = (int)liveTemp._unitCardData[num3].serialId;
+                    liveStartRehearsalTaskParam.live_info.mainmember_serial_ids[memberIndex] = (int)liveTemp._unitCardData[memberIndex].serialId;
                 }
             }
             else
             {
-                if (num2 == 5)
+                if (eventType == 5)
                 {
                     liveStartRehearsalTaskParam.live_info.supporter_id = 0;
                     liveStartRehearsalTaskParam.live_info.supporter_serial_id = 0;
-                    for (int num4 = 0; num4 < 5; num4++)
+                    for (int memberIndex = 0; memberIndex < 5; memberIndex++)
                     {
-                        liveStartRehearsalTaskParam.live_info.mainmember_serial_ids[num4] = 0;
+                        liveStartRehearsalTaskParam.live_info.mainmember_serial_ids[memberIndex] = 0;
                     }
                 }
                 else
                 {
                     liveStartRehearsalTaskParam.live_info.supporter_id = (int)liveTemp._selectSupporterInfo.supporterId;
                     liveStartRehearsalTaskParam.live_info.supporter_serial_id = (int)liveTemp._selectSupporterInfo.serialId;
-                    for (int num5 = 0; num5 < 5; num5++)
+                    for (int memberIndex = 0; memberIndex < 5; memberIndex++)
                     {
-                        liveStartRehearsalTaskParam.live_info.mainmember_serial_ids[num5] = 0;
+                        liveStartRehearsalTaskParam.live_info.mainmember_serial_ids[memberIndex] = 0;
                     }
                 }
             }
             // The back-member array has the same length and order as _supporterSerialIdList. An
             // empty list sends an empty array.
             liveStartRehearsalTaskParam.live_info.backmember_serial_ids = new int[liveTemp._supporterSerialIdList.Count];
-            for (int num6 = 0; num6 < liveTemp._supporterSerialIdList.Count; num6++)
+            for (int supporterIndex = 0; supporterIndex < liveTemp._supporterSerialIdList.Count; supporterIndex++)
             {
-                liveStartRehearsalTaskParam.live_info.backmember_serial_ids[num6] = (int)liveTemp._supporterSerialIdList[num6];
+                liveStartRehearsalTaskParam.live_info.backmember_serial_ids[supporterIndex] = (int)liveTemp._supporterSerialIdList[supporterIndex];
             }
-            liveStartRehearsalTaskParam.live_start_token = (int)num;
+            liveStartRehearsalTaskParam.live_start_token = (int)liveStartToken;
             liveStartRehearsalTaskParam.live_setting = (int)SingletonMonoBehaviour<TempData>.instance.liveTemp.playModeQuality;
             // Combines sound type and the mirror option into the request play mode. Sound type 1
             // gives 1, or 3 when mirrored. Type 2 gives 4, or 5 when mirrored. Any other type
@@ -444,10 +444,10 @@ namespace Stage
         protected override int Parse()
         {
             TempData.LiveTempData liveTemp = SingletonMonoBehaviour<TempData>.instance.liveTemp;
-            int num = base.Parse();
-            if (num != 1)
+            int parseResult = base.Parse();
+            if (parseResult != 1)
             {
-                return num;
+                return parseResult;
             }
             try
             {
@@ -491,14 +491,14 @@ namespace Stage
                 if (ResponseData["data"].Keys.Contains("after_item_num"))
                 {
                     LitJson.JsonData jsonData2 = ResponseData["data"]["after_item_num"];
-                    int num2 = jsonData2.ToInt();
+                    int ticketCount = jsonData2.ToInt();
                     WorkItemData itemData = SingletonMonoBehaviour<WorkDataManager>.instance.itemData;
-                    WorkItemData.ItemData itemData2 = null;
-                    itemData.dictionary.TryGetValue(WorkDataUtil.ID_REHEARSAL_TICKET, out itemData2);
-                    if (itemData2 != null)
+                    WorkItemData.ItemData rehearsalTicketData = null;
+                    itemData.dictionary.TryGetValue(WorkDataUtil.ID_REHEARSAL_TICKET, out rehearsalTicketData);
+                    if (rehearsalTicketData != null)
                     {
-                        itemData2.num = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)num2;
-                        if (num2 < 1)
+                        rehearsalTicketData.num = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)ticketCount;
+                        if (ticketCount < 1)
                         {
                             itemData.dictionary.Remove(WorkDataUtil.ID_REHEARSAL_TICKET);
                         }
@@ -516,7 +516,7 @@ namespace Stage
                 }, true);
                 return 0;
             }
-            return num;
+            return parseResult;
         }
     }
 }
