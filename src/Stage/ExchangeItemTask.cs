@@ -32,10 +32,10 @@ namespace Stage
 		}
 		protected override int Parse()
 		{
-			int parseResult = base.Parse();
-			if (parseResult != 1)
+			int resultCode = base.Parse();
+			if (resultCode != 1)
 			{
-				return parseResult;
+				return resultCode;
 			}
 			WorkDataManager instance = SingletonMonoBehaviour<WorkDataManager>.instance;
 			WorkUserData.UserData userData = instance.userData.userData;
@@ -102,7 +102,7 @@ namespace Stage
 			}
 			// The count is added only after a successful response.
 			instance.exchangeShopData.AddChangeCount(this._id, this._exchangeCount);
-			return parseResult;
+			return resultCode;
 		}
 		public class ExchangeItemTaskParam : BaseParam
 		{

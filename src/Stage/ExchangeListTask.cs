@@ -19,10 +19,10 @@ namespace Stage
 		}
 		protected override int Parse()
 		{
-			int parseResult = base.Parse();
-			if (parseResult != 1)
+			int resultCode = base.Parse();
+			if (resultCode != 1)
 			{
-				return parseResult;
+				return resultCode;
 			}
 			WorkExchangeShopData exchangeShopData = SingletonMonoBehaviour<WorkDataManager>.instance.exchangeShopData;
 			JsonData jsonData = this.ResponseData["data"];
@@ -74,7 +74,7 @@ namespace Stage
 					exchangeShopData.SetChangeCount(shopItemId, exchangedCount);
 				}
 			}
-			return parseResult;
+			return resultCode;
 		}
 		public class ExchangeListTaskParam : BaseParam
 		{

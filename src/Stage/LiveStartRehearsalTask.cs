@@ -444,10 +444,10 @@ namespace Stage
         protected override int Parse()
         {
             TempData.LiveTempData liveTemp = SingletonMonoBehaviour<TempData>.instance.liveTemp;
-            int parseResult = base.Parse();
-            if (parseResult != 1)
+            int resultCode = base.Parse();
+            if (resultCode != 1)
             {
-                return parseResult;
+                return resultCode;
             }
             try
             {
@@ -516,7 +516,7 @@ namespace Stage
                 }, true);
                 return 0;
             }
-            return parseResult;
+            return resultCode;
         }
     }
 }

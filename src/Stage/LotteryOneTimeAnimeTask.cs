@@ -31,10 +31,10 @@ namespace Stage
 		}
 		protected override int Parse()
 		{
-			int parseResult = base.Parse();
-			if (parseResult != 1)
+			int resultCode = base.Parse();
+			if (resultCode != 1)
 			{
-				return parseResult;
+				return resultCode;
 			}
 			WorkLotteryData workLotteryData = SingletonMonoBehaviour<WorkDataManager>.instance.lotteryData;
 			LitJson.JsonData jsonData = this.ResponseData["data"];
@@ -63,7 +63,7 @@ namespace Stage
 					workLotteryData.lotteryData.getRewardsDic.Add(key, value);
 				}
 			}
-			return parseResult;
+			return resultCode;
 		}
 	}
 }

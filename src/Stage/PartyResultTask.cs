@@ -91,9 +91,9 @@ namespace Stage
 
     protected override int Parse()
     {
-      int parseResult = base.Parse();
-      if (parseResult != 1)
-        return parseResult;
+      int resultCode = base.Parse();
+      if (resultCode != 1)
+        return resultCode;
       JsonData responseData = this.ResponseData["data"];
       TempData.LiveTempData liveTemp = SingletonMonoBehaviour<TempData>.instance.liveTemp;
       // Checked before the score is stored. A data field that is a boolean or empty skips this
@@ -113,7 +113,7 @@ namespace Stage
             liveTemp._nonLiveEndUpdateState = TempData.LiveTempData.eNonUpdateState.NonUpdate;
             break;
         }
-        return parseResult;
+        return resultCode;
       }
       // Marks a normal result as received, so a later non-update reply for the same send does not
       // raise the popup.
@@ -153,7 +153,7 @@ namespace Stage
         localLiveData.isPartySinglePlayed = livePlay.isPartySinglePlayed;
         localLiveData.Save();
       }
-      return parseResult;
+      return resultCode;
     }
 
     public class PartyResultTaskParam : BaseParam

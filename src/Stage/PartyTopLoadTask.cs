@@ -26,9 +26,9 @@ namespace Stage
 
     protected override int Parse()
     {
-      int parseResult = base.Parse();
-      if (parseResult != 1)
-        return parseResult;
+      int resultCode = base.Parse();
+      if (resultCode != 1)
+        return resultCode;
       WorkDataManager instance = SingletonMonoBehaviour<WorkDataManager>.instance;
       WorkPartyUserData partyUserData = instance.partyUserData;
       JsonData responseData = this.ResponseData["data"];
@@ -97,7 +97,7 @@ namespace Stage
         JsonData json = responseData["login_present"];
         SingletonMonoBehaviour<TempData>.instance.eventLoginBonusData.Convert(json);
       }
-      return parseResult;
+      return resultCode;
     }
   }
 

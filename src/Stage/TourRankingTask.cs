@@ -32,10 +32,10 @@ namespace Stage
 		protected override int Parse()
 		{
 			// Any result other than 1 is returned untouched and no cached data is modified.
-			int parseResult = base.Parse();
-			if (parseResult != 1)
+			int resultCode = base.Parse();
+			if (resultCode != 1)
 			{
-				return parseResult;
+				return resultCode;
 			}
 			// The clear happens only after a successful response, so a failed reload keeps the old
 			// list on screen.
@@ -130,7 +130,7 @@ namespace Stage
 				this._tourRankingPage.RefleshPlayerData();
 				this._tourRankingPage.SetIsReloadMyRank(true);
 			}
-			return parseResult;
+			return resultCode;
 		}
 	}
 }

@@ -24,10 +24,10 @@ namespace Stage
 		}
 		protected override int Parse()
 		{
-			int parseResult = base.Parse();
-			if (parseResult != 1)
+			int resultCode = base.Parse();
+			if (resultCode != 1)
 			{
-				return parseResult;
+				return resultCode;
 			}
 			WorkDataManager instance = SingletonMonoBehaviour<WorkDataManager>.instance;
 			WorkTourUserData tourUserData = instance.tourUserData;
@@ -170,7 +170,7 @@ namespace Stage
 					}
 				}
 			}
-			return parseResult;
+			return resultCode;
 		}
 	}
 }
