@@ -492,22 +492,22 @@ namespace Stage
 			if (list != null)
 			{
 				this._storyDetailData = null;
-				int num = 0;
-				int num2 = 0;
-				// Finds the highest-numbered story that is OPEN or FINISH (num) and the lowest
-				// story id in the list (num2). If nothing is open yet, the first story is used as
+				int previewStoryId = 0;
+				int firstStoryId = 0;
+				// Finds the highest-numbered story that is OPEN or FINISH (previewStoryId) and the lowest
+				// story id in the list (firstStoryId). If nothing is open yet, the first story is used as
 				// the preview. For example, ids 101 to 103 with only 101 finished give 101; if
-				// none are open, num2 gives 101.
+				// none are open, firstStoryId gives 101.
 				for (int i = 0; i < list.Count; i++)
 				{
-					if (list[i].id > num && (list[i].status == StoryDefine.STATUS.OPEN || list[i].status == StoryDefine.STATUS.FINISH))
+					if (list[i].id > previewStoryId && (list[i].status == StoryDefine.STATUS.OPEN || list[i].status == StoryDefine.STATUS.FINISH))
 					{
-						num = list[i].id;
+						previewStoryId = list[i].id;
 						this._storyDetailData = list[i];
 					}
-					if (num2 == 0 || num2 > list[i].id)
+					if (firstStoryId == 0 || firstStoryId > list[i].id)
 					{
-						num2 = list[i].id;
+						firstStoryId = list[i].id;
 					}
 				}
 				// The NEW badge appears only when the newest reachable story is OPEN and has not
@@ -516,13 +516,13 @@ namespace Stage
 				{
 					this._newIcon.gameObject.SetActive(true);
 				}
-				if (num == 0)
+				if (previewStoryId == 0)
 				{
-					num = num2;
+					previewStoryId = firstStoryId;
 				}
-				if (masterDataInstance.masterMedleyStoryDetail.dictionary.ContainsKey(num))
+				if (masterDataInstance.masterMedleyStoryDetail.dictionary.ContainsKey(previewStoryId))
 				{
-					this._medleyPointStoryDetail = masterDataInstance.masterMedleyStoryDetail.dictionary[num];
+					this._medleyPointStoryDetail = masterDataInstance.masterMedleyStoryDetail.dictionary[previewStoryId];
 				}
 			}
 			if (this._medleyPointStoryDetail != null)
@@ -699,31 +699,31 @@ namespace Stage
 			{
 				this._storyNextFrameObject.SetActive(false);
 			}
-			string text2 = masterString.GetText(MasterString.eCategory.EventMedley, 31);
+			string periodFormat = masterString.GetText(MasterString.eCategory.EventMedley, 31);
 			if (eventData != null)
 			{
 				WorkEventData.OpenEventInfo eventInfo = SingletonMonoBehaviour<WorkDataManager>.instance.eventData.GetEventInfo((int)this._medleyUserData.eventId);
 				if (eventInfo != null)
 				{
-					string text3 = TimeUtil.ToUserTime(eventData.eventStart);
-					string text4 = TimeUtil.ToUserTime(eventData.eventEnd);
+					string periodStartText = TimeUtil.ToUserTime(eventData.eventStart);
+					string periodEndText = TimeUtil.ToUserTime(eventData.eventEnd);
 					WorkEventData.EventPeriod period = eventInfo.period;
 					// In the tally and result periods, the label shows the result window instead
 					// of the event window, under a different title.
 					if (period == WorkEventData.EventPeriod.Tally || period == WorkEventData.EventPeriod.Result)
 					{
 						this._periodTitleLabel.text = masterString.GetText(MasterString.eCategory.EventMedley, 46);
-						text3 = TimeUtil.ToUserTime(eventData.resultStart);
-						text4 = TimeUtil.ToUserTime(eventData.resultEnd);
+						periodStartText = TimeUtil.ToUserTime(eventData.resultStart);
+						periodEndText = TimeUtil.ToUserTime(eventData.resultEnd);
 					}
-					this._periodLabel.text = string.Format(text2, text3, text4);
+					this._periodLabel.text = string.Format(periodFormat, periodStartText, periodEndText);
 					this._periodLabel.gameObject.SetActive(true);
 				}
 				else
 				{
-					string str = TimeUtil.ToUserTime(eventData.eventStart);
-					string str2 = TimeUtil.ToUserTime(eventData.eventEnd);
-					this._periodLabel.text = string.Format(text2, str, str2);
+					string eventStartText = TimeUtil.ToUserTime(eventData.eventStart);
+					string eventEndText = TimeUtil.ToUserTime(eventData.eventEnd);
+					this._periodLabel.text = string.Format(periodFormat, eventStartText, eventEndText);
 					this._periodLabel.gameObject.SetActive(true);
 				}
 			}
@@ -736,21 +736,21 @@ namespace Stage
 			this._staminaHealClass.Init();
 			this._staminaHealClass.gameObject.SetActive(false);
 			this.CreateDifficultySelectPopup();
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._startConfirmPopup);
-			this._startConfirmPopupClass = gameObject.GetComponent<MedleyStartConfirmPopup>();
+			GameObject startConfirmPopupObject = UnityEngine.Object.Instantiate<GameObject>(this._startConfirmPopup);
+			this._startConfirmPopupClass = startConfirmPopupObject.GetComponent<MedleyStartConfirmPopup>();
 			this._startConfirmPopupClass.Init();
 			// The slot indices passed to AddChild (1, 2, 3, 4) match the popup indices. The reward
 			// popup (0) uses the overload without an index.
-			this._popup[2].AddChild(2, gameObject, 0f, 0f);
-			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this._rewardPopup);
-			this._popup[0].AddChild(gameObject2, 0f, 0f);
-			this._medleyRewardPopupScript = gameObject2.GetComponent<MedleyTopRewardPopup>();
+			this._popup[2].AddChild(2, startConfirmPopupObject, 0f, 0f);
+			GameObject rewardPopupObject = UnityEngine.Object.Instantiate<GameObject>(this._rewardPopup);
+			this._popup[0].AddChild(rewardPopupObject, 0f, 0f);
+			this._medleyRewardPopupScript = rewardPopupObject.GetComponent<MedleyTopRewardPopup>();
 			this._medleyRewardPopupScript.Init(this._nextRewardTexture);
-			int num = (int)SingletonMonoBehaviour<TempData>.instance.storyTemp.presentCount;
+			int storyPresentCount = (int)SingletonMonoBehaviour<TempData>.instance.storyTemp.presentCount;
 			// Order of precedence: a pending story reward popup opens first, and its close
 			// (OnFinishClose) goes on to the login bonus. Otherwise the login bonus is held until
 			// StartViewProcess. The tutorial opens directly only when neither is pending.
-			if (num > 0)
+			if (storyPresentCount > 0)
 			{
 				this.OpenReleaseRewardPopup();
 			}
@@ -791,11 +791,11 @@ namespace Stage
 			this._missionNewBatchAnim.transform.SetParent(this._missionButton.gameObject.transform);
 			this._missionNewBatchAnim.transform.localScale = Vector3.one;
 			this._missionNewBatchAnim.transform.localPosition = Vector3.zero + new Vector3(22f, 32f, 0f);
-			bool flag = localData.missionLocalUserData.isNewDailyFlag();
-			bool flag2 = localData.missionLocalUserData.isNewWeeklyFlag();
-			bool flag3 = workData.missionData.IsNewNormalMission();
-			bool flag4 = workData.missionData.IsNewLimitedMission();
-			if (flag || flag2 || flag3 || flag4)
+			bool isNewDaily = localData.missionLocalUserData.isNewDailyFlag();
+			bool isNewWeekly = localData.missionLocalUserData.isNewWeeklyFlag();
+			bool isNewNormal = workData.missionData.IsNewNormalMission();
+			bool isNewLimited = workData.missionData.IsNewLimitedMission();
+			if (isNewDaily || isNewWeekly || isNewNormal || isNewLimited)
 			{
 				this._missionNewBatchAnim.gameObject.SetActive(true);
 			}
@@ -962,54 +962,54 @@ namespace Stage
 		/// </summary>
 		public void CreateReleaseRewardPopup()
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._prefabPopup[3]);
-			gameObject.transform.SetParent(base.gameObject.transform);
-			gameObject.transform.localScale = Vector3.one;
-			this._storyRewardPopupClass = gameObject.GetComponent<Popup>();
-			this._popupPos = gameObject.transform.localPosition;
+			GameObject storyRewardPopupObject = UnityEngine.Object.Instantiate<GameObject>(this._prefabPopup[3]);
+			storyRewardPopupObject.transform.SetParent(base.gameObject.transform);
+			storyRewardPopupObject.transform.localScale = Vector3.one;
+			this._storyRewardPopupClass = storyRewardPopupObject.GetComponent<Popup>();
+			this._popupPos = storyRewardPopupObject.transform.localPosition;
 			this._storyRewardPopupClass.SetMaskActive(false);
 			this._storyRewardPopupClass.SetPosition(this.POPUP_SCREEN_OUT_POS);
 			this._storyRewardPopupClass.gameObject.SetActive(true);
 			EventDelegate callback = new EventDelegate(this, "OnPushCloseButton");
 			this._storyRewardPopupClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, callback);
 			this._storyRewardPopupClass.SetCallbackFuncAfterClosingPopup(new Popup.CallbackFuncWithoutParams(this.OnFinishClose));
-			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this._releaseRewardPopup);
-			this._releaseRewardPopupClass = gameObject2.GetComponent<LiveResultReleasePopup>();
+			GameObject releaseRewardPopupObject = UnityEngine.Object.Instantiate<GameObject>(this._releaseRewardPopup);
+			this._releaseRewardPopupClass = releaseRewardPopupObject.GetComponent<LiveResultReleasePopup>();
 			this._releaseRewardPopupClass.Init();
 			this._releaseRewardPopupClass.SetBaseHeight(50);
-			this._releaseRewardPopupPosition = gameObject2.transform.localPosition;
+			this._releaseRewardPopupPosition = releaseRewardPopupObject.transform.localPosition;
 			this._releaseRewardPopupClass.SetTitleText(StoryStaticText.GetStaticString(StaticText.TextId.Story0054));
 			WorkStoryData workStoryData = SingletonMonoBehaviour<WorkDataManager>.instance.storyData;
 			WorkStoryData.StoryDetailData storyDetailData = workStoryData.dictionaryDetail[(int)SingletonMonoBehaviour<TempData>.instance.storyTemp.storyDetailId];
-			int num = (int)SingletonMonoBehaviour<TempData>.instance.storyTemp.presentCount;
+			int storyPresentCount = (int)SingletonMonoBehaviour<TempData>.instance.storyTemp.presentCount;
 			// presentCount is reset to zero here, so the reward popup appears only once per story
 			// result. Entries whose type is 0 are skipped and not counted as presents.
-			if (num != 0)
+			if (storyPresentCount != 0)
 			{
 				WorkPresentData presentData = SingletonMonoBehaviour<WorkDataManager>.instance.presentData;
 				SingletonMonoBehaviour<TempData>.instance.storyTemp.presentCount = 0;
 				MasterStoryDetail.StoryRewardData[] rewardData = storyDetailData.data.rewardData;
-				int num2 = rewardData.Length;
-				int num3 = 0;
-				for (int i = 0; i < num2; i++)
+				int rewardDataLength = rewardData.Length;
+				int presentRewardCount = 0;
+				for (int i = 0; i < rewardDataLength; i++)
 				{
 					int type = (int)rewardData[i].Type;
 					if (type != 0)
 					{
 						this._releaseRewardPopupClass.AddData((int)rewardData[i].Type, (int)rewardData[i].Value, (int)rewardData[i].Id, null);
-						num3++;
+						presentRewardCount++;
 					}
 				}
-				if (num3 > 0)
+				if (presentRewardCount > 0)
 				{
-					presentData.AddPresentNumber(num3);
+					presentData.AddPresentNumber(presentRewardCount);
 				}
 			}
 			this._releaseRewardPopupClass._finishLoad = new LiveResultReleasePopup.OnEventCallback(delegate()
 			{
 				this.FinishLoadReleaseRewardPopup();
 			});
-			this._storyRewardPopupClass.AddChild(2, gameObject2, 0f, 0f);
+			this._storyRewardPopupClass.AddChild(2, releaseRewardPopupObject, 0f, 0f);
 		}
 
 		/// <summary>
