@@ -244,54 +244,54 @@ namespace Stage
             }
 
             //各ポップアップにプレハブを作成
-            GameObject obj1 = GameObject.Instantiate(_prefabConfirmPopup) as GameObject;
-            _popup[(int)(ePopupType.Confirm)].AddChild(obj1, 0.0f, 0.0f);
-            _popupConfirm = obj1.GetComponent<GachaSelectConfirmPopup>();
+            GameObject confirmPopupObject = GameObject.Instantiate(_prefabConfirmPopup) as GameObject;
+            _popup[(int)(ePopupType.Confirm)].AddChild(confirmPopupObject, 0.0f, 0.0f);
+            _popupConfirm = confirmPopupObject.GetComponent<GachaSelectConfirmPopup>();
 
-            GameObject obj2 = GameObject.Instantiate(_prefabIdolPopup) as GameObject;
-            _popup[(int)(ePopupType.Idol)].AddChild(obj2, 0.0f, 0.0f);
-            _popupIdol = obj2.GetComponent<GachaSelectIdolPopup>();
+            GameObject idolPopupObject = GameObject.Instantiate(_prefabIdolPopup) as GameObject;
+            _popup[(int)(ePopupType.Idol)].AddChild(idolPopupObject, 0.0f, 0.0f);
+            _popupIdol = idolPopupObject.GetComponent<GachaSelectIdolPopup>();
 
             //---スカウトアイドル一覧ポップアップ
-            GameObject obj3 = GameObject.Instantiate(_prefabScList) as GameObject;
-            _popup[(int)(ePopupType.ScList)].AddChild(obj3, 0.0f, 0.0f);
-            _PopupScList = obj3.GetComponent<GachaSelectPopupScList>();                       
+            GameObject scListPopupObject = GameObject.Instantiate(_prefabScList) as GameObject;
+            _popup[(int)(ePopupType.ScList)].AddChild(scListPopupObject, 0.0f, 0.0f);
+            _PopupScList = scListPopupObject.GetComponent<GachaSelectPopupScList>();                       
             _PopupScList.Init(this);
 
             //---スカウトアイドル詳細ポップアップ
-            GameObject obj4 = GameObject.Instantiate(_prefabScIdol) as GameObject;
-            _popup[(int)(ePopupType.ScIdol)].AddChild(obj4, 0.0f, 0.0f);
-            _popupScDetail = obj4.GetComponent<GachaSelectPopupScDetail>();          
+            GameObject scDetailPopupObject = GameObject.Instantiate(_prefabScIdol) as GameObject;
+            _popup[(int)(ePopupType.ScIdol)].AddChild(scDetailPopupObject, 0.0f, 0.0f);
+            _popupScDetail = scDetailPopupObject.GetComponent<GachaSelectPopupScDetail>();          
             _popupScDetail.Init(this);
             _popupScDetail.CreateObj();
 
             //---スカウト確認ポップアップ
-            GameObject obj5 = GameObject.Instantiate(_prefabConfirmPopup) as GameObject;
-            _popup[(int)(ePopupType.ScConfirm)].AddChild(obj5, 0.0f, 0.0f);
+            GameObject scConfirmPopupObject = GameObject.Instantiate(_prefabConfirmPopup) as GameObject;
+            _popup[(int)(ePopupType.ScConfirm)].AddChild(scConfirmPopupObject, 0.0f, 0.0f);
             // The scout confirm and the sort popup are drawn above the other popups, because they
             // open over the scout list and the detail view.
             _popup[(int)(ePopupType.ScConfirm)].SetDepth(10005);
             _popup[(int)(ePopupType.ScConfirm)].SetSortOrder(POPUP_SORT_ORDER + 800);
-            _popupConfirmSc = obj5.GetComponent<GachaSelectConfirmPopup>();
+            _popupConfirmSc = scConfirmPopupObject.GetComponent<GachaSelectConfirmPopup>();
 
             //--スカウト並び替えポップアップ
-            GameObject obj6 = GameObject.Instantiate(_prefabScSort) as GameObject;
-            _popup[(int)(ePopupType.ScSort)].AddChild(obj6, 0.0f, 0.0f);
+            GameObject scSortPopupObject = GameObject.Instantiate(_prefabScSort) as GameObject;
+            _popup[(int)(ePopupType.ScSort)].AddChild(scSortPopupObject, 0.0f, 0.0f);
             _popup[(int)(ePopupType.ScSort)].SetDepth(POPUP_DEPTH + 40);
             _popup[(int)(ePopupType.ScSort)].SetSortOrder(POPUP_SORT_ORDER + 800);
-            _PopupScSort = obj6.GetComponent<GachaSelectPopupScSort>();
+            _PopupScSort = scSortPopupObject.GetComponent<GachaSelectPopupScSort>();
             _PopupScSort.Init();
 
             //--排出確定ポップアップ
-            GameObject obj8 = GameObject.Instantiate(_prefabScResult) as GameObject;
-            _popup[(int)(ePopupType.ScResult)].AddChild(obj8, 0.0f, 0.0f);
-            _PopupScResult = obj8.GetComponent<GachaScResultPopup>();
+            GameObject scResultPopupObject = GameObject.Instantiate(_prefabScResult) as GameObject;
+            _popup[(int)(ePopupType.ScResult)].AddChild(scResultPopupObject, 0.0f, 0.0f);
+            _PopupScResult = scResultPopupObject.GetComponent<GachaScResultPopup>();
             _PopupScResult.Init();
 
             //レート表ポップアップ
-            GameObject obj7 = GameObject.Instantiate(_prefabRateList) as GameObject;
-            _popup[(int)(ePopupType.RateList)].AddChild(obj7, 0.0f, 0.0f);
-            _popupRateList = obj7.GetComponent<GachaRateList>();
+            GameObject rateListPopupObject = GameObject.Instantiate(_prefabRateList) as GameObject;
+            _popup[(int)(ePopupType.RateList)].AddChild(rateListPopupObject, 0.0f, 0.0f);
+            _popupRateList = rateListPopupObject.GetComponent<GachaRateList>();
             
             //購入一覧をロード
             LocalData.instance.jewelShopData.Load();
