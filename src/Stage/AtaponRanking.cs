@@ -613,7 +613,7 @@ namespace Stage
 				if(_isReloadMyRank)
 				{
 					_isReloadMyRank = false;
-					OnButtonPressed(0, 0, 0);
+					OnButtonPressed(MY_RANK_BUTTON_INDEX, 0, 0);
 				}
 				else
 				{
@@ -778,7 +778,7 @@ namespace Stage
 			// 100, y becomes 350.
 			pos.y = _wrapContent.itemSize * (shiftRank + 0.5f);
 			MoveScrollViewPos(pos);
-			ChangeButton(0);
+			ChangeButton(MY_RANK_BUTTON_INDEX);
 		}
 	
 		/// <summary>

@@ -82,7 +82,7 @@ namespace Stage
 			if (!is_usable)
 			{
 				// 未所持の場合はデフォルトに
-				emblem_id = 0;
+				emblem_id = EmblemDefine.UNKNOWN_EMBLEM_ID;
 			}
 
 			SetEmblemIcon(emblem_id, is_replace, rank);

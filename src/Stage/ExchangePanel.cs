@@ -206,7 +206,7 @@ namespace Stage
 					// MaxExchange becomes 1 only for a limited entry (limitType not 0) whose
 					// recorded count has reached limitNum; for example, limitNum 3 with
 					// changeCount 3 marks it as used up.
-					if(data.limitType != 0 && (data.limitNum <= workData.changeCount))
+					if(data.limitType != (int)ExchangeDefine.eLimitType.None && (data.limitNum <= workData.changeCount))
 					{
 						info.MaxExchange = 1;
 					}

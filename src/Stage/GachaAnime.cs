@@ -605,7 +605,7 @@ namespace Stage
 					rareTypeNowSheet = gachaTemp.gachaGetDataCardList[idx].rareType;
 
 					// SSR以上は同じ
-					if((int)rareTypeNowSheet > 3)
+					if((int)rareTypeNowSheet > (int)GachaSelectDefine.eGachaRareType.SSR)
 					{
 						rareTypeNowSheet = GachaSelectDefine.eGachaRareType.SSR;
 					}

@@ -88,7 +88,7 @@ namespace Stage
 						// Rarity values above 3 (the SSR2, SSR3 and SSR4 variants) fall back to
 						// the plain SSR frame, so the frame motion name is never higher than
 						// "icon_03".
-						if((int)gachaRareType > 3)
+						if((int)gachaRareType > (int)GachaSelectDefine.eGachaRareType.SSR)
 						{
 							gachaRareType = GachaSelectDefine.eGachaRareType.SSR;
 						}

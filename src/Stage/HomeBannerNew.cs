@@ -694,13 +694,13 @@ namespace Stage
                                     // ガシャIDをリセットして、種別から特定できた場合のみIDを補正する
                                     gachaSelectTemp.focasId = 0;
 
-                                    if (banner.value == 2)
+                                    if (banner.value == MasterBanner.TRANSITION_SC)
                                     {
                                         gachaSelectTemp.gachaType = 2;
                                         // バナーから遷移した際のフラグを有効にしておく
                                         gachaSelectTemp.isMoveFromBanner = true;
                                     }
-                                    else if (banner.value == 3)
+                                    else if (banner.value == MasterBanner.TRANSITION_SPECIAL)
                                     {
                                         MasterGachaData masterGacha = SingletonMonoBehaviour<MasterDataManager>.instance.masterGachaData;
                                         gachaSelectTemp.gachaType = 2;
@@ -941,7 +941,7 @@ namespace Stage
                 _voiceTeaserPage = chageIndex;
 
                 string url = string.Format(StageWebViewURl.GetWebViewURL(StageWebViewURl.eWebViewPage.EVENT_TEASER), _voiceTeaserEventID);
-                if (index == 2)
+                if (index == (int)TEASER_PAGE.SECOND)
                 {
                     url += ATAPON_TEASER_GET_PARAM;
                 }

@@ -344,7 +344,7 @@ namespace Stage
 
             // Rarity 7 and above uses the SSR count, SSR max effect and SSR star frames; 5 and 6
             // use the SSR count with normal max frames; below 5 uses the normal count.
-            if ((int)this._cardData.GetRarity() >= 7)
+            if ((int)this._cardData.GetRarity() >= (int)GameDefine.eCardRarity.SSRare)
             {
                 this._countPath = COUNT_S;
                 this._countEndPath = COUNT_S_END;
@@ -354,7 +354,7 @@ namespace Stage
                 this.SetMotionFrame((int)eStageLimitMotion.star, (int)eStageStarFrame.ssrare);
                 this._starFrameNum = (int)eStageStarFrame.ssrareMax;
             }
-            else if ((int)this._cardData.GetRarity() >= 5)
+            else if ((int)this._cardData.GetRarity() >= (int)GameDefine.eCardRarity.SRare)
             {
                 this._countPath = COUNT_S;
                 this._countEndPath = COUNT_S_END;

@@ -110,7 +110,7 @@ namespace Stage
 					{
 						if( _musicScore.IsStartSlideKey( key._groupId, key._id ) || _musicScore.IsFinishSlideKey( key._groupId, key._id ) )
 						{
-							if(key._status == 0 )
+							if(key._status == (int)MusicScoreKey.eKeyStatus.Start )
 								damage = NUM_DAMAGE_BAD[songDifficulty - 1];
 							else
 								damage = NUM_DAMAGE_BAD_FLICK[songDifficulty - 1];
@@ -120,7 +120,7 @@ namespace Stage
 							damage = NUM_DAMAGE_BAD_FLICK[songDifficulty - 1];
 						}
 					} else {
-						if( key._status == 0)
+						if( key._status == (int)MusicScoreKey.eKeyStatus.Start)
 							damage = NUM_DAMAGE_BAD[songDifficulty - 1];
 						else
 							damage = NUM_DAMAGE_BAD_FLICK[songDifficulty - 1];
@@ -134,7 +134,7 @@ namespace Stage
 					{
 						if( _musicScore.IsStartSlideKey(key._groupId, key._id) || _musicScore.IsFinishSlideKey(key._groupId, key._id ) )
 						{
-							if(key._status == 0)
+							if(key._status == (int)MusicScoreKey.eKeyStatus.Start)
 								damage = NUM_DAMAGE_MISS[songDifficulty - 1];
 							else
 								damage = NUM_DAMAGE_MISS_FLICK[songDifficulty - 1];
@@ -144,7 +144,7 @@ namespace Stage
 							damage = NUM_DAMAGE_MISS_FLICK[songDifficulty - 1];
 						}
 					} else {
-						if( key._status == 0)
+						if( key._status == (int)MusicScoreKey.eKeyStatus.Start)
 							damage = NUM_DAMAGE_MISS[songDifficulty - 1];
 						else
 							damage = NUM_DAMAGE_MISS_FLICK[songDifficulty - 1];

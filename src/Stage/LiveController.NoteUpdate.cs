@@ -460,7 +460,7 @@ namespace Stage
 							ribon.SetKey(note.musicScoreKey, _musicScore.keys[(int)note.musicScoreKey._longPushPartnerId]);
 						}
 						// フリック誘導矢印
-						if (key._groupId != 0 && key._status != 0) {
+						if (key._groupId != 0 && key._status != (int)MusicScoreKey.eKeyStatus.Start) {
 							MusicScoreKey arrowKey = _musicScore.SearchNextGroupKey(key);
 							if (arrowKey != null) {
 								FlickMesh flick = SetFlick();
@@ -481,7 +481,7 @@ namespace Stage
 						}
 						else {
 							// フリック誘導矢印
-							if (key._groupId != 0 && key._status != 0) {
+							if (key._groupId != 0 && key._status != (int)MusicScoreKey.eKeyStatus.Start) {
 								MusicScoreKey arrowKey = _musicScore.SearchNextGroupKey(key);
 								if (arrowKey != null) {
 									FlickMesh flick = SetFlick();
@@ -493,7 +493,7 @@ namespace Stage
 
 					default:
 						// フリック誘導矢印
-						if (key._groupId != 0 && key._status != 0) {
+						if (key._groupId != 0 && key._status != (int)MusicScoreKey.eKeyStatus.Start) {
 							MusicScoreKey arrowKey = _musicScore.SearchNextGroupKey(key);
 							if (arrowKey != null) {
 								FlickMesh flick = SetFlick();
@@ -571,7 +571,7 @@ namespace Stage
 					// Target index 300 carries a BPM in _motion1 as an integer string; indices
 					// below 100 are 1-based character slots, and anything else drives the
 					// background.
-					if (key._targetIndex == 300) {
+					if (key._targetIndex == Live2DAnimeScore.RHYTHM_INDEX) {
 						_bg2DAnime.SetBpm(int.Parse(key._motion1));
 					}
 					else if (key._targetIndex < 100) {

@@ -830,7 +830,7 @@ namespace Stage
 			{
 				var characterButton = this._skillAppearList[i];
 
-				int requireGrade = -1;
+				int requireGrade = (int)Note.eGradeLevel.None;
 				int type = (int)characterButton.useSkillData.GetSkillType();
 				switch ((GameDefine.eSkillType)type)
 				{

@@ -98,7 +98,7 @@ namespace Stage {
 				// Only a positive item id is cleared, so the reset happens at most once per
 				// interrupt.
 				if((int)tourUserData.eventUseItemId > 0) {
-					tourUserData.eventUseItemId = 0;
+					tourUserData.eventUseItemId = (int)WorkTourUserData.TourUserData.eSelectEventDefine.None;
 				}
 				LocalData.TourLocalUserData tourLocalUserData = SingletonMonoBehaviour<LocalData>.instance.tourLocalUserData;
 				if(tourLocalUserData.IsCanMVReceive()){

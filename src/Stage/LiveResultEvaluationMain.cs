@@ -1711,7 +1711,7 @@ namespace Stage
 		{
 			// An OpenType of 0 is taken as the PRP reward popup, whose close continues the main
 			// flow.
-			if (_popupManager.OpenType() == 0)
+			if (_popupManager.OpenType() == LiveResultEvaluationPopupManager.ePopupType.Prp)
 			{
 				// 評価ポップアップを再生
 				ChangeState();

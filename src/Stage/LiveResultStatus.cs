@@ -1854,7 +1854,7 @@ namespace Stage
                     // The tour's selected event item is cleared before returning to the tour top.
                     if (userData.eventUseItemId > 0)
                     {
-                        userData.eventUseItemId = 0;
+                        userData.eventUseItemId = (int)WorkTourUserData.TourUserData.eSelectEventDefine.None;
                     }
 
                     SingletonMonoBehaviour<SceneManager>.instance.ChangeView(StageSceneDefine.eViewId.Tour_Top, false);

@@ -577,7 +577,7 @@ namespace Stage {
 			_nowEventId = 0;
 			// A preview id of 0 means nothing is playing yet, so the first selected song must
 			// start its preview even if the audio manager reports a matching name.
-			if ((int)SingletonMonoBehaviour<LiveSelectSceneManager>.instance.GetPreViewId() == 0) {
+			if ((int)SingletonMonoBehaviour<LiveSelectSceneManager>.instance.GetPreViewId() == (int)LiveSelectSceneManager.eViewId.None) {
 				_isForcePlaySong = true;
 			} else {
 				_isForcePlaySong = false;

@@ -139,7 +139,7 @@ namespace Stage
 
 			// A sound type of 1 marks a solo live; only those show the tab switch and the solo
 			// singer list.
-			if ((int)_selectLiveData.GetSoundType() == 1)
+			if ((int)_selectLiveData.GetSoundType() == (int)LiveDefine.eSoundType.Solo)
 			{
 				_switchButtonParent.SetActive( true );
 				// Clears the reused builder so names from the previous live are not kept.
@@ -204,7 +204,7 @@ namespace Stage
 		{
 			if (_selectLiveData != null) 
 			{
-				return (int)_selectLiveData.GetSoundType() == 1;
+				return (int)_selectLiveData.GetSoundType() == (int)LiveDefine.eSoundType.Solo;
 			}
 			return false;
 		}

@@ -623,7 +623,7 @@ namespace Stage
                     // 曲再生前にソロ曲が存在する場合はソロ曲でセットアップする
                     if ((_selectCenterCardData != null
                         && SingletonMonoBehaviour<ResourcesManager>.instance.ExistsSoundFile(string.Format("l/song_{0:D4}_{1:D3}.acb", _selectCenterCardData.GetSoloValue(), _selectCenterCardData.GetCharaId())))
-                        || (int)_selectLiveData.GetSoundType() == 2)
+                        || (int)_selectLiveData.GetSoundType() == (int)LiveDefine.eSoundType.Another)
                     {
                         // A nonzero saved _soundType restores the solo or alternate mode chosen
                         // before; the forced play restarts the preview even if a song is already
@@ -889,7 +889,7 @@ namespace Stage
                 _recommendTabRight.atlas= medleyAtlas;
                 _eventBonusSprite.atlas = medleyAtlas;
                 // 属性ボーナス
-                if (_eventBonusType != 0)
+                if (_eventBonusType != (int)eEventBonus.None)
                 {
                     _eventBonusSprite.gameObject.SetActive(true);
                     _eventBonusSprite.spriteName = string.Format(MEDLEY_BONUS_SPRITE_NAME, _eventBonusType);
@@ -1039,7 +1039,7 @@ namespace Stage
             {
                 _liveSoloButton.gameObject.SetActive(false);
             }
-            else if (_selectLiveData != null && (int)_selectLiveData.GetSoundType() == 2)
+            else if (_selectLiveData != null && (int)_selectLiveData.GetSoundType() == (int)LiveDefine.eSoundType.Another)
             {
                 _liveSoloButton.gameObject.SetActive(true);
                 SetSoloMode(false);
@@ -1828,7 +1828,7 @@ namespace Stage
             {
                 _liveSoloButton.gameObject.SetActive(false);
             }
-            else if (_selectLiveData != null && (int)_selectLiveData.GetSoundType() == 2)
+            else if (_selectLiveData != null && (int)_selectLiveData.GetSoundType() == (int)LiveDefine.eSoundType.Another)
             {
                 _liveSoloButton.gameObject.SetActive(true);
             }
@@ -2705,7 +2705,7 @@ namespace Stage
         {
             // Sound type 2 lives toggle between normal and alternate versions; the alternate file
             // must be downloaded first.
-            if ((int)_selectLiveData.GetSoundType() == 2)
+            if ((int)_selectLiveData.GetSoundType() == (int)LiveDefine.eSoundType.Another)
             {
                 if (SingletonMonoBehaviour<ResourcesManager>.instance.ExistsSoundFile(string.Format("l/song_{0:D4}_another.acb", _selectLiveData.GetMusicId())))
                 {
@@ -2765,7 +2765,7 @@ namespace Stage
             // isAnother decides whether enabling means the alternate version (type 2) or the
             // center's solo (type 1).
             bool isAnother = false;
-            if (_selectLiveData != null && (int)_selectLiveData.GetSoundType() == 2)
+            if (_selectLiveData != null && (int)_selectLiveData.GetSoundType() == (int)LiveDefine.eSoundType.Another)
             {
                 isAnother = true;
             }
@@ -2880,7 +2880,7 @@ namespace Stage
         void FinishSoundDownLoad()
         {
             // 曲のボタンを切り替え可能な状態にする
-            if (_selectLiveData != null && (int)_selectLiveData.GetSoundType() == 2)
+            if (_selectLiveData != null && (int)_selectLiveData.GetSoundType() == (int)LiveDefine.eSoundType.Another)
             {
                 if (SingletonMonoBehaviour<ResourcesManager>.instance.ExistsSoundFile(string.Format("l/song_{0:D4}_another.acb", (int)_selectLiveData.GetMusicId())))
                 {

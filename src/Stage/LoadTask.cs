@@ -375,7 +375,7 @@ namespace Stage
                                 {
                                     // This compares the tutorial enum by its numeric value, so it
                                     // depends on the order of the eTutorialStep values.
-                                    if (((int)tutorialData.step) <= 10)
+                                    if (((int)tutorialData.step) <= (int)TutorialDefine.eTutorialStep.Evolution)
                                     {
                                         // 先頭カードのカードIDをシリーズIDに合わせる.
                                         int cardExp = (int)card.exp;

@@ -382,7 +382,7 @@ namespace Stage
 			/// 0 is the value ResetSongSpeed restores, used when songs play at their own master
 			/// speeds.
 			/// </summary>
-			private ObscuredInt _allSongSpeed = 0;  //	全体の速度
+			private ObscuredInt _allSongSpeed = (int)eSongSpeed.None;  //	全体の速度
 			private ObscuredBool _isMirror;         //	ミラー
 			/// <summary>
 			/// Keyed by live detail id. It holds exactly the master entries after SetSongSpeedAll
@@ -698,7 +698,7 @@ namespace Stage
 			/// </summary>
 			public void ResetSongSpeed()
 			{
-				_allSongSpeed = 0;
+				_allSongSpeed = (int)eSongSpeed.None;
 				_songSpeedDictionary.Clear();
 				foreach (KeyValuePair<int, MasterLiveDetail.LiveDetail> data in SingletonMonoBehaviour<MasterDataManager>.instance.masterLiveDetail.dictionary)
 				{

@@ -308,7 +308,7 @@ namespace Stage
 
             private ObscuredInt _muscisLevelMin = 0;
             private ObscuredInt _muscisLevelMax = 0;
-            private ObscuredInt _mvNoticeState = 0;
+            private ObscuredInt _mvNoticeState = (int)eTourMVNoticeStatus.NONE;
 
             private ObscuredBool _isResultPlayFlag = false;
             private ObscuredBool _isOpeningPlayFlag = false;

@@ -234,7 +234,7 @@ namespace Stage
 			Dictionary<int, AnnounceData> data = dictionary;
 			foreach (var getData in data)
 			{
-				if ((int)filterType != 0 && (int)getData.Value.type != (int)filterType)
+				if ((int)filterType != (int)AnnounceDefine.AnimType.NONE && (int)getData.Value.type != (int)filterType)
 					continue;
 				
 				// Checks the start and end date strings against the server timestamp, not the

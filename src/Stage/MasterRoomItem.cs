@@ -302,7 +302,7 @@ namespace Stage
 		/// Only aiType values 0 to 5 index the six per-personality flags. Anything else returns
 		/// false rather than going out of range.
 		/// </summary>
-		public ObscuredBool		IsEnableAnime( RoomDefine.eAiType aiType )	{ return ( (int)aiType < 0 || 6 <= (int)aiType ) ? false : (bool)_personalitytAnimeFlag[ (int)aiType ]; }	//	性格別アニメ有効
+		public ObscuredBool		IsEnableAnime( RoomDefine.eAiType aiType )	{ return ( (int)aiType < 0 || (int)RoomDefine.eAiType.Max <= (int)aiType ) ? false : (bool)_personalitytAnimeFlag[ (int)aiType ]; }	//	性格別アニメ有効
 		public RoomBgParam		bgParam1		{ get { return _bgParam1; } }			//	部屋背景パラメータ１
 		public RoomBgParam		bgParam2		{ get { return _bgParam2; } }			//	部屋背景パラメータ２
 		public RoomBgParam		bgParam3		{ get { return _bgParam3; } }			//	部屋背景パラメータ３

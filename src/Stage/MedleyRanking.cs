@@ -66,11 +66,11 @@ namespace Stage
 
 			// The visible range starts as the full range, and the key bounds start inverted (min =
 			// MAX, max = 1), so the first load can narrow them to the keys it received.
-			this.nowMin = 1;
+			this.nowMin = MIN_RANKING_NUM;
 			this.nowMax = MAX_RANKING_NUM;
 
 			this.nowDicKeyMin = MAX_RANKING_NUM;
-			this.nowDicKeyMax = 1;
+			this.nowDicKeyMax = MIN_RANKING_NUM;
 
 			// 初回ロード時には遷移ループさせる
 			this.SetCallbackAfterDataLoad(new System.Action(SceneManager.instance.StartLoad));
@@ -195,7 +195,7 @@ namespace Stage
 				if(this._isReloadMyRank && this._started){
 					this._isLoading = false;
 					this._isReloadMyRank = false;
-					OnButtonPressed(0, 0, 0);
+					OnButtonPressed(MY_RANK_BUTTON_INDEX, 0, 0);
 				}else{
 					ResetScrollView(true, () =>
 					{
@@ -215,7 +215,7 @@ namespace Stage
 				if(this._isReloadMyRank && this._started){
 					this._isLoading = false;
 					this._isReloadMyRank = false;
-					OnButtonPressed(0, 0, 0);
+					OnButtonPressed(MY_RANK_BUTTON_INDEX, 0, 0);
 				}else{
 					ResetScrollView(false, () =>
 					{
@@ -265,13 +265,13 @@ namespace Stage
 			if (myRank == 0)
 			{
 				// 順位がない場合
-				this.ChangeButton(GetPageByRank(1));
+				this.ChangeButton(GetPageByRank(MIN_RANKING_NUM));
 				return;
 			}
 			// 上位なら移動しない
-			if (myRank <= 2)
+			if (myRank <= NO_MOVE_MYRANK)
 			{
-				this.ChangeButton(0);
+				this.ChangeButton(MY_RANK_BUTTON_INDEX);
 				return;
 			}
 
@@ -385,7 +385,7 @@ namespace Stage
 			int key = this.nowDicKeyMin + index;
 
 			// リストの一番上を表示しきっているかどうかを入れる
-			if (key <= this.nowMin || key <= 1)
+			if (key <= this.nowMin || key <= MIN_RANKING_NUM)
 			{
 				// 先頭だった場合
 				this._isHeadPage = true;
@@ -628,7 +628,7 @@ namespace Stage
 				}
 
 				// 最大最小値を全範囲にする
-				this.nowMin = 1;
+				this.nowMin = MIN_RANKING_NUM;
 				this.nowMax = MAX_RANKING_NUM;
 
 				// 自分の順位のページに移動する
@@ -638,7 +638,7 @@ namespace Stage
 
 			// Key bounds are re-inverted so the next load can set them again.
 			this.nowDicKeyMin = MAX_RANKING_NUM;
-			this.nowDicKeyMax = 1;
+			this.nowDicKeyMax = MIN_RANKING_NUM;
 		}
 	}
 }

@@ -234,7 +234,7 @@ namespace Stage
 
                 // A card with live skill id 0 counts as having no skill and can be greyed while
                 // the skill mask is on.
-                if ((int)cardDataList[i].GetLiveSkillId() == 0) {
+                if ((int)cardDataList[i].GetLiveSkillId() == (int)MemberLiveInfo.eLiveSkillId.Non) {
                     _workNonSkillSerialList.Add((int)cardDataList[i].serialId);
                 }
             }

@@ -485,11 +485,11 @@ namespace Stage
 			// _evolutionState holds eEvolutionState values stored as int. 0 is List and 1 is
 			// Result.
 			switch ( _evolutionState ) {
-			case 0:	// リストを結果に戻す
+			case (int)eEvolutionState.List:	// リストを結果に戻す
 				SingletonMonoBehaviour<SceneManager>.instance.ChangeView( StageSceneDefine.eViewId.Member_Evolution_Anim , false );
 				_backInvalidFlag = false;
 				break;
-			case 1: // 結果の場合
+			case (int)eEvolutionState.Result: // 結果の場合
 				// テンポラリを取得
 				TempData.EvolutionTempData evolutionTemp = SingletonMonoBehaviour<TempData>.instance.evolutionTemp;
 				// Leaving the result clears the upgrade temp data, so status returns to 0 and a
@@ -498,7 +498,7 @@ namespace Stage
 
 				_memberEvolutionList.SetActive( true );
 				_memberEvolutionResult.SetActive( false );
-				_evolutionState = 0;
+				_evolutionState = (int)eEvolutionState.List;
 
 				// Viewアニメーション
 				_viewInOutRightList.PlayInAnimation( true );
@@ -1043,11 +1043,11 @@ namespace Stage
 
 				switch ( _evolutionState ) {
 
-				case 0:// 一覧の場合
+				case (int)eEvolutionState.List:// 一覧の場合
 					ChangeViewMemberTop();
 					break;
 
-				case 1:// 結果の場合
+				case (int)eEvolutionState.Result:// 結果の場合
 					EventDelegate eventDelegate;
 					eventDelegate = new EventDelegate( this , "FinishSceneFromResult" );
 					_viewInOutRightResult.SetOutCallBack( eventDelegate );
@@ -1077,11 +1077,11 @@ namespace Stage
 			// Only the result view gets the release callback here; the list view already got the
 			// same out callback in InitView.
 			switch( _evolutionState ) {
-			case 0:
+			case (int)eEvolutionState.List:
 				// Viewアニメーション
 				_viewInOutRightList.PlayOutAnimation( true );
 				break;
-			case 1:
+			case (int)eEvolutionState.Result:
 				// Viewアニメーション
 				_viewInOutRightResult.SetOutCallBack( eventDelegate );
 				_viewInOutRightResult.PlayOutAnimation( true );

@@ -470,12 +470,12 @@ namespace Stage
 				stageButtons = this._switchButtons[ switchNum ].GetComponent<StageButton2D>();
 
 				// 画像切替
-				if( switchNum == 0 )
+				if( switchNum == (int)eEvolutionStatus.All_List )
 				{
 					stageButtons.normalSprite = TAB_LEFT_ON;
 				}
 				else
-				if( switchNum == 1 )
+				if( switchNum == (int)eEvolutionStatus.Evolution_List )
 				{
 					stageButtons.normalSprite = TAB_CENTER_ON;
 				}
@@ -517,12 +517,12 @@ namespace Stage
 				stageButtons = this._switchButtons[ switchNum ].GetComponent<StageButton2D>();
 
 				// 画像切替
-				if( switchNum == 0 )
+				if( switchNum == (int)eEvolutionStatus.All_List )
 				{
 					stageButtons.normalSprite = TAB_LEFT_OFF;
 				}
 				else
-				if( switchNum == 1 )
+				if( switchNum == (int)eEvolutionStatus.Evolution_List )
 				{
 					stageButtons.normalSprite = TAB_CENTER_OFF;
 				}
@@ -557,15 +557,15 @@ namespace Stage
 			switch( _status )
 			{
 				// 全て
-				case 0:
+				case (int)eEvolutionStatus.All_List:
 					_noIdolLabel.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText( StaticText.TextId.Idle0123 );		// 未取得labelのセット
 					break;
 				// 進化出来る
-				case 1:
+				case (int)eEvolutionStatus.Evolution_List:
 					_noIdolLabel.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText( StaticText.TextId.Idle0122 );		// 未取得labelのセット
 					break;
 				// 絆ピッタリ
-				case 2:
+				case (int)eEvolutionStatus.LoveMax_List:
 					_noIdolLabel.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText( StaticText.TextId.Idle0047 );		// 未取得labelのセット
 					break;
 			}

@@ -38,7 +38,7 @@ namespace Stage
             _tutorialTexturerManagerPrefab;
 
 		private int
-            _limitState = 0;
+            _limitState = (int)eLimitState.Base_Select;
 
 		private MemberLimitBase
             _limitBase;

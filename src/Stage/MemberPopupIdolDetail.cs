@@ -997,7 +997,7 @@ namespace Stage {
 			StageButton2D _switchButton = _switchButtons[switchNum].GetComponent<StageButton2D>();
 			// Index 0 gets the left tab sprite and any other index gets the right one, which
 			// assumes at most two tabs.
-			if (switchNum == 0) {
+			if (switchNum == SWITCH_STATUS) {
 				_switchButton.normalSprite = "tab_02_01_on";
 			} else {
 				_switchButton.normalSprite = "tab_02_03_on";
@@ -1024,7 +1024,7 @@ namespace Stage {
 		//ボタン選択　OFF
 		private void SetSwitchTypeImageOff(int switchNum){
 			StageButton2D _switchButton = _switchButtons[switchNum].GetComponent<StageButton2D>();
-			if (switchNum == 0) {
+			if (switchNum == SWITCH_STATUS) {
 				_switchButton.normalSprite = "tab_02_01_off";
 			} else {
 				_switchButton.normalSprite = "tab_02_03_off";

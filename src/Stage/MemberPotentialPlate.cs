@@ -262,7 +262,7 @@ public class MemberPotentialPlate : MonoBehaviour {
 	/// </summary>
 	void ResetAddPotentialLevelLabel()
 	{
-		_addLevel = 0;
+		_addLevel = MINIMUM_POTENTIAL_LEVEL;
 		_labelAddLevel.text = TEXT_RESET_LEVEL;
 		_labelAddLevel.color = TextDefine.GetColorData(TextDefine.eFontColor.White);
 		SetPlusButton();

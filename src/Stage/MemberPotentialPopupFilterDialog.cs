@@ -358,8 +358,8 @@ namespace Stage
             TempData.PotentialTempData potentialTemp = SingletonMonoBehaviour<TempData>.instance.potentialTemp;
 
 			potentialTemp.attributeFilterType = (int)MemberPotential.eFilter_Type.FilterType_Max;
-			potentialTemp.voiceFilterType = 0;
-			potentialTemp.potentialFilterType = 0;
+			potentialTemp.voiceFilterType = (int)MemberPotential.eFilterType_ActiveCharacter.FilterType_Disable;
+			potentialTemp.potentialFilterType = (int)MemberPotential.eFilterType_ActiveCharacter.FilterType_Disable;
 			
 			_attributeAllToggle.value = true;
 

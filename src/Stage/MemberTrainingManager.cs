@@ -236,8 +236,8 @@ namespace Stage
         {
             float ret = 0;
 
-            if (baseCardData.GetLiveSkillId() > 0
-                && trainerCardData.GetLiveSkillId() > 0
+            if (baseCardData.GetLiveSkillId() > (int)MemberLiveInfo.eLiveSkillId.Non
+                && trainerCardData.GetLiveSkillId() > (int)MemberLiveInfo.eLiveSkillId.Non
                 && baseCardData.liveSkillData.level < 10)
             {
                 GameDefine.eCardRaritySimple baseRarity = StageUtil.GetSimpleRarityFromRarity((GameDefine.eCardRarity)(int)baseCardData.GetRarity(), false);
@@ -268,7 +268,7 @@ namespace Stage
         {
             int ret = 0;
 
-            if (baseCardData.GetLiveSkillId() > 0
+            if (baseCardData.GetLiveSkillId() > (int)MemberLiveInfo.eLiveSkillId.Non
                 && baseCardData.liveSkillData.level < 10)
             {
                 MasterItemData.ItemData itemData = SingletonMonoBehaviour<MasterDataManager>.instance.masterItemData.dictionary[itemId];
@@ -318,7 +318,7 @@ namespace Stage
         {
             float ret = 0f;
 
-            if (baseCardData.GetLiveSkillId() > 0
+            if (baseCardData.GetLiveSkillId() > (int)MemberLiveInfo.eLiveSkillId.Non
                 && baseCardData.liveSkillData.level < 10)
             {
                 MasterItemData.ItemData itemData = SingletonMonoBehaviour<MasterDataManager>.instance.masterItemData.dictionary[itemId];

@@ -60,7 +60,7 @@ namespace Stage {
 		[SerializeField] private GameObject _arrowObject;
 		[SerializeField] private GameObject _nextLevelNameLabelObject;
 		
-		private int _status = 0;
+		private int _status = (int)eTrainerStatus.Idol;
 		private int _switchNum = 0;
 		
 		private MemberUseTrainerList _memberUseTrainerScript;
@@ -204,7 +204,7 @@ namespace Stage {
 			
 			// The skill flag is on only for a card with a live skill that is already at its base
 			// max level.
-			if ( (int)cardData.GetLiveSkillId() > 0 ) {
+			if ( (int)cardData.GetLiveSkillId() > (int)MemberLiveInfo.eLiveSkillId.Non ) {
 				//アビリティスキルがついている場合の処理
 				if ( (int)cardData.level == (int)cardData.GetBaseMaxLevel() ) {
 					_memberCardList.SetOnSkillFlag(true);

@@ -848,7 +848,7 @@ namespace Stage
 						this._otherRequestButtonExchangeLabel.gameObject.SetActive(false);
 						this._otherRequestButtonExchangeStateLabel.gameObject.SetActive(false);
 					}
-					if (this._tempData.nameCardTempState._distributionType == 1)
+					if (this._tempData.nameCardTempState._distributionType == TempData.NameCardTempData.eDistributionType.DISTRIBUTION_ON)
 					{
 						this._otherGetButton.isEnabled = true;
 						this._otherGetButtonLabel.gameObject.SetActive(true);
@@ -886,7 +886,7 @@ namespace Stage
 					this._otherRequestButtonExchangeLabel.gameObject.SetActive(true);
 					this._otherRequestButtonExchangeStateLabel.gameObject.SetActive(true);
 					this._otherRequestButtonExchangeStateLabel.text = this._masterDataManager.GetStaticText(StaticText.TextId.NameCard0117);
-					if (this._tempData.nameCardTempState._distributionType == 1)
+					if (this._tempData.nameCardTempState._distributionType == TempData.NameCardTempData.eDistributionType.DISTRIBUTION_ON)
 					{
 						this._otherGetButton.isEnabled = true;
 						this._otherGetButtonLabel.gameObject.SetActive(true);
@@ -1772,7 +1772,7 @@ namespace Stage
 			this._popupManager.popupNameCardSettingOkCallback = popupNameCardSettingOkCallback;
 			this._popupManager.CreatePopupSetting();
 			this._popupManager.requestSetting.requestButton.selectIndex = this._tempData.nameCardTempData._exchangeType;
-			this._popupManager.requestSetting.isDistribution = (this._tempData.nameCardTempData._distributionType == 1);
+			this._popupManager.requestSetting.isDistribution = (this._tempData.nameCardTempData._distributionType == TempData.NameCardTempData.eDistributionType.DISTRIBUTION_ON);
 			this._popupManager.requestSetting.isRequestGuest = this._tempData.nameCardTempData._isRequestGuest;
 			this._popupManager.requestSetting.isRequestParty = this._tempData.nameCardTempData._isRequestParty;
 		}

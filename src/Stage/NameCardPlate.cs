@@ -275,7 +275,7 @@ namespace Stage {
 					// Coming from a card of rarity 4 or below to one of 5 or above, the saved
 					// position belongs to the other art, so it resets to the origin. The first
 					// load of the panel always keeps the saved position.
-					if( !_tempData.nameCardTempData._isNameCardFirstLoad && NameCardDefine.VER_250_ENABLE && (int)_beforeRarity <= 4 ) {
+					if( !_tempData.nameCardTempData._isNameCardFirstLoad && NameCardDefine.VER_250_ENABLE && (int)_beforeRarity <= (int)GameDefine.eCardRarity.Rare_Plus ) {
 						// 前SRまでの場合
 						posX = 0;
 						posY = 0;

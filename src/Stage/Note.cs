@@ -734,7 +734,7 @@ namespace Stage
 						}
 					}
 				}
-				else if( _musicScoreKey._type == MusicScoreKey.eKeyType.Long || _musicScoreKey._status == 1 || _musicScoreKey._status == 2)
+				else if( _musicScoreKey._type == MusicScoreKey.eKeyType.Long || _musicScoreKey._status == (int)MusicScoreKey.eKeyStatus.FlickL || _musicScoreKey._status == (int)MusicScoreKey.eKeyStatus.FlickR)
 				{
 					// 時間の判定
 					float diffTime = Mathf.Abs(_musicScoreKey._sec - currentTime);
@@ -816,7 +816,7 @@ namespace Stage
 			{
 				return CheckSlideNotePos();
 			}
-			else if( _musicScoreKey._type == MusicScoreKey.eKeyType.Long || _musicScoreKey._status == 1 || _musicScoreKey._status == 2)
+			else if( _musicScoreKey._type == MusicScoreKey.eKeyType.Long || _musicScoreKey._status == (int)MusicScoreKey.eKeyStatus.FlickL || _musicScoreKey._status == (int)MusicScoreKey.eKeyStatus.FlickR)
 			{
 				float diffTime = Mathf.Abs(_musicScoreKey._sec - currentTime);
 				if( diffTime < _checkTimeLongFlick[difficulty,(int)eCheckLevelIndex.Perfect])

@@ -875,7 +875,7 @@ namespace Stage
 			if (_presentDataDictionary.Count == 0) {
 				//_presentDataDictionaryの中がなければプレゼント無しを表示
 				_noPresentText.gameObject.SetActive (true);
-				if ((int)this._presentListType == 0) {
+				if ((int)this._presentListType == (int)PresentList.PresentListType.GetPresent) {
 					this._noPresentText.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText (StaticText.TextId.Present0017);
 				} else {
 					this._noPresentText.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText (StaticText.TextId.Present0045);
@@ -911,7 +911,7 @@ namespace Stage
 		/// <param name="obj">Object.</param>
 		/// <param name="index">Index.</param>
 		private void SetPlateData(GameObject obj, int index){
-			if ((int)this._presentListType == 0) {
+			if ((int)this._presentListType == (int)PresentList.PresentListType.GetPresent) {
 				//表示する一番下のアイテムならここでWebAquestして、次ページのデータをリストに追加
 				if (!_isEndPage && index >= _presentDataDictionary.Count - 1) {
 					if(!_isLoading){

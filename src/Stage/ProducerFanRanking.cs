@@ -407,7 +407,7 @@ namespace Stage
                     {
                         _isLoading = false;
                         _isReloadMyRank = false;
-                        OnButtonPressed(0, 0, 0);
+                        OnButtonPressed(MY_RANK_BUTTON_INDEX, 0, 0);
                     }
                     else
                     {
@@ -443,7 +443,7 @@ namespace Stage
                 {
                     _isLoading = false;
                     _isReloadMyRank = false;
-                    OnButtonPressed(0,0,0);
+                    OnButtonPressed(MY_RANK_BUTTON_INDEX,0,0);
                 }
                 else
                 {
@@ -690,7 +690,7 @@ namespace Stage
                     if (_isReloadMyRank)
                     {
                         _isReloadMyRank = false;
-                        OnButtonPressed( 0, 0, 0);
+                        OnButtonPressed( MY_RANK_BUTTON_INDEX, 0, 0);
                     }
                     else
                     {
@@ -755,7 +755,7 @@ namespace Stage
             // pressed.
             RefleshPlayerData();
 
-            OnButtonPressed(0, 0, 0);
+            OnButtonPressed(MY_RANK_BUTTON_INDEX, 0, 0);
             _isActing = false;
         }
 
@@ -785,7 +785,7 @@ namespace Stage
             if (myRank == 0)
             {
                 // 未ランクなら1位へ移動
-                ChangeButton(GetPageByRank(1));
+                ChangeButton(GetPageByRank(MIN_RANKING_NUM));
                 return;
             }
 

@@ -1207,7 +1207,7 @@ public abstract class RoomItemBase : RoomObjectBase {
     public void SetAIEvent( ref AIEventParam aiEventParam )
     {
         // 指定イベント以下しか変更できない
-        if( (int)_aiEventParam.eventType == 0 )
+        if( (int)_aiEventParam.eventType == (int)RoomObjectBase.eAIEvent.WaitAIEvent )
         {
             // Touchアニメ再生中はEventを変更させない
             if(_aiParam.state == RoomObjectBase.eState.Touch) {

@@ -255,7 +255,7 @@ namespace Stage
         /// </summary>
         public static int TouchWorldPosToFloorNo(RoomPos roomPos)
         {
-            if (roomPos._x < 0 || roomPos._x >= 16 || roomPos._y < 0 || roomPos._y >= 16)
+            if (roomPos._x < 0 || roomPos._x >= RoomDefine.FLOOR_MAX_X || roomPos._y < 0 || roomPos._y >= RoomDefine.FLOOR_MAX_Y)
             {
                 return (99999999);
             }

@@ -129,7 +129,7 @@ namespace Stage {
 			{
 				return 0;
 			}
-			else if( ( tX >= 16 && tY >= 16 ) || vec2.x > 512 )
+			else if( ( tX >= RoomDefine.FLOOR_MAX_X && tY >= RoomDefine.FLOOR_MAX_Y ) || vec2.x > 512 )
 			{
 				return 255;
 			}
@@ -149,12 +149,12 @@ namespace Stage {
 
 			// Off the high edges, the screen x is measured from 0 instead, so those edges start at
 			// the screen center.
-			if( tX >= 16 )
+			if( tX >= RoomDefine.FLOOR_MAX_X )
 			{
 				tX	= 15;
 				tY	= (int)( vec2.x / 32 );
 			}
-			else if( tY >= 16 )
+			else if( tY >= RoomDefine.FLOOR_MAX_Y )
 			{
 				tX = (int)( vec2.x / 32 );
 				tY = 15;

@@ -1662,7 +1662,7 @@ namespace Stage
                 
                 if (data != null)
                 {
-                    if ((byte)data.type == 1)
+                    if ((byte)data.type == MasterAtaponStoryDetail.EventStoryType.PROLOGUE)
                     {
                         return true;
                     }
@@ -1676,7 +1676,7 @@ namespace Stage
                 
                 if (data != null)
                 {
-                    if ((byte)data.type == 1)
+                    if ((byte)data.type == MasterMedleyStoryDetail.EventStoryType.PROLOGUE)
                     {
                         return true;
                     }
@@ -1690,7 +1690,7 @@ namespace Stage
                 
                 if (data != null)
                 {
-                    if ((byte)data.type == 1)
+                    if ((byte)data.type == MasterTourStoryDetail.EventStoryType.PROLOGUE)
                     {
                         return true;
                     }
@@ -1716,7 +1716,7 @@ namespace Stage
                 
                 if (data != null)
                 {
-                    if ((byte)data.type == 2)
+                    if ((byte)data.type == MasterAtaponStoryDetail.EventStoryType.EPILOGUE)
                     {
                         return true;
                     }
@@ -1730,7 +1730,7 @@ namespace Stage
                 
                 if (data != null)
                 {
-                    if ((byte)data.type == 2)
+                    if ((byte)data.type == MasterMedleyStoryDetail.EventStoryType.EPILOGUE)
                     {
                         return true;
                     }
@@ -1744,7 +1744,7 @@ namespace Stage
                 
                 if (data != null)
                 {
-                    if ((byte)data.type == 2)
+                    if ((byte)data.type == MasterTourStoryDetail.EventStoryType.EPILOGUE)
                     {
                         return true;
                     }

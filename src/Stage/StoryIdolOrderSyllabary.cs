@@ -314,7 +314,7 @@ namespace Stage
 			}
 
 			// ステータスが開放済みとそうでないものを分離、ともに空でない場合
-			if((int)localData.storySelectIdolSortOrderData.idolIsOpened == 1)
+			if((int)localData.storySelectIdolSortOrderData.idolIsOpened == LocalData.StorySelectIdolSortOrderData.IdolIsOpenedKind.ON)
 			{
 				// On the all tab, new characters move to the front only when both groups have
 				// entries; otherwise the sorted list already has that order.
@@ -466,7 +466,7 @@ namespace Stage
 		{
 			this._sortObjectScript.SetTab(1);
 
-			SingletonMonoBehaviour<LocalData>.instance.storySelectIdolSortOrderData.idolIsOpened = 1;
+			SingletonMonoBehaviour<LocalData>.instance.storySelectIdolSortOrderData.idolIsOpened = LocalData.StorySelectIdolSortOrderData.IdolIsOpenedKind.ON;
 			
 			this.InitScrollView();
 		}
@@ -572,7 +572,7 @@ namespace Stage
 			
 			// Name group 0 means no filter by initial, so the full released list for the attribute
 			// is returned.
-			if((int)selectSyllabary == 0)
+			if((int)selectSyllabary == (int)StoryDefine.SYLLABARY_GROUP.ALL)
 			{
 				// 50音によるソートが不要な場合
 				return storyData.GetReleasedIdolTypeStoryDataList(type);

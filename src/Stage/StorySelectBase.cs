@@ -459,7 +459,7 @@ namespace Stage
         protected virtual void OnCompleteInOutAnimation()
         {
             // 完了処理
-            if ((int)_nextViewId != 0)
+            if ((int)_nextViewId != (int)StageSceneDefine.eViewId.None)
             {
                 base.PrepareEndView();
             }
@@ -508,7 +508,7 @@ namespace Stage
                 }
             }
 
-            if ((int)_nextViewId == 0)
+            if ((int)_nextViewId == (int)StageSceneDefine.eViewId.None)
             {
                 if ((int)prevViewId >= 400 || (int)prevViewId < 300)
                 {

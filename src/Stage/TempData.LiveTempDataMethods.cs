@@ -104,7 +104,7 @@ namespace Stage
             /// <summary>
             /// 前回のパラメータソートタイプ
             /// </summary>
-            public ObscuredTypes.ObscuredInt _lastParameterSortType = -1;
+            public ObscuredTypes.ObscuredInt _lastParameterSortType = (int)PartyEditPartyData.eCardBaseParameter.NONE;
 
             /// <summary>
             /// ゲストリロード回数（ローカル用、リロード中はこっちで数える）

@@ -726,7 +726,7 @@ namespace Stage
 					var rare = temp.rareType;
 
 					//神などの限定カードのレアリティはSSR扱いにする
-					if ( ( int )rare > 3 )
+					if ( ( int )rare > (int)GachaSelectDefine.eGachaRareType.SSR )
 					{
 						rare = GachaSelectDefine.eGachaRareType.SSR;
 					}
@@ -816,7 +816,7 @@ namespace Stage
 					var rare = temp.rareType;
 
 					//神などの限定カードのレアリティはSSR扱いにする
-					if ( ( int )rare > 3 )
+					if ( ( int )rare > (int)GachaSelectDefine.eGachaRareType.SSR )
 					{
 						rare = GachaSelectDefine.eGachaRareType.SSR;
 					}

@@ -1419,7 +1419,7 @@ namespace Stage
 				TempData.LiveTempData liveTempData = TempData.instance.liveTemp;
 				// Step 1 and the song data are written before the request, so they are in place
 				// when the request's data is built.
-				liveTempData._tourStep = 1;
+				liveTempData._tourStep = TempData.LiveTempData.eLiveTourStep.First;
 				SetLiveInfo();
 				TourStartTask task = new TourStartTask();
 				task.SetParameter(false, true);

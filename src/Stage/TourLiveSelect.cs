@@ -371,7 +371,7 @@ namespace Stage
 					}
 					_eventDataList.Add( _playableDatas[i] );
 				}
-				else if( (int)_playableDatas[i].GetSpType() == 0 ) 
+				else if( (int)_playableDatas[i].GetSpType() == WorkLiveData.SpType.None ) 
 				{
 					// A playableStatus of 0 or All means the song can be played at the normal
 					// difficulties; MasterPlusOnly songs are left out of the normal and special

@@ -995,7 +995,7 @@ namespace Stage
 			{
 				return _cardData.GetCardDataWithSerial(_workFavoriteData.GetUnitSerial(0));
 			}
-			return _cardData.GetCardDataWithSerial(_unitData.GetUnitSerial(0));
+			return _cardData.GetCardDataWithSerial(_unitData.GetUnitSerial((int)WorkUnitData.eUnitData.CENTER));
 		}
 
 		/// <summary>

@@ -218,7 +218,7 @@ namespace Stage
 		/// <summary>
 		/// ショップ新着情報の衣装IDのサーバー保存時間
 		/// </summary>
-		ObscuredLong _shopNewTime = -1;
+		ObscuredLong _shopNewTime = SHOP_NEW_TIME_NONE;
 		public ObscuredLong shopNewTime{ get{ return _shopNewTime;  } set{ _shopNewTime = value; }}
 
 		/// <summary>
