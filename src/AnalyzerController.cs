@@ -77,7 +77,7 @@ public class AnalyzerController : MonoBehaviour
 		}
 	}
 
-	public bool LoadAnalyzer(int id, bool isUseAsssetBundle)
+	public bool LoadAnalyzer(int id, bool isUseAssetBundle)
 	{
 		ResourcesManager resourceManager = SingletonMonoBehaviour<ResourcesManager>.instance;
 		if (resourceManager == null)
@@ -90,7 +90,7 @@ public class AnalyzerController : MonoBehaviour
 		// Layout: three 4-byte header fields, then for each record a 4-byte float time followed by
 		// FrequencyDataCount UInt16 values. Two records of three values take 12 + 2 * (4 + 6) = 32
 		// bytes.
-		byte[] bytes = resourceManager.LoadGenericBytes(analyzerFilePath, isUseAsssetBundle, true);
+		byte[] bytes = resourceManager.LoadGenericBytes(analyzerFilePath, isUseAssetBundle, true);
 		if (bytes == null)
 		{
 			return false;
@@ -143,7 +143,7 @@ public class AnalyzerController : MonoBehaviour
 		Director director = Director.instance;
 		if (director != null)
 		{
-			LoadAnalyzer(director.live3DSettings._id, director.isUseAsssetBundle);
+			LoadAnalyzer(director.live3DSettings._id, director.isUseAssetBundle);
 		}
 
 		if (_analyzerBlockCount > 0)

@@ -94,7 +94,7 @@ public class Director : MonoBehaviour
 	private Live3DSettings _live3DSettings = null;
 	public Live3DSettings live3DSettings { get { return _live3DSettings; } }
 
-	public bool isUseAsssetBundle
+	public bool isUseAssetBundle
 	{
 		get { return forceUseAssetBundle || SingletonMonoBehaviour<ResourcesManager>.instance.IsUseAssetBundle(); }
 	}
@@ -168,7 +168,7 @@ public class Director : MonoBehaviour
 		string csvPath = (sSeasonID == 0) ? LIVE3D_SETTINGS_CSV_PATH : string.Format(LIVE3D_SEASON_SETTINGS_CSV_PATH, sSeasonID);
 
 		Load3DLiveSettingsCSV settings = new Load3DLiveSettingsCSV();
-		settings.Load(csvPath, isUseAsssetBundle);
+		settings.Load(csvPath, isUseAssetBundle);
 		_live3DSettings = null;
 		for (int i = 0; i < settings._infos.Count; i++)
 		{
@@ -240,7 +240,7 @@ public class Director : MonoBehaviour
 
 	private IEnumerator LoadCharacter(Character3DBase character)
 	{
-		yield return StartCoroutine(character.CreateCharacterResources(isUseAsssetBundle));
+		yield return StartCoroutine(character.CreateCharacterResources(isUseAssetBundle));
 		_loadingCharacterCount--;
 		if (_loadingCharacterCount == 0)
 		{
@@ -325,7 +325,7 @@ public class Director : MonoBehaviour
 		{
 			return;
 		}
-		UnityEngine.Object prefab = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(string.Format(TIMELINE_PATH_FORMAT, _live3DSettings._cutt), isUseAsssetBundle);
+		UnityEngine.Object prefab = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(string.Format(TIMELINE_PATH_FORMAT, _live3DSettings._cutt), isUseAssetBundle);
 		GameObject timeline = (prefab != null) ? Instantiate(prefab) as GameObject : null;
 		if (timeline == null)
 		{

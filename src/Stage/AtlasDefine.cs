@@ -110,8 +110,8 @@ namespace Stage
 		/// The name is "common_gacha_select" although the constant is the common one, and it lives
 		/// under the "common" folder.
 		/// </summary>
-		public const string GahcaCommonName = "common_gacha_select";
-		public const string GachaCommonPath = "Atlas/Gacha/common/" + GahcaCommonName;
+		public const string GachaCommonName = "common_gacha_select";
+		public const string GachaCommonPath = "Atlas/Gacha/common/" + GachaCommonName;
 		
 		/// <summary>
 		/// The name is "GachaCommon" although the constant is the select one; pair each name with

@@ -876,10 +876,10 @@ public class GalleryDetail : ViewBase
 		_gallerySoundBoothDetail = aSoundBoothDetailObject.GetComponent<GalleryPopupSoundBoothDetail>();
 
 		//ダウンロードポップアップ.
-		var aSeelctDownloadObject = Instantiate( _selectDownloadPrefab ) as GameObject;
-		_popup[ (int)ePopupType.SelectDownload ].AddChild( aSeelctDownloadObject, 0, 0 );//! ポップアップ内の親になるのでなるべく名前を変えないように.
+		var aSelectDownloadObject = Instantiate( _selectDownloadPrefab ) as GameObject;
+		_popup[ (int)ePopupType.SelectDownload ].AddChild( aSelectDownloadObject, 0, 0 );//! ポップアップ内の親になるのでなるべく名前を変えないように.
 		_popup[ (int)ePopupType.SelectDownload ].SetDepth( POPUP_DOWNLOAD_DEPTH );
-		_selectDownload = aSeelctDownloadObject.GetComponent<LiveSelectDownLoadPopup>();
+		_selectDownload = aSelectDownloadObject.GetComponent<LiveSelectDownLoadPopup>();
 		_selectDownload.Init();
 
 		//アイドルアニメーションポップアップ.

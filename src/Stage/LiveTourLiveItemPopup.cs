@@ -65,7 +65,7 @@ namespace Stage
 			}
 			_isInit = true;
 
-			WorkDataManager 	workDataMaanger		= SingletonMonoBehaviour<WorkDataManager>.instance;
+			WorkDataManager 	workDataManager		= SingletonMonoBehaviour<WorkDataManager>.instance;
 
 			for( int i = 0 ; i < itemList.Count ; ++i )
 			{
@@ -94,7 +94,7 @@ namespace Stage
 			}
 
 			MasterString 		masterString	= SingletonMonoBehaviour<MasterDataManager>.instance.masterString;
-			WorkUserData.UserData		userData	= workDataMaanger.userData.userData;
+			WorkUserData.UserData		userData	= workDataManager.userData.userData;
 			_moneyLabel.text = userData.money.ToString();
 
 			_titleLabel.text = masterString.GetText( MasterString.eCategory.EventTour, MASTER_STRING_TITLE );

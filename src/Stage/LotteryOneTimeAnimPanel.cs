@@ -69,7 +69,7 @@ namespace Stage
 		/// <summary>抽抽選アニメーション演出(LOTTERY_IN～LOT_END)を終えて結果演出アニメーションを再生したかどうか</summary>
 		private bool _isPlayResultAnime = false;
 		/// <summary>抽選のリクエストが行われ終わったかどうか</summary>
-		private bool _isFinsihInitConnect = false;
+		private bool _isFinishInitConnect = false;
 
 		/// <summary>
 		/// 抽選リクエスト開始
@@ -77,7 +77,7 @@ namespace Stage
 		private void Start()
 		{
 			// Flags are reset here so a reused panel starts a new request and result sequence.
-			_isFinsihInitConnect = false;
+			_isFinishInitConnect = false;
 			_isPlayResultAnime = false;
 			
 			LotteryOneTimeAnimeTask task=new LotteryOneTimeAnimeTask();
@@ -97,12 +97,12 @@ namespace Stage
 		private void CallbackSuccessLoad( Cute.NetworkTask.ResultCode result )
 		{
 			// Guards against a second success callback queuing the loads again.
-			if( _isFinsihInitConnect == true  )
+			if( _isFinishInitConnect == true  )
 			{
 				return;
 			}
 			
-			_isFinsihInitConnect = true;
+			_isFinishInitConnect = true;
 
 
 			SceneManager sceneMana = SingletonMonoBehaviour<SceneManager>.instance;

@@ -91,7 +91,7 @@ namespace Stage
 				// any other id is looked up as a character and adds the solo note.
 				if( dataInfo.charaId == 0 ){ //マルチバージョン
 					_musicNameText.text = string.Format( LiveDefine.MUSIC_NAME_STR[dataInfo.type], musicName );
-				} else if( dataInfo.charaId == MenuSoundDeletePopup.ANOHTER_CHARA_ID ){ //イベントバージョン
+				} else if( dataInfo.charaId == MenuSoundDeletePopup.ANOTHER_CHARA_ID ){ //イベントバージョン
 					// The note is wrapped in NGUI colour tags so only it is drawn in grey.
 					string explain = COLOR_ADD + SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText( STATIC_TEXT_EVENT_VER ) + COLOR_CLOSE;
 					_musicNameText.text = string.Format( LiveDefine.MUSIC_NAME_STR[dataInfo.type], musicName ) + "\n" + explain;

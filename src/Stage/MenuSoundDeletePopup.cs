@@ -25,7 +25,7 @@ namespace Stage
 		private const int PLATE_SPASE = 3;
 		private const int PLATE_SIZE_HIGHT = 117;
 		
-		public const int ANOHTER_CHARA_ID = 10000;
+		public const int ANOTHER_CHARA_ID = 10000;
 		
 		private const StaticText.TextId STATIC_TEXT_POPUP_OLDTITLE = StaticText.TextId.Menu0018;
 		private const StaticText.TextId STATIC_TEXT_POPUP_TITLE = StaticText.TextId.Menu0033;
@@ -868,14 +868,14 @@ namespace Stage
 				//データにチェック情報があるものであれば
 				if (_deleteDataList[i].isCheck)
 				{
-					// charaId 0 marks the normal archive and ANOHTER_CHARA_ID the another archive;
+					// charaId 0 marks the normal archive and ANOTHER_CHARA_ID the another archive;
 					// any other value is the character id for a solo archive.
 					if (_deleteDataList[i].charaId == 0)
 					{
 						//通常アーカイブ削除
 						tmpResources.DeleteSoundFile(string.Format("l/song_{0:D4}.acb", _deleteDataList[i].songId));
 					}
-					else if (_deleteDataList[i].charaId == ANOHTER_CHARA_ID)
+					else if (_deleteDataList[i].charaId == ANOTHER_CHARA_ID)
 					{
 						//ANOTHERアーカイブ削除
 						tmpResources.DeleteSoundFile(string.Format("l/song_{0:D4}_another.acb", _deleteDataList[i].songId));
@@ -1002,9 +1002,9 @@ namespace Stage
 						//ANOTHERファイルがあったら表示リストに追加
 						if (tmpResource.ExistsFileWithoutHash(anotherSongAssetName))
 						{
-							// Another rows carry ANOHTER_CHARA_ID so the delete step and the sort
+							// Another rows carry ANOTHER_CHARA_ID so the delete step and the sort
 							// can tell them apart from normal rows with charaId 0.
-							SoundDataInfo tmpDataInfo = new SoundDataInfo((int)pair.Value.musicDataId, (int)pair.Value.jacketId, ANOHTER_CHARA_ID, (int)pair.Value.type, (int)pair.Value.sort, false, false);
+							SoundDataInfo tmpDataInfo = new SoundDataInfo((int)pair.Value.musicDataId, (int)pair.Value.jacketId, ANOTHER_CHARA_ID, (int)pair.Value.type, (int)pair.Value.sort, false, false);
 							tmpAtherList.Add(anotherSongAssetName);
 							_deleteDataList.Add(tmpDataInfo);
 						}

@@ -18,9 +18,9 @@ namespace Stage
 		/// </summary>
 		private int																											_loadVoiceId = -1;
 
-		public RoomAddCharacterData( MasterRoomGuestCharacter.RoomGuestCharacter masterRoomGuestCahracter )
+		public RoomAddCharacterData( MasterRoomGuestCharacter.RoomGuestCharacter masterRoomGuestCharacter )
 		{
-			_master = masterRoomGuestCahracter;
+			_master = masterRoomGuestCharacter;
 
 			InitLoadVoiceId();
 		}

@@ -8,11 +8,11 @@ namespace Stage
 	{
 		private int _roomitemId;
 
-		public RoomAddCharacterDataItemSetup( MasterRoomGuestCharacter.RoomGuestCharacter masterRoomGuestCahracter ) : base( masterRoomGuestCahracter )
+		public RoomAddCharacterDataItemSetup( MasterRoomGuestCharacter.RoomGuestCharacter masterRoomGuestCharacter ) : base( masterRoomGuestCharacter )
 		{
 			// value1 must hold an integer string, otherwise int.Parse throws and the guest cannot
 			// be built.
-			_roomitemId = int.Parse( ( string )masterRoomGuestCahracter.value1 );
+			_roomitemId = int.Parse( ( string )masterRoomGuestCharacter.value1 );
 		}
 
 		public int roomitemId { get { return _roomitemId; } }

@@ -79,15 +79,15 @@ namespace Stage
 			return _addCharacterDataList[ index ];
 		}
 
-		private RoomAddCharacterData GetCreateAddCharacterData( MasterRoomGuestCharacter.RoomGuestCharacter masterRoomGuestCahracter , HashSet<int> setupItemIdHash )
+		private RoomAddCharacterData GetCreateAddCharacterData( MasterRoomGuestCharacter.RoomGuestCharacter masterRoomGuestCharacter , HashSet<int> setupItemIdHash )
 		{ 
 			RoomAddCharacterData data = null;
 
-			switch( ( RoomAddCharacterData.Type )( int )masterRoomGuestCahracter.type )
+			switch( ( RoomAddCharacterData.Type )( int )masterRoomGuestCharacter.type )
 			{
 				case RoomAddCharacterData.Type.RoomItemSetUp:
 					
-					RoomAddCharacterDataItemSetup dataItemSetup = new RoomAddCharacterDataItemSetup( masterRoomGuestCahracter );
+					RoomAddCharacterDataItemSetup dataItemSetup = new RoomAddCharacterDataItemSetup( masterRoomGuestCharacter );
 
 					if( dataItemSetup.Check( setupItemIdHash ) == true )
 					{ 
@@ -104,7 +104,7 @@ namespace Stage
 				// guest.
 				default:
 				
-					data = new RoomAddCharacterData( masterRoomGuestCahracter );
+					data = new RoomAddCharacterData( masterRoomGuestCharacter );
 
 					break;
 			}

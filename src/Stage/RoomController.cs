@@ -1428,7 +1428,7 @@ namespace Stage
 		/// </summary>
 		private void CallbackFuncStoreHouse()
 		{
-			if (!_roomTouchEventManager.IsTouchSroteHouse())
+			if (!_roomTouchEventManager.IsTouchStoreHouse())
 			{
 				return;
 			}

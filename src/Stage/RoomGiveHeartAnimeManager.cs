@@ -166,7 +166,7 @@ namespace Stage
       _state = eState.Load;
     }
 
-    public bool IsFisnih()
+    public bool IsFinish()
     {
       return _state == eState.Finish;
     }

@@ -74,7 +74,7 @@ namespace Stage
 				_loadButton.isEnabled = true;
 				_labelSaveButton.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Room0181);
 				_image.gameObject.SetActive(true);
-				SetThmubnailTex();
+				SetThumbnailTex();
 			}
 			_clearButton.UpdateColor(true);
 			_loadButton.UpdateColor(true);
@@ -119,7 +119,7 @@ namespace Stage
 					_loadButton.isEnabled = true;
 					_labelSaveButton.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Room0181);
 					_image.gameObject.SetActive(true);
-					SetThmubnailTex();
+					SetThumbnailTex();
 				}
 				_clearButton.UpdateColor(true);
 				_loadButton.UpdateColor(true);
@@ -176,7 +176,7 @@ namespace Stage
 			}
 		}
 
-		private void SetThmubnailTex()
+		private void SetThumbnailTex()
 		{
 			RoomMysetThumbnailManager thumbnailManager 
 					= SingletonMonoBehaviour<RoomResourceManager>.instance.mysetThumbnailManager;

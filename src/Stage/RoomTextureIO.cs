@@ -350,9 +350,9 @@ namespace Stage
             }
         }
 
-        private byte[] Encrypt(byte[] originData, bool isCyrpto, out string password)
+        private byte[] Encrypt(byte[] originData, bool isCrypto, out string password)
         {
-            if (isCyrpto)
+            if (isCrypto)
             {
                 return this._cryptograph.Encrypt(originData, out password);
             }
@@ -363,9 +363,9 @@ namespace Stage
             }
         }
 
-        private byte[] Decrypt(byte[] data, bool isCyrpto, string password)
+        private byte[] Decrypt(byte[] data, bool isCrypto, string password)
         {
-            if (isCyrpto)
+            if (isCrypto)
             {
                 return this._cryptograph.Decrypt(data, password);
             }

@@ -95,7 +95,7 @@ namespace Stage
         /// <summary>視点切り替えボタンのタップ</summary>
         public bool IsTouchViewMode() { return IsTouchCommonCheck(); }
         /// <summary>倉庫ボタンのタップ</summary>
-        public bool IsTouchSroteHouse() { return IsTouchCommonCheck(); }
+        public bool IsTouchStoreHouse() { return IsTouchCommonCheck(); }
         /// <summary>プレゼント送信ボタンのタップ</summary>
         public bool IsTouchGivePresent() { return IsTouchCommonCheck(); }
         /// <summary>ショップボタンのタップ</summary>

@@ -1095,12 +1095,12 @@ namespace Stage
 		}
 
 		// 点滅用、選択可能リスト一覧をセットする
-		private void SetSelectedList(int exculdeId = 0)
+		private void SetSelectedList(int excludeId = 0)
 		{
 			_stampSelectedList.Clear();
 			for(int i = 0; i < _stampIdList.Count; i++)
 			{
-				if (exculdeId != _stampIdList[i])
+				if (excludeId != _stampIdList[i])
 				{
 					_stampSelectedList.Add(_stampIdList[i]);
 				}
@@ -1108,13 +1108,13 @@ namespace Stage
 		}
 
 		// 点滅用、下部リストの選択可能リスト化とコアスタンプのフレーム選択設定
-		private void SetLowerSelected(int exculdeId = 0, bool flag = false, bool blinkFlag = false)
+		private void SetLowerSelected(int excludeId = 0, bool flag = false, bool blinkFlag = false)
 		{
-			_exclueId = exculdeId;
+			_exclueId = excludeId;
 			_nowLowerBlinkFlag = blinkFlag;
 			for (int i = 0; i < _stampIconScriptList.Count; i++)
 			{
-				if (exculdeId != _stampIconScriptList[i].stampId)
+				if (excludeId != _stampIconScriptList[i].stampId)
 				{
 					_stampIconScriptList[i].SetSelectableFrame(flag);
 					// Also restores the selected frame of the slot whose id matches

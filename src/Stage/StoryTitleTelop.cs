@@ -84,7 +84,7 @@ namespace Stage
 		}
 
 		// 画面のクリックイベント
-		public bool OnToucnDelegate()
+		public bool OnTouchDelegate()
 		{
 			// Touches before fade-in completes are ignored, and the flag is cleared so the
 			// fade-out starts only once.
@@ -111,7 +111,7 @@ namespace Stage
 		public void PlayFadeIn()
 		{
 			// クリック判定を登録
-			Story.Manager.Instance.SetTouchDelegate(new Story.TouchDelegate(OnToucnDelegate));
+			Story.Manager.Instance.SetTouchDelegate(new Story.TouchDelegate(OnTouchDelegate));
 
 			// テロップアルファブレンド
 			_tweenAlpha.PlayForward();
@@ -139,7 +139,7 @@ namespace Stage
 			// テロップアルファブレンド
 			_tweenAlpha.PlayReverse();
 			_tweenAlpha.SetOnFinished(new EventDelegate.Callback(()=> {
-				Story.Manager.Instance.RemoveTouchDelegate(new Story.TouchDelegate(OnToucnDelegate));
+				Story.Manager.Instance.RemoveTouchDelegate(new Story.TouchDelegate(OnTouchDelegate));
 				_callback();
 				_blur.enabled = false;
 			}));

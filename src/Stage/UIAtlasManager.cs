@@ -62,7 +62,7 @@ namespace Stage
 			RegisterAtlasInfo(AtlasDefine.CardIconCommonAtlasName, 	AtlasDefine.CardIconCommonAtlasPath,	"atlas_cardiconcommon.unity3d");
 			RegisterAtlasInfo(AtlasDefine.DetailAtlasName, 			AtlasDefine.DetailAtlasPath, 			"atlas_detail.unity3d");
 			RegisterAtlasInfo(AtlasDefine.SupportAtlasName, 		AtlasDefine.SupportAtlasPath, 			"atlas_support.unity3d");
-			RegisterAtlasInfo(AtlasDefine.GahcaCommonName, 			AtlasDefine.GachaCommonPath, 			"atlas_gacha_common.unity3d");
+			RegisterAtlasInfo(AtlasDefine.GachaCommonName, 			AtlasDefine.GachaCommonPath, 			"atlas_gacha_common.unity3d");
 			RegisterAtlasInfo(AtlasDefine.GachaSelectName, 			AtlasDefine.GachaSelectPath, 			"atlas_gacha.unity3d");
 			RegisterAtlasInfo(AtlasDefine.MemberAtlasName, 			AtlasDefine.MemberAtlasPath, 			"atlas_member.unity3d");
 			RegisterAtlasInfo(AtlasDefine.MemberCardStorageAtlasName, AtlasDefine.MemberCardStorageAtlasPath,	"atlas_membercardstorage.unity3d");

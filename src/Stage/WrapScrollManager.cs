@@ -115,10 +115,10 @@ namespace Stage
 			//プレート生成
 			for (int i = 0; i < prefabCreateNum; i++)
 			{
-				GameObject newGmaeObject = NGUITools.AddChild(_wrapContent.gameObject, _prefabPlate);
+				GameObject newGameObject = NGUITools.AddChild(_wrapContent.gameObject, _prefabPlate);
 
-				if (_initPlate != null) _initPlate(newGmaeObject);
-				_plateObjList.Add(newGmaeObject);
+				if (_initPlate != null) _initPlate(newGameObject);
+				_plateObjList.Add(newGameObject);
 			}
 
 			_wrapContent.itemSize = _plateSizeHight + _plateSpace;

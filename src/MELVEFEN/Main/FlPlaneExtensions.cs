@@ -8,7 +8,7 @@ namespace MELVEFEN.Main
         // 指定したカラーテクスチャとアルファテクスチャをプレーンに張る
         // テクスチャサイズからプレーンのサイズを出す
         //---------------------------------------
-        public static void SetOuterResizeTexture(this FlPlane plane, Texture2D colorTexture, Texture2D aplhaTexture, bool keepUV = false, bool keepSize = true , float width = 0, float height = 0, float offsetX = 0,float offsetY = 0, bool keepCenter = false, float uvSizeX = 1f ,float uvSizeY = 1f,float uvOffsetX = 0f,float uvOffsetY = 0f )
+        public static void SetOuterResizeTexture(this FlPlane plane, Texture2D colorTexture, Texture2D alphaTexture, bool keepUV = false, bool keepSize = true , float width = 0, float height = 0, float offsetX = 0,float offsetY = 0, bool keepCenter = false, float uvSizeX = 1f ,float uvSizeY = 1f,float uvOffsetX = 0f,float uvOffsetY = 0f )
         {
             // With no colour texture, a zero width or height reaches SetOuterTexture unchanged.
             if (colorTexture != null)
@@ -25,7 +25,7 @@ namespace MELVEFEN.Main
                 }
             }
             
-            plane.SetOuterTexture(colorTexture, aplhaTexture, keepUV, keepSize, width, height, offsetX, offsetY, keepCenter , uvSizeX , uvSizeY , uvOffsetX , uvOffsetY );
+            plane.SetOuterTexture(colorTexture, alphaTexture, keepUV, keepSize, width, height, offsetX, offsetY, keepCenter , uvSizeX , uvSizeY , uvOffsetX , uvOffsetY );
         }
 
         //使ってるだけの何もしてないラッパー
