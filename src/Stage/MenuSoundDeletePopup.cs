@@ -965,7 +965,7 @@ namespace Stage
 			Dictionary<int, MasterLiveData.LiveData> liveDictionary = SingletonMonoBehaviour<MasterDataManager>.instance.masterLiveData.dictionary;
 			List<string> tmpDeleteList = new List<string>();
 			List<string> tmpDownloadList = new List<string>();
-			List<string> tmpAtherList = new List<string>();
+			List<string> tmpAnotherList = new List<string>();
 			ResourcesManager tmpResource = SingletonMonoBehaviour<ResourcesManager>.instance;
 			string songAssetName = string.Empty;
 			string soloSongAssetName = string.Empty;
@@ -993,7 +993,7 @@ namespace Stage
 					anotherSongAssetName = string.Format("l/song_{0:D4}_another.acb", pair.Value.musicDataId);
 					
 					//リストに入っていたら
-					if (tmpAtherList.Contains(anotherSongAssetName))
+					if (tmpAnotherList.Contains(anotherSongAssetName))
 					{
 						continue;
 					}
@@ -1005,7 +1005,7 @@ namespace Stage
 							// Another rows carry ANOTHER_CHARA_ID so the delete step and the sort
 							// can tell them apart from normal rows with charaId 0.
 							SoundDataInfo tmpDataInfo = new SoundDataInfo((int)pair.Value.musicDataId, (int)pair.Value.jacketId, ANOTHER_CHARA_ID, (int)pair.Value.type, (int)pair.Value.sort, false, false);
-							tmpAtherList.Add(anotherSongAssetName);
+							tmpAnotherList.Add(anotherSongAssetName);
 							_deleteDataList.Add(tmpDataInfo);
 						}
 					}

@@ -141,7 +141,7 @@ namespace Stage
 		private int _selectStampEndUnit = 0;		//!< 表示中SET切り替え項目 今日が何日目からの終了設定か 
 		private int _maxStampCount = 0;				//!< 表示中スタンプの最大値
 		private int _maxUnitCount = 0;				//!< 表示中スタンプ間隔の最大値
-		private int _exclueId = 0;					//!< スタンプリストにいらないID
+		private int _excludeId = 0;					//!< スタンプリストにいらないID
 
 		private bool _nowUpperBlinkFlag = false;	//!< 上のリストが点滅しているか
 		private bool _nowLowerBlinkFlag = false;	//!< 下のリストが点滅しているか
@@ -882,7 +882,7 @@ namespace Stage
 			//　下部スタンプリストで選択されていたスタンプを保持したままで戻った時
 			if (_nowLowerBlinkFlag)
 			{
-				SetLowerSelected(_exclueId, true, true);
+				SetLowerSelected(_excludeId, true, true);
 			}
 			//　下部スタンプリスト内で選択されていた状態もなかったことに
 			else
@@ -1110,7 +1110,7 @@ namespace Stage
 		// 点滅用、下部リストの選択可能リスト化とコアスタンプのフレーム選択設定
 		private void SetLowerSelected(int excludeId = 0, bool flag = false, bool blinkFlag = false)
 		{
-			_exclueId = excludeId;
+			_excludeId = excludeId;
 			_nowLowerBlinkFlag = blinkFlag;
 			for (int i = 0; i < _stampIconScriptList.Count; i++)
 			{
