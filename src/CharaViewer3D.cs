@@ -65,7 +65,7 @@ public class CharaViewer3D : MonoBehaviour
 
 	public static CharaViewer3D Create(GameObject prefab, GameObject parent = null)
 	{
-		GameObject root = UnityEngine.Object.Instantiate(prefab) as GameObject;
+		GameObject root = UnityEngine.Object.Instantiate(prefab);
 		// Returns null if instantiation fails. The result is also null if the prefab has no
 		// CharaViewer3D.
 		if(root == null){ return null; }

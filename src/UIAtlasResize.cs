@@ -41,7 +41,7 @@ public class UIAtlasResize : MonoBehaviour
         }
 
         // 置き換え用のアトラスを作る
-        _smallAtlas = (UIAtlas)Instantiate (_baseAtlas);
+        _smallAtlas = Instantiate (_baseAtlas);
         _smallAtlas.GetComponent<UIAtlasResize>().enabled = false;
 
         // 元々のアトラスの登録を解除

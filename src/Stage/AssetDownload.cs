@@ -360,7 +360,7 @@ namespace Stage
             // Builds one page per profile. Its index is the value passed back to OnFinishAnime.
             for( int ii = 0; ii < _idleInfoList.Count; ii++ )
             {
-                GameObject charaPartsObj = Instantiate(_assetDownloadCharaParts) as GameObject;
+                GameObject charaPartsObj = Instantiate(_assetDownloadCharaParts);
                 charaPartsObj.transform.SetParent(_assetDownloadCharaParent.transform);
                 AssetDownloadChara charaParts = charaPartsObj.GetComponent<AssetDownloadChara>();
                 charaParts.Init();

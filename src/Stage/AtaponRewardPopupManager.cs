@@ -143,7 +143,7 @@ namespace Stage{
 			
 			// The inner content is instantiated unparented and then added to the popup's body at
 			// offset zero.
-			GameObject innerPopup = Object.Instantiate( prefabPopup ) as GameObject;
+			GameObject innerPopup = Object.Instantiate( prefabPopup );
 			innerPopup.SetActive( true );
 			innerPopup.transform.localPosition = Vector3.zero;
 			popup.AddChild( innerPopup, 0f, 0f);

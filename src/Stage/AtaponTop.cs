@@ -346,7 +346,7 @@ namespace Stage
 				// Each popup in _popupData is built from the prefab of its base type; the array
 				// index of each entry must match the ePopupType value, because it is used to name
 				// and find the popup.
-				baseObj = (GameObject)Instantiate(_prefabPopup[(int)_popupData[i]._baseType]);
+				baseObj = Instantiate(_prefabPopup[(int)_popupData[i]._baseType]);
 				Popup popup = baseObj.GetComponent<Popup>();
 				popup.transform.SetParent(this.gameObject.transform);
 				popup.transform.localScale = Vector3.one;
@@ -375,7 +375,7 @@ namespace Stage
 				_popup[i].SetCallbackFuncAfterClosingPopup(OnCallbackPopupClose);
 			}
 
-			GameObject warningPopup = Instantiate(_warningPopup) as GameObject;
+			GameObject warningPopup = Instantiate(_warningPopup);
 			// The warning content is attached to its popup frame once here, while the reward
 			// content is attached in LoadAsync.
 			_popup[(int)ePopupType.FinishWarningPopup].AddChild(warningPopup, 0.0f, 0.0f);
@@ -796,7 +796,7 @@ namespace Stage
 				_periodLabel.gameObject.SetActive(false);
 			}
 			
-			GameObject rewardPopupObj = Instantiate(_rewardPopup) as GameObject;
+			GameObject rewardPopupObj = Instantiate(_rewardPopup);
 			_popup[(int)ePopupType.RewardPopup].AddChild(rewardPopupObj, 0.0f, 0.0f);
 			_ataponRewardPopupScript = rewardPopupObj.GetComponent<AtaponTopRewardPopup>();
 
@@ -917,7 +917,7 @@ namespace Stage
 			// The index is the popup-data count, which is 3 here, so this picks the fourth base
 			// prefab (NoTitleS by the ePopupBaseType order) rather than one of the three prefabs
 			// already used in Start.
-			GameObject popupObj = Instantiate(_prefabPopup[(int)_popupData.Length]) as GameObject;
+			GameObject popupObj = Instantiate(_prefabPopup[(int)_popupData.Length]);
 			popupObj.transform.SetParent(gameObject.transform);
 			popupObj.transform.localScale = Vector3.one;
 			_storyRewardPopupClass = popupObj.GetComponent<Popup>();
@@ -929,7 +929,7 @@ namespace Stage
 			_storyRewardPopupClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, callback);
 			_storyRewardPopupClass.SetCallbackFuncAfterClosingPopup(OnFinishClose);
 
-			GameObject baseAssetObj = Instantiate(_releaseRewardPopup) as GameObject;
+			GameObject baseAssetObj = Instantiate(_releaseRewardPopup);
 			_releaseRewardPopupClass = baseAssetObj.GetComponent<LiveResultReleasePopup>();
 			_releaseRewardPopupClass.Init();
 			_releaseRewardPopupClass.SetBaseHeight(REWARD_ITEM_POS_HEIGHT);
@@ -1421,7 +1421,7 @@ namespace Stage
 		/// </summary>
 		private void CreateEventLoginBonusPopup()
 		{
-			GameObject baseAssetObj = Instantiate(_prefabEventLoginBonusPopup) as GameObject;
+			GameObject baseAssetObj = Instantiate(_prefabEventLoginBonusPopup);
 			_eventLoginBonusPopupClass = baseAssetObj.GetComponent<EventLoginBonusPopup>();
 
 			// ポップアップ本体.

@@ -241,7 +241,7 @@ namespace Stage
 
 				// Each popup's base prefab is picked by its row's base type, so _prefabPopup must
 				// hold one prefab per ePopupBaseType value, in that enum's order.
-				baseObj = GameObject.Instantiate(_prefabPopup[(int)_popupData[i]._baseType]) as GameObject;
+				baseObj = GameObject.Instantiate(_prefabPopup[(int)_popupData[i]._baseType]);
 				Popup popup = baseObj.GetComponent<Popup>();
 				popup.transform.SetParent(this.gameObject.transform);
 				popup.transform.localScale = Vector3.one;
@@ -306,12 +306,12 @@ namespace Stage
 			this._eventId = (int)this._caravanUserData.eventId;
 			TempData.instance.eventExchangeData.eventId = _eventId;
 
-			GameObject popupContent = GameObject.Instantiate(_schedulePopup) as GameObject;
+			GameObject popupContent = GameObject.Instantiate(_schedulePopup);
 			_popup[(int)ePopupType.SchedulePopup].AddChild(popupContent, 0f, 0f);
 			_schedulePopupScript = popupContent.GetComponent<CaravanSchedulePopup>();
 			this._schedulePopupScript.Init((int)this._caravanUserData.eventId);
 			
-			GameObject rewardPopupCnt = GameObject.Instantiate(_rewardIdolPopup) as GameObject;
+			GameObject rewardPopupCnt = GameObject.Instantiate(_rewardIdolPopup);
 			_popup[(int)ePopupType.RewardIdolPopup].AddChild(rewardPopupCnt, 0f, 0f);
 			_rewardIdolPopupScript = rewardPopupCnt.GetComponent<EventRewardIdolPopup>();
 			
@@ -641,7 +641,7 @@ namespace Stage
 				
 				_accessRewardTexture = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(assetname);
 				
-				GameObject rewardPopupCnt = GameObject.Instantiate( _accessRewardPopup ) as GameObject;
+				GameObject rewardPopupCnt = GameObject.Instantiate( _accessRewardPopup );
 				_popup[(int)ePopupType.AccessRewardPopup].AddChild( rewardPopupCnt, 0f, 0f );
 				_caravanRewardPopupScript = rewardPopupCnt.GetComponent<CaravanAccessRewardPopup>();
 				_caravanRewardPopupScript.Init( _accessRewardTexture );
@@ -919,7 +919,7 @@ namespace Stage
 			SingletonMonoBehaviour<SceneManager>.instance.AddLoadResources(this._eventLoginBonusPopupClass.bonusAssetPathList);
 		}
 		private void CreateEventLoginBonusPopup() {
-			GameObject loginBonusContent = GameObject.Instantiate(_prefabEventLoginBonusPopup) as GameObject;
+			GameObject loginBonusContent = GameObject.Instantiate(_prefabEventLoginBonusPopup);
 			_eventLoginBonusPopupClass = loginBonusContent.GetComponent<EventLoginBonusPopup>();
 			Popup loginBonusPopup = _popup[(int)ePopupType.EventLoginBonus];
 			loginBonusPopup.SetPosition(EVENT_LOGIN_BONUM_POPUP_POS);

@@ -118,7 +118,7 @@ namespace Stage
 			_status = eContinueStatus.continuePopup;
 
 			// POPUPタイトル生成
-			GameObject titleL = Instantiate( _popupTitleS ) as GameObject;
+			GameObject titleL = Instantiate( _popupTitleS );
 			// Scale is set to one after parenting, so the new title takes no scale from its
 			// parent.
 			titleL.transform.SetParent( this.gameObject.transform );

@@ -175,7 +175,7 @@ namespace Stage
 			{
 
 				// One plate is made per target character and named after that character id.
-				GameObject wearableIdolPlateObject = (GameObject)NGUITools.AddChild(_wearableIdolGrid.gameObject, _prfbWearableIdolPlate);
+				GameObject wearableIdolPlateObject = NGUITools.AddChild(_wearableIdolGrid.gameObject, _prfbWearableIdolPlate);
 				DressShopWearableIdolPlate wearableIdolPlate = wearableIdolPlateObject.GetComponent<DressShopWearableIdolPlate>();
 
 				int characterId = (int)targetData.targetCharacterList[i];
@@ -225,7 +225,7 @@ namespace Stage
 		/// </summary>
 		private void AddWarableAttributelGrid(GameDefine.eAttributeType attribute)
 		{
-			GameObject wearableAttributePlateObject = (GameObject)NGUITools.AddChild(_wearableAttributeGrid.gameObject, _prfbWearableAttributePlate);
+			GameObject wearableAttributePlateObject = NGUITools.AddChild(_wearableAttributeGrid.gameObject, _prfbWearableAttributePlate);
 			DressShopWearableAttributePlate wearableAttributePlateScript = wearableAttributePlateObject.GetComponent<DressShopWearableAttributePlate>();
 
 			wearableAttributePlateScript.SetAttributeIcon(attribute);

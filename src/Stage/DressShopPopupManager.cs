@@ -108,7 +108,7 @@ namespace Stage
             Popup popup = objectPopup.GetComponent<Popup>();
             popup.buttonType = buttonType;
 
-            GameObject objectContent = GameObject.Instantiate(prefabPopup) as GameObject;
+            GameObject objectContent = GameObject.Instantiate(prefabPopup);
             // The content is activated and zeroed before AddChild, so it shows at the shell's
             // origin whatever state the prefab was saved in.
             objectContent.SetActive(true);
@@ -133,7 +133,7 @@ namespace Stage
             Popup popup = objectPopup.GetComponent<Popup>();
             popup.buttonType = buttonType;
 
-            GameObject objectContent = GameObject.Instantiate(prefabPopup) as GameObject;
+            GameObject objectContent = GameObject.Instantiate(prefabPopup);
             objectContent.SetActive(true);
             objectContent.transform.localPosition = Vector3.zero;
             popup.AddChild(objectContent);
@@ -154,7 +154,7 @@ namespace Stage
             Popup popup = objectPopup.GetComponent<Popup>();
             popup.buttonType = buttonType;
 
-            GameObject objectContent = GameObject.Instantiate(prefabPopup) as GameObject;
+            GameObject objectContent = GameObject.Instantiate(prefabPopup);
             objectContent.SetActive(true);
             objectContent.transform.localPosition = Vector3.zero;
             popup.AddChild(objectContent);

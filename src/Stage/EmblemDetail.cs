@@ -247,7 +247,7 @@ namespace Stage
             _popup = popupObject.GetComponent<Popup>();
             _popup.height = POPUP_HEIGHT;
             _popup.buttonType = Popup.eButtonType.CLOSE;
-            GameObject contentObject = GameObject.Instantiate(_prefabPopupEmblemDetail) as GameObject;
+            GameObject contentObject = GameObject.Instantiate(_prefabPopupEmblemDetail);
             contentObject.SetActive(true);
             contentObject.transform.localPosition = Vector3.zero;
             _popup.AddChild(contentObject);

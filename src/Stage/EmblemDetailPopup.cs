@@ -78,7 +78,7 @@ namespace Stage
                 return;
             }
 
-            _emblemDetailObject = GameObject.Instantiate(_prefabEmblemDetail) as GameObject;
+            _emblemDetailObject = GameObject.Instantiate(_prefabEmblemDetail);
             _emblemDetail = _emblemDetailObject.GetComponent<EmblemDetail>();
     		// The nested detail is forced to a white name, to match the white description text.
     		_emblemDetail.nameFontColor = TextDefine.eFontColor.White;

@@ -188,7 +188,7 @@ namespace Stage
 			Popup popup_object = popup.GetComponent<Popup>();
 			popup_object.buttonType = buttonType;
 
-			GameObject popup_object_inner = GameObject.Instantiate( prefabPopup ) as GameObject;
+			GameObject popup_object_inner = GameObject.Instantiate( prefabPopup );
 			popup_object_inner.SetActive( true );
 			popup_object_inner.transform.localPosition = Vector3.zero;
 			popup_object.AddChild( popup_object_inner, 0f, 0f );

@@ -130,7 +130,7 @@ namespace Stage
 
 		private void CreatePopupTitleS()
 		{
-			GameObject popupObj = GameObject.Instantiate(_basePopupTitleS) as GameObject;
+			GameObject popupObj = GameObject.Instantiate(_basePopupTitleS);
 			popupObj.SetActive(false);
 			// Scale is reset after reparenting so the popup keeps unit scale under this view.
 			popupObj.transform.SetParent(transform);
@@ -141,7 +141,7 @@ namespace Stage
 
 		private void CreatePopupNoTitleS()
 		{
-			GameObject popupObj = GameObject.Instantiate(_basePopupNoTitleS) as GameObject;
+			GameObject popupObj = GameObject.Instantiate(_basePopupNoTitleS);
 			popupObj.SetActive(false);
 			popupObj.transform.SetParent(transform);
 			popupObj.transform.localScale = Vector3.one;
@@ -151,7 +151,7 @@ namespace Stage
 
 		private void CreatePopupTitleL()
 		{
-			GameObject popupObj = GameObject.Instantiate(_basePopupTitleL) as GameObject;
+			GameObject popupObj = GameObject.Instantiate(_basePopupTitleL);
 			popupObj.SetActive(false);
 			popupObj.transform.SetParent(transform);
 			popupObj.transform.localScale = Vector3.one;
@@ -161,7 +161,7 @@ namespace Stage
 
 		private void CreatePopupNoTitleL()
 		{
-			GameObject popupObj = GameObject.Instantiate(_basePopupNoTitleL) as GameObject;
+			GameObject popupObj = GameObject.Instantiate(_basePopupNoTitleL);
 			popupObj.SetActive(false);
 			popupObj.transform.SetParent(transform);
 			popupObj.transform.localScale = Vector3.one;
@@ -293,7 +293,7 @@ namespace Stage
 		{
 			// Clears earlier content so the popup holds only the new child.
 			popup.RemoveChild();
-			GameObject popupContent = GameObject.Instantiate(basePopup) as GameObject;
+			GameObject popupContent = GameObject.Instantiate(basePopup);
 			popupContent.SetActive(true);
 
 			Vector3 contentTrans = popupContent.transform.localPosition;

@@ -74,7 +74,7 @@ namespace Stage
 			_baseMemberSortPopupObject = memberSortPopup;
 			_sortLabel = sortLabel;
 			_orderLabel = orderLabel;
-			_cardList = Instantiate(CardList) as GameObject;
+			_cardList = Instantiate(CardList);
 			_cardList.transform.parent = _viewRightObject.transform;
 			_cardList.transform.localPosition = Vector3.zero;
 			_cardList.transform.localScale = Vector3.one;
@@ -284,7 +284,7 @@ namespace Stage
 		{
 			// Earlier content is removed so only one inner view ever sits in the shared popup.
 			popup.RemoveChild();
-			GameObject addObject = Instantiate(basePopup) as GameObject;
+			GameObject addObject = Instantiate(basePopup);
 			addObject.SetActive(true);
 			Vector3 localPos = addObject.transform.localPosition;
 			localPos.x = posX;

@@ -230,7 +230,7 @@ namespace Stage
 				// Five zero placeholders, one per slot, so the code can index by slot before any
 				// character is known.
 				unitCharaIdList_.Add(0);
-				deckUnitCard_[index] = (GameObject)Instantiate(_cardIcon);
+				deckUnitCard_[index] = Instantiate(_cardIcon);
 				deckUnitCard_[index].transform.localScale = Vector3.one;
 				deckUnitCard_[index].transform.parent = _editPlateObject.transform;
 				Vector3 setPos = deckUnitCard_[index].transform.localPosition;
@@ -412,7 +412,7 @@ namespace Stage
             // 前の子を削除
             popup.RemoveChild();
 
-            GameObject foundationObject = (GameObject)Instantiate(instance);
+            GameObject foundationObject = Instantiate(instance);
             foundationObject.SetActive(true);
 
             // 位置を設定

@@ -830,22 +830,22 @@ namespace Stage
 				protected virtual GameObject CreatePopupTitleS() {
 						// The popup shell is parented under the friend list panel and kept
 						// inactive until opened.
-						GameObject obj = (GameObject)NGUITools.AddChild( _friendListPanel.gameObject, _prefabPopupTitleS );
+						GameObject obj = NGUITools.AddChild( _friendListPanel.gameObject, _prefabPopupTitleS );
 						obj.SetActive( false );
 						return obj;
 				}
 				protected virtual GameObject CreatePopupNoTitleS() {
-						GameObject obj = (GameObject)NGUITools.AddChild( _friendListPanel.gameObject, _prefabPopupNoTitleS );
+						GameObject obj = NGUITools.AddChild( _friendListPanel.gameObject, _prefabPopupNoTitleS );
 						obj.SetActive( false );
 						return obj;
 				}
 				protected virtual GameObject CreatePopupTitleL() {
-						GameObject obj = (GameObject)NGUITools.AddChild( _friendListPanel.gameObject, _prefabPopupTitleL );
+						GameObject obj = NGUITools.AddChild( _friendListPanel.gameObject, _prefabPopupTitleL );
 						obj.SetActive( false );
 						return obj;
 				}
 				protected virtual GameObject CreatePopupNoTitleL() {
-						GameObject obj = (GameObject)NGUITools.AddChild( _friendListPanel.gameObject, _prefabPopupNoTitleL );
+						GameObject obj = NGUITools.AddChild( _friendListPanel.gameObject, _prefabPopupNoTitleL );
 						obj.SetActive( false );
 						return obj;
 				}
@@ -854,7 +854,7 @@ namespace Stage
 					// The inner content is instantiated active and placed at the given local
 					// position before being added to the popup, and all callers here pass zero for
 					// both.
-					GameObject obj = (GameObject)GameObject.Instantiate( instance );
+					GameObject obj = GameObject.Instantiate( instance );
 					obj.SetActive( true );
 					Vector3 pos = obj.transform.localPosition;
 					pos.x = posX;

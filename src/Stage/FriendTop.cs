@@ -326,7 +326,7 @@ namespace Stage
 		{
 			// The navigator is instantiated on every call, so calling this twice leaves two
 			// navigator objects under the parent.
-			UnityEngine.GameObject _tmpGameObject = UnityEngine.Object.Instantiate(_baseNaviChara) as UnityEngine.GameObject;
+			UnityEngine.GameObject _tmpGameObject = UnityEngine.Object.Instantiate(_baseNaviChara);
 			_tmpGameObject.transform.SetParent(_naviCharaParent.transform);
 			_naviCharaClass = _tmpGameObject.GetComponent<NaviChara>();
 			_naviCharaClass.Init(false, false);

@@ -59,8 +59,7 @@ namespace Stage
                             instance.masterSkillData;
             for (int idx = 0; idx < PLATE_MAX_NUM; idx++)
             {
-                GameObject prefab = Instantiate(_prefabGachaIdolInfoPlate)
-                        as GameObject;
+                GameObject prefab = Instantiate(_prefabGachaIdolInfoPlate);
 
                 GachaIdolInfoPlate infoPlate =
                         prefab.GetComponent<GachaIdolInfoPlate>();

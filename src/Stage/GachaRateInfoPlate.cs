@@ -120,7 +120,7 @@ namespace Stage
 			// One row plate is created per card and parented under the grid. Existing children of
 			// the grid are left in place.
 			for (int i = 0; i < cardDataList.Count; i++) {
-				GameObject createObject = Instantiate(_prefabRateIdolInfoPlate) as GameObject;
+				GameObject createObject = Instantiate(_prefabRateIdolInfoPlate);
 				var obj = createObject.GetComponent<GachaRateIdolInfoPlate>();
 				obj.transform.parent = _grid.gameObject.transform;
 				obj.transform.localScale = Vector3.one;

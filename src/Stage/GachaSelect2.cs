@@ -220,7 +220,7 @@ namespace Stage
             //ポップアップの作成
             for (int i = 0; i < POPUP_NUM; i++) {
                 GameObject popupObj = null;
-                popupObj = GameObject.Instantiate(_prefabPopup[(int)(_popupData[i]._baseType)]) as GameObject;
+                popupObj = GameObject.Instantiate(_prefabPopup[(int)(_popupData[i]._baseType)]);
                 _popup[i] = popupObj.GetComponent<Popup>();
                 _popup[i].transform.SetParent(this.gameObject.transform);
                 _popup[i].transform.localScale = Vector3.one;
@@ -244,29 +244,29 @@ namespace Stage
             }
 
             //各ポップアップにプレハブを作成
-            GameObject confirmPopupObject = GameObject.Instantiate(_prefabConfirmPopup) as GameObject;
+            GameObject confirmPopupObject = GameObject.Instantiate(_prefabConfirmPopup);
             _popup[(int)(ePopupType.Confirm)].AddChild(confirmPopupObject, 0.0f, 0.0f);
             _popupConfirm = confirmPopupObject.GetComponent<GachaSelectConfirmPopup>();
 
-            GameObject idolPopupObject = GameObject.Instantiate(_prefabIdolPopup) as GameObject;
+            GameObject idolPopupObject = GameObject.Instantiate(_prefabIdolPopup);
             _popup[(int)(ePopupType.Idol)].AddChild(idolPopupObject, 0.0f, 0.0f);
             _popupIdol = idolPopupObject.GetComponent<GachaSelectIdolPopup>();
 
             //---スカウトアイドル一覧ポップアップ
-            GameObject scListPopupObject = GameObject.Instantiate(_prefabScList) as GameObject;
+            GameObject scListPopupObject = GameObject.Instantiate(_prefabScList);
             _popup[(int)(ePopupType.ScList)].AddChild(scListPopupObject, 0.0f, 0.0f);
             _PopupScList = scListPopupObject.GetComponent<GachaSelectPopupScList>();                       
             _PopupScList.Init(this);
 
             //---スカウトアイドル詳細ポップアップ
-            GameObject scDetailPopupObject = GameObject.Instantiate(_prefabScIdol) as GameObject;
+            GameObject scDetailPopupObject = GameObject.Instantiate(_prefabScIdol);
             _popup[(int)(ePopupType.ScIdol)].AddChild(scDetailPopupObject, 0.0f, 0.0f);
             _popupScDetail = scDetailPopupObject.GetComponent<GachaSelectPopupScDetail>();          
             _popupScDetail.Init(this);
             _popupScDetail.CreateObj();
 
             //---スカウト確認ポップアップ
-            GameObject scConfirmPopupObject = GameObject.Instantiate(_prefabConfirmPopup) as GameObject;
+            GameObject scConfirmPopupObject = GameObject.Instantiate(_prefabConfirmPopup);
             _popup[(int)(ePopupType.ScConfirm)].AddChild(scConfirmPopupObject, 0.0f, 0.0f);
             // The scout confirm and the sort popup are drawn above the other popups, because they
             // open over the scout list and the detail view.
@@ -275,7 +275,7 @@ namespace Stage
             _popupConfirmSc = scConfirmPopupObject.GetComponent<GachaSelectConfirmPopup>();
 
             //--スカウト並び替えポップアップ
-            GameObject scSortPopupObject = GameObject.Instantiate(_prefabScSort) as GameObject;
+            GameObject scSortPopupObject = GameObject.Instantiate(_prefabScSort);
             _popup[(int)(ePopupType.ScSort)].AddChild(scSortPopupObject, 0.0f, 0.0f);
             _popup[(int)(ePopupType.ScSort)].SetDepth(POPUP_DEPTH + 40);
             _popup[(int)(ePopupType.ScSort)].SetSortOrder(POPUP_SORT_ORDER + 800);
@@ -283,13 +283,13 @@ namespace Stage
             _PopupScSort.Init();
 
             //--排出確定ポップアップ
-            GameObject scResultPopupObject = GameObject.Instantiate(_prefabScResult) as GameObject;
+            GameObject scResultPopupObject = GameObject.Instantiate(_prefabScResult);
             _popup[(int)(ePopupType.ScResult)].AddChild(scResultPopupObject, 0.0f, 0.0f);
             _PopupScResult = scResultPopupObject.GetComponent<GachaScResultPopup>();
             _PopupScResult.Init();
 
             //レート表ポップアップ
-            GameObject rateListPopupObject = GameObject.Instantiate(_prefabRateList) as GameObject;
+            GameObject rateListPopupObject = GameObject.Instantiate(_prefabRateList);
             _popup[(int)(ePopupType.RateList)].AddChild(rateListPopupObject, 0.0f, 0.0f);
             _popupRateList = rateListPopupObject.GetComponent<GachaRateList>();
             
@@ -1319,7 +1319,7 @@ namespace Stage
                 string titleText = _masterDataManager.GetStaticText(StaticText.TextId.Gacha0065);
                 StageWebViewURl.eWebViewPage viewPage = StageWebViewURl.eWebViewPage.GACHA_INDEX;
 
-                GameObject buttonObj = GameObject.Instantiate(_prefabSwitchButton) as GameObject;
+                GameObject buttonObj = GameObject.Instantiate(_prefabSwitchButton);
                 SwitchButton buttonClass = buttonObj.GetComponent<SwitchButton>();
 
                 //スカウトチケット

@@ -185,7 +185,7 @@ namespace Stage
 		{
 			// The plate sits 32 units below this object's origin. Fade code later resets only x,
 			// so this y is kept.
-			GameObject	o		= (GameObject)Instantiate( _prefabGachaInfoPlate );
+			GameObject	o		= Instantiate( _prefabGachaInfoPlate );
 			_infoPlate	= o.GetComponent<GachaInfoPlate>();
 			_infoPlate.Init();
 			_infoPlate.transform.parent = gameObject.transform;

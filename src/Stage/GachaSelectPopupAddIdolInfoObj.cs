@@ -265,8 +265,8 @@ namespace Stage
 			}
 			else
 			{
-				_texCard.mainTexture        = idolData.GetData(GachaSelectIdolLoader.IdolData.Type.Card).texture as Texture;
-				_texSpineChara.mainTexture  = idolData.GetData(GachaSelectIdolLoader.IdolData.Type.SpineCard).texture as Texture;
+				_texCard.mainTexture        = idolData.GetData(GachaSelectIdolLoader.IdolData.Type.Card).texture;
+				_texSpineChara.mainTexture  = idolData.GetData(GachaSelectIdolLoader.IdolData.Type.SpineCard).texture;
 			}
 
 			// Pixel-perfect sets the natural size first; the size is then passed through

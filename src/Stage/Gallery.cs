@@ -392,7 +392,7 @@ namespace Stage
 				GameObject go = null;
 				// The frame prefab is chosen by the popup's base type. _prefabPopup needs an entry
 				// for each ePopupBaseType below Max.
-				go = GameObject.Instantiate(_prefabPopup[(int) _popupData[i]._baseType]) as GameObject;
+				go = GameObject.Instantiate(_prefabPopup[(int) _popupData[i]._baseType]);
 				Popup popup = go.GetComponent<Popup>();
 				popup.transform.SetParent(gameObject.transform);
 				popup.transform.localScale = Vector3.one;
@@ -440,7 +440,7 @@ namespace Stage
 			_scrollManager.CreateList(_charaCount, InitPlate, PlateSetData);
 
 			// フィルターポップアップを配置する
-			GameObject obj = GameObject.Instantiate(_searchPopupPrefab) as GameObject;
+			GameObject obj = GameObject.Instantiate(_searchPopupPrefab);
 			_popup[(int)(ePopupType.SearchPopup)].AddChild(obj, 0, 0);
 			_galleryFilterPopupScript = obj.GetComponent< GalleryFilterPopupDialog>();
 
@@ -458,7 +458,7 @@ namespace Stage
 			// DecideSearchPopup has just cleared this flag, so it is set to true again here.
 			_backKeyFlag = true;
 
-			GameObject sortObj = GameObject.Instantiate(_sortPopupPrefab) as GameObject;
+			GameObject sortObj = GameObject.Instantiate(_sortPopupPrefab);
 			_popup[(int)(ePopupType.SortPopup)].AddChild(sortObj, 0, 0);
 			_galleryPopupSortScript = sortObj.GetComponent<GalleryPopupSort>();
 			_sortRadioButton = _galleryPopupSortScript.GetParameterRadioButton();

@@ -735,7 +735,7 @@ namespace Stage {
 		public static GameObject CreatePrefab( GameObject prefab, GameObject parent, float posX = 0, float posY = 0 ) {
 			// The copy is parented and reset to unit scale before the position is set, so posX and
 			// posY are local to the parent.
-			GameObject res = Object.Instantiate( prefab ) as GameObject;
+			GameObject res = Object.Instantiate( prefab );
 			res.transform.SetParent( parent.transform );
 			res.SetActive( true );
 			res.transform.localScale = Vector3.one;

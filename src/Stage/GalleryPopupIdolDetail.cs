@@ -191,7 +191,7 @@ namespace Stage
 		public void CreateDetailFrame()
 		{
 			// カード情報
-			GameObject cardFrameObject = Instantiate( _cardIcon ) as GameObject;
+			GameObject cardFrameObject = Instantiate( _cardIcon );
 			cardFrameObject.transform.parent = _cardObject.transform;
 			cardFrameObject.transform.localScale = Vector3.one;
 			cardFrameObject.transform.localPosition = Vector3.zero;

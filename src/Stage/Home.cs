@@ -299,10 +299,10 @@ namespace Stage
 				_popup[popuptype].SetCallbackFuncAfterClosingPopup(OnPopupClose);
 			}
 
-			GameObject obj = GameObject.Instantiate(_musicHelpPopup) as GameObject;
+			GameObject obj = GameObject.Instantiate(_musicHelpPopup);
 			_popup[(int)ePopupType.MusicHelp].AddChild(obj, 0.0f, 0.0f);
 
-			GameObject limitwarningObj = GameObject.Instantiate (_limitWarningPopupPrefab) as GameObject;
+			GameObject limitwarningObj = GameObject.Instantiate (_limitWarningPopupPrefab);
 			_limitWarningPopup = limitwarningObj.GetComponent<LimitWarningPopup> ();
 			_popup[(int)ePopupType.LimitWarning].AddChild(limitwarningObj, 0.0f, 0.0f);
 

@@ -217,7 +217,7 @@ namespace Stage
                 {
                     for (int i = 0; i < _idList.Count; i++)
                     {
-                        GameObject iconObj = Instantiate(_prefabIndicator) as GameObject;
+                        GameObject iconObj = Instantiate(_prefabIndicator);
                         iconObj.transform.SetParent(_frame.transform);
                         iconObj.transform.localScale = Vector3.one;
                         Vector3 pos = iconObj.transform.localPosition;

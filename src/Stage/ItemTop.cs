@@ -80,7 +80,7 @@ namespace Stage
 
         private void CreateNaviChara()
         {
-            UnityEngine.GameObject naviCharaObj = UnityEngine.GameObject.Instantiate(_baseNaviChara) as UnityEngine.GameObject;
+            UnityEngine.GameObject naviCharaObj = UnityEngine.GameObject.Instantiate(_baseNaviChara);
             naviCharaObj.SetActive(true);
             // Parented to the left in/out animation so the character moves with it; scale is reset
             // to one because parenting can change it.

@@ -95,7 +95,7 @@ namespace Stage
             // disabled while it is up.
             if (liveTempData._playMode == TempData.LiveTempData.eLivePlayMode.multi_party)
             {
-                GameObject liveMultiPartyObj = Instantiate(_multiPartyObject) as GameObject;
+                GameObject liveMultiPartyObj = Instantiate(_multiPartyObject);
                 _liveMultiParty = liveMultiPartyObj.GetComponent<LiveMultiParty>();
                 _liveMultiParty.Init(_musicInfo.gameObject);
 

@@ -72,7 +72,7 @@ namespace Stage
         {
             _IsOpen = false;
 
-            GameObject popup = GameObject.Instantiate(_popup) as GameObject;
+            GameObject popup = GameObject.Instantiate(_popup);
             popup.transform.SetParent(this.gameObject.transform);
             popup.transform.localScale = Vector3.one;
 
@@ -120,7 +120,7 @@ namespace Stage
             }
             _isExistPrpRewardPopup = true;
 
-            GameObject popup = GameObject.Instantiate(_releaseRewardPopup) as GameObject;
+            GameObject popup = GameObject.Instantiate(_releaseRewardPopup);
             _releaseRewardPopupClass = popup.GetComponent<LiveResultReleasePopup>();
             _releaseRewardPopupClass.Init();
             // Opening does not show the popup immediately. The shell opens in
@@ -152,7 +152,7 @@ namespace Stage
             }
             _isExistEventAtaponPopup = true;
 
-            GameObject popup = GameObject.Instantiate(_eventAtaponPopup) as GameObject;
+            GameObject popup = GameObject.Instantiate(_eventAtaponPopup);
             _eventAtaponPopupClass = popup.GetComponent<LiveResultAtaponEventPopup>();
             _eventAtaponPopupClass.Init();
 

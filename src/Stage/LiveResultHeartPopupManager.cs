@@ -112,7 +112,7 @@ namespace Stage
 		{
 			// Child indices passed to AddChild and SetActiveChild (0 heart max, 1 reward, 2 story,
 			// 3 add-room) must stay in step with the Open methods.
-			GameObject objectPopup = (GameObject)GameObject.Instantiate( _popup );
+			GameObject objectPopup = GameObject.Instantiate( _popup );
 			objectPopup.transform.parent = gameObject.transform;
 
 			objectPopup.transform.localScale = Vector3.one;
@@ -155,7 +155,7 @@ namespace Stage
 			}
 			SetBitFlg( eBitFlg.ExistHeartMaxPopup, true );
 
-			GameObject objectHeartMax = (GameObject)GameObject.Instantiate( _heartMaxPopup );
+			GameObject objectHeartMax = GameObject.Instantiate( _heartMaxPopup );
 			_heartMaxPopupClass = objectHeartMax.GetComponent<LiveResultHeartMaxPopup>();
 			// Same sort offset as the level-up title animation, so both draw at the same layer.
 			_heartMaxPopupClass.Init( 12000 );
@@ -172,7 +172,7 @@ namespace Stage
 			}
 			SetBitFlg( eBitFlg.ExistReleaseRewardPopup, true );
 
-			GameObject objectReleaseReward = (GameObject)GameObject.Instantiate( _releaseRewardPopup );
+			GameObject objectReleaseReward = GameObject.Instantiate( _releaseRewardPopup );
 			_releaseRewardPopupClass = objectReleaseReward.GetComponent<LiveResultReleasePopup>();
 			_releaseRewardPopupClass.Init();
 			_releaseRewardPopupClass.loadFlag = false;
@@ -197,7 +197,7 @@ namespace Stage
 			SetBitFlg( eBitFlg.ExistAtaponStoryPopup, true );
 			// Builds a separate titled popup, since the story contents are not children of
 			// _popupClass.
-			GameObject objectPopupTitleS = (GameObject)GameObject.Instantiate( _popupTitleS );
+			GameObject objectPopupTitleS = GameObject.Instantiate( _popupTitleS );
 			objectPopupTitleS.transform.parent = gameObject.transform;
 			objectPopupTitleS.transform.localScale = Vector3.one;
 			_popupTitleSClass = objectPopupTitleS.GetComponent<Popup>();
@@ -210,7 +210,7 @@ namespace Stage
 			_popupTitleSClass.SetCallbackFuncAfterClosingPopup( OnFinishClose );
 			_popupTitleSClass.SetCallbackFuncAfterOpningPopup( OnFinishOpen );
 
-			GameObject objectAtaponStory = (GameObject)GameObject.Instantiate( _ataponStoryPopup );
+			GameObject objectAtaponStory = GameObject.Instantiate( _ataponStoryPopup );
 			_ataponStoryPopupClass = objectAtaponStory.GetComponent<LiveResultAtaponStoryPopup>();
 			// The flag passed to Init is the only thing telling the shared story component whether
 			// it shows an add-room story or an Atapon story.
@@ -228,7 +228,7 @@ namespace Stage
 			}
 			SetBitFlg( eBitFlg.ExistAddRoomPopup, true );
 			if( _popupTitleSClass == null ){
-				GameObject objectAddRoomPopupTitle = (GameObject)GameObject.Instantiate( _popupTitleS );
+				GameObject objectAddRoomPopupTitle = GameObject.Instantiate( _popupTitleS );
 				objectAddRoomPopupTitle.transform.parent = gameObject.transform;
 				objectAddRoomPopupTitle.transform.localScale = Vector3.one;
 				_popupTitleSClass = objectAddRoomPopupTitle.GetComponent<Popup>();
@@ -242,7 +242,7 @@ namespace Stage
 				_popupTitleSClass.SetCallbackFuncAfterOpningPopup( OnFinishOpen );
 			}
 
-			GameObject objectAddRoomStory = (GameObject)GameObject.Instantiate( _addRoomStoryPopup );
+			GameObject objectAddRoomStory = GameObject.Instantiate( _addRoomStoryPopup );
 			_addRoomStoryPopupClass = objectAddRoomStory.GetComponent<LiveResultAtaponStoryPopup>();
 			_addRoomStoryPopupClass.Init( true );
 			_popupTitleSClass.AddChild( 3, objectAddRoomStory, 0.0f, 0.0f );

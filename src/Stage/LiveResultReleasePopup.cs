@@ -134,7 +134,7 @@ namespace Stage
 			for ( int index = 0; index < CREATE_ITEM_NUMBER; index++ )
 			{
                 // アイテムが5個になるように生成する
-                GameObject newObj = GameObject.Instantiate(_releaseItem) as GameObject;
+                GameObject newObj = GameObject.Instantiate(_releaseItem);
                 newObj.SetActive(true);
                 GameObjectUtility.SetTransformParent(newObj, _wrapContent.transform);
 

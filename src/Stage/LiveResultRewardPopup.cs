@@ -131,7 +131,7 @@ namespace Stage
             // The rows are created once here and reused by every later SetData call.
             for (int i = 0; i < CREATE_ITEM_NUMBER; i++)
             {
-                GameObject item = Instantiate(_rewardItem) as GameObject;
+                GameObject item = Instantiate(_rewardItem);
                 GameObjectUtility.SetTransformParent(item, _wrapContent.transform);
                 ItemInfo info = new ItemInfo();
                 info.itemObj = item;

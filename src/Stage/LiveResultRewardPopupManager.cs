@@ -102,7 +102,7 @@ namespace Stage
         /// </summary>
         public void Init()
         {
-            GameObject popup = Instantiate(_popup) as GameObject;
+            GameObject popup = Instantiate(_popup);
             popup.transform.SetParent(this.gameObject.transform);
             popup.transform.localScale = Vector3.one;
             _popupClass = popup.GetComponent<Popup>();
@@ -134,7 +134,7 @@ namespace Stage
             }
             SetBitFlg(eBitFlg.ExistRewardPopup, true);
 
-            GameObject rewardPopup = Instantiate(_rewardPopup) as GameObject;
+            GameObject rewardPopup = Instantiate(_rewardPopup);
             rewardPopup.transform.localScale = Vector3.one;
             _rewardPopupClass = rewardPopup.GetComponent<LiveResultRewardPopup>();
             _rewardPopupClass.Init();
@@ -152,7 +152,7 @@ namespace Stage
             }
             SetBitFlg(eBitFlg.ExistTotalRewardPopup, true);
 
-            GameObject totalRewardPopup = Instantiate(_totalRewardPopup) as GameObject;
+            GameObject totalRewardPopup = Instantiate(_totalRewardPopup);
             totalRewardPopup.transform.localScale = Vector3.one;
             _totalRewardPopupClass = totalRewardPopup.GetComponent<LiveResultTotalRewardPopup>();
             _totalRewardPopupClass.Init();
@@ -168,7 +168,7 @@ namespace Stage
 			}
 			SetBitFlg(eBitFlg.ExistReleaseRewardPopup, true);
 
-			GameObject releaseRewardPopup = Instantiate(_releaseRewardPopup) as GameObject;
+			GameObject releaseRewardPopup = Instantiate(_releaseRewardPopup);
 			_releaseRewardPopupClass = releaseRewardPopup.GetComponent<LiveResultReleasePopup>();
 			_releaseRewardPopupClass.Init();
             _releaseRewardPopupClass.loadFlag = false;
@@ -193,7 +193,7 @@ namespace Stage
 			}
 			SetBitFlg(eBitFlg.ExistAtaponStoryPopup, true);
 
-			GameObject popupTitleS = Instantiate(_popupTitleS) as GameObject;
+			GameObject popupTitleS = Instantiate(_popupTitleS);
 			popupTitleS.transform.SetParent(this.gameObject.transform);
 			popupTitleS.transform.localScale = Vector3.one;
 			_popupTitleSClass = popupTitleS.GetComponent<Popup>();
@@ -207,7 +207,7 @@ namespace Stage
 			_popupTitleSClass.SetCallbackFuncAfterClosingPopup(OnFinishClose);
 			_popupTitleSClass.SetCallbackFuncAfterOpningPopup(OnFinishOpen);
 
-			GameObject ataponStoryPopup = Instantiate(_ataponStoryPopup) as GameObject;
+			GameObject ataponStoryPopup = Instantiate(_ataponStoryPopup);
 			_ataponStoryPopupClass = ataponStoryPopup.GetComponent<LiveResultAtaponStoryPopup>();
 			_ataponStoryPopupClass.Init(false);
 			_popupTitleSClass.AddChild((int)ePopupType.AtaponStory, ataponStoryPopup, 0, 0);
@@ -223,7 +223,7 @@ namespace Stage
 
             if (_popupTitleSClass == null)
             {
-                GameObject popupTitleS = Instantiate(_popupTitleS) as GameObject;
+                GameObject popupTitleS = Instantiate(_popupTitleS);
                 popupTitleS.transform.SetParent(this.gameObject.transform);
                 popupTitleS.transform.localScale = Vector3.one;
                 _popupTitleSClass = popupTitleS.GetComponent<Popup>();
@@ -238,7 +238,7 @@ namespace Stage
                 _popupTitleSClass.SetCallbackFuncAfterOpningPopup(OnFinishOpen);
             }
 
-            GameObject ataponStoryPopup = Instantiate(_addRoomStoryPopup) as GameObject;
+            GameObject ataponStoryPopup = Instantiate(_addRoomStoryPopup);
             _addRoomStoryPopupClass = ataponStoryPopup.GetComponent<LiveResultAtaponStoryPopup>();
             _addRoomStoryPopupClass.Init(true);
             _popupTitleSClass.AddChild((int)ePopupType.AddRoom, ataponStoryPopup, 0, 0);

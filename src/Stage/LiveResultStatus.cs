@@ -544,7 +544,7 @@ namespace Stage
             if (liveTemp._playMode == TempData.LiveTempData.eLivePlayMode.tutorial_type_2)
             {                
                 //チュートリアルのクラス作成.
-                GameObject tutorialObj = GameObject.Instantiate(_tutorialObject) as GameObject;
+                GameObject tutorialObj = GameObject.Instantiate(_tutorialObject);
                 tutorialObj.transform.parent = this.gameObject.transform;
                 tutorialObj.transform.localScale = Vector3.one;
                 _tutorialClass = tutorialObj.GetComponent<LiveResultStatusTutorial>();

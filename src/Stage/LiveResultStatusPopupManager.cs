@@ -84,7 +84,7 @@ namespace Stage
 		{
 			// Init must run before any Open or Create method, because they all use _popupClass and
 			// _popupNoTitleLClass.
-			GameObject popupObj = GameObject.Instantiate(_popup) as GameObject;
+			GameObject popupObj = GameObject.Instantiate(_popup);
 			popupObj.transform.SetParent(this.gameObject.transform);
 			popupObj.transform.localScale = Vector3.one;
 			_popupClass = popupObj.GetComponent<Popup>();
@@ -104,7 +104,7 @@ namespace Stage
 			
 			_popupClass.SetCallbackFuncAfterOpningPopup(new Popup.CallbackFuncWithoutParams(this.OnFinishOpen));
 
-			GameObject popupNoTitleLObj = GameObject.Instantiate(_popupNoTitleL) as GameObject;
+			GameObject popupNoTitleLObj = GameObject.Instantiate(_popupNoTitleL);
 			popupNoTitleLObj.transform.SetParent(this.gameObject.transform);
 			popupNoTitleLObj.transform.localScale = Vector3.one;
 			_popupNoTitleLClass = popupNoTitleLObj.GetComponent<Popup>();
@@ -129,7 +129,7 @@ namespace Stage
 				return;
 			}
 			SetBitFlg(eBitFlg.ExistLevelUpPopup, true);
-			GameObject popupObj = GameObject.Instantiate(_levelUpPopup) as GameObject;
+			GameObject popupObj = GameObject.Instantiate(_levelUpPopup);
 			_levelUpPopupClass = popupObj.GetComponent<LiveResultLevelUpPopup>();
 			_levelUpPopupClass.Init();
 
@@ -144,7 +144,7 @@ namespace Stage
 				return;
 			}
 			SetBitFlg(eBitFlg.ExistReleaseRewardPopup, true);
-			GameObject popupObj = GameObject.Instantiate(_releaseRewardPopup) as GameObject;
+			GameObject popupObj = GameObject.Instantiate(_releaseRewardPopup);
 			_releaseRewardPopupClass = popupObj.GetComponent<LiveResultReleasePopup>();
 			_releaseRewardPopupClass.Init();
 			// Opening waits for the load. FinishLoadReleaseRewardPopup opens the popup once
@@ -171,7 +171,7 @@ namespace Stage
 			SetBitFlg(eBitFlg.ExistFriendRequestPopup, true);
 			// _popupTitleSClass is also assigned in CreateAddRoomStoryPopup. Each Open method points
 			// this field at its own popup.
-			GameObject popupSObj = GameObject.Instantiate(_popupTitleS) as GameObject;
+			GameObject popupSObj = GameObject.Instantiate(_popupTitleS);
 			popupSObj.transform.SetParent(this.gameObject.transform);
 			popupSObj.transform.localScale = Vector3.one;
 			_popupTitleSClass = popupSObj.GetComponent<Popup>();
@@ -183,7 +183,7 @@ namespace Stage
 			EventDelegate okButtonEvent = new EventDelegate(this, "OnPushOkButton");
 			_popupTitleSClass.SetCallbackFuncForButton(Popup.eButtonIndex.SECOND, okButtonEvent);
 
-			GameObject friendDataObj = GameObject.Instantiate(_friendDataDisplay) as GameObject;
+			GameObject friendDataObj = GameObject.Instantiate(_friendDataDisplay);
 			_friendDataDisplayClass = friendDataObj.GetComponent<FriendDataDisplay>();
 			//テキストの読み込み
 			_friendDataDisplayClass.SetTitle( SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(STATIC_FRIEND_SEND_TITLE) );
@@ -199,7 +199,7 @@ namespace Stage
 				return;
 			}
 			SetBitFlg(eBitFlg.ExistFriendApprovalPopup, true);
-			GameObject approvalObj = GameObject.Instantiate(_friendApproval) as GameObject;
+			GameObject approvalObj = GameObject.Instantiate(_friendApproval);
 			approvalObj.GetComponent<LiveResultFriendRequestPopup>().SetText();
 			_popupClass.AddChild( (int)ePopupType.Friend_Approval, approvalObj, 0, 0 );
 		}
@@ -211,7 +211,7 @@ namespace Stage
 				return;
 			}
 			SetBitFlg(eBitFlg.ExistCardInfoPopup, true);
-			GameObject memberObj = GameObject.Instantiate(_memberPopupIdolDetail) as GameObject;
+			GameObject memberObj = GameObject.Instantiate(_memberPopupIdolDetail);
 			_memberPopupIdolDetailClass = memberObj.GetComponent<MemberPopupIdolDetail>();
 			_memberPopupIdolDetailClass.CreateDetailFrame(_memberDownLoadManager);
 			_popupNoTitleLClass.AddChild( (int)ePopupType.Card_Info, memberObj, 0, 0 );
@@ -224,7 +224,7 @@ namespace Stage
 				return;
 			}
 			SetBitFlg(eBitFlg.ExistItemInfoPopup, true);
-			GameObject memberObj = GameObject.Instantiate(_detailItem) as GameObject;
+			GameObject memberObj = GameObject.Instantiate(_detailItem);
 			_detailItemClass = memberObj.GetComponent<LiveResultDetailItem>();
 			_detailItemClass.Init();
 			_popupClass.AddChild( (int)ePopupType.Item_Info, memberObj, 0, 0 );
@@ -239,7 +239,7 @@ namespace Stage
 			SetBitFlg(eBitFlg.ExistAddRoomPopup, true);
 			// This popup registers its close and open callbacks here. The friend-request popup
 			// registers them on every OpenFriendRequestPopup call instead.
-			GameObject popupSObj = GameObject.Instantiate(_popupTitleS) as GameObject;
+			GameObject popupSObj = GameObject.Instantiate(_popupTitleS);
 			popupSObj.transform.SetParent(this.gameObject.transform);
 			popupSObj.transform.localScale = Vector3.one;
 			_popupTitleSClass = popupSObj.GetComponent<Popup>();
@@ -251,7 +251,7 @@ namespace Stage
 			_popupTitleSClass.SetCallbackFuncAfterClosingPopup(new Popup.CallbackFuncWithoutParams(this.OnFinishClose));
 			_popupTitleSClass.SetCallbackFuncAfterOpningPopup(new Popup.CallbackFuncWithoutParams(this.OnFinishOpen));
 
-			GameObject storyObj = GameObject.Instantiate(_addRoomStoryPopup) as GameObject;
+			GameObject storyObj = GameObject.Instantiate(_addRoomStoryPopup);
 			_addRoomStoryPopupClass = storyObj.GetComponent<LiveResultAtaponStoryPopup>();
 			_addRoomStoryPopupClass.Init( true );
 			_popupTitleSClass.AddChild( (int)ePopupType.Add_Room_Story, storyObj, 0, 0 );

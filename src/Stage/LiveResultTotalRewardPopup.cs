@@ -96,7 +96,7 @@ namespace Stage
 			_itemDataList = new List<ItemDataInfo>();
 			GameObject createItem;
 			for( int i=0; i<CREATE_ITEM_NUMBER; ++i ){
-				createItem = GameObject.Instantiate( _rewardItem ) as GameObject;
+				createItem = GameObject.Instantiate( _rewardItem );
 				createItem.SetActive( true );
 				GameObjectUtility.SetTransformParent( createItem, _wrapContent.transform );
 				ItemInfo info = new ItemInfo();

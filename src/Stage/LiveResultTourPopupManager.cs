@@ -88,7 +88,7 @@ namespace Stage
 		 */
 		public void Init(){
 			//----- ポップアップ作成 -----
-			GameObject popupObj = GameObject.Instantiate( _popup ) as GameObject;
+			GameObject popupObj = GameObject.Instantiate( _popup );
 			// localScale is reset after parenting, so the parent's scale does not shrink or grow
 			// the popup.
 			popupObj.transform.SetParent( this.gameObject.transform );
@@ -125,7 +125,7 @@ namespace Stage
 			}
 			SetBitFlag( eBitFlg.ExistReleaseRewardPopup, true );
 
-			GameObject obj = Instantiate( _releaseRewardPopup ) as GameObject;
+			GameObject obj = Instantiate( _releaseRewardPopup );
 			_releaseRewardPopupClass = obj.GetComponent<LiveResultReleasePopup>();
 			_releaseRewardPopupClass.Init();
 			_releaseRewardPopupClass.loadFlag = false;
@@ -149,7 +149,7 @@ namespace Stage
 			}
 			SetBitFlag( eBitFlg.ExistEventAtaponRewardPopup, true );
 			
-			GameObject obj = Instantiate( _eventAtaponPopup ) as GameObject;
+			GameObject obj = Instantiate( _eventAtaponPopup );
 			_eventAtaponPopupClass = obj.GetComponent<LiveResultAtaponEventPopup>();
 			_eventAtaponPopupClass.Init();
 			_popupClass.AddChild( 0, obj, 0.0f, 0.0f );

@@ -311,7 +311,7 @@ namespace Stage {
 			if (SingletonMonoBehaviour<TempData>.instance.liveTemp._playMode == TempData.LiveTempData.eLivePlayMode.tutorial_type_2) {
 				// The tutorial screen hides all navigation and uses the tutorial's own playable
 				// list instead of the user's.
-				GameObject obj = (GameObject)Object.Instantiate(_tutorialObject);
+				GameObject obj = Object.Instantiate(_tutorialObject);
 				obj.transform.parent     = gameObject.transform;
 				obj.transform.localScale = Vector3.one;
 				_tutorialClass           = obj.GetComponent<LiveSelectTutorial>();

@@ -251,7 +251,7 @@ namespace Stage
 		/// </summary>
 		private void CreateJacket(int count)
 		{
-			GameObject jacketObj = GameObject.Instantiate(_jacket.gameObject) as GameObject;
+			GameObject jacketObj = GameObject.Instantiate(_jacket.gameObject);
 			LiveSelectGroupJacket jacket = jacketObj.GetComponent<LiveSelectGroupJacket>();
 
 			GameObjectUtility.SetTransformParent(jacketObj, _jacketParentTransform);

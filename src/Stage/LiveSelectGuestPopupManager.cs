@@ -85,7 +85,7 @@ namespace Stage
 			_isInit = true;
 
 			// ポップアップ表示 初期化 ===========================
-			GameObject popupObject = GameObject.Instantiate(_popup) as GameObject;
+			GameObject popupObject = GameObject.Instantiate(_popup);
 			popupObject.transform.SetParent(this.gameObject.transform);
 			popupObject.transform.localScale = Vector3.one;
 
@@ -101,7 +101,7 @@ namespace Stage
 			// ポップアップ表示 初期化 ===========================
 
 			// カード詳細ポップアップ表示 初期化 ===========================
-			GameObject cardPopupObject = GameObject.Instantiate(_popupNoTitleL) as GameObject;
+			GameObject cardPopupObject = GameObject.Instantiate(_popupNoTitleL);
 			cardPopupObject.transform.SetParent(this.gameObject.transform);
 			cardPopupObject.transform.localScale = Vector3.one;
 			
@@ -140,7 +140,7 @@ namespace Stage
 			}
 
 			_isExistSortPopup = true;
-			GameObject sortObject	= GameObject.Instantiate(_sortParts) as GameObject;
+			GameObject sortObject	= GameObject.Instantiate(_sortParts);
 			sortObject.transform.localScale = Vector3.one;
 			
 			_sortPartsClass	= sortObject.GetComponent<LiveSelectSortParts>();
@@ -161,7 +161,7 @@ namespace Stage
 			}
 
 			_isExistCardInfoPopup = true;
-			GameObject idolDetailObject = GameObject.Instantiate(_memberPopupIdolDetail) as GameObject;
+			GameObject idolDetailObject = GameObject.Instantiate(_memberPopupIdolDetail);
 
 			_memberPopupIdolDetailClass	= idolDetailObject.GetComponent<MemberPopupIdolDetail>();
 			// Builds the frame with no card data; the real card is set in FinishDownloadCardInfo

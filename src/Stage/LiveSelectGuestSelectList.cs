@@ -118,7 +118,7 @@ namespace Stage
 			TempData.LiveTempData liveTempData = TempData.instance.liveTemp;
 			// チュートリアルの場合
 			if(liveTempData._playMode == TempData.LiveTempData.eLivePlayMode.tutorial_type_2){
-				GameObject g = (GameObject)GameObject.Instantiate(_tutorialObject);
+				GameObject g = GameObject.Instantiate(_tutorialObject);
 				g.transform.parent = gameObject.transform;
 				g.transform.localScale = Vector3.one;
 				_tutorialClass = g.GetComponent<LiveSelectGuestTutorial>();
@@ -381,7 +381,7 @@ namespace Stage
 			}
 			
 			for (int i = 0; i < count; i++) {
-				GameObject prefab = (GameObject)GameObject.Instantiate(_guestSelectPlate);
+				GameObject prefab = GameObject.Instantiate(_guestSelectPlate);
 				prefab.SetActive(true);
 				prefab.transform.SetParent(_wrapContent.transform);
 				

@@ -428,7 +428,7 @@ namespace Stage
             // Popup instance is shared by several dialogs.
             popup.RemoveChild();
             //ポップアップの中身の作成
-            GameObject obj = (GameObject)GameObject.Instantiate(basePopup);
+            GameObject obj = GameObject.Instantiate(basePopup);
             obj.SetActive(true);
             Vector3 posi = obj.transform.localPosition;
             posi.x = posX;
@@ -464,7 +464,7 @@ namespace Stage
         {
             popup.RemoveChild();
             //ポップアップの中身の作成
-            GameObject obj = (GameObject)GameObject.Instantiate(basePopup);
+            GameObject obj = GameObject.Instantiate(basePopup);
             obj.SetActive(true);
             Vector3 posi = obj.transform.localPosition;
             posi.x = posX;

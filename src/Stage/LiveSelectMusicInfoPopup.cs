@@ -76,7 +76,7 @@ namespace Stage
 			_popupTitle.text					= masterDataManager.GetStaticText(STATIC_POPUP_TITLE );
 			
 			// スイッチボタン初期化 ========================
-			GameObject switchButtonObject = GameObject.Instantiate(_switchButton) as GameObject;
+			GameObject switchButtonObject = GameObject.Instantiate(_switchButton);
 			switchButtonObject.transform.SetParent(_switchButtonParent.transform);
 			switchButtonObject.transform.localScale = Vector3.one;
 			switchButtonObject.transform.localPosition = Vector3.zero;

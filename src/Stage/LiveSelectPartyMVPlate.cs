@@ -33,7 +33,7 @@ namespace Stage{
             // カード
             for (int i=0; i<_userCardIcon.Length; i++) {
                 GameObject gameobject = NGUITools.AddChild(_userCardIconObject[i], _cardIconObject);
-                _userCardIcon[i] = gameobject.GetComponent<CardIcon>() as CardIcon;
+                _userCardIcon[i] = gameobject.GetComponent<CardIcon>();
 
                 gameobject.transform.localPosition = Vector3.zero;
                 _userCardIcon[i].SetActiveAll(false);

@@ -131,7 +131,7 @@ namespace Stage
         /// </summary>
         public void Init()
         {
-            GameObject popup = GameObject.Instantiate(_popup) as GameObject;
+            GameObject popup = GameObject.Instantiate(_popup);
             popup.transform.SetParent(gameObject.transform);
             popup.transform.localScale = Vector3.one;
 
@@ -164,7 +164,7 @@ namespace Stage
             }
             _isExistSupporterPopup = true;
 
-            GameObject supporterPopup = GameObject.Instantiate(_supporterPopup) as GameObject;
+            GameObject supporterPopup = GameObject.Instantiate(_supporterPopup);
 
             _supporterPopupClass = supporterPopup.GetComponent<LiveSelectSupporterPopup>();
             _supporterPopupClass.Init();
@@ -189,7 +189,7 @@ namespace Stage
             }
             _isExistCardInfoPopup = true;
 
-            GameObject memberPopupIdolDetail = GameObject.Instantiate(_memberPopupIdolDetail) as GameObject;
+            GameObject memberPopupIdolDetail = GameObject.Instantiate(_memberPopupIdolDetail);
 
             _memberPopupIdolDetailClass = memberPopupIdolDetail.GetComponent<MemberPopupIdolDetail>();
             _memberPopupIdolDetailClass.CreateDetailFrame();
@@ -210,7 +210,7 @@ namespace Stage
 
             CreatePopupTitleS();
 
-            GameObject downLoadPopup = GameObject.Instantiate(_downLoadPopup) as GameObject;
+            GameObject downLoadPopup = GameObject.Instantiate(_downLoadPopup);
 
             _downLoadPopupClass = downLoadPopup.GetComponent<LiveSelectDownLoadPopup>();
             _downLoadPopupClass.Init();
@@ -233,7 +233,7 @@ namespace Stage
             _isExistDuplicatePopup = true;
             CreatePopupTitleS();
 
-            GameObject duplicatePopup = GameObject.Instantiate(_duplicatePopup) as GameObject;
+            GameObject duplicatePopup = GameObject.Instantiate(_duplicatePopup);
 
             _duplicatePopupClass = duplicatePopup.GetComponent<LiveSelectDuplicatePopup>();
             _duplicatePopupClass.Init();
@@ -251,7 +251,7 @@ namespace Stage
             _isExistMasterPlusConfirmPopup = true;
             CreatePopupTitleS();
 
-            GameObject masterPlusConfirmPopup = GameObject.Instantiate(_masterPlusConfirmPopup) as GameObject;
+            GameObject masterPlusConfirmPopup = GameObject.Instantiate(_masterPlusConfirmPopup);
 
             _masterPlusConfirmPopupClass = masterPlusConfirmPopup.GetComponent<LiveSelectMasterPlusConfirmPopup>();
             _masterPlusConfirmPopupClass.Init();
@@ -269,7 +269,7 @@ namespace Stage
                 return;
             }
 
-            GameObject gameObj = GameObject.Instantiate(_unitSelectPopup) as GameObject;
+            GameObject gameObj = GameObject.Instantiate(_unitSelectPopup);
             _unitSelectPopupClass = gameObj.GetComponent<LiveSelectUnitSelectPopup>();
             _unitSelectPopupClass.cardIconTextures = _cardIconTextures;
 
@@ -285,7 +285,7 @@ namespace Stage
         {
             if (_popupTitleSClass == null)
             {
-                GameObject popupTitleS = GameObject.Instantiate(_popupTitleS) as GameObject;
+                GameObject popupTitleS = GameObject.Instantiate(_popupTitleS);
                 popupTitleS.transform.SetParent(gameObject.transform);
                 popupTitleS.transform.localScale = Vector3.one;
 
@@ -315,7 +315,7 @@ namespace Stage
             {
                 return;
             }
-            GameObject popupTitleL = GameObject.Instantiate(_popupTitleL) as GameObject;
+            GameObject popupTitleL = GameObject.Instantiate(_popupTitleL);
             popupTitleL.transform.SetParent(gameObject.transform);
             popupTitleL.transform.localScale = Vector3.one;
 

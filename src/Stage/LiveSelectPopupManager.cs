@@ -156,7 +156,7 @@ namespace Stage {
 		public	void	Init() {
 			// The large popup is created once, parked off screen and kept active; each Open call
 			// later moves it back to _popupPos.
-			GameObject	objPopup = Object.Instantiate( _popup ) as GameObject;
+			GameObject	objPopup = Object.Instantiate( _popup );
 			objPopup.transform.SetParent( gameObject.transform );
 			objPopup.transform.localScale = Vector3.one;
 			_popupClass = objPopup.GetComponent< Popup >();
@@ -178,7 +178,7 @@ namespace Stage {
 			_popupClass.SetCallbackFuncForButton( Popup.eButtonIndex.SECOND, acb2 );
 			_popupClass.SetCallbackFuncAfterOpningPopup( OnFinishOpen );
 
-			GameObject	objS = Object.Instantiate( _popupTitleS ) as GameObject;
+			GameObject	objS = Object.Instantiate( _popupTitleS );
 			objS.transform.SetParent( gameObject.transform );
 			objS.transform.localScale = Vector3.one;
 			_popupTitleSClass = objS.GetComponent< Popup >();
@@ -216,7 +216,7 @@ namespace Stage {
 			// already added to the popup.
 			if( _isExistPrpPopup == true ){ return; }
 			_isExistPrpPopup = true;
-			GameObject	objPrp = Object.Instantiate( _prpPopup ) as GameObject;
+			GameObject	objPrp = Object.Instantiate( _prpPopup );
 			_prpPopupClass = objPrp.GetComponent< LiveSelectPrpPopup >();
 			_prpPopupClass.Init();
 			_prpPopupClass._finishLoad = () => { FinishLoadPrpPopup(); };
@@ -230,7 +230,7 @@ namespace Stage {
 		public	void	CreatePrpExplainPopup() {
 			if( _isExistPrpExplainPopup == true ){ return; }
 			_isExistPrpExplainPopup = true;
-			GameObject	objPrpE = Object.Instantiate( _prpExplainPopup ) as GameObject;
+			GameObject	objPrpE = Object.Instantiate( _prpExplainPopup );
 			MasterDataManager masterDataManager = SingletonMonoBehaviour< MasterDataManager >.instance;
 			_prpExplainPopupClass = objPrpE.GetComponent< LiveSelectPrpExplainPopup >();
 			_prpExplainPopupClass.SetData( masterDataManager.GetStaticText( StaticText.TextId.LiveSelect0018 ),
@@ -241,7 +241,7 @@ namespace Stage {
 		public	void	CreateRewardPopup() {
 			if( _isExistRewardPopup == true ){ return; }
 			_isExistRewardPopup = true;
-			GameObject	objReward = Object.Instantiate( _rewardPopup ) as GameObject;
+			GameObject	objReward = Object.Instantiate( _rewardPopup );
 			_rewardPopupClass = objReward.GetComponent< LiveSelectRewardPopup >();
 			_rewardPopupClass.Init();
 			_rewardPopupClass.SetDepthAndSortOrder( REWARD_POPUP_DEPTH, REWARD_POPUP_SORT_ORDER );
@@ -252,7 +252,7 @@ namespace Stage {
 		public	void	CreateRankingPopup() {
 			if( _isExistRankingPopup == true ){ return; }
 			_isExistRankingPopup = true;
-			GameObject	objRanking = Object.Instantiate( _rankingPopup ) as GameObject;
+			GameObject	objRanking = Object.Instantiate( _rankingPopup );
 			_rankingPopupClass = objRanking.GetComponent< LiveSelectRankingPopup >();
 			_rankingPopupClass.Init();
 			_rankingPopupClass._finishFirstLoad = () => { FinishLoadRankingPopup(); };
@@ -263,7 +263,7 @@ namespace Stage {
 		public	void	CreateMusicInfoPopup() {
 			if( _isExistMusicInfoPopup == true ){ return; }
 			_isExistMusicInfoPopup = true;
-			GameObject	objMusic = Object.Instantiate( _musicInfoPopup ) as GameObject;
+			GameObject	objMusic = Object.Instantiate( _musicInfoPopup );
 			_musicInfoPopupClass = objMusic.GetComponent< LiveSelectMusicInfoPopup >();
 			_musicInfoPopupClass.Init();
 			_popupClass.AddChild( 4, objMusic, 0.0f, 0.0f );
@@ -272,7 +272,7 @@ namespace Stage {
 		public	void	CreateDownLoadPopup() {
 			if( _isExistDownLoadPopup == true ){ return; }
 			_isExistDownLoadPopup = true;
-			GameObject	objDownload = Object.Instantiate( _downLoadPopup ) as GameObject;
+			GameObject	objDownload = Object.Instantiate( _downLoadPopup );
 			_downLoadPopupClass = objDownload.GetComponent< LiveSelectDownLoadPopup >();
 			_downLoadPopupClass.Init();
 			_downLoadPopupClass._finishLoad = () => { FinishDownloadSoundData(); };
@@ -282,7 +282,7 @@ namespace Stage {
 		public	void	CreateEventItemPopup() {
 			if( _isExistEventItemPopup == true ){ return; }
 			_isExistEventItemPopup = true;
-			GameObject	objReward180 = Object.Instantiate(_eventItemPopup) as GameObject;
+			GameObject	objReward180 = Object.Instantiate(_eventItemPopup);
 			_eventItemPopupClass = objReward180.GetComponent<LiveSelectEventItemPopup>();
 			_eventItemPopupClass.Init();
 			_popupTitleSClass.AddChild( 6, objReward180, 0.0f, 0.0f );
@@ -293,7 +293,7 @@ namespace Stage {
 			_isExistNotHaveEventItemPopup = true;
 			// The popup frame without a title is created here on first use instead of in Init, so
 			// it exists only after this popup has been requested.
-			GameObject	objPopup = Object.Instantiate( _popupNoTitleS ) as GameObject;
+			GameObject	objPopup = Object.Instantiate( _popupNoTitleS );
 			objPopup.transform.SetParent( gameObject.transform );
 			objPopup.transform.localScale = Vector3.one;
 			_popupNoTitleSClass = objPopup.GetComponent< Popup >();
@@ -303,7 +303,7 @@ namespace Stage {
 			EventDelegate	acb4 = new	EventDelegate( this, "OnPushPopupSCancelButton" );
 			_popupNoTitleSClass.SetCallbackFuncForButton( Popup.eButtonIndex.FIRST, acb4 );
 
-			GameObject	objNoEventItem = Object.Instantiate( _notHaveEventItemPopup ) as GameObject;
+			GameObject	objNoEventItem = Object.Instantiate( _notHaveEventItemPopup );
 			_notHaveEventItemPopupClass = objNoEventItem.GetComponent< LiveSelectNotHaveEventItemPopup >();
 			_notHaveEventItemPopupClass.Init();
 			_popupNoTitleSClass.AddChild( 7, objNoEventItem, 0.0f, 0.0f );
@@ -312,7 +312,7 @@ namespace Stage {
 		public	void	CreateStaminaPopup() {
 			if( _isExistStaminaPopup == true ){ return; }
 			_isExistStaminaPopup = true;
-			GameObject	objReward180 = Object.Instantiate(_staminaPopup) as GameObject;
+			GameObject	objReward180 = Object.Instantiate(_staminaPopup);
 			_staminaPopupClass = objReward180.GetComponent<LiveSelectStaminaPopup>();
 			_staminaPopupClass.Init();
 			_popupTitleSClass.AddChild( 8, objReward180, 0.0f, 0.0f );
@@ -321,7 +321,7 @@ namespace Stage {
 		public	void	CreateCategorySortPopup() {
 			if( _isExistCategorySortPopup == true ){ return; }
 			_isExistCategorySortPopup = true;
-			GameObject	objCategorySort = Object.Instantiate( _categorySortPopup ) as GameObject;
+			GameObject	objCategorySort = Object.Instantiate( _categorySortPopup );
 			_categorySortPopupClass = objCategorySort.GetComponent< LiveSelectCategorySortPopup >();
 			_categorySortPopupClass.liveSelectType = _liveSelectType;
 			_categorySortPopupClass.Init();
@@ -332,7 +332,7 @@ namespace Stage {
 		public	void	CreateConditionSortPopup() {
 			if( _isExistConditionSortPopup == true ){ return; }
 			_isExistConditionSortPopup = true;
-			GameObject	objSort = Object.Instantiate( _conditionSortPopup ) as GameObject;
+			GameObject	objSort = Object.Instantiate( _conditionSortPopup );
 			_conditionSortPopupClass = objSort.GetComponent<LiveSelectConditionSortPopup>();
 			_conditionSortPopupClass.liveSelectType = _liveSelectType;
 			_conditionSortPopupClass.Init();
@@ -341,7 +341,7 @@ namespace Stage {
 		public	void	CreateMasterPlusGroupPopup() {
 			if( _isExistMasterPlusGroupPopup == true ){ return; }
 			_isExistMasterPlusGroupPopup = true;
-			GameObject	objGroup = Object.Instantiate( _masterPlusGroupPopup ) as GameObject;
+			GameObject	objGroup = Object.Instantiate( _masterPlusGroupPopup );
 			_masterPlusGroupPopupClass = objGroup.GetComponent<LiveSelectGroupPopup>();
 			_popupClass.AddChild( 11, objGroup, 0.0f, 0.0f );
 		}
@@ -910,7 +910,7 @@ namespace Stage {
 				return;
 			}
 			_isExistPinyaRandomSelectPopup = true;
-			GameObject	obj = Object.Instantiate( _pinyaRandomSelectPopup ) as GameObject;
+			GameObject	obj = Object.Instantiate( _pinyaRandomSelectPopup );
 			_pinyaRandomSelectPopupClass = obj.GetComponent<LiveSelectPinyaRandomSelectPopup>();
 			_pinyaRandomSelectPopupClass.Init( liveDetailData,isStaminaUpdate );
 			_pinyaRandomSelectPopupClass._finishLotCallback = ( bool isSuccess )

@@ -119,7 +119,7 @@ namespace Stage
             // while scrolling.
             for(int i = 0;i < 4;++i)
             {
-                UnityEngine.GameObject obj = UnityEngine.Object.Instantiate(this._prpPlate) as UnityEngine.GameObject;
+                UnityEngine.GameObject obj = UnityEngine.Object.Instantiate(this._prpPlate);
                 GameObjectUtility.SetTransformParent(obj, this._wrapContent.transform);
                 PrpPlateInfo item = new PrpPlateInfo();
                 item.prpObj = obj;
@@ -189,7 +189,7 @@ namespace Stage
         {
             for(int i = 0;i < 5;++i)
             {
-                UnityEngine.GameObject obj = UnityEngine.Object.Instantiate(this._prpRewardPlate) as UnityEngine.GameObject;
+                UnityEngine.GameObject obj = UnityEngine.Object.Instantiate(this._prpRewardPlate);
                 GameObjectUtility.SetTransformParent(obj, this._rewardWrapContent.transform);
                 PrpRewardPlateInfo item = new PrpRewardPlateInfo();
                 item.prpRewardObj = obj;

@@ -109,7 +109,7 @@ namespace Stage
             // Only four plates exist, and UIWrapContent recycles them as the list scrolls.
             for (int i = 0; i < CREATE_ITEM_NUMBER; i++)
             {
-                GameObject ojb = GameObject.Instantiate(_rankingPlate) as GameObject;
+                GameObject ojb = GameObject.Instantiate(_rankingPlate);
                 GameObjectUtility.SetTransformParent(ojb, _wrapContent.transform);
                 RankingPlateInfo rankingPlateData;
                 rankingPlateData = new RankingPlateInfo();

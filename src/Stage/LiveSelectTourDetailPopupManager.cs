@@ -141,7 +141,7 @@ namespace Stage
 		/// </summary>
 		public void Init()
 		{
-			GameObject popup = (GameObject)GameObject.Instantiate(_popup);
+			GameObject popup = GameObject.Instantiate(_popup);
 			popup.transform.SetParent(gameObject.transform);
 			popup.transform.localScale = Vector3.one;
 
@@ -158,7 +158,7 @@ namespace Stage
 			_popupClass.SetCallbackFuncAfterOpningPopup(OnFinishOpen);
 			_popupClass.SetSortOrder(POPUP_SORT_ORDER);
 
-			GameObject popupS = (GameObject)GameObject.Instantiate(_popupS);
+			GameObject popupS = GameObject.Instantiate(_popupS);
 			popupS.transform.SetParent(gameObject.transform);
 			popupS.transform.localScale = Vector3.one;
 
@@ -175,7 +175,7 @@ namespace Stage
 			_popupClassS.SetCallbackFuncAfterOpningPopup(OnFinishOpen);
 			_popupClassS.SetSortOrder(POPUP_SORT_ORDER);
 
-			GameObject popupN = (GameObject)GameObject.Instantiate(_popupNoTitleS);
+			GameObject popupN = GameObject.Instantiate(_popupNoTitleS);
 			popupN.transform.SetParent(gameObject.transform);
 			popupN.transform.localScale = Vector3.one;
 
@@ -214,7 +214,7 @@ namespace Stage
 
 			_isExistTourLiveItemPopup = true;
 
-			GameObject liveItem = (GameObject)Instantiate(_liveItemPopup);
+			GameObject liveItem = Instantiate(_liveItemPopup);
 			_tourLiveItemPopupScript = liveItem.GetComponent<LiveTourLiveItemPopup>();
 			_tourLiveItemPopupScript.Init(_itemList, _liveItemIndex);
 			_tourLiveItemPopupScript.CallbackOnButton = CallbackLiveItem;
@@ -230,7 +230,7 @@ namespace Stage
 
 			_isExistInformationPopup = true;
 
-			GameObject liveInfo = (GameObject)Instantiate(_liveInfoPopup);
+			GameObject liveInfo = Instantiate(_liveInfoPopup);
 			_tourAreaSelectInfoScript = liveInfo.GetComponent<TourAreaSelectInfoPopup>();
 			_tourAreaSelectInfoScript.Init();
 			_popupClassS.AddChild((int)ePopupType.Information, liveInfo, 0.0f, 0.0f);
@@ -243,7 +243,7 @@ namespace Stage
 
 			_isExistTourLiveStartConfirmPopup = true;
 
-			GameObject liveStartConfirm = (GameObject)Instantiate(_liveStartConfirmPopup);
+			GameObject liveStartConfirm = Instantiate(_liveStartConfirmPopup);
 			_tourLiveStartConfirmPopupScript = liveStartConfirm.GetComponent<LiveTourStartConfirmPopup>();
 			_tourLiveStartConfirmPopupScript.Init();
 			_popupClassS.AddChild((int)ePopupType.LiveStartConfirm, liveStartConfirm, 0.0f, 0.0f);
@@ -256,7 +256,7 @@ namespace Stage
 
 			_isExistTourRecommendPopup = true;
 
-			GameObject livetourRecommendSelect = (GameObject)Instantiate(_liveRecommendSelectPopup);
+			GameObject livetourRecommendSelect = Instantiate(_liveRecommendSelectPopup);
 			_tourRecommendSelectScript = livetourRecommendSelect.GetComponent<TourRecommendSelectPopup>();
 			_tourRecommendSelectScript.Init();
 			_tourRecommendSelectScript.CallbackOnButton = CallbackRecommendIndex;
@@ -278,7 +278,7 @@ namespace Stage
 			_resultFlag = localUserData.isResultFlag;
 			SetUnitStringList();
 
-			GameObject MusicUnitPopup = (GameObject)Instantiate(_liveEventMusicUnitSetting);
+			GameObject MusicUnitPopup = Instantiate(_liveEventMusicUnitSetting);
 			_tourMusicLevelSettingScript = MusicUnitPopup.GetComponent<TourTopMusicLevelSetting>();
 			_tourMusicLevelSettingScript.Init();
 			_tourMusicLevelSettingScript.CallbackMinSetting = CallbackMinButton;
@@ -322,7 +322,7 @@ namespace Stage
 				tourIntValueList.Add(i);
 			}
 
-			GameObject liveListDialog = (GameObject)Instantiate(_livePopupListDialog);
+			GameObject liveListDialog = Instantiate(_livePopupListDialog);
 			_tourPopupListDialogScript = liveListDialog.GetComponent<TourPopupListDialog>();
 			_tourPopupListDialogScript.Init(tourList, tourIntValueList);
 			_popupNoTitleClassS.AddChild((int)ePopupType.PopupListDialog, liveListDialog, 0.0f, 0.0f);
@@ -362,7 +362,7 @@ namespace Stage
 				}
 			}
 
-			GameObject unitListDialog = (GameObject)Instantiate(_livePopupUnitListDialog);
+			GameObject unitListDialog = Instantiate(_livePopupUnitListDialog);
 			_tourPopupUnitListDialogScript = unitListDialog.GetComponent<TourPopupUnitListDialog>();
 			_tourPopupUnitListDialogScript.Init(unitList, unitIntValueList);
 			_popupNoTitleClassS.AddChild((int)ePopupType.UnitPopupListDialog, unitListDialog, 0.0f, 0.0f);
@@ -374,7 +374,7 @@ namespace Stage
 
 			_isTitleEditPopup = true;
 
-			GameObject titleEditPopup = (GameObject)Instantiate(_liveTitleEditPopup);
+			GameObject titleEditPopup = Instantiate(_liveTitleEditPopup);
 			_tourTitleEditPopupScript = titleEditPopup.GetComponent<TourTitleEditPopup>();
 			_tourTitleEditPopupScript.Init();
 

@@ -125,7 +125,7 @@ namespace Stage
 		/// </summary>
 		private void InitSwitchButton()
 		{
-			GameObject switch_obj = Instantiate( _switchButtonPrefab ) as GameObject;
+			GameObject switch_obj = Instantiate( _switchButtonPrefab );
 			switch_obj.transform.SetParent( _switchButtonRoot.transform );
 			switch_obj.transform.localPosition = Vector3.zero;
 			switch_obj.transform.localScale = Vector3.one;

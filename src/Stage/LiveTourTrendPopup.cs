@@ -154,7 +154,7 @@ namespace Stage
 			_rankingDataList = new List<RankingDataInfo>();
 			for( int i = 0 ; i < CREATE_ITEM_NUMBER ; ++i )
 			{
-				GameObject obj = Instantiate( _trendPlate ) as GameObject;
+				GameObject obj = Instantiate( _trendPlate );
 				GameObjectUtility.SetTransformParent( obj, _wrapContent.transform );
 				RankingPlateInfo trendPlateInfo = new RankingPlateInfo();
 				trendPlateInfo.rankingObj = obj;

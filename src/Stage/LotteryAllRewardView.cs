@@ -128,7 +128,7 @@ namespace Stage
 			SingletonMonoBehaviour<SceneManager>.instance.SetTitleBarExplain( masterString.GetText( MasterString.eCategory.Lottery, EXPLAIN_TEXT_ID ) );
 
 			// 縦長Popup
-			GameObject popupObj =  Instantiate( _popupNoTitleL ) as GameObject;
+			GameObject popupObj =  Instantiate( _popupNoTitleL );
 			// Parented under this view so the popup is destroyed with it.
 			popupObj.transform.SetParent( gameObject.transform );
 			popupObj.transform.localScale = Vector3.one;
@@ -224,7 +224,7 @@ namespace Stage
 		/// </summary>
 		private void CreateDetailPopup()
 		{
-			GameObject obj = Instantiate( _allRewardDetailPopupObj ) as GameObject;
+			GameObject obj = Instantiate( _allRewardDetailPopupObj );
 		
 			_rewardDetailPopupScript = obj.GetComponent<LotteryAllRewardDetailPopup>();
 			

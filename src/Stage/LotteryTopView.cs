@@ -275,7 +275,7 @@ namespace Stage
 
                     // ポップアップ
                     {
-                        GameObject rewardInfoPopup = Instantiate(_popupNoTitleL) as GameObject;
+                        GameObject rewardInfoPopup = Instantiate(_popupNoTitleL);
                         rewardInfoPopup.transform.SetParent(gameObject.transform);
                         rewardInfoPopup.transform.localScale = Vector3.one;
                         _popupNoTitleLClass = rewardInfoPopup.GetComponent<Popup>();

@@ -479,7 +479,7 @@ namespace Stage
 					{
 						NGUISurpport.ChangeSprite(_lifeBar, "gauge_hp_02");
 						UnityEngine.GameObject original = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject("anime_fl_liv_life_00.unity3d", "Anime/Live/Common/pf_fl_liv_life_00") as UnityEngine.GameObject;
-						UnityEngine.GameObject gameObject = UnityEngine.Object.Instantiate(original) as UnityEngine.GameObject;
+						UnityEngine.GameObject gameObject = UnityEngine.Object.Instantiate(original);
 						_lifeGaugeAnime = gameObject.GetComponent<MelvefenPlayer>();
 						// Adds a looping player when the prefab has none.
 						if (_lifeGaugeAnime == null)

@@ -230,7 +230,7 @@ namespace Stage
         /// </summary>
         private void CreateSwitchButton()
         {
-            GameObject gameObject = GameObject.Instantiate(_switchButtonPrefab) as GameObject;
+            GameObject gameObject = GameObject.Instantiate(_switchButtonPrefab);
             gameObject.transform.SetParent(base.gameObject.transform);
             gameObject.transform.localScale = Vector3.one;
 

@@ -149,7 +149,7 @@ namespace Stage
 
         private void CreatePopupTitleS()
         {
-            GameObject popup = Instantiate(_basePopupTitleS) as GameObject;
+            GameObject popup = Instantiate(_basePopupTitleS);
             popup.SetActive(false);
             popup.transform.SetParent(transform);
             popup.transform.localScale = Vector3.one;
@@ -158,7 +158,7 @@ namespace Stage
 
         private void CreatePopupNoTitleS()
         {
-            GameObject popup = Instantiate(_basePopupNoTitleS) as GameObject;
+            GameObject popup = Instantiate(_basePopupNoTitleS);
             popup.SetActive(false);
             popup.transform.SetParent(transform);
             popup.transform.localScale = Vector3.one;
@@ -167,7 +167,7 @@ namespace Stage
 
         private void CreatePopupTitleL()
         {
-            GameObject popup = Instantiate(_basePopupTitleL) as GameObject;
+            GameObject popup = Instantiate(_basePopupTitleL);
             popup.SetActive(false);
             popup.transform.SetParent(transform);
             popup.transform.localScale = Vector3.one;
@@ -176,7 +176,7 @@ namespace Stage
 
         private void CreatePopupNoTitleL()
         {
-            GameObject popup = Instantiate(_basePopupNoTitleL) as GameObject;
+            GameObject popup = Instantiate(_basePopupNoTitleL);
             popup.SetActive(false);
             popup.transform.SetParent(transform);
             popup.transform.localScale = Vector3.one;
@@ -334,7 +334,7 @@ namespace Stage
         {
             popup.RemoveChild();
 
-            GameObject popupChild = Instantiate(basePopup) as GameObject;
+            GameObject popupChild = Instantiate(basePopup);
             popupChild.SetActive(true);
             Vector3 pos = popupChild.transform.localPosition;
             pos.x = posX;

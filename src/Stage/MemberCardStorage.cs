@@ -175,7 +175,7 @@ namespace Stage
             rootPopup.SetButton();
 
             GameObject popupResource = Resources.Load(PREFAB_NAME_STORAGE_RENAME_POPUP) as GameObject;
-            tmp = GameObject.Instantiate(popupResource) as GameObject;
+            tmp = GameObject.Instantiate(popupResource);
             tmp.SetActive(true);
             Vector3 tmpPos = tmp.transform.localPosition;
             tmpPos.x = 0.0f;
@@ -217,7 +217,7 @@ namespace Stage
             rootPopup.SetButton();
 
             GameObject popupResource = Resources.Load(PREFAB_NAME_STORAGE_ENTER_EXIT_POPUP) as GameObject;
-            tmp = GameObject.Instantiate(popupResource) as GameObject;
+            tmp = GameObject.Instantiate(popupResource);
             tmp.SetActive(true);
             Vector3 tmpPos = tmp.transform.localPosition;
             tmpPos.x = 0.0f;
@@ -249,7 +249,7 @@ namespace Stage
             rootPopup.SetButton();
 
             GameObject popupResource = Resources.Load(PREFAB_NAME_STORAGE_ENTER_EXIT_POPUP) as GameObject;
-            tmp = GameObject.Instantiate(popupResource) as GameObject;
+            tmp = GameObject.Instantiate(popupResource);
             tmp.SetActive(true);
             Vector3 tmpPos = tmp.transform.localPosition;
             tmpPos.x = 0.0f;

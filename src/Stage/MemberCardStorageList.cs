@@ -212,7 +212,7 @@ namespace Stage
             _orderButton.SetActive(true);
 
             // カードリストのキャラクター描画を生成
-            _cardList = Instantiate(CardList) as GameObject;
+            _cardList = Instantiate(CardList);
             _cardList.transform.parent = _viewInOutObject.transform;
             _cardList.transform.localPosition = Vector3.zero;
             _cardList.transform.localScale = Vector3.one;
@@ -347,7 +347,7 @@ namespace Stage
             // button press.
             popup.RemoveChild();
 
-            GameObject popupObj = Instantiate(basePopup) as GameObject;
+            GameObject popupObj = Instantiate(basePopup);
             popupObj.SetActive(true);
 
             Vector3 localPos = popupObj.transform.localPosition;

@@ -709,7 +709,7 @@ namespace Stage
         private GameObject setInnerDataOfPopup(Popup popup, GameObject basePopup, float posX, float posY, bool sortFlag)
         {
             popup.RemoveChild();
-            GameObject popupInner = (GameObject)Instantiate(basePopup);
+            GameObject popupInner = Instantiate(basePopup);
             popupInner.SetActive(true);
             Vector3 childPosition = popupInner.transform.localPosition;
             childPosition.x = posX;

@@ -104,7 +104,7 @@ namespace Stage {
 			_orderLabel = orderLabel;
 
 			// プレハブを元にした対象配下に生成作成.
-			_cardList = UnityEngine.Object.Instantiate( CardList ) as UnityEngine.GameObject;
+			_cardList = UnityEngine.Object.Instantiate( CardList );
 			_cardList.transform.parent = _viewRightObject.transform;
 
 			_cardList.transform.localPosition = UnityEngine.Vector3.zero;
@@ -360,7 +360,7 @@ namespace Stage {
 			popup.RemoveChild();	// 前回生成したのが残っていたらいらないので消す
 
 			// プレハブからゲームオブジェクトを取得
-			UnityEngine.GameObject child = UnityEngine.Object.Instantiate( basePopup ) as UnityEngine.GameObject;
+			UnityEngine.GameObject child = UnityEngine.Object.Instantiate( basePopup );
 			child.SetActive( true );
 
 			// 座標を指定.

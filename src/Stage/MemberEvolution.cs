@@ -135,7 +135,7 @@ namespace Stage
 				LocalData.TutorialData tutorialData = SingletonMonoBehaviour<LocalData>.instance.tutorialData;
 
 				// チュートリアル
-				GameObject tutorialObject = GameObject.Instantiate ( _tutorialObject ) as GameObject;
+				GameObject tutorialObject = GameObject.Instantiate ( _tutorialObject );
 				tutorialObject.transform.parent = gameObject.transform;
 				tutorialObject.transform.localScale = Vector3.one;
 				_tutorialClass = tutorialObject.GetComponent<EvolutionTutorial>();
@@ -752,7 +752,7 @@ namespace Stage
 			popup.RemoveChild();
 
 			// 呼び出しボタンに連動するポップアップ下の内容の生成
-			GameObject popChild = GameObject.Instantiate ( basePopup ) as GameObject;
+			GameObject popChild = GameObject.Instantiate ( basePopup );
 			popChild.SetActive ( true );
 			Vector3 pos = popChild.transform.localPosition;
 			pos.x = posX;

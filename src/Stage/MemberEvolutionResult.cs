@@ -65,7 +65,7 @@ namespace Stage
 
 			// Must be called before either SetEvolution*Result, which use the icon and affection
 			// scripts created here.
-			this._cardIconObject = UnityEngine.Object.Instantiate( _cardIcon ) as GameObject;
+			this._cardIconObject = UnityEngine.Object.Instantiate( _cardIcon );
 			_cardIconObject.transform.parent = _cardObject.transform;  //カードを表示させる場所に移動。
 			_cardIconObject.transform.localPosition = Vector3.zero;
 			_cardIconObject.transform.localScale = Vector3.one;

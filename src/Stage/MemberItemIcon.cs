@@ -61,15 +61,15 @@ namespace Stage{
 		{
 			// Owned counts below the needed count show the owned figure in red and grey the icon,
 			// e.g. 2/5; 5/5 or 7/5 stay white.
-			UITexture itemIcon = (UITexture)_itemIcon.GetComponent<UITexture>();
+			UITexture itemIcon = _itemIcon.GetComponent<UITexture>();
 
 			if(nowNum >= needNum)	// 所持数 >= 必要数の場合
 			{
-				UILabel label = (UILabel)_resourceLabel.GetComponent<UILabel>();
+				UILabel label = _resourceLabel.GetComponent<UILabel>();
 				label.text = string.Format(_resourceText, nowNum, needNum);
 				itemIcon.color = Color.white;
 			}else{
-				UILabel label = (UILabel)_resourceLabel.GetComponent<UILabel>();
+				UILabel label = _resourceLabel.GetComponent<UILabel>();
 				label.text = string.Format(_resourceLuckText, nowNum, needNum);
 				itemIcon.color = Color.grey;
 			}
@@ -92,7 +92,7 @@ namespace Stage{
 					break;
 			}
 
-			UITexture itemIcon = (UITexture)_itemIcon.GetComponent<UITexture>();
+			UITexture itemIcon = _itemIcon.GetComponent<UITexture>();
 			itemIcon.color = Color.white;
 		}
 
@@ -106,7 +106,7 @@ namespace Stage{
 
 		//アイテムテクスチャを設定
 		public void SetItemTexture(Texture2D texture){
-			UITexture itemIcon = (UITexture)_itemIcon.GetComponent<UITexture>();
+			UITexture itemIcon = _itemIcon.GetComponent<UITexture>();
 			itemIcon.mainTexture = texture;
 			itemIcon.MakePixelPerfect();
 
@@ -135,7 +135,7 @@ namespace Stage{
 				_itemEmpty.SetActive(false);
 				_itemIcon.SetActive(true);
 
-				UITexture itemIcon = (UITexture)_itemIcon.GetComponent<UITexture>();
+				UITexture itemIcon = _itemIcon.GetComponent<UITexture>();
 	            Texture2D itemIconTexture = (Texture2D)SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(string.Format(ITEM_SPRITE, itemId), true);
 				itemIcon.mainTexture = itemIconTexture;
 				itemIcon.MakePixelPerfect();

@@ -36,7 +36,7 @@ namespace Stage
 		public void CreateBaseCardList(MemberCardDownloadManager manager)
 		{
 			// カードリスト生成
-			this._cardList = Instantiate(this.CardList) as GameObject;
+			this._cardList = Instantiate(this.CardList);
 			// Reparenting keeps the prefab's world transform, so local position and scale are
 			// reset right after to seat the list at the frame's origin.
 			this._cardList.transform.parent = this._frameList.transform;

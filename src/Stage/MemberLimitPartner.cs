@@ -78,7 +78,7 @@ namespace Stage
 			// マネージャー保存
 			this._manager = manager;
 			// ベースカード生成
-			this._baseCard = Instantiate(this.BaseCard) as GameObject;
+			this._baseCard = Instantiate(this.BaseCard);
 			// Position and scale are reset after parenting so the base card sits at its slot's
 			// origin at unit size.
 			this._baseCard.transform.parent = this._cardBase.transform;
@@ -96,7 +96,7 @@ namespace Stage
 			// The status part inside the base card is hidden on this screen.
 			FrameObject.SetActive(false);
 			// カードリスト生成
-			this._cardList = Instantiate(this.CardList) as GameObject;
+			this._cardList = Instantiate(this.CardList);
 			this._cardList.transform.parent = this._listBase.transform;
 			this._cardList.transform.localScale = UnityEngine.Vector3.one;
 			this._cardList.transform.localPosition = UnityEngine.Vector3.zero;

@@ -134,7 +134,7 @@ namespace Stage
 		{
 			// Call once before SetCardData, which needs the icon script, the manager and the up
 			// format text set here.
-			this._baseCardIcon = Instantiate(this._cardIcon) as GameObject;
+			this._baseCardIcon = Instantiate(this._cardIcon);
 			this._baseCardIcon.transform.parent = this._cardObject.transform;
 			this._baseCardIcon.transform.localPosition = Vector3.zero;
 			this._baseCardIcon.transform.localScale = Vector3.one;

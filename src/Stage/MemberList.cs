@@ -118,7 +118,7 @@ namespace Stage
 			this._sortButton.SetActive(true);
 			this._orderButton.SetActive(true);
 			// カードリスト生成
-			this._cardList = Instantiate(this.CardList) as GameObject;
+			this._cardList = Instantiate(this.CardList);
 			this._cardList.transform.parent = this._viewInOutObject.transform;
 			this._cardList.transform.localPosition = UnityEngine.Vector3.zero;
 			this._cardList.transform.localScale = UnityEngine.Vector3.one;
@@ -257,7 +257,7 @@ namespace Stage
 			// Old content is removed before the new copy is added, so rebuilding never stacks
 			// popups.
 			popup.RemoveChild();
-			GameObject popupObject = Instantiate(basePopup) as GameObject;
+			GameObject popupObject = Instantiate(basePopup);
 			popupObject.SetActive(true);
 			Vector3 pos = popupObject.transform.localPosition;
 			pos.x = posX;

@@ -140,7 +140,7 @@ namespace Stage
             _manager = manager;
             
             // ベースのカードを生成
-            _baseCardObject = Instantiate(_cardIcon) as GameObject;
+            _baseCardObject = Instantiate(_cardIcon);
             _baseCardObject.transform.parent = _baseObject.transform;
             _baseCardObject.transform.localPosition = Vector3.zero;
             _baseCardIconScript = _baseCardObject.GetComponent<CardIcon>();
@@ -155,7 +155,7 @@ namespace Stage
             _itemUIGrid = _itemGrid.GetComponent<UIGrid>();
 
             // 進化されたカードを生成
-            _evolutionCardObject = Instantiate(_cardIcon) as GameObject;
+            _evolutionCardObject = Instantiate(_cardIcon);
             _evolutionCardObject.transform.parent = _evolutionObject.transform;
             _evolutionCardObject.transform.localPosition = Vector3.zero;
             _evolutionCardIconScript = _evolutionCardObject.GetComponent<CardIcon>();

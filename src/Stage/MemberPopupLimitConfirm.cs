@@ -53,7 +53,7 @@ namespace Stage
         {
             for (int i = 0; i < CARD_ICON_MAX; i++)
             {
-                GameObject clone = Instantiate(_cardIcon) as GameObject;
+                GameObject clone = Instantiate(_cardIcon);
                 clone.transform.parent = _cardGrid.transform;
 				clone.transform.localPosition = Vector3.zero;
                 CardIcon icon = clone.GetComponent<CardIcon>();

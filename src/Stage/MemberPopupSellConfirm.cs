@@ -52,7 +52,7 @@ namespace Stage
         {
             for (int i = 0; i < 20; i++)
             {
-                _card[i] = Instantiate(_cardIcon) as GameObject;
+                _card[i] = Instantiate(_cardIcon);
                 _card[i].transform.parent = _cardGrid.transform;
                 _card[i].transform.localScale = Vector3.one;
                 _card[i].SetActive(false);

@@ -64,7 +64,7 @@ namespace Stage
             
 			for (int i = 0; i < 20; i++)
 			{
-		    	_card[i] = (GameObject)GameObject.Instantiate(_cardIcon);
+		    	_card[i] = GameObject.Instantiate(_cardIcon);
 		    	_card[i].transform.parent = _cardGrid.transform;
 		    	_card[i].transform.localScale = Vector3.one;
                 _card[i].SetActive(false);

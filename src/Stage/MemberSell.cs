@@ -157,7 +157,7 @@ namespace Stage
 			_sellResultScript = _sellResultPopup.GetComponent<MemberPopupSellResult>();
 
 			// カード一覧の生成
-			_cardList = GameObject.Instantiate(CardList) as GameObject;
+			_cardList = GameObject.Instantiate(CardList);
 			_cardList.transform.parent = _frameList.transform;
 			_cardList.transform.localPosition = Vector3.zero;
 			_cardList.transform.localScale = Vector3.one;
@@ -558,7 +558,7 @@ namespace Stage
 		{
 			popup.RemoveChild();
 
-			GameObject obj = GameObject.Instantiate(basePopup) as GameObject;
+			GameObject obj = GameObject.Instantiate(basePopup);
 			obj.SetActive(true);
 
 			Vector3 pos = obj.transform.localPosition;

@@ -225,7 +225,7 @@ namespace Stage
 
         private void CreateNaviCharaPre()
         {
-            _objNaviChara = Instantiate( _baseNaviChara ) as GameObject;
+            _objNaviChara = Instantiate( _baseNaviChara );
             _objNaviChara.transform.SetParent( _naviCharaParent.transform );
             _objNaviChara.transform.localScale = Vector3.one;
             _objNaviChara.SetActive( false );

@@ -849,7 +849,7 @@ namespace Stage
 					}
 				}
 				
-				GameObject popupObj = Instantiate(_memberPopupListObject) as GameObject;
+				GameObject popupObj = Instantiate(_memberPopupListObject);
 				popupObj.transform.parent = transform.parent;
 				popupObj.transform.localScale = Vector3.one;
 				popupObj.transform.localPosition = Vector3.zero;
@@ -1224,7 +1224,7 @@ namespace Stage
 			// Removes the previous content of the shared popup before adding a new instance.
 			popup.RemoveChild();
 			
-			GameObject innerObj = Instantiate(basePopup) as GameObject;
+			GameObject innerObj = Instantiate(basePopup);
 			innerObj.SetActive(true);
 			Vector3 innerPos = innerObj.transform.localPosition;
 			innerPos.x = posX;

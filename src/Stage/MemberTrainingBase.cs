@@ -57,7 +57,7 @@ namespace Stage
 		{
 			// Parenting, then zeroing local position and resetting scale to one, keeps the list
 			// laid out inside the frame whatever transform the prefab or parent carries.
-			_cardList = MonoBehaviour	.Instantiate(CardList)	as GameObject;
+			_cardList = MonoBehaviour	.Instantiate(CardList);
 			_cardList	.transform	.parent				= _frameList.transform;
 			_cardList	.transform	.localPosition		= Vector3.zero;
 			_cardList	.transform	.localScale			= Vector3.one;

@@ -262,7 +262,7 @@ namespace Stage
 			_manager		= manager;
 			// The icon is built before SetCardData, which reads _cardIconScript and
 			// _levelUpTextSprite, so this must be called first.
-			_baseCardIcon	= MonoBehaviour			.Instantiate	(_cardIcon)	as GameObject;
+			_baseCardIcon	= MonoBehaviour			.Instantiate	(_cardIcon);
 			_baseCardIcon	.transform.parent							= _cardObject	.transform;
 			_baseCardIcon	.transform.localPosition  					= Vector3.zero;
 			_cardIconScript	= _baseCardIcon							.GetComponent<CardIcon>();

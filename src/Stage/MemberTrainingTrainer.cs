@@ -100,7 +100,7 @@ namespace Stage {
 		/// </summary>
 		public void CreateTrainerCardList(MemberCardDownloadManager manager) {
 			_manager = manager;
-			_baseCard = Instantiate(BaseCard) as GameObject;
+			_baseCard = Instantiate(BaseCard);
 			_baseCard.transform.parent        = _cardBase.transform;
 			_baseCard.transform.localScale    = Vector3.one;
 			_baseCard.transform.localPosition = Vector3.zero;
@@ -122,7 +122,7 @@ namespace Stage {
 			_memberUseTrainerScript.CallbackTrainerContents = CallbackTrainerContents;
 			_memberUseTrainerScript.CallbackClickTextBox = CallbackTextBox;
 			
-			_cardList = Instantiate( CardList ) as GameObject;
+			_cardList = Instantiate( CardList );
 			_cardList.transform.parent        = _listBase.transform;
 			_cardList.transform.localScale    = Vector3.one;
 			_cardList.transform.localPosition = Vector3.zero;

@@ -342,7 +342,7 @@ namespace Stage
 			_scrollViewOffset = _deleteScrollViewPanel.clipOffset;
 			
 			//切り替えボタンの初期化
-			GameObject obj = Instantiate(_switchButton) as GameObject;
+			GameObject obj = Instantiate(_switchButton);
            	obj.transform.SetParent(_switchButtonParentObject.transform);
            	obj.transform.localScale = Vector3.one;
            	obj.transform.localPosition = Vector3.zero;
@@ -396,7 +396,7 @@ namespace Stage
 			for (int i = 0; i < CREATE_ITEM_NUMBER; i++)
 			{
 				//プレート生成
-				GameObject obj = Instantiate(_soundDeletePlate) as GameObject;
+				GameObject obj = Instantiate(_soundDeletePlate);
 				GameObjectUtility.SetTransformParent(obj, wrapContent.transform);
 				
 				DeletePlateInfo tmpPlateInfo;
@@ -406,7 +406,7 @@ namespace Stage
 
 				//デリゲートの設定
 				EventDelegate eventFunc = new EventDelegate(this, "PushCheckButton");
-				eventFunc.parameters[0].value = (MenuSoundDeletePlate)tmpPlateInfo.plateClass;
+				eventFunc.parameters[0].value = tmpPlateInfo.plateClass;
 				tmpPlateInfo.plateClass.SetCallBackFunc(eventFunc);
 				
 				plateList.Add(tmpPlateInfo);

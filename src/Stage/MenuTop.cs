@@ -323,7 +323,7 @@ namespace Stage
 						GameObject popupObj = null;
 						// The prefab is picked by base type, so _prefabPopup must hold a prefab at
 						// every index used here: TitleL = 0, TitleS = 1 and NoTitleS = 3.
-						popupObj = GameObject.Instantiate(_prefabPopup[(int)_popupData[popupNo]._baseType]) as GameObject;
+						popupObj = GameObject.Instantiate(_prefabPopup[(int)_popupData[popupNo]._baseType]);
 						_popup[popupNo] = popupObj.GetComponent<Popup>();
 						_popup[popupNo].transform.parent = base.gameObject.transform;
 						_popup[popupNo].transform.localScale = Vector3.one;			// UI調整時に1.0になってなかったパターンを確認してるため、念のため再度1.0に
@@ -353,17 +353,17 @@ namespace Stage
 
 					// データ引き継ぎ確認ポップアップの生成
 					{
-						GameObject dataConfirmContentObj = GameObject.Instantiate(_prefabData) as GameObject;
+						GameObject dataConfirmContentObj = GameObject.Instantiate(_prefabData);
 						_popup[0].AddChild(dataConfirmContentObj, 0, 0);
 						_popupContentData = dataConfirmContentObj.GetComponent<TitlePopupData>();
 					}
 
 					// データ引き継ぎ完了ポップアップの生成
 					{
-						GameObject dataFinishContentObj = GameObject.Instantiate(_prefabDataFinish) as GameObject;
+						GameObject dataFinishContentObj = GameObject.Instantiate(_prefabDataFinish);
 						_popup[1].AddChild(dataFinishContentObj, 0, 0);
 
-						GameObject finishedContentObj = GameObject.Instantiate(_prefabDataFinished) as GameObject;
+						GameObject finishedContentObj = GameObject.Instantiate(_prefabDataFinished);
 						_popup[2].AddChild(finishedContentObj, 0, 0);
 					}
 
@@ -538,7 +538,7 @@ namespace Stage
 				// サウンドデリートポップアップ
 				if (_menuSoundDelete == null)
 				{
-					GameObject soundDeleteObj = GameObject.Instantiate(_prefabSoundDeletePopup) as GameObject;
+					GameObject soundDeleteObj = GameObject.Instantiate(_prefabSoundDeletePopup);
 					_menuSoundDelete = soundDeleteObj.GetComponent<MenuSoundDeletePopup>();
 					_menuSoundDelete.Init();
 					_menuSoundDelete.SetCallback(FinishJacketLoad, FinishDelete, FinishDownload);

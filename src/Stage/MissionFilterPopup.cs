@@ -63,7 +63,7 @@ public class MissionFilterPopup : MonoBehaviour {
 
 		//スイッチボタン
 		MasterDataManager md = SingletonMonoBehaviour<MasterDataManager>.instance;
-		GameObject button = GameObject.Instantiate(_switchButton) as GameObject;
+		GameObject button = GameObject.Instantiate(_switchButton);
 		button.transform.SetParent(_switchButtonParent.transform);
 		button.transform.localScale = Vector3.one;
 		button.transform.localPosition = Vector3.zero;

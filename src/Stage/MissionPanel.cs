@@ -743,7 +743,7 @@ namespace Stage
         private void InitSwitchButton()
         {
             //タブの初期化
-            GameObject switchButton = GameObject.Instantiate(_prefabSwitchButton) as GameObject;
+            GameObject switchButton = GameObject.Instantiate(_prefabSwitchButton);
             switchButton.transform.SetParent(_switchButtonParent.transform);
             switchButton.transform.localScale = Vector3.one;
             switchButton.transform.localPosition = new Vector3(0, 235);
@@ -1800,12 +1800,12 @@ namespace Stage
         //ナビキャラのプレハブを生成
         private void CreateNaviCharaPre()
         {
-            _objNaviChara = GameObject.Instantiate(_baseNaviChara) as GameObject;
+            _objNaviChara = GameObject.Instantiate(_baseNaviChara);
             _objNaviChara.transform.SetParent(_naviCharaParent.transform);
             _objNaviChara.transform.localScale = Vector3.one;
             _objNaviChara.SetActive(false);
 
-            _objNaviMishiro = GameObject.Instantiate(_baseNaviChara) as GameObject;
+            _objNaviMishiro = GameObject.Instantiate(_baseNaviChara);
             _objNaviMishiro.transform.SetParent(_mishiroParent.transform);
             _objNaviMishiro.transform.localScale = Vector3.one;
             _objNaviMishiro.SetActive(false);

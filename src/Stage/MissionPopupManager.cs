@@ -317,7 +317,7 @@ namespace Stage
 			GameObject popupObj = NGUITools.AddChild( _popupsParent.gameObject, _prefabPopupTitleS );
 			Popup popup = popupObj.GetComponent<Popup>();
 			popup.buttonType = buttonType;
-			GameObject innerObj = GameObject.Instantiate(prefabPopup) as GameObject;
+			GameObject innerObj = GameObject.Instantiate(prefabPopup);
 			innerObj.SetActive(true);
 			innerObj.transform.localPosition = Vector3.zero;
 			popup.AddChild(innerObj);
@@ -331,7 +331,7 @@ namespace Stage
 			GameObject popupObj = NGUITools.AddChild( _popupsParent.gameObject, _prefabPopupNoTitleS );
 			Popup popup = popupObj.GetComponent<Popup>();
 			popup.buttonType = buttonType;
-			GameObject innerObj = GameObject.Instantiate(prefabPopup) as GameObject;
+			GameObject innerObj = GameObject.Instantiate(prefabPopup);
 			innerObj.SetActive(true);
 			innerObj.transform.localPosition = Vector3.zero;
 			popup.AddChild(innerObj);
@@ -345,7 +345,7 @@ namespace Stage
 			GameObject popupObj = NGUITools.AddChild( _popupsParent.gameObject, _prefabPopupTitleL);
 			Popup popup = popupObj.GetComponent<Popup>();
 			popup.buttonType = buttonType;
-			GameObject innerObj = GameObject.Instantiate(prefabPopup) as GameObject;
+			GameObject innerObj = GameObject.Instantiate(prefabPopup);
 			innerObj.SetActive(true);
 			innerObj.transform.localPosition = Vector3.zero;
 			popup.AddChild(innerObj);

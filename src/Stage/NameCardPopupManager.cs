@@ -150,7 +150,7 @@ namespace Stage
             Popup popup = popupParent.GetComponent<Popup>();
             popup.buttonType = buttonType;
             // The content is activated before GetComponent, so the prefab may be stored inactive.
-            GameObject res = GameObject.Instantiate(prefabPopup) as GameObject;
+            GameObject res = GameObject.Instantiate(prefabPopup);
             res.SetActive(true);
             res.transform.localPosition = Vector3.zero;
             popup.AddChild(res);
@@ -165,7 +165,7 @@ namespace Stage
             GameObject popupParent = NGUITools.AddChild(_popupParent.gameObject, _prefabTitlePopupL);
             Popup popup = popupParent.GetComponent<Popup>();
             popup.buttonType = buttonType;
-            GameObject res = GameObject.Instantiate(prefabPopup) as GameObject;
+            GameObject res = GameObject.Instantiate(prefabPopup);
             res.SetActive(true);
             res.transform.localPosition = Vector3.zero;
             popup.AddChild(res);
@@ -180,7 +180,7 @@ namespace Stage
             GameObject popupParent = NGUITools.AddChild(_popupParent.gameObject, _prefabNoTitlePopupS);
             Popup popup = popupParent.GetComponent<Popup>();
             popup.buttonType = buttonType;
-            GameObject res = GameObject.Instantiate(prefabPopup) as GameObject;
+            GameObject res = GameObject.Instantiate(prefabPopup);
             res.SetActive(true);
             res.transform.localPosition = Vector3.zero;
             popup.AddChild(res);
@@ -195,7 +195,7 @@ namespace Stage
             GameObject popupParent = NGUITools.AddChild(_popupParent.gameObject, _prefabTitlePopupS);
             Popup popup = popupParent.GetComponent<Popup>();
             popup.buttonType = buttonType;
-            GameObject res = GameObject.Instantiate(prefabPopup) as GameObject;
+            GameObject res = GameObject.Instantiate(prefabPopup);
             res.SetActive(true);
             res.transform.localPosition = Vector3.zero;
             popup.AddChild(res);

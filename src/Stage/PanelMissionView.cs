@@ -190,7 +190,7 @@ namespace Stage
 		public override void FinishLoad()
 		{
 			// プレハブの作成
-			GameObject missionObject = GameObject.Instantiate( this._prefabMission ) as GameObject;
+			GameObject missionObject = GameObject.Instantiate( this._prefabMission );
 			// Panel, popups and header are set up here instead of in Start because they depend on
 			// the resources queued in Start.
 			if( missionObject != null )
@@ -199,14 +199,14 @@ namespace Stage
 				this._panelMission = missionObject.GetComponent<PanelMission>();
 			}
 
-			GameObject cautionPopupObject = GameObject.Instantiate( this._prefabCautionPopup ) as GameObject;
+			GameObject cautionPopupObject = GameObject.Instantiate( this._prefabCautionPopup );
 			if( cautionPopupObject )
 			{
 				cautionPopupObject.transform.SetParent( this.gameObject.transform, false );
 				this._cautionPopup = cautionPopupObject.GetComponent<PanelMissionCaution>();
 			}
 
-			GameObject rewardPopupObeject = GameObject.Instantiate( this._prefabRewardPopup ) as GameObject;
+			GameObject rewardPopupObeject = GameObject.Instantiate( this._prefabRewardPopup );
 			if( rewardPopupObeject != null )
 			{
 				rewardPopupObeject.transform.SetParent( this.gameObject.transform, false );
@@ -330,7 +330,7 @@ namespace Stage
 		/// </summary>
 		private void CreateNaviChara()
 		{
-			GameObject naviCharaObj = GameObject.Instantiate ( this._baseNaviChara ) as GameObject;
+			GameObject naviCharaObj = GameObject.Instantiate ( this._baseNaviChara );
 			naviCharaObj.transform.SetParent( this._naviCharaParent.gameObject.transform );
 
 			this._naviChara = naviCharaObj.GetComponent<NaviChara>();

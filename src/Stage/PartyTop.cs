@@ -303,7 +303,7 @@ namespace Stage
                 GameObject baseObj = null;
                 // The prefab is chosen by the entry's base type, so _prefabPopup must hold one
                 // prefab per ePopupBaseType in enum order (TitleL, TitleS, NoTitleL, NoTitleS).
-                baseObj = (GameObject)GameObject.Instantiate(_prefabPopup[(int)_popupData[i]._baseType]);
+                baseObj = GameObject.Instantiate(_prefabPopup[(int)_popupData[i]._baseType]);
                 Popup popup = baseObj.GetComponent<Popup>();
                 popup.transform.SetParent(gameObject.transform);
                 popup.transform.localScale = Vector3.one;
@@ -736,17 +736,17 @@ namespace Stage
             _isActiveStaminaPopup = false;
             _staminaHealClass.Init();
             _staminaHealClass.gameObject.SetActive(false);
-            GameObject difficultyPopup = (GameObject)GameObject.Instantiate(_difficultySelectPopup);
+            GameObject difficultyPopup = GameObject.Instantiate(_difficultySelectPopup);
             _difficultyPopupClass = difficultyPopup.GetComponent<PartyDifficultySelectPopup>();
             _difficultyPopupClass.Init();
             // Difficulty select goes into _popup[1] and start confirm into _popup[2]. OnPopupClose
             // and OnPushPopupOkButton rely on these indices.
             _popup[1].AddChild(1, difficultyPopup, 0f, 0f);
-            GameObject startConfirmPopup = (GameObject)GameObject.Instantiate(_startConfirmPopup);
+            GameObject startConfirmPopup = GameObject.Instantiate(_startConfirmPopup);
             _startConfirmPopupClass = startConfirmPopup.GetComponent<PartyStartConfirmPopup>();
             _startConfirmPopupClass.Init();
             _popup[2].AddChild(2, startConfirmPopup, 0f, 0f);
-            GameObject rewardPopup = (GameObject)GameObject.Instantiate(_rewardPopup);
+            GameObject rewardPopup = GameObject.Instantiate(_rewardPopup);
             _popup[0].AddChild(rewardPopup, 0f, 0f);
             _partyRewardPopupScript = rewardPopup.GetComponent<PartyTopRewardPopup>();
             // _nextRewardTexture is filled only by SetRewardInfo in the first or second half. In
@@ -754,7 +754,7 @@ namespace Stage
             _partyRewardPopupScript.Init(_nextRewardTexture);
             // イベントログインボーナステクスチャの準備
             LoadEventLoginBonusTexture();
-            GameObject idolRewardPopup = (GameObject)GameObject.Instantiate(_rewardIdolPopup);
+            GameObject idolRewardPopup = GameObject.Instantiate(_rewardIdolPopup);
             _popup[3].AddChild(idolRewardPopup, 0f, 0f);
             _rewardIdolPopupScript = idolRewardPopup.GetComponent<EventRewardIdolPopup>();
             // ミッションの情報
@@ -1520,7 +1520,7 @@ namespace Stage
         /// </summary>
         private void CreateEventLoginBonusPopup()
         {
-            GameObject obj = (GameObject)GameObject.Instantiate(_prefabEventLoginBonusPopup);
+            GameObject obj = GameObject.Instantiate(_prefabEventLoginBonusPopup);
             _eventLoginBonusPopupClass = obj.GetComponent<EventLoginBonusPopup>();
             Popup popup = _popup[4];
             // The bonus popup is shifted by (0, 8, 0) from its default position.

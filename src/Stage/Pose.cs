@@ -104,7 +104,7 @@ namespace Stage
 			_status = ePoseStatus.posePopup;
 
 			// ポップアップを張る
-			GameObject popupTitleS = GameObject.Instantiate(_popupTitleS) as GameObject;
+			GameObject popupTitleS = GameObject.Instantiate(_popupTitleS);
 			// Scale is reset to one after re-parenting so the clone renders at its authored size.
 			popupTitleS.transform.SetParent(this.gameObject.transform);
 			popupTitleS.transform.localScale = Vector3.one;

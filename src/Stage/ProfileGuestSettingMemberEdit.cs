@@ -254,7 +254,7 @@ namespace Stage
             _sortLabel = sortLabel;
             _orderLabel = orderLabel;
 
-            _cardList = (UnityEngine.GameObject)Instantiate(_prefabMemberCardListLong);
+            _cardList = Instantiate(_prefabMemberCardListLong);
             _cardList.transform.parent = _viewRightIn.gameObject.transform;
             _cardList.transform.localPosition = UnityEngine.Vector3.zero;
             _cardList.transform.localScale = UnityEngine.Vector3.one;

@@ -170,7 +170,7 @@ namespace Stage
 		/// </summary>
 		private Popup CreatePopup(GameObject prefab)
 		{
-			GameObject popupObject = UnityEngine.Object.Instantiate(prefab) as GameObject;
+			GameObject popupObject = UnityEngine.Object.Instantiate(prefab);
 			popupObject.SetActive(false);
 			popupObject.transform.SetParent(_roomPopupGameObject.transform);
 			popupObject.transform.localScale = Vector3.one;
@@ -184,7 +184,7 @@ namespace Stage
 		{
 			// Inner content is made active immediately, unlike the frames; visibility is then
 			// controlled by the host popup's SetActiveALLChildren.
-			GameObject popupObject = UnityEngine.Object.Instantiate(prefab) as GameObject;
+			GameObject popupObject = UnityEngine.Object.Instantiate(prefab);
 
 			popupObject.SetActive(true);
 			popupObject.transform.localScale = Vector3.one;

@@ -903,7 +903,7 @@ namespace Stage {
 		public static GameObject CreatePrefab( GameObject prefab, GameObject parent, float posX = 0, float posY = 0 )
 		{
 			GameObject tCreate;
-			tCreate = GameObject.Instantiate( prefab ) as GameObject;
+			tCreate = GameObject.Instantiate( prefab );
 			// Scale is reset after parenting. The position is set here while z is kept.
 			tCreate.transform.SetParent( parent.transform );
 			tCreate.SetActive( true );

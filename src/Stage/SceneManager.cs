@@ -350,7 +350,7 @@ namespace Stage
 				// so the background camera draws it.
 				if(_bgAnime == null)
 				{
-					GameObject objanime = Instantiate(_bgAnimePrefab) as GameObject;
+					GameObject objanime = Instantiate(_bgAnimePrefab);
 					objanime.transform.parent = _bgAnimeRoot.transform;
 					objanime.transform.localScale = Vector3.one;
 
@@ -2207,7 +2207,7 @@ namespace Stage
 				return;
 			}
 
-			GameObject obj = Instantiate(_switchButtonS3) as GameObject;
+			GameObject obj = Instantiate(_switchButtonS3);
 			_infoSwitchButton = obj.GetComponent<SwitchButton>();
 			//デフォルト切り替えIndex
 			_infoSwitchButton.defaultActiveIndex = 0;

@@ -341,7 +341,7 @@ namespace Stage
 		{
 			// The guide character is created hidden during Start so its resources are queued with
 			// the scene load. It is shown in CreateNaviChara once loading has finished.
-			this._objNaviChara = GameObject.Instantiate(this._baseNaviChara) as GameObject;
+			this._objNaviChara = GameObject.Instantiate(this._baseNaviChara);
 			this._objNaviChara.transform.SetParent(_inOutLeftAnimation.transform);
 			this._objNaviChara.transform.localScale = Vector3.one;
 			this._objNaviChara.SetActive( false );

@@ -431,7 +431,7 @@ namespace Stage
 						popup.RemoveChild();
 			
 						// アイテムポップアップ
-						GameObject originTargetItemList = GameObject.Instantiate(_popupUseItemForHealStamina) as GameObject;
+						GameObject originTargetItemList = GameObject.Instantiate(_popupUseItemForHealStamina);
 						originTargetItemList.SetActive(true);
 			
 						Vector3 cell_scale = originTargetItemList.transform.localPosition;
@@ -800,7 +800,7 @@ namespace Stage
 				return;
 			}
 
-			GameObject popup = GameObject.Instantiate(_basePopupTitleS) as GameObject;
+			GameObject popup = GameObject.Instantiate(_basePopupTitleS);
 			popup.SetActive(false);
 			popup.transform.SetParent(transform);
 			popup.transform.localScale = Vector3.one;
@@ -819,7 +819,7 @@ namespace Stage
 				return;
 			}
 
-			GameObject popup = GameObject.Instantiate(_basePopupNoTitleS) as GameObject;
+			GameObject popup = GameObject.Instantiate(_basePopupNoTitleS);
 			popup.SetActive(false);
 			popup.transform.SetParent(transform);
 			popup.transform.localScale = Vector3.one;
@@ -836,7 +836,7 @@ namespace Stage
 				return;
 			}
 
-			GameObject popup = GameObject.Instantiate(_basePopupTitleL) as GameObject;
+			GameObject popup = GameObject.Instantiate(_basePopupTitleL);
 			popup.SetActive(false);
 			popup.transform.SetParent(transform);
 			popup.transform.localScale = Vector3.one;
@@ -851,7 +851,7 @@ namespace Stage
 		{
 			popup.RemoveChild();
 
-			GameObject originTargetButton = GameObject.Instantiate(instance) as GameObject;
+			GameObject originTargetButton = GameObject.Instantiate(instance);
 			originTargetButton.SetActive(true);
 			Vector3 cell_scale = originTargetButton.transform.localPosition;
 			cell_scale.x = posX;

@@ -190,7 +190,7 @@ namespace Stage
 
 		public void CreateNaviChara()
 		{
-			GameObject obj = GameObject.Instantiate (_baseNaviChara) as GameObject;
+			GameObject obj = GameObject.Instantiate (_baseNaviChara);
 			obj.SetActive (true);
 			obj.transform.SetParent (_baseNode.transform);
 			obj.transform.localScale = new Vector3 (1, 1, 1);

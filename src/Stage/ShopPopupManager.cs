@@ -406,7 +406,7 @@ namespace Stage
 					// content also receives the no-title frame so it can open its own dialogs in
 					// that frame.
 					popup.RemoveChild();
-					GameObject popuppopup = MonoBehaviour.Instantiate(_popupBuyJewel) as GameObject;
+					GameObject popuppopup = MonoBehaviour.Instantiate(_popupBuyJewel);
 					popuppopup.SetActive(true);
 					Vector3 popupscale = popuppopup.transform.localPosition;
 					popupscale.x = 0;
@@ -693,7 +693,7 @@ namespace Stage
 				return;
 			}
 			
-			GameObject popup = MonoBehaviour.Instantiate(_basePopupTitleS) as GameObject;
+			GameObject popup = MonoBehaviour.Instantiate(_basePopupTitleS);
 			popup.SetActive(false);
 			popup.transform.SetParent(_shopBasePanel.transform);
 			popup.transform.localScale = Vector3.one;
@@ -707,7 +707,7 @@ namespace Stage
 				return;
 			}
 			
-			GameObject popup = MonoBehaviour.Instantiate(_basePopupNoTitleS) as GameObject;
+			GameObject popup = MonoBehaviour.Instantiate(_basePopupNoTitleS);
 			popup.SetActive(false);
 			popup.transform.SetParent(_shopBasePanel.transform);
 			popup.transform.localScale = Vector3.one;
@@ -726,7 +726,7 @@ namespace Stage
 				return;
 			}
 			
-			GameObject popup = MonoBehaviour.Instantiate(_basePopupTitleL) as GameObject;
+			GameObject popup = MonoBehaviour.Instantiate(_basePopupTitleL);
 			popup.SetActive(false);
 			popup.transform.SetParent(_shopBasePanel.transform);
 			popup.transform.localScale = Vector3.one;
@@ -737,7 +737,7 @@ namespace Stage
 		private void setInnerDataOfPopup(Popup popup, GameObject instance, float posX, float posY)
 		{
 			popup.RemoveChild();
-			GameObject obj = MonoBehaviour.Instantiate(instance) as GameObject;
+			GameObject obj = MonoBehaviour.Instantiate(instance);
 			obj.SetActive(true);
 			Vector3 scale = obj.transform.localPosition;
 			scale.x = posX;

@@ -74,7 +74,7 @@ namespace Stage {
             this._isEnableBackKey = true;
             // Clones the title-frame prefab under this object. The _popup content is then attached
             // to it at offset 0,0.
-            GameObject gameObject = UnityEngine.Object.Instantiate(this._popupTitleS) as GameObject;
+            GameObject gameObject = UnityEngine.Object.Instantiate(this._popupTitleS);
             gameObject.transform.SetParent(base.gameObject.transform);
             gameObject.transform.localScale = Vector3.one;
             this._popupClass = gameObject.GetComponent<Popup>();

@@ -203,7 +203,7 @@ namespace Stage
 			{
 				// The template is cloned while it is still active; it is hidden only after the
 				// loop, so the clones stay active.
-				GameObject newObject = (GameObject)Instantiate(_slideNote.gameObject);
+				GameObject newObject = Instantiate(_slideNote.gameObject);
 
 				_slideNote.transform.parent = _selfTransform;
 

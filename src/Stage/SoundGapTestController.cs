@@ -468,7 +468,7 @@ namespace Stage
             var textureRect = new Rect(0.0f, 0.0f, _bgTexture.width, _bgTexture.height);
             var rects = new Rect[] { textureRect };
             var spritePivots = new Vector2[] { new Vector2(_bgTexture.width / 2, _bgTexture.height) };
-            _bgCollection = tk2dSpriteCollectionData.CreateFromTexture(_bgTexture as Texture, tk2dSpriteCollectionSize.ForTk2dCamera(), spriteNames, rects, spritePivots);
+            _bgCollection = tk2dSpriteCollectionData.CreateFromTexture(_bgTexture, tk2dSpriteCollectionSize.ForTk2dCamera(), spriteNames, rects, spritePivots);
             _bgCollection.gameObject.SetActive(false);
             _bgImage.SetSprite(_bgCollection, "bg");
             // Stretches the background to the fixed 1280x824 area whatever the texture size. The

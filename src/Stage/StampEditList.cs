@@ -179,7 +179,7 @@ namespace Stage
 			for (int i = 0; i < POPUP_NUM; ++i)
 			{
 				GameObject popupBase = null;
-				popupBase = Instantiate(_prefabPopup[(int)_popupData[i]._baseType]) as GameObject;
+				popupBase = Instantiate(_prefabPopup[(int)_popupData[i]._baseType]);
 				Popup popup = popupBase.GetComponent<Popup>();
 				popup.transform.SetParent(gameObject.transform);
 				popup.transform.localScale = Vector3.one;
@@ -268,7 +268,7 @@ namespace Stage
 			SingletonMonoBehaviour<LocalData>.instance.LoadPartyStampData();
 			LocalData.PartyLocalStampData lps = SingletonMonoBehaviour<LocalData>.instance.partyLocalStampData;
 
-			GameObject stampList = Instantiate(_stampListObject) as GameObject;
+			GameObject stampList = Instantiate(_stampListObject);
 			_stampList = stampList.GetComponent<StampList>();
 			_stampList.transform.parent = _viewInOutObject.transform;
 			_stampList.transform.localPosition = Vector3.zero;
@@ -359,7 +359,7 @@ namespace Stage
 			sceneMng.SetTitleBarExplain(masterString.GetText(MasterString.eCategory.EventCommon, MASTER_STRING_PANEL_EXPLAIN_UPPER));
 
 
-			GameObject defaultPopup = Instantiate(_defaultPopup) as GameObject;
+			GameObject defaultPopup = Instantiate(_defaultPopup);
 			_stampDefaultScript = defaultPopup.GetComponent<StampDefaultPopup>();
 			_stampDefaultScript.Init();
 			_popup[(int)ePopupType.DefaultPopup].AddChild(0, defaultPopup, 0, 0);

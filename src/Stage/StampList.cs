@@ -226,7 +226,7 @@ public class StampList : ViewBase {
 					// explicitly rather than only set when true.
 					string path = masterStampData.GetTexturePath ((int)data.id); 
 
-					Texture2D texture = (ResourcesManager.instance.LoadObject(path, true, false) as Texture2D) as Texture2D;
+					Texture2D texture = (ResourcesManager.instance.LoadObject(path, true, false) as Texture2D);
 
 					sprite.SetTexture(texture);
 

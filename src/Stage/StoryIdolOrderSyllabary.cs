@@ -475,7 +475,7 @@ namespace Stage
 		private void CreateSortPopup()
 		{
 			// モーダルウィンドウの生成
-			GameObject clone = UnityEngine.Object.Instantiate(this._popupTitleL) as GameObject;
+			GameObject clone = UnityEngine.Object.Instantiate(this._popupTitleL);
 			clone.transform.SetParent(this.gameObject.transform);
 			clone.transform.localScale = Vector3.one;
 
@@ -486,7 +486,7 @@ namespace Stage
 			this._popupTitleLClass.SetDepth(POPUP_L_DEPTH);
 
 			// ソートポップアップの生成
-			GameObject sortPopup = GameObject.Instantiate(this._prefabIdolSortPopup) as GameObject;
+			GameObject sortPopup = GameObject.Instantiate(this._prefabIdolSortPopup);
 
 			// ボタンのタイプとコールバック設定
 			this._popupTitleLClass.buttonType = Popup.eButtonType.OK_CANCEL;

@@ -151,7 +151,7 @@ namespace Stage
         {
             if (_naviCharaPrefab != null)
             {
-                GameObject obj = GameObject.Instantiate(_naviCharaPrefab) as GameObject;
+                GameObject obj = GameObject.Instantiate(_naviCharaPrefab);
                 _naviChara = obj.GetComponent<NaviChara>();
                 _naviChara.transform.SetParent(_naviCharaParent.transform);
 
@@ -647,7 +647,7 @@ namespace Stage
         //リリース報酬ポップアップの表示をセットする
         public void CreateReleaseRewardPopup()
         {
-            GameObject popupObj = GameObject.Instantiate(_popup) as GameObject;
+            GameObject popupObj = GameObject.Instantiate(_popup);
             popupObj.transform.SetParent(this.gameObject.transform);
             popupObj.transform.localScale = Vector3.one;
             _popupClass = popupObj.GetComponent<Popup>();
@@ -664,7 +664,7 @@ namespace Stage
             _popupClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, callBackOK);
             _popupClass.SetCallbackFuncAfterClosingPopup(OnFinishClose);
 
-            GameObject rewardObj = GameObject.Instantiate(_releaseRewardPopup) as GameObject;
+            GameObject rewardObj = GameObject.Instantiate(_releaseRewardPopup);
             _releaseRewardPopupClass = rewardObj.GetComponent<LiveResultReleasePopup>();
 
             _releaseRewardPopupClass.Init();

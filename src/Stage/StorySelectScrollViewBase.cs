@@ -100,7 +100,7 @@ namespace Stage
         {
             // 開放条件ポップアップ
             // クローンして中身を作る
-            GameObject clone = GameObject.Instantiate(_releaseInfoPopup) as GameObject;
+            GameObject clone = GameObject.Instantiate(_releaseInfoPopup);
             // The release info popup is cloned, not used directly, so the serialized prefab stays
             // unchanged. Requirement, reward and exchange content are added to this one clone as
             // child slots 0, 1 and 2.
@@ -116,7 +116,7 @@ namespace Stage
             {
                 // The voice download popup is a second clone of the same release info popup frame.
                 // It only gets its own height, content and three button callbacks.
-                clone = GameObject.Instantiate(_releaseInfoPopup) as GameObject;
+                clone = GameObject.Instantiate(_releaseInfoPopup);
                 clone.transform.SetParent(this.gameObject.transform);
                 clone.transform.localScale = Vector3.one;
                 _voiceDownloadPopupClass = clone.GetComponent<Popup>();

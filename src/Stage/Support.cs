@@ -189,7 +189,7 @@ public class Support : ViewBaseWithInOut
         if (Cute.Toolbox.NetworkManager.IsReachability())
         {
             // 切り替えスイッチ作成
-            GameObject switchObject = Instantiate(_prefabSwitchButtonS2) as GameObject;
+            GameObject switchObject = Instantiate(_prefabSwitchButtonS2);
             SwitchButton switchButton = switchObject.GetComponent<SwitchButton>();
 
             switchButton.SetText(0, SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(STATIC_TEXT_AGREEMENT_TAB_BUTTON));

@@ -349,19 +349,19 @@ namespace Stage
 
 					if(_popupData[i]._baseType == ePopupBaseType.TitleS)
 					{
-						popup = (GameObject)Instantiate(_prefabPopup);
+						popup = Instantiate(_prefabPopup);
 					}
 					else if(_popupData[i]._baseType == ePopupBaseType.NoTitleS)
 					{
-						popup = (GameObject)Instantiate(_prefabPopupNoTitle);
+						popup = Instantiate(_prefabPopupNoTitle);
 					}
 					else if(_popupData[i]._baseType == ePopupBaseType.TitleL)
 					{
-						popup = (GameObject)Instantiate(_prefabPopupTitleL);
+						popup = Instantiate(_prefabPopupTitleL);
 					}
 					else
 					{
-						popup = (GameObject)Instantiate(_prefabPopup);
+						popup = Instantiate(_prefabPopup);
 					}
 
 					// Every popup is parented under this view and sits at sort order 1000 and
@@ -396,7 +396,7 @@ namespace Stage
 
 				// ゲーム開始ポップアップ
 				{
-					GameObject popup = (GameObject)Instantiate(_prefabStart);
+					GameObject popup = Instantiate(_prefabStart);
 					// Index 0 is ePopupType.Start.
 					_popup[0].AddChild(popup, 0 ,0);
 
@@ -419,7 +419,7 @@ namespace Stage
 
 				// メニューポップアップ
 				{
-					GameObject popup = (GameObject)Instantiate(_prefabMenu);
+					GameObject popup = Instantiate(_prefabMenu);
 					// Index 1 is ePopupType.Menu.
 					_popup[1].AddChild(popup, 0 ,0);
 
@@ -446,38 +446,38 @@ namespace Stage
 				}
 				// ID引き継ぎ設定確認ポップアップ
 				{
-					GameObject popup = (GameObject)Instantiate(_prefabData);
+					GameObject popup = Instantiate(_prefabData);
 					_popup[(int)ePopupType.DataConfirm].AddChild(popup, 0 ,0);
 
 					_popupContentData = popup.GetComponent<TitlePopupData>();
 				
-					GameObject popupWarning = (GameObject)Instantiate(_prefabDataWarning);
+					GameObject popupWarning = Instantiate(_prefabDataWarning);
 					_popup[(int)ePopupType.DataWarning].AddChild(popupWarning, 0 ,0);
 				
-					GameObject popupFinish = (GameObject)Instantiate(_prefabDataFinish);
+					GameObject popupFinish = Instantiate(_prefabDataFinish);
 					_popup[(int)ePopupType.DataFinish].AddChild(popupFinish, 0 ,0);
 				
-					GameObject popupFinished = (GameObject)Instantiate(_prefabDataFinished);
+					GameObject popupFinished = Instantiate(_prefabDataFinished);
 					_popup[(int)ePopupType.DataFinished].AddChild(popupFinished, 0 ,0);
 				}
 
 				// キャッシュ削除ポップアップ
 				{
-					GameObject popup = (GameObject)Instantiate(_prefabCache);
+					GameObject popup = Instantiate(_prefabCache);
 					_popup[(int)ePopupType.CacheConfirm].AddChild(popup, 0 ,0);
 
-					GameObject popupFinish = (GameObject)Instantiate(_prefabCacheFinish);
+					GameObject popupFinish = Instantiate(_prefabCacheFinish);
 					_popup[(int)ePopupType.CacheFinish].AddChild(popupFinish, 0 ,0);
 				}
 				// サポート確認ポップアップ
 				{
-					GameObject popup = (GameObject)Instantiate(_prefabSupport);
+					GameObject popup = Instantiate(_prefabSupport);
 					_popup[(int)ePopupType.SupportConfirm].AddChild(popup, 0 ,0);
 
-					GameObject popup2 = (GameObject)Instantiate(_prefabOfficial);
+					GameObject popup2 = Instantiate(_prefabOfficial);
 					_popup[(int)ePopupType.OfficialConfirm].AddChild(popup2, 0 ,0);
 
-					GameObject popup3 = (GameObject)Instantiate(_prefabFaq);
+					GameObject popup3 = Instantiate(_prefabFaq);
 					_popup[(int)ePopupType.FaqConfirm].AddChild(popup3, 0 ,0);
 				}
 				// ID表示
@@ -1651,7 +1651,7 @@ namespace Stage
 					tempData._isRehearsal = true;
 				}
 
-				GameObject obj = (GameObject)Instantiate(_prefabLiveSendLogPopup);
+				GameObject obj = Instantiate(_prefabLiveSendLogPopup);
 				obj.transform.SetParent(gameObject.transform);
 				obj.transform.localScale = Vector3.one;
 				LiveSelectSendLogPopup popup = obj.GetComponent<LiveSelectSendLogPopup>();
@@ -1667,7 +1667,7 @@ namespace Stage
 				}
 				else
 				{
-					GameObject obj = (GameObject)Instantiate(_prefabLiveSendLogPopup);
+					GameObject obj = Instantiate(_prefabLiveSendLogPopup);
 					obj.transform.SetParent(gameObject.transform);
 					obj.transform.localScale = Vector3.one;
 					LiveSelectSendLogPopup popup = obj.GetComponent<LiveSelectSendLogPopup>();
@@ -1677,7 +1677,7 @@ namespace Stage
 			else if((SingletonMonoBehaviour<TempData>.instance.liveTemp._liveErrorApiState == LiveDefine.eLiveErrorApiState.MedleyEnd)
 			        &&(SingletonMonoBehaviour<TempData>.instance.liveTemp._medleyEncoreType != Cute.Web.BattleWebApi.EncoreType.NONE))
 			{
-				GameObject obj = (GameObject)Instantiate(_prefabLiveSendLogPopup);
+				GameObject obj = Instantiate(_prefabLiveSendLogPopup);
 				obj.transform.SetParent(gameObject.transform);
 				obj.transform.localScale = Vector3.one;
 				LiveSelectSendLogPopup popup = obj.GetComponent<LiveSelectSendLogPopup>();
@@ -1685,7 +1685,7 @@ namespace Stage
 			}
 			else if(SingletonMonoBehaviour<TempData>.instance.liveTemp._liveErrorApiState == LiveDefine.eLiveErrorApiState.MedleyEnd)
 			{
-				GameObject obj = (GameObject)Instantiate(_prefabLiveSendLogPopup);
+				GameObject obj = Instantiate(_prefabLiveSendLogPopup);
 				obj.transform.SetParent(gameObject.transform);
 				obj.transform.localScale = Vector3.one;
 				LiveSelectSendLogPopup popup = obj.GetComponent<LiveSelectSendLogPopup>();
@@ -1763,7 +1763,7 @@ namespace Stage
 							}
 
 							//  メッセージ表示
-							GameObject	obj				=	(GameObject)Instantiate(_prefabLiveSendLogPopup);
+							GameObject	obj				=	Instantiate(_prefabLiveSendLogPopup);
 							obj.transform.SetParent(gameObject.transform);
 							obj.transform.localScale	=	Vector3.one;
 							LiveSelectSendLogPopup	popup	=	obj.GetComponent<LiveSelectSendLogPopup>();
@@ -1777,7 +1777,7 @@ namespace Stage
 			else if(tempData._liveErrorApiState == LiveDefine.eLiveErrorApiState.TourStart
 			        || tempData._liveErrorApiState == LiveDefine.eLiveErrorApiState.TourBreak)
 			{
-				GameObject	obj				=	(GameObject)Instantiate(_prefabLiveSendLogPopup);
+				GameObject	obj				=	Instantiate(_prefabLiveSendLogPopup);
 				obj.transform.SetParent(gameObject.transform);
 				obj.transform.localScale	=	Vector3.one;
 				LiveSelectSendLogPopup	popup	=	obj.GetComponent<LiveSelectSendLogPopup>();
@@ -1785,7 +1785,7 @@ namespace Stage
 			}
 			else if(tempData._liveErrorApiState == LiveDefine.eLiveErrorApiState.TourEnd)
 			{
-				GameObject	obj				=	(GameObject)Instantiate(_prefabLiveSendLogPopup);
+				GameObject	obj				=	Instantiate(_prefabLiveSendLogPopup);
 				obj.transform.SetParent(gameObject.transform);
 				obj.transform.localScale	=	Vector3.one;
 				LiveSelectSendLogPopup	popup	=	obj.GetComponent<LiveSelectSendLogPopup>();
@@ -1793,7 +1793,7 @@ namespace Stage
 			}			
 			else if(SingletonMonoBehaviour<TempData>.instance.liveTemp._liveErrorApiState == LiveDefine.eLiveErrorApiState.PinyaRandomLot)
 			{
-				GameObject obj = (GameObject)Instantiate(_prefabLiveSendLogPopup);
+				GameObject obj = Instantiate(_prefabLiveSendLogPopup);
 				obj.transform.SetParent(gameObject.transform);
 				obj.transform.localScale = Vector3.one;
 				LiveSelectSendLogPopup popup = obj.GetComponent<LiveSelectSendLogPopup>();
@@ -1846,7 +1846,7 @@ namespace Stage
 				SocketIOManager.instance.SetDisconnectCallback( SocketIODefine.eDisconnectType.EVENT_PARTY, null);
 
 				SocketIOManager.instance.SetExecReconnect(true);
-				GameObject	obj				=	(GameObject)Instantiate(_prefabLiveSendLogPopup);
+				GameObject	obj				=	Instantiate(_prefabLiveSendLogPopup);
 				obj.transform.SetParent(gameObject.transform);
 				obj.transform.localScale	=	Vector3.one;
 				LiveSelectSendLogPopup	popup	=	obj.GetComponent<LiveSelectSendLogPopup>();

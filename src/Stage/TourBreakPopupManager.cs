@@ -191,7 +191,7 @@ namespace Stage
 		{
 			{
 				//音楽途中抜けポップアップを生成
-				GameObject tempObject = Instantiate(_popupTitleS) as GameObject;
+				GameObject tempObject = Instantiate(_popupTitleS);
 				// Parented under this manager so the popup is destroyed with it; scale is reset
 				// because reparenting can leave the prefab's scale changed.
 				tempObject.transform.parent = base.gameObject.transform;
@@ -218,7 +218,7 @@ namespace Stage
 
 			{
 				//クリア目標ポップアップを生成
-				GameObject tempObject = Instantiate(_popupNoTitleS) as GameObject;
+				GameObject tempObject = Instantiate(_popupNoTitleS);
 				// This second popup hosts three child slots: 1 for clear targets and 2 for rank-up
 				// rewards, each added lazily by the Create methods.
 				tempObject.transform.parent = base.gameObject.transform;
@@ -314,7 +314,7 @@ namespace Stage
 			//2回呼ばれないように
 			_isBreakConfirmPopup = true;
 
-			GameObject tempObject = Instantiate(_breakConfirmPopup) as GameObject;
+			GameObject tempObject = Instantiate(_breakConfirmPopup);
 			_breakConfirmClass = tempObject.GetComponent<TourBreakConfirmPopup>();
 			_breakConfirmClass.Init();
 
@@ -342,7 +342,7 @@ namespace Stage
 			//2回呼ばれないように
 			_isClearTargetPopup = true;
 
-			GameObject tempObject = Instantiate(_targetClearPopup) as GameObject;
+			GameObject tempObject = Instantiate(_targetClearPopup);
 			_targetClearClass     = tempObject.GetComponent<TourTargetClearPopup>();
 			_targetClearClass.Init();
 			// Needs SetRestNotes and SetTourDetailId to have run first; otherwise the values are
@@ -378,7 +378,7 @@ namespace Stage
 			//2回呼ばれないように
 			_isProducerRankUpPopup = true;
 
-			GameObject tempObject = Instantiate(_releaseRewardPopup) as GameObject;
+			GameObject tempObject = Instantiate(_releaseRewardPopup);
 			_releaseRewardPopupClass = tempObject.GetComponent<LiveResultReleasePopup>();
 			_releaseRewardPopupClass.Init();
 			_releaseRewardPopupClass.loadFlag = false;

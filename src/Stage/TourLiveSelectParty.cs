@@ -774,7 +774,7 @@ namespace Stage
 
             for (int i = 0; i < CREATE_PLATE_NUM; i++)
             {
-                UnityEngine.GameObject plate = UnityEngine.Object.Instantiate(resource) as UnityEngine.GameObject;
+                UnityEngine.GameObject plate = UnityEngine.Object.Instantiate(resource);
 
                 //子として持たせる
                 plate.transform.SetParent(this._partyPlateParent.transform);

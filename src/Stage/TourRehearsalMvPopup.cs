@@ -174,7 +174,7 @@ public class TourRehearsalMvPopup : MonoBehaviour
 
 	private void CreateSwitchButton()
 	{
-		GameObject switchObject = Object.Instantiate(_switchButtonPrefab) as GameObject;
+		GameObject switchObject = Object.Instantiate(_switchButtonPrefab);
 		switchObject.transform.SetParent(gameObject.transform);
 		switchObject.transform.localScale = Vector3.one;
 		Vector3 switchPos = switchObject.transform.localPosition;

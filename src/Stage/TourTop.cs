@@ -391,7 +391,7 @@ namespace Stage
 				GameObject baseObj = null;
 				// The _baseType value picks the prefab, so _prefabPopup needs one entry per
 				// ePopupBaseType below Max (POPUP_BASE_TYPE_NUM = 4).
-				baseObj = Instantiate(_prefabPopup[(int)_popupData[i]._baseType]) as GameObject;
+				baseObj = Instantiate(_prefabPopup[(int)_popupData[i]._baseType]);
 				Popup popup = baseObj.GetComponent<Popup>();
 				
 				// レイアウトを設定する
@@ -425,7 +425,7 @@ namespace Stage
 			}
 			
 			// リワードが発生しなかった時用のポップアップ
-			GameObject warningPopup = Instantiate(_warningPopup) as GameObject;
+			GameObject warningPopup = Instantiate(_warningPopup);
 			_popup[(int)ePopupType.FinishWarningPopup].AddChild(warningPopup, 0, 0);
 			
 			// ライブレベル
@@ -660,7 +660,7 @@ namespace Stage
 			// reads _unitStringList.
 			SetUnitStringList();
 			
-			GameObject prefabMusicLevelSetting = Instantiate(_musicLevelSettingPopup) as GameObject;
+			GameObject prefabMusicLevelSetting = Instantiate(_musicLevelSettingPopup);
 			_popup[(int)ePopupType.TourSettingPopup].AddChild(prefabMusicLevelSetting, 0, 0);
 			_musicLevelSettingScript = prefabMusicLevelSetting.GetComponent<TourTopMusicLevelSetting>();
 			_musicLevelSettingScript.Init();
@@ -674,14 +674,14 @@ namespace Stage
 			_musicLevelSettingScript.SettingUnitLabel(_unitStringList);			// ユニット名の設定
 			_musicLevelSettingScript.SettingResultFlag(_resultFlag);				// リザルトに入るならtrue
 
-			GameObject prefab = Instantiate(_selectLevelPlatePopup) as GameObject;
+			GameObject prefab = Instantiate(_selectLevelPlatePopup);
 			_popup[(int)ePopupType.SelectLevelPlate].AddChild(prefab, 0, 0);
 			_popup[(int)ePopupType.SelectLevelPlate].SetDepth(POPUP_ON_POPUP);
 			_tourPopupDialogScript = prefab.GetComponent<TourPopupListDialog>();
 			_tourPopupDialogScript.Init(_stringSettingList, _numberSettingList);
 			_popup[(int)ePopupType.SelectLevelPlate].SetCallbackFuncAfterOpningPopup(OnCallbackAfterListOpening);
 			
-			GameObject prefab2 = Instantiate(_tourTitleEditPopup) as GameObject;
+			GameObject prefab2 = Instantiate(_tourTitleEditPopup);
 			_popup[(int)ePopupType.TourTitleEditPopup].AddChild(prefab2, 0, 0);
 			_popup[(int)ePopupType.TourTitleEditPopup].SetDepth(POPUP_ON_POPUP);
 			_tourTitleEditPopupScript = prefab2.GetComponent<TourTitleEditPopup>();
@@ -691,7 +691,7 @@ namespace Stage
 			EventDelegate nameInputCallback = new EventDelegate(this, "OnChangeNameInput");
 			stageInput.onChange.Add(nameInputCallback);
 			
-			GameObject rehearsal = Instantiate(_tourReharsalMvPopup) as GameObject;
+			GameObject rehearsal = Instantiate(_tourReharsalMvPopup);
 			_tourRehearsalMvScript = rehearsal.GetComponent<TourRehearsalMvPopup>();
 			_tourRehearsalMvScript.Init(); // スクリプト初期化
 			_tourRehearsalMvScript.popup = _popup[(int)ePopupType.RehersalMv];
@@ -726,7 +726,7 @@ namespace Stage
 				_tourRehearsalMvScript.SetTitle(musicData.name);
 			}
 			
-			GameObject rehearsalSelect = Instantiate(_rehearsalSelectPopup) as GameObject;
+			GameObject rehearsalSelect = Instantiate(_rehearsalSelectPopup);
 			_rehearsalPopupClass = rehearsalSelect.GetComponent<TourRehearsalSelectPopup>();
 			_rehearsalPopupClass.Init(); // スクリプト初期化
 			_popup[(int)ePopupType.RehersalSelect].AddChild(rehearsalSelect, 0, 0);
@@ -735,13 +735,13 @@ namespace Stage
 				_rehearsalPopupClass.SetMusicLevel(LiveMaster);
 			}
 			
-			GameObject prefabLoginReward = Instantiate(_tourLoginRewardPopup) as GameObject;
+			GameObject prefabLoginReward = Instantiate(_tourLoginRewardPopup);
 			_loginRewardPopup = prefabLoginReward.GetComponent<TourTopLoginRewardPopup>();
 			_loginRewardPopup.Init(); // スクリプト初期化
 			_popup[(int)ePopupType.LoginRewardPopup].AddChild(prefabLoginReward, 0, 0);
 
 			// ユニットリスト
-			GameObject prefabPopup = Instantiate(_selectUnitPlatePopup) as GameObject;
+			GameObject prefabPopup = Instantiate(_selectUnitPlatePopup);
 			_popup[(int)ePopupType.SelectUnitPlate].AddChild(prefabPopup, 0, 0);
 			_popup[(int)ePopupType.SelectUnitPlate].SetDepth(POPUP_ON_POPUP);
 			_tourPopupUnitDialogScript = prefabPopup.GetComponent<TourPopupUnitListDialog>();
@@ -749,7 +749,7 @@ namespace Stage
 			_popup[(int)ePopupType.SelectUnitPlate].SetCallbackFuncAfterOpningPopup(OnCallbackAfterUnitListOpening);
 
 			// トレンドリスト
-			GameObject prefabTrend = Instantiate(_trendListPopup) as GameObject;
+			GameObject prefabTrend = Instantiate(_trendListPopup);
 			_tourTopTrendScript = prefabTrend.GetComponent<TourTopTrendPopup>();
 			_popup[(int)ePopupType.TrendListPopup].AddChild(prefabTrend, 0, 0);
 			
@@ -964,7 +964,7 @@ namespace Stage
 			}
 			
 			
-			GameObject prefabReward = Instantiate(_rewardPopup) as GameObject;
+			GameObject prefabReward = Instantiate(_rewardPopup);
 			_popup[(int)ePopupType.RewardPopup].AddChild(prefabReward, 0, 0);
 			_tourRewardPopupScript = prefabReward.GetComponent<TourTopRewardPopup>();
 			// Reward textures are loaded by SetRewardInfo only in the first and second half. In
@@ -1097,7 +1097,7 @@ namespace Stage
 		public void CreateReleaseRewardPopup()
 		{
 			// 報酬ポップアップ表示
-			GameObject baseObj = Instantiate(_prefabPopup[(int)ePopupBaseType.NoTitleS]) as GameObject;
+			GameObject baseObj = Instantiate(_prefabPopup[(int)ePopupBaseType.NoTitleS]);
 			baseObj.transform.SetParent(gameObject.transform);
 			baseObj.transform.localScale = Vector3.one;
 			_storyRewardPopupClass = baseObj.GetComponent<Popup>();
@@ -1115,7 +1115,7 @@ namespace Stage
 			
 			#region Release
 			// 解禁ポップアップ表示
-			GameObject releasePopup = Instantiate(_releaseRewardPopup) as GameObject;
+			GameObject releasePopup = Instantiate(_releaseRewardPopup);
 			_releaseRewardPopupClass = releasePopup.GetComponent<LiveResultReleasePopup>();
 			_releaseRewardPopupClass.Init();
 			_releaseRewardPopupClass.SetBaseHeight( REWARD_ITEM_POS_HEIGHT );								// Y座標分足しこむ
@@ -1637,7 +1637,7 @@ namespace Stage
 		/// </summary>
 		private void CreateEventLoginBonusPopup()
 		{
-			GameObject popupObject = Instantiate(_prefabEventLoginBonusPopup) as GameObject;
+			GameObject popupObject = Instantiate(_prefabEventLoginBonusPopup);
 			_eventLoginBonusPopupClass = popupObject.GetComponent<EventLoginBonusPopup>();
 			
 			Popup popupInstance = _popup[(int)ePopupType.EventLoginBonus];

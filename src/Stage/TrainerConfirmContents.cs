@@ -31,7 +31,7 @@ namespace Stage
 			_manager.RequestGetTexture((int)itemData.GetId(), (Texture2D texture, int id)=>{
 				if((int)itemData.GetId() == id)
 				{	
-					UITexture iconTexture = _cardTexture.GetComponent<UITexture>() as UITexture;
+					UITexture iconTexture = _cardTexture.GetComponent<UITexture>();
 					iconTexture.mainTexture = texture;
 				}
 			});

@@ -59,7 +59,7 @@ namespace Stage{
 			_manager.RequestGetTexture((int)itemData.GetId(), (Texture2D texture, int id)=>{
 				if((int)itemData.GetId() == id)
 				{	
-					UITexture iconTexture = _trainerCardTexture.GetComponent<UITexture>() as UITexture;
+					UITexture iconTexture = _trainerCardTexture.GetComponent<UITexture>();
 					iconTexture.mainTexture = texture;
 				}
 			});

@@ -199,7 +199,7 @@ namespace Stage
 				SingletonMonoBehaviour<SceneManager>.instance.SetBgId(StageSceneDefine.eBgId.Office);
 
 				//ポップアップコンテンツ生成.
-				GameObject confirmContent = Instantiate(_prefabConfirmPopup) as GameObject;
+				GameObject confirmContent = Instantiate(_prefabConfirmPopup);
 				// Content is attached to _popup[0], so the Confirm popup has to stay first in
 				// _popupData.
 				_popup[0].AddChild(confirmContent);

@@ -154,7 +154,7 @@ namespace Stage
 			// 各ポップアップのコンテンツ生成.
 			{
 				// 編集Popup.
-				GameObject mainContent = Instantiate(_prefabMainPopup) as GameObject;
+				GameObject mainContent = Instantiate(_prefabMainPopup);
 				_popup[0].AddChild(mainContent);
 				// The OK button starts disabled and is re-enabled right after through
 				// CallbackCharacterNum(true).
@@ -167,12 +167,12 @@ namespace Stage
 				CallbackCharacterNum(true);
 
 				// 確認Popup.
-				GameObject confirmContent = Instantiate(_prefabConfirmPopup) as GameObject;
+				GameObject confirmContent = Instantiate(_prefabConfirmPopup);
 				_popup[1].AddChild(confirmContent);
 				_popupContentConfirm = confirmContent.GetComponent<TutorialNameEditPopupConfirm>();
 
 				// 結果Popup.
-				GameObject resultContent = Instantiate(_prefabResultPopup) as GameObject;
+				GameObject resultContent = Instantiate(_prefabResultPopup);
 				_popup[2].AddChild(resultContent);
 			}
 
