@@ -71,7 +71,7 @@ public class GaugeFor2dt : MonoBehaviour {
   public int param {
     get {
       // Returns the target value, not the animated one on screen.
-      return (int)_nextParam;
+      return _nextParam;
     }
   }
 

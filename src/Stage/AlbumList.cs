@@ -640,7 +640,7 @@ namespace Stage
 			// Each scroll row holds TABLE_ICON_NUM icons, so the row count is rounded up. For
 			// example, 17 cards / 8 = 2.125, which gives 3 rows. The last row shows 1 icon. Zero
 			// cards gives 0 rows, and that turns on the empty text below.
-			int wrapItemCount = (int)Mathf.CeilToInt((float)_filteredCardDatas.Count / TABLE_ICON_NUM);//１つのスクロールビューに８個のアイコン
+			int wrapItemCount = Mathf.CeilToInt((float)_filteredCardDatas.Count / TABLE_ICON_NUM);//１つのスクロールビューに８個のアイコン
 			_wrapScrollManager.RecreateScrollView(wrapItemCount, true, null, false);
 
 			//0件なら文字描画を行う

@@ -85,7 +85,7 @@ namespace Stage {
 			_receiptCount		= 0;
 			// Free space is taken once, before any item is received. _receiptCount then counts it
 			// down.
-			_storehouseFreespace	= (int)_roomDataManager.storeHouseItemMax - _roomDataManager.GetRoomItemCountOfStoreHouseData();
+			_storehouseFreespace	= _roomDataManager.storeHouseItemMax - _roomDataManager.GetRoomItemCountOfStoreHouseData();
 			_receiptErrorFlag	= 0;
 		}
 

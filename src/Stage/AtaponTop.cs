@@ -422,17 +422,17 @@ namespace Stage
 				// qualifies.
 				for (int i = 0; i < releaseStoryList.Count; i++)
 				{
-					if ((int)releaseStoryList[i].id > storyDetailId)
+					if (releaseStoryList[i].id > storyDetailId)
 					{
 						if (releaseStoryList[i].status == StoryDefine.STATUS.OPEN || releaseStoryList[i].status == StoryDefine.STATUS.FINISH)
 						{
-							storyDetailId = (int)releaseStoryList[i].id;
+							storyDetailId = releaseStoryList[i].id;
 							_storyDetailData = releaseStoryList[i];
 						}
 					}
-					if (minStoryDetailId == 0 || minStoryDetailId > (int)releaseStoryList[i].id)
+					if (minStoryDetailId == 0 || minStoryDetailId > releaseStoryList[i].id)
 					{
-						minStoryDetailId = (int)releaseStoryList[i].id;
+						minStoryDetailId = releaseStoryList[i].id;
 					}
 				}
 				if (_storyDetailData != null)
@@ -917,7 +917,7 @@ namespace Stage
 			// The index is the popup-data count, which is 3 here, so this picks the fourth base
 			// prefab (NoTitleS by the ePopupBaseType order) rather than one of the three prefabs
 			// already used in Start.
-			GameObject popupObj = Instantiate(_prefabPopup[(int)_popupData.Length]);
+			GameObject popupObj = Instantiate(_prefabPopup[_popupData.Length]);
 			popupObj.transform.SetParent(gameObject.transform);
 			popupObj.transform.localScale = Vector3.one;
 			_storyRewardPopupClass = popupObj.GetComponent<Popup>();

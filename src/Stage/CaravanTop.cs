@@ -476,7 +476,7 @@ namespace Stage
 			//For Event Login Bonus End
 
 			//スケジュールフレーム
-			MasterCaravanData.CaravanData caravanData = masterManager.masterCaravanData.GetWithEventIdAndDateOrder((int)this._eventId, (int)this._caravanUserData.dateInt);
+			MasterCaravanData.CaravanData caravanData = masterManager.masterCaravanData.GetWithEventIdAndDateOrder(this._eventId, (int)this._caravanUserData.dateInt);
 			
 			var localUserData = LocalData.instance;
 
@@ -509,7 +509,7 @@ namespace Stage
 				// right arrow is hidden. This expects GetLastDateInt to return a date that has an
 				// entry.
 				int lastDateInt = masterManager.masterCaravanData.GetLastDateInt(this._eventId);
-				caravanData = masterManager.masterCaravanData.GetWithEventIdAndDateOrder((int)this._eventId, lastDateInt);
+				caravanData = masterManager.masterCaravanData.GetWithEventIdAndDateOrder(this._eventId, lastDateInt);
 				
 				this._dateLabel.text = TimeUtil.ToUserTimeOnlyDate(caravanData.date);
 				this._bonusSprite.spriteName = string.Format(SCHEDULE_TYPE_SPRITE_PATH, caravanData.type);
@@ -524,7 +524,7 @@ namespace Stage
 			// On the first open visit the tutorial runs and then chains to the access reward popup
 			// and the login bonus popup. The flag is saved at once, so the tutorial never
 			// auto-opens again for this event.
-			if (IsEventOpenPeriod((int)this._eventId) && !localUserData.caravanLocalUserData.IsCaravanTutorial( this._eventId ) ) {
+			if (IsEventOpenPeriod(this._eventId) && !localUserData.caravanLocalUserData.IsCaravanTutorial( this._eventId ) ) {
 				OpenTutorial();
 				LocalData.instance.caravanLocalUserData.SetEventTutorialFinish( this._eventId );
 				LocalData.instance.caravanLocalUserData.Save();
@@ -891,7 +891,7 @@ namespace Stage
 		private void SetCaravanDisplay(int dateInt) {
 			var masterManager = MasterDataManager.instance;
 
-			MasterCaravanData.CaravanData caravanData = masterManager.masterCaravanData.GetWithEventIdAndDateOrder((int)this._eventId, dateInt);
+			MasterCaravanData.CaravanData caravanData = masterManager.masterCaravanData.GetWithEventIdAndDateOrder(this._eventId, dateInt);
 			// If the date has no entry, the previous display is left unchanged.
 			if (caravanData != null) {
 				this._dateLabel.text = TimeUtil.ToUserTimeOnlyDate(caravanData.date);

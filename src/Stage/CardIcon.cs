@@ -622,7 +622,7 @@ namespace Stage
                     }
                     else
                     {
-                        statusText.spriteName = string.Format(_textCardPath, (int)cardTextType);
+                        statusText.spriteName = string.Format(_textCardPath, cardTextType);
                         _levelMaxFrame.SetActive(false);
                     }
 

@@ -148,7 +148,7 @@ namespace Stage
 				int reward = (int)exchangeData.getId;
 				// Total reward shown equals per-trade amount times trades, e.g. a getValue of 50
 				// with tradeCount 3 gives 150.
-				int rewardTotal = (int)((int)exchangeData.getValue * tradeCount);
+				int rewardTotal = (int)exchangeData.getValue * tradeCount;
 				
 				//現在所持している勲章の数取得
 				int beforeItemNum = 0;
@@ -301,8 +301,8 @@ namespace Stage
 			_cardIcon.SetCardFrame( 1 );
 			_cardIcon.SetCardStatus( 0 );
 			_cardIcon.SetCircleClear();
-			_cardIcon.SetStatusLabel( (int)cardLevel );
-			_cardIcon.SetStarRank( (int)cardStep, CardIcon.eCardFrameSize.SIZE_XS );
+			_cardIcon.SetStatusLabel( cardLevel );
+			_cardIcon.SetStarRank( cardStep, CardIcon.eCardFrameSize.SIZE_XS );
 		}
 	}
 }

@@ -103,7 +103,7 @@ namespace Stage
 				int reward = (int)exchangeData.getId;
 				// Total received equals per-trade amount times trades, e.g. a getValue of 10 with
 				// tradeCount 4 gives 40.
-				int rewardTotal = (int)((int)exchangeData.getValue * tradeCount);
+				int rewardTotal = (int)exchangeData.getValue * tradeCount;
 				_rewardIcon.mainTexture = null;
 				_cardIcon.SetTexture(null);
 
@@ -220,8 +220,8 @@ namespace Stage
 			_cardIcon.SetCardFrame( 1 );
 			_cardIcon.SetCardStatus( 0 );
 			_cardIcon.SetCircleClear();
-			_cardIcon.SetStatusLabel( (int)cardLevel );
-			_cardIcon.SetStarRank( (int)cardStep, CardIcon.eCardFrameSize.SIZE_XS );
+			_cardIcon.SetStatusLabel( cardLevel );
+			_cardIcon.SetStarRank( cardStep, CardIcon.eCardFrameSize.SIZE_XS );
 		}
 	}
 }

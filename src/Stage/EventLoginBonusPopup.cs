@@ -125,10 +125,10 @@ namespace Stage
 			string path = string.Empty;
 			switch((GameDefine.eRewardType)reward_type)
 			{
-			case GameDefine.eRewardType.Money:			path = string.Format("Item/item_{0:00000}_s",(int)MONEY_ICON_ID);		break;
-			case GameDefine.eRewardType.FriendPoint:	path = string.Format("Item/item_{0:00000}_s",(int)FRIENDPOINT_ICON_ID);	break;
+			case GameDefine.eRewardType.Money:			path = string.Format("Item/item_{0:00000}_s",MONEY_ICON_ID);		break;
+			case GameDefine.eRewardType.FriendPoint:	path = string.Format("Item/item_{0:00000}_s",FRIENDPOINT_ICON_ID);	break;
 			case GameDefine.eRewardType.ChargeJewel:
-			case GameDefine.eRewardType.FreeJewel:		path = string.Format("Item/item_{0:00000}_s",(int)JEWEL_ICON_ID);		break;
+			case GameDefine.eRewardType.FreeJewel:		path = string.Format("Item/item_{0:00000}_s",JEWEL_ICON_ID);		break;
 			case GameDefine.eRewardType.Item:			path = string.Format("Item/item_{0:00000}_s",reward_id);				break;
 			// Card paths use six digits while the card asset name uses five, so 1234 gives
 			// "Card/001234/card/card_001234_s" here but "card_01234_s.unity3d" as the asset.

@@ -200,7 +200,7 @@ namespace Stage
 			this._cautionLabel.color = Color.white;
 
 			// 所持銅メダル数
-			int costId = (int)masterDataManager.masterEventExchangeData.costId;
+			int costId = masterDataManager.masterEventExchangeData.costId;
 			// With no holding of the cost currency, the owned amount stays 0, so every paid step
 			// is blocked.
 			_itemCount = 0;

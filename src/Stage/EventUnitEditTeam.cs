@@ -622,7 +622,7 @@ namespace Stage
             alreadyDuplicateFlag_ = false;
 
             WorkDataManager workDataManager = SingletonMonoBehaviour<WorkDataManager>.instance;
-            WorkCardData.CardData cardData = workDataManager.cardData.GetCardDataWithSerial((int)selectedUserCardId);
+            WorkCardData.CardData cardData = workDataManager.cardData.GetCardDataWithSerial(selectedUserCardId);
 			WorkEventUnitData.EventUnitData eventUnitData = workDataManager.eventUnitData.dictionary[selectUnit + 1];
 			int realCostumeId = 0;
             // Clearing first makes the duplicate check compare only slots seen earlier in this
@@ -636,7 +636,7 @@ namespace Stage
 					// Picking a card already in another slot swaps them: that slot gets the serial
 					// of the slot being edited, which may be 0 if it was empty. Its costume is
 					// remapped too, so no serial appears twice in the unit.
-					if ((int)selectedUserCardId == (int)eventUnitData.GetUnitSerial(index))
+					if (selectedUserCardId == (int)eventUnitData.GetUnitSerial(index))
 					{
 						// 置き換える
 						int changeId = (int)eventUnitData.GetUnitSerial(editIndex);
@@ -664,8 +664,8 @@ namespace Stage
 			}
 
 			// 該当数字に入れる
-			realCostumeId = CostumeSelectManager.ChangeCard((int)eventUnitData.unitId, editIndex, (int)selectedUserCardId);
-			eventUnitData.SetUnitSerial(editIndex, (int)selectedUserCardId);
+			realCostumeId = CostumeSelectManager.ChangeCard((int)eventUnitData.unitId, editIndex, selectedUserCardId);
+			eventUnitData.SetUnitSerial(editIndex, selectedUserCardId);
 
             // カードの更新
 			deckCardWorkDataList_[editIndex] = cardData;
@@ -692,7 +692,7 @@ namespace Stage
 			}
 			// Only the costume returned by the last ChangeCard call, the edited slot, is queued
 			// for download.
-			int costumeIdTmp = DressUtil.ConvertRealCostumeId((int)realCostumeId);
+			int costumeIdTmp = DressUtil.ConvertRealCostumeId(realCostumeId);
 			SingletonMonoBehaviour<CostumeSelectManager>.instance.AddCostumeAsset(costumeIdTmp);
 			SingletonMonoBehaviour<CostumeSelectManager>.instance.DownloadAssetGroupWithLoadAsset(() =>
 			{

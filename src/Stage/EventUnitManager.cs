@@ -236,7 +236,7 @@ namespace Stage
                     {
                         _eachMemberNum = PARTY_EACH_MEMBER_NUM;
                         
-                        parameter = (int)0;
+                        parameter = 0;
                         _position = EventDefine.ePartyPositionType.Center;
                         // Each position re-sorts, because CompareGetValue rates cards through
                         // _position. A card's rank changes with the position bonus. The sort is
@@ -248,7 +248,7 @@ namespace Stage
                         ));
                         SetMemberOneToList();
 
-                        parameter = (int)1;
+                        parameter = 1;
                         _position = EventDefine.ePartyPositionType.Vocalist;
                         _sortList.Sort(
                             (a, b) => (CompareGetValue(
@@ -257,7 +257,7 @@ namespace Stage
                         ));
                         SetMemberOneToList();
 
-                        parameter = (int)2;
+                        parameter = 2;
                         _position = EventDefine.ePartyPositionType.Dancer;
                         _sortList.Sort(
                             (a, b) => (CompareGetValue(
@@ -266,7 +266,7 @@ namespace Stage
                         ));
                         SetMemberOneToList();
 
-                        parameter = (int)3;
+                        parameter = 3;
                         _position = EventDefine.ePartyPositionType.Performer;
                         _sortList.Sort(
                             (a, b) => (CompareGetValue(
@@ -275,7 +275,7 @@ namespace Stage
                         ));
                         SetMemberOneToList();
 
-                        parameter = (int)4;
+                        parameter = 4;
                         _position = EventDefine.ePartyPositionType.Leader;
                         _sortList.Sort(
                             (a, b) => (CompareGetValue(

@@ -245,7 +245,7 @@ namespace Stage
                     // The countdown runs only while server time is before the ticket's use limit.
                     // After that the expired text is shown once and _isHaveTicket is cleared, so
                     // later ticks skip this block.
-                    if ((long)TimeUtil.GetServerTimeStamp() < time)
+                    if (TimeUtil.GetServerTimeStamp() < time)
                     {
                         string leftTime = TimeUtil.GetRestTimeStringDetail(time);
                         // frame_80 marks the case where TimeUtil reports 24 hours or less

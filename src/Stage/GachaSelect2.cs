@@ -577,7 +577,7 @@ namespace Stage
                         masterScItem = scItem;
                     }
 
-                    int cnt = (int)_workDataManager.jewelShopData.GetUserBuyCount((int)displayJewelShop.id);
+                    int cnt = _workDataManager.jewelShopData.GetUserBuyCount((int)displayJewelShop.id);
                     long startTime = _workDataManager.scData.GetScUseLimitTime((int)scItem.id);
                     // An entry that was never bought leaves _isUseSc unchanged.
                     if (cnt > 0) {

@@ -336,7 +336,7 @@ namespace Stage
 							cardid = (int)carddata.GetCardId();
 						}
 
-						ulong commentkey = vmasterdata.GetKey ((int)cardid, 1, 1 );
+						ulong commentkey = vmasterdata.GetKey (cardid, 1, 1 );
 						MasterCardComments.CardComments commentdata = vmasterdata.Get ( commentkey );
 						int charaId = (int)carddata.GetCharaId();
 						if(commentdata.isVoice)
@@ -348,7 +348,7 @@ namespace Stage
 						}
 						else
 						{
-							hasVoice = vmasterdata.IsVoice((int)charaId);
+							hasVoice = vmasterdata.IsVoice(charaId);
 							if(hasVoice)
 							{
 								sceneMng.AddLoadSound(string.Format("v/chara_{0:D3}.acb", charaId));
@@ -372,7 +372,7 @@ namespace Stage
 							}
 						} else {
 							//２次元立ち絵はポーズに従ってバックグラウンドを設定しておく
-							MasterCardData.CardData mcarddata = masterdata.masterCardData.GetData( (int)cardid );
+							MasterCardData.CardData mcarddata = masterdata.masterCardData.GetData( cardid );
 							sceneMng.AddLoadResource( string.Format("chara_{0:D3}_{1:D2}_base.unity3d", carddata.GetCharaId(), mcarddata.pose));
 
 							//到達したカードに従ってオフィスとライブルームの読み込みを行う

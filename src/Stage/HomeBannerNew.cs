@@ -547,7 +547,7 @@ namespace Stage
             // 現在対象の章を取得する
             WorkPanelMissionData.Rap rap = work.GetCurrentRap();
             // The chapter must be 1 to 3, or the array index fails.
-            Texture2D texBanner = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(_bannerTexName[(int)(rap.rap - 1)]);
+            Texture2D texBanner = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(_bannerTexName[rap.rap - 1]);
             _banner.mainTexture = texBanner;
             _banner.width = ResourcesManager.calcTextureSize(texBanner.width);
             _banner.height = ResourcesManager.calcTextureSize(texBanner.height);
@@ -935,7 +935,7 @@ namespace Stage
             SingletonMonoBehaviour<AudioManager>.instance.PlayVoice(cueName + ".acb", cueName, cueName + string.Format("{0:D2}", index));
 
             SingletonMonoBehaviour<SceneManager>.instance.ChangeWebViewTitle(SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Common0151) + index.ToString());
-            int chageIndex = (int)index;
+            int chageIndex = index;
             if (_isChangeURL && _voiceTeaserPage != chageIndex)
             {
                 _voiceTeaserPage = chageIndex;

@@ -680,9 +680,9 @@ namespace Stage
 				if (_voiceCount > 0) {
 					// The first entry uses the _voiceCount > 0 test. This is the same as the later
 					// _voiceCount > voiceMax test, because voiceMax is 0 here.
-					_voiceList [voiceMax] = (int)CHARA_TIME_VOICE;
+					_voiceList [voiceMax] = CHARA_TIME_VOICE;
 				} else {
-					_voiceList.Add ((int)CHARA_TIME_VOICE);
+					_voiceList.Add (CHARA_TIME_VOICE);
 					_voiceCount++;
 				}
 				voiceMax++;

@@ -272,7 +272,7 @@ namespace Stage
 		/// </summary>
 		public LimitedMission Get(int id)
 		{
-			int key = (int)id;
+			int key = id;
 			LimitedMission orm;
 			if (!_lazyPrimaryKeyDictionary.TryGetValue(key, out orm))
 			{

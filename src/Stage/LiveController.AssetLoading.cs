@@ -282,11 +282,11 @@ namespace Stage
 				// e.g. l/song_0002.acb.
 				case TempData.LiveTempData.eLivePlayMode.tutorial_type_1:
 				{
-					downloadList.Add(string.Format("l/song_{0:D4}.acb", (int)2));
-					downloadList.Add(string.Format("l/song_{0:D4}.acb", (int)3));
-					downloadList.Add(string.Format("l/song_{0:D4}.acb", (int)4));
-					downloadList.Add(string.Format("l/song_{0:D4}.acb", (int)5));
-					downloadList.Add(string.Format("l/song_{0:D4}.acb", (int)6));
+					downloadList.Add(string.Format("l/song_{0:D4}.acb", 2));
+					downloadList.Add(string.Format("l/song_{0:D4}.acb", 3));
+					downloadList.Add(string.Format("l/song_{0:D4}.acb", 4));
+					downloadList.Add(string.Format("l/song_{0:D4}.acb", 5));
+					downloadList.Add(string.Format("l/song_{0:D4}.acb", 6));
 					_liveSeType = (int)localData.option.liveSeType;
 					break;
 				}

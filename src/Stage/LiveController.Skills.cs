@@ -97,7 +97,7 @@ namespace Stage
 								int type = (int)checkCharacterButton.useSkillData.GetSkillType();
 								// The type goes through a byte cast before it is used as the order
 								// key. Skill type values are assumed to fit in a byte.
-								seceneOrderScore = (int)LiveUtils.GetSkillScoreOrder((GameDefine.eSkillType)(byte)type);
+								seceneOrderScore = LiveUtils.GetSkillScoreOrder((GameDefine.eSkillType)(byte)type);
 								tempScore_score = skillPower;
 							}
 						}
@@ -118,7 +118,7 @@ namespace Stage
 							if (tempScore_combo < skillPower)
 							{
 								int type = (int)checkCharacterButton.useSkillData.GetSkillType();
-								seceneOrderCombo = (int)LiveUtils.GetSkillComboOrder((GameDefine.eSkillType)(byte)type);
+								seceneOrderCombo = LiveUtils.GetSkillComboOrder((GameDefine.eSkillType)(byte)type);
 								tempScore_combo = skillPower;
 							}
 						}
@@ -151,7 +151,7 @@ namespace Stage
 							if (tempScore_score < skillScorePower)
 							{
 								int type = (int)checkCharacterButton.useSkillData.GetSkillType();
-								seceneOrderScore = (int)LiveUtils.GetSkillScoreOrder((GameDefine.eSkillType)(byte)type);
+								seceneOrderScore = LiveUtils.GetSkillScoreOrder((GameDefine.eSkillType)(byte)type);
 								tempScore_score = skillScorePower;
 							}
 
@@ -159,7 +159,7 @@ namespace Stage
 							if (tempScore_combo < skillComboPower)
 							{
 								int type = (int)checkCharacterButton.useSkillData.GetSkillType();
-								seceneOrderCombo = (int)LiveUtils.GetSkillComboOrder((GameDefine.eSkillType)(byte)type);
+								seceneOrderCombo = LiveUtils.GetSkillComboOrder((GameDefine.eSkillType)(byte)type);
 								tempScore_combo = skillComboPower;
 							}
 						}
@@ -188,7 +188,7 @@ namespace Stage
 							if (tempScore_combo < skillComboPower)
 							{
 								int type = (int)checkCharacterButton.useSkillData.GetSkillType();
-								seceneOrderCombo = (int)LiveUtils.GetSkillComboOrder((GameDefine.eSkillType)(byte)type);
+								seceneOrderCombo = LiveUtils.GetSkillComboOrder((GameDefine.eSkillType)(byte)type);
 								tempScore_combo = skillComboPower;
 							}
 
@@ -319,7 +319,7 @@ namespace Stage
 								{
 									int skillPower = (int)checkCharacterButton.useSkillData.value;
 									int type = (int)checkCharacterButton.useSkillData.GetSkillType();
-									int sceneNum = (int)LiveUtils.GetSkillScoreOrder((GameDefine.eSkillType)(byte)type);
+									int sceneNum = LiveUtils.GetSkillScoreOrder((GameDefine.eSkillType)(byte)type);
 
 									// スキルブーストの加算
 									if (skillBoostButtonId >= 0)
@@ -403,7 +403,7 @@ namespace Stage
 								{
 									int skillPower = (int)checkCharacterButton.useSkillData.value;
 									int type = (int)checkCharacterButton.useSkillData.GetSkillType();
-									int sceneNum = (int)LiveUtils.GetSkillComboOrder((GameDefine.eSkillType)(byte)type);
+									int sceneNum = LiveUtils.GetSkillComboOrder((GameDefine.eSkillType)(byte)type);
 
 									// スキルブーストの加算
 									if (skillBoostButtonId >= 0)
@@ -472,7 +472,7 @@ namespace Stage
 									}
 
 									int type = (int)checkCharacterButton.useSkillData.GetSkillType();
-									int sceneNumScore = (int)LiveUtils.GetSkillScoreOrder((GameDefine.eSkillType)(byte)type);
+									int sceneNumScore = LiveUtils.GetSkillScoreOrder((GameDefine.eSkillType)(byte)type);
 									//スコア加算
 									if (tempScore_score < skillScorePower)
 									{
@@ -505,7 +505,7 @@ namespace Stage
 									}
 
 									// スコア加算の子グループであるコンボ加算のサイン
-									int sceneNumCombo = (int)LiveUtils.GetSkillComboOrder((GameDefine.eSkillType)(byte)type);
+									int sceneNumCombo = LiveUtils.GetSkillComboOrder((GameDefine.eSkillType)(byte)type);
 									//コンボ加算
 									if (tempScore_combo < skillComboPower)
 									{

@@ -1040,9 +1040,9 @@ namespace Stage
 				_playModeQuality = LocalData.OptionData.eQualityType.Quality2D_Light;
 
 				// 固定の楽曲IDを設定する
-				liveTemp._liveId = (int)1;
+				liveTemp._liveId = 1;
 				// Both ids are overwritten together so the song and its detail data always match.
-				liveTemp._liveDetailId = (int)1;
+				liveTemp._liveDetailId = 1;
 			}
 			else
 			{

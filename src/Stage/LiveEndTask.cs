@@ -1161,7 +1161,7 @@ namespace Stage
 
                     for (int i = 0; i < ataponEventStoryList.Count; ++i)
                     {
-                        int storyId = (int)ataponEventStoryList[i]["story_id"].ToInt();
+                        int storyId = ataponEventStoryList[i]["story_id"].ToInt();
                         liveResultTempData._getAtaponPointStepStoryCsvId.Add(storyId);
                         // The story id is listed for the result screen and opened in the work
                         // data.

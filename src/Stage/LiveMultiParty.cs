@@ -373,8 +373,8 @@ namespace Stage
 															0, 
 															texture.width, 
 															texture.height)};
-					Vector2[] spriteAnchorArray = new Vector2[] { new Vector2(	(int)(texture.width / 2), 
-																				(int)(texture.height / 2)) };
+					Vector2[] spriteAnchorArray = new Vector2[] { new Vector2(	texture.width / 2, 
+																				texture.height / 2) };
 
 					tk2dSpriteCollectionData collection = tk2dSpriteCollectionData.CreateFromTexture(  texture
 																									 , tk2dSpriteCollectionSize.ForTk2dCamera()   // Stage スケール

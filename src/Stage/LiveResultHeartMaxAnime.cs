@@ -373,7 +373,7 @@ namespace Stage
             }
             else
             {
-                ulong key = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardComments.GetKey((int)cardData.GetCardId(), 3, (byte)(1));
+                ulong key = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardComments.GetKey((int)cardData.GetCardId(), 3, 1);
                 var commentText = StageUtil.LineHeadWrap(StageUtil.GetCardCommentWithInsert(key), CHARA_COMMENT_LINE_MAX_CHAR);
                 _textList[0].SetText(commentText);
             }

@@ -244,10 +244,10 @@ namespace Stage
 				// Otherwise the value is a per-mille share of the notes, cut to an int and
 				// multiplied by 10. For example, 500 with 800 notes gives (int)(0.5*800)*10 =
 				// 4000.
-				_itemInfoList[infoIndex].itemClass.SetConditionText( string.Format( SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText( STATIC_TEXT_COMBO_CONDITION ), ((int)((int)liveDetailData.GetComboCondition()[(int)(_itemDataList[dataIndex].rank-1)] / 1000f * (int)liveDetailData.notesNumber)*10 ) ) );
+				_itemInfoList[infoIndex].itemClass.SetConditionText( string.Format( SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText( STATIC_TEXT_COMBO_CONDITION ), ((int)((int)liveDetailData.GetComboCondition()[_itemDataList[dataIndex].rank-1] / 1000f * (int)liveDetailData.notesNumber)*10 ) ) );
 				}
 			} else if( _itemDataList[dataIndex].type == 3 ){
-				_itemInfoList[infoIndex].itemClass.SetConditionText( string.Format( SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText( STATIC_TEXT_CLEAR_NUMBER_CONDITION ), liveDetailData.GetClearNumberCondition()[(int)_itemDataList[dataIndex].rank-1] ) );
+				_itemInfoList[infoIndex].itemClass.SetConditionText( string.Format( SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText( STATIC_TEXT_CLEAR_NUMBER_CONDITION ), liveDetailData.GetClearNumberCondition()[_itemDataList[dataIndex].rank-1] ) );
 			}
 
 			//アイコン

@@ -783,7 +783,7 @@ namespace Stage
 			_characterParam.SetParam(cardData);
 			
 			// お祭り楽曲属性と一致するか全楽曲の場合は3種ボーナス
-			if ((int)_characterParam.attribute == (int)_selectLiveData.GetType() ||
+			if (_characterParam.attribute == (int)_selectLiveData.GetType() ||
 			    (int)_selectLiveData.GetType() == 4) {
 				_characterParam.vocalScale += 30f;
 				_characterParam.danceScale += 30f;

@@ -1263,7 +1263,7 @@ namespace Stage
                 }
 
                 plate.SetCardIconCallbackOnPress((int index, bool guestFlg) => PushCardIcon(index, guestFlg));
-                plate.SetCardIconCallbackOnClick((int index) => ClickCardIcon((int)(index)));
+                plate.SetCardIconCallbackOnClick((int index) => ClickCardIcon(index));
                 //ゲストモードのサポートカードのイベント
                 if (_liveStatus == eLiveStatus.Normal || _liveStatus == eLiveStatus.Medley || _liveStatus == eLiveStatus.Tour)
                 {

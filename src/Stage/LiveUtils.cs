@@ -478,7 +478,7 @@ namespace Stage
             else if ( settingValue > 10 )
             {
                 // 0.5単位の設定値
-                float value = (float)settingValue;
+                float value = settingValue;
                 // Codes 11 and up map to half steps: 11 gives 15, 12 gives 25.
                 value -= 9.5f;
                 return (int)(value * 10.0f);

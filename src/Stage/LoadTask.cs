@@ -908,7 +908,7 @@ namespace Stage
                             favoriteData.SetUnitSerial(j, roomUnitInfo[i][serialCode].ToInt());
 
                             string changeFlagCode = string.Format("change_flag_{0}", j);
-                            if (roomUnitInfo[i][changeFlagCode].ToInt() == (int)workFavoriteData.CHANGE_INT)
+                            if (roomUnitInfo[i][changeFlagCode].ToInt() == workFavoriteData.CHANGE_INT)
                             {
                                 favoriteData.SetUnitChangeFlag(j, true);
                             }

@@ -186,7 +186,7 @@ namespace Stage
 					string seName = query.GetText(4);
 					string resetNodeList = query.GetText(5);
 					
-					int primaryKey = (int)(id);
+					int primaryKey = id;
 					AnnounceAnimData data = new AnnounceAnimData(id, assetName, prefabName, bgmName, seName, resetNodeList);
 					// Rows already cached by Get are kept, so existing object references stay
 					// valid; duplicate ids from the query are ignored.

@@ -211,7 +211,7 @@ namespace Stage
 					int setId02 = query.GetInt(9);
 					int setId03 = query.GetInt(10);
 					
-					int primaryKey = (int)(id);
+					int primaryKey = id;
 					AnnounceData data = new AnnounceData(id, type, no, startDate, endDate, priority, partsId, setNum, setId01, setId02, setId03);
 					if (!_lazyPrimaryKeyDictionary.ContainsKey(primaryKey)) {
 						_lazyPrimaryKeyDictionary.Add(primaryKey, data);

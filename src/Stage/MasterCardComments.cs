@@ -201,7 +201,7 @@ namespace Stage
 		/// </summary>
 		public CodeStage.AntiCheat.ObscuredTypes.ObscuredBool IsVoice( int id )
 		{
-			CardComments cc = Get( id, (byte)1, (byte)1 );
+			CardComments cc = Get( id, 1, 1 );
 			return ( cc != null && cc.isVoice );
 		}
 

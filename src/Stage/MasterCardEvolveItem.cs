@@ -70,7 +70,7 @@ namespace Stage
 		/// </summary>
 		public CardEvolveItem Get(int evolveType)
 		{
-			int primaryKey = (int)evolveType;
+			int primaryKey = evolveType;
 			
 			CardEvolveItem fetched;
 			if (!_lazyPrimaryKeyDictionary.TryGetValue(primaryKey, out fetched)) {

@@ -41,7 +41,7 @@ namespace Stage
 
 		public CardImagePosition Get(int id)
 		{
-			int primaryKey = (int)id;
+			int primaryKey = id;
 			
 			CardImagePosition fetched;
 			if (!_lazyPrimaryKeyDictionary.TryGetValue(primaryKey, out fetched)) {

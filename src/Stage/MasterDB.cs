@@ -142,7 +142,7 @@ namespace Stage
 
         public LeaderSkillBoostRate Get(int id)
         {
-            int key = (int)id;
+            int key = id;
             LeaderSkillBoostRate orm;
             // Lookup order is: the cache, then the known-missing set, then the database. A hit is
             // added to the cache, and a miss is recorded so that repeated lookups of an absent id
@@ -351,7 +351,7 @@ namespace Stage
                     int field_leaderSkillId = query.GetInt(2);
                     int field_rarity = query.GetInt(3);
                     int field_boostRate = query.GetInt(4);
-                    int key = (int)field_id;
+                    int key = field_id;
                     LeaderSkillBoostRate orm = new LeaderSkillBoostRate(
                         field_id,
                         field_position,
@@ -573,7 +573,7 @@ namespace Stage
 
 		public PartyData Get(int eventId)
 		{
-            int key = (int)eventId;
+            int key = eventId;
             PartyData orm;
             // This follows the same cache, known-missing and database order as the boost-rate Get.
             // A miss is remembered until the object is discarded.

@@ -313,7 +313,7 @@ namespace Stage
 				GachaRate gachaRate = new GachaRate((string[])((System.Collections.ArrayList)list[num]).ToArray(typeof(string)));
 				// gacha_id fills the low 32 bits and step_num fills the high 32 bits. This must
 				// match GetKey and Get, or lookups miss the preloaded rows.
-				ulong key = (ulong)((int)gachaRate.gacha_id) | (ulong)((ulong)((int)gachaRate.step_num) << 32);
+				ulong key = (ulong)((int)gachaRate.gacha_id) | ((ulong)((int)gachaRate.step_num) << 32);
 				this._lazyPrimaryKeyDictionary.Add(key, gachaRate);
 			}
 			this._loadFromMemory = true;
@@ -350,7 +350,7 @@ namespace Stage
 		public GachaRate Get(int gacha_id, int step_num)
 
 		{
-			ulong num = (ulong)gacha_id | (ulong)((ulong)step_num << 32);
+			ulong num = (ulong)gacha_id | ((ulong)step_num << 32);
 			GachaRate gachaRate;
 			if (!this._lazyPrimaryKeyDictionary.TryGetValue(num, out gachaRate))
 			{

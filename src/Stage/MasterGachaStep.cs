@@ -47,8 +47,8 @@ namespace Stage
 				_draw_guarantee_num  = int.Parse(record[3]);
 				_cost_num_multi  = int.Parse(record[4]);
 				// Source strings are stored as read, with no parsing.
-				_source = (String)record[5];
-				_source_guarantee = (String)record[6];
+				_source = record[5];
+				_source_guarantee = record[6];
 				_reward_type_1 = int.Parse(record[7]);
 				_reward_1 = int.Parse(record[8]);
 				_reward_num_1 = int.Parse(record[9]);

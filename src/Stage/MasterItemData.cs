@@ -41,7 +41,7 @@ namespace Stage
 
         public MasterItemData(System.Collections.ArrayList list) : base(list)
         {
-            this._lazyPrimaryKeyDictionary = new Dictionary<int, ItemData>((int)list.Count);
+            this._lazyPrimaryKeyDictionary = new Dictionary<int, ItemData>(list.Count);
             int length = list.Count;
             for (int i = 0;i < length; ++i)
             {

@@ -24,7 +24,7 @@ namespace Stage
 
         public MasterItemGivePresent(System.Collections.ArrayList list) : base(list)
         {
-            this._lazyPrimaryKeyDictionary = new Dictionary<int, ItemGivePresent>((int)list.Count);
+            this._lazyPrimaryKeyDictionary = new Dictionary<int, ItemGivePresent>(list.Count);
             int length = list.Count;
             for (int i = 0;i < length; ++i)
             {

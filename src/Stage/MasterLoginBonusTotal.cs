@@ -36,14 +36,14 @@ namespace Stage
 				// number format.
 				this._days = int.Parse(record[1]);
 				this._rewardValue = int.Parse(record[4]);
-				this._image = (string)record[8];
+				this._image = record[8];
 			}
 
 			public LoginBonusTotal(int days = 0, int rewardValue = 0, string image = "")
 			{
-				this._days = (int)days;
-				this._rewardValue = (int)rewardValue;
-				this._image = (string)image;
+				this._days = days;
+				this._rewardValue = rewardValue;
+				this._image = image;
 			}
 
 			/// <summary>

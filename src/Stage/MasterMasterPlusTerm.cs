@@ -25,16 +25,16 @@ namespace Stage
 			/// </summary>
 			public MasterPlusTerm(string[] record)
 			{
-				_id = int.Parse((string)record[0]);
-				_start_date = (string)record[1];
-				_end_date = (string)record[2];
-				_master_plus_group = int.Parse((string)record[3]);
+				_id = int.Parse(record[0]);
+				_start_date = record[1];
+				_end_date = record[2];
+				_master_plus_group = int.Parse(record[3]);
 			}
 			
 			/// <summary>
 			/// デフォルトコンストラクタ
 			/// </summary>
-			public MasterPlusTerm(int id = (int)0, string start_date = "", string end_date = "", int master_plus_group = (int)0)
+			public MasterPlusTerm(int id = 0, string start_date = "", string end_date = "", int master_plus_group = 0)
 			{
 				_id = id;
 				_start_date = start_date;

@@ -324,11 +324,11 @@ namespace Stage
                 int nextDetailId = default(int)
             )
             {
-                _id = (int)id;
-                _eventId = (int)eventId;
-                _type = (byte)type;
-                _openEventPoint = (int)openEventPoint;
-                _nextDetailId = (int)nextDetailId;
+                _id = id;
+                _eventId = eventId;
+                _type = type;
+                _openEventPoint = openEventPoint;
+                _nextDetailId = nextDetailId;
             }
 
             public ObscuredInt id

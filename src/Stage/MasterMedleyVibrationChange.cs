@@ -349,13 +349,13 @@ namespace Stage
                 int changeValue = default(int)
             )
             {
-                _id = (int)id;
-                _eventId = (int)eventId;
-                _difficultyType = (int)difficultyType;
-                _tapJudge = (int)tapJudge;
-                _changeType = (int)changeType;
-                _increaseDecrease = (int)increaseDecrease;
-                _changeValue = (int)changeValue;
+                _id = id;
+                _eventId = eventId;
+                _difficultyType = difficultyType;
+                _tapJudge = tapJudge;
+                _changeType = changeType;
+                _increaseDecrease = increaseDecrease;
+                _changeValue = changeValue;
             }
 
             public ObscuredInt id

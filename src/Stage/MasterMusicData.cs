@@ -28,20 +28,20 @@ namespace Stage
 			/// </summary>
 			public MusicData(string[] record)
 			{
-				_id = int.Parse((string)record[0]);
-				_name = (string)record[1];
-				_bpm = int.Parse((string)record[2]);
-				_composer = (string)record[3];
-				_lyricist = (string)record[4];
-				_soundOffset = int.Parse((string)record[5]);
-				_soundLength = int.Parse((string)record[6]);
-				_nameSort = int.Parse((string)record[7]);
+				_id = int.Parse(record[0]);
+				_name = record[1];
+				_bpm = int.Parse(record[2]);
+				_composer = record[3];
+				_lyricist = record[4];
+				_soundOffset = int.Parse(record[5]);
+				_soundLength = int.Parse(record[6]);
+				_nameSort = int.Parse(record[7]);
 			}
 			
 			/// <summary>
 			/// デフォルトコンストラクタ
 			/// </summary>
-			public MusicData(int id = (int)0, string name = "", int bpm = (int)0, string composer = "", string lyricist = "", int soundOffset = (int)0, int soundLength = (int)0, int nameSort = (int)0)
+			public MusicData(int id = 0, string name = "", int bpm = 0, string composer = "", string lyricist = "", int soundOffset = 0, int soundLength = 0, int nameSort = 0)
 			{
 				_id = id;
 				_name = name;

@@ -21,14 +21,14 @@ namespace Stage
 			/// </summary>
 			public MusicInfo(string[] record)
 			{
-				_id = int.Parse((string)record[0]);
-				_discription = (string)record[1];
+				_id = int.Parse(record[0]);
+				_discription = record[1];
 			}
 			
 			/// <summary>
 			/// デフォルトコンストラクタ
 			/// </summary>
-			public MusicInfo(int id = (int)0, string discription = "")
+			public MusicInfo(int id = 0, string discription = "")
 			{
 				_id = id;
 				_discription = discription;

@@ -42,8 +42,8 @@ namespace Stage {
 			public NormalMission( string[] record ) {
 				this._id = int.Parse( record[0] );
 				this._normalMissionId = int.Parse( record[1] );
-				this._discription = (string)record[2];
-				this._discriptionDetail = (string)record[3];
+				this._discription = record[2];
+				this._discriptionDetail = record[3];
 				this._dispOrder = int.Parse( record[4] );
 				this._stepGroupId = int.Parse( record[5] );
 				this._stepOrder = int.Parse( record[6] );
@@ -57,8 +57,8 @@ namespace Stage {
 				this._addValue2 = int.Parse( record[14] );
 				this._addValue3 = int.Parse( record[15] );
 				this._messageId = int.Parse( record[16] );
-				this._startDate = (string)record[17];
-				this._endDate = (string)record[18];
+				this._startDate = record[17];
+				this._endDate = record[18];
 			}
 			
 			/// <summary>

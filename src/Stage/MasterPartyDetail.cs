@@ -106,10 +106,10 @@ namespace Stage
 			PartyDetail orm = null;
 			// まず1回目のSTEP
 			if (preparedQuery.Step ()) {
-				int id_0 = (int)preparedQuery.GetInt (0);
-				int eventId_1 = (int)preparedQuery.GetInt (1);
-				int type_2 = (int)preparedQuery.GetInt (2);
-				int difficulty_3 = (int)preparedQuery.GetInt (3);
+				int id_0 = preparedQuery.GetInt (0);
+				int eventId_1 = preparedQuery.GetInt (1);
+				int type_2 = preparedQuery.GetInt (2);
+				int difficulty_3 = preparedQuery.GetInt (3);
 				orm = new PartyDetail(id, id_0, eventId_1, type_2, difficulty_3);
 			}
 			else {
@@ -283,10 +283,10 @@ namespace Stage
 		PartyDetail _CreateOrmByQueryResultWithEventIdOrderByIdAsc(Sqlite3Plugin.PreparedQuery query, int eventId)
 		{
 			// This query's columns hold no eventId, so the value that was bound is reused for it.
-			int id_0 = (int)query.GetInt (0);
-			int type_1 = (int)query.GetInt (1);
-			int difficulty_2 = (int)query.GetInt (2);
-			int scoreRate_3 = (int)query.GetInt (3);
+			int id_0 = query.GetInt (0);
+			int type_1 = query.GetInt (1);
+			int difficulty_2 = query.GetInt (2);
+			int scoreRate_3 = query.GetInt (3);
 			return new PartyDetail(id_0, eventId, type_1, difficulty_2, scoreRate_3);
 		}
 

@@ -94,7 +94,7 @@ namespace Stage
 		PartyMainIdol _CreateOrmByQueryResultWithMainIdol(Sqlite3Plugin.PreparedQuery query, int mainIdol)
 		{
 			// The query returns only the event column. The mainIdol comes from the bound argument.
-			int eventId_0 = (int)query.GetInt (0);
+			int eventId_0 = query.GetInt (0);
 			return new PartyMainIdol(eventId_0, mainIdol);
 		}
 

@@ -110,10 +110,10 @@ namespace Stage
 			if( query.Step() )
 			{
 				// Column indexes follow the select order, with the key column not returned.
-				int _valueRare1 = (int)query.GetInt(0);
-				int _valueRare3 = (int)query.GetInt(1);
-				int _valueRare5 = (int)query.GetInt(2);
-				int _valueRare7 = (int)query.GetInt(3);
+				int _valueRare1 = query.GetInt(0);
+				int _valueRare3 = query.GetInt(1);
+				int _valueRare5 = query.GetInt(2);
+				int _valueRare7 = query.GetInt(3);
 
 				data = new PotentialValueVi( potentialLevel , _valueRare1 , _valueRare3 , _valueRare5 , _valueRare7 );
 			}

@@ -126,8 +126,8 @@ namespace Stage
 			ProbabilityType data = null;
 			if( query.Step() )
 			{
-				int _probabilityMin = (int)query.GetInt(0);
-				int _probabilityMax = (int)query.GetInt(1);
+				int _probabilityMin = query.GetInt(0);
+				int _probabilityMax = query.GetInt(1);
 
 				data = new ProbabilityType( probabilityType , _probabilityMin , _probabilityMax );
 			}
@@ -157,9 +157,9 @@ namespace Stage
 			{
 				while (query.Step())
 				{
-					int probabilityType = (int)query.GetInt(0);
-					int _probabilityMin = (int)query.GetInt(1);
-					int _probabilityMax = (int)query.GetInt(2);
+					int probabilityType = query.GetInt(0);
+					int _probabilityMin = query.GetInt(1);
+					int _probabilityMax = query.GetInt(2);
 					
 					int key = probabilityType;
 					ProbabilityType data = new ProbabilityType( probabilityType, _probabilityMin, _probabilityMax );

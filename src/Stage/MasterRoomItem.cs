@@ -168,7 +168,7 @@ namespace Stage
 				_id			= int.Parse( record[ (int)eParam.Id ] );						// id
 				_type 		= (RoomDefine.eItemType)( int.Parse( record[ (int)eParam.Type ] ) );					// タイプ
 				_category	= (RoomDefine.eItemCategory)( int.Parse( record[ (int)eParam.Category ] ) );				// カテゴリ
-				_name		= (string)record[ (int)eParam.Name ];					// アイテム名
+				_name		= record[ (int)eParam.Name ];					// アイテム名
 				_gridHeight	= byte.Parse( record[ (int)eParam.GridHeight ] );			// グリッドの高さ
 				_gridWidth	= byte.Parse( record[ (int)eParam.GridWidth ] );			// グリッドの幅
 				_gridID		= int.Parse( record[ (int)eParam.GridId ] );				// グリッドID
@@ -176,14 +176,14 @@ namespace Stage
 				// ショップ商品の発売日
 				if( record[ (int)eParam.ShopStartTime ] != "0" && record[ (int)eParam.ShopStartTime ] != string.Empty && record[ (int)eParam.ShopStartTime ] != "\"\"")
 				{
-					_shopStartTime = (long)TimeUtil.ToUnixTime(record[ (int)eParam.ShopStartTime ]);
+					_shopStartTime = TimeUtil.ToUnixTime(record[ (int)eParam.ShopStartTime ]);
 					_flag.Set( (int)eFlagType.ShopStartTime, true );
 				}
 				
 				// ショップ商品の販売終了日
 				if( record[ (int)eParam.ShopExitTime ] != "0" && record[ (int)eParam.ShopExitTime ] != string.Empty && record[ (int)eParam.ShopExitTime ] != "\"\"")
 				{
-					_shopExitTime = (long)TimeUtil.ToUnixTime( record[ (int)eParam.ShopExitTime ] );
+					_shopExitTime = TimeUtil.ToUnixTime( record[ (int)eParam.ShopExitTime ] );
 					_flag.Set( (int)eFlagType.ShopExitTime, true );
 				}
 				

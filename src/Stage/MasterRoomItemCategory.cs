@@ -22,8 +22,8 @@ namespace Stage
 			public RoomItemCategory(string[] record)
 			{
 				_id = int.Parse(record[0]);
-				_categoryName  = (String)record[1];
-				_name  = (String)record[2];
+				_categoryName  = record[1];
+				_name  = record[2];
 			}
 			
 			public ObscuredInt id

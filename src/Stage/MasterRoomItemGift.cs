@@ -161,13 +161,13 @@ namespace Stage
 			// Step so it can be reused.
 			if (query.Step())
 			{
-				int _id = (int)query.GetInt(0);
-				string _date = (string)query.GetText(1);
-				string _limit = (string)query.GetText(2);
-				int _type = (int)query.GetInt(3);
-				int _reward = (int)query.GetInt(4);
-				string _image = (string)query.GetText(5);
-				int _saveid = (int)query.GetInt(6);
+				int _id = query.GetInt(0);
+				string _date = query.GetText(1);
+				string _limit = query.GetText(2);
+				int _type = query.GetInt(3);
+				int _reward = query.GetInt(4);
+				string _image = query.GetText(5);
+				int _saveid = query.GetInt(6);
 
 				// The id argument, not the first column, becomes the gift id, and the first column
 				// goes into the item id slot.
@@ -339,13 +339,13 @@ namespace Stage
 		/// </summary>
 		private RoomItemGift _CreateOrmByQueryResultWithRoomItemIdOrderByIdAsc(PreparedQuery query, int itemId)
 		{
-			int _id = (int)query.GetInt(0);
-			string _date = (string)query.GetText(1);
-			string _limit = (string)query.GetText(2);
-			int _type = (int)query.GetInt(3);
-			int _reward = (int)query.GetInt(4);
-			string _image = (string)query.GetText(5);
-			int _saveid = (int)query.GetInt(6);
+			int _id = query.GetInt(0);
+			string _date = query.GetText(1);
+			string _limit = query.GetText(2);
+			int _type = query.GetInt(3);
+			int _reward = query.GetInt(4);
+			string _image = query.GetText(5);
+			int _saveid = query.GetInt(6);
 
 			var or = new RoomItemGift(_id, itemId, _date, _limit, _type, _reward, _image, _saveid);
 			return or;
@@ -424,12 +424,12 @@ namespace Stage
 		/// </summary>
 		private RoomItemGift _CreateOrmByQueryResultWithIdAndRoomItemId(PreparedQuery query, int id, int itemId)
 		{
-			string _date = (string)query.GetText(0);
-			string _limit = (string)query.GetText(1);
-			int _type = (int)query.GetInt(2);
-			int _reward = (int)query.GetInt(3);
-			string _image = (string)query.GetText(4);
-			int _saveid = (int)query.GetInt(5);
+			string _date = query.GetText(0);
+			string _limit = query.GetText(1);
+			int _type = query.GetInt(2);
+			int _reward = query.GetInt(3);
+			string _image = query.GetText(4);
+			int _saveid = query.GetInt(5);
 
 			var or = new RoomItemGift(id, itemId, _date, _limit, _type, _reward, _image, _saveid);
 			return or;

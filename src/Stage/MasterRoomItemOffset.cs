@@ -199,12 +199,12 @@ namespace Stage
 			RoomItemOffset result = null;
 			if (query.Step())
 			{
-				int _originW = (int)query.GetInt(0);
-				int _originH = (int)query.GetInt(1);
-				int _resizeX = (int)query.GetInt(2);
-				int _resizeY = (int)query.GetInt(3);
-				int _resizeW = (int)query.GetInt(4);
-				int _resizeH = (int)query.GetInt(5);
+				int _originW = query.GetInt(0);
+				int _originH = query.GetInt(1);
+				int _resizeX = query.GetInt(2);
+				int _resizeY = query.GetInt(3);
+				int _resizeW = query.GetInt(4);
+				int _resizeH = query.GetInt(5);
 
 				result = new RoomItemOffset(id, level, invert, _originW, _originH, _resizeX, _resizeY, _resizeW, _resizeH);
 			}
@@ -231,15 +231,15 @@ namespace Stage
 			{
 				while (query.Step())
 				{
-					int _id = (int)query.GetInt(0);
+					int _id = query.GetInt(0);
 					byte _level = (byte)query.GetInt(1);
 					byte _invert = (byte)query.GetInt(2);
-					int _originW = (int)query.GetInt(3);
-					int _originH = (int)query.GetInt(4);
-					int _resizeX = (int)query.GetInt(5);
-					int _resizeY = (int)query.GetInt(6);
-					int _resizeW = (int)query.GetInt(7);
-					int _resizeH = (int)query.GetInt(8);
+					int _originW = query.GetInt(3);
+					int _originH = query.GetInt(4);
+					int _resizeX = query.GetInt(5);
+					int _resizeY = query.GetInt(6);
+					int _resizeW = query.GetInt(7);
+					int _resizeH = query.GetInt(8);
 
 					ulong key = ((ulong)_id) | ((ulong)_level << 32) | ((ulong)_invert << 40);
 						// Level and invert are truncated to byte; database values above 255 wrap

@@ -119,11 +119,11 @@ namespace Stage
 			SkillBoostType data = null;
 			if( query.Step() )
 			{
-				int _skillValue = (int)query.GetInt(0);
+				int _skillValue = query.GetInt(0);
 				// The cast to Byte keeps only the low eight bits, so 300 becomes 44.
 				Byte _targetType = (Byte)query.GetInt(1);
-				int _boostValue1 = (int)query.GetInt(2);
-				int _boostValue2 = (int)query.GetInt(3);
+				int _boostValue1 = query.GetInt(2);
+				int _boostValue2 = query.GetInt(3);
 
 				data = new SkillBoostType( id , _skillValue , _targetType , _boostValue1 , _boostValue2 );
 			}
@@ -182,7 +182,7 @@ namespace Stage
 			}
 		
 			// Parameter order must match the indexed query: skillValue first, then targetType.
-			if( !query.BindInt( 1, (int)skillValue ) ) return null;
+			if( !query.BindInt( 1, skillValue ) ) return null;
 			if( !query.BindInt( 2, (int)targetType ) ) return null;
 		
 			SkillBoostType data = null;
@@ -201,9 +201,9 @@ namespace Stage
 		/// </summary>
 		SkillBoostType _CreateOrmByQueryResultWithSkillValueAndTargetType( PreparedQuery query, int skillValue , Byte targetType )
 		{
-			int id = (int)query.GetInt(0);
-			int _boostValue1 = (int)query.GetInt(1);
-			int _boostValue2 = (int)query.GetInt(2);
+			int id = query.GetInt(0);
+			int _boostValue1 = query.GetInt(1);
+			int _boostValue2 = query.GetInt(2);
 			
 			SkillBoostType data = new SkillBoostType( id , skillValue , targetType , _boostValue1 , _boostValue2 );
 			return data;
@@ -229,11 +229,11 @@ namespace Stage
 			{
 				while (query.Step())
 				{
-					int id = (int)query.GetInt(0);
-					int _skillValue = (int)query.GetInt(1);
+					int id = query.GetInt(0);
+					int _skillValue = query.GetInt(1);
 					Byte _targetType = (Byte)query.GetInt(2);
-					int _boostValue1 = (int)query.GetInt(3);
-					int _boostValue2 = (int)query.GetInt(4);
+					int _boostValue1 = query.GetInt(3);
+					int _boostValue2 = query.GetInt(4);
 					
 					int key = id;
 					SkillBoostType data = new SkillBoostType( id, _skillValue, _targetType, _boostValue1, _boostValue2 );

@@ -121,7 +121,7 @@ namespace Stage
 			if (query == null) {
 				return null;
 			}
-			if (!query.BindInt(1, (int)level)) {
+			if (!query.BindInt(1, level)) {
 				return null;
 			}
 			UserLevel data = null;

@@ -221,7 +221,7 @@ namespace Stage
 			if (query == null) {
 				return null;
 			}
-			if (!query.BindInt(1, (int)id)) {
+			if (!query.BindInt(1, id)) {
 				return null;
 			}
 			UserRank data = null;

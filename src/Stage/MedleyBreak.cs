@@ -150,7 +150,7 @@ namespace Stage
 				MasterLiveDetail.LiveDetail liveDetail = masterLiveDetail.dictionary[liveTemp._medleyLiveDetailIdList[i]];
 				MasterLiveData.LiveData liveData = masterLiveData.dictionary[liveDetail.liveDataId];
 				instance.AddLoadResource(string.Format("jacket_{0:D4}.unity3d", liveData.jacketId));
-				if (i == (int)(liveTemp._medleyStep - 1))
+				if (i == (liveTemp._medleyStep - 1))
 				{
 					instance.AddLoadResource(string.Format("l/song_{0:D4}.acb", liveData.musicDataId));
 				}
@@ -239,7 +239,7 @@ namespace Stage
 				}
 				// Starts a preview of the next song, fading in over 1000 ms (the value of
 				// SOUND_FADE_TIME).
-				if (i == (int)(liveTemp._medleyStep - 1))
+				if (i == (liveTemp._medleyStep - 1))
 				{
 					WorkLiveData.LiveData liveData2 = new WorkLiveData.LiveData();
 					liveData2.SetId((int)liveDetail.liveDataId);
@@ -331,7 +331,7 @@ namespace Stage
 				TempData.LiveTempData liveTemp = SingletonMonoBehaviour<TempData>.instance.liveTemp;
 				// The current song's live detail id is passed as the deck id, using the same
 				// 1-based step as the rest of the view.
-				int deckId = (int)liveTemp._medleyLiveDetailIdList[(int)(liveTemp._medleyStep - 1)];
+				int deckId = (int)liveTemp._medleyLiveDetailIdList[liveTemp._medleyStep - 1];
 				SingletonMonoBehaviour<SceneManager>.instance.OpenLiveSettingPopup(deckId, action, null, null, SettingPopup.eDispSettingType.Speend_Only);
 			}
 			else
@@ -354,7 +354,7 @@ namespace Stage
 			if (!_popupManager.IsOpen() && !_isSceneOutAnime)
 			{
 				TempData.LiveTempData liveTemp = SingletonMonoBehaviour<TempData>.instance.liveTemp;
-				int deckId = (int)liveTemp._medleyLiveDetailIdList[(int)(liveTemp._medleyStep - 1)];
+				int deckId = (int)liveTemp._medleyLiveDetailIdList[liveTemp._medleyStep - 1];
 				SingletonMonoBehaviour<SceneManager>.instance.OpenLiveSettingPopup(deckId, null, null, null, SettingPopup.eDispSettingType.Disable_Scene_Change);
 			}
 		}

@@ -170,21 +170,21 @@ namespace Stage
 				JsonData liveDatas = ResponseData [ "data" ] [ "live_datas" ] ;
 				if( liveDatas.Count > 0 )
 				{
-					liveTemp._life	= (int)liveDatas [ "life" ].ToInt();
+					liveTemp._life	= liveDatas [ "life" ].ToInt();
 					// On the final song only life carries over; score and counts stay at the
 					// values InitScore set.
 					if( liveTemp._medleyStep != 4 )
 					{
-						liveTemp._score	= (int)liveDatas [ "score" ].ToInt();
-						liveTemp._combo	= (int)liveDatas [ "combo" ].ToInt();
+						liveTemp._score	= liveDatas [ "score" ].ToInt();
+						liveTemp._combo	= liveDatas [ "combo" ].ToInt();
 						// These two keys are optional and keep their current value when absent.
-						if( liveDatas.Keys.Contains("vibrartion")) liveTemp._hakoyure		= (int)liveDatas [ "vibrartion" ].ToInt();
-						if( liveDatas.Keys.Contains("vibrartion_value")) liveTemp._hakoyureValue		= (int)liveDatas [ "vibrartion_value" ].ToInt();
-						liveTemp._perfect	= (int)liveDatas [ "perfect" ].ToInt();
-						liveTemp._great	= (int)liveDatas [ "great" ].ToInt();
-						liveTemp._nice	= (int)liveDatas [ "nice" ].ToInt();
-						liveTemp._bad		= (int)liveDatas [ "bad" ].ToInt();
-						liveTemp._miss		= (int)liveDatas [ "miss" ].ToInt();
+						if( liveDatas.Keys.Contains("vibrartion")) liveTemp._hakoyure		= liveDatas [ "vibrartion" ].ToInt();
+						if( liveDatas.Keys.Contains("vibrartion_value")) liveTemp._hakoyureValue		= liveDatas [ "vibrartion_value" ].ToInt();
+						liveTemp._perfect	= liveDatas [ "perfect" ].ToInt();
+						liveTemp._great	= liveDatas [ "great" ].ToInt();
+						liveTemp._nice	= liveDatas [ "nice" ].ToInt();
+						liveTemp._bad		= liveDatas [ "bad" ].ToInt();
+						liveTemp._miss		= liveDatas [ "miss" ].ToInt();
 					}
 				}
 			}

@@ -276,7 +276,7 @@ namespace Stage
 			}
 
 			// Uses the last digit of the rank, which assumes 10 entries per page.
-			int remainder = (int) (myRank % 10);
+			int remainder = myRank % 10;
 
 			if (remainder > 0 && remainder <= 3)
 			{

@@ -40,7 +40,7 @@ namespace Stage
 
 			// Life comes from the server and is saved to both local stores so a resumed play keeps
 			// it.
-			liveTemp._life = (int)data [ "life" ].ToInt ();
+			liveTemp._life = data [ "life" ].ToInt ();
 			
 			LocalData.instance.livePlay.life = liveTemp._life ;
 			LocalData.instance.livePlay.Save();
@@ -53,8 +53,8 @@ namespace Stage
 			}
 
 			// Paid and free jewels are replaced with the server's values after payment.
-			WorkDataManager.instance.userData.userData.jewelPurchase = (int)data [ "jewel" ].ToInt ();
-			WorkDataManager.instance.userData.userData.jewelFree = (int)data [ "free_jewel" ].ToInt ();
+			WorkDataManager.instance.userData.userData.jewelPurchase = data [ "jewel" ].ToInt ();
+			WorkDataManager.instance.userData.userData.jewelFree = data [ "free_jewel" ].ToInt ();
 			SceneManager.instance.UpdateDispUserData();
 
 			return resultCode;

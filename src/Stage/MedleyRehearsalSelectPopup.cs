@@ -88,7 +88,7 @@ namespace Stage
 		{
 			TempData.LiveTempData liveTemp = SingletonMonoBehaviour<TempData>.instance.liveTemp;
 			// Stored one-based: the first radio entry becomes medley type 1.
-			int rev = (int)_grooveRadioButton.selectIndex + 1;
+			int rev = _grooveRadioButton.selectIndex + 1;
 			liveTemp._medleyType = rev;
 		}
 	}

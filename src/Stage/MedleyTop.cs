@@ -423,7 +423,7 @@ namespace Stage
 				// These bundle names must stay in sync with the Resources paths in
 				// LoadRewardTexture for the same reward type. Otherwise the texture load there
 				// finds nothing.
-				this._rewardType = (int)((ushort)this._medleyPointReward.rewardType);
+				this._rewardType = (ushort)this._medleyPointReward.rewardType;
 				this._rewardId = (int)this._medleyPointReward.rewardId;
 				GameDefine.eRewardType eRewardType = (GameDefine.eRewardType)this._rewardType;
 				switch (eRewardType)
@@ -1021,7 +1021,7 @@ namespace Stage
 			this._storyRewardPopupClass.buttonType = Popup.eButtonType.CLOSE;
 			this._storyRewardPopupClass.height = 200 + this._releaseRewardPopupClass.GetVisibleItemNum() * 93;
 			Vector3 vector = this._releaseRewardPopupPosition;
-			float num = (float)(this._releaseRewardPopupClass.GetVisibleItemNum() * 50);
+			float num = this._releaseRewardPopupClass.GetVisibleItemNum() * 50;
 			vector.y += num;
 			this._releaseRewardPopupClass.transform.localPosition = vector;
 			// Toggled so NGUI re-lays out the list after it has been repositioned.

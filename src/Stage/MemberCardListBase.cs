@@ -821,7 +821,7 @@ namespace Stage
                         CardIcon cardIconScript = obj.GetComponent<CardIcon>();
 
                         // 選択したカードの登録順に番号を出す
-                        int number = this.GetSelectedNum((int)cardIconScript.serialId);
+                        int number = this.GetSelectedNum(cardIconScript.serialId);
                         if (number > 0) {
                             cardIconScript.SetCircleCardNum(number);
                         }

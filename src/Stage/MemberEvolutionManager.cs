@@ -79,11 +79,11 @@ public class MemberEvolutionManager : MemberSingleton<MemberEvolutionManager>			
 				// count, and an item missing from the dictionary counts as not held.
 				for( int _step = 1; _step <= 3; _step ++ )
 				{	//必要アイテムがある
-					if( _data.GetEvolveItemId((int)_step) > 0 )								//もし必要なアイテムIDがあれば
+					if( _data.GetEvolveItemId(_step) > 0 )								//もし必要なアイテムIDがあれば
 					{
-						if( itemDict.ContainsKey( _data.GetEvolveItemId((int)_step) ) )
+						if( itemDict.ContainsKey( _data.GetEvolveItemId(_step) ) )
 						{
-							if( itemDict[_data.GetEvolveItemId((int)_step)].num < _data.GetEvolveItemNum((int)_step) )	//アイテムの所持数をチェック
+							if( itemDict[_data.GetEvolveItemId(_step)].num < _data.GetEvolveItemNum(_step) )	//アイテムの所持数をチェック
 							{
 								ok = false;//所持数が足りない場合
 							}
@@ -135,11 +135,11 @@ public class MemberEvolutionManager : MemberSingleton<MemberEvolutionManager>			
 				bool ok	= true;
 				for( int _step = 1; _step <= 3; _step ++ )
 				{	//必要アイテムがある
-					if( _data.GetEvolveItemId((int)_step) > 0 )								//もし必要なアイテムIDがあれば
+					if( _data.GetEvolveItemId(_step) > 0 )								//もし必要なアイテムIDがあれば
 					{
-						if( itemDict.ContainsKey( _data.GetEvolveItemId((int)_step) ) )
+						if( itemDict.ContainsKey( _data.GetEvolveItemId(_step) ) )
 						{
-							if( itemDict[_data.GetEvolveItemId((int)_step)].num < _data.GetEvolveItemNum((int)_step) )	//アイテムの所持数をチェック
+							if( itemDict[_data.GetEvolveItemId(_step)].num < _data.GetEvolveItemNum(_step) )	//アイテムの所持数をチェック
 							{
 								ok = false;//所持数が足りない場合
 							}

@@ -71,11 +71,11 @@ namespace Stage
 			
 			evolutionTempData.cardId = card["card_id"].ToInt();
 			
-			addCardData.exp = (int)card["exp"].ToInt();
+			addCardData.exp = card["exp"].ToInt();
 			
-			addCardData.step = (int)card["step"].ToInt();
+			addCardData.step = card["step"].ToInt();
 			
-			addCardData.love = (int)card["love"].ToInt();
+			addCardData.love = card["love"].ToInt();
 			
 			addCardData.SetLiveSkillLevel(card["skill_level"].ToInt());
 			

@@ -84,7 +84,7 @@ namespace Stage
                 if (selectedList[i] > 0)
                 {
                     _cardIconList[i].SetActive(true);
-                    WorkCardData.CardData data = SingletonMonoBehaviour<WorkDataManager>.instance.cardData.GetCardDataWithSerial((int)selectedList[i]);
+                    WorkCardData.CardData data = SingletonMonoBehaviour<WorkDataManager>.instance.cardData.GetCardDataWithSerial(selectedList[i]);
                     CardIcon icon = _cardIconList[i].GetComponent<CardIcon>();
                     icon.SetCardData(data, CARD_THUMB_PATH); // アイコン
                     ++setCount;

@@ -87,7 +87,7 @@ namespace Stage
 			{
                 if (partnerList[i] != 0)
 				{
-                    WorkCardData.CardData cardData = SingletonMonoBehaviour<WorkDataManager>.instance.cardData.GetCardDataWithSerial((int)partnerList[i]);
+                    WorkCardData.CardData cardData = SingletonMonoBehaviour<WorkDataManager>.instance.cardData.GetCardDataWithSerial(partnerList[i]);
                     CardIcon cardIconScript = _card[i].GetComponent<CardIcon>();
 
                     // The texture arrives asynchronously. The id check keeps a late download for a

@@ -234,7 +234,7 @@ namespace Stage {
 				MemberSingleton<MemberListManager>.instance.SetParameterType((int)order.sortTrainerParameter);
 				MemberSingleton<MemberListManager>.instance.SetOrderType((int)order.trainerOrder);
 				
-				_memberCardList.CreateCardDataList((int)_xNum);
+				_memberCardList.CreateCardDataList(_xNum);
 				_cardListFlag = true;
 				
 				// Clears item counts left over from the previous base card.

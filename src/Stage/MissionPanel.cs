@@ -461,7 +461,7 @@ namespace Stage
                     // Only the first master row supplies dispOrder and the view entry. All rows
                     // for the id feed the icon list below. An id with no master rows throws here.
                     MasterDailyMission.DailyMission dailyMission = masterDailyMission[0];
-                    int rewardDispOrderNum = (int)i - 1;
+                    int rewardDispOrderNum = i - 1;
                     _infoDailyList[rewardDispOrderNum].dispOrder = dailyMission.dispOrder;
 
                     // 報酬アイコンリスト
@@ -487,7 +487,7 @@ namespace Stage
                     //ミッションマスターからデータを取得
                     List<MasterWeeklyMission.WeeklyMission> masterWeeklyMission = _masterWeeklyMission.GetListWithWeeklyMissionId(id);
                     MasterWeeklyMission.WeeklyMission weeklyMission = masterWeeklyMission[0];
-                    int rewardDishOederNum = (int)i - 1;
+                    int rewardDishOederNum = i - 1;
                     _infoWeeklyList[rewardDishOederNum].dispOrder = weeklyMission.dispOrder;
 
                     // 報酬アイコンリスト
@@ -512,7 +512,7 @@ namespace Stage
                     //ミッションマスターからデータを取得
                     List<MasterNormalMission.NormalMission> masterNormalMission = _masterNormalMission.GetListWithNormalMissionId(id);
                     MasterNormalMission.NormalMission normalMission = masterNormalMission[0];
-                    int rewardDishOederNum = (int)i - 1;
+                    int rewardDishOederNum = i - 1;
                     _infoNormaList[rewardDishOederNum].dispOrder = normalMission.dispOrder;
 
                     _viewNormalMissionDic.Add((int)normalMission.normalMissionId, normalMission);
@@ -536,7 +536,7 @@ namespace Stage
                     //ミッションマスターからデータを取得
                     List<MasterLimitedMission.LimitedMission> masterLimitedMission = _masterLimitedMission.GetListWithLimitedMissionId(id);
                     MasterLimitedMission.LimitedMission limitedMission = masterLimitedMission[0];
-                    int rewardDishOederNum = (int)i - 1;
+                    int rewardDishOederNum = i - 1;
                     _infoLimitedList[rewardDishOederNum].dispOrder = limitedMission.dispOrder;
 
                     // 報酬アイコンリスト
@@ -642,7 +642,7 @@ namespace Stage
                         //ミッションマスターからデータを取得
                         List<MasterDailyMission.DailyMission> masterDailyMission = _masterDailyMission.GetListWithDailyMissionId(id);
                         MasterDailyMission.DailyMission dailyMission = masterDailyMission[0];
-                        int rewardDispOrderNum = (int)i - 1;
+                        int rewardDispOrderNum = i - 1;
                         _infoDailyList[rewardDispOrderNum].dispOrder = dailyMission.dispOrder;
                     }
                     break;
@@ -657,7 +657,7 @@ namespace Stage
                         //ミッションマスターからデータを取得
                         List<MasterWeeklyMission.WeeklyMission> masterWeeklyMission = _masterWeeklyMission.GetListWithWeeklyMissionId(id);
                         MasterWeeklyMission.WeeklyMission weeklyMission = masterWeeklyMission[0];
-                        int rewardDishOederNum = (int)i - 1;
+                        int rewardDishOederNum = i - 1;
                         _infoWeeklyList[rewardDishOederNum].dispOrder = weeklyMission.dispOrder;
                     }
                     break;
@@ -672,7 +672,7 @@ namespace Stage
                         //ミッションマスターからデータを取得
                         List<MasterNormalMission.NormalMission> masterNormalMission = _masterNormalMission.GetListWithNormalMissionId(id);
                         MasterNormalMission.NormalMission normalMission = masterNormalMission[0];
-                        int rewardDishOederNum = (int)i - 1;
+                        int rewardDishOederNum = i - 1;
                         _infoNormaList[rewardDishOederNum].dispOrder = normalMission.dispOrder;
                     }
 
@@ -698,7 +698,7 @@ namespace Stage
                         //ミッションマスターからデータを取得
                         List<MasterLimitedMission.LimitedMission> masterLimitedMission = _masterLimitedMission.GetListWithLimitedMissionId(id);
                         MasterLimitedMission.LimitedMission limitedMission = masterLimitedMission[0];
-                        int rewardDishOederNum = (int)i - 1;
+                        int rewardDishOederNum = i - 1;
                         _infoLimitedList[rewardDishOederNum].dispOrder = limitedMission.dispOrder;
                     }
                     break;

@@ -151,7 +151,7 @@ namespace Stage
                                                 }
 
                                                 // 助っ人と一致で適用
-                                                if (live_temp_data._selectSupporterInfo.cardData != null && (int)live_temp_data._selectSupporterInfo.cardData.GetAttribute() != (int)0 && skillAttribute != (int)live_temp_data._selectSupporterInfo.cardData.GetAttribute())
+                                                if (live_temp_data._selectSupporterInfo.cardData != null && (int)live_temp_data._selectSupporterInfo.cardData.GetAttribute() != 0 && skillAttribute != (int)live_temp_data._selectSupporterInfo.cardData.GetAttribute())
                                                 {
                                                         addCheck = false;
                                                 }

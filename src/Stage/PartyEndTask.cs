@@ -458,7 +458,7 @@ namespace Stage
             }
 
             // add_love is read without a key check, unlike the optional fields around it.
-            SingletonMonoBehaviour<TempData>.instance.liveResultTemp._addLove = (int)data["add_love"].ToInt();
+            SingletonMonoBehaviour<TempData>.instance.liveResultTemp._addLove = data["add_love"].ToInt();
 
             //ユーザー情報ログ
             if (data.Keys.Contains("user_update_info")) {
@@ -571,7 +571,7 @@ namespace Stage
 
                     loveData.beforeLove = elem["before_love"].ToInt();
 
-                    loveData.afterLove = (int)elem["after_love"].ToInt();
+                    loveData.afterLove = elem["after_love"].ToInt();
 
                     SingletonMonoBehaviour<TempData>.instance.liveResultTemp._loveList.Add(loveData);
 
@@ -755,8 +755,8 @@ namespace Stage
                 liveResult._eventData.eventDiscardedItem = 0;
 
                 // 自分
-                if (temp._partyUserList.ContainsKey((int)Cute.Certification.ViewerId) == true) {
-                    TempData.LiveTempData.PartyUserInfo data2 = temp._partyUserList[(int)Cute.Certification.ViewerId];
+                if (temp._partyUserList.ContainsKey(Cute.Certification.ViewerId) == true) {
+                    TempData.LiveTempData.PartyUserInfo data2 = temp._partyUserList[Cute.Certification.ViewerId];
                     int contributionRatio = 0;
                     if (eventPartyData.Keys.Contains("contribution_value") == true) {
                         contributionRatio = eventPartyData["contribution_value"].ToInt();
@@ -764,7 +764,7 @@ namespace Stage
                     data2.contributionRatio = contributionRatio;
                     // The PartyUserInfo is written back after changing it. If it is a struct,
                     // changing the local copy alone would not update the dictionary.
-                    temp._partyUserList[(int)Cute.Certification.ViewerId] = data2;
+                    temp._partyUserList[Cute.Certification.ViewerId] = data2;
                 }
 
                 if (eventPartyData.Keys.Contains("add_event_point_list") == true) {
@@ -822,7 +822,7 @@ namespace Stage
                     for (int i = 0; i < jsonArray.Count; i++)
                     {
                         int storyCsvId = jsonArray[i]["story_id"].ToInt();
-                        liveResult._getAtaponPointStepStoryCsvId.Add((int)storyCsvId);
+                        liveResult._getAtaponPointStepStoryCsvId.Add(storyCsvId);
                         storyData.OpenStory(storyCsvId);
                     }
                 }

@@ -761,7 +761,7 @@ namespace Stage
 
 			// With nothing received, no summary is shown. The reload above still re-enabled
 			// _isActive through ResetScrollView.
-			if((int)SingletonMonoBehaviour<WorkDataManager>.instance.presentData.getPresentList.Count > 0){
+			if(SingletonMonoBehaviour<WorkDataManager>.instance.presentData.getPresentList.Count > 0){
 				//プレゼントを受け取ったポップアップの表示
 				Popup popup = this._instanceGetResultAllItemPopupDialog.GetComponent<Popup>();
 				popup.height = 393f;

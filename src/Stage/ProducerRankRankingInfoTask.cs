@@ -46,7 +46,7 @@ namespace Stage
 				if(json.Keys.Contains("totaling_end_time"))
 				{
 					// Kept as the raw server string; it is not parsed here.
-					fanRankingTemp.rankSSSResultTime = (string)json["totaling_end_time"].ToString();
+					fanRankingTemp.rankSSSResultTime = json["totaling_end_time"].ToString();
 				}
 
 				// プロデューサーのランクが更新される場合、その値

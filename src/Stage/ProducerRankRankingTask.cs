@@ -154,12 +154,12 @@ namespace Stage
 
 
 							//表示可能なランキングを最初に見る所から記憶しておく
-							if(tmpRanking.ranking < (int)this._producerFanRankingPage.nowDicKeyMin)
+							if(tmpRanking.ranking < this._producerFanRankingPage.nowDicKeyMin)
 							{
 								this._producerFanRankingPage.nowDicKeyMin = tmpRanking.ranking;
 							}
 
-							if(tmpRanking.ranking > (int)this._producerFanRankingPage.nowDicKeyMax)
+							if(tmpRanking.ranking > this._producerFanRankingPage.nowDicKeyMax)
 							{
 								this._producerFanRankingPage.nowDicKeyMax = tmpRanking.ranking;
 							}

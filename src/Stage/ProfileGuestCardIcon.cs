@@ -91,7 +91,7 @@ namespace Stage {
 			// the attribute given to Init.
 			this.CallbackOnCardPress = (int cardId) =>
 			{
-				OnClick((GameDefine.eAttributeType) this._attribute);
+				OnClick(this._attribute);
 			};
 			this.CallbackOnPress = (int index, int serialId) => {
 				OnLongTap(this._attribute);

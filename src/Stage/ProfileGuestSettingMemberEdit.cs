@@ -267,7 +267,7 @@ namespace Stage
             MemberSingleton<MemberListManager>.instance.listType = (int)MemberListManager.eListType.PROFILE_GUEST_EDIT;
             MemberSingleton<MemberListManager>.instance.SetResetSetting();
             // NUM_ICON_X sets how many icons each grid row holds.
-            _memberCardList.CreateCardDataList((int)NUM_ICON_X, 0);
+            _memberCardList.CreateCardDataList(NUM_ICON_X, 0);
 
             _memberCardList.CallbackSerial = CallbackTouchSelectCard;
             _memberCardList.CallbackOnPress = CallbackOnPress;

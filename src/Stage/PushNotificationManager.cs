@@ -205,7 +205,7 @@ namespace Stage
 
 			// Ready time is the last calculation time plus effectValue1 * effectValue2 seconds;
 			// e.g. 1000 + 60 * 10 = 1600.
-			long recoveryStamp = (long)(lastCalcTime + ((int)dataDeleBoxDetail.effectValue1 * (int)dataDeleBoxDetail.effectValue2)); // 回復したい時間
+			long recoveryStamp = lastCalcTime + ((int)dataDeleBoxDetail.effectValue1 * (int)dataDeleBoxDetail.effectValue2); // 回復したい時間
 			// The old reminder is cancelled first, so an item that is already ready is left with
 			// none.
 			omotePlugin.CancelLocalNotification(label);
@@ -229,7 +229,7 @@ namespace Stage
 				return ;
 			}
 			
-			string label = string.Format(LN_LABEL_DELBOX, (int)(serialID & 65535));
+			string label = string.Format(LN_LABEL_DELBOX, serialID & 65535);
 			omotePlugin.CancelLocalNotification(label);
 		}
 

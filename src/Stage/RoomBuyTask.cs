@@ -53,15 +53,15 @@ namespace Stage {
                 {
                     case RoomDefine.eItemType.BgTheme:
                         // Theme slots are fixed: 0 is background, 1 floor, 2 wall.
-                        serialID = (int)userParam.room_info.theme[0].serial_id;
+                        serialID = userParam.room_info.theme[0].serial_id;
                         userParam.room_info.theme[0].serial_id = -1;
                         break;
                     case RoomDefine.eItemType.FloorTheme:
-                        serialID = (int)userParam.room_info.theme[1].serial_id;
+                        serialID = userParam.room_info.theme[1].serial_id;
                         userParam.room_info.theme[1].serial_id = -1;
                         break;
                     case RoomDefine.eItemType.WallTheme:
-                        serialID = (int)userParam.room_info.theme[2].serial_id;
+                        serialID = userParam.room_info.theme[2].serial_id;
                         userParam.room_info.theme[2].serial_id = -1;
                         break;
                 }

@@ -386,7 +386,7 @@ namespace Stage
 
                 MasterCardComments.CardComments cardComment = masterCardComments.Get(
                     (int)roomGuestCharacterMaster.cardCommentId,
-                    (byte)5,
+                    5,
                     (byte)voiceIndex);
                 commentStr = (string)cardComment.comment;
             }

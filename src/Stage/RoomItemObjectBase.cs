@@ -221,12 +221,12 @@ namespace Stage
 				{
 				case RoomDefine.eItemType.Floor:
 				{
-					_sprite[0].SetPos(pos, masterOffset.Get(itemId, (byte)level, (byte)0));
+					_sprite[0].SetPos(pos, masterOffset.Get(itemId, (byte)level, 0));
 				}break;
 				case RoomDefine.eItemType.Wall:
 				case RoomDefine.eItemType.AlongTheWall:
 				{
-					_sprite[0].SetPosWallRight(-pos, masterOffset.Get(itemId, (byte)level, (byte)0));
+					_sprite[0].SetPosWallRight(-pos, masterOffset.Get(itemId, (byte)level, 0));
 				}break;
 				}
 			}break;
@@ -240,15 +240,15 @@ namespace Stage
 					pos.x *= -1.0f;
 					// Offset variant 2 goes with the first sprite and variant 1 with the second;
 					// the single sprite uses variant 0.
-					_sprite[0].SetPos(pos, masterOffset.Get(itemId, (byte)level, (byte)2));
+					_sprite[0].SetPos(pos, masterOffset.Get(itemId, (byte)level, 2));
 					pos.x *= -1.0f;
-					_sprite[1].SetPos(pos, masterOffset.Get(itemId, (byte)level, (byte)1));
+					_sprite[1].SetPos(pos, masterOffset.Get(itemId, (byte)level, 1));
 				}break;
 				case RoomDefine.eItemType.Wall:
 				case RoomDefine.eItemType.AlongTheWall:
 				{
-					_sprite[0].SetPosWallLeft( pos, masterOffset.Get(itemId, (byte)level, (byte)2));
-					_sprite[1].SetPosWallRight(-pos, masterOffset.Get(itemId, (byte)level, (byte)1));
+					_sprite[0].SetPosWallLeft( pos, masterOffset.Get(itemId, (byte)level, 2));
+					_sprite[1].SetPosWallRight(-pos, masterOffset.Get(itemId, (byte)level, 1));
 				}break;
 				}
 			}break;

@@ -81,7 +81,7 @@ namespace Stage
 				_labelWarning.transform.parent.localPosition = Vector3.zero;
 
 				// ポップアップの大きさ指定
-				return (int)POPUP_HEIGHT_ADD_FRIEND_POINT;
+				return POPUP_HEIGHT_ADD_FRIEND_POINT;
 
 			}
 			else
@@ -114,7 +114,7 @@ namespace Stage
 					// 位置
 					_center.transform.localPosition = CENTER_POS_ADD_FRIEND_POINT_WARNING;
 
-					return (int)POPUP_HEIGHT_ADD_FRIEND_POINT_WARNING;
+					return POPUP_HEIGHT_ADD_FRIEND_POINT_WARNING;
 				}
 				else
 				{
@@ -146,7 +146,7 @@ namespace Stage
 					AddWarningText( masterDataManager.GetStaticText(StaticText.TextId.Room0108));
 
 					// ポップアップの大きさ指定
-					return (int)POPUP_HEIGHT_LIKE_ONLY;
+					return POPUP_HEIGHT_LIKE_ONLY;
 				}
 			}
 		}

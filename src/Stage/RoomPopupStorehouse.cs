@@ -103,7 +103,7 @@ namespace Stage
                     Vector4 clipRegion = this._scrollView.panel.finalClipRegion;
                     // Gift mode uses a clip height of 312 + 60 = 372. The scroll bar sprites are
                     // made the same height so the bar tracks the taller area.
-                    clipRegion.w = (float)(312 + RoomPopupStorehouse.IDOLGIFT_SCROLL_CLIPPING_SIZE_OFFSET_Y);
+                    clipRegion.w = 312 + RoomPopupStorehouse.IDOLGIFT_SCROLL_CLIPPING_SIZE_OFFSET_Y;
                     this._scrollView.panel.baseClipRegion = clipRegion;
                     this._scrollBarBackgroud.height = (int)(312 + RoomPopupStorehouse.IDOLGIFT_SCROLL_CLIPPING_SIZE_OFFSET_Y);
                     this._scrollBarForeground.height = this._scrollBarBackgroud.height;
@@ -121,7 +121,7 @@ namespace Stage
                 this.CalcPossessionData();
                 if (this._switchButtonMain == null)
                 {
-                    this._switchButtonMain = this.CreatePrefab(this._prefabSwitchButtonMain5, this._parentSwitchButton, RoomPopupStorehouse.POS_X_SWITCHBUTTON, (float)RoomPopupStorehouse.POS_Y_SWITCHBUTTON).GetComponent<RoomSwitchButton>();
+                    this._switchButtonMain = this.CreatePrefab(this._prefabSwitchButtonMain5, this._parentSwitchButton, RoomPopupStorehouse.POS_X_SWITCHBUTTON, RoomPopupStorehouse.POS_Y_SWITCHBUTTON).GetComponent<RoomSwitchButton>();
                     // ICON_IDS gives one icon per tab in order: All, then the four categories. Its
                     // length must match the five callbacks below.
                     this._switchButtonMain.SetIcon(this.ICON_IDS);
@@ -333,7 +333,7 @@ namespace Stage
             }
             if (this._switchButtonFurniture == null)
             {
-                this._switchButtonFurniture = this.CreatePrefab(this._prefabSwitchButtonSub4, this._parentSwitchButton, RoomPopupStorehouse.POS_X_SWITCHBUTTON, (float)RoomPopupStorehouse.POS_Y_SWITCHBUTTON).GetComponent<RoomSwitchButton>();
+                this._switchButtonFurniture = this.CreatePrefab(this._prefabSwitchButtonSub4, this._parentSwitchButton, RoomPopupStorehouse.POS_X_SWITCHBUTTON, RoomPopupStorehouse.POS_Y_SWITCHBUTTON).GetComponent<RoomSwitchButton>();
                 string[] texts = RoomSwitchButtonData.subFurnitureText;
                 for (int i = 0; i < texts.Length; i++)
                 {
@@ -376,7 +376,7 @@ namespace Stage
             }
             if (this._switchButtonSundries == null)
             {
-                this._switchButtonSundries = this.CreatePrefab(this._prefabSwitchButtonSub3, this._parentSwitchButton, RoomPopupStorehouse.POS_X_SWITCHBUTTON, (float)RoomPopupStorehouse.POS_Y_SWITCHBUTTON).GetComponent<RoomSwitchButton>();
+                this._switchButtonSundries = this.CreatePrefab(this._prefabSwitchButtonSub3, this._parentSwitchButton, RoomPopupStorehouse.POS_X_SWITCHBUTTON, RoomPopupStorehouse.POS_Y_SWITCHBUTTON).GetComponent<RoomSwitchButton>();
                 string[] texts = RoomSwitchButtonData.subSundiesText;
                 for (int i = 0; i < texts.Length; i++)
                 {
@@ -410,7 +410,7 @@ namespace Stage
             }
             if (this._switchButtonDecoration == null)
             {
-                this._switchButtonDecoration = RoomUtil.CreatePrefab(this._prefabSwitchButtonSub3, this._parentSwitchButton, (float)RoomPopupStorehouse.POS_X_SWITCHBUTTON, (float)RoomPopupStorehouse.POS_Y_SWITCHBUTTON).GetComponent<RoomSwitchButton>();
+                this._switchButtonDecoration = RoomUtil.CreatePrefab(this._prefabSwitchButtonSub3, this._parentSwitchButton, RoomPopupStorehouse.POS_X_SWITCHBUTTON, RoomPopupStorehouse.POS_Y_SWITCHBUTTON).GetComponent<RoomSwitchButton>();
                 string[] texts = RoomSwitchButtonData.subDecorationText;
                 for (int i = 0; i < texts.Length; i++)
                 {
@@ -444,7 +444,7 @@ namespace Stage
             }
             if (this._switchButtonTheme == null)
             {
-                this._switchButtonTheme = this.CreatePrefab(this._prefabSwitchButtonSub3, this._parentSwitchButton, RoomPopupStorehouse.POS_X_SWITCHBUTTON, (float)RoomPopupStorehouse.POS_Y_SWITCHBUTTON).GetComponent<RoomSwitchButton>();
+                this._switchButtonTheme = this.CreatePrefab(this._prefabSwitchButtonSub3, this._parentSwitchButton, RoomPopupStorehouse.POS_X_SWITCHBUTTON, RoomPopupStorehouse.POS_Y_SWITCHBUTTON).GetComponent<RoomSwitchButton>();
                 string[] texts = RoomSwitchButtonData.subThemeText;
                 for (int i = 0; i < texts.Length; i++)
                 {
@@ -567,7 +567,7 @@ namespace Stage
                 {
                     // Rows are 240 apart, which is PLATE_HEIGHT 232 plus PLATE_OFFSET 8. This
                     // matches the wrap content itemSize set in InitScrollview.
-                    GameObject gameObject = this.CreatePrefab(this._prefabRoomItemPanelLines, this._wrapContent.gameObject, 0f, (float)((count + j) * -240));
+                    GameObject gameObject = this.CreatePrefab(this._prefabRoomItemPanelLines, this._wrapContent.gameObject, 0f, (count + j) * -240);
                     this._roomItemPanels.Add(gameObject);
                     // Each line is initialised with the current popup type. Init therefore tears
                     // all lines down when the type changes, rather than reusing them.
@@ -592,7 +592,7 @@ namespace Stage
             Vector3 localPosition = this._roomItemPanels[0].transform.localPosition;
             for (int i = 0; i < count; i++)
             {
-                localPosition.y = (float)(i * -240);
+                localPosition.y = i * -240;
                 this._roomItemPanels[i].transform.localPosition = localPosition;
             }
         }

@@ -77,7 +77,7 @@ namespace Stage
 			for(int count = 0; count < RoomUtil.MAP_POS_MAX; count++)
 			{
 				// ~0 is -1, so unused slots read as -1.
-				_roomCanMoveNo [count] = ~(int)0;
+				_roomCanMoveNo [count] = ~0;
 			}
 
 		}
@@ -87,7 +87,7 @@ namespace Stage
 			_roomRootMax = 0;
 			for (int count = 0; count < RoomUtil.MAP_POS_MAX; count++) 
 			{
-				_roomRoot [count] = ~(int)0;
+				_roomRoot [count] = ~0;
 			}
 		}
 
@@ -121,7 +121,7 @@ namespace Stage
 			{
 				// A stored cost of -1 means this is the first visit, so each waitable tile is
 				// listed once even if it is reached again later with a higher cost.
-				if( ( _roomRootRange [posX, posY].moveCost == ~(int)0 ) && ( floorData.IsWait() == true ) )
+				if( ( _roomRootRange [posX, posY].moveCost == ~0 ) && ( floorData.IsWait() == true ) )
 				{
 					_roomCanMoveNo [_roomCanMoveNum] = posX + ( posY * RoomUtil.MAP_POS_X );
 					_roomCanMoveNum++;

@@ -217,7 +217,7 @@ public class RoomTicketBoardAnime : MonoBehaviour {
 		return _ticketBoardParamList.Count - 1;
 	}
 	private eAnimeType CountToAnimeType(eAnimeType animeType) {
-		return (eAnimeType)animeType + CountToAnimeIndex();
+		return animeType + CountToAnimeIndex();
 	}
 	private string GetCountToAnimeName(eAnimeType animeType) {
 		return ANIME_NAME[(int)CountToAnimeType(animeType)];

@@ -400,7 +400,7 @@ namespace Stage
 			// Rounds down to a multiple of 10 before mapping. Example: 237 becomes 230, which maps
 			// to 220.
 			int hakoyureParam = ( param / 10 ) * 10;
-			_drawHakoyureParam = ( float )hakoyureParam;
+			_drawHakoyureParam = hakoyureParam;
 			_nextHakoyureParam = ChangeHakoyureGaugeValue( hakoyureParam );
 			UpdateGauge( true );
 		}

@@ -31,7 +31,7 @@ namespace Stage {
 	public StageRoomLoadObjectThumbnailManager() {
 		// Registers AllRelease under the thumbnail group so the load manager can release
 		// everything in this group at once.
-		StageRoomLoadManager.GetInstance().AddReleaseProcess((int)StageRoomLoadObjectUniqueId.GROUP_ID_THUMBNAIL, AllRelease);
+		StageRoomLoadManager.GetInstance().AddReleaseProcess(StageRoomLoadObjectUniqueId.GROUP_ID_THUMBNAIL, AllRelease);
 	}
 
 	public int thumbnailTableCount
@@ -214,7 +214,7 @@ namespace Stage {
 	/// 指定の引数で初期化し、状態をOPEN
 	/// </summary>
 	private void InitObj(StageRoomLoadObjectThumbnail obj, UITexture texture, int id, int level) {
-		obj.Init((int)StageRoomLoadObjectUniqueId.GROUP_ID_THUMBNAIL);
+		obj.Init(StageRoomLoadObjectUniqueId.GROUP_ID_THUMBNAIL);
 		obj.SetData(texture, id, level);
 	}
   }

@@ -102,7 +102,7 @@ namespace Stage
       this._loadThumbnailIconPathDictionary.Add(_charaId, charaIconPath);
       SingletonMonoBehaviour<SceneManager>.instance.AddLoadResource(charaIconAssetBundleName);
 
-      this._tempWorkStoryData = SingletonMonoBehaviour<WorkDataManager>.instance.storyData.GetReleasedIdolStoryWithCharaId((int)this._charaId, 2);
+      this._tempWorkStoryData = SingletonMonoBehaviour<WorkDataManager>.instance.storyData.GetReleasedIdolStoryWithCharaId(this._charaId, 2);
       int tempCount = this._tempWorkStoryData.Count;
       // randomValue picks one entry whose card supplies the portrait pose and the position offset.
       // If that entry has no open card, or its card is missing from master data, _cardId and
@@ -146,7 +146,7 @@ namespace Stage
         }
       }
 
-      string charaBaseAssetBundleName = this.GetCharaBaseAssetBundleName((int)this._charaId, this._charaBaseType);
+      string charaBaseAssetBundleName = this.GetCharaBaseAssetBundleName(this._charaId, this._charaBaseType);
       SingletonMonoBehaviour<SceneManager>.instance.AddLoadResource(charaBaseAssetBundleName);
 
       base.SetupAssetBundleList();
@@ -165,8 +165,8 @@ namespace Stage
       UITexture texture = this._naviCharaParent.AddComponent<UITexture>();
       texture.mainTexture = baseTexture;
       texture.pivot = UIWidget.Pivot.Bottom;
-      texture.width = (int)ResourcesManager.calcTextureSize(baseTexture.width);
-      texture.height = (int)ResourcesManager.calcTextureSize(baseTexture.height);
+      texture.width = ResourcesManager.calcTextureSize(baseTexture.width);
+      texture.height = ResourcesManager.calcTextureSize(baseTexture.height);
 
       Vector3 pos = this._naviCharaParent.transform.localPosition;
       MasterCardImagePosition.CardImagePosition imagePos = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardImagePosition.Get(_cardId);

@@ -568,7 +568,7 @@ namespace Stage
 			WorkStoryData storyData = SingletonMonoBehaviour<WorkDataManager>.instance.storyData;
 
 			this._selectSyllabary 
-				= (StoryDefine.SYLLABARY_GROUP)selectSyllabary;
+				= selectSyllabary;
 			
 			// Name group 0 means no filter by initial, so the full released list for the attribute
 			// is returned.

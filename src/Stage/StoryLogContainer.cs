@@ -114,8 +114,8 @@ namespace Stage
 
 				// Widget size is recomputed from the first texture; later frames are assumed to
 				// share its size.
-				_charaIcon.width = (int)ResourcesManager.calcTextureSize( _charaIcon.mainTexture.width );
-				_charaIcon.height = (int)ResourcesManager.calcTextureSize( _charaIcon.mainTexture.height );
+				_charaIcon.width = ResourcesManager.calcTextureSize( _charaIcon.mainTexture.width );
+				_charaIcon.height = ResourcesManager.calcTextureSize( _charaIcon.mainTexture.height );
 				// Animation runs only with two or more textures; one texture stays static and none
 				// clears the icon.
 				if ( 1 < iconTextureList.Count )

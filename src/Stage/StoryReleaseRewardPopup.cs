@@ -269,7 +269,7 @@ namespace Stage
                     WorkLiveData.LiveData liveData = WorkDataUtil.GetWorkLiveDataFromLiveDetailId(info.id);
                     string fileName = string.Format(JACKET_NAME, liveData.GetJacketId());
                     Texture2D _texture = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(fileName);
-                    item.SetJacketData(_texture, (int)info.id, false);
+                    item.SetJacketData(_texture, info.id, false);
                 }
                 break;
             default:

@@ -386,7 +386,7 @@ namespace Stage
 			//加速度データを送信用文字列に変換
 			public void SetSendData(ref string str)
 			{
-				for(int i = 0; i < (int)ANALYZE_NUM; i++)
+				for(int i = 0; i < ANALYZE_NUM; i++)
 				{
 					// Slots with time 0 are treated as empty and skipped. A sample taken before 1
 					// ms has passed is therefore dropped too.
@@ -405,7 +405,7 @@ namespace Stage
 			//送信後クリア
 			public void Clear()
 			{
-				for(int i = 0; i < (int)ANALYZE_NUM; i++)
+				for(int i = 0; i < ANALYZE_NUM; i++)
 				{
 					_time[i] = 0;
 					_x[i] = 0;

@@ -71,7 +71,7 @@ namespace Stage
 			MasterString masterStringUtility = SingletonMonoBehaviour<MasterDataManager>.instance.masterString;
 
 			// The button text is master string 45 of the EventTour category.
-			_detailButtonText.text = masterStringUtility.GetText(MasterString.eCategory.EventTour, (int)INDEX_STR_DETAIL);
+			_detailButtonText.text = masterStringUtility.GetText(MasterString.eCategory.EventTour, INDEX_STR_DETAIL);
 
 			//ボタンの押下コールバック
 			EventDelegate buttonPushCallback = new EventDelegate(this, "PushDetailButton");
@@ -185,7 +185,7 @@ namespace Stage
 		{
 			if(_buttonPushCallback != null)
 			{
-				_buttonPushCallback((int)_index);
+				_buttonPushCallback(_index);
 			}
 		}
 	}

@@ -522,7 +522,7 @@ namespace Stage
 
 			// This assumes slot 0 has a unit that exists and a center card. The center card's id
 			// is used for the leader voice.
-			WorkUnitData.UnitData unitData = workDataManager.unitData.dictionary[(int)tourLiveDetailData.liveDictionary[(int)FIRST_MUSIC_INDEX].unitId];
+			WorkUnitData.UnitData unitData = workDataManager.unitData.dictionary[(int)tourLiveDetailData.liveDictionary[FIRST_MUSIC_INDEX].unitId];
 			WorkCardData.CardData cardData = workDataManager.cardData.GetCardDataWithSerial((int)unitData.GetUnitSerial((int)WorkUnitData.eUnitData.CENTER));
 
 			_seCardId = (int)cardData.GetCardId();
@@ -1096,7 +1096,7 @@ namespace Stage
 			{
 				for (int idx = 0; idx < _liveNum; idx++)
 				{
-					if (tourLiveDetailData.liveDictionary.ContainsKey((int)idx))
+					if (tourLiveDetailData.liveDictionary.ContainsKey(idx))
 					{
 						WorkTourLiveDetailData.TourLiveDetailData.LiveMusicUnitData tourData = tourLiveDetailData.liveDictionary[idx];
 
@@ -1161,7 +1161,7 @@ namespace Stage
 							if (liveData != null && resultUnit == 0)
 							{
 								int livepower = 0;
-								for (int i = (int)WorkUnitData.eDefine.UNIT_MIN; i <= (int)StageUtil.GetUnitMaxNum(); i++)
+								for (int i = (int)WorkUnitData.eDefine.UNIT_MIN; i <= StageUtil.GetUnitMaxNum(); i++)
 								{
 									int unitlivepower = 0;
 									if (workDataManager.unitData.dictionary.ContainsKey(i))

@@ -618,7 +618,7 @@ namespace Stage
 						eventDelegate2.parameters[0].value = i;
 						//1曲目のような文言を用意する
 						string text = masterString.GetText( MasterString.eCategory.EventTour, TXT_INDEX_TOUR_MUSIC_NUM );
-						_switchButtonMusicNumClass.SetText( (int)i, string.Format( text, musicNumIndex ) );
+						_switchButtonMusicNumClass.SetText( i, string.Format( text, musicNumIndex ) );
 						//ボタンの情報付与
 						_switchButtonMusicNumClass.SetCallbackFunc( i, eventDelegate2 );
 					}

@@ -122,16 +122,16 @@ namespace Stage
 			MasterDataManager masterDataManager = SingletonMonoBehaviour<MasterDataManager>.instance;
 			MasterString masterText = masterDataManager.masterString;
 
-			_popupTitleText.text = masterText.GetText(MasterString.eCategory.EventTour, (int)INDEX_STR_TITLE);
-			_radioButtonTitleText.text = masterText.GetText(MasterString.eCategory.EventTour, (int)INDEX_STR_CHANGE_TITLE);
-			_musicTitleText.text = masterText.GetText(MasterString.eCategory.EventTour, (int)INDEX_STR_MUSIC_TITLE);
-			_trendText.text = masterText.GetText(MasterString.eCategory.EventTour, (int)INDEX_STR_TREND);			
-			_unitTitleText.text = masterText.GetText(MasterString.eCategory.EventTour, (int)INDEX_STR_UNIT_TITLE);
-			_unitSettingText.text = masterText.GetText(MasterString.eCategory.EventTour, (int)INDEX_STR_UNIT_SETTING);
+			_popupTitleText.text = masterText.GetText(MasterString.eCategory.EventTour, INDEX_STR_TITLE);
+			_radioButtonTitleText.text = masterText.GetText(MasterString.eCategory.EventTour, INDEX_STR_CHANGE_TITLE);
+			_musicTitleText.text = masterText.GetText(MasterString.eCategory.EventTour, INDEX_STR_MUSIC_TITLE);
+			_trendText.text = masterText.GetText(MasterString.eCategory.EventTour, INDEX_STR_TREND);			
+			_unitTitleText.text = masterText.GetText(MasterString.eCategory.EventTour, INDEX_STR_UNIT_TITLE);
+			_unitSettingText.text = masterText.GetText(MasterString.eCategory.EventTour, INDEX_STR_UNIT_SETTING);
 
-			_radioLabel[0].text = masterText.GetText(MasterString.eCategory.EventTour, (int)INDEX_STR_ALL);
-			_radioLabel[1].text = masterText.GetText(MasterString.eCategory.EventTour, (int)INDEX_STR_MUSIC);
-			_radioLabel[2].text = masterText.GetText(MasterString.eCategory.EventTour, (int)INDEX_STR_UNIT);
+			_radioLabel[0].text = masterText.GetText(MasterString.eCategory.EventTour, INDEX_STR_ALL);
+			_radioLabel[1].text = masterText.GetText(MasterString.eCategory.EventTour, INDEX_STR_MUSIC);
+			_radioLabel[2].text = masterText.GetText(MasterString.eCategory.EventTour, INDEX_STR_UNIT);
 
 			_selectIndex = 0;
 			// Calling the handler directly makes CallbackOnButton fire for index 0, if it has

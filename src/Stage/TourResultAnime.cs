@@ -294,26 +294,26 @@ namespace Stage
 			_flashOperateManager.Init(1);
 
 			//Flash
-			_flashOperateManager.LoadPrefab(0, "Anime/Event/tour/pf_fl_eve_toursRanking_00", eFlashType.EventResult.ToString(),(bool)true, (bool)true);
+			_flashOperateManager.LoadPrefab(0, "Anime/Event/tour/pf_fl_eve_toursRanking_00", eFlashType.EventResult.ToString(),true, true);
 
 			_flashOperate = _flashOperateManager.GetFlashOperate(0);
 			// Motion and text slots are sized from the enum max values, so a new enum entry must
 			// come before max to get a slot.
 			_flashOperate.CreateMotion((int)eTourResultMotion.max);
 
-			_flashOperate.SearchMotion((int)eTourResultMotion.baseMotion, "MOT_root", (bool)false);
-			_flashOperate.SearchMotion((int)eTourResultMotion.typeRank, "MOT_root/OBJ_typ_rank/MOT_typ_rank", (bool)false);
+			_flashOperate.SearchMotion((int)eTourResultMotion.baseMotion, "MOT_root", false);
+			_flashOperate.SearchMotion((int)eTourResultMotion.typeRank, "MOT_root/OBJ_typ_rank/MOT_typ_rank", false);
 			// Every digit object shares the motion name MOT_typ_rank_num and differs only in its
 			// OBJ_typ_rank_num_NN parent.
-			_flashOperate.SearchMotion((int)eTourResultMotion.num_00, "MOT_root/OBJ_typ_rank/MOT_typ_rank/OBJ_typ_rank_num_00/MOT_typ_rank_num", (bool)false);
-			_flashOperate.SearchMotion((int)eTourResultMotion.num_01, "MOT_root/OBJ_typ_rank/MOT_typ_rank/OBJ_typ_rank_num_01/MOT_typ_rank_num", (bool)false);
-			_flashOperate.SearchMotion((int)eTourResultMotion.num_02, "MOT_root/OBJ_typ_rank/MOT_typ_rank/OBJ_typ_rank_num_02/MOT_typ_rank_num", (bool)false);
-			_flashOperate.SearchMotion((int)eTourResultMotion.num_03, "MOT_root/OBJ_typ_rank/MOT_typ_rank/OBJ_typ_rank_num_03/MOT_typ_rank_num", (bool)false);
-			_flashOperate.SearchMotion((int)eTourResultMotion.num_04, "MOT_root/OBJ_typ_rank/MOT_typ_rank/OBJ_typ_rank_num_04/MOT_typ_rank_num", (bool)false);
-			_flashOperate.SearchMotion((int)eTourResultMotion.num_05, "MOT_root/OBJ_typ_rank/MOT_typ_rank/OBJ_typ_rank_num_05/MOT_typ_rank_num", (bool)false);
-			_flashOperate.SearchMotion((int)eTourResultMotion.num_06, "MOT_root/OBJ_typ_rank/MOT_typ_rank/OBJ_typ_rank_num_06/MOT_typ_rank_num", (bool)false);
-			_flashOperate.SearchMotion((int)eTourResultMotion.num_07, "MOT_root/OBJ_typ_rank/MOT_typ_rank/OBJ_typ_rank_num_07/MOT_typ_rank_num", (bool)false);
-			_flashOperate.SearchMotion((int)eTourResultMotion.num_08, "MOT_root/OBJ_typ_rank/MOT_typ_rank/OBJ_typ_rank_num_08/MOT_typ_rank_num", (bool)false);
+			_flashOperate.SearchMotion((int)eTourResultMotion.num_00, "MOT_root/OBJ_typ_rank/MOT_typ_rank/OBJ_typ_rank_num_00/MOT_typ_rank_num", false);
+			_flashOperate.SearchMotion((int)eTourResultMotion.num_01, "MOT_root/OBJ_typ_rank/MOT_typ_rank/OBJ_typ_rank_num_01/MOT_typ_rank_num", false);
+			_flashOperate.SearchMotion((int)eTourResultMotion.num_02, "MOT_root/OBJ_typ_rank/MOT_typ_rank/OBJ_typ_rank_num_02/MOT_typ_rank_num", false);
+			_flashOperate.SearchMotion((int)eTourResultMotion.num_03, "MOT_root/OBJ_typ_rank/MOT_typ_rank/OBJ_typ_rank_num_03/MOT_typ_rank_num", false);
+			_flashOperate.SearchMotion((int)eTourResultMotion.num_04, "MOT_root/OBJ_typ_rank/MOT_typ_rank/OBJ_typ_rank_num_04/MOT_typ_rank_num", false);
+			_flashOperate.SearchMotion((int)eTourResultMotion.num_05, "MOT_root/OBJ_typ_rank/MOT_typ_rank/OBJ_typ_rank_num_05/MOT_typ_rank_num", false);
+			_flashOperate.SearchMotion((int)eTourResultMotion.num_06, "MOT_root/OBJ_typ_rank/MOT_typ_rank/OBJ_typ_rank_num_06/MOT_typ_rank_num", false);
+			_flashOperate.SearchMotion((int)eTourResultMotion.num_07, "MOT_root/OBJ_typ_rank/MOT_typ_rank/OBJ_typ_rank_num_07/MOT_typ_rank_num", false);
+			_flashOperate.SearchMotion((int)eTourResultMotion.num_08, "MOT_root/OBJ_typ_rank/MOT_typ_rank/OBJ_typ_rank_num_08/MOT_typ_rank_num", false);
 
 			_motion = _flashOperate.GetMotion((int)eTourResultMotion.baseMotion);
 			_typeMotion = _flashOperate.GetMotion((int)eTourResultMotion.typeRank);

@@ -55,7 +55,7 @@ namespace Stage
 				tourStartTaskParam.client_state = 0;
 				tourStartTaskParam.event_id = tourUserData.eventId;
 				// _tourStep is 1-based, so step 1 reads index 0 of the tour live list.
-				TempData.LiveTempData.TourLiveInfo tourLiveInfo = liveTemp._tourLiveList[(int)(liveTemp._tourStep - 1)];
+				TempData.LiveTempData.TourLiveInfo tourLiveInfo = liveTemp._tourLiveList[liveTemp._tourStep - 1];
 				// Each unit has exactly five main members; the same count is used for the request
 				// arrays.
 				for (int i = 0; i < 5; i++)
@@ -100,7 +100,7 @@ namespace Stage
 					tourStartTaskParam.live_unit_set_list[j].mainmember_dress_types[k] = tourLiveInfo2.liveDressIdList[k];
 					// Only the current step's members are gathered, because start_life is computed
 					// for that song alone.
-					if ((int)(liveTemp._tourStep - 1) == j)
+					if ((liveTemp._tourStep - 1) == j)
 					{
 						WorkCardData.CardData cardDataWithSerial2 = instance.cardData.GetCardDataWithSerial(tourLiveInfo2.liveSerialIdList[k]);
 						list.Add(cardDataWithSerial2);
@@ -111,7 +111,7 @@ namespace Stage
 				{
 					tourStartTaskParam.live_unit_set_list[j].backmember_serial_ids[l] = tourLiveInfo2.supporterSerialIdList[l];
 				}
-				if ((int)(liveTemp._tourStep - 1) == j)
+				if ((liveTemp._tourStep - 1) == j)
 				{
 					MasterLiveData.LiveData liveData = instance2.masterLiveData.Get(liveTemp._liveId);
 					tourStartTaskParam.start_life = WorkDataUtil.CalcBasicParameter((int)tourLiveInfo2.settingUnit, list, (int)liveData.type, (int)liveTemp._liveDetailId, EventDefine.eEventType.Tour, EventDefine.eEventParameterType.Hp);

@@ -553,14 +553,14 @@ namespace Stage{
 			/// </summary>
 			public ObscuredInt GetEvolveItemId( int index )
 			{
-				return _masterEvolveItem != null ? (int)_evolveItemIdList[ index ] : 0;
+				return _masterEvolveItem != null ? _evolveItemIdList[ index ] : 0;
 			}
 			/// <summary>
 			/// 進化素材個数取得
 			/// </summary>
 			public ObscuredInt GetEvolveItemNum( int index )
 			{
-				return _masterEvolveItem != null ? (int)_evolveItemNumList[ index ] : 0;
+				return _masterEvolveItem != null ? _evolveItemNumList[ index ] : 0;
 			}
 			
 			/// <summary>

@@ -110,13 +110,13 @@ namespace Stage
             int unitCount = _dictionary.Count;
 
             //個人番号の範囲外なら対象外とする。
-            if (selectUnitId != FAVORITE_UNIT_NUM && (int)selectUnitId < FAVORITE_UNIT_NUM_ADJUST)
+            if (selectUnitId != FAVORITE_UNIT_NUM && selectUnitId < FAVORITE_UNIT_NUM_ADJUST)
             {
                 return false;
             }
 
             //お気に入りのみ等、一部の処理のために調整した数値(FAVORITE_ONLY_NUM)を代入した場合は調整を行わない。
-            if (selectUnitId != FAVORITE_UNIT_NUM && (int)selectUnitId < FAVORITE_ONLY_NUM)
+            if (selectUnitId != FAVORITE_UNIT_NUM && selectUnitId < FAVORITE_ONLY_NUM)
             {
                 //個人number調整(-1000)をして、lisstのIndex件数と合わせることを可能とする。
                 selectUnitId = selectUnitId - FAVORITE_UNIT_NUM_ADJUST;

@@ -64,7 +64,7 @@ namespace Stage {
 			/// <summary>
 			/// Both values are read live from detail, so a null detail makes every read throw.
 			/// </summary>
-			public ObscuredInt		campaign_id		{ get{return (ObscuredInt)detail.campaign_id;} }
+			public ObscuredInt		campaign_id		{ get{return detail.campaign_id;} }
 			public ObscuredInt		id				{ get{return detail.id;} }
 			public ObscuredInt		progress		{ get; set; }
 			public eState			state			{ get; set; }

@@ -403,7 +403,7 @@ namespace Stage
 			likedUserInfo.like_time = likeTime;
 
 			// Only the exact value 1 sets the flag; 0, 2 or a negative value all count as false.
-			if ( ( int ) viewerAddPointFlag == 1 )
+			if ( viewerAddPointFlag == 1 )
 			{
 				likedUserInfo.viewer_add_point_flag = true;
 			}
