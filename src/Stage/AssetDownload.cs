@@ -1027,7 +1027,7 @@ namespace Stage
             MedleyNextTask task = new MedleyNextTask();
             task.SetParameter(true);
 
-            yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, (System.Action<Cute.NetworkTask.ResultCode>)OnEndLiveMedleyNextTaskSuccess, (System.Action<Cute.NetworkTask.ResultCode>)OnEndLiveStartTaskError));
+            yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, OnEndLiveMedleyNextTaskSuccess, OnEndLiveStartTaskError));
         }
 
         private System.Collections.IEnumerator SendLiveMedleyStartTask()
@@ -1035,7 +1035,7 @@ namespace Stage
             MedleyStartTask task = new MedleyStartTask();
             task.SetParameter(true);
 
-            yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, (System.Action<Cute.NetworkTask.ResultCode>)OnEndLiveMedleyStartTaskSuccess, (System.Action<Cute.NetworkTask.ResultCode>)OnEndLiveStartTaskError));
+            yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, OnEndLiveMedleyStartTaskSuccess, OnEndLiveStartTaskError));
         }
 
         private System.Collections.IEnumerator SendLiveMedleySetUnitTask()
@@ -1043,7 +1043,7 @@ namespace Stage
             MedleySetUnitTask task = new MedleySetUnitTask();
             task.SetParameter(true);
 
-            yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, (System.Action<Cute.NetworkTask.ResultCode>)OnEndLiveMedleySetUnitTaskSuccess, (System.Action<Cute.NetworkTask.ResultCode>)OnEndLiveStartTaskError));
+            yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, OnEndLiveMedleySetUnitTaskSuccess, OnEndLiveStartTaskError));
         }
 
         /// <summary>
@@ -1092,7 +1092,7 @@ namespace Stage
             MedleyEndTask task = new MedleyEndTask();
             task.SetParameter(false, true);
 
-            yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, (System.Action<Cute.NetworkTask.ResultCode>)OnEndLiveMedleyEndTaskSuccess, (System.Action<Cute.NetworkTask.ResultCode>)OnEndLiveStartTaskError));
+            yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, OnEndLiveMedleyEndTaskSuccess, OnEndLiveStartTaskError));
         }
 
         /// <summary>
@@ -1108,7 +1108,7 @@ namespace Stage
             MedleyLiveLotTask task = new MedleyLiveLotTask();
             task.SetParameter(true, false);
 
-            yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, fnEndConnect, (System.Action<Cute.NetworkTask.ResultCode>)OnEndLiveStartTaskError));
+            yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, fnEndConnect, OnEndLiveStartTaskError));
         }
 
         /// <summary>
@@ -1130,14 +1130,14 @@ namespace Stage
         {
             PartyMatchingExecTask task = new PartyMatchingExecTask();
             task.SetParameter();
-            yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, (System.Action<Cute.NetworkTask.ResultCode>)OnEndLivePartyTaskSuccess, (System.Action<Cute.NetworkTask.ResultCode>)OnEndLiveStartTaskError));
+            yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, OnEndLivePartyTaskSuccess, OnEndLiveStartTaskError));
         }
 
         private System.Collections.IEnumerator SendPartyResultTask()
         {
             PartyResultTask task = new PartyResultTask();
             task.SetParameter();
-            yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, (System.Action<Cute.NetworkTask.ResultCode>)OnEndLivePartyResultTaskSuccess, (System.Action<Cute.NetworkTask.ResultCode>)OnEndLiveStartTaskError));
+            yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, OnEndLivePartyResultTaskSuccess, OnEndLiveStartTaskError));
         }
 
         /// <summary>
@@ -1766,7 +1766,7 @@ namespace Stage
             LiveLiveLotTask task = new LiveLiveLotTask();
             task.SetParameter(false);
 
-            yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, fnEndConnect, (System.Action<Cute.NetworkTask.ResultCode>)OnEndLiveStartTaskError));
+            yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, fnEndConnect, OnEndLiveStartTaskError));
         }
     }
 }

@@ -108,7 +108,7 @@ namespace Stage{
 			EventDelegate eventDelegate = new EventDelegate(this, "OnPushCloseButton");
 	        // The string-named delegate reaches the private OnPushCloseButton, and its single
 	        // parameter is bound to this popup so the handler knows which one to close.
-	        eventDelegate.parameters[0].value = _popupRoomItemInfo as object;
+	        eventDelegate.parameters[0].value = _popupRoomItemInfo;
 			_popupRoomItemInfo.SetCallbackFuncForButton(  Popup.eButtonIndex.FIRST, eventDelegate );	
 		}
 
@@ -122,7 +122,7 @@ namespace Stage{
 			_popupIdleInfo.height = IDLE_DETAIL_POPUP_HEIGHT;
 			_idleInfo.CreateDetailFrame(null, GameDefine.eLeaderSkillDisplay.Normal);
 			EventDelegate eventDelegate = new EventDelegate(this, "OnPushCloseButton");
-	        eventDelegate.parameters[0].value = _popupIdleInfo as object;
+	        eventDelegate.parameters[0].value = _popupIdleInfo;
 			_popupIdleInfo.SetCallbackFuncForButton(  Popup.eButtonIndex.FIRST, eventDelegate );	
 		}
 

@@ -77,7 +77,7 @@ namespace Stage
 			FriendSearchTask task = new FriendSearchTask();
 			yield return StartCoroutine(
 				Cute.Toolbox.NetworkManager.Connect(
-					( Cute.NetworkTask )task,
+					task,
 					CallbackSuccessFriendSearchApi,
 					CallbackFailureFriendSearchApi,
 					CallbackResultFriendSearchApi
@@ -123,7 +123,7 @@ namespace Stage
 			task.SetParameter( searchId );
 			yield return StartCoroutine(
 				Cute.Toolbox.NetworkManager.Connect(
-					( Cute.NetworkTask )task,
+					task,
 					CallbackSuccessFriendSearchByIdApi,
 					CallbackFailureFriendSearchByIdApi,
 					CallbackResultFriendSearchByIdApi
@@ -174,7 +174,7 @@ namespace Stage
 				task.SetParameter( requestId );
 				yield return StartCoroutine(
 					Cute.Toolbox.NetworkManager.Connect(
-						( Cute.NetworkTask )task,
+						task,
 						CallbackSuccessFriendRequestApi,
 						CallbackFailureFriendRequestApi,
 						CallbackResultFriendRequestApi
@@ -210,7 +210,7 @@ namespace Stage
 			task.SetParameter( friend_id );
 			yield return StartCoroutine(
 				Cute.Toolbox.NetworkManager.Connect(
-					( Cute.NetworkTask )task,
+					task,
 					CallbackSuccessFriendApprovalApi,
 					CallbackFailureFriendApprovalApi,
 					CallbackResultFriendApprovalApi

@@ -112,7 +112,7 @@ namespace Stage
 			_supporterInfo = SingletonMonoBehaviour<TempData>.instance.liveTemp._selectSupporterInfo;
 			_cardIcon.mainTexture = (Texture2D)SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(string.Format("Card/{0}/card/card_{0}_s", _supporterInfo.cardData.GetCardId()), true, false);
 			LiveResultStatusTouch component = _cardIcon.gameObject.GetComponent<LiveResultStatusTouch>();
-			component.SetClickCallback((Action)OnClick);
+			component.SetClickCallback(OnClick);
 			// The request button starts disabled; SetEnableFriendButton turns it on later, and
 			// only for a supporter who is not yet a friend.
 			_friendRequestButton.isEnabled = false;

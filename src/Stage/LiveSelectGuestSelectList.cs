@@ -177,7 +177,7 @@ namespace Stage
 		public System.Collections.IEnumerator StartConnect() {
 			LiveFriendListTask task = new LiveFriendListTask();
 			task.SetParameter(false);
-			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect((Cute.NetworkTask)task, OnEndConnect, ConnectError));
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, OnEndConnect, ConnectError));
 		}
 		//================================================================================
 		// 通信終了処理
@@ -198,7 +198,7 @@ namespace Stage
 		public System.Collections.IEnumerator UpdateConnect() {
 			LiveFriendListTask task = new LiveFriendListTask();
 			task.SetParameter(true);
-			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect((Cute.NetworkTask)task, OnEndReload, ConnectError));
+			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, OnEndReload, ConnectError));
 		}
 		//================================================================================
 		// リロード終了処理

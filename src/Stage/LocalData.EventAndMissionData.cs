@@ -265,7 +265,7 @@ namespace Stage
             {
                 // Writes every entry, including false ones as NONE (0). Any key that Load created
                 // from master data is therefore written back explicitly.
-                foreach (KeyValuePair<int, ObscuredBool> caravanTutorial in (Dictionary<int, ObscuredBool>)_caravanTutorial)
+                foreach (KeyValuePair<int, ObscuredBool> caravanTutorial in _caravanTutorial)
                 {
                     // フラグが有効だったらセーブ
                     if (caravanTutorial.Value)
@@ -420,7 +420,7 @@ namespace Stage
             public void Save()
             {
 
-                foreach (KeyValuePair<int, ObscuredBool> medleyTutorial in (Dictionary<int, ObscuredBool>)_medleyTutorial)
+                foreach (KeyValuePair<int, ObscuredBool> medleyTutorial in _medleyTutorial)
                 {
                     // フラグが有効だったらセーブ
                     if (medleyTutorial.Value)
@@ -432,7 +432,7 @@ namespace Stage
                         SavedataManager.SetInt(string.Format(KEY_MEDLEY_TUTORIAL, medleyTutorial.Key), (int)eMedleyTutorialStatus.NONE);
                     }
                 }
-                foreach (KeyValuePair<int, ObscuredBool> medleyOpening in (Dictionary<int, ObscuredBool>)_medleyOpening)
+                foreach (KeyValuePair<int, ObscuredBool> medleyOpening in _medleyOpening)
                 {
                     // フラグが有効だったらセーブ
                     if (medleyOpening.Value)
@@ -871,7 +871,7 @@ namespace Stage
             {
                 // Writes false entries as 0 as well, using the same 1/0 values as the medley flags
                 // so the stored numbers match.
-                foreach (KeyValuePair<int, ObscuredBool> medleyTutorial in (Dictionary<int, ObscuredBool>)_partyTutorial)
+                foreach (KeyValuePair<int, ObscuredBool> medleyTutorial in _partyTutorial)
                 {
                     // フラグが有効だったらセーブ
                     if (medleyTutorial.Value)
@@ -883,7 +883,7 @@ namespace Stage
                         SavedataManager.SetInt(string.Format(KEY_PARTY_TUTORIAL, medleyTutorial.Key), (int)ePartyTutorialStatus.NONE);
                     }
                 }
-                foreach (KeyValuePair<int, ObscuredBool> medleyOpening in (Dictionary<int, ObscuredBool>)_partyOpening)
+                foreach (KeyValuePair<int, ObscuredBool> medleyOpening in _partyOpening)
                 {
                     // フラグが有効だったらセーブ
                     if (medleyOpening.Value)

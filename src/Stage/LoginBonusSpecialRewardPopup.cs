@@ -67,7 +67,7 @@ namespace Stage
 				str = string.Format(txt5, master.masterRoomItemExtension.GetSubLiveItemName(id));
 				break;
 			case GameDefine.eRewardType.Item: // アイテムの場合(アイテム名・個数・追加表示)
-				MasterItemData.ItemData item = master.masterItemData.dictionary[id] as MasterItemData.ItemData;
+				MasterItemData.ItemData item = master.masterItemData.dictionary[id];
 				string txt6 = master.masterString.GetText(MasterString.eCategory.Lottery, INDEX_STR_ITEM);
 				string addTextData = master.masterItemData.GetAddTextData((int)item.id);
 				// Item template placeholders: {0} is the item name, {1} the count and {2} the

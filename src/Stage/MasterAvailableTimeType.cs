@@ -117,7 +117,7 @@ namespace Stage
 
 		private AvailableTimeType _SelectOne( int availableTimeType )
 		{
-			PreparedQuery query = ( (MasterCardDatabase)_db ).GetSelectQuery_AvailableTimeType();
+			PreparedQuery query = _db.GetSelectQuery_AvailableTimeType();
 			if ( query == null )
 			{
 				return null;
@@ -161,7 +161,7 @@ namespace Stage
 
 		private void _ForcePreloadAllEntries()
 		{
-			using( Query query = ( (MasterCardDatabase)_db ).GetSelectAllQuery_AvailableTimeType() )
+			using( Query query = _db.GetSelectAllQuery_AvailableTimeType() )
 			{
 				while( query.Step() )
 				{

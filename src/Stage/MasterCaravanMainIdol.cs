@@ -89,7 +89,7 @@ namespace Stage
 		// MainIdolをキーにデータの取得を試みる
 		private CaravanMainIdol _SelectWithMainIdol( int mainIdol )
 		{
-			PreparedQuery query = ( (MasterCaravanDatabase)_db ).GetSelectQueryWithIndex_CaravanMainIdol_MainIdol();
+			PreparedQuery query = _db.GetSelectQueryWithIndex_CaravanMainIdol_MainIdol();
 			if ( query == null )
 			{
 				return null;

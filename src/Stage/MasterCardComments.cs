@@ -140,7 +140,7 @@ namespace Stage
 
 		private CardComments _SelectOne( int id, byte type, byte index )
 		{
-			PreparedQuery query = ( (MasterCardDatabase)_db ).GetSelectQuery_CardComments();
+			PreparedQuery query = _db.GetSelectQuery_CardComments();
 			if ( query == null )
 			{
 				return null;

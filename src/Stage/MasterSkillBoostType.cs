@@ -162,7 +162,7 @@ namespace Stage
 					int key = data.id;
 					if ( _lazyPrimaryKeyDictionary.ContainsKey(key) )
 					{
-						data = (SkillBoostType)_lazyPrimaryKeyDictionary[key];
+						data = _lazyPrimaryKeyDictionary[key];
 					}
 					else
 					{

@@ -467,7 +467,7 @@ namespace Stage
                     // 報酬アイコンリスト
                     for (int j = 0; j < masterDailyMission.Count; j++)
                     {
-                        MasterDailyMission.DailyMission temp = (MasterDailyMission.DailyMission)masterDailyMission[j];
+                        MasterDailyMission.DailyMission temp = masterDailyMission[j];
                         AddRewardIconList((int)temp.rewardType, (int)temp.rewardId);
                     }
 
@@ -493,7 +493,7 @@ namespace Stage
                     // 報酬アイコンリスト
                     for (int j = 0; j < masterWeeklyMission.Count; j++)
                     {
-                        MasterWeeklyMission.WeeklyMission temp = (MasterWeeklyMission.WeeklyMission)masterWeeklyMission[j];
+                        MasterWeeklyMission.WeeklyMission temp = masterWeeklyMission[j];
                         AddRewardIconList((int)temp.rewardType, (int)temp.rewardId);
                     }
 
@@ -542,7 +542,7 @@ namespace Stage
                     // 報酬アイコンリスト
                     for (int j = 0; j < masterLimitedMission.Count; j++)
                     {
-                        MasterLimitedMission.LimitedMission temp = (MasterLimitedMission.LimitedMission)masterLimitedMission[j];
+                        MasterLimitedMission.LimitedMission temp = masterLimitedMission[j];
                         AddRewardIconList((int)temp.rewardType, (int)temp.rewardId);
                     }
 
@@ -1878,7 +1878,7 @@ namespace Stage
                     List<MasterDailyMission.DailyMission> masterDailyMission = _masterDailyMission.GetListWithDailyMissionId(id);
                     for (int j = 0; j < masterDailyMission.Count; j++)
                     {
-                        MasterDailyMission.DailyMission temp = (MasterDailyMission.DailyMission)masterDailyMission[j];
+                        MasterDailyMission.DailyMission temp = masterDailyMission[j];
                         ItemTextureLoad((int)temp.rewardType, (int)temp.rewardId);
                     }
                 }
@@ -1893,7 +1893,7 @@ namespace Stage
                     List<MasterWeeklyMission.WeeklyMission> masterWeeklyMission = _masterWeeklyMission.GetListWithWeeklyMissionId(id);
                     for (int j = 0; j < masterWeeklyMission.Count; j++)
                     {
-                        MasterWeeklyMission.WeeklyMission temp = (MasterWeeklyMission.WeeklyMission)masterWeeklyMission[j];
+                        MasterWeeklyMission.WeeklyMission temp = masterWeeklyMission[j];
                         ItemTextureLoad((int)temp.rewardType, (int)temp.rewardId);
                     }
                 }
@@ -1920,7 +1920,7 @@ namespace Stage
                     List<MasterLimitedMission.LimitedMission> masterLimitedMission = _masterLimitedMission.GetListWithLimitedMissionId(id);
                     for (int j = 0; j < masterLimitedMission.Count; j++)
                     {
-                        MasterLimitedMission.LimitedMission temp = (MasterLimitedMission.LimitedMission)masterLimitedMission[j];
+                        MasterLimitedMission.LimitedMission temp = masterLimitedMission[j];
                         ItemTextureLoad((int)temp.rewardType, (int)temp.rewardId);
                     }
                 }

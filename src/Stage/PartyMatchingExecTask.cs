@@ -17,7 +17,7 @@ namespace Stage
       LocalData.LivePlayData livePlayData = SingletonMonoBehaviour<LocalData>.instance.livePlay;
       taskParam.client_state = (int) livePlayData.step;
       taskParam.live_start_token = (int) livePlayData.liveStartToken;
-      this.Params = (BaseParam) taskParam;
+      this.Params = taskParam;
     }
 
     protected override int Parse()

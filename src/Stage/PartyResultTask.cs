@@ -86,7 +86,7 @@ namespace Stage
       taskParam.log_params.skill_appear_array = new int[liveTemp._logSkillAppearArray.Length];
       for (int index = 0; index < liveTemp._logSkillAppearArray.Length; ++index)
         taskParam.log_params.skill_appear_array[index] = (int) liveTemp._logSkillAppearArray[index];
-      this.Params = (BaseParam) taskParam;
+      this.Params = taskParam;
     }
 
     protected override int Parse()

@@ -58,7 +58,7 @@ namespace Stage
       }
       taskParam.difficulty_type = (int) SingletonMonoBehaviour<TempData>.instance.liveTemp._selectDifficulty;
       taskParam.live_start_token = (int) liveStartToken;
-      this.Params = (BaseParam) taskParam;
+      this.Params = taskParam;
     }
 
     protected override int Parse()

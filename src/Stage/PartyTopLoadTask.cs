@@ -21,7 +21,7 @@ namespace Stage
         partyTopLoadTaskParam.get_effect_info = 0;
       else
         partyTopLoadTaskParam.get_effect_info = 1;
-      this.Params = (BaseParam) partyTopLoadTaskParam;
+      this.Params = partyTopLoadTaskParam;
     }
 
     protected override int Parse()

@@ -141,7 +141,7 @@ namespace Stage
 			// Uses one item per request.
 			task.SetParameter(_itemData.GetId(), 1);
 			yield return StartCoroutine(Cute.Toolbox.NetworkManager.Connect(
-				(Cute.NetworkTask)task,
+				task,
 				this.CallbackSuccessItemUseApi,
 				null,
 				this.CallbackErrorItemUseApi
