@@ -23,7 +23,7 @@ namespace Stage
         {
             WorkRoomData work = SingletonMonoBehaviour<WorkDataManager>.instance.roomData;
             SingletonMonoBehaviour<SceneManager>.instance.ChangeView((StageSceneDefine.eViewId)(int)work.blankSceneViewId, false);
-            work.blankSceneViewId = 201;
+            work.blankSceneViewId = (int)StageSceneDefine.eViewId.Room_Mine;
         }
     }
 }

@@ -41,7 +41,7 @@ namespace Stage
     public RoomEffect AddEffectData(int effectID)
     {
       // まずエフェクト無しなら何もしない
-      if (effectID == 99999999) return null;
+      if (effectID == RoomDefine.PARAM_NONE_NO) return null;
 
       // 未生成なら用意
       if (!_effectData.ContainsKey(effectID))

@@ -293,10 +293,10 @@ namespace Stage
 				}
 			}
 
-			// Both numbers still at 99999999 means neither a floor item nor a wall item was hit,
+			// Both numbers still at RoomDefine.PARAM_NONE_NO means neither a floor item nor a wall item was hit,
 			// so any highlighted item is deselected and the index goes back to -1 before
 			// returning.
-			if ((_roomTouchManager.touchFloorNo == 99999999) && (_roomTouchManager.touchWallNo == 99999999))
+			if ((_roomTouchManager.touchFloorNo == RoomDefine.PARAM_NONE_NO) && (_roomTouchManager.touchWallNo == RoomDefine.PARAM_NONE_NO))
 			{
 				if (_selectItemIndex != -1)
 				{
@@ -310,7 +310,7 @@ namespace Stage
 			}
 
 			// アイテム.
-			if (_roomTouchManager.touchFloorNo != 99999999)
+			if (_roomTouchManager.touchFloorNo != RoomDefine.PARAM_NONE_NO)
 			{
 				if (TouchCheckItemFloor() == true)
 				{
@@ -318,7 +318,7 @@ namespace Stage
 					return false;
 				}
 			}
-			else if (_roomTouchManager.touchWallNo != 99999999)
+			else if (_roomTouchManager.touchWallNo != RoomDefine.PARAM_NONE_NO)
 			{
 				if (TouchCheckItemWall() == true)
 				{
@@ -549,7 +549,7 @@ namespace Stage
 					okTextId = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Room0090);
 					SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(messageTextId, okTextId, Popup.eButtonType.OK, null, () =>
 					{
-						SingletonMonoBehaviour<WorkDataManager>.instance.roomData.blankSceneViewId = 202;
+						SingletonMonoBehaviour<WorkDataManager>.instance.roomData.blankSceneViewId = (int)StageSceneDefine.eViewId.Room_Other;
 						SingletonMonoBehaviour<SceneManager>.instance.ChangeView(StageSceneDefine.eViewId.Room_Blank, false);
 						// ルームタイプを戻す.
 						RoomSingleton<RoomDataManager>.instance.ResetRoomChangeStatus();
@@ -802,7 +802,7 @@ namespace Stage
 		{
 			// タブのチラつきを防ぐためTempDataにわたして、Blank中に処理を行うようにする.
 			SingletonMonoBehaviour<TempData>.instance.roomTemp.isRandomVisit = true;
-			SingletonMonoBehaviour<WorkDataManager>.instance.roomData.blankSceneViewId = 202;
+			SingletonMonoBehaviour<WorkDataManager>.instance.roomData.blankSceneViewId = (int)StageSceneDefine.eViewId.Room_Other;
 			SingletonMonoBehaviour<SceneManager>.instance.ChangeView(StageSceneDefine.eViewId.Room_Blank, false);
 
 			// ルームタイプを戻す.
@@ -824,7 +824,7 @@ namespace Stage
 
 			roomData.roomChangeStatus = RoomDataManager.eRoomChangeStatus.Change;
 
-			SingletonMonoBehaviour<WorkDataManager>.instance.roomData.blankSceneViewId = 202;
+			SingletonMonoBehaviour<WorkDataManager>.instance.roomData.blankSceneViewId = (int)StageSceneDefine.eViewId.Room_Other;
 			SingletonMonoBehaviour<SceneManager>.instance.ChangeView(StageSceneDefine.eViewId.Room_Blank, false);
 		}
 
