@@ -850,11 +850,11 @@ namespace Stage {
 			// The hex constants are 86400 (a day), 3600 (an hour) and 60. Each branch shows only
 			// the units down to the smallest one that is not zero.
 			int day = parseTime / 86400;
-			// dayHour is the hours left after whole days. The variable hour holds the minutes left
-			// after whole hours, and minute holds the seconds.
+			// dayHour is the hours left after whole days, hourMinute the minutes left after whole
+			// hours and minuteSecond the seconds left after whole minutes.
 			int dayHour = (parseTime - ((parseTime / 0x15180) * 0x15180)) / 0xe10;
-			int hour = (parseTime - ((parseTime / 0xe10) * 0xe10)) / 60;
-			int minute = ((parseTime - ((parseTime / 60) * 60)) % 60) % 60;
+			int hourMinute = (parseTime - ((parseTime / 0xe10) * 0xe10)) / 60;
+			int minuteSecond = ((parseTime - ((parseTime / 60) * 60)) % 60) % 60;
 			// A value of 0 also matches here, so it is shown as 0 days.
 			if ((parseTime % 0x15180) == 0)
 			{
@@ -866,7 +866,7 @@ namespace Stage {
 			}
 			if (parseTime > 0x15180)
 			{
-				return ((string.Format(dayFormat, day) + string.Format(hourFormat, dayHour)) + string.Format(minuteFormat, hour));
+				return ((string.Format(dayFormat, day) + string.Format(hourFormat, dayHour)) + string.Format(minuteFormat, hourMinute));
 			}
 			if ((parseTime % 0xe10) == 0)
 			{
@@ -874,20 +874,20 @@ namespace Stage {
 			}
 			if ((parseTime > 0xe10) && ((parseTime % 60) == 0))
 			{
-				return (string.Format(hourFormat, dayHour) + string.Format(minuteFormat, hour));
+				return (string.Format(hourFormat, dayHour) + string.Format(minuteFormat, hourMinute));
 			}
 			if (parseTime > 0xe10)
 			{
-				return ((string.Format(hourFormat, dayHour) + string.Format(minuteFormat, hour)) + string.Format(secondFormat, minute));
+				return ((string.Format(hourFormat, dayHour) + string.Format(minuteFormat, hourMinute)) + string.Format(secondFormat, minuteSecond));
 			}
 			if ((parseTime % 60) == 0)
 			{
-				return string.Format(minuteFormat, hour);
+				return string.Format(minuteFormat, hourMinute);
 			}
 			// Below one minute, the raw seconds are shown with the last unit string.
 			if (parseTime > 60)
 			{
-				return (string.Format(minuteFormat, hour) + string.Format(secondFormat, minute));
+				return (string.Format(minuteFormat, hourMinute) + string.Format(secondFormat, minuteSecond));
 			}
 			return string.Format(secondFormat, parseTime);
 		}
