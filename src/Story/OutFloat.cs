@@ -36,14 +36,13 @@ namespace Story
 					StoryCharacter chara = Manager.Instance.GetCharacterWithName(names[i]);
 					ToNod(chara.gameObject);
 					
-					// Despite the name, this tween fades from 1 to 0.
-					TweenAlpha fadein = chara.gameObject.AddComponent<TweenAlpha>();
-					fadein.from = 1f;    //始めの透過度
-					fadein.to = 0f;  //最終透過度
-					fadein.duration = time*2;	//かかる時間予定
-					fadein.SetOnFinished(delegate()
+					TweenAlpha fadeOut = chara.gameObject.AddComponent<TweenAlpha>();
+					fadeOut.from = 1f;    //始めの透過度
+					fadeOut.to = 0f;  //最終透過度
+					fadeOut.duration = time*2;	//かかる時間予定
+					fadeOut.SetOnFinished(delegate()
 					{
-						Object.Destroy(fadein);
+						Object.Destroy(fadeOut);
 					});
 					
 				}
