@@ -70,23 +70,23 @@ public class RoomUpdateGift : RoomUpdateBase
 	{
 		//// 現在貯まっているパーツ数を計算
 		RoomItemBase itemIns = (RoomItemBase)objIns;
-        // fb holds the earlier count so a change can be told apart as a rise or a fall.
-        int fb = _giftNum;
+        // Kept so a change can be told apart as a rise or a fall.
+        int previousGiftNum = _giftNum;
 
 		/// アイコン数値初期化
 		_giftNum = GetGiftNum();
 
 		/// 現在貯まっているパーツ数を計算
-		if( fb != _giftNum ) {
+		if( previousGiftNum != _giftNum ) {
 			// This returns before anything is applied, so the change is still picked up on the
 			// first frame after deselection, because _giftNum is put back to the earlier count.
 			if( IsChoosingItem( _giftData._serialID) ) {
 				// アイテム選択中ならパーツの残数増えない
-				_giftNum = fb;
+				_giftNum = previousGiftNum;
 				return;
 			}
 
-			RoomUpdateGift.eChangeAnimeType ct = GetChangeAnimeType(fb, giftNum);
+			RoomUpdateGift.eChangeAnimeType ct = GetChangeAnimeType(previousGiftNum, giftNum);
 			switch( ct ) {
 			case eChangeAnimeType.IconStart:
 			{
@@ -112,7 +112,7 @@ public class RoomUpdateGift : RoomUpdateBase
 			}
 			_changeType = ct;
 			ChangeAnimeNameGiftNum(ct);
-			fb = _giftNum;
+			previousGiftNum = _giftNum;
         }
     }
 
@@ -130,16 +130,16 @@ public class RoomUpdateGift : RoomUpdateBase
             return;
         }
 
-        int fb = _giftNum;
+        int previousGiftNum = _giftNum;
 
 		/// アイコン数値対応
 		_giftNum = GetGiftNum();
 
-		if( fb != _giftNum ) {
+		if( previousGiftNum != _giftNum ) {
 			// アイコン数値の変化アリ
 			_giftIcon.SetParam(_giftNum , (objIns as RoomItemBase).workItemData._masterGiftTable.Count);
 
-			RoomUpdateGift.eChangeAnimeType ct = GetChangeAnimeType(fb, giftNum);
+			RoomUpdateGift.eChangeAnimeType ct = GetChangeAnimeType(previousGiftNum, giftNum);
 			switch( ct ) {
 			case eChangeAnimeType.IconStart:
 			{
