@@ -629,13 +629,12 @@ namespace Stage{
 					
 					_level = value;
 					
-					// The local named level is the rarity's level cap, not the new level.
-					int level = GetBaseMaxLevel();
+					int baseMaxLevel = GetBaseMaxLevel();
 					
-					_param[ 0 ] = CalcStatus( _masterCard.hpMin , _masterCard.hpMax , value , level );
-					_param[ 1 ] = CalcStatus( _masterCard.vocalMin , _masterCard.vocalMax , value , level );
-					_param[ 2 ] = CalcStatus( _masterCard.danceMin , _masterCard.danceMax , value , level );
-					_param[ 3 ] = CalcStatus( _masterCard.visualMin , _masterCard.visualMax , value , level );
+					_param[ 0 ] = CalcStatus( _masterCard.hpMin , _masterCard.hpMax , value , baseMaxLevel );
+					_param[ 1 ] = CalcStatus( _masterCard.vocalMin , _masterCard.vocalMax , value , baseMaxLevel );
+					_param[ 2 ] = CalcStatus( _masterCard.danceMin , _masterCard.danceMax , value , baseMaxLevel );
+					_param[ 3 ] = CalcStatus( _masterCard.visualMin , _masterCard.visualMax , value , baseMaxLevel );
 					
 					if( _love >= GetLoveMax() )
 					{
