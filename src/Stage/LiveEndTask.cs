@@ -903,13 +903,12 @@ namespace Stage
 
                 for (int i = 0; i < list.Count; i++)
                 {
-                    // Despite the variable name, this is an achievement reward entry.
-                    JsonData storyData = list[i];
+                    JsonData achievementReward = list[i];
 
                     TempData.LiveResultTempData.AchievementRewardData data = new TempData.LiveResultTempData.AchievementRewardData();
 
-                    data.achievementType = (ObscuredInt)storyData["achievement_type"].ToInt();
-                    data.achievementRank = (ObscuredInt)storyData["achievement_rank"].ToInt();
+                    data.achievementType = (ObscuredInt)achievementReward["achievement_type"].ToInt();
+                    data.achievementRank = (ObscuredInt)achievementReward["achievement_rank"].ToInt();
 
                     if ((int)data.achievementType == (int)StageDefine.ACHIEVE_TYPE.MAX_SCORE)
                     {
