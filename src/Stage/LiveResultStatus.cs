@@ -1317,7 +1317,7 @@ namespace Stage
                     //アイドル報酬アニメをスキップ
                     _nowStatus = eAnimeState.RewardAnime;
 
-                    bool playItemReward = false;
+                    bool isEffectPlaying = false;
                     // A plate change queued from FinishRewardAnimation would otherwise still fire
                     // after the skip.
                     StopCoroutine("DelayItemRewardAnimation");
@@ -1361,9 +1361,7 @@ namespace Stage
 
                                 if (_liveResultStatusReward[i].isPlayingEventAnime)
                                 {
-                                    // playItemReward here means a blocking effect is still
-                                    // running, not that an item reward is being played.
-                                    playItemReward = true; ;
+                                    isEffectPlaying = true; ;
                                     break;
                                 }
                                 else if (reward[j].dropData.isNew)
@@ -1371,7 +1369,7 @@ namespace Stage
                                     //カード入手際の演出は最後の報酬.
                                     _liveResultStatusReward[i].PlayNewIconAnime(j);
                                     //最後の報酬はカード、そこを飛ばしているので次にはいかない.
-                                    playItemReward = true;
+                                    isEffectPlaying = true;
                                     WorkCardData.CardData data = new WorkCardData.CardData();
                                     data.SetCardId(reward[j].dropData.id);
                                     data.exp = reward[j].dropData.cardExp;
@@ -1388,7 +1386,7 @@ namespace Stage
                         }
 
                         //演出中のものがあれば、ここで抜ける.
-                        if (playItemReward)
+                        if (isEffectPlaying)
                         {
                             break;
                         }
@@ -1413,7 +1411,7 @@ namespace Stage
                     }
 
                     //演出すべてが終了していたら(ポップアップを表示していないということ.)
-                    if (!playItemReward)
+                    if (!isEffectPlaying)
                     {
                         if (_animeType == LiveResultStatus.eAnimeType.Party)
                         {
