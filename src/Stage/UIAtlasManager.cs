@@ -130,13 +130,13 @@ namespace Stage
 		}
 
 		/// <summary>
-		/// Despite the parameter name, the map is keyed by path, and every caller passes a path.
+		/// The map is keyed by path, and every caller passes a path.
 		/// </summary>
-		public string GetAtlasAssetBundleName(string atlasName)
+		public string GetAtlasAssetBundleName(string atlasPath)
 		{
-			if(_atlasAssetBundleNameDictionary.ContainsKey(atlasName))
+			if(_atlasAssetBundleNameDictionary.ContainsKey(atlasPath))
 			{
-				return _atlasAssetBundleNameDictionary[atlasName];
+				return _atlasAssetBundleNameDictionary[atlasPath];
 			}
 			return null;
 		}
