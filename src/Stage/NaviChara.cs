@@ -152,7 +152,7 @@ namespace Stage
 			{
 				// ダウンロードせずに初期化
 				SetCharaSprite( isCharaPopup );
-				LoadCharaVoice();
+				CallInitCallback();
 				_naviButton.onClick.Add( ed );
 
 				return;
@@ -163,7 +163,7 @@ namespace Stage
 				SingletonMonoBehaviour<ResourcesManager>.instance.DownloadAssetGroupWithLoadAsset( assetBundleList , () =>
 				{
 					SetCharaSprite( isCharaPopup );
-					LoadCharaVoice();
+					CallInitCallback();
 					// The click handler is attached only after the assets are ready, so a click
 					// before loading finishes plays nothing.
 					_naviButton.onClick.Add( ed );
@@ -195,7 +195,7 @@ namespace Stage
 			{
 				// ダウンロードせずに初期化
 				SetMishiroSprite();
-				LoadCharaVoice();
+				CallInitCallback();
 				_naviButton.onClick.Add( ed );
 
 				return;
@@ -206,7 +206,7 @@ namespace Stage
 				SingletonMonoBehaviour<ResourcesManager>.instance.DownloadAssetGroupWithLoadAsset( assetBundleListMishiro , () =>
 				{
 					SetMishiroSprite();
-					LoadCharaVoice();
+					CallInitCallback();
 
 					// ひなたみしろ専用は分割して読み込む
 					SingletonMonoBehaviour<AudioManager>.instance.LoadCharaVoiceSplit(15 , 5 , MISHIRO_CUE_NUM );
@@ -254,9 +254,9 @@ namespace Stage
 
 		}
 
-		private void LoadCharaVoice()
+		private void CallInitCallback()
 		{
-			// Despite its name, this only fires the caller's callback, once the textures are set.
+			// Runs once the textures are set.
 			if( _initCallback != null )
 				_initCallback();
 		}
