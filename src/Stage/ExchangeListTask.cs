@@ -28,11 +28,11 @@ namespace Stage
 			JsonData jsonData = this.ResponseData["data"];
 			if (jsonData.Keys.Contains("exchange_data"))
 			{
-				JsonData jsonData2 = jsonData["exchange_data"];
-				for (int i = 0; i < jsonData2.Count; i++)
+				JsonData exchangeDataList = jsonData["exchange_data"];
+				for (int i = 0; i < exchangeDataList.Count; i++)
 				{
-					JsonData jsonData3 = jsonData2[i];
-					int shopItemId = jsonData3["shop_item_id"].ToInt();
+					JsonData exchangeData = exchangeDataList[i];
+					int shopItemId = exchangeData["shop_item_id"].ToInt();
 					int exchangedCount = 0;
 					// The item's limit type decides which counter applies: total, day, week or
 					// month.
@@ -45,27 +45,27 @@ namespace Stage
 						{
 						case ExchangeDefine.eLimitType.None:
 						case ExchangeDefine.eLimitType.Onece:
-							if (jsonData3.Keys.Contains("exchanged_total"))
+							if (exchangeData.Keys.Contains("exchanged_total"))
 							{
-								exchangedCount = jsonData3["exchanged_total"].ToInt();
+								exchangedCount = exchangeData["exchanged_total"].ToInt();
 							}
 							break;
 						case ExchangeDefine.eLimitType.Day:
-							if (jsonData3.Keys.Contains("exchanged_day"))
+							if (exchangeData.Keys.Contains("exchanged_day"))
 							{
-								exchangedCount = jsonData3["exchanged_day"].ToInt();
+								exchangedCount = exchangeData["exchanged_day"].ToInt();
 							}
 							break;
 						case ExchangeDefine.eLimitType.Week:
-							if (jsonData3.Keys.Contains("exchanged_week"))
+							if (exchangeData.Keys.Contains("exchanged_week"))
 							{
-								exchangedCount = jsonData3["exchanged_week"].ToInt();
+								exchangedCount = exchangeData["exchanged_week"].ToInt();
 							}
 							break;
 						case ExchangeDefine.eLimitType.Mon:
-							if (jsonData3.Keys.Contains("exchanged_month"))
+							if (exchangeData.Keys.Contains("exchanged_month"))
 							{
-								exchangedCount = jsonData3["exchanged_month"].ToInt();
+								exchangedCount = exchangeData["exchanged_month"].ToInt();
 							}
 							break;
 						}
