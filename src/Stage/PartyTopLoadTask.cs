@@ -51,29 +51,29 @@ namespace Stage
         instance.CreateEventDeckUnit((int) partyUserData1.eventId, GameDefine.DeckType.Party);
       if (responseData.Keys.Contains("event_unit_list"))
       {
-        JsonData jsonData1 = responseData["event_unit_list"];
+        JsonData eventUnitList = responseData["event_unit_list"];
         // Expects 4 units of 5 serials each, with unit keys starting at 1. Serials the player does
         // not own are stored as 0, meaning an empty slot.
         for (int unitIndex = 0; unitIndex < 4; ++unitIndex)
         {
-          WorkEventUnitData.EventUnitData eventUnitData1 = instance.eventUnitData.dictionary[unitIndex + 1];
+          WorkEventUnitData.EventUnitData unitData = instance.eventUnitData.dictionary[unitIndex + 1];
           for (int slotIndex = 0; slotIndex < 5; ++slotIndex)
           {
-            if (instance.cardData.ContainsSerialId(jsonData1[unitIndex][slotIndex].ToInt()))
-              eventUnitData1.SetUnitSerial(slotIndex, jsonData1[unitIndex][slotIndex].ToInt());
+            if (instance.cardData.ContainsSerialId(eventUnitList[unitIndex][slotIndex].ToInt()))
+              unitData.SetUnitSerial(slotIndex, eventUnitList[unitIndex][slotIndex].ToInt());
             else
-              eventUnitData1.SetUnitSerial(slotIndex, 0);
+              unitData.SetUnitSerial(slotIndex, 0);
           }
         }
       }
       TempData.EventDeckData eventDeckData = SingletonMonoBehaviour<TempData>.instance.eventDeckData;
       if (responseData.Keys.Contains("param_rate_info"))
       {
-        JsonData jsonData1 = responseData["param_rate_info"];
-        int centerBoostRate = jsonData1["center_boost_rate"].ToInt();
-        int singerBoostRate = jsonData1["singer_boost_rate"].ToInt();
-        int dancerBoostRate = jsonData1["dancer_boost_rate"].ToInt();
-        int actorBoostRate = jsonData1["actor_boost_rate"].ToInt();
+        JsonData paramRateInfo = responseData["param_rate_info"];
+        int centerBoostRate = paramRateInfo["center_boost_rate"].ToInt();
+        int singerBoostRate = paramRateInfo["singer_boost_rate"].ToInt();
+        int dancerBoostRate = paramRateInfo["dancer_boost_rate"].ToInt();
+        int actorBoostRate = paramRateInfo["actor_boost_rate"].ToInt();
         // Rates are in tenths of a percent above a base of 1000. For example, 1250 gives (1250 -
         // 1000) / 10 = 25. Values below 1000 leave the previous bonus unchanged.
         if (centerBoostRate >= 1000)
@@ -84,13 +84,13 @@ namespace Stage
           eventDeckData.dancerBonus = (dancerBoostRate - 1000) / 10;
         if (actorBoostRate >= 1000)
           eventDeckData.performerBonus = (actorBoostRate - 1000) / 10;
-        JsonData jsonData2 = jsonData1["leader_boost_rate_list"];
-        int count = jsonData2.Count;
+        JsonData leaderBoostRateList = paramRateInfo["leader_boost_rate_list"];
+        int count = leaderBoostRateList.Count;
       }
       if (responseData.Keys.Contains("effect_info"))
       {
-        JsonData jsonData1 = responseData["effect_info"];
-        SingletonMonoBehaviour<TempData>.instance.roomTemp.SetLiveParameter(jsonData1);
+        JsonData effectInfo = responseData["effect_info"];
+        SingletonMonoBehaviour<TempData>.instance.roomTemp.SetLiveParameter(effectInfo);
       }
       if (responseData.Keys.Contains("login_present"))
       {
