@@ -49,17 +49,17 @@ namespace Stage
 			WorkPresentData workPresentData = SingletonMonoBehaviour<WorkDataManager>.instance.presentData;
 			// Adds the server's present_count to the present number.
 			workPresentData.AddPresentNumber(presentCount);
-			LitJson.JsonData jsonData2 = jsonData["rank_info"];
-			if (jsonData2 != null)
+			LitJson.JsonData rankInfo = jsonData["rank_info"];
+			if (rankInfo != null)
 			{
 				// The reward map is rebuilt, not merged, so ranks missing from this response are
 				// dropped; a repeated rank would make Add throw.
 				workLotteryData.lotteryData.getRewardsDic.Clear();
-				for (int i = 0; i < jsonData2.Count; i++)
+				for (int i = 0; i < rankInfo.Count; i++)
 				{
-					LitJson.JsonData jsonData3 = jsonData["rank_info"][i];
-					int key = jsonData3["rank"].ToInt();
-					int value = jsonData3["num"].ToInt();
+					LitJson.JsonData rankData = jsonData["rank_info"][i];
+					int key = rankData["rank"].ToInt();
+					int value = rankData["num"].ToInt();
 					workLotteryData.lotteryData.getRewardsDic.Add(key, value);
 				}
 			}

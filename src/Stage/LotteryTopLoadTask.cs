@@ -56,14 +56,14 @@ namespace Stage
 			{
 				// Cleared whenever rank_info is present, even if its value is null.
 				workLotteryData.lotteryData.getRewardsDic.Clear();
-				LitJson.JsonData jsonData2 = jsonData["rank_info"];
-				if (jsonData2 != null)
+				LitJson.JsonData rankInfo = jsonData["rank_info"];
+				if (rankInfo != null)
 				{
-					for (int i = 0; i < jsonData2.Count; i++)
+					for (int i = 0; i < rankInfo.Count; i++)
 					{
-						LitJson.JsonData jsonData3 = jsonData["rank_info"][i];
-						int key = jsonData3["rank"].ToInt();
-						int value = jsonData3["num"].ToInt();
+						LitJson.JsonData rankData = jsonData["rank_info"][i];
+						int key = rankData["rank"].ToInt();
+						int value = rankData["num"].ToInt();
 						workLotteryData.lotteryData.getRewardsDic.Add(key, value);
 					}
 				}
