@@ -112,17 +112,17 @@ namespace Stage
 				}
 			}
 			WorkTourUserData.TourUserData tourUserData = SingletonMonoBehaviour<WorkDataManager>.instance.tourUserData.tourUserData;
-			JsonData jsonData2 = this.ResponseData["data"]["user_data"];
+			JsonData userDataJson = this.ResponseData["data"]["user_data"];
 			// user_data comes back as a boolean when the player has no ranking; both rank and
 			// score then fall to 0.
-			int newScoreRank = jsonData2.IsBoolean ? 0 : jsonData2["score_rank"].ToInt();
+			int newScoreRank = userDataJson.IsBoolean ? 0 : userDataJson["score_rank"].ToInt();
 			bool scoreRankChanged = false;
 			if (tourUserData.scoreRank != newScoreRank)
 			{
 				scoreRankChanged = true;
 			}
 			tourUserData.scoreRank = newScoreRank;
-			tourUserData.userEventScore = (jsonData2.IsBoolean ? 0 : jsonData2["user_event_score"].ToInt());
+			tourUserData.userEventScore = (userDataJson.IsBoolean ? 0 : userDataJson["user_event_score"].ToInt());
 			// The page refreshes the player's row only when the rank changed, to avoid redundant
 			// redraws.
 			if (scoreRankChanged)
