@@ -21,7 +21,7 @@ namespace Stage
 		public void SetParameter(bool resendFlag = false, bool createStartToken = false)
 		{
 			WorkDataManager instance = SingletonMonoBehaviour<WorkDataManager>.instance;
-			MasterDataManager instance2 = SingletonMonoBehaviour<MasterDataManager>.instance;
+			MasterDataManager masterDataManager = SingletonMonoBehaviour<MasterDataManager>.instance;
 			TempData.LiveTempData liveTemp = SingletonMonoBehaviour<TempData>.instance.liveTemp;
 			LocalData.LivePlayData livePlay = SingletonMonoBehaviour<LocalData>.instance.livePlay;
 			TourStartTaskParam tourStartTaskParam = new TourStartTaskParam();
@@ -66,7 +66,7 @@ namespace Stage
 				}
 				liveTemp._supporterSerialIdList = tourLiveInfo.supporterSerialIdList;
 				liveTemp._liveDetailId = tourLiveInfo.liveDetailId;
-				MasterLiveDetail.LiveDetail liveDetail = instance2.masterLiveDetail.Get(tourLiveInfo.liveDetailId);
+				MasterLiveDetail.LiveDetail liveDetail = masterDataManager.masterLiveDetail.Get(tourLiveInfo.liveDetailId);
 				liveTemp._liveId = liveDetail.liveDataId;
 				int difficulty = (int)liveDetail.difficultyType;
 				liveTemp._selectDifficulty = (LiveDefine.eLiveDifficulty)difficulty;
@@ -90,31 +90,31 @@ namespace Stage
 			// the full tour setup.
 			for (int j = 0; j < tourLiveDetail.liveDictionary.Count; j++)
 			{
-				TempData.LiveTempData.TourLiveInfo tourLiveInfo2 = liveTemp._tourLiveList[j];
+				TempData.LiveTempData.TourLiveInfo stepLiveInfo = liveTemp._tourLiveList[j];
 				tourStartTaskParam.live_unit_set_list[j] = new TourStartTaskParam.LiveUnitSetList();
-				tourStartTaskParam.live_unit_set_list[j].live_detail_id = (int)tourLiveInfo2.liveDetailId;
-				tourStartTaskParam.live_unit_set_list[j].unit_id = (int)tourLiveInfo2.settingUnit;
+				tourStartTaskParam.live_unit_set_list[j].live_detail_id = (int)stepLiveInfo.liveDetailId;
+				tourStartTaskParam.live_unit_set_list[j].unit_id = (int)stepLiveInfo.settingUnit;
 				for (int k = 0; k < 5; k++)
 				{
-					tourStartTaskParam.live_unit_set_list[j].mainmember_serial_ids[k] = tourLiveInfo2.liveSerialIdList[k];
-					tourStartTaskParam.live_unit_set_list[j].mainmember_dress_types[k] = tourLiveInfo2.liveDressIdList[k];
+					tourStartTaskParam.live_unit_set_list[j].mainmember_serial_ids[k] = stepLiveInfo.liveSerialIdList[k];
+					tourStartTaskParam.live_unit_set_list[j].mainmember_dress_types[k] = stepLiveInfo.liveDressIdList[k];
 					// Only the current step's members are gathered, because start_life is computed
 					// for that song alone.
 					if ((liveTemp._tourStep - 1) == j)
 					{
-						WorkCardData.CardData cardDataWithSerial2 = instance.cardData.GetCardDataWithSerial(tourLiveInfo2.liveSerialIdList[k]);
-						list.Add(cardDataWithSerial2);
+						WorkCardData.CardData memberCardData = instance.cardData.GetCardDataWithSerial(stepLiveInfo.liveSerialIdList[k]);
+						list.Add(memberCardData);
 					}
 				}
-				tourStartTaskParam.live_unit_set_list[j].backmember_serial_ids = new int[tourLiveInfo2.supporterSerialIdList.Count];
-				for (int l = 0; l < tourLiveInfo2.supporterSerialIdList.Count; l++)
+				tourStartTaskParam.live_unit_set_list[j].backmember_serial_ids = new int[stepLiveInfo.supporterSerialIdList.Count];
+				for (int l = 0; l < stepLiveInfo.supporterSerialIdList.Count; l++)
 				{
-					tourStartTaskParam.live_unit_set_list[j].backmember_serial_ids[l] = tourLiveInfo2.supporterSerialIdList[l];
+					tourStartTaskParam.live_unit_set_list[j].backmember_serial_ids[l] = stepLiveInfo.supporterSerialIdList[l];
 				}
 				if ((liveTemp._tourStep - 1) == j)
 				{
-					MasterLiveData.LiveData liveData = instance2.masterLiveData.Get(liveTemp._liveId);
-					tourStartTaskParam.start_life = WorkDataUtil.CalcBasicParameter((int)tourLiveInfo2.settingUnit, list, (int)liveData.type, (int)liveTemp._liveDetailId, EventDefine.eEventType.Tour, EventDefine.eEventParameterType.Hp);
+					MasterLiveData.LiveData liveData = masterDataManager.masterLiveData.Get(liveTemp._liveId);
+					tourStartTaskParam.start_life = WorkDataUtil.CalcBasicParameter((int)stepLiveInfo.settingUnit, list, (int)liveData.type, (int)liveTemp._liveDetailId, EventDefine.eEventType.Tour, EventDefine.eEventParameterType.Hp);
 				}
 			}
 			tourStartTaskParam.use_live_item_id = tourUserData.eventUseItemId;
@@ -158,19 +158,19 @@ namespace Stage
 				if (tourData != null)
 				{
 					WorkLiveDetailData liveDetailData = SingletonMonoBehaviour<WorkDataManager>.instance.liveDetailData;
-					WorkLiveDetailData.LiveDetailData liveDetailData2 = null;
+					WorkLiveDetailData.LiveDetailData liveDetail = null;
 					if (liveDetailData.dicitionary.ContainsKey(liveTemp._liveDetailId))
 					{
-						liveDetailData2 = liveDetailData.dicitionary[liveTemp._liveDetailId];
+						liveDetail = liveDetailData.dicitionary[liveTemp._liveDetailId];
 					}
 					else
 					{
-						liveDetailData2 = liveDetailData.AddLiveDetailData(liveTemp._liveDetailId);
+						liveDetail = liveDetailData.AddLiveDetailData(liveTemp._liveDetailId);
 					}
 					// The play count is raised only when this detail belongs to the event's live.
-					if (tourData.eventLiveId == liveDetailData2.GetLiveDataId())
+					if (tourData.eventLiveId == liveDetail.GetLiveDataId())
 					{
-						liveDetailData2.playNumber++;
+						liveDetail.playNumber++;
 					}
 				}
 			}
@@ -182,19 +182,19 @@ namespace Stage
 			userData.stamina = stamina;
 			if (this.ResponseData["data"].Keys.Contains("user_update_info"))
 			{
-				JsonData jsonData2 = this.ResponseData["data"]["user_update_info"];
+				JsonData userUpdateInfo = this.ResponseData["data"]["user_update_info"];
 				// Gold is updated only when present, leaving the money value unchanged otherwise.
-				if (jsonData2 != null && jsonData2.Keys.Contains("gold"))
+				if (userUpdateInfo != null && userUpdateInfo.Keys.Contains("gold"))
 				{
-					userData.money = jsonData2["gold"].ToInt();
+					userData.money = userUpdateInfo["gold"].ToInt();
 				}
 			}
-			JsonData jsonData3 = this.ResponseData["data"]["live_unit_member"];
+			JsonData liveUnitMember = this.ResponseData["data"]["live_unit_member"];
 			// The server's member list overwrites the unit card ids in order; it may not be longer
 			// than _unitCardId.
-			for (int i = 0; i < jsonData3.Count; i++)
+			for (int i = 0; i < liveUnitMember.Count; i++)
 			{
-				liveTemp._unitCardId[i] = jsonData3[i].ToInt();
+				liveTemp._unitCardId[i] = liveUnitMember[i].ToInt();
 			}
 			SingletonMonoBehaviour<SceneManager>.instance.UpdateDispUserData();
 			// Stamina just changed, so the local stamina-recovery notification is rescheduled.
