@@ -90,54 +90,54 @@ namespace Stage
 					}
 					if (jsonData.Keys.Contains("clear_area_index_list"))
 					{
-						JsonData jsonData2 = jsonData["clear_area_index_list"];
-						int count = jsonData2.Count;
+						JsonData clearAreaIndexList = jsonData["clear_area_index_list"];
+						int count = clearAreaIndexList.Count;
 						for (int i = 0; i < count; i++)
 						{
-							JsonData jsonData3 = jsonData2[i];
+							JsonData clearArea = clearAreaIndexList[i];
 							// Areas not in the rebuilt list are ignored.
-							if (tourAreaData.dictionary.ContainsKey(jsonData3["area_id"].ToInt()))
+							if (tourAreaData.dictionary.ContainsKey(clearArea["area_id"].ToInt()))
 							{
-								WorkTourAreaData.TourAreaData tourAreaData2 = tourAreaData.dictionary[jsonData3["area_id"].ToInt()];
-								tourAreaData2.SetData(jsonData3["area_mobilize_num"].ToInt(), jsonData3["last_area_index"].ToInt());
+								WorkTourAreaData.TourAreaData areaData = tourAreaData.dictionary[clearArea["area_id"].ToInt()];
+								areaData.SetData(clearArea["area_mobilize_num"].ToInt(), clearArea["last_area_index"].ToInt());
 							}
 						}
 					}
 					if (jsonData.Keys.Contains("live_unit_set_list"))
 					{
 						MasterTourLiveDetail masterTourLiveDetail = SingletonMonoBehaviour<MasterDataManager>.instance.masterTourLiveDetail;
-						JsonData jsonData4 = jsonData["live_unit_set_list"];
-						int count2 = jsonData4.Count;
-						for (int j = 0; j < count2; j++)
+						JsonData liveUnitSetList = jsonData["live_unit_set_list"];
+						int liveUnitSetCount = liveUnitSetList.Count;
+						for (int j = 0; j < liveUnitSetCount; j++)
 						{
-							JsonData jsonData5 = jsonData4[j];
-							int tourLiveId = jsonData5["tour_live_detail_id"].ToInt();
+							JsonData liveUnitSet = liveUnitSetList[j];
+							int tourLiveId = liveUnitSet["tour_live_detail_id"].ToInt();
 							// Unknown tour live detail ids are skipped.
 							MasterTourLiveDetail.TourLiveDetail tourLiveDetail = masterTourLiveDetail.Get(tourLiveId);
 							if (tourLiveDetail != null)
 							{
-								WorkTourLiveDetailData.TourLiveDetailData tourLiveDetailData2;
+								WorkTourLiveDetailData.TourLiveDetailData workTourLiveDetail;
 								if (tourLiveDetailData.dictionary.ContainsKey(tourLiveDetail.id))
 								{
-									tourLiveDetailData2 = tourLiveDetailData.dictionary[tourLiveDetail.id];
+									workTourLiveDetail = tourLiveDetailData.dictionary[tourLiveDetail.id];
 								}
 								else
 								{
-									tourLiveDetailData2 = tourLiveDetailData.SetWorkTourLiveDetailInitial(tourLiveDetail.id);
+									workTourLiveDetail = tourLiveDetailData.SetWorkTourLiveDetailInitial(tourLiveDetail.id);
 								}
-								if (jsonData5.Keys.Contains("live_unit_list"))
+								if (liveUnitSet.Keys.Contains("live_unit_list"))
 								{
-									int count3 = jsonData5["live_unit_list"].Count;
-									for (int k = 0; k < count3; k++)
+									int liveUnitCount = liveUnitSet["live_unit_list"].Count;
+									for (int k = 0; k < liveUnitCount; k++)
 									{
 										// Songs already set locally are kept, so the player's
 										// unsaved unit choices win over server data.
-										if (!tourLiveDetailData2.isSetMusicUnitData(k))
+										if (!workTourLiveDetail.isSetMusicUnitData(k))
 										{
-											JsonData jsonData6 = jsonData5["live_unit_list"][k];
-											int liveDetailId = jsonData6["live_detail_id"].ToInt();
-											int unitId = jsonData6["unit_id"].ToInt();
-											tourLiveDetailData2.SetMusicUnitData(k, liveDetailId, unitId);
+											JsonData liveUnit = liveUnitSet["live_unit_list"][k];
+											int liveDetailId = liveUnit["live_detail_id"].ToInt();
+											int unitId = liveUnit["unit_id"].ToInt();
+											workTourLiveDetail.SetMusicUnitData(k, liveDetailId, unitId);
 										}
 									}
 								}
@@ -151,8 +151,8 @@ namespace Stage
 					}
 					if (jsonData.Keys.Contains("effect_info"))
 					{
-						JsonData data2 = jsonData["effect_info"];
-						SingletonMonoBehaviour<TempData>.instance.roomTemp.SetLiveParameter(data2);
+						JsonData effectInfo = jsonData["effect_info"];
+						SingletonMonoBehaviour<TempData>.instance.roomTemp.SetLiveParameter(effectInfo);
 					}
 					if (jsonData.Keys.Contains("is_master_plus_opened"))
 					{
