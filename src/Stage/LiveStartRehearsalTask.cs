@@ -110,8 +110,8 @@ namespace Stage
                         WorkCardData cardData = SingletonMonoBehaviour<WorkDataManager>.instance.cardData;
                         for (int j = 0; j < 5; j++)
                         {
-                            WorkCardData.CardData cardDataWithSerial2 = cardData.GetCardDataWithSerial((int)unitData.GetUnitSerial(j));
-                            liveTemp.SetUnitCardData(j, cardDataWithSerial2);
+                            WorkCardData.CardData cardDataWithSerial = cardData.GetCardDataWithSerial((int)unitData.GetUnitSerial(j));
+                            liveTemp.SetUnitCardData(j, cardDataWithSerial);
                         }
                     }
                     else
@@ -139,12 +139,12 @@ namespace Stage
                         liveTemp._selectSupporterInfo.cardData.step = livePlay.selectGuestCardStep;
                         liveTemp._selectSupporterInfo.cardData.love = livePlay.selectGuestCardLove;
                         liveTemp._selectSupporterInfo.cardData.SetLiveSkillLevel((int)livePlay.selectGuestCardSkilLevel);
-                        WorkUnitData.UnitData unitData2 = SingletonMonoBehaviour<WorkDataManager>.instance.unitData.dictionary[(int)liveTemp._selectUnitId];
-                        WorkCardData cardData2 = SingletonMonoBehaviour<WorkDataManager>.instance.cardData;
+                        WorkUnitData.UnitData unitData = SingletonMonoBehaviour<WorkDataManager>.instance.unitData.dictionary[(int)liveTemp._selectUnitId];
+                        WorkCardData cardData = SingletonMonoBehaviour<WorkDataManager>.instance.cardData;
                         for (int k = 0; k < 5; k++)
                         {
-                            WorkCardData.CardData cardDataWithSerial3 = cardData2.GetCardDataWithSerial((int)unitData2.GetUnitSerial(k));
-                            liveTemp.SetUnitCardData(k, cardDataWithSerial3);
+                            WorkCardData.CardData cardDataWithSerial = cardData.GetCardDataWithSerial((int)unitData.GetUnitSerial(k));
+                            liveTemp.SetUnitCardData(k, cardDataWithSerial);
                         }
                     }
                 }
@@ -473,8 +473,8 @@ namespace Stage
                         WorkLiveDetailData liveDetailData = SingletonMonoBehaviour<WorkDataManager>.instance.liveDetailData;
                         if (liveDetailData.dicitionary.ContainsKey((int)liveTemp._liveDetailId))
                         {
-                            WorkLiveDetailData.LiveDetailData liveDetailData2 = liveDetailData.dicitionary[(int)liveTemp._liveDetailId];
-                            liveDetailData2.resentPlayTime = TimeUtil.GetServerAccessTime();
+                            WorkLiveDetailData.LiveDetailData playedLiveDetail = liveDetailData.dicitionary[(int)liveTemp._liveDetailId];
+                            playedLiveDetail.resentPlayTime = TimeUtil.GetServerAccessTime();
                         }
                     }
                 }
@@ -490,8 +490,8 @@ namespace Stage
                 // while at least one ticket remains.
                 if (ResponseData["data"].Keys.Contains("after_item_num"))
                 {
-                    LitJson.JsonData jsonData2 = ResponseData["data"]["after_item_num"];
-                    int ticketCount = jsonData2.ToInt();
+                    LitJson.JsonData afterItemNum = ResponseData["data"]["after_item_num"];
+                    int ticketCount = afterItemNum.ToInt();
                     WorkItemData itemData = SingletonMonoBehaviour<WorkDataManager>.instance.itemData;
                     WorkItemData.ItemData rehearsalTicketData = null;
                     itemData.dictionary.TryGetValue(WorkDataUtil.ID_REHEARSAL_TICKET, out rehearsalTicketData);
