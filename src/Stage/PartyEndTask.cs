@@ -174,9 +174,9 @@ namespace Stage
 
             // データ書き込みとタスク生成.
             if (data.Keys.Contains("card_list") == true) {
-                JsonData jsonArr1 = data["card_list"];
-                for (int i = 0; i < jsonArr1.Count; i++) {
-                    JsonData elem = jsonArr1[i];
+                JsonData cardList = data["card_list"];
+                for (int i = 0; i < cardList.Count; i++) {
+                    JsonData elem = cardList[i];
 
                     // AddCardData is keyed by serial_id, and every field after it is overwritten
                     // with the server's values.
@@ -224,11 +224,11 @@ namespace Stage
 
             //アイテム獲得
             if (data.Keys.Contains("item_list")) {
-                JsonData jsonArr2 = data["item_list"];
+                JsonData itemList = data["item_list"];
                 WorkItemData itemData = SingletonMonoBehaviour<WorkDataManager>.instance.itemData;
 
-                for (int i = 0; i < jsonArr2.Count; i++) {
-                    JsonData elem = jsonArr2[i];
+                for (int i = 0; i < itemList.Count; i++) {
+                    JsonData elem = itemList[i];
                     // The third argument to itemData.Add is always 0 here.
                     itemData.Add(elem["item_id"].ToInt(), elem["add_number"].ToInt(), 0);
                 }
@@ -236,9 +236,9 @@ namespace Stage
 
             //報酬
             if (data.Keys.Contains("drop_list")) {
-                JsonData jsonArr2 = data["drop_list"];
-                for (int i = 0; i < jsonArr2.Count; i++) {
-                    JsonData elem = jsonArr2[i];
+                JsonData dropList = data["drop_list"];
+                for (int i = 0; i < dropList.Count; i++) {
+                    JsonData elem = dropList[i];
                     TempData.LiveResultTempData.DropData dropData = new TempData.LiveResultTempData.DropData();
                     //ドロップ種類
                     dropData.id = elem["id"].ToInt();
@@ -383,9 +383,9 @@ namespace Stage
             if (data.Keys.Contains("event_drop_list")) {
                 // Event drops are appended after the reordering, so they always follow the normal
                 // drops and are never reordered.
-                JsonData jsonArr2 = data["event_drop_list"];
-                for (int i = 0; i < jsonArr2.Count; i++) {
-                    JsonData elem = jsonArr2[i];
+                JsonData eventDropList = data["event_drop_list"];
+                for (int i = 0; i < eventDropList.Count; i++) {
+                    JsonData elem = eventDropList[i];
                     TempData.LiveResultTempData.DropData dropData = new TempData.LiveResultTempData.DropData();
 
                     dropData.id = elem["id"].ToInt();
@@ -561,9 +561,9 @@ namespace Stage
 
             //親密度
             if (data.Keys.Contains("love_list")) {
-                JsonData jsonArr1 = data["love_list"];
-                for (int i = 0; i < jsonArr1.Count; i++) {
-                    JsonData elem = jsonArr1[i];
+                JsonData loveList = data["love_list"];
+                for (int i = 0; i < loveList.Count; i++) {
+                    JsonData elem = loveList[i];
 
                     TempData.LiveResultTempData.LoveData loveData = new TempData.LiveResultTempData.LoveData();
 
@@ -584,9 +584,9 @@ namespace Stage
 
             //リスト
             if (data.Keys.Contains("fan_list")) {
-                JsonData jsonArr1 = data["fan_list"];
-                for (int i = 0; i < jsonArr1.Count; i++) {
-                    JsonData elem = jsonArr1[i];
+                JsonData fanList = data["fan_list"];
+                for (int i = 0; i < fanList.Count; i++) {
+                    JsonData elem = fanList[i];
 
                     TempData.LiveResultTempData.FanData fanData = new TempData.LiveResultTempData.FanData();
 
@@ -617,9 +617,9 @@ namespace Stage
 
             // ストーリー開放
             if (data.Keys.Contains("open_story_list")) {
-                JsonData jsonArr1 = data["open_story_list"];
-                for (int i = 0; i < jsonArr1.Count; i++) {
-                    JsonData elem = jsonArr1[i];
+                JsonData openStoryList = data["open_story_list"];
+                for (int i = 0; i < openStoryList.Count; i++) {
+                    JsonData elem = openStoryList[i];
 
                     TempData.LiveResultTempData.OpenStoryData openStoryData = new TempData.LiveResultTempData.OpenStoryData();
 
@@ -756,15 +756,15 @@ namespace Stage
 
                 // 自分
                 if (temp._partyUserList.ContainsKey(Cute.Certification.ViewerId) == true) {
-                    TempData.LiveTempData.PartyUserInfo data2 = temp._partyUserList[Cute.Certification.ViewerId];
+                    TempData.LiveTempData.PartyUserInfo myUserInfo = temp._partyUserList[Cute.Certification.ViewerId];
                     int contributionRatio = 0;
                     if (eventPartyData.Keys.Contains("contribution_value") == true) {
                         contributionRatio = eventPartyData["contribution_value"].ToInt();
                     }
-                    data2.contributionRatio = contributionRatio;
+                    myUserInfo.contributionRatio = contributionRatio;
                     // The PartyUserInfo is written back after changing it. If it is a struct,
                     // changing the local copy alone would not update the dictionary.
-                    temp._partyUserList[Cute.Certification.ViewerId] = data2;
+                    temp._partyUserList[Cute.Certification.ViewerId] = myUserInfo;
                 }
 
                 if (eventPartyData.Keys.Contains("add_event_point_list") == true) {
@@ -775,21 +775,21 @@ namespace Stage
                             continue;
                         }
                         if (temp._partyUserList.ContainsKey(viewerId) == true) {
-                            TempData.LiveTempData.PartyUserInfo data2 = temp._partyUserList[viewerId];
+                            TempData.LiveTempData.PartyUserInfo memberUserInfo = temp._partyUserList[viewerId];
                             // After a single play, other members' event points and contribution
                             // are set to 0, whatever the server sends.
                             if (play.isPartySinglePlayed == true) {
                                 //シングルならなし
-                                data2.addEventPoint = 0;
-                                data2.contributionRatio = 0;
+                                memberUserInfo.addEventPoint = 0;
+                                memberUserInfo.contributionRatio = 0;
                             }
                             else {
                                 int addEventPoint = jsonArray[i]["get_event_pt"].ToInt();
                                 int contributionRatio = jsonArray[i]["contribution_value"].ToInt();
-                                data2.addEventPoint = addEventPoint;
-                                data2.contributionRatio = contributionRatio;
+                                memberUserInfo.addEventPoint = addEventPoint;
+                                memberUserInfo.contributionRatio = contributionRatio;
                             }
-                            temp._partyUserList[viewerId] = data2;
+                            temp._partyUserList[viewerId] = memberUserInfo;
                         }
                     }
                 }
