@@ -71,13 +71,13 @@ namespace Stage
 
 			if (this.ResponseData.Keys.Contains("data")) 
 			{
-				JsonData data2 = this.ResponseData ["data"];
-				if (data2.IsBoolean == false && data2.Count > 0) 
+				JsonData responseData = this.ResponseData ["data"];
+				if (responseData.IsBoolean == false && responseData.Count > 0) 
 				{
-					if (data2.Keys.Contains ("non_update_flag")) 
+					if (responseData.Keys.Contains ("non_update_flag")) 
 					{
 						// A flag of 1 means the server did not apply this break.
-						bool nonUpdateFlag = data2 ["non_update_flag"].ToInt () == 1;
+						bool nonUpdateFlag = responseData ["non_update_flag"].ToInt () == 1;
 						if (nonUpdateFlag) 
 						{
 							// If a response was already received, the non-update is only recorded;
@@ -123,16 +123,16 @@ namespace Stage
 			}
 			if (this.ResponseData.Keys.Contains("data")) 
 			{
-				JsonData data2 = this.ResponseData ["data"];
+				JsonData responseData = this.ResponseData ["data"];
 				LocalData localData = LocalData.instance;
-				if (data2.IsBoolean == false && data2.Count > 0) 
+				if (responseData.IsBoolean == false && responseData.Count > 0) 
 				{
 					// Only present when the player did not retire; the saved play time is zeroed
 					// so the next song starts from its beginning.
-					if( data2. Keys . Contains ( "medley_step" ) ) 
+					if( responseData. Keys . Contains ( "medley_step" ) ) 
 					{
 						// リタイアしていない。ステップ数更新
-						int medleyStep = data2 ["medley_step"].ToInt ();
+						int medleyStep = responseData ["medley_step"].ToInt ();
 						liveTemp._medleyStep = medleyStep;
 						localData.livePlay.medleyStep = liveTemp._medleyStep;
 						localData.livePlay.playMusicTime = 0.0f;
