@@ -107,8 +107,8 @@ namespace Stage
 					{
 						liveTemp._nonLiveEndUpdateState = TempData.LiveTempData.eNonUpdateState.NonUpdate;
 						SceneManager instance = SingletonMonoBehaviour<SceneManager>.instance;
-						MasterDataManager instance2 = SingletonMonoBehaviour<MasterDataManager>.instance;
-						instance.OpenErrorPopup(instance2.GetStaticText(StaticText.TextId.System0008), instance2.GetStaticText(StaticText.TextId.System0012), Popup.eButtonType.TITLE, null, delegate
+						MasterDataManager masterDataManager = SingletonMonoBehaviour<MasterDataManager>.instance;
+						instance.OpenErrorPopup(masterDataManager.GetStaticText(StaticText.TextId.System0008), masterDataManager.GetStaticText(StaticText.TextId.System0012), Popup.eButtonType.TITLE, null, delegate
 						{
 							// The popup's only button resets the software and goes back to title.
 							ISoftwareReset.SoftwareReset();
