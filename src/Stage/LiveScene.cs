@@ -119,14 +119,14 @@ namespace Stage
 			// is held back until "v/chara_000.acb" has loaded. Otherwise it is called at once.
 			if (!SingletonMonoBehaviour<LiveController>.IsInstanceEmpty() && SingletonMonoBehaviour<LiveController>.instance.isUseLiveCommonSe)
 			{
-				ResourcesManager instance2 = SingletonMonoBehaviour<ResourcesManager>.instance;
+				ResourcesManager resourcesManager = SingletonMonoBehaviour<ResourcesManager>.instance;
 				List<string> list = new List<string>();
 				list.Add("s/se_common_dl.acb");
 				list.Add("v/chara_000.acb");
-				instance2.RegistCommonAsset(list);
+				resourcesManager.RegistCommonAsset(list);
 				instance.AddCommonPreSeCueSheet();
 				instance.AddCommonDlSeCueSheet();
-				base.StartCoroutine(instance2.LoadAssetAsync("v/chara_000.acb", delegate
+				base.StartCoroutine(resourcesManager.LoadAssetAsync("v/chara_000.acb", delegate
 				{
 					SingletonMonoBehaviour<SceneManager>.instance.EndView();
 				}, false));
