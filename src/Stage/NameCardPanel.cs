@@ -581,7 +581,7 @@ namespace Stage
 			this.InitSwitchButton();
 			this.SetEditModeTab();
 			EmblemDownloadManager instance = SingletonMonoBehaviour<EmblemDownloadManager>.instance;
-			NameCardBgDownloadManager instance2 = SingletonMonoBehaviour<NameCardBgDownloadManager>.instance;
+			NameCardBgDownloadManager bgDownloadManager = SingletonMonoBehaviour<NameCardBgDownloadManager>.instance;
 			// The player's own card is read from work data, while someone else's card is read from
 			// the list in temp data that was filled by the other-card request. The d-prefixed
 			// defaults are captured only for the player's own card, because only that card can be
@@ -621,8 +621,8 @@ namespace Stage
 
 			// The background and both emblems are queued in both sizes: the plate uses L and the
 			// setting thumbnails use S. Emblem id 2 may be 0 when no second emblem is set.
-			instance2.AddLoadBg(this._nameCardInfo._bgId, NameCardDefine.IconSize.L);
-			instance2.AddLoadBg(this._nameCardInfo._bgId, NameCardDefine.IconSize.S);
+			bgDownloadManager.AddLoadBg(this._nameCardInfo._bgId, NameCardDefine.IconSize.L);
+			bgDownloadManager.AddLoadBg(this._nameCardInfo._bgId, NameCardDefine.IconSize.S);
 			instance.AddLoadEmblem(this._nameCardInfo._emblemId1, EmblemDefine.IconSize.Size_L);
 			instance.AddLoadEmblem(this._nameCardInfo._emblemId1, EmblemDefine.IconSize.Size_S);
 			instance.AddLoadEmblem(this._nameCardInfo._emblemId2, EmblemDefine.IconSize.Size_L);
@@ -635,7 +635,7 @@ namespace Stage
 			this._sceneManager.AddLoadResource(string.Format("card_{0:D6}_xl.unity3d",this._nameCardInfo._cardId));
 			this._sceneManager.AddLoadResource(string.Format("card_{0:D6}_s.unity3d",this._nameCardInfo._cardId));
 			this._sceneManager.AddLoadResources(instance.loadAssetNameList);
-			this._sceneManager.AddLoadResources(instance2.loadAssetNameList);
+			this._sceneManager.AddLoadResources(bgDownloadManager.loadAssetNameList);
 			this._sceneManager.AddLoadResource("icon_sns_01.unity3d");
 			this._sceneManager.AddLoadResource("anime_fl_cmn_fukidashi_00.unity3d");
 			this._sceneManager.StartLoad();
@@ -2501,14 +2501,14 @@ namespace Stage
 		/// </summary>
 		private void SaveBgCardPos()
 		{
-			Vector3 vector = new Vector3();
-			Vector3 vector2 = new Vector3();
-			vector = this._nameCardPlate.GetCardFramePosition();
-			vector2 = this._nameCardPlate.GetSignFramePosition();
-			this._nameCardInfo._bgCardPosX = (int)vector.x;
-			this._nameCardInfo._bgCardPosY = (int)vector.y;
-			this._nameCardInfo._signPosX = (int)vector2.x;
-			this._nameCardInfo._signPosY = (int)vector2.y;
+			Vector3 cardFramePosition = new Vector3();
+			Vector3 signFramePosition = new Vector3();
+			cardFramePosition = this._nameCardPlate.GetCardFramePosition();
+			signFramePosition = this._nameCardPlate.GetSignFramePosition();
+			this._nameCardInfo._bgCardPosX = (int)cardFramePosition.x;
+			this._nameCardInfo._bgCardPosY = (int)cardFramePosition.y;
+			this._nameCardInfo._signPosX = (int)signFramePosition.x;
+			this._nameCardInfo._signPosY = (int)signFramePosition.y;
 		}
 
 		public void OnClickChangeEmblemButton()
@@ -2576,10 +2576,10 @@ namespace Stage
 			}
 			// Newlines are removed from the value. If any were removed, the keyboard is closed,
 			// since a newline usually comes from the return key.
-			string value2 = this._commentInput.value;
-			System.Text.RegularExpressions.Regex regex2 = new System.Text.RegularExpressions.Regex("\n");
-			this._commentInput.value = regex2.Replace(value2, string.Empty);
-			if (this._commentInput.value != value2)
+			string enteredComment = this._commentInput.value;
+			System.Text.RegularExpressions.Regex newlineRegex = new System.Text.RegularExpressions.Regex("\n");
+			this._commentInput.value = newlineRegex.Replace(enteredComment, string.Empty);
+			if (this._commentInput.value != enteredComment)
 			{
 				this._commentInput.InactiveKeyboard();
 			}
@@ -3127,12 +3127,12 @@ namespace Stage
 		/// </summary>
 		private void SetOtherContentButtonCallback()
 		{
-			EventDelegate value = new EventDelegate(this, "OnClickRequestButton");
-			this._otherRequestButton.onClick.Add(value);
+			EventDelegate requestButtonCallback = new EventDelegate(this, "OnClickRequestButton");
+			this._otherRequestButton.onClick.Add(requestButtonCallback);
 			EventDelegate popupConfirmRequestApplyOkCallback = new EventDelegate(this, "ConnectApply");
 			this._popupManager.confirmCallbacks[6] = popupConfirmRequestApplyOkCallback;
-			EventDelegate value2 = new EventDelegate(this, "OnClickGetButton");
-			this._otherGetButton.onClick.Add(value2);
+			EventDelegate getButtonCallback = new EventDelegate(this, "OnClickGetButton");
+			this._otherGetButton.onClick.Add(getButtonCallback);
 			EventDelegate popupConfirmRequestGetOkCallback = new EventDelegate(this, "ConnectGet");
 			this._popupManager.confirmCallbacks[15] = popupConfirmRequestGetOkCallback;
 		}
