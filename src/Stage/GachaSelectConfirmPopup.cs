@@ -159,29 +159,29 @@ namespace Stage
             this._rootBuyTicket.SetActive(false);
             this._rootResultTicket.SetActive(false);
             this._rootSct.SetActive(false);
-            MasterGachaData.GachaData data2 = SingletonMonoBehaviour<MasterDataManager>.instance.masterGachaData.Get(gachaId);
+            MasterGachaData.GachaData gachaData = SingletonMonoBehaviour<MasterDataManager>.instance.masterGachaData.Get(gachaId);
             // Gacha type 3 is the paid-currency draw. The other branches handle type 2 (ticket
             // draws) and type 1 (friend-point draws). Any other type value leaves every root
             // hidden and keeps the previous button type and height.
-            if (data2.type == 3)
+            if (gachaData.type == 3)
             {
-                this._platinumTextTitle.text = data2.name;
+                this._platinumTextTitle.text = gachaData.name;
                 bool flag = false;
                 TempData.GachaSelectTempData gachaSelectTemp = SingletonMonoBehaviour<TempData>.instance.gachaSelectTemp;
                 // The free draw applies only when the free record under this gacha's extendId
                 // names this exact gachaId. Its free flag must also be set, and the single and
                 // ten-draw slots are checked separately.
-                if (gachaSelectTemp.isExistGachaFreeData((int) data2.extendId))
+                if (gachaSelectTemp.isExistGachaFreeData((int) gachaData.extendId))
                 {
-                    TempData.GachaSelectTempData.GachaFreeData data3 = gachaSelectTemp.GetGachaFreeData((int) data2.extendId);
+                    TempData.GachaSelectTempData.GachaFreeData gachaFreeData = gachaSelectTemp.GetGachaFreeData((int) gachaData.extendId);
                     if (drawNum > 1)
                     {
-                        if ((data3.gachaIdFreePremium10 == gachaId) && data3.isFreePremium10)
+                        if ((gachaFreeData.gachaIdFreePremium10 == gachaId) && gachaFreeData.isFreePremium10)
                         {
                             flag = true;
                         }
                     }
-                    else if ((data3.gachaIdFreePremium == gachaId) && data3.isFreePremiumGacha)
+                    else if ((gachaFreeData.gachaIdFreePremium == gachaId) && gachaFreeData.isFreePremiumGacha)
                     {
                         flag = true;
                     }
@@ -194,9 +194,9 @@ namespace Stage
                     this._platinumFreeContent.gameObject.SetActive(false);
                     this._platinumTextItemTitle.text = instance.GetStaticText(StaticText.TextId.Gacha0073);
                     this._platinumTextMessage.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0074), bonusCost);
-                    Vector3 localPosition = this._platinumIconWarning.transform.localPosition;
-                    Vector3 vector3 = this._platinumTitle.transform.localPosition;
-                    Vector3 vector4 = this._platinumContent.transform.localPosition;
+                    Vector3 warningIconPosition = this._platinumIconWarning.transform.localPosition;
+                    Vector3 titlePosition = this._platinumTitle.transform.localPosition;
+                    Vector3 contentPosition = this._platinumContent.transform.localPosition;
                     // Bonus draws are checked against jewelPurchase alone. The regular paid branch
                     // compares against GetJewelCount() instead, so the two branches can disagree
                     // for the same player.
@@ -209,13 +209,13 @@ namespace Stage
                         // These are the same offsets as BUY_TICKET_WARNING_ICON_X and
                         // BUY_TICKET_WARNING_ICON_Y. They move the warning icon beside the
                         // shortfall message.
-                        localPosition.x = -222f;
-                        localPosition.y = -10f;
+                        warningIconPosition.x = -222f;
+                        warningIconPosition.y = -10f;
                         // The shortfall layout is taller, 440 against 380. The title and content
                         // are therefore shifted up by the same 30 units, 186 against 156 and 30
                         // against 0.
-                        vector3.y = 186f;
-                        vector4.y = 30f;
+                        titlePosition.y = 186f;
+                        contentPosition.y = 30f;
                         this._buttonType = Popup.eButtonType.PURCHASE_CANCEL;
                         this._popupHeight = 440;
                     }
@@ -227,16 +227,16 @@ namespace Stage
                         this._platinumTextJewelAfter.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0040), userData.jewelPurchase - bonusCost);
                         this._platinumTextJewelAfter.gameObject.SetActive(true);
                         this._platinumTextWarning.gameObject.SetActive(false);
-                        vector3.y = 156f;
-                        vector4.y = 0f;
+                        titlePosition.y = 156f;
+                        contentPosition.y = 0f;
                         this._buttonType = Popup.eButtonType.GACHA_CANCEL;
                         this._popupHeight = 380;
                     }
                     // The copies of the positions are written back unconditionally. In the
                     // sufficient-funds case the icon position is therefore written back unchanged.
-                    this._platinumIconWarning.transform.localPosition = localPosition;
-                    this._platinumTitle.transform.localPosition = vector3;
-                    this._platinumContent.transform.localPosition = vector4;
+                    this._platinumIconWarning.transform.localPosition = warningIconPosition;
+                    this._platinumTitle.transform.localPosition = titlePosition;
+                    this._platinumContent.transform.localPosition = contentPosition;
                 }
                 else if (flag)
                 {
@@ -254,11 +254,11 @@ namespace Stage
                         this._platinumFreeTextMessage.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0149), this._platinumTextTitle.text);
                     }
                     this._buttonType = Popup.eButtonType.GACHA_CANCEL;
-                    Vector3 vector5 = this._platinumTitle.transform.localPosition;
+                    Vector3 titlePosition = this._platinumTitle.transform.localPosition;
                     // This matches CONFIRM_FREE_TITLE_HEIGHT and CONFIRM_FREE_POPUP_HEIGHT. The
                     // free confirmation has no cost rows, so it is shorter.
-                    vector5.y = 130f;
-                    this._platinumTitle.transform.localPosition = vector5;
+                    titlePosition.y = 130f;
+                    this._platinumTitle.transform.localPosition = titlePosition;
                     this._popupHeight = 330;
                 }
                 else
@@ -267,12 +267,12 @@ namespace Stage
                     this._platinumFreeContent.gameObject.SetActive(false);
                     // The total cost is the unit cost times the number of draws. Example: a single
                     // cost of 250 with 10 draws gives 2500.
-                    int num = data2.singleCost * drawNum;
+                    int num = gachaData.singleCost * drawNum;
                     this._platinumTextItemTitle.text = instance.GetStaticText(StaticText.TextId.Gacha0072);
                     this._platinumTextMessage.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0076), num, drawNum);
-                    Vector3 vector6 = this._platinumIconWarning.transform.localPosition;
-                    Vector3 vector7 = this._platinumTitle.transform.localPosition;
-                    Vector3 vector8 = this._platinumContent.transform.localPosition;
+                    Vector3 warningIconPosition = this._platinumIconWarning.transform.localPosition;
+                    Vector3 titlePosition = this._platinumTitle.transform.localPosition;
+                    Vector3 contentPosition = this._platinumContent.transform.localPosition;
                     // Both outcomes use height 380 here. Only the labels, the warning icon and the
                     // buttons change between them.
                     if (userData.GetJewelCount() < num)
@@ -281,8 +281,8 @@ namespace Stage
                         this._platinumTextJewelAfter.gameObject.SetActive(false);
                         this._platinumTextWarning.text = instance.GetStaticText(StaticText.TextId.Gacha0077);
                         this._platinumTextWarning.gameObject.SetActive(true);
-                        vector6.x = -222f;
-                        vector6.y = -10f;
+                        warningIconPosition.x = -222f;
+                        warningIconPosition.y = -10f;
                         this._buttonType = Popup.eButtonType.PURCHASE_CANCEL;
                         this._popupHeight = 380;
                     }
@@ -297,32 +297,32 @@ namespace Stage
                     }
                     // The title and content positions are reset every time. A call made earlier in
                     // the bonus branch may have moved them to the shortfall offsets.
-                    vector7.y = 156f;
-                    vector8.y = 0f;
-                    this._platinumIconWarning.transform.localPosition = vector6;
-                    this._platinumTitle.transform.localPosition = vector7;
-                    this._platinumContent.transform.localPosition = vector8;
+                    titlePosition.y = 156f;
+                    contentPosition.y = 0f;
+                    this._platinumIconWarning.transform.localPosition = warningIconPosition;
+                    this._platinumTitle.transform.localPosition = titlePosition;
+                    this._platinumContent.transform.localPosition = contentPosition;
                 }
                 this._rootPlatinum.gameObject.SetActive(true);
             }
-            else if (data2.type == 2)
+            else if (gachaData.type == 2)
             {
-                this._ticketTextTitle.text = data2.name;
-                MasterItemData.ItemData data4 = null;
-                int gachaTicketIdByLimit = StageUtil.GetGachaTicketIdByLimit(data2.baseId);
+                this._ticketTextTitle.text = gachaData.name;
+                MasterItemData.ItemData ticketItemData = null;
+                int gachaTicketIdByLimit = StageUtil.GetGachaTicketIdByLimit(gachaData.baseId);
                 // If the ticket item is missing from the master data, the message label is left
                 // untouched. In that case it keeps the text from any previous use.
                 if (instance.masterItemData.dictionary.ContainsKey(gachaTicketIdByLimit))
                 {
-                    data4 = instance.masterItemData.Get(gachaTicketIdByLimit);
-                    this._ticketTextMessage.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0078), data4.name, drawNum);
+                    ticketItemData = instance.masterItemData.Get(gachaTicketIdByLimit);
+                    this._ticketTextMessage.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0078), ticketItemData.name, drawNum);
                     // When the gacha's multiDrawNum is 10, the message is rewritten to say 10
                     // whatever drawNum was passed. The count line further down still subtracts
                     // drawNum.
-                    if (data2.multiDrawNum == 10)
+                    if (gachaData.multiDrawNum == 10)
                     {
                         int shownDrawNum = 10;
-                        this._ticketTextMessage.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0078), data4.name, shownDrawNum);
+                        this._ticketTextMessage.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0078), ticketItemData.name, shownDrawNum);
                     }
                 }
                 WorkItemData itemData = SingletonMonoBehaviour<WorkDataManager>.instance.itemData;
@@ -330,7 +330,7 @@ namespace Stage
                 // Otherwise the labels keep whatever text they had before.
                 if (itemData.dictionary.ContainsKey(gachaTicketIdByLimit))
                 {
-                    int gachaTicketNum = StageUtil.GetGachaTicketNum(data2.baseId);
+                    int gachaTicketNum = StageUtil.GetGachaTicketNum(gachaData.baseId);
                     this._ticketTextJewelBefore.text = gachaTicketNum.ToString();
                     this._ticketTextJewelAfter.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0014), gachaTicketNum - drawNum);
                 }
@@ -340,16 +340,16 @@ namespace Stage
                 this._popupHeight = 380;
                 this._rootTicket.gameObject.SetActive(true);
             }
-            else if (data2.type == 1)
+            else if (gachaData.type == 1)
             {
-                this._normalTextTitle.text = data2.name;
-                TempData.GachaSelectTempData data5 = SingletonMonoBehaviour<TempData>.instance.gachaSelectTemp;
-                Vector3 localPosition = this._normalTitle.transform.localPosition;
-                Vector3 vector10 = this._normalContent.transform.localPosition;
+                this._normalTextTitle.text = gachaData.name;
+                TempData.GachaSelectTempData gachaSelectTemp = SingletonMonoBehaviour<TempData>.instance.gachaSelectTemp;
+                Vector3 titlePosition = this._normalTitle.transform.localPosition;
+                Vector3 contentPosition = this._normalContent.transform.localPosition;
                 WorkCardData cardData = SingletonMonoBehaviour<WorkDataManager>.instance.cardData;
                 // The free local draw skips the cost check entirely. Only card-box capacity
                 // decides the buttons here.
-                if (data5.isFreeLocalGacha)
+                if (gachaSelectTemp.isFreeLocalGacha)
                 {
                     this._normalRootNormal.gameObject.SetActive(false);
                     this._normalTextFree.gameObject.SetActive(true);
@@ -370,15 +370,15 @@ namespace Stage
                         {
                             this._buttonType = Popup.eButtonType.LESSON_EXTEND_CANCEL;
                         }
-                        vector10.y = 22f;
+                        contentPosition.y = 22f;
                     }
                     else
                     {
                         this._normalTextFreeWarning.gameObject.SetActive(false);
-                        vector10.y = -8f;
+                        contentPosition.y = -8f;
                         this._buttonType = Popup.eButtonType.GACHA_CANCEL;
                     }
-                    localPosition.y = 136f;
+                    titlePosition.y = 136f;
                     this._popupHeight = 340;
                 }
                 else
@@ -386,15 +386,15 @@ namespace Stage
                     this._normalRootNormal.gameObject.SetActive(true);
                     this._normalTextFree.gameObject.SetActive(false);
                     this._normalTextJewelBefore.text = userData.friendPoint.ToString();
-                    int friendPointCost = data2.singleCost * drawNum;
+                    int friendPointCost = gachaData.singleCost * drawNum;
                     this._normalTextMessage.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0080), friendPointCost, drawNum);
                     // When friend points are too low, the only button offered is Close. The
                     // "after" label and the warning are not updated in that case.
                     if (userData.friendPoint < friendPointCost)
                     {
-                        localPosition.y = 136f;
+                        titlePosition.y = 136f;
                         this._normalTextWarning.gameObject.SetActive(false);
-                        vector10.y = 0f;
+                        contentPosition.y = 0f;
                         this._buttonType = Popup.eButtonType.CLOSE;
                         this._popupHeight = 340;
                     }
@@ -404,8 +404,8 @@ namespace Stage
                         this._normalTextJewelAfter.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0081), userData.friendPoint - friendPointCost);
                         // The title and content move up by 14 and 12 units to make room for the
                         // warning line. The pop-up height grows from 340 to 370 accordingly.
-                        localPosition.y = 150f;
-                        vector10.y = 12f;
+                        titlePosition.y = 150f;
+                        contentPosition.y = 12f;
                         this._normalTextWarning.text = instance.GetStaticText(StaticText.TextId.Gacha0079);
                         this._normalTextWarning.gameObject.SetActive(true);
                         if (userData.cardMaxNum >= GameDefine.CARD_MAX)
@@ -422,15 +422,15 @@ namespace Stage
                     {
                         this._normalTextJewelBefore.text = userData.friendPoint.ToString();
                         this._normalTextJewelAfter.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0081), userData.friendPoint - friendPointCost);
-                        localPosition.y = 136f;
+                        titlePosition.y = 136f;
                         this._normalTextWarning.gameObject.SetActive(false);
-                        vector10.y = 0f;
+                        contentPosition.y = 0f;
                         this._buttonType = Popup.eButtonType.GACHA_CANCEL;
                         this._popupHeight = 340;
                     }
                 }
-                this._normalTitle.transform.localPosition = localPosition;
-                this._normalContent.transform.localPosition = vector10;
+                this._normalTitle.transform.localPosition = titlePosition;
+                this._normalContent.transform.localPosition = contentPosition;
                 this._rootNormal.gameObject.SetActive(true);
             }
         }
@@ -458,10 +458,10 @@ namespace Stage
             this._buyTicketTitle.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0093), withViewValue.name);
             this._buyTicketMessage.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0094), num);
             this._buyTicketJewelName.text = instance.GetStaticText(StaticText.TextId.Gacha0073);
-            Vector3 localPosition = this._buyTicketIconJewel.transform.localPosition;
-            Vector3 vector2 = this._buyTicketIconWarning.transform.localPosition;
-            Vector3 vector3 = this._buyTicketTitleObj.transform.localPosition;
-            Vector3 vector4 = this._buyTicketContentObj.transform.localPosition;
+            Vector3 jewelIconPosition = this._buyTicketIconJewel.transform.localPosition;
+            Vector3 warningIconPosition = this._buyTicketIconWarning.transform.localPosition;
+            Vector3 titlePosition = this._buyTicketTitleObj.transform.localPosition;
+            Vector3 contentPosition = this._buyTicketContentObj.transform.localPosition;
             // As with bonus draws, the purchase is paid only from jewelPurchase. The constants at
             // the top of the class mirror both layouts used here.
             if (userData.jewelPurchase < num)
@@ -470,10 +470,10 @@ namespace Stage
                 this._buyTicketWarning.text = instance.GetStaticText(StaticText.TextId.Gacha0136);
                 this._buyTicketJewelAfter.gameObject.SetActive(false);
                 this._buyTicketWarning.gameObject.SetActive(true);
-                vector2.x = -222f;
-                vector2.y = -10f;
-                vector3.y = 167f;
-                vector4.y = 15f;
+                warningIconPosition.x = -222f;
+                warningIconPosition.y = -10f;
+                titlePosition.y = 167f;
+                contentPosition.y = 15f;
                 this._buttonType = Popup.eButtonType.PURCHASE_CANCEL;
                 this._popupHeight = 400;
             }
@@ -483,18 +483,18 @@ namespace Stage
                 this._buyTicketJewelAfter.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0040), userData.jewelPurchase - num);
                 this._buyTicketJewelAfter.gameObject.SetActive(true);
                 this._buyTicketWarning.gameObject.SetActive(false);
-                vector3.y = 118f;
-                vector4.y = -32f;
+                titlePosition.y = 118f;
+                contentPosition.y = -32f;
                 this._buttonType = Popup.eButtonType.BUY_CANCEL;
                 this._popupHeight = 0x131;
             }
             // The jewel icon's x position is set in both branches. Only the warning icon's
             // position depends on funds.
-            localPosition.x = -230f;
-            this._buyTicketIconJewel.transform.localPosition = localPosition;
-            this._buyTicketIconWarning.transform.localPosition = vector2;
-            this._buyTicketTitleObj.transform.localPosition = vector3;
-            this._buyTicketContentObj.transform.localPosition = vector4;
+            jewelIconPosition.x = -230f;
+            this._buyTicketIconJewel.transform.localPosition = jewelIconPosition;
+            this._buyTicketIconWarning.transform.localPosition = warningIconPosition;
+            this._buyTicketTitleObj.transform.localPosition = titlePosition;
+            this._buyTicketContentObj.transform.localPosition = contentPosition;
             this._rootBuyTicket.SetActive(true);
         }
 
@@ -523,16 +523,16 @@ namespace Stage
                 // This is a direct dictionary index, so it throws if the player or the master data
                 // lacks that ticket id. The null check that follows does not guard against a
                 // missing key.
-                WorkItemData.ItemData data3 = SingletonMonoBehaviour<WorkDataManager>.instance.itemData.dictionary[gachaTicketIdList[i]];
-                MasterItemData.ItemData data4 = SingletonMonoBehaviour<MasterDataManager>.instance.masterItemData.dictionary[gachaTicketIdList[i]];
-                if ((data3 != null) && (data4 != null))
+                WorkItemData.ItemData ticketItem = SingletonMonoBehaviour<WorkDataManager>.instance.itemData.dictionary[gachaTicketIdList[i]];
+                MasterItemData.ItemData ticketMasterItem = SingletonMonoBehaviour<MasterDataManager>.instance.masterItemData.dictionary[gachaTicketIdList[i]];
+                if ((ticketItem != null) && (ticketMasterItem != null))
                 {
-                    int boughtShopItemNum = SingletonMonoBehaviour<TempData>.instance.jewelShopTempData.GetBoughtShopItemNum((int) data3.GetId());
+                    int boughtShopItemNum = SingletonMonoBehaviour<TempData>.instance.jewelShopTempData.GetBoughtShopItemNum((int) ticketItem.GetId());
                     this._resultTicketIconTexture[i].mainTexture = textured;
-                    this._resultTicketNameLabel[i].text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0115), data3.GetName(), boughtShopItemNum);
-                    if (data4.category == 8)
+                    this._resultTicketNameLabel[i].text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0115), ticketItem.GetName(), boughtShopItemNum);
+                    if (ticketMasterItem.category == 8)
                     {
-                        long scUseLimitTime = SingletonMonoBehaviour<WorkDataManager>.instance.scData.GetScUseLimitTime((int) data4.id);
+                        long scUseLimitTime = SingletonMonoBehaviour<WorkDataManager>.instance.scData.GetScUseLimitTime((int) ticketMasterItem.id);
                         // A limit time of zero or less is treated as having no expiry, and the
                         // default caution text is kept.
                         if (scUseLimitTime <= 0L)
@@ -546,9 +546,9 @@ namespace Stage
                     }
                     // This is a separate if, not an else-if. If an item were both category 8 and
                     // category 3, the category 3 result would win.
-                    if ((data4.category == 3) && SingletonMonoBehaviour<WorkDataManager>.instance.itemData.dictionary.ContainsKey((int) data4.id))
+                    if ((ticketMasterItem.category == 3) && SingletonMonoBehaviour<WorkDataManager>.instance.itemData.dictionary.ContainsKey((int) ticketMasterItem.id))
                     {
-                        long useLimitDate = SingletonMonoBehaviour<WorkDataManager>.instance.itemData.dictionary[(int) data4.id].useLimitDate;
+                        long useLimitDate = SingletonMonoBehaviour<WorkDataManager>.instance.itemData.dictionary[(int) ticketMasterItem.id].useLimitDate;
                         if (useLimitDate <= 0L)
                         {
                             cautionText = instance.GetStaticText(StaticText.TextId.Gacha0131);
@@ -585,21 +585,21 @@ namespace Stage
             this._rootNormal.gameObject.SetActive(false);
             this._rootBuyTicket.SetActive(false);
             this._rootResultTicket.SetActive(false);
-            MasterCardData.CardData data = null;
+            MasterCardData.CardData cardData = null;
             string str = string.Empty;
             // If the card id or item id is missing, an empty name is used in the message rather
             // than failing.
             if (instance.masterCardData.dictionary.ContainsKey(cardId))
             {
-                data = instance.masterCardData.dictionary[cardId];
-                str = data.name;
+                cardData = instance.masterCardData.dictionary[cardId];
+                str = cardData.name;
             }
-            MasterItemData.ItemData data2 = null;
+            MasterItemData.ItemData itemData = null;
             string name = string.Empty;
             if (instance.masterItemData.dictionary.ContainsKey(itemId))
             {
-                data2 = instance.masterItemData.Get(itemId);
-                name = data2.name;
+                itemData = instance.masterItemData.Get(itemId);
+                name = itemData.name;
             }
             this._scTextTitle.text = instance.GetStaticText(StaticText.TextId.Gacha0103);
             this._scTextMessage.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0105), name, cost, str);
@@ -607,8 +607,8 @@ namespace Stage
             this._scTicketTextBefore.text = $"{ticketNum}";
             this._scTicketTextAfter.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0132), ticketNum - cost);
             this._scTextWarning.text = string.Format(instance.GetStaticText(StaticText.TextId.Gacha0130), name);
-            Vector3 localPosition = this._scTitleObj.transform.localPosition;
-            Vector3 vector2 = this._scContentObj.transform.localPosition;
+            Vector3 titlePosition = this._scTitleObj.transform.localPosition;
+            Vector3 contentPosition = this._scContentObj.transform.localPosition;
             // Only a count of zero or less selects the warning layout. A positive count below cost
             // still gets the scout button, with a negative "after" figure.
             if (ticketNum > 0)
@@ -616,8 +616,8 @@ namespace Stage
                 // These values are the SC_INFO normal and warning constants written out in full.
                 // The warning layout is 50 units taller.
                 this._popupHeight = 350;
-                localPosition.y = 140f;
-                vector2.y = -16f;
+                titlePosition.y = 140f;
+                contentPosition.y = -16f;
                 this._scTicketArrowObj.SetActive(true);
                 this._scTicketTextAfter.gameObject.SetActive(true);
                 this._scCautionIcon.SetActive(false);
@@ -627,16 +627,16 @@ namespace Stage
             else
             {
                 this._popupHeight = 400;
-                localPosition.y = 167f;
-                vector2.y = 12f;
+                titlePosition.y = 167f;
+                contentPosition.y = 12f;
                 this._scTicketArrowObj.SetActive(false);
                 this._scTicketTextAfter.gameObject.SetActive(false);
                 this._scCautionIcon.SetActive(true);
                 this._scTextWarning.gameObject.SetActive(true);
                 this._buttonType = Popup.eButtonType.CLOSE;
             }
-            this._scTitleObj.transform.localPosition = localPosition;
-            this._scContentObj.transform.localPosition = vector2;
+            this._scTitleObj.transform.localPosition = titlePosition;
+            this._scContentObj.transform.localPosition = contentPosition;
             this._rootSct.SetActive(true);
         }
     }
