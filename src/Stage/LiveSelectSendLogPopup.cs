@@ -51,10 +51,10 @@ namespace Stage
 			// back, otherwise the -35 and +15 shifts would pile up across reopenings.
 			this._popupInitPos = this._confirmPopup.transform.localPosition;
 			this.SetRestartText();
-			EventDelegate callback = new EventDelegate(this, "PushLeftButton");
-			EventDelegate callback2 = new EventDelegate(this, "PushRightButton");
-			this._popupClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, callback);
-			this._popupClass.SetCallbackFuncForButton(Popup.eButtonIndex.SECOND, callback2);
+			EventDelegate leftButtonCallback = new EventDelegate(this, "PushLeftButton");
+			EventDelegate rightButtonCallback = new EventDelegate(this, "PushRightButton");
+			this._popupClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, leftButtonCallback);
+			this._popupClass.SetCallbackFuncForButton(Popup.eButtonIndex.SECOND, rightButtonCallback);
 		}
 
 		public void OnFinishClose()

@@ -285,16 +285,16 @@ namespace Stage
 			}
 			_breakButtonText.text = masterString.GetText(MasterString.eCategory.EventMedley, 21);
 			NGUISurpport.SetTextFormat(_breakButtonText, TextDefine.eFontSize.Size_28, TextDefine.eFontColor.Black, TextDefine.eTextType.White_button);
-			EventDelegate eventDelegate = new EventDelegate(this, "PushBreakButton");
-			_breakButton.onClick.Add(eventDelegate);
+			EventDelegate breakButtonCallback = new EventDelegate(this, "PushBreakButton");
+			_breakButton.onClick.Add(breakButtonCallback);
 			_nextLiveButtonText.text = masterString.GetText(MasterString.eCategory.EventMedley, 22);
 			NGUISurpport.SetTextFormat(_nextLiveButtonText, TextDefine.eFontSize.Size_28, TextDefine.eFontColor.White, TextDefine.eTextType.Pink_Button);
-			EventDelegate eventDelegate2 = new EventDelegate(this, "PushNextLiveButton");
-			_nextLiveButton.onClick.Add(eventDelegate2);
-			EventDelegate eventDelegate3 = new EventDelegate(this, "PushLiveSettingButton");
-			_liveSettingButton.onClick.Add(eventDelegate3);
-			EventDelegate eventDelegate4 = new EventDelegate(this, "PushLiveSwitchButton");
-			_liveSwitchButton.onClick.Add(eventDelegate4);
+			EventDelegate nextLiveButtonCallback = new EventDelegate(this, "PushNextLiveButton");
+			_nextLiveButton.onClick.Add(nextLiveButtonCallback);
+			EventDelegate liveSettingButtonCallback = new EventDelegate(this, "PushLiveSettingButton");
+			_liveSettingButton.onClick.Add(liveSettingButtonCallback);
+			EventDelegate liveSwitchButtonCallback = new EventDelegate(this, "PushLiveSwitchButton");
+			_liveSwitchButton.onClick.Add(liveSwitchButtonCallback);
 			SetLifeHealBar();
 			if (_lbHakoyure != null)
 			{

@@ -106,10 +106,10 @@ namespace Stage
 			_popupTitleSClass.SetCallbackFuncAfterClosingPopup(OnFinishClose);
 			// NGUI EventDelegate binds by method name, so renaming OnPushCloseButton or
 			// OnPushOkButton breaks these silently.
-			EventDelegate eventDelegate = new EventDelegate(this, "OnPushCloseButton");
-			_popupTitleSClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, eventDelegate);
-			EventDelegate eventDelegate2 = new EventDelegate(this, "OnPushOkButton");
-			_popupTitleSClass.SetCallbackFuncForButton(Popup.eButtonIndex.SECOND, eventDelegate2);
+			EventDelegate closeButtonCallback = new EventDelegate(this, "OnPushCloseButton");
+			_popupTitleSClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, closeButtonCallback);
+			EventDelegate okButtonCallback = new EventDelegate(this, "OnPushOkButton");
+			_popupTitleSClass.SetCallbackFuncForButton(Popup.eButtonIndex.SECOND, okButtonCallback);
 			_isBreakConfirmPopup = false;
 			_isLifeHealPopup = false;
 			_isLifeMaxPopup = false;

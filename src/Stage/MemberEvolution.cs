@@ -461,9 +461,9 @@ namespace Stage
 				SetEvolutionResultTitleBar();
 			}
 
-			EventDelegate eventDelegate2;
-			eventDelegate2 = new EventDelegate( this , "FinishSceneOutAnime" );
-			_viewInOutRightList.SetOutCallBack( eventDelegate2 );
+			EventDelegate outAnimeCallback;
+			outAnimeCallback = new EventDelegate( this , "FinishSceneOutAnime" );
+			_viewInOutRightList.SetOutCallBack( outAnimeCallback );
 
 			// 終了
 			StartCoroutine( StartIn() );

@@ -84,11 +84,11 @@ namespace Stage {
             this._popupClass.AddChild(this._popup, 0f, 0f);
             // NGUI EventDelegate finds methods by name, so renaming PushLeftButton or
             // PushRightButton breaks the buttons without a compile error.
-            EventDelegate eventDelegate = new EventDelegate(this, "PushLeftButton");
-            EventDelegate eventDelegate2 = new EventDelegate(this, "PushRightButton");
+            EventDelegate leftButtonCallback = new EventDelegate(this, "PushLeftButton");
+            EventDelegate rightButtonCallback = new EventDelegate(this, "PushRightButton");
             // FIRST is wired to the left button and SECOND to the right.
-            this._popupClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, eventDelegate);
-            this._popupClass.SetCallbackFuncForButton(Popup.eButtonIndex.SECOND, eventDelegate2);
+            this._popupClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, leftButtonCallback);
+            this._popupClass.SetCallbackFuncForButton(Popup.eButtonIndex.SECOND, rightButtonCallback);
 
             // ソートオーダーを設定
             this.SetSortOrder(POPUP_SORT_ORDER);

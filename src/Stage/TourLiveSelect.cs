@@ -141,8 +141,8 @@ namespace Stage
 			NGUISurpport.SetTextFormat( _musicSetButtonText,
 					TextDefine.eFontSize.Size_30, TextDefine.eFontColor.White,
 					TextDefine.eTextType.Pink_Button );
-			EventDelegate eventDelegate = new EventDelegate( this, "PushMusicSetButton" );
-			_musicSetButton.onClick.Add( eventDelegate );
+			EventDelegate musicSetButtonCallback = new EventDelegate( this, "PushMusicSetButton" );
+			_musicSetButton.onClick.Add( musicSetButtonCallback );
 			_musicSetButton._seId = SoundDefine.eSeId.Common_Enter;
 
 
@@ -151,8 +151,8 @@ namespace Stage
 			NGUISurpport.SetTextFormat( _unitSelectButtonText,
 					TextDefine.eFontSize.Size_30, TextDefine.eFontColor.Black,
 					TextDefine.eTextType.White_button );
-			EventDelegate eventDelegate2 = new EventDelegate( this, "PushUnitSelectButton" );
-			_unitSelectButton.onClick.Add( eventDelegate2 );
+			EventDelegate unitSelectButtonCallback = new EventDelegate( this, "PushUnitSelectButton" );
+			_unitSelectButton.onClick.Add( unitSelectButtonCallback );
 			_unitSelectButton._seId = SoundDefine.eSeId.Common_Enter;
 
 			//プレイアブルなデータのリスト
@@ -614,13 +614,13 @@ namespace Stage
 					for( int i=0; i<num; i++ )
 					{
 						int musicNumIndex = i + 1;
-						EventDelegate eventDelegate2 = new EventDelegate( this, "PushMusicNumSwitchButton" );
-						eventDelegate2.parameters[0].value = i;
+						EventDelegate musicNumSwitchCallback = new EventDelegate( this, "PushMusicNumSwitchButton" );
+						musicNumSwitchCallback.parameters[0].value = i;
 						//1曲目のような文言を用意する
 						string text = masterString.GetText( MasterString.eCategory.EventTour, TXT_INDEX_TOUR_MUSIC_NUM );
 						_switchButtonMusicNumClass.SetText( i, string.Format( text, musicNumIndex ) );
 						//ボタンの情報付与
-						_switchButtonMusicNumClass.SetCallbackFunc( i, eventDelegate2 );
+						_switchButtonMusicNumClass.SetCallbackFunc( i, musicNumSwitchCallback );
 					}
 				}
 

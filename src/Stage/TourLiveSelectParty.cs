@@ -218,14 +218,14 @@ namespace Stage
             // The label shows the 1-based song number, so slot index 0 appears as "1".
             this._musicSetButtonText.text = string.Format(setText, ((int)TempData.instance.liveTemp._tourSelectedIndex+1));
             NGUISurpport.SetTextFormat(this._musicSetButtonText, TextDefine.eFontSize.Size_30, TextDefine.eFontColor.White, TextDefine.eTextType.Pink_Button);
-            EventDelegate ed = new EventDelegate(this, "PushMusicSetButton");
-            this._musicSetButton.onClick.Add(ed);
+            EventDelegate musicSetButtonCallback = new EventDelegate(this, "PushMusicSetButton");
+            this._musicSetButton.onClick.Add(musicSetButtonCallback);
             this._musicSetButton._seId = SoundDefine.eSeId.Common_Enter;
 
             this._liveSelectButtonText.text = masterString.GetText(MasterString.eCategory.EventTour, TXT_INDEX_TOUR_LIVE_SELECT);
             NGUISurpport.SetTextFormat(this._liveSelectButtonText, TextDefine.eFontSize.Size_30, TextDefine.eFontColor.Black, TextDefine.eTextType.White_button);
-            EventDelegate ed2 = new EventDelegate(this, "PushLiveSelectButton");
-            this._liveSelectButton.onClick.Add(ed2);
+            EventDelegate liveSelectButtonCallback = new EventDelegate(this, "PushLiveSelectButton");
+            this._liveSelectButton.onClick.Add(liveSelectButtonCallback);
             this._liveSelectButton._seId = SoundDefine.eSeId.Common_Enter;
 
             //ライブ情報の開始
