@@ -232,9 +232,9 @@ namespace Stage
 			friendPlate.SetCallBackFuncForRightButton(ed_r);
 			
 			// プレートタップ
-			EventDelegate ed2 = new EventDelegate(this, "OnTapPlate");
-			ed2.parameters[0].value = friendPlate;
-			friendPlate.SetCallbackFuncForTapPlate(ed2);
+			EventDelegate tapPlateCallback = new EventDelegate(this, "OnTapPlate");
+			tapPlateCallback.parameters[0].value = friendPlate;
+			friendPlate.SetCallbackFuncForTapPlate(tapPlateCallback);
 		}
 
 

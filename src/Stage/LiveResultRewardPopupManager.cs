@@ -109,11 +109,11 @@ namespace Stage
 
             // Buttons are bound by method name, so renaming OnPushCloseButton or OnPushOkButton
             // breaks them without any compile error.
-            EventDelegate ed1 = new EventDelegate(this, "OnPushCloseButton");
-            _popupClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, ed1);
+            EventDelegate closeButtonCallback = new EventDelegate(this, "OnPushCloseButton");
+            _popupClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, closeButtonCallback);
 
-            EventDelegate ed2 = new EventDelegate(this, "OnPushOkButton");
-            _popupClass.SetCallbackFuncForButton(Popup.eButtonIndex.SECOND, ed2);
+            EventDelegate okButtonCallback = new EventDelegate(this, "OnPushOkButton");
+            _popupClass.SetCallbackFuncForButton(Popup.eButtonIndex.SECOND, okButtonCallback);
 
             _popupClass.SetCallbackFuncAfterOpningPopup(OnFinishOpen);
             _popupClass.SetCallbackFuncAfterClosingPopup(OnFinishClose);
@@ -198,11 +198,11 @@ namespace Stage
 			popupTitleS.transform.localScale = Vector3.one;
 			_popupTitleSClass = popupTitleS.GetComponent<Popup>();
 
-			EventDelegate ed1 = new EventDelegate(this, "OnPushCloseButton");
-			_popupTitleSClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, ed1);
+			EventDelegate closeButtonCallback = new EventDelegate(this, "OnPushCloseButton");
+			_popupTitleSClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, closeButtonCallback);
 
-			EventDelegate ed2 = new EventDelegate(this, "OnPushOkButton");
-			_popupTitleSClass.SetCallbackFuncForButton(Popup.eButtonIndex.SECOND, ed2);
+			EventDelegate okButtonCallback = new EventDelegate(this, "OnPushOkButton");
+			_popupTitleSClass.SetCallbackFuncForButton(Popup.eButtonIndex.SECOND, okButtonCallback);
 
 			_popupTitleSClass.SetCallbackFuncAfterClosingPopup(OnFinishClose);
 			_popupTitleSClass.SetCallbackFuncAfterOpningPopup(OnFinishOpen);
@@ -228,11 +228,11 @@ namespace Stage
                 popupTitleS.transform.localScale = Vector3.one;
                 _popupTitleSClass = popupTitleS.GetComponent<Popup>();
 
-                EventDelegate ed1 = new EventDelegate(this, "OnPushCloseButton");
-                _popupTitleSClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, ed1);
+                EventDelegate closeButtonCallback = new EventDelegate(this, "OnPushCloseButton");
+                _popupTitleSClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, closeButtonCallback);
 
-                EventDelegate ed2 = new EventDelegate(this, "OnPushOkButton");
-                _popupTitleSClass.SetCallbackFuncForButton(Popup.eButtonIndex.SECOND, ed2);
+                EventDelegate okButtonCallback = new EventDelegate(this, "OnPushOkButton");
+                _popupTitleSClass.SetCallbackFuncForButton(Popup.eButtonIndex.SECOND, okButtonCallback);
 
                 _popupTitleSClass.SetCallbackFuncAfterClosingPopup(OnFinishClose);
                 _popupTitleSClass.SetCallbackFuncAfterOpningPopup(OnFinishOpen);

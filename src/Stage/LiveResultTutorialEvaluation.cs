@@ -284,8 +284,8 @@ namespace Stage
             SetMusicData();
             SetCharaData();
 
-            EventDelegate ed1 = new EventDelegate(this, "OnClickNextButton");               // 次のシーンボタンの参照の設定
-            _nextButton.onClick.Add(ed1);
+            EventDelegate nextButtonCallback = new EventDelegate(this, "OnClickNextButton");               // 次のシーンボタンの参照の設定
+            _nextButton.onClick.Add(nextButtonCallback);
 
             // The button is moved under a plane of the chara animation so it follows that plane's
             // motion. Update copies the plane's colour onto the button during the scene-out fade.

@@ -78,14 +78,14 @@ public class MissionFilterPopup : MonoBehaviour {
 
 		// Tab 1 maps to name search and tab 0 to status, matching the default active index 0.
 		eTabStatus no = eTabStatus.IdolName;
-		EventDelegate ed1 = new EventDelegate(this, "PushSwitchButton");
-		ed1.parameters[0].value = no;
-		_switchButtonClass.SetCallbackFunc(1, ed1);
+		EventDelegate idolNameTabCallback = new EventDelegate(this, "PushSwitchButton");
+		idolNameTabCallback.parameters[0].value = no;
+		_switchButtonClass.SetCallbackFunc(1, idolNameTabCallback);
 
 		no = eTabStatus.Status;
-		EventDelegate ed2 = new EventDelegate(this, "PushSwitchButton");
-		ed2.parameters[0].value = no;
-		_switchButtonClass.SetCallbackFunc(0, ed2);
+		EventDelegate statusTabCallback = new EventDelegate(this, "PushSwitchButton");
+		statusTabCallback.parameters[0].value = no;
+		_switchButtonClass.SetCallbackFunc(0, statusTabCallback);
 		
 		//イベントを設定
         EventDelegate ed_change = new EventDelegate(this, "ChangeInputString");
