@@ -647,11 +647,11 @@ namespace Stage
 				{
 					// スタミナ回復アイテムと宝晶石どちらで回復するかを選択
 					// イベント設定
-					EventDelegate delegate0 = new EventDelegate(this, "OnClickCancelButton");
-					EventDelegate delegate1 = new EventDelegate(this, "OnClickUseJewelForHealStamina");
-					EventDelegate delegate2 = new EventDelegate(this, "OnClickUseItemForHealStamina");
+					EventDelegate cancelCallback = new EventDelegate(this, "OnClickCancelButton");
+					EventDelegate useJewelCallback = new EventDelegate(this, "OnClickUseJewelForHealStamina");
+					EventDelegate useItemCallback = new EventDelegate(this, "OnClickUseItemForHealStamina");
 									
-					OpenPopup(ShopHealStaminaSequence.ePopupType.SELECT_ITEM_OR_JEWEL_FOR_HEAL_STAMINA, delegate0, delegate1, delegate2);
+					OpenPopup(ShopHealStaminaSequence.ePopupType.SELECT_ITEM_OR_JEWEL_FOR_HEAL_STAMINA, cancelCallback, useJewelCallback, useItemCallback);
 				}
 			}
 		}
@@ -664,16 +664,16 @@ namespace Stage
 			if (IsJewelExistForHealStamina() == true)
 			{
 				// 回復依頼
-				EventDelegate delegate0 = new EventDelegate(this, "OnClickCancelButton");
-				EventDelegate delegate1 = new EventDelegate(this, "OnHealStaminaByJewel");
-				OpenPopup(ShopHealStaminaSequence.ePopupType.USE_JEWEL_FOR_HEAL_STAMINA, delegate0, delegate1);
+				EventDelegate cancelCallback = new EventDelegate(this, "OnClickCancelButton");
+				EventDelegate healByJewelCallback = new EventDelegate(this, "OnHealStaminaByJewel");
+				OpenPopup(ShopHealStaminaSequence.ePopupType.USE_JEWEL_FOR_HEAL_STAMINA, cancelCallback, healByJewelCallback);
 			}
 			else
 			{
 				// 宝晶石が足りないので購入を設定
-				EventDelegate delegate0 = new EventDelegate(this, "OnClickCancelButton");
-				EventDelegate delegate1 = new EventDelegate(this, "OnBuyJewelFromHealStamina");
-				OpenPopup(ShopHealStaminaSequence.ePopupType.BUY_JEWEL_FOR_HEAL_STAMINA, delegate0, delegate1);
+				EventDelegate cancelCallback = new EventDelegate(this, "OnClickCancelButton");
+				EventDelegate buyJewelCallback = new EventDelegate(this, "OnBuyJewelFromHealStamina");
+				OpenPopup(ShopHealStaminaSequence.ePopupType.BUY_JEWEL_FOR_HEAL_STAMINA, cancelCallback, buyJewelCallback);
 			}
 		}
 
@@ -725,8 +725,8 @@ namespace Stage
 
 		private void OpenUseItemForHealStaminaFromSelectFunc()
 		{
-			EventDelegate delegate0 = new EventDelegate(this, "OnClickCancelButton");
-			OpenPopup(ShopHealStaminaSequence.ePopupType.USE_ITEM_FOR_HEAL_STAMINA, delegate0);
+			EventDelegate cancelCallback = new EventDelegate(this, "OnClickCancelButton");
+			OpenPopup(ShopHealStaminaSequence.ePopupType.USE_ITEM_FOR_HEAL_STAMINA, cancelCallback);
 		}
 
 		// 宝晶石スタミナ回復依頼
@@ -768,8 +768,8 @@ namespace Stage
 		// スタミナ回復結果
 		private void OpenPopupResultHealStaminaByJewel()
 		{
-			EventDelegate delegate0 = new EventDelegate(this, "OnClickCancelButton");
-			OpenPopup(ShopHealStaminaSequence.ePopupType.RESULT_HEAL_STAMINA_BY_JEWEL, delegate0);
+			EventDelegate cancelCallback = new EventDelegate(this, "OnClickCancelButton");
+			OpenPopup(ShopHealStaminaSequence.ePopupType.RESULT_HEAL_STAMINA_BY_JEWEL, cancelCallback);
 		}
 
 		// 宝晶石購入
@@ -786,8 +786,8 @@ namespace Stage
 		private void OpenPopupStaminaMax()
 		{
 			// スタミナ最大通知
-			EventDelegate delegate0 = new EventDelegate(this, "OnClickCancelButton");
-			OpenPopup(ShopHealStaminaSequence.ePopupType.NOTIFICATION_STAMINA_MAX, delegate0);
+			EventDelegate cancelCallback = new EventDelegate(this, "OnClickCancelButton");
+			OpenPopup(ShopHealStaminaSequence.ePopupType.NOTIFICATION_STAMINA_MAX, cancelCallback);
 		}
 
 		// ポップアップ生成

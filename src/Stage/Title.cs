@@ -1119,17 +1119,17 @@ namespace Stage
 				
 				// One delegate per tab, each carrying its eInfoType as parameter 0 of
 				// OnClickInfoSwitchButton. The tab index and the enum value must match.
-				EventDelegate callback0 = new EventDelegate(this, "OnClickInfoSwitchButton");
-				callback0.parameters[0].value = eInfoType.Update;
-				button.SetCallbackFunc((int)eInfoType.Update, callback0);
+				EventDelegate updateInfoCallback = new EventDelegate(this, "OnClickInfoSwitchButton");
+				updateInfoCallback.parameters[0].value = eInfoType.Update;
+				button.SetCallbackFunc((int)eInfoType.Update, updateInfoCallback);
 				
-				EventDelegate callback1 = new EventDelegate(this, "OnClickInfoSwitchButton");
-				callback1.parameters[0].value = eInfoType.Event;
-				button.SetCallbackFunc((int)eInfoType.Event, callback1);
+				EventDelegate eventInfoCallback = new EventDelegate(this, "OnClickInfoSwitchButton");
+				eventInfoCallback.parameters[0].value = eInfoType.Event;
+				button.SetCallbackFunc((int)eInfoType.Event, eventInfoCallback);
 				
-				EventDelegate callback2 = new EventDelegate(this, "OnClickInfoSwitchButton");
-				callback2.parameters[0].value = eInfoType.Trouble;
-				button.SetCallbackFunc((int)eInfoType.Trouble, callback2);
+				EventDelegate troubleInfoCallback = new EventDelegate(this, "OnClickInfoSwitchButton");
+				troubleInfoCallback.parameters[0].value = eInfoType.Trouble;
+				button.SetCallbackFunc((int)eInfoType.Trouble, troubleInfoCallback);
 				
 				SceneManager.instance.OpenWebView(
 					StageWebViewURl.GetWebViewURL(StageWebViewURl.eWebViewPage.NEWS),
