@@ -177,12 +177,12 @@ namespace Stage
                                             // Runs when the button is pressed, not when the popup
                                             // opens, so the saved live state survives until the
                                             // user confirms.
-                                            LocalData.LivePlayData livePlay2 = SingletonMonoBehaviour<LocalData>.instance.livePlay;
-                                            livePlay2.Reset();
+                                            LocalData.LivePlayData livePlay = SingletonMonoBehaviour<LocalData>.instance.livePlay;
+                                            livePlay.Reset();
                                             if (!SingletonMonoBehaviour<LocalDataManager>.IsInstanceEmpty())
                                             {
-                                                LocalLiveData localLiveData2 = SingletonMonoBehaviour<LocalDataManager>.instance.localLiveData;
-                                                localLiveData2.Reset();
+                                                LocalLiveData localLiveData = SingletonMonoBehaviour<LocalDataManager>.instance.localLiveData;
+                                                localLiveData.Reset();
                                             }
                                             ISoftwareReset.SoftwareReset();
                                         }, true);
@@ -197,14 +197,14 @@ namespace Stage
                                             string errorMessage = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.ServerError11004);
                                             SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(errorTitle, errorMessage, Popup.eButtonType.TITLE, null, delegate()
                                             {
-                                                LocalData.LivePlayData livePlay2 = SingletonMonoBehaviour<LocalData>.instance.livePlay;
-                                                livePlay2.ResetPartyPlayData(false);
-                                                livePlay2.Reset();
+                                                LocalData.LivePlayData livePlay = SingletonMonoBehaviour<LocalData>.instance.livePlay;
+                                                livePlay.ResetPartyPlayData(false);
+                                                livePlay.Reset();
                                                 if (!SingletonMonoBehaviour<LocalDataManager>.IsInstanceEmpty())
                                                 {
-                                                    LocalLiveData localLiveData2 = SingletonMonoBehaviour<LocalDataManager>.instance.localLiveData;
-                                                    localLiveData2.ResetPartyPlayData(false);
-                                                    localLiveData2.Reset();
+                                                    LocalLiveData localLiveData = SingletonMonoBehaviour<LocalDataManager>.instance.localLiveData;
+                                                    localLiveData.ResetPartyPlayData(false);
+                                                    localLiveData.Reset();
                                                 }
                                                 ISoftwareReset.SoftwareReset();
                                             }, true);
@@ -217,14 +217,14 @@ namespace Stage
                                                 string errorMessage = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.System0106);
                                                 SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(errorTitle, errorMessage, Popup.eButtonType.TITLE, null, delegate()
                                                 {
-                                                    LocalData.LivePlayData livePlay2 = SingletonMonoBehaviour<LocalData>.instance.livePlay;
-                                                    livePlay2.ResetPartyPlayData(false);
-                                                    livePlay2.Reset();
+                                                    LocalData.LivePlayData livePlay = SingletonMonoBehaviour<LocalData>.instance.livePlay;
+                                                    livePlay.ResetPartyPlayData(false);
+                                                    livePlay.Reset();
                                                     if (!SingletonMonoBehaviour<LocalDataManager>.IsInstanceEmpty())
                                                     {
-                                                        LocalLiveData localLiveData2 = SingletonMonoBehaviour<LocalDataManager>.instance.localLiveData;
-                                                        localLiveData2.ResetPartyPlayData(false);
-                                                        localLiveData2.Reset();
+                                                        LocalLiveData localLiveData = SingletonMonoBehaviour<LocalDataManager>.instance.localLiveData;
+                                                        localLiveData.ResetPartyPlayData(false);
+                                                        localLiveData.Reset();
                                                     }
                                                     ISoftwareReset.SoftwareReset();
                                                 }, true);
@@ -237,14 +237,14 @@ namespace Stage
                                                     string errorMessage = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.System0047);
                                                     SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(errorTitle, errorMessage, Popup.eButtonType.TITLE, null, delegate()
                                                     {
-                                                        LocalData.LivePlayData livePlay2 = SingletonMonoBehaviour<LocalData>.instance.livePlay;
-                                                        livePlay2.ResetPartyPlayData(false);
-                                                        livePlay2.Reset();
+                                                        LocalData.LivePlayData livePlay = SingletonMonoBehaviour<LocalData>.instance.livePlay;
+                                                        livePlay.ResetPartyPlayData(false);
+                                                        livePlay.Reset();
                                                         if (!SingletonMonoBehaviour<LocalDataManager>.IsInstanceEmpty())
                                                         {
-                                                            LocalLiveData localLiveData2 = SingletonMonoBehaviour<LocalDataManager>.instance.localLiveData;
-                                                            localLiveData2.ResetPartyPlayData(false);
-                                                            localLiveData2.Reset();
+                                                            LocalLiveData localLiveData = SingletonMonoBehaviour<LocalDataManager>.instance.localLiveData;
+                                                            localLiveData.ResetPartyPlayData(false);
+                                                            localLiveData.Reset();
                                                         }
                                                         ISoftwareReset.SoftwareReset();
                                                     }, true);
@@ -358,8 +358,8 @@ namespace Stage
                                                                         SingletonMonoBehaviour<LocalData>.instance.livePlay.Reset();
                                                                         if (!SingletonMonoBehaviour<LocalDataManager>.IsInstanceEmpty())
                                                                         {
-                                                                            LocalLiveData localLiveData2 = SingletonMonoBehaviour<LocalDataManager>.instance.localLiveData;
-                                                                            localLiveData2.Reset();
+                                                                            LocalLiveData localLiveData = SingletonMonoBehaviour<LocalDataManager>.instance.localLiveData;
+                                                                            localLiveData.Reset();
                                                                         }
                                                                         ISoftwareReset.SoftwareReset();
                                                                     }, true);

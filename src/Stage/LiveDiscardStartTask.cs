@@ -101,8 +101,8 @@ namespace Stage
 			SingletonMonoBehaviour<LocalData>.instance.livePlay.Reset();
 			if (!SingletonMonoBehaviour<LocalDataManager>.IsInstanceEmpty())
 			{
-				LocalLiveData localLiveData2 = SingletonMonoBehaviour<LocalDataManager>.instance.localLiveData;
-				localLiveData2.Reset();
+				LocalLiveData localLiveData = SingletonMonoBehaviour<LocalDataManager>.instance.localLiveData;
+				localLiveData.Reset();
 			}
 			LiveUtils.ResetPinyaRequestStatus();
 			return num;
