@@ -1400,12 +1400,12 @@ namespace Stage
 				return;
 			}
 			MasterLiveData.LiveData liveData = masterDataInstance.masterLiveData.dictionary[(int)medleyData.eventLiveId];
-			int detailId = (int)liveData.GetDifficulty(LiveDefine.eLiveDifficulty.Master);
-			int detailId2 = (int)liveData.GetDifficulty(LiveDefine.eLiveDifficulty.MasterPlus);
+			int masterDetailId = (int)liveData.GetDifficulty(LiveDefine.eLiveDifficulty.Master);
+			int masterPlusDetailId = (int)liveData.GetDifficulty(LiveDefine.eLiveDifficulty.MasterPlus);
 			WorkLiveDetailData workLiveDetailData = SingletonMonoBehaviour<WorkDataManager>.instance.liveDetailData;
-			WorkLiveDetailData.LiveDetailData liveDetailData = workLiveDetailData.dicitionary[(int)masterDataInstance.masterLiveDetail.dictionary[detailId].id];
-			WorkLiveDetailData.LiveDetailData liveDetailData2 = workLiveDetailData.dicitionary[(int)masterDataInstance.masterLiveDetail.dictionary[detailId2].id];
-			if ((int)liveDetailData.clearNumber > 0 || (int)liveDetailData2.clearNumber > 0)
+			WorkLiveDetailData.LiveDetailData masterDetailData = workLiveDetailData.dicitionary[(int)masterDataInstance.masterLiveDetail.dictionary[masterDetailId].id];
+			WorkLiveDetailData.LiveDetailData masterPlusDetailData = workLiveDetailData.dicitionary[(int)masterDataInstance.masterLiveDetail.dictionary[masterPlusDetailId].id];
+			if ((int)masterDetailData.clearNumber > 0 || (int)masterPlusDetailData.clearNumber > 0)
 			{
 				this._medleyUserData.mvEnable = true;
 			}
@@ -1668,18 +1668,18 @@ namespace Stage
 				this._backKeyFlag = false;
 				this._isChangingView = true;
 				this._isChangingLiveView = true;
-				TempData.LiveTempData liveTemp2 = SingletonMonoBehaviour<TempData>.instance.liveTemp;
-				liveTemp2._preSelectPlayMode = liveTemp2._playMode;
-				liveTemp2._preSelectLiveId = liveTemp2._liveId;
-				liveTemp2._preSelectLiveDetailId = liveTemp2._liveDetailId;
-				liveTemp2._isCameFromEvent = true;
-				liveTemp2._returnView = StageSceneDefine.eViewId.Medley_Top;
+				TempData.LiveTempData liveTemp = SingletonMonoBehaviour<TempData>.instance.liveTemp;
+				liveTemp._preSelectPlayMode = liveTemp._playMode;
+				liveTemp._preSelectLiveId = liveTemp._liveId;
+				liveTemp._preSelectLiveDetailId = liveTemp._liveDetailId;
+				liveTemp._isCameFromEvent = true;
+				liveTemp._returnView = StageSceneDefine.eViewId.Medley_Top;
 				// The play mode and rehearsal flag are set only after the previous mode has been
 				// saved into the _preSelect fields, so the live screen can restore it later.
-				liveTemp2._playMode = TempData.LiveTempData.eLivePlayMode.medley;
+				liveTemp._playMode = TempData.LiveTempData.eLivePlayMode.medley;
 				this._rehearsalPopupClass.SetSelectLiveData();
 				this._rehearsalPopupClass.SetSelectGrooveType();
-				liveTemp2._isRehearsal = true;
+				liveTemp._isRehearsal = true;
 				SingletonMonoBehaviour<SceneManager>.instance.ChangeView(StageSceneDefine.eViewId.Live_Select_Party_Select, false);
 			}
 			else if (this._popupState != MedleyTop.ePopupState.None)
