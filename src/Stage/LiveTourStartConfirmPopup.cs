@@ -273,9 +273,9 @@ namespace Stage
             diff = count * NO_CAUTION_TEXT;
 
             // 「スタミナ」を下げる
-            var vec = _staminaSpriteObject.transform.localPosition;
-            vec.y = STAMINA_POS + diff;
-            _staminaSpriteObject.transform.localPosition = vec;
+            var staminaPosition = _staminaSpriteObject.transform.localPosition;
+            staminaPosition.y = STAMINA_POS + diff;
+            _staminaSpriteObject.transform.localPosition = staminaPosition;
 
             int threeMinus = 3 - liveNum;
             float itemNum = 0f;
@@ -291,12 +291,12 @@ namespace Stage
                 _useLiveItemObject.SetActive(true);
                 _moneyObject.SetActive(true);
                 _itemObject.SetActive(true);
-                var vec1 = _useLiveItemObject.transform.localPosition;
-                var vec2 = _moneyObject.transform.localPosition;
-                vec1.y = LIVE_ITEM_POS + diff;
-                vec2.y = MONEY_POS + diff;
-                _useLiveItemObject.transform.localPosition = vec1;
-                _moneyObject.transform.localPosition = vec2;
+                var liveItemPosition = _useLiveItemObject.transform.localPosition;
+                var moneyPosition = _moneyObject.transform.localPosition;
+                liveItemPosition.y = LIVE_ITEM_POS + diff;
+                moneyPosition.y = MONEY_POS + diff;
+                _useLiveItemObject.transform.localPosition = liveItemPosition;
+                _moneyObject.transform.localPosition = moneyPosition;
                 // The item is looked up twice. This first lookup is read without a null check,
                 // while the second is checked before its name and description are used.
                 var iem = masterManager.masterTourLiveItem.Get((int)tourData.eventUseItemId);
@@ -313,12 +313,12 @@ namespace Stage
                     _itemEffectLabel.text = tourItem.description;
                 }
 
-                var vec4 = _itemObject.transform.localPosition;
+                var itemPosition = _itemObject.transform.localPosition;
                 // itemNum is still 0 in this branch, because only the no-item branch sets it. Each
                 // missing song plate raises the item block by one plate height. For example, with
                 // 2 songs and one caution: -551 + 0 + 25 + 1 * 108 = -418.
-                vec4.y = ITEM_POS + itemNum + diff + (threeMinus * MUSIC_PLATE_HEIGHT);
-                _itemObject.transform.localPosition = vec4;
+                itemPosition.y = ITEM_POS + itemNum + diff + (threeMinus * MUSIC_PLATE_HEIGHT);
+                _itemObject.transform.localPosition = itemPosition;
 
                 // For example, item id 3 gives "LiveItem/live_item_03_s".
                 var path = string.Format(ITEM_PATH, tourItem.id);

@@ -357,17 +357,17 @@ namespace Stage
 
 			//フォントを少し小さくして、表示位置を少し右へ移動させる
 			UILabel label0 = _switchButtonClass.GetLabel(0);
-			Vector3 vec0 = label0.transform.localScale;
-			label0.transform.localScale = new Vector3(TAB_LABEL_SIZE, vec0.y, vec0.z);
-			Vector3 vecPos0 = label0.transform.localPosition;
-			label0.transform.localPosition = new Vector3(vecPos0.x + TAB_LABEL_POSITION_DISPLAY, vecPos0.y, vecPos0.z);
+			Vector3 labelScale0 = label0.transform.localScale;
+			label0.transform.localScale = new Vector3(TAB_LABEL_SIZE, labelScale0.y, labelScale0.z);
+			Vector3 labelPos0 = label0.transform.localPosition;
+			label0.transform.localPosition = new Vector3(labelPos0.x + TAB_LABEL_POSITION_DISPLAY, labelPos0.y, labelPos0.z);
 			label0.spacingX = TAB_LABEL_SPACINGX;
 			
 			UILabel label1 = _switchButtonClass.GetLabel(1);
-			Vector3 vec1 = label1.transform.localScale;
-			label1.transform.localScale = new Vector3(TAB_LABEL_SIZE, vec1.y, vec1.z);
-			Vector3 vec2 = label1.transform.localPosition;
-			label1.transform.localPosition = new Vector3(vec2.x - TAB_LABEL_POSITION_DISPLAY, vec2.y, vec2.z);
+			Vector3 labelScale1 = label1.transform.localScale;
+			label1.transform.localScale = new Vector3(TAB_LABEL_SIZE, labelScale1.y, labelScale1.z);
+			Vector3 labelPos1 = label1.transform.localPosition;
+			label1.transform.localPosition = new Vector3(labelPos1.x - TAB_LABEL_POSITION_DISPLAY, labelPos1.y, labelPos1.z);
 			label1.spacingX = TAB_LABEL_SPACINGX;
 
 			//初期化
