@@ -265,18 +265,18 @@ namespace Stage
 				}
 
 				//中央に寄せなおし
-				Vector3 pos1 = _medalSprite.transform.localPosition;
+				Vector3 medalPosition = _medalSprite.transform.localPosition;
 				// Re-centres the icon-plus-text pair after the label has auto-sized: the icon's
 				// right edge sits at x = 0 and the text starts just past it, e.g. a text width of
 				// 200 and icon width of 40 gives icon x = -120 and text x = 20.
 				float textLength = _explain1.width * HALF_SIZE;
 				float itemLength = _medalSprite.width * HALF_SIZE;
-				pos1.x = -(textLength + itemLength);
-				_medalSprite.transform.localPosition = pos1;
+				medalPosition.x = -(textLength + itemLength);
+				_medalSprite.transform.localPosition = medalPosition;
 
-				Vector3 pos2 = _explain1.transform.localPosition;
-				pos2.x = itemLength;
-				_explain1.transform.localPosition = pos2;
+				Vector3 explainPosition = _explain1.transform.localPosition;
+				explainPosition.x = itemLength;
+				_explain1.transform.localPosition = explainPosition;
 			}
 			else
 			{

@@ -201,13 +201,13 @@ namespace Stage
 			}
 
 			//自動に文字サイズ調整されたので、調整
-			Vector3 pos1 = _cautionSprite.transform.localPosition;
-			pos1.x = -(_cautionLabel.width * HALF_SIZE);
-			_cautionSprite.transform.localPosition = pos1;
+			Vector3 cautionSpritePosition = _cautionSprite.transform.localPosition;
+			cautionSpritePosition.x = -(_cautionLabel.width * HALF_SIZE);
+			_cautionSprite.transform.localPosition = cautionSpritePosition;
 			
-			Vector3 pos2 = _cautionLabel.transform.localPosition;
-			pos2.x = _cautionSprite.width * HALF_SIZE;
-			_cautionLabel.transform.localPosition = pos2;
+			Vector3 cautionLabelPosition = _cautionLabel.transform.localPosition;
+			cautionLabelPosition.x = _cautionSprite.width * HALF_SIZE;
+			_cautionLabel.transform.localPosition = cautionLabelPosition;
 		}
 
 		private void SetCardIcon(MasterCardData.CardData cardData, int cardLevel, int cardStep)

@@ -253,10 +253,10 @@ namespace Stage
             // 50), screenPos.x 138.75 gives (138.75 / 277.5) * 50 = 25. The per-size Y offset is
             // removed first. This is the inverse of CalcScreenLinePos, so the two must change
             // together.
-            Vector3 pos2 = new Vector3((screenPos.x / SCREEN_CALC_WIDTH) * _colliderSizeQuarter.x
+            Vector3 lineRootPos = new Vector3((screenPos.x / SCREEN_CALC_WIDTH) * _colliderSizeQuarter.x
                                            , ((screenPos.y - DIC_LINE_ROOT_MOVE_POS_Y[_cullingType]) / SCREEN_CALC_HEIGHT) * _colliderSizeQuarter.y);
 
-            _lineRootObject.transform.localPosition = pos2;
+            _lineRootObject.transform.localPosition = lineRootPos;
         }
 
         public void SetPos(Vector3 pos)
@@ -396,10 +396,10 @@ namespace Stage
                 
                 _screenLineRootObject.transform.localPosition = moveScreenPos;
 
-                Vector3 pos2 = new Vector3((moveScreenPos.x / SCREEN_CALC_WIDTH) * _colliderSizeQuarter.x 
+                Vector3 lineRootPos = new Vector3((moveScreenPos.x / SCREEN_CALC_WIDTH) * _colliderSizeQuarter.x 
                                            , ((moveScreenPos.y - DIC_LINE_ROOT_MOVE_POS_Y[_cullingType]) / SCREEN_CALC_HEIGHT) * _colliderSizeQuarter.y);
 
-                lineRootTransform.localPosition = pos2;
+                lineRootTransform.localPosition = lineRootPos;
                 
             }
             else
