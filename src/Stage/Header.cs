@@ -587,42 +587,42 @@ namespace Stage
       {
         _staminaLabelJewelMoney.text = staminaText;
       }
-      float value = (float)stamina / (float)staminaMax;
-      float value2 = ((float)stamina - (float)staminaMax) / (float)staminaMax;
+      float staminaRatio = (float)stamina / (float)staminaMax;
+      float overStaminaRatio = ((float)stamina - (float)staminaMax) / (float)staminaMax;
       if (_staminaGaugeNormal != null)
       {
-        _staminaGaugeNormal.fillAmount = value;
+        _staminaGaugeNormal.fillAmount = staminaRatio;
       }
       if (_staminaGaugeLong != null)
       {
-        _staminaGaugeLong.fillAmount = value;
+        _staminaGaugeLong.fillAmount = staminaRatio;
       }
       if (_staminaGaugeJewel != null)
       {
-        _staminaGaugeJewel.fillAmount = value;
+        _staminaGaugeJewel.fillAmount = staminaRatio;
       }
       if (_staminaGaugeJewelMoney != null)
       {
-        _staminaGaugeJewelMoney.fillAmount = value;
+        _staminaGaugeJewelMoney.fillAmount = staminaRatio;
       }
       if (stamina > staminaMax)
       {
         //オーバーゲージ
         if (_staminaGaugeNormalOver != null)
         {
-          _staminaGaugeNormalOver.fillAmount = value2;
+          _staminaGaugeNormalOver.fillAmount = overStaminaRatio;
         }
         if (_staminaGaugeLongOver != null)
         {
-          _staminaGaugeLongOver.fillAmount = value2;
+          _staminaGaugeLongOver.fillAmount = overStaminaRatio;
         }
         if (_staminaGaugeJewelOver != null)
         {
-          _staminaGaugeJewelOver.fillAmount = value2;
+          _staminaGaugeJewelOver.fillAmount = overStaminaRatio;
         }
         if (_staminaGaugeJewelMoneyOver != null)
         {
-          _staminaGaugeJewelMoneyOver.fillAmount = value2;
+          _staminaGaugeJewelMoneyOver.fillAmount = overStaminaRatio;
         }
       }
       else
@@ -649,25 +649,25 @@ namespace Stage
       if (_recoverAnimNormal != null)
       {
         Vector3 _localPos = _recoverAnimNormal.transform.localPosition;
-        _localPos.x = (value * 130.0f) - 70.0f;
+        _localPos.x = (staminaRatio * 130.0f) - 70.0f;
         _recoverAnimNormal.transform.localPosition = _localPos;
       }
       if (_recoverAnimLong != null)
       {
         Vector3 _localPos = _recoverAnimLong.transform.localPosition;
-        _localPos.x = (value * 130.0f) - 70.0f;
+        _localPos.x = (staminaRatio * 130.0f) - 70.0f;
         _recoverAnimLong.transform.localPosition = _localPos;
       }
       if (_recoverAnimJewel != null)
       {
         Vector3 _localPos = _recoverAnimJewel.transform.localPosition;
-        _localPos.x = (value * 130.0f) - 70.0f;
+        _localPos.x = (staminaRatio * 130.0f) - 70.0f;
         _recoverAnimJewel.transform.localPosition = _localPos;
       }
       if (_recoverAnimJewelMoney != null)
       {
         Vector3 _localPos = _recoverAnimJewelMoney.transform.localPosition;
-        _localPos.x = (value * 130.0f) - 70.0f;
+        _localPos.x = (staminaRatio * 130.0f) - 70.0f;
         _recoverAnimJewelMoney.transform.localPosition = _localPos;
       }
       string staminaTimeText = string.Empty;
