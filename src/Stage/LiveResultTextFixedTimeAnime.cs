@@ -426,31 +426,31 @@ namespace Stage
 			}
 			int digit = GetDigit(value);
 			_richTextBuilder.Length = 0;
-			string value2 = "[999999]";
-			string value3 = "[-]";
-			string value4 = "[-]";
-			string value5 = "[2D2D2D]";
+			string paddingOpenTag = "[999999]";
+			string paddingCloseTag = "[-]";
+			string valueCloseTag = "[-]";
+			string valueOpenTag = "[2D2D2D]";
 			// Text_Mesh uses <color> tags, and colour None drops every tag so plain digits are
 			// shown. UI_Label keeps NGUI's [RRGGBB] tags.
 			if (_textType == eTextType.Text_Mesh)
 			{
-				value3 = "</color>";
-				value2 = "<color=#999999FF>";
+				paddingCloseTag = "</color>";
+				paddingOpenTag = "<color=#999999FF>";
 				switch (_colorType)
 				{
 				case eColorType.None:
-					value5 = string.Empty;
-					value4 = string.Empty;
-					value2 = string.Empty;
-					value3 = string.Empty;
+					valueOpenTag = string.Empty;
+					valueCloseTag = string.Empty;
+					paddingOpenTag = string.Empty;
+					paddingCloseTag = string.Empty;
 					break;
 				case eColorType.Orange:
-					value5 = "<color=#FF7A7AFF>";
-					value4 = "</color>";
+					valueOpenTag = "<color=#FF7A7AFF>";
+					valueCloseTag = "</color>";
 					break;
 				default:
-					value5 = "<color=#2D2D2DFF>";
-					value4 = "</color>";
+					valueOpenTag = "<color=#2D2D2DFF>";
+					valueCloseTag = "</color>";
 					break;
 				}
 			}
@@ -462,10 +462,10 @@ namespace Stage
 			}
 			if (_richTextBuilder.Length > 0)
 			{
-				_richTextBuilder.Insert(0, value2);
-				_richTextBuilder.Append(value3);
+				_richTextBuilder.Insert(0, paddingOpenTag);
+				_richTextBuilder.Append(paddingCloseTag);
 			}
-			_richTextBuilder.Append(value5);
+			_richTextBuilder.Append(valueOpenTag);
 			if (isCommma)
 			{
 				_richTextBuilder.Append($"{value:#,0}");
@@ -474,7 +474,7 @@ namespace Stage
 			{
 				_richTextBuilder.Append(value.ToString());
 			}
-			_richTextBuilder.Append(value4);
+			_richTextBuilder.Append(valueCloseTag);
 			if (_textType == eTextType.UI_Label)
 			{
 				_animeText.text = _richTextBuilder.ToString();
