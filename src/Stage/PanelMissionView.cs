@@ -162,17 +162,17 @@ namespace Stage
 			// Each rap is handled only once even if the master list returns several entries for
 			// it, so its mission rewards are not enqueued again.
 			HashSet<int> duplicationRaps = new HashSet<int>();
-			foreach (MasterPanelMissionCompReward.PanelMissionCompReward value in masterPanelCompReward.GetListWithCampaignIdOrderByRapAsc((int)workData_PanelMission.selectedCampaign))
+			foreach (MasterPanelMissionCompReward.PanelMissionCompReward compReward in masterPanelCompReward.GetListWithCampaignIdOrderByRapAsc((int)workData_PanelMission.selectedCampaign))
 			{
-				int rap = (int)value.rap;
+				int rap = (int)compReward.rap;
 				if(!duplicationRaps.Contains(rap))
 				{
 					duplicationRaps.Add(rap);
-					func((int)value.reward_type, (int)value.reward_1);
+					func((int)compReward.reward_type, (int)compReward.reward_1);
 
-					foreach (MasterPanelMissionDetail.PanelMissionDetail value2 in masterPanelDetail.GetListWithCampaignIdAndRapOrderByDispOrderAsc((int)workData_PanelMission.selectedCampaign, rap))
+					foreach (MasterPanelMissionDetail.PanelMissionDetail missionDetail in masterPanelDetail.GetListWithCampaignIdAndRapOrderByDispOrderAsc((int)workData_PanelMission.selectedCampaign, rap))
 					{
-						func((int)value2.reward_type_1, (int)value2.reward_1);
+						func((int)missionDetail.reward_type_1, (int)missionDetail.reward_1);
 					}
 				}
 			}
