@@ -1338,9 +1338,9 @@ namespace Stage {
 		{
 			int count = 0;
 			int levelMaxNum = 0;
-			foreach( int key in _storeHouseData.Keys ) {
-				foreach( int key2 in _storeHouseData[key].Keys ) {
-					levelMaxNum = _storeHouseData[key][key2].Count;
+			foreach( int itemId in _storeHouseData.Keys ) {
+				foreach( int level in _storeHouseData[itemId].Keys ) {
+					levelMaxNum = _storeHouseData[itemId][level].Count;
 					if(levelMaxNum == 0) { continue;}
 					count += levelMaxNum;
 				}
@@ -1709,9 +1709,9 @@ namespace Stage {
 			int itemNum = 0;
 			
 			// Returns an Init'ed empty entry when the serial is in no other room.
-			foreach( int key in _otherRoomData.Keys ) {
-				foreach( int key2 in _otherRoomData[key].Keys ) {
-					List<RoomWorkTempItemStoreHouseData> setData = _otherRoomData[key][key2];
+			foreach( int itemId in _otherRoomData.Keys ) {
+				foreach( int level in _otherRoomData[itemId].Keys ) {
+					List<RoomWorkTempItemStoreHouseData> setData = _otherRoomData[itemId][level];
 					for( itemNum = 0; itemNum < setData.Count; itemNum++ ) {
 						if( sirialID == setData[itemNum]._serialID ) {
 							return setData[itemNum];
