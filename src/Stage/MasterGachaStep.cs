@@ -152,19 +152,19 @@ namespace Stage
 
 				// First two columns form the two-level key and are also parsed again inside
 				// GachaStep.
-				int key  = int.Parse(rec[0]);
-				int key2  = int.Parse(rec[1]);
+				int stepId  = int.Parse(rec[0]);
+				int stepNum  = int.Parse(rec[1]);
 
 				// Rows for one stepId may appear anywhere in the list; a repeated stepNum within a
 				// stepId throws from Add.
-				if (_dictionary.ContainsKey(key))
+				if (_dictionary.ContainsKey(stepId))
 				{
-					_dic = _dictionary[key];
-					_dic.Add(key2, new GachaStep(rec));
+					_dic = _dictionary[stepId];
+					_dic.Add(stepNum, new GachaStep(rec));
 				} else {
 					_dic = new Dictionary<int, GachaStep>();
-					_dic.Add(key2, new GachaStep(rec));
-					_dictionary.Add(key, _dic);
+					_dic.Add(stepNum, new GachaStep(rec));
+					_dictionary.Add(stepId, _dic);
 				}
 			}
 		}
