@@ -147,20 +147,20 @@ namespace Stage
                         // to Clear, so this condition shows either no mark or Failed.
                         int nowValue = (int)tourData.conditionValue;                                   // 失敗HP
                         _termSprite.spriteName = SPRITE_NAME_NUM;
-                        int type2 = 0;
+                        int textId = 0;
                         // _tourStep counts from 1, so step minus one gives the number of songs
                         // already played. For example, step 3 means 2 songs done.
                         if ((int)liveTempData._tourStep - 1 <= nowValue)   // HP必達
                         {
-                            type2 = MASTER_STRING_PLUS_STANDARD;
+                            textId = MASTER_STRING_PLUS_STANDARD;
                         }
                         else    // 失敗
                         {
-                            type2 = MASTER_STRING_MINUS_STANDARD;
+                            textId = MASTER_STRING_MINUS_STANDARD;
                             _state = eConditionState.Failed;
                         }
                         masterString = string.Format(STRING_BASIC_COLOR,
-                                                     string.Format(SingletonMonoBehaviour<MasterDataManager>.instance.masterString.GetText(MasterString.eCategory.EventTour, type2), nowValue, liveTempData._tourLiveNum));
+                                                     string.Format(SingletonMonoBehaviour<MasterDataManager>.instance.masterString.GetText(MasterString.eCategory.EventTour, textId), nowValue, liveTempData._tourLiveNum));
                         _termText.text = masterString;
                     }
                     break;
@@ -171,23 +171,23 @@ namespace Stage
                         // Songs still to play. For example, 5 songs at step 3 leaves 5 minus 2,
                         // which is 3.
                         int restNum = (int)liveTempData._tourLiveNum - ((int)liveTempData._tourStep - 1);  // 残り曲数
-                        int type2 = 0;
+                        int textId = 0;
                         if (conditionValue <= nowValue)    // 達成済み
                         {
-                            type2 = MASTER_STRING_PLUS_STANDARD;
+                            textId = MASTER_STRING_PLUS_STANDARD;
                             _state = eConditionState.Clear;
                         }
                         else if (conditionValue <= nowValue + restNum)  // 失敗していなければ達成の可能性が残る
                         {
-                            type2 = MASTER_STRING_MINUS_STANDARD;
+                            textId = MASTER_STRING_MINUS_STANDARD;
                         }
                         else // 失敗
                         {
-                            type2 = MASTER_STRING_MINUS_STANDARD;
+                            textId = MASTER_STRING_MINUS_STANDARD;
                             _state = eConditionState.Failed;
                         }
                         masterString = string.Format(STRING_BASIC_COLOR,
-                                                     string.Format(SingletonMonoBehaviour<MasterDataManager>.instance.masterString.GetText(MasterString.eCategory.EventTour, type2), nowValue, conditionValue));
+                                                     string.Format(SingletonMonoBehaviour<MasterDataManager>.instance.masterString.GetText(MasterString.eCategory.EventTour, textId), nowValue, conditionValue));
                         _termText.text = masterString;
                     }
                     break;
