@@ -253,22 +253,22 @@ namespace Stage
 				}
 			}
 			if (!updateApiCheck || dataMng.IsUpdateApi (RoomDataManager.eUpdateType.Theme)){ 
-				RoomInfoParam param = new RoomInfoParam ();
-				param.serial_id = dataMng.bgData._serialID;
-				param.index = dataMng.bgData._posNo;
-				theme [0] = param;
+				RoomInfoParam bgParam = new RoomInfoParam ();
+				bgParam.serial_id = dataMng.bgData._serialID;
+				bgParam.index = dataMng.bgData._posNo;
+				theme [0] = bgParam;
 
-				RoomInfoParam param2 = null;
-				param2 = new RoomInfoParam ();
-				param2.serial_id = dataMng.floorData._serialID;
-				param2.index = dataMng.floorData._posNo;
-				theme [1] = param2;
+				RoomInfoParam floorParam = null;
+				floorParam = new RoomInfoParam ();
+				floorParam.serial_id = dataMng.floorData._serialID;
+				floorParam.index = dataMng.floorData._posNo;
+				theme [1] = floorParam;
 
-				RoomInfoParam param3 = null;
-				param3 = new RoomInfoParam ();
-				param3.serial_id = dataMng.wallData._serialID;
-				param3.index = dataMng.wallData._posNo;
-				theme [2] = param3;
+				RoomInfoParam wallParam = null;
+				wallParam = new RoomInfoParam ();
+				wallParam.serial_id = dataMng.wallData._serialID;
+				wallParam.index = dataMng.wallData._posNo;
+				theme [2] = wallParam;
 			}
 		}
 	}
