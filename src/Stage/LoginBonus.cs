@@ -291,43 +291,43 @@ namespace Stage
                     {
                         bonusData = masterLoginBonusDetail.GetListWithCampaignIdAndRapAndCount(dataNormal.campaign_id, (ushort)dataNormal.rap, (ushort)(i + 1))[0];
                         var str = "";
-                        var path1 = "";
+                        var iconPath = "";
                         switch (bonusData.rewardType)
                         {
                         case 1:
                             str = (string)bonusData.image;
-                            path1 = string.Format(RESOURCE_PATH_ITEM, bonusData.image);
-                            _listloginBonusNormalName.Add(path1);
+                            iconPath = string.Format(RESOURCE_PATH_ITEM, bonusData.image);
+                            _listloginBonusNormalName.Add(iconPath);
                             break;
                         case 2:
                             str = (string)bonusData.image;
-                            path1 = string.Format(RESOURCE_PATH_ITEM, bonusData.image);
-                            _listloginBonusNormalName.Add(path1);
+                            iconPath = string.Format(RESOURCE_PATH_ITEM, bonusData.image);
+                            _listloginBonusNormalName.Add(iconPath);
                             break;
                         case 4:
                             str = (string)bonusData.image;
-                            path1 = string.Format(RESOURCE_PATH_ITEM, bonusData.image);
-                            _listloginBonusNormalName.Add(path1);
+                            iconPath = string.Format(RESOURCE_PATH_ITEM, bonusData.image);
+                            _listloginBonusNormalName.Add(iconPath);
                             break;
                         case 5:
                             str = (string)bonusData.image;
-                            path1 = string.Format(RESOURCE_PATH_ITEM, bonusData.image);
-                            _listloginBonusNormalName.Add(path1);
+                            iconPath = string.Format(RESOURCE_PATH_ITEM, bonusData.image);
+                            _listloginBonusNormalName.Add(iconPath);
                             break;
                         case 6:
                             str = string.Format(CARD, bonusData.rewardId);
-                            path1 = string.Format(RESOURCE_PATH_CARD, bonusData.rewardId, bonusData.image);
-                            _listloginBonusNormalName.Add(path1);
+                            iconPath = string.Format(RESOURCE_PATH_CARD, bonusData.rewardId, bonusData.image);
+                            _listloginBonusNormalName.Add(iconPath);
                             break;
                         case 7:
                             str = string.Format(ROOM_ITEM_AB, bonusData.rewardId);
-                            path1 = string.Format(RESOURCE_PATH_ROOMITEM, bonusData.rewardId, bonusData.image);
-                            _listloginBonusNormalName.Add(path1);
+                            iconPath = string.Format(RESOURCE_PATH_ROOMITEM, bonusData.rewardId, bonusData.image);
+                            _listloginBonusNormalName.Add(iconPath);
                             break;
                         case 8:
                             str = string.Format(LIVE_DETAIL_AB, bonusData.rewardId);
-                            path1 = string.Format(RESOURCE_PATH_JACKET, bonusData.rewardId, bonusData.image);
-                            _listloginBonusNormalName.Add(path1);
+                            iconPath = string.Format(RESOURCE_PATH_JACKET, bonusData.rewardId, bonusData.image);
+                            _listloginBonusNormalName.Add(iconPath);
                             break;
                         default:
                             break;
@@ -393,45 +393,45 @@ namespace Stage
                             // 順番情報重複設定
                             bonusData = masterLoginBonusDetail.GetListWithCampaignIdAndRapAndCount(dataCampaign.campaign_id, (ushort)dataCampaign.rap, (ushort)(i + 1))[0];
                             var str = "";
-                            var path1 = "";
+                            var iconPath = "";
                             switch (bonusData.rewardType)
                             {
                             case 1:
                                 str = (string)bonusData.image;
-                                path1 = string.Format(RESOURCE_PATH_ITEM, bonusData.image);
-                                _listCampaignName.Add(path1);
+                                iconPath = string.Format(RESOURCE_PATH_ITEM, bonusData.image);
+                                _listCampaignName.Add(iconPath);
                                 break;
                             case 2:
                                 str = (string)bonusData.image;
-                                path1 = string.Format(RESOURCE_PATH_ITEM, bonusData.image);
-                                _listCampaignName.Add(path1);
+                                iconPath = string.Format(RESOURCE_PATH_ITEM, bonusData.image);
+                                _listCampaignName.Add(iconPath);
                                 break;
                             case 4:
                                 str = (string)bonusData.image;
-                                path1 = string.Format(RESOURCE_PATH_ITEM, bonusData.image);
-                                _listCampaignName.Add(path1);
+                                iconPath = string.Format(RESOURCE_PATH_ITEM, bonusData.image);
+                                _listCampaignName.Add(iconPath);
                                 break;
                             case 5:
                                 str = (string)bonusData.image;
-                                path1 = string.Format(RESOURCE_PATH_ITEM, bonusData.image);
-                                _listCampaignName.Add(path1);
+                                iconPath = string.Format(RESOURCE_PATH_ITEM, bonusData.image);
+                                _listCampaignName.Add(iconPath);
                                 break;
                             case 6:
                                 // For cards, the campaign branch loads the bundle named by the
                                 // image, while the normal branch uses the card_{id}_m name.
                                 str = (string)bonusData.image;
-                                path1 = string.Format(RESOURCE_PATH_CARD, bonusData.rewardId, bonusData.image);
-                                _listCampaignName.Add(path1);
+                                iconPath = string.Format(RESOURCE_PATH_CARD, bonusData.rewardId, bonusData.image);
+                                _listCampaignName.Add(iconPath);
                                 break;
                             case 7:
                                 str = string.Format(ROOM_ITEM_AB, bonusData.rewardId);
-                                path1 = string.Format(RESOURCE_PATH_ROOMITEM, bonusData.rewardId, bonusData.image);
-                                _listCampaignName.Add(path1);
+                                iconPath = string.Format(RESOURCE_PATH_ROOMITEM, bonusData.rewardId, bonusData.image);
+                                _listCampaignName.Add(iconPath);
                                 break;
                             case 8:
                                 str = string.Format(LIVE_DETAIL_AB, bonusData.rewardId);
-                                path1 = string.Format(RESOURCE_PATH_JACKET, bonusData.rewardId, bonusData.image);
-                                _listCampaignName.Add(path1);
+                                iconPath = string.Format(RESOURCE_PATH_JACKET, bonusData.rewardId, bonusData.image);
+                                _listCampaignName.Add(iconPath);
                                 break;
                             default:
                                 break;
@@ -526,14 +526,14 @@ namespace Stage
             // CheckNextPopup when it ends, which chains on to the next popup.
             for (var i = 0 ; i < 5 ; i++)
             {
-                var path1 = string.Format("PLN_get_{0:00}", i);
-                var path2 = string.Format("PLN_white_{0:00}", i);
-                var path3 = string.Format("OBJ_particle_{0:00}", i);
-                var path4 = string.Format("OBJ_get_anim_{0:00}/offset/MOT_get_anim", i);
-                planeGet = FlUtility.FindUI<FlPlane>(_startDashAnimeFl.root, _startDashAnimeObj, path1);
-                planeWhite = FlUtility.FindUI<FlPlane>(_startDashAnimeFl.root, _startDashAnimeObj, path2);
-                objParticle = FlUtility.FindUI<FlObject>(_startDashAnimeFl.root, _startDashAnimeObj, path3);
-                motGetAnime = FlUtility.FindUI<FlMotion>(_startDashAnimeFl.root, _startDashAnimeObj, path4);
+                var planeGetPath = string.Format("PLN_get_{0:00}", i);
+                var planeWhitePath = string.Format("PLN_white_{0:00}", i);
+                var objParticlePath = string.Format("OBJ_particle_{0:00}", i);
+                var motGetAnimePath = string.Format("OBJ_get_anim_{0:00}/offset/MOT_get_anim", i);
+                planeGet = FlUtility.FindUI<FlPlane>(_startDashAnimeFl.root, _startDashAnimeObj, planeGetPath);
+                planeWhite = FlUtility.FindUI<FlPlane>(_startDashAnimeFl.root, _startDashAnimeObj, planeWhitePath);
+                objParticle = FlUtility.FindUI<FlObject>(_startDashAnimeFl.root, _startDashAnimeObj, objParticlePath);
+                motGetAnime = FlUtility.FindUI<FlMotion>(_startDashAnimeFl.root, _startDashAnimeObj, motGetAnimePath);
                 motGetAnime.SetResetModeType(FlMotion.ResetModeTypes.None);
                 motGetAnime.SetAction("in", CheckNextPopup, FlMotionActionTypes.End);
                 motGetAnime.SetMotionPlay("in");
@@ -595,12 +595,12 @@ namespace Stage
             campaignNum++;
             for (var i = 0 ; i < (int)_loginBonus.countNum ; i++)
             {
-                var path1 = string.Format("PLN_get_{0:00}", i);
-                var path2 = string.Format("OBJ_particle_{0:00}", i);
-                var path3 = string.Format("OBJ_get_anim_{0:00}/offset/MOT_get_anim", i);
-                planeGetCam = FlUtility.FindUI<FlPlane>(_campaignAnimeFl.root, _campaignAnimeObj, path1);
-                objParticleCam = FlUtility.FindUI<FlObject>(_campaignAnimeFl.root, _campaignAnimeObj, path2);
-                motGetAnimeCam = FlUtility.FindUI<FlMotion>(_campaignAnimeFl.root, _campaignAnimeObj, path3);
+                var planeGetPath = string.Format("PLN_get_{0:00}", i);
+                var objParticlePath = string.Format("OBJ_particle_{0:00}", i);
+                var motGetAnimePath = string.Format("OBJ_get_anim_{0:00}/offset/MOT_get_anim", i);
+                planeGetCam = FlUtility.FindUI<FlPlane>(_campaignAnimeFl.root, _campaignAnimeObj, planeGetPath);
+                objParticleCam = FlUtility.FindUI<FlObject>(_campaignAnimeFl.root, _campaignAnimeObj, objParticlePath);
+                motGetAnimeCam = FlUtility.FindUI<FlMotion>(_campaignAnimeFl.root, _campaignAnimeObj, motGetAnimePath);
                 motGetAnimeCam.SetResetModeType(FlMotion.ResetModeTypes.None);
                 motGetAnimeCam.SetAction("in", CampaignPopupOpen, FlMotionActionTypes.End);
                 motGetAnimeCam.SetMotionPlay("in");
@@ -626,15 +626,15 @@ namespace Stage
             // The thumbnail for today's reward comes from the name list built in Start. Its order
             // matches count, so count - 1 selects it.
             var campaign = _dicCampaignNameList[_listLoginBonusCampaign[0].campaignId];
-            var path1 = campaign[(ushort)_listLoginBonusCampaign[0].count - 1];
-            loginBonusPopup.SetCampaignItemThumbnail(path1);
+            var thumbnailPath = campaign[(ushort)_listLoginBonusCampaign[0].count - 1];
+            loginBonusPopup.SetCampaignItemThumbnail(thumbnailPath);
             for (int i = 0 ; i < campaign.Count ; i++)
             {
                 var rewardIcon = campaign[i];
-                var path2 = "";
-                path2 = string.Format("PLN_dum_item_{0:D2}", i);
+                var itemPlanePath = "";
+                itemPlanePath = string.Format("PLN_dum_item_{0:D2}", i);
                 var tex = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(rewardIcon);
-                var plane = FlUtility.FindUI<FlPlane>(_campaignAnimeFl.root, _campaignAnimeObj, path2);
+                var plane = FlUtility.FindUI<FlPlane>(_campaignAnimeFl.root, _campaignAnimeObj, itemPlanePath);
                 plane.SetOuterResizeTexture(tex);
             }
             CampaignAnimationPlay();
@@ -782,45 +782,45 @@ namespace Stage
             for (int i = 0 ; i < _listloginBonusNormalName.Count ; i++)
             {
                 var pathRewardItem = _listloginBonusNormalName[i];
-                var path2 = "";
-                var path3 = "";
-                path2 = "PLN_dum_item_" + (i + 1).ToString().PadLeft(2, '0');
-                path3 = "PLN_dum_item_scale_" + (i + 1).ToString().PadLeft(2, '0');
+                var itemPlanePath = "";
+                var itemScalePlanePath = "";
+                itemPlanePath = "PLN_dum_item_" + (i + 1).ToString().PadLeft(2, '0');
+                itemScalePlanePath = "PLN_dum_item_scale_" + (i + 1).ToString().PadLeft(2, '0');
                 FlPlane plane = null;
                 var tex = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(pathRewardItem);
-                plane = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, path2);
+                plane = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, itemPlanePath);
                 plane.SetOuterResizeTexture(tex);
-                plane = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, path3);
+                plane = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, itemScalePlanePath);
                 plane.SetOuterResizeTexture(tex);
             }
             for (int i = 0 ; i < WEEK_COUNT ; i++)
             {
                 path = "OBJ_object1/PLN_dum_sumi_all_" + (i + 1).ToString().PadLeft(2, '0');
-                var path2 = "OBJ_object1/PLN_dum_item_scale_" + (i + 1).ToString().PadLeft(2, '0');
-                var path3 = "OBJ_object1/PLN_dum_stamp_" + (i + 1).ToString().PadLeft(2, '0');
-                var path4 = "OBJ_object1/PLN_dum_magnet_" + (i + 1).ToString().PadLeft(2, '0');
-                var path5 = "OBJ_object1/PLN_dum_next_" + (i + 1).ToString().PadLeft(2, '0');
-                var path6 = "OBJ_object1/OBJ_dum_light_f_" + (i + 1).ToString().PadLeft(2, '0');
-                var path7 = "OBJ_object1/OBJ_dum_light_b_" + (i + 1).ToString().PadLeft(2, '0');
-                var path8 = "OBJ_object1/OBJ_dum_paper_all_" + (i + 1).ToString().PadLeft(2, '0');
-                var path9 = "OBJ_object1/OBJ_dum_circle_all_" + (i + 1).ToString().PadLeft(2, '0');
+                var planeItemScalePath = "OBJ_object1/PLN_dum_item_scale_" + (i + 1).ToString().PadLeft(2, '0');
+                var planeItemStampPath = "OBJ_object1/PLN_dum_stamp_" + (i + 1).ToString().PadLeft(2, '0');
+                var planeItemMagnetPath = "OBJ_object1/PLN_dum_magnet_" + (i + 1).ToString().PadLeft(2, '0');
+                var planeItemNextPath = "OBJ_object1/PLN_dum_next_" + (i + 1).ToString().PadLeft(2, '0');
+                var flObjLightFPath = "OBJ_object1/OBJ_dum_light_f_" + (i + 1).ToString().PadLeft(2, '0');
+                var flObjLightBPath = "OBJ_object1/OBJ_dum_light_b_" + (i + 1).ToString().PadLeft(2, '0');
+                var flObjPaperAllPath = "OBJ_object1/OBJ_dum_paper_all_" + (i + 1).ToString().PadLeft(2, '0');
+                var flObjCircleAllPath = "OBJ_object1/OBJ_dum_circle_all_" + (i + 1).ToString().PadLeft(2, '0');
                 planeItemSumi = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, path, false);
                 planeItemSumi.GameObject.SetActive(false);
-                planeItemScale = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, path2, false);
+                planeItemScale = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, planeItemScalePath, false);
                 planeItemScale.GameObject.SetActive(false);
-                planeItemStamp = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, path3, false);
+                planeItemStamp = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, planeItemStampPath, false);
                 planeItemStamp.GameObject.SetActive(false);
-                planeItemMagnet = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, path4, false);
+                planeItemMagnet = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, planeItemMagnetPath, false);
                 planeItemMagnet.GameObject.SetActive(false);
-                planeItemNext = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, path5, false);
+                planeItemNext = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, planeItemNextPath, false);
                 planeItemNext.GameObject.SetActive(false);
-                flObjLightF = FlUtility.FindUI<FlObject>(_loginBonusAnimation.root, _placeAnime, path6, false);
+                flObjLightF = FlUtility.FindUI<FlObject>(_loginBonusAnimation.root, _placeAnime, flObjLightFPath, false);
                 flObjLightF.GameObject.SetActive(false);
-                flObjLightB = FlUtility.FindUI<FlObject>(_loginBonusAnimation.root, _placeAnime, path7, false);
+                flObjLightB = FlUtility.FindUI<FlObject>(_loginBonusAnimation.root, _placeAnime, flObjLightBPath, false);
                 flObjLightB.GameObject.SetActive(false);
-                flObjPaperAll = FlUtility.FindUI<FlObject>(_loginBonusAnimation.root, _placeAnime, path8, false);
+                flObjPaperAll = FlUtility.FindUI<FlObject>(_loginBonusAnimation.root, _placeAnime, flObjPaperAllPath, false);
                 flObjPaperAll.GameObject.SetActive(false);
-                flObjCircleAll = FlUtility.FindUI<FlObject>(_loginBonusAnimation.root, _placeAnime, path9, false);
+                flObjCircleAll = FlUtility.FindUI<FlObject>(_loginBonusAnimation.root, _placeAnime, flObjCircleAllPath, false);
                 flObjCircleAll.GameObject.SetActive(false);
             }
             // Days before today are shown already stamped. For example, on day 4 the loop marks
@@ -1333,30 +1333,30 @@ namespace Stage
         private void SetScaleTexture(int loginBonusDetailNowCount)
         {
             var path = "OBJ_object1/PLN_dum_item_scale_" + loginBonusDetailNowCount.ToString().PadLeft(2, '0');
-            var path2 = "OBJ_object1/OBJ_dum_light_f_" + loginBonusDetailNowCount.ToString().PadLeft(2, '0');
-            var path3 = "OBJ_object1/OBJ_dum_light_b_" + loginBonusDetailNowCount.ToString().PadLeft(2, '0');
+            var flObjLightFPath = "OBJ_object1/OBJ_dum_light_f_" + loginBonusDetailNowCount.ToString().PadLeft(2, '0');
+            var flObjLightBPath = "OBJ_object1/OBJ_dum_light_b_" + loginBonusDetailNowCount.ToString().PadLeft(2, '0');
             planeItemScale = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, path, false);
             planeItemScale.GameObject.SetActive(true);
-            flObjLightF = FlUtility.FindUI<FlObject>(_loginBonusAnimation.root, _placeAnime, path2, false);
+            flObjLightF = FlUtility.FindUI<FlObject>(_loginBonusAnimation.root, _placeAnime, flObjLightFPath, false);
             flObjLightF.GameObject.SetActive(true);
-            flObjLightB = FlUtility.FindUI<FlObject>(_loginBonusAnimation.root, _placeAnime, path3, false);
+            flObjLightB = FlUtility.FindUI<FlObject>(_loginBonusAnimation.root, _placeAnime, flObjLightBPath, false);
             flObjLightB.GameObject.SetActive(true);
         }
 
         private void SetStampTexture(int loginBonusDetailNowCount)
         {
             string str = "in";
-            var path2 = "OBJ_object1/OBJ_dum_paper_all_" + loginBonusDetailNowCount.ToString().PadLeft(2, '0');
-            var path3 = "OBJ_object1/PLN_dum_magnet_" + loginBonusDetailNowCount.ToString().PadLeft(2, '0');
-            var path4 = "OBJ_object1/PLN_dum_stamp_" + loginBonusDetailNowCount.ToString().PadLeft(2, '0');
-            var path5 = "OBJ_object1/OBJ_dum_paper_all_" + loginBonusDetailNowCount.ToString().PadLeft(2, '0') + "/MOT_paper_all";
-            flObjPaperAll = FlUtility.FindUI<FlObject>(_loginBonusAnimation.root, _placeAnime, path2, false);
+            var flObjPaperAllPath = "OBJ_object1/OBJ_dum_paper_all_" + loginBonusDetailNowCount.ToString().PadLeft(2, '0');
+            var planeItemMagnetPath = "OBJ_object1/PLN_dum_magnet_" + loginBonusDetailNowCount.ToString().PadLeft(2, '0');
+            var planeItemStampPath = "OBJ_object1/PLN_dum_stamp_" + loginBonusDetailNowCount.ToString().PadLeft(2, '0');
+            var motionPaperAllPath = "OBJ_object1/OBJ_dum_paper_all_" + loginBonusDetailNowCount.ToString().PadLeft(2, '0') + "/MOT_paper_all";
+            flObjPaperAll = FlUtility.FindUI<FlObject>(_loginBonusAnimation.root, _placeAnime, flObjPaperAllPath, false);
             flObjPaperAll.GameObject.SetActive(true);
-            planeItemMagnet = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, path3, false);
+            planeItemMagnet = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, planeItemMagnetPath, false);
             planeItemMagnet.GameObject.SetActive(true);
-            planeItemStamp = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, path4, false);
+            planeItemStamp = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, planeItemStampPath, false);
             planeItemStamp.GameObject.SetActive(true);
-            motionPaperAll = FlUtility.FindUI<FlMotion>(_loginBonusAnimation.root, _placeAnime, path5, false);
+            motionPaperAll = FlUtility.FindUI<FlMotion>(_loginBonusAnimation.root, _placeAnime, motionPaperAllPath, false);
             motionPaperAll.SetResetModeType(FlMotion.ResetModeTypes.None);
             motionPaperAll.SetAction(str, OnNextSumiAnimation, FlMotionActionTypes.End);
             motionPaperAll.SetMotionPlay(str);
@@ -1371,9 +1371,9 @@ namespace Stage
             var path = "OBJ_object1/PLN_dum_sumi_all_" + _loginBonusDetailNow.count.ToString().PadLeft(2, '0');
             // count + 1 marks tomorrow. This branch runs only below day 7, so the suffix stays
             // within 01 to 07.
-            var path2 = "OBJ_object1/PLN_dum_next_" + ((ushort)_loginBonusDetailNow.count + 1).ToString().PadLeft(2, '0');
-            var path3 = "OBJ_object1/OBJ_dum_circle_all_" + ((ushort)_loginBonusDetailNow.count + 1).ToString().PadLeft(2, '0');
-            var path4 = "OBJ_object1/OBJ_dum_circle_all_" + ((ushort)_loginBonusDetailNow.count + 1).ToString().PadLeft(2, '0') + "/MOT_circle_all";
+            var planeItemNextPath = "OBJ_object1/PLN_dum_next_" + ((ushort)_loginBonusDetailNow.count + 1).ToString().PadLeft(2, '0');
+            var flObjCircleAllPath = "OBJ_object1/OBJ_dum_circle_all_" + ((ushort)_loginBonusDetailNow.count + 1).ToString().PadLeft(2, '0');
+            var motionNextPath = "OBJ_object1/OBJ_dum_circle_all_" + ((ushort)_loginBonusDetailNow.count + 1).ToString().PadLeft(2, '0') + "/MOT_circle_all";
             planeItemSumi = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, path, false);
             planeItemSumi.GameObject.SetActive(true);
             // Day 7 completes the sheet. Instead of showing a next marker, it swaps in the next
@@ -1410,11 +1410,11 @@ namespace Stage
             }
             else
             {
-                flObjCircleAll = FlUtility.FindUI<FlObject>(_loginBonusAnimation.root, _placeAnime, path3, false);
+                flObjCircleAll = FlUtility.FindUI<FlObject>(_loginBonusAnimation.root, _placeAnime, flObjCircleAllPath, false);
                 flObjCircleAll.GameObject.SetActive(true);
-                planeItemNext = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, path2, false);
+                planeItemNext = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, planeItemNextPath, false);
                 planeItemNext.GameObject.SetActive(true);
-                motionNext = FlUtility.FindUI<FlMotion>(_loginBonusAnimation.root, _placeAnime, path4, false);
+                motionNext = FlUtility.FindUI<FlMotion>(_loginBonusAnimation.root, _placeAnime, motionNextPath, false);
                 motionNext.SetResetModeType(FlMotion.ResetModeTypes.None);
                 motionNext.SetAction(str, TouchEnable, FlMotionActionTypes.End);
                 motionNext.SetMotionPlay(str);
@@ -1435,13 +1435,13 @@ namespace Stage
         {
             string str = "in";
             var path = "OBJ_object1/OBJ_dum_circle_all_01";
-            var path2 = "OBJ_object1/PLN_dum_next_01";
-            var path3 = "OBJ_object1/OBJ_dum_circle_all_01/MOT_circle_all";
+            var planeItemNextPath = "OBJ_object1/PLN_dum_next_01";
+            var motionNextPath = "OBJ_object1/OBJ_dum_circle_all_01/MOT_circle_all";
             flObjCircleAll = FlUtility.FindUI<FlObject>(_loginBonusAnimation.root, _placeAnime, path, false);
             flObjCircleAll.GameObject.SetActive(true);
-            planeItemNext = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, path2, false);
+            planeItemNext = FlUtility.FindUI<FlPlane>(_loginBonusAnimation.root, _placeAnime, planeItemNextPath, false);
             planeItemNext.GameObject.SetActive(true);
-            motionNext = FlUtility.FindUI<FlMotion>(_loginBonusAnimation.root, _placeAnime, path3, false);
+            motionNext = FlUtility.FindUI<FlMotion>(_loginBonusAnimation.root, _placeAnime, motionNextPath, false);
             motionNext.SetResetModeType(FlMotion.ResetModeTypes.None);
             motionNext.SetAction(str, TouchEnable, FlMotionActionTypes.End);
             motionNext.SetMotionPlay(str);
