@@ -591,36 +591,36 @@ namespace Stage
 										// not already in the list, but the score is appended once
 										// for every bit that is set, so it can appear more than
 										// once.
-										string path1 = string.Format("l/song_{0:D4}.acb", live.musicDataId);
-										if (!_imageDownloadList.Contains(path1))
-											_imageDownloadList.Add(path1);
+										string songPath = string.Format("l/song_{0:D4}.acb", live.musicDataId);
+										if (!_imageDownloadList.Contains(songPath))
+											_imageDownloadList.Add(songPath);
 
 										_imageDownloadList.Add(string.Format("musicscores_m{0:D3}.bdb", liveID));
 									}
 
 									if ((value & 0x2) == 0x2)
 									{
-										string path1 = string.Format("l/song_{0:D4}.acb", live.musicDataId);
-										if (!_imageDownloadList.Contains(path1))
-											_imageDownloadList.Add(path1);
+										string songPath = string.Format("l/song_{0:D4}.acb", live.musicDataId);
+										if (!_imageDownloadList.Contains(songPath))
+											_imageDownloadList.Add(songPath);
 
 										_imageDownloadList.Add(string.Format("musicscores_m{0:D3}.bdb", liveID));
 									}
 
 									if ((value & 0x4) == 0x4)
 									{
-										string path1 = string.Format("l/song_{0:D4}.acb", live.musicDataId);
-										if (!_imageDownloadList.Contains(path1))
-											_imageDownloadList.Add(path1);
+										string songPath = string.Format("l/song_{0:D4}.acb", live.musicDataId);
+										if (!_imageDownloadList.Contains(songPath))
+											_imageDownloadList.Add(songPath);
 
 										_imageDownloadList.Add(string.Format("musicscores_m{0:D3}.bdb", liveID));
 									}
 
 									if ((value & 0x8) == 0x8)
 									{
-										string path1 = string.Format("l/song_{0:D4}.acb", live.musicDataId);
-										if (!_imageDownloadList.Contains(path1))
-											_imageDownloadList.Add(path1);
+										string songPath = string.Format("l/song_{0:D4}.acb", live.musicDataId);
+										if (!_imageDownloadList.Contains(songPath))
+											_imageDownloadList.Add(songPath);
 
 										_imageDownloadList.Add(string.Format("musicscores_m{0:D3}.bdb", liveID));
 									}
