@@ -246,17 +246,17 @@ namespace Stage
 			// in.
 			if (this._index == this._minFadeIndex || this._index == this._maxFadeIndex)
 			{
-				Color color = this._jacketSprite.color;
-				color.a = 1f - stepShare;
-				this._jacketSprite.color = color;
+				Color jacketColor = this._jacketSprite.color;
+				jacketColor.a = 1f - stepShare;
+				this._jacketSprite.color = jacketColor;
 			}
 			else
 			{
 				if (this._index == this._minFadeIndex + 1 || this._index == this._maxFadeIndex - 1)
 				{
-					Color color2 = this._jacketSprite.color;
-					color2.a = 1f * stepShare;
-					this._jacketSprite.color = color2;
+					Color jacketColor = this._jacketSprite.color;
+					jacketColor.a = 1f * stepShare;
+					this._jacketSprite.color = jacketColor;
 				}
 			}
 			base.gameObject.transform.localPosition = localPosition;
@@ -286,31 +286,31 @@ namespace Stage
 				}
 				if (this._moveIndex == this._maxFadeIndex)
 				{
-					Color color = this._jacketSprite.color;
-					color.a = 1f * ratio;
-					this._jacketSprite.color = color;
+					Color jacketColor = this._jacketSprite.color;
+					jacketColor.a = 1f * ratio;
+					this._jacketSprite.color = jacketColor;
 				}
 				else
 				{
 					if (this._moveIndex == this._minFadeIndex + 1)
 					{
-						Color color2 = this._jacketSprite.color;
-						color2.a = 1f * (1f - ratio);
-						this._jacketSprite.color = color2;
+						Color jacketColor = this._jacketSprite.color;
+						jacketColor.a = 1f * (1f - ratio);
+						this._jacketSprite.color = jacketColor;
 					}
 					else
 					{
 						if (this._moveIndex <= this._minFadeIndex || this._moveIndex > this._maxFadeIndex)
 						{
-							Color color3 = this._jacketSprite.color;
-							color3.a = 0f;
-							this._jacketSprite.color = color3;
+							Color jacketColor = this._jacketSprite.color;
+							jacketColor.a = 0f;
+							this._jacketSprite.color = jacketColor;
 						}
 						else
 						{
-							Color color4 = this._jacketSprite.color;
-							color4.a = 1f;
-							this._jacketSprite.color = color4;
+							Color jacketColor = this._jacketSprite.color;
+							jacketColor.a = 1f;
+							this._jacketSprite.color = jacketColor;
 						}
 					}
 				}
@@ -324,31 +324,31 @@ namespace Stage
 				}
 				if (this._moveIndex == this._minFadeIndex)
 				{
-					Color color5 = this._jacketSprite.color;
-					color5.a = 1f * ratio;
-					this._jacketSprite.color = color5;
+					Color jacketColor = this._jacketSprite.color;
+					jacketColor.a = 1f * ratio;
+					this._jacketSprite.color = jacketColor;
 				}
 				else
 				{
 					if (this._moveIndex == this._maxFadeIndex - 1)
 					{
-						Color color6 = this._jacketSprite.color;
-						color6.a = 1f * (1f - ratio);
-						this._jacketSprite.color = color6;
+						Color jacketColor = this._jacketSprite.color;
+						jacketColor.a = 1f * (1f - ratio);
+						this._jacketSprite.color = jacketColor;
 					}
 					else
 					{
 						if (this._moveIndex < this._minFadeIndex || this._moveIndex >= this._maxFadeIndex)
 						{
-							Color color7 = this._jacketSprite.color;
-							color7.a = 0f;
-							this._jacketSprite.color = color7;
+							Color jacketColor = this._jacketSprite.color;
+							jacketColor.a = 0f;
+							this._jacketSprite.color = jacketColor;
 						}
 						else
 						{
-							Color color8 = this._jacketSprite.color;
-							color8.a = 1f;
-							this._jacketSprite.color = color8;
+							Color jacketColor = this._jacketSprite.color;
+							jacketColor.a = 1f;
+							this._jacketSprite.color = jacketColor;
 						}
 					}
 				}
@@ -471,12 +471,12 @@ namespace Stage
 			// Update starts from a non-zero base.
 			if (this._index == this._minFadeIndex + 1 || this._index == this._maxFadeIndex - 1)
 			{
-				Color color = this._jacketSprite.color;
-				if (color.a == 0f)
+				Color jacketColor = this._jacketSprite.color;
+				if (jacketColor.a == 0f)
 				{
-					color.a += 0.05f;
+					jacketColor.a += 0.05f;
 				}
-				this._jacketSprite.color = color;
+				this._jacketSprite.color = jacketColor;
 			}
 		}
 
@@ -485,15 +485,15 @@ namespace Stage
 			this.SetMask();
 			if (this._moveIndex <= this._minFadeIndex || this._moveIndex >= this._maxFadeIndex)
 			{
-				Color color = this._jacketSprite.color;
-				color.a = 0f;
-				this._jacketSprite.color = color;
+				Color jacketColor = this._jacketSprite.color;
+				jacketColor.a = 0f;
+				this._jacketSprite.color = jacketColor;
 			}
 			else
 			{
-				Color color2 = this._jacketSprite.color;
-				color2.a = 1f;
-				this._jacketSprite.color = color2;
+				Color jacketColor = this._jacketSprite.color;
+				jacketColor.a = 1f;
+				this._jacketSprite.color = jacketColor;
 			}
 		}
 
@@ -529,15 +529,15 @@ namespace Stage
 			// Slots at or outside the fade limits stay invisible.
 			if (this._moveIndex <= this._minFadeIndex || this._moveIndex >= this._maxFadeIndex)
 			{
-				Color color = this._jacketSprite.color;
-				color.a = 0f;
-				this._jacketSprite.color = color;
+				Color jacketColor = this._jacketSprite.color;
+				jacketColor.a = 0f;
+				this._jacketSprite.color = jacketColor;
 			}
 			else
 			{
-				Color color2 = this._jacketSprite.color;
-				color2.a = 1f;
-				this._jacketSprite.color = color2;
+				Color jacketColor = this._jacketSprite.color;
+				jacketColor.a = 1f;
+				this._jacketSprite.color = jacketColor;
 			}
 			if (this._finishCenterAnimation != null)
 			{
