@@ -131,16 +131,16 @@ namespace Stage
                     }
                 }
 
-                WorkCardData cardData1 = SingletonMonoBehaviour<WorkDataManager>.instance.cardData;
+                WorkCardData workCardData = SingletonMonoBehaviour<WorkDataManager>.instance.cardData;
                 // Every card in card_list is added even if its present id was skipped above, so
                 // card credit depends only on this array.
-                JsonData serialIdList2 = this.ResponseData["data"]["card_list"];
-                for (int cardIndex = 0; cardIndex < serialIdList2.Count; cardIndex++)
+                JsonData cardList = this.ResponseData["data"]["card_list"];
+                for (int cardIndex = 0; cardIndex < cardList.Count; cardIndex++)
                 {
-                    JsonData cardValues = serialIdList2[cardIndex];
+                    JsonData cardValues = cardList[cardIndex];
                     int serialId = cardValues["serial_id"].ToInt();
                     // 追加していく
-                    WorkCardData.CardData cardDataItem = cardData1.AddCardData(serialId);
+                    WorkCardData.CardData cardDataItem = workCardData.AddCardData(serialId);
                     cardDataItem.SetCardId(cardValues["card_id"].ToInt());
                     cardDataItem.exp = cardValues["exp"].ToInt();
                     cardDataItem.step = cardValues["step"].ToInt();

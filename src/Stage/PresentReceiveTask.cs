@@ -157,14 +157,14 @@ namespace Stage
                     }
 				}
 
-                WorkCardData cardData1 = SingletonMonoBehaviour<WorkDataManager>.instance.cardData;
-                JsonData serialIdList2 = this.ResponseData["data"]["card_list"];
-                for (int cardIndex = 0; cardIndex < serialIdList2.Count; cardIndex++)
+                WorkCardData workCardData = SingletonMonoBehaviour<WorkDataManager>.instance.cardData;
+                JsonData cardList = this.ResponseData["data"]["card_list"];
+                for (int cardIndex = 0; cardIndex < cardList.Count; cardIndex++)
                 {
-                    JsonData cardValues = serialIdList2[cardIndex];
+                    JsonData cardValues = cardList[cardIndex];
                     int serialId = cardValues["serial_id"].ToInt();
                     // 追加していく
-                    WorkCardData.CardData cardDataItem = cardData1.AddCardData(serialId);
+                    WorkCardData.CardData cardDataItem = workCardData.AddCardData(serialId);
                     cardDataItem.SetCardId(cardValues["card_id"].ToInt());
                     cardDataItem.exp = cardValues["exp"].ToInt();
                     cardDataItem.step = cardValues["step"].ToInt();
