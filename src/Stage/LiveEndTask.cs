@@ -277,13 +277,13 @@ namespace Stage
                     JsonData card = cardList[i];
                     // AddCardData is keyed by serial id. The fields below overwrite all stored
                     // state of that card with the server's values.
-                    WorkCardData.CardData cardData2 = cardData.AddCardData(card["serial_id"].ToInt());
-                    cardData2.SetCardId(card["card_id"].ToInt());
-                    cardData2.level = (ObscuredInt)card["level"].ToInt();
-                    cardData2.exp = (ObscuredInt)card["exp"].ToInt();
-                    cardData2.step = (ObscuredInt)card["step"].ToInt();
-                    cardData2.love = (ObscuredInt)card["love"].ToInt();
-                    cardData2.SetLiveSkillLevel(card["skill_level"].ToInt());
+                    WorkCardData.CardData addedCardData = cardData.AddCardData(card["serial_id"].ToInt());
+                    addedCardData.SetCardId(card["card_id"].ToInt());
+                    addedCardData.level = (ObscuredInt)card["level"].ToInt();
+                    addedCardData.exp = (ObscuredInt)card["exp"].ToInt();
+                    addedCardData.step = (ObscuredInt)card["step"].ToInt();
+                    addedCardData.love = (ObscuredInt)card["love"].ToInt();
+                    addedCardData.SetLiveSkillLevel(card["skill_level"].ToInt());
 
                     // カード保護対応
                     int isProtect = card["protect"].ToInt();
@@ -291,21 +291,21 @@ namespace Stage
                     // value always replaces the local one.
                     if (isProtect == (int)ApiDefine.ProtectType.PROTECT_ON)
                     {
-                        cardData2.isProtect = true;
+                        addedCardData.isProtect = true;
                     }
                     else
                     {
-                        cardData2.isProtect = false;
+                        addedCardData.isProtect = false;
                     }
 
-                    int charaid = cardData2.GetCharaId();
+                    int charaid = addedCardData.GetCharaId();
                     // The return value counts toward the user's fan total applied later.
                     newCharaCount += SingletonMonoBehaviour<WorkDataManager>.instance.charaData.AddCharaData(charaid, 0, true);
 
                     SingletonMonoBehaviour<WorkDataManager>.instance.storyData.AddFirstMemorialStory(charaid);
 
                     // アイドルストーリー受け取り処理
-                    MasterCardData.CardData masterCardData = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardData.GetData(cardData2.GetCardId());
+                    MasterCardData.CardData masterCardData = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardData.GetData(addedCardData.GetCardId());
                     int openStoryId = masterCardData.openStoryId;
                     // The card's master entry opens its idol story. A card id with no master entry
                     // would fail here.
@@ -316,9 +316,9 @@ namespace Stage
 
                     // An album entry is added only for card ids not yet recorded, so repeated
                     // cards do not throw a duplicate-key error.
-                    if (!albumData.dictionary.ContainsKey(cardData2.GetCardId()))
+                    if (!albumData.dictionary.ContainsKey(addedCardData.GetCardId()))
                     {
-                        WorkAlbumData.AlbumData adata = new WorkAlbumData.AlbumData(cardData2.GetCardId(), false, 0);
+                        WorkAlbumData.AlbumData adata = new WorkAlbumData.AlbumData(addedCardData.GetCardId(), false, 0);
                         SingletonMonoBehaviour<WorkDataManager>.instance.albumData.dictionary.Add(adata.cardId, adata);
                     }
                 }
