@@ -77,30 +77,30 @@ namespace Stage
                 if (trainerSerials[i] > 0)
                 {
                     // Serials of 0 or below are empty slots and are skipped.
-                    WorkCardData.CardData cardData2 = SingletonMonoBehaviour<WorkDataManager>.instance.cardData.GetCardDataWithSerial(trainerSerials[i]);
+                    WorkCardData.CardData trainerCardData = SingletonMonoBehaviour<WorkDataManager>.instance.cardData.GetCardDataWithSerial(trainerSerials[i]);
 
                     float getExp = 0f;
                     // A consumed card at twice its base exp or more gives half its exp rounded up,
                     // otherwise its base exp; e.g. exp 300 with base 100 gives 150. A matching
                     // attribute then multiplies by 1.2, so 150 becomes 180.
-                    if (cardData2.exp >= cardData2.GetBaseExp() * 2)
+                    if (trainerCardData.exp >= trainerCardData.GetBaseExp() * 2)
                     {
-                        getExp = UnityEngine.Mathf.Ceil(cardData2.exp * 0.5f);
+                        getExp = UnityEngine.Mathf.Ceil(trainerCardData.exp * 0.5f);
                     }
                     else
                     {
-                        getExp = cardData2.GetBaseExp();
+                        getExp = trainerCardData.GetBaseExp();
                     }
-                    if (cardData.GetAttribute() == cardData2.GetAttribute())
+                    if (cardData.GetAttribute() == trainerCardData.GetAttribute())
                     {//属性が同じ
                         getExp *= 1.2f;
                     }
                     addExp += getExp;
 
-                    int rarity = cardData2.GetRarity();
+                    int rarity = trainerCardData.GetRarity();
                     if (_trainingData.maxRarity < rarity) _trainingData.maxRarity = rarity;
 
-                    _trainingData.skillLevelUpRate += CalcSkillLevelRate(cardData, cardData2);
+                    _trainingData.skillLevelUpRate += CalcSkillLevelRate(cardData, trainerCardData);
 
                     // Once the summed rate reaches 100 after rounding up, it is capped at 100.
                     if (UnityEngine.Mathf.CeilToInt(_trainingData.skillLevelUpRate) >= 100) _trainingData.skillLevelUpRate = 100f;
