@@ -316,54 +316,54 @@ namespace Stage
     public void SetParam()
     {
       // Normalized travel progress: 0 when the note appears, 1 at the judgement line. With
-      // noteUseTime 1.0 and a note 0.25 s away, time1 = 0.75.
-      float time1 = SingletonMonoBehaviour<LiveController>.instance.noteUseTime - (_startKey._sec - SingletonMonoBehaviour<LiveController>.instance.GetCurrentMusicScoreTime());
-      time1 /= SingletonMonoBehaviour<LiveController>.instance.noteUseTime;
+      // noteUseTime 1.0 and a note 0.25 s away, startTime = 0.75.
+      float startTime = SingletonMonoBehaviour<LiveController>.instance.noteUseTime - (_startKey._sec - SingletonMonoBehaviour<LiveController>.instance.GetCurrentMusicScoreTime());
+      startTime /= SingletonMonoBehaviour<LiveController>.instance.noteUseTime;
 
-      float time2 = SingletonMonoBehaviour<LiveController>.instance.noteUseTime - (_endKey._sec - SingletonMonoBehaviour<LiveController>.instance.GetCurrentMusicScoreTime());
-      time2 /= SingletonMonoBehaviour<LiveController>.instance.noteUseTime;
+      float endTime = SingletonMonoBehaviour<LiveController>.instance.noteUseTime - (_endKey._sec - SingletonMonoBehaviour<LiveController>.instance.GetCurrentMusicScoreTime());
+      endTime /= SingletonMonoBehaviour<LiveController>.instance.noteUseTime;
 
-      if (time1 > 1.0f) // 本来なら、ここに来るラベルについては考慮しない（出さないので）
+      if (startTime > 1.0f) // 本来なら、ここに来るラベルについては考慮しない（出さないので）
       {
       }
-      else if (time1 < 0.0f)
+      else if (startTime < 0.0f)
       {
-        time1 = 0.0f;
+        startTime = 0.0f;
       }
 
       // Once the end note passes the judgement line the whole ribbon is removed; the start note
       // past 1 is left as is.
-      if (time2 > 1.0f)
+      if (endTime > 1.0f)
       {
         ResetJoint();
         return;
       }
-      else if (time2 < 0.0f)
+      else if (endTime < 0.0f)
       {
-        time2 = 0.0f;
+        endTime = 0.0f;
       }
 
       Vector3 pos;
-      RibonJoint j1 = _keys[0];
-      RibonJoint j2 = _keys[1];
+      RibonJoint startJoint = _keys[0];
+      RibonJoint endJoint = _keys[1];
 
-      pos = j1._position;
-      pos.x = LiveUtils.GetNoteX(_startKey._startPos, _startKey._finishPos, time1);
-      pos.y = LiveUtils.GetNoteY(time1);
-      j1._position = pos;
-      float scale = LiveUtils.GetNoteScale(time1);
+      pos = startJoint._position;
+      pos.x = LiveUtils.GetNoteX(_startKey._startPos, _startKey._finishPos, startTime);
+      pos.y = LiveUtils.GetNoteY(startTime);
+      startJoint._position = pos;
+      float scale = LiveUtils.GetNoteScale(startTime);
       // Half-height is a quarter of the note scale in hundreds of units; a scale of 1 gives 25
       // units above and below the centre.
-      j1._scale = scale * 100.0f * 0.25f;
-      j1._time = time1;
+      startJoint._scale = scale * 100.0f * 0.25f;
+      startJoint._time = startTime;
 
-      pos = j2._position;
-      pos.x = LiveUtils.GetNoteX(_endKey._startPos, _endKey._finishPos, time2);
-      pos.y = LiveUtils.GetNoteY(time2);
-      j2._position = pos;
-      scale = LiveUtils.GetNoteScale(time2);
-      j2._scale = scale * 100.0f * 0.25f;
-      j2._time = time2;
+      pos = endJoint._position;
+      pos.x = LiveUtils.GetNoteX(_endKey._startPos, _endKey._finishPos, endTime);
+      pos.y = LiveUtils.GetNoteY(endTime);
+      endJoint._position = pos;
+      scale = LiveUtils.GetNoteScale(endTime);
+      endJoint._scale = scale * 100.0f * 0.25f;
+      endJoint._time = endTime;
     }
   }
 }
