@@ -28,8 +28,8 @@ public class AutoMobileShaderSwitch : MonoBehaviour
 	public void Replacement(int index){
 		ReplacementDefinition item=replacements.items[index];
 		CharacterObject[] charas = FindObjectsOfType<CharacterObject>();
-		foreach (var item2 in charas) {
-			Renderer[] list_r = item2.gameObject.GetComponentsInChildren<Renderer>();
+		foreach (var chara in charas) {
+			Renderer[] list_r = chara.gameObject.GetComponentsInChildren<Renderer>();
 			List<Material> list_m=new List<Material>();
 			List<Material> list_m_new=new List<Material>();
 

@@ -60,8 +60,8 @@ namespace Stage
 							{
 								// The bundle name is built from the lower-cased animation name,
 								// e.g. "Dance" becomes "anime_dance.unity3d".
-								string item = "anime_" + this._musicScoreExtension.Live2DAnimaChanges[i].anime_name.ToLower() + ".unity3d";
-								downloadList.Add(item);
+								string bundleName = "anime_" + this._musicScoreExtension.Live2DAnimaChanges[i].anime_name.ToLower() + ".unity3d";
+								downloadList.Add(bundleName);
 								break;
 							}
 						}
@@ -75,8 +75,8 @@ namespace Stage
 						{
 							if (this._musicScoreExtension.Live2DAnimaChanges[k].card_id == liveTemp._unitCardId[l])
 							{
-								string item2 = "anime_" + this._musicScoreExtension.Live2DAnimaChanges[k].anime_name.ToLower() + ".unity3d";
-								downloadList.Add(item2);
+								string bundleName = "anime_" + this._musicScoreExtension.Live2DAnimaChanges[k].anime_name.ToLower() + ".unity3d";
+								downloadList.Add(bundleName);
 								break;
 							}
 						}

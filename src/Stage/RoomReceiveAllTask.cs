@@ -173,10 +173,10 @@ namespace Stage
 
 				// Refreshes the placed furniture object for this serial, if one is loaded, so it
 				// shows its new stock.
-				RoomItemBase item2 = RoomSingleton<RoomItemManager>.instance.GetRoomItemFromSerialId(serialId);
-				if (item2 != null)
+				RoomItemBase roomItem = RoomSingleton<RoomItemManager>.instance.GetRoomItemFromSerialId(serialId);
+				if (roomItem != null)
 				{
-					item2.UpdateConnect();
+					roomItem.UpdateConnect();
 				}
 			}
 
