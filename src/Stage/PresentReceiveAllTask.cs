@@ -151,16 +151,16 @@ namespace Stage
                     else
                         cardDataItem.isProtect = false;
 
-                    int charaId2 = cardDataItem.GetCharaId();
+                    int charaId = cardDataItem.GetCharaId();
                     // マスタからデータを参照しキャラを追加、ファン数を取得
-                    int gainFan2 = SingletonMonoBehaviour<WorkDataManager>.instance.charaData.AddCharaData(charaId2, 0, true);
+                    int gainFan = SingletonMonoBehaviour<WorkDataManager>.instance.charaData.AddCharaData(charaId, 0, true);
 
                     // プレイヤーに入手したファン数を足す
-                    WorkUserData.UserData userData2 = SingletonMonoBehaviour<WorkDataManager>.instance.userData.userData;
-                    userData2.fan = userData2.fan + gainFan2;
+                    WorkUserData.UserData userDataFan = SingletonMonoBehaviour<WorkDataManager>.instance.userData.userData;
+                    userDataFan.fan = userDataFan.fan + gainFan;
 
                     // キャラストーリー追加
-                    SingletonMonoBehaviour<WorkDataManager>.instance.storyData.AddFirstMemorialStory(charaId2);
+                    SingletonMonoBehaviour<WorkDataManager>.instance.storyData.AddFirstMemorialStory(charaId);
                     // カードストーリー追加
                     MasterCardData.CardData mCardItem = SingletonMonoBehaviour<MasterDataManager>.instance.masterCardData.GetData(cardDataItem.GetCardId());
                     int openStoryId = mCardItem.openStoryId;
