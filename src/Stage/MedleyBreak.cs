@@ -167,8 +167,8 @@ namespace Stage
 						continue;
 					}
 					_medleyData = masterMedleyData.Get(openEventList[j].eventId);
-					MasterLiveData.LiveData liveData2 = masterLiveData.dictionary[_medleyData.eventLiveId];
-					instance.AddLoadResource(string.Format("jacket_{0:D4}.unity3d", liveData2.jacketId));
+					MasterLiveData.LiveData encoreLiveData = masterLiveData.dictionary[_medleyData.eventLiveId];
+					instance.AddLoadResource(string.Format("jacket_{0:D4}.unity3d", encoreLiveData.jacketId));
 					// Medley work data is created only when none exists yet. Init reads its
 					// eventId, so this must happen before Init runs.
 					if (SingletonMonoBehaviour<WorkDataManager>.instance.medleyUserData == null)
@@ -241,10 +241,10 @@ namespace Stage
 				// SOUND_FADE_TIME).
 				if (i == (liveTemp._medleyStep - 1))
 				{
-					WorkLiveData.LiveData liveData2 = new WorkLiveData.LiveData();
-					liveData2.SetId((int)liveDetail.liveDataId);
-					SingletonMonoBehaviour<AudioManager>.instance.AddSongCueSheet(liveData2.GetMusicId());
-					SingletonMonoBehaviour<AudioManager>.instance.PlaySongPreview(liveData2.GetMusicSoundOffset(), liveData2.GetMusicSoundLength(), 1000);
+					WorkLiveData.LiveData previewLiveData = new WorkLiveData.LiveData();
+					previewLiveData.SetId((int)liveDetail.liveDataId);
+					SingletonMonoBehaviour<AudioManager>.instance.AddSongCueSheet(previewLiveData.GetMusicId());
+					SingletonMonoBehaviour<AudioManager>.instance.PlaySongPreview(previewLiveData.GetMusicSoundOffset(), previewLiveData.GetMusicSoundLength(), 1000);
 				}
 			}
 			WorkMedleyUserData.MedleyUserData medleyUserData = SingletonMonoBehaviour<WorkDataManager>.instance.medleyUserData.medleyUserData;
@@ -253,15 +253,15 @@ namespace Stage
 			MasterMedleyData.MedleyData medleyData = SingletonMonoBehaviour<MasterDataManager>.instance.masterMedleyData.Get(medleyUserData.eventId);
 			if (masterLiveData.dictionary.ContainsKey(medleyData.eventLiveId))
 			{
-				MasterLiveData.LiveData liveData3 = masterLiveData.dictionary[medleyData.eventLiveId];
-				CodeStage.AntiCheat.ObscuredTypes.ObscuredInt difficulty = liveData3.GetDifficulty(liveTemp._selectDifficulty);
+				MasterLiveData.LiveData encoreLiveData = masterLiveData.dictionary[medleyData.eventLiveId];
+				CodeStage.AntiCheat.ObscuredTypes.ObscuredInt difficulty = encoreLiveData.GetDifficulty(liveTemp._selectDifficulty);
 				// The encore song's level follows the difficulty chosen for the medley, and it
 				// takes the fourth label slot.
-				MasterLiveDetail.LiveDetail liveDetail2 = masterLiveDetail.dictionary[difficulty];
-				UILabel uILabel2 = _arrLevelLabel[3];
-				if (uILabel2 != null)
+				MasterLiveDetail.LiveDetail encoreLiveDetail = masterLiveDetail.dictionary[difficulty];
+				UILabel encoreLevelLabel = _arrLevelLabel[3];
+				if (encoreLevelLabel != null)
 				{
-					uILabel2.text = liveDetail2.totalLevel.ToString();
+					encoreLevelLabel.text = encoreLiveDetail.totalLevel.ToString();
 				}
 			}
 			// Songs before the current step count as cleared: they get a stamp and a grey mask.
