@@ -70,18 +70,18 @@ namespace Stage {
 
 					int liveDetailId = (int)data["live_detail_id"];
 					if( SingletonMonoBehaviour<WorkDataManager>.instance.liveDetailData.dicitionary.ContainsKey(liveDetailId) ){
-						WorkLiveDetailData.LiveDetailData work	= SingletonMonoBehaviour<WorkDataManager>.instance.liveDetailData.dicitionary[liveDetailId];
-						WorkLiveData.LiveData work2				= SingletonMonoBehaviour<WorkDataManager>.instance.liveData.dicitionary[ work.GetLiveDataId() ];
+						WorkLiveDetailData.LiveDetailData liveDetailWork	= SingletonMonoBehaviour<WorkDataManager>.instance.liveDetailData.dicitionary[liveDetailId];
+						WorkLiveData.LiveData liveWork				= SingletonMonoBehaviour<WorkDataManager>.instance.liveData.dicitionary[ liveDetailWork.GetLiveDataId() ];
 						// Only songs whose release type is 1 or 2 are unlocked here; any other
 						// type skips the loop body, including the presentCount decrement.
-						if( (int)work2.GetReleaseType() != 1 &&
-							(int)work2.GetReleaseType() != 2 ) {
+						if( (int)liveWork.GetReleaseType() != 1 &&
+							(int)liveWork.GetReleaseType() != 2 ) {
 							// 該当するライブ詳細ノードIdが見つかったが、報酬タイプが違っていたら処理をスキップ
 							continue;
 						}
 						//システム的にライブ獲得していなかったら、ライブを解禁する
-						if( (int)work.status == 0 ) {
-							work.status = 1;
+						if( (int)liveDetailWork.status == 0 ) {
+							liveDetailWork.status = 1;
 						}
 					}
 					// A live ID not found in the detail dictionary still lowers presentCount.
