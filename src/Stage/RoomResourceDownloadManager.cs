@@ -649,7 +649,7 @@ namespace Stage
 					bool found = false;
 					int foundIndex = 0;
 					int i = 0;
-					for (int count2 = downloadList.Count; i < count2; i++)
+					for (int downloadCount = downloadList.Count; i < downloadCount; i++)
 					{
 						if (nowDownloadList[nowIndex].id == downloadList[i].id && nowDownloadList[nowIndex].level == downloadList[i].level)
 						{

@@ -908,8 +908,8 @@ namespace Stage
                     }
                 }
 
-                WorkTourUserData.TourUserData work2 = workData.tourUserData.tourUserData;
-                work2.userEventPoint = tempLiveResultData._eventData.eventPoint;
+                WorkTourUserData.TourUserData tourUserData = workData.tourUserData.tourUserData;
+                tourUserData.userEventPoint = tempLiveResultData._eventData.eventPoint;
 
                 // イベントアイテム　今回はつかわないが、エラー回避のため初期化しておく.
                 tempLiveResultData._eventData.addEventItemNum = 0;
@@ -929,7 +929,7 @@ namespace Stage
                     tempLiveResultData._tourAreaOpenIdList = workData.tourAreaData.GetOpenAreaDataList((int)tourWorkLiveDetail.GetAreaId(), (int)templiveResultData._eventData.specialPointNum);
 
                     // エリア開放条件に「動員数」がある時は、チェック対象.
-                    MasterTourData.TourData masterEventTour = MasterDataManager.instance.masterTourData.Get((int)work2.eventId);
+                    MasterTourData.TourData masterEventTour = MasterDataManager.instance.masterTourData.Get((int)tourUserData.eventId);
                     // Raid notice only when master data exists and areas opened with this result's
                     // mobilize count.
                     if (masterEventTour != null)
@@ -970,7 +970,7 @@ namespace Stage
                         mvDataInfo.value = masterEventTour.eventLiveId;
                         TempData.instance.liveResultTemp._openList.Add(mvDataInfo);
                         localTourUserData.SetTourMVNotice();
-                        work2.mvEnable = true;
+                        tourUserData.mvEnable = true;
                     }
 
                     // Progress is updated only when the reply carries is_first_clear, whatever its
@@ -1074,7 +1074,7 @@ namespace Stage
             if (jsonData.Keys.Contains("area_index_condition_list"))
             {
                 JsonData conditionList = jsonData["area_index_condition_list"];
-                for (int i = 0, count2 = conditionList.Count; i < count2; i++)
+                for (int i = 0, conditionCount = conditionList.Count; i < conditionCount; i++)
                 {
                     int conditionType = conditionList[i]["condition_type"].ToInt();
                     int conditionValue = conditionList[i]["condition_value"].ToInt();
