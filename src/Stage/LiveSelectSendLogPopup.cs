@@ -66,9 +66,9 @@ namespace Stage
 			// dismissed, not straight away.
 			if (this._isConnectSuccess)
 			{
-				string staticText = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.LiveSelect0079);
-				string staticText2 = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.LiveSelect0080);
-				SingletonMonoBehaviour<SceneManager>.instance.OpenSimplePopup(staticText, staticText2, Popup.eButtonType.OK, this._closePopupCallback, this._closePopupCallback, true, false);
+				string popupTitle = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.LiveSelect0079);
+				string popupMessage = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.LiveSelect0080);
+				SingletonMonoBehaviour<SceneManager>.instance.OpenSimplePopup(popupTitle, popupMessage, Popup.eButtonType.OK, this._closePopupCallback, this._closePopupCallback, true, false);
 			}
 			else if (this._closePopupCallback != null)
 			{
@@ -282,9 +282,9 @@ namespace Stage
 				case LiveDefine.eLiveErrorApiState.TourBreak:
 				case LiveDefine.eLiveErrorApiState.TourEnd:
 				{
-					Vector3 localPosition = this._popupInitPos;
-					localPosition.y += -35f;
-					this._confirmPopup.transform.localPosition = localPosition;
+					Vector3 popupPosition = this._popupInitPos;
+					popupPosition.y += -35f;
+					this._confirmPopup.transform.localPosition = popupPosition;
 					this._popupClass.height = 280f;
 					this._confirmPopupTitleText.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.LiveSelect0090);
 					this._confirmPopupExplainText.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.LiveSelect0088);
@@ -297,9 +297,9 @@ namespace Stage
 				case LiveDefine.eLiveErrorApiState.PartyEndCheck:
 				case LiveDefine.eLiveErrorApiState.PartyRedisNoData:
 				{
-					Vector3 localPosition2 = this._popupInitPos;
-					localPosition2.y += -35f;
-					this._confirmPopup.transform.localPosition = localPosition2;
+					Vector3 popupPosition = this._popupInitPos;
+					popupPosition.y += -35f;
+					this._confirmPopup.transform.localPosition = popupPosition;
 					this._popupClass.height = 280f;
 					this._confirmPopupTitleText.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.LiveSelect0090);
 					this._confirmPopupExplainText.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.LiveSelect0088);
@@ -390,9 +390,9 @@ namespace Stage
 			if (this._popupType == LiveSelectSendLogPopup.ePopupType.Start)
 			{
 				this._popupClass.height = 380f;
-				Vector3 localPosition = this._popupInitPos;
-				localPosition.y += 15f;
-				this._confirmPopup.transform.localPosition = localPosition;
+				Vector3 popupPosition = this._popupInitPos;
+				popupPosition.y += 15f;
+				this._confirmPopup.transform.localPosition = popupPosition;
 				LiveDefine.eLiveErrorApiState liveErrorApiState = SingletonMonoBehaviour<TempData>.instance.liveTemp._liveErrorApiState;
 				switch (liveErrorApiState)
 				{
@@ -523,8 +523,8 @@ namespace Stage
 			// _isConnecting stays set.
 			if (error == 11004)
 			{
-				string staticText = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.System0041);
-				string staticText2 = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.System0104);
+				string popupTitle = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.System0041);
+				string popupMessage = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.System0104);
 				this._popupClass.Close();
 				Action okCallback = delegate()
 				{
@@ -537,7 +537,7 @@ namespace Stage
 					}
 					ISoftwareReset.SoftwareReset();
 				};
-				SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(staticText, staticText2, Popup.eButtonType.TITLE, null, okCallback, true);
+				SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(popupTitle, popupMessage, Popup.eButtonType.TITLE, null, okCallback, true);
 			}
 		}
 

@@ -507,9 +507,9 @@ namespace Stage
             }
             catch
             {
-                string staticText = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.System0005);
-                string staticText2 = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.System0047);
-                SingletonMonoBehaviour<Stage.SceneManager>.instance.OpenErrorPopup(staticText, staticText2, Popup.eButtonType.TITLE, (System.Action)null, delegate
+                string popupTitle = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.System0005);
+                string popupMessage = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.System0047);
+                SingletonMonoBehaviour<Stage.SceneManager>.instance.OpenErrorPopup(popupTitle, popupMessage, Popup.eButtonType.TITLE, (System.Action)null, delegate
                 {
                     Cute.ISoftwareReset.SoftwareReset();
                     return;
