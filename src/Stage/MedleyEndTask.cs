@@ -927,8 +927,8 @@ namespace Stage
                     }
                 }
 
-                WorkMedleyUserData.MedleyUserData workData2 = SingletonMonoBehaviour<WorkDataManager>.instance.medleyUserData.medleyUserData;
-                workData2.userEventPoint = tempData._eventData.eventPoint;
+                WorkMedleyUserData.MedleyUserData medleyUserData = SingletonMonoBehaviour<WorkDataManager>.instance.medleyUserData.medleyUserData;
+                medleyUserData.userEventPoint = tempData._eventData.eventPoint;
 
                 // Event item counts are zeroed because this reply carries none for a medley event.
                 tempData._eventData.addEventItemNum = 0;

@@ -482,8 +482,8 @@ namespace Stage
 					};
 
 					// 通信
-					PanelMissionTask task2 = new PanelMissionTask( (int)this._workData.selectedCampaign );
-					StartCoroutine( Toolbox.NetworkManager.Connect( task2, funcResultCB,funcErrorCB, funcPassCB ) );
+					PanelMissionTask missionTask = new PanelMissionTask( (int)this._workData.selectedCampaign );
+					StartCoroutine( Toolbox.NetworkManager.Connect( missionTask, funcResultCB,funcErrorCB, funcPassCB ) );
 					break;
 				}
 			}

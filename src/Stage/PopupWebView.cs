@@ -259,10 +259,10 @@ namespace Stage
 			else
 			{
 				// メンテナンス以外のメッセージにする
-				string title2 = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Common0098);
+				string errorTitle = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Common0098);
 				string message = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Common0099);
 				
-				SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(title2, message, Popup.eButtonType.CLOSE, null, null, true);
+				SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(errorTitle, message, Popup.eButtonType.CLOSE, null, null, true);
 			}
 		}
 
@@ -297,10 +297,10 @@ namespace Stage
             else
             {
                 // メンテナンス以外のメッセージにする
-                string title2 = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Common0098);
+                string errorTitle = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Common0098);
                 string message = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(StaticText.TextId.Common0099);
 
-                SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(title2, message, Popup.eButtonType.CLOSE, null, null, true);
+                SingletonMonoBehaviour<SceneManager>.instance.OpenErrorPopup(errorTitle, message, Popup.eButtonType.CLOSE, null, null, true);
             }
         }
 

@@ -681,10 +681,10 @@ namespace Stage
 			_tourPopupDialogScript.Init(_stringSettingList, _numberSettingList);
 			_popup[(int)ePopupType.SelectLevelPlate].SetCallbackFuncAfterOpningPopup(OnCallbackAfterListOpening);
 			
-			GameObject prefab2 = Instantiate(_tourTitleEditPopup);
-			_popup[(int)ePopupType.TourTitleEditPopup].AddChild(prefab2, 0, 0);
+			GameObject titleEditPopupObject = Instantiate(_tourTitleEditPopup);
+			_popup[(int)ePopupType.TourTitleEditPopup].AddChild(titleEditPopupObject, 0, 0);
 			_popup[(int)ePopupType.TourTitleEditPopup].SetDepth(POPUP_ON_POPUP);
-			_tourTitleEditPopupScript = prefab2.GetComponent<TourTitleEditPopup>();
+			_tourTitleEditPopupScript = titleEditPopupObject.GetComponent<TourTitleEditPopup>();
 			_tourTitleEditPopupScript.Init();     // スクリプト初期化
 
 			StageUIInput stageInput = _tourTitleEditPopupScript.GetStageUIInput();
