@@ -117,10 +117,10 @@ public class RoomTicketBoardAnime : MonoBehaviour {
 			PlayAnime();
 		};
 
-		Vector3 scale2 = Vector3.one;
-		scale2 = gameObject.transform.localPosition;
-		scale2.z = -1000f;
-		gameObject.transform.localPosition = scale2;
+		Vector3 localPosition = Vector3.one;
+		localPosition = gameObject.transform.localPosition;
+		localPosition.z = -1000f;
+		gameObject.transform.localPosition = localPosition;
 
 		_melvefenPlayer.gameObject.SetActive(false);
 
