@@ -1133,8 +1133,8 @@ namespace Stage
             }
             else
             {
-                var callBack2 = new EventDelegate(this, "PushLiveStartButton");
-                _liveStartButton.onClick.Add(callBack2);
+                var liveStartButtonCallback = new EventDelegate(this, "PushLiveStartButton");
+                _liveStartButton.onClick.Add(liveStartButtonCallback);
             }
 
             if (_liveStatus ==eLiveStatus.Medley)

@@ -177,8 +177,8 @@ namespace Stage
             this._scrollViewInitPos = this._scrollView.transform.localPosition;
             this._scrollViewOffset = this._scrollViewPanel.clipOffset;
             this._prpExplainButtonText.text = SingletonMonoBehaviour<MasterDataManager>.instance.GetStaticText(STATIC_TEXT_EXPLAIN_BUTTON);
-            EventDelegate callBackDelegate2 = new EventDelegate(this, "PushExplainButton");
-            this._prpExplainButton.onClick.Add(callBackDelegate2);
+            EventDelegate explainButtonCallback = new EventDelegate(this, "PushExplainButton");
+            this._prpExplainButton.onClick.Add(explainButtonCallback);
             return;
         }
         /// <summary>

@@ -492,12 +492,12 @@ namespace Stage
 				);
 				var script = obj.GetComponent<MemberPopupSellConfirm>();
 				script.CallbackCheckButton = ConfirmCheckCallback;
-				EventDelegate checkDelegate1 = new EventDelegate( this, "OnClickCancelButton" );
-				checkDelegate1.parameters[0].value = _confirmPopup;
-				_confirmPopup.SetCallbackFuncForButton( Popup.eButtonIndex.FIRST, checkDelegate1 );
-				EventDelegate checkDelegate2 = new EventDelegate( this, "OnClickSellDecideButton" );
-				checkDelegate2.parameters[0].value = _confirmPopup;
-				_confirmPopup.SetCallbackFuncForButton( Popup.eButtonIndex.SECOND, checkDelegate2 );
+				EventDelegate cancelButtonCallback = new EventDelegate( this, "OnClickCancelButton" );
+				cancelButtonCallback.parameters[0].value = _confirmPopup;
+				_confirmPopup.SetCallbackFuncForButton( Popup.eButtonIndex.FIRST, cancelButtonCallback );
+				EventDelegate sellDecideButtonCallback = new EventDelegate( this, "OnClickSellDecideButton" );
+				sellDecideButtonCallback.parameters[0].value = _confirmPopup;
+				_confirmPopup.SetCallbackFuncForButton( Popup.eButtonIndex.SECOND, sellDecideButtonCallback );
 				_confirmPopup.Open();
 				// OK starts enabled only for selections below CONFIRM_CHECKBOX_RARITY.
 				if(_maxRarity >= CONFIRM_CHECKBOX_RARITY){
