@@ -321,10 +321,10 @@ namespace Stage {
                     int characterId = data.targetCharacterList[i];
                     // The id is padded to three digits: character 7 becomes
                     // "chara_icon_007.unity3d".
-                    string assetName2 = string.Format("chara_icon_{0:D3}.unity3d", characterId);
-                    if (!this._assetList.Contains(assetName2)) {
-                        this._assetList.Add(assetName2);
-                        resourceList.Add(assetName2);
+                    string charaIconAssetName = string.Format("chara_icon_{0:D3}.unity3d", characterId);
+                    if (!this._assetList.Contains(charaIconAssetName)) {
+                        this._assetList.Add(charaIconAssetName);
+                        resourceList.Add(charaIconAssetName);
                     }
                 }
             }

@@ -335,8 +335,8 @@ namespace Stage
                             _thumbGetItemIcon.mainTexture = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(thumbPath);
 
                             // Cost icon uses the "_ss" size, while the item received uses "_s".
-                            string thumbPath2 = string.Format("Item/item_{0:00000}_ss", costItemData.id);
-                            _thumbCostItemIcon.mainTexture = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(thumbPath2);
+                            string costThumbPath = string.Format("Item/item_{0:00000}_ss", costItemData.id);
+                            _thumbCostItemIcon.mainTexture = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(costThumbPath);
 
                             // テキスト反映
                             _labelGetItemName.text = string.Format(_masterDataManager.GetStaticText(StaticText.TextId.Exchange010), getItemData.name, _shopData.getValue);

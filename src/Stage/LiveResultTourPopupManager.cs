@@ -260,8 +260,8 @@ namespace Stage
 			for( int i=0; i<resultTempData._tourAreaDetailOpenIdList.Count; ++i ){
 				MasterTourLiveDetail.TourLiveDetail openLiveDetailData = masterDataManager.masterTourLiveDetail.Get( resultTempData._tourAreaDetailOpenIdList[i] );
 				MasterTourArea.TourArea openAreaData   = masterDataManager.masterTourArea.Get( (int)openLiveDetailData.areaId );
-				Texture2D tex2 = SingletonMonoBehaviour<LiveResultDownloadManager>.instance.GetTextureByName( string.Format( "Icon/icon_map_{0:D2}", openAreaData.baseId ) );
-				_releaseRewardPopupClass.AddSpecialData( LiveResultReleasePopup.eReleaseRewardType.TourAreaWithDetail, 0, (int)openLiveDetailData.id, tex2 );
+				Texture2D areaIconTexture = SingletonMonoBehaviour<LiveResultDownloadManager>.instance.GetTextureByName( string.Format( "Icon/icon_map_{0:D2}", openAreaData.baseId ) );
+				_releaseRewardPopupClass.AddSpecialData( LiveResultReleasePopup.eReleaseRewardType.TourAreaWithDetail, 0, (int)openLiveDetailData.id, areaIconTexture );
 			}
 
 			_popupClass.SetActiveALLChildren( false );

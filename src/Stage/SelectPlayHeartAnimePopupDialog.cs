@@ -147,11 +147,11 @@ namespace Stage {
 
             // Downloads the character body and the card voice before playing; the animation starts
             // only in the completion callback.
-            string fileName1 = string.Format( "chara_{0:D3}_{1:D2}_base.unity3d", _cardData.charaId, _cardData.pose );
-            downloadAssetList.Add( fileName1 );
+            string charaBundleName = string.Format( "chara_{0:D3}_{1:D2}_base.unity3d", _cardData.charaId, _cardData.pose );
+            downloadAssetList.Add( charaBundleName );
 
-            string fileName2 = string.Format( "v/card_{0}.acb", _cardData.id );
-            downloadAssetList.Add( fileName2 );
+            string voiceSheetName = string.Format( "v/card_{0}.acb", _cardData.id );
+            downloadAssetList.Add( voiceSheetName );
 
             // ダウンロードとロードを自動で行う
             StartCoroutine( SingletonMonoBehaviour<ResourcesManager>.instance.DownloadAssetGroupWithLoadAsset( downloadAssetList, 
