@@ -491,8 +491,8 @@ namespace Stage
 					{
 						if (this.ResponseData["data"][i].Keys.Contains("cleared_missions"))
 						{
-							JsonData clearList2 = this.ResponseData["data"][i]["cleared_missions"];
-							NetworkUtil.SetMissionClearedData(clearList2);
+							JsonData clearList = this.ResponseData["data"][i]["cleared_missions"];
+							NetworkUtil.SetMissionClearedData(clearList);
 						}
 					}
 				}

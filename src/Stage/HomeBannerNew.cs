@@ -472,18 +472,18 @@ namespace Stage
                                 break;
                             case MasterBanner.eBannerType.Lottery:
                                 // キャンペーン情報の取得
-                                WorkLotteryData.eCampaignPeriod period2 = WorkLotteryData.eCampaignPeriod.NotOpen;
+                                WorkLotteryData.eCampaignPeriod lotteryPeriod = WorkLotteryData.eCampaignPeriod.NotOpen;
                                 if (SingletonMonoBehaviour<WorkDataManager>.instance.lotteryData == null)
                                 {
                                     // If there is no lottery data, the campaign banner is assumed.
-                                    period2 = WorkLotteryData.eCampaignPeriod.Campaign; // 一応デフォルト値を入れておく
+                                    lotteryPeriod = WorkLotteryData.eCampaignPeriod.Campaign; // 一応デフォルト値を入れておく
                                 }
                                 else
                                 {
-                                    period2 = SingletonMonoBehaviour<WorkDataManager>.instance.lotteryData.GetPeriod();
+                                    lotteryPeriod = SingletonMonoBehaviour<WorkDataManager>.instance.lotteryData.GetPeriod();
                                 }
                                 // キャンペーン時をみる
-                                if (period2 == WorkLotteryData.eCampaignPeriod.Reward) {
+                                if (lotteryPeriod == WorkLotteryData.eCampaignPeriod.Reward) {
                                     // 終了後
                                     texName = string.Format(BANNER_NAME, LOTTERY_ID, LOTTERY_ID + 1);
                                     texBanner = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(texName);

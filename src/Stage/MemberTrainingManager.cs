@@ -109,14 +109,14 @@ namespace Stage
             }
 
             int _addExp = 0;
-            int val1 = UnityEngine.Mathf.CeilToInt(addExp);
+            int ceilExp = UnityEngine.Mathf.CeilToInt(addExp);
 
             // The ceiling is always within 1 of addExp, so this test nearly always takes the
             // ceiling; only a fraction of at most 0.001 above a whole number is floored instead,
             // e.g. 100.0005 gives 100 while 100.2 gives 101.
-            if (val1 - addExp <= 0.999f)
+            if (ceilExp - addExp <= 0.999f)
             {
-                _addExp = val1;
+                _addExp = ceilExp;
             }
             else
             {

@@ -471,14 +471,14 @@ namespace Stage
 				}
 				// サポート確認ポップアップ
 				{
-					GameObject popup = Instantiate(_prefabSupport);
-					_popup[(int)ePopupType.SupportConfirm].AddChild(popup, 0 ,0);
+					GameObject popupSupport = Instantiate(_prefabSupport);
+					_popup[(int)ePopupType.SupportConfirm].AddChild(popupSupport, 0 ,0);
 
-					GameObject popup2 = Instantiate(_prefabOfficial);
-					_popup[(int)ePopupType.OfficialConfirm].AddChild(popup2, 0 ,0);
+					GameObject popupOfficial = Instantiate(_prefabOfficial);
+					_popup[(int)ePopupType.OfficialConfirm].AddChild(popupOfficial, 0 ,0);
 
-					GameObject popup3 = Instantiate(_prefabFaq);
-					_popup[(int)ePopupType.FaqConfirm].AddChild(popup3, 0 ,0);
+					GameObject popupFaq = Instantiate(_prefabFaq);
+					_popup[(int)ePopupType.FaqConfirm].AddChild(popupFaq, 0 ,0);
 				}
 				// ID表示
 				int viewerId = Certification.ViewerId;		// ビューワーID

@@ -219,12 +219,12 @@ namespace Stage
 
 						if (unitData.dictionary.ContainsKey((int)liveMusicUnitData.unitId))
 						{
-							WorkUnitData.UnitData unitData1 = unitData.dictionary[(int)liveMusicUnitData.unitId];
+							WorkUnitData.UnitData musicUnitData = unitData.dictionary[(int)liveMusicUnitData.unitId];
 							for (int i = 0; i < (int)WorkUnitData.eDefine.UNIT_CARD_NUM; i++)
 							{
-								if (cardData.ContainsSerialId((int)unitData1.GetUnitSerial(i)))
+								if (cardData.ContainsSerialId((int)musicUnitData.GetUnitSerial(i)))
 								{
-									WorkCardData.CardData cardDatas = cardData.GetCardDataWithSerial((int)unitData1.GetUnitSerial(i));
+									WorkCardData.CardData cardDatas = cardData.GetCardDataWithSerial((int)musicUnitData.GetUnitSerial(i));
 
 									// Each card is queued only once, even if it appears in several
 									// units.

@@ -860,12 +860,12 @@ namespace Stage
 				sceneManager.OpenSimplePopup( title, explain, Popup.eButtonType.NONE_NONE, PushPopupPreparedButton );
 
 				//ボタンのテキストを入れなおす
-				UILabel buttonText = sceneManager.GetSimplePopupButtonText( Popup.eButtonIndex.FIRST );
+				UILabel leftButtonText = sceneManager.GetSimplePopupButtonText( Popup.eButtonIndex.FIRST );
 				string textLeft = ms.GetText( MasterString.eCategory.EventTour, TXT_INDEX_TOUR_SET_POPUP_BUTTON_LEFT );
-				buttonText.text = textLeft;
-				UILabel buttonText2 = sceneManager.GetSimplePopupButtonText( Popup.eButtonIndex.SECOND );
+				leftButtonText.text = textLeft;
+				UILabel rightButtonText = sceneManager.GetSimplePopupButtonText( Popup.eButtonIndex.SECOND );
 				string textRight = ms.GetText( MasterString.eCategory.EventTour, TXT_INDEX_TOUR_SET_POPUP_BUTTON_RIGHT );
-				buttonText2.text = textRight;
+				rightButtonText.text = textRight;
 			}
 			else
 			{
