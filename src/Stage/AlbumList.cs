@@ -751,8 +751,8 @@ namespace Stage
 			_idolDetailPopup.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, del);
 
 			// 詳細ポップアップのArrow押下で、閉じる経路
-			EventDelegate del2 = new EventDelegate(this, "CloseDetailPopup");
-			_idolDetail.SetScriptAndDelegate(del2);
+			EventDelegate closeDetailCallback = new EventDelegate(this, "CloseDetailPopup");
+			_idolDetail.SetScriptAndDelegate(closeDetailCallback);
 
 		}
 		

@@ -172,10 +172,10 @@ namespace Stage {
 			// Each button is wired to a method by name, so renaming those methods breaks the
 			// buttons without a compile error.
 			_popupClass.SetCallbackFuncAfterClosingPopup( OnFinishClose );
-			EventDelegate	acb1 = new	EventDelegate( this, "OnPushCloseButton" );
-			_popupClass.SetCallbackFuncForButton( Popup.eButtonIndex.FIRST, acb1 );
-			EventDelegate	acb2 = new	EventDelegate( this, "OnPushDecideButton" );
-			_popupClass.SetCallbackFuncForButton( Popup.eButtonIndex.SECOND, acb2 );
+			EventDelegate	closeButtonCallback = new	EventDelegate( this, "OnPushCloseButton" );
+			_popupClass.SetCallbackFuncForButton( Popup.eButtonIndex.FIRST, closeButtonCallback );
+			EventDelegate	decideButtonCallback = new	EventDelegate( this, "OnPushDecideButton" );
+			_popupClass.SetCallbackFuncForButton( Popup.eButtonIndex.SECOND, decideButtonCallback );
 			_popupClass.SetCallbackFuncAfterOpningPopup( OnFinishOpen );
 
 			GameObject	objS = Object.Instantiate( _popupTitleS );

@@ -539,9 +539,9 @@ namespace Stage
 				0.0f,
 				false
 			);
-			EventDelegate checkDelegate1 = new EventDelegate( this, "OnClickCloseButton" );
-			checkDelegate1.parameters[0].value = popup;
-			popup.SetCallbackFuncForButton( Popup.eButtonIndex.FIRST, checkDelegate1 );
+			EventDelegate closeButtonCallback = new EventDelegate( this, "OnClickCloseButton" );
+			closeButtonCallback.parameters[0].value = popup;
+			popup.SetCallbackFuncForButton( Popup.eButtonIndex.FIRST, closeButtonCallback );
 			popup.Open();
 
 			_popup = popup;
@@ -602,12 +602,12 @@ namespace Stage
 				0.0f,
 				true
 			);
-			EventDelegate checkDelegate1 = new EventDelegate( this, "OnClickCancelButton" );
-			checkDelegate1.parameters[0].value = _sortPopup;
-			_sortPopup.SetCallbackFuncForButton( Popup.eButtonIndex.FIRST, checkDelegate1 );
-			EventDelegate checkDelegate2 = new EventDelegate( this, "OnClickSortDecideButton" );
-			checkDelegate2.parameters[0].value = _sortPopup;
-			_sortPopup.SetCallbackFuncForButton( Popup.eButtonIndex.SECOND, checkDelegate2 );
+			EventDelegate cancelButtonCallback = new EventDelegate( this, "OnClickCancelButton" );
+			cancelButtonCallback.parameters[0].value = _sortPopup;
+			_sortPopup.SetCallbackFuncForButton( Popup.eButtonIndex.FIRST, cancelButtonCallback );
+			EventDelegate sortDecideButtonCallback = new EventDelegate( this, "OnClickSortDecideButton" );
+			sortDecideButtonCallback.parameters[0].value = _sortPopup;
+			_sortPopup.SetCallbackFuncForButton( Popup.eButtonIndex.SECOND, sortDecideButtonCallback );
 
 			StageButton2D sortButton = _sortButton.GetComponent<StageButton2D>();
 			// Called on each sort-button tap; EventDelegate.Add does not register the same

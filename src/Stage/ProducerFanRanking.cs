@@ -245,11 +245,11 @@ namespace Stage
             UpdateTitleBar();
 
             // タブボタン押下時にコールバックを登録
-            EventDelegate e = new EventDelegate(this, "OnPushLeftToggleButton");
-            _toggleLeftTab.onChange.Add(e);
+            EventDelegate leftToggleCallback = new EventDelegate(this, "OnPushLeftToggleButton");
+            _toggleLeftTab.onChange.Add(leftToggleCallback);
 
-            EventDelegate e1 = new EventDelegate(this, "OnPushRightToggleButton");
-            _toggleRightTab.onChange.Add(e1);
+            EventDelegate rightToggleCallback = new EventDelegate(this, "OnPushRightToggleButton");
+            _toggleRightTab.onChange.Add(rightToggleCallback);
 
             // 自分の順位をもとにロードすべきページを計算
             int myRank = 0;
