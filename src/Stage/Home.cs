@@ -957,17 +957,17 @@ namespace Stage
 
 				_infoSwitchButton.Init();
 
-				var func1 = new EventDelegate(this, "OnClickInfoSwitchButton");
-				func1.parameters[0].value = eInfoType.Update;
-				_infoSwitchButton.SetCallbackFunc(0, func1);
+				var updateInfoCallback = new EventDelegate(this, "OnClickInfoSwitchButton");
+				updateInfoCallback.parameters[0].value = eInfoType.Update;
+				_infoSwitchButton.SetCallbackFunc(0, updateInfoCallback);
 
-				var func2 = new EventDelegate(this, "OnClickInfoSwitchButton");
-				func2.parameters[0].value = eInfoType.Event;
-				_infoSwitchButton.SetCallbackFunc(1, func2);
+				var eventInfoCallback = new EventDelegate(this, "OnClickInfoSwitchButton");
+				eventInfoCallback.parameters[0].value = eInfoType.Event;
+				_infoSwitchButton.SetCallbackFunc(1, eventInfoCallback);
 
-				var func3 = new EventDelegate(this, "OnClickInfoSwitchButton");
-				func3.parameters[0].value = eInfoType.Trouble;
-				_infoSwitchButton.SetCallbackFunc(2, func3);
+				var troubleInfoCallback = new EventDelegate(this, "OnClickInfoSwitchButton");
+				troubleInfoCallback.parameters[0].value = eInfoType.Trouble;
+				_infoSwitchButton.SetCallbackFunc(2, troubleInfoCallback);
 
 				SingletonMonoBehaviour<SceneManager>.instance.OpenWebView(
 					StageWebViewURl.GetWebViewURL(StageWebViewURl.eWebViewPage.NEWS), 
