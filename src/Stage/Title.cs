@@ -505,16 +505,16 @@ namespace Stage
 					if(Cute.QualityManager.GetAssetQualityLevel() > Cute.QualityManager.AssetQulityType.LowerQuality)
 					{
 						//	シャインエフェクト
-						GameObject prfb = Instantiate(ResourcesManager.instance.LoadObject(ANIM_FILE_SHINE, false)) as GameObject;
-						_animShine = prfb.GetComponent<MelvefenPlayer>();
+						GameObject shineAnimeObject = Instantiate(ResourcesManager.instance.LoadObject(ANIM_FILE_SHINE, false)) as GameObject;
+						_animShine = shineAnimeObject.GetComponent<MelvefenPlayer>();
 						_animShine.sortOffset = ANIME_SORT_ORDER_SHINE;
 						_animShine.transform.SetParent(_baseBottom.gameObject.transform);
 						_animShine.transform.localScale = SceneManager.instance.GetMelvefenAnimeScale();
 						_animShine.transform.localPosition = Vector3.zero + new Vector3(0.0f, 280.0f, 0.0f);
 						_animShine.gameObject.SetActive(false);
 
-						GameObject prfb2 = Instantiate(ResourcesManager.instance.LoadObject(ANIM_FILE_START, false)) as GameObject;
-						_animStart = prfb2.GetComponent<MelvefenPlayer>();
+						GameObject startAnimeObject = Instantiate(ResourcesManager.instance.LoadObject(ANIM_FILE_START, false)) as GameObject;
+						_animStart = startAnimeObject.GetComponent<MelvefenPlayer>();
 						_animStart.sortOffset = ANIME_SORT_ORDER_START;
 						_animStart.transform.SetParent(_baseBottom.gameObject.transform);
 						_animStart.transform.localScale = Vector3.one;

@@ -247,8 +247,8 @@ public class UIListItem : MonoBehaviour {
 			case "ButtonUseItem":
 
 				// Dialogs are parented to the list object, so they outlive changes to this row.
-				GameObject go2 = NGUITools.AddChild(_itemList.gameObject, _prefabUIUseItemDialog);
-				UIUseItemDialog dialog = go2.GetComponent<UIUseItemDialog>();
+				GameObject dialogObject = NGUITools.AddChild(_itemList.gameObject, _prefabUIUseItemDialog);
+				UIUseItemDialog dialog = dialogObject.GetComponent<UIUseItemDialog>();
 				dialog.Init(_itemData, this);
 				dialog.actionFinishResultItem = _actionFinishResultItem;
 				dialog.disableUseContinuity = _disableUseContinuity;
