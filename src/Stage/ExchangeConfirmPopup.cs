@@ -608,30 +608,30 @@ namespace Stage
 
 			if (_isDiscount)
 			{
-				string labelText2 = string.Format(labelText, _shopData.discountCount * shopData.getValue, addText);
+				string limitText = string.Format(labelText, _shopData.discountCount * shopData.getValue, addText);
 				// Once the count reaches the cap, the "max" format wraps the value. Amounts are
 				// shown as count × getValue.
 				if (_shopData.discountCount <= count)
 				{
-					string labelText3 = string.Format(max, count * shopData.getValue);
-					_labelBuyCountMS.text = string.Format(baseText, labelText3, labelText2);
+					string countText = string.Format(max, count * shopData.getValue);
+					_labelBuyCountMS.text = string.Format(baseText, countText, limitText);
 				}
 				else
 				{
-					_labelBuyCountMS.text = string.Format(baseText, count * shopData.getValue, labelText2);
+					_labelBuyCountMS.text = string.Format(baseText, count * shopData.getValue, limitText);
 				}
 			}
 			else
 			{
-				string labelText2 = string.Format(labelText, _shopData.limitNum * shopData.getValue, addText);
+				string limitText = string.Format(labelText, _shopData.limitNum * shopData.getValue, addText);
 				if (_shopData.limitNum <= count)
 				{
-					string labelText3 = string.Format(max, count * shopData.getValue);
-					_labelBuyCountMS.text = string.Format(baseText, labelText3, labelText2);
+					string countText = string.Format(max, count * shopData.getValue);
+					_labelBuyCountMS.text = string.Format(baseText, countText, limitText);
 				}
 				else
 				{
-					_labelBuyCountMS.text = string.Format(baseText, count * shopData.getValue, labelText2);
+					_labelBuyCountMS.text = string.Format(baseText, count * shopData.getValue, limitText);
 				}
 			}
 		}

@@ -206,9 +206,9 @@ namespace Stage {
 				_liveResultEvaluationButton.Init();
 
 				MasterString masterString = SingletonMonoBehaviour<MasterDataManager>.instance.masterString;
-				string format1 = masterString.GetText(MasterString.eCategory.EventTour, INDEX_STR_TOUR_EVALUATION_BUTTON_TEXT);
+				string evaluationButtonFormat = masterString.GetText(MasterString.eCategory.EventTour, INDEX_STR_TOUR_EVALUATION_BUTTON_TEXT);
 				// The button label is filled with the number of entries in _scoreList.
-				_liveResultEvaluationButton.SetText( string.Format(format1, resultTempData._scoreList.Count), TextDefine.eFontSize.Size_24, TextDefine.eFontColor.Black, TextDefine.eTextType.White_button );
+				_liveResultEvaluationButton.SetText( string.Format(evaluationButtonFormat, resultTempData._scoreList.Count), TextDefine.eFontSize.Size_24, TextDefine.eFontColor.Black, TextDefine.eTextType.White_button );
 
 				_liveResultEvaluationButton.SetButtonCallBack( backToTitle );
 

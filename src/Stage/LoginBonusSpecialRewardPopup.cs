@@ -43,36 +43,36 @@ namespace Stage
 			switch((GameDefine.eRewardType)type)
 			{
 			case GameDefine.eRewardType.Card: // カードの場合
-				string txt = master.masterString.GetText(MasterString.eCategory.Lottery, INDEX_STR_CARD);
+				string cardFormat = master.masterString.GetText(MasterString.eCategory.Lottery, INDEX_STR_CARD);
 				// The card, and below the item, is read by indexer from the master dictionary, so
 				// an id that is not there throws instead of giving an empty label.
 				MasterCardData.CardData cardData = master.masterCardData.dictionary[id] as MasterCardData.CardData;
-				str = string.Format(txt, cardData.GetNameWithTitleSeparate());
+				str = string.Format(cardFormat, cardData.GetNameWithTitleSeparate());
 				break;
 			case GameDefine.eRewardType.ChargeJewel:
 			case GameDefine.eRewardType.FreeJewel: // ジュエルの場合
-				string txt2 = master.masterString.GetText(MasterString.eCategory.Lottery, INDEX_STR_JEWEL);
-				str = string.Format(txt2, value);
+				string jewelFormat = master.masterString.GetText(MasterString.eCategory.Lottery, INDEX_STR_JEWEL);
+				str = string.Format(jewelFormat, value);
 				break;
 			case GameDefine.eRewardType.Money: // コインの場合
-				string txt3 = master.masterString.GetText(MasterString.eCategory.Lottery, INDEX_STR_MONEY);
-				str = string.Format(txt3, value);
+				string moneyFormat = master.masterString.GetText(MasterString.eCategory.Lottery, INDEX_STR_MONEY);
+				str = string.Format(moneyFormat, value);
 				break;
 			case GameDefine.eRewardType.FriendPoint: // フレポの場合
-				string txt4 = master.masterString.GetText(MasterString.eCategory.Lottery, INDEX_STR_FRIEND_POINT);
-				str = string.Format(txt4, value);
+				string friendPointFormat = master.masterString.GetText(MasterString.eCategory.Lottery, INDEX_STR_FRIEND_POINT);
+				str = string.Format(friendPointFormat, value);
 				break;
 			case GameDefine.eRewardType.RoomItem: // ルーム家具の場合
-				string txt5 = master.masterString.GetText(MasterString.eCategory.Lottery, INDEX_STR_ROOM);
-				str = string.Format(txt5, master.masterRoomItemExtension.GetSubLiveItemName(id));
+				string roomItemFormat = master.masterString.GetText(MasterString.eCategory.Lottery, INDEX_STR_ROOM);
+				str = string.Format(roomItemFormat, master.masterRoomItemExtension.GetSubLiveItemName(id));
 				break;
 			case GameDefine.eRewardType.Item: // アイテムの場合(アイテム名・個数・追加表示)
 				MasterItemData.ItemData item = master.masterItemData.dictionary[id];
-				string txt6 = master.masterString.GetText(MasterString.eCategory.Lottery, INDEX_STR_ITEM);
+				string itemFormat = master.masterString.GetText(MasterString.eCategory.Lottery, INDEX_STR_ITEM);
 				string addTextData = master.masterItemData.GetAddTextData((int)item.id);
 				// Item template placeholders: {0} is the item name, {1} the count and {2} the
 				// extra text from the item master.
-				str = string.Format(txt6, item.name, value, addTextData);
+				str = string.Format(itemFormat, item.name, value, addTextData);
 				break;
 			}
 			// ローカライズした抽選結果文言をウィンドウに出力する

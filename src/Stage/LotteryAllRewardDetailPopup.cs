@@ -213,9 +213,9 @@ namespace Stage
 							rewardId = 1000001;
 							emblem = masterEmblem.Get(rewardId);
 						}
-						string replaceText2 = string.Empty;
-						replaceText2 = dataMana.masterString.GetText(MasterString.eCategory.Lottery, INDEX_STR_ONE_CARD_ROOM_EMBLEM);
-						itemName = string.Format(replaceText2, emblem.name);
+						string emblemNameFormat = string.Empty;
+						emblemNameFormat = dataMana.masterString.GetText(MasterString.eCategory.Lottery, INDEX_STR_ONE_CARD_ROOM_EMBLEM);
+						itemName = string.Format(emblemNameFormat, emblem.name);
 						break;
 
 					default:

@@ -264,18 +264,18 @@ namespace Stage
 							id = 1000001;
 							emblem = masterEmblem.Get(id);
 						}
-						string replaceText2 = string.Empty;
+						string emblemNameFormat = string.Empty;
 						if (lotNum == 1)
 						{
-							replaceText2 = dataMana.masterString.GetText(MasterString.eCategory.Lottery, INDEX_STR_ONE_CARD_ROOM_EMBLEM);
-							itemName = string.Format(replaceText2, emblem.name);
+							emblemNameFormat = dataMana.masterString.GetText(MasterString.eCategory.Lottery, INDEX_STR_ONE_CARD_ROOM_EMBLEM);
+							itemName = string.Format(emblemNameFormat, emblem.name);
 						}
 						else
 						{
 
-							replaceText2 = dataMana.masterString.GetText(MasterString.eCategory.Lottery, INDEX_STR_CARD_ROOM_EMBLEM);
+							emblemNameFormat = dataMana.masterString.GetText(MasterString.eCategory.Lottery, INDEX_STR_CARD_ROOM_EMBLEM);
 
-							itemName = string.Format(replaceText2, emblem.name, lotNum);
+							itemName = string.Format(emblemNameFormat, emblem.name, lotNum);
 						}
 
 						break;
