@@ -309,10 +309,10 @@ namespace Stage
 				{
 					// The step is fixed by the whole start-to-finish range, not by the remaining
 					// gap. A range under 10 gives one digit and uses UP_VALUE[0].
-					int digit2 = GetDigit(_finishValue - _startValue);
+					int rangeDigit = GetDigit(_finishValue - _startValue);
 					// Example: range 5000 has 4 digits, so the step is UP_VALUE[2] * 4 = 172 per
 					// frame.
-					int linearStep = UP_VALUE[Mathf.Max(digit2 - 2, 0)] * 4;
+					int linearStep = UP_VALUE[Mathf.Max(rangeDigit - 2, 0)] * 4;
 					_nowValue += linearStep;
 					if (_nowValue >= _finishValue)
 					{

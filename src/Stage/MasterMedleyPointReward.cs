@@ -421,7 +421,7 @@ namespace Stage
 
             // Smallest remaining gap found so far. 0 means none yet, which works because every gap
             // counted is at least 1.
-            int point2 = 0;
+            int smallestGap = 0;
             // Reading dictionary forces a full preload in database mode, so every row is scanned.
             foreach (var data in dictionary)
 			{
@@ -443,9 +443,9 @@ namespace Stage
                     // Keeps the closest threshold, and on equal gaps the first one met in
                     // enumeration order. For example, with point 120 and needPoint values 100, 150
                     // and 200, the gaps are 30 and 80, so the 150 row is returned.
-                    if ( (point2 == 0) || (point2 > need ))
+                    if ( (smallestGap == 0) || (smallestGap > need ))
                     {
-                        point2 = need;
+                        smallestGap = need;
                         pointReward = data.Value;
                     }
                 }

@@ -258,10 +258,10 @@ namespace Stage {
 						campaign_work.AddRap( rap );
 						
 						// 該当ラップでPanelMissionDetail、disp_order若い順で取ってくる
-						foreach( MasterPanelMissionDetail.PanelMissionDetail mpm2 in mpmd.GetListWithCampaignIdAndRapOrderByDispOrderAsc( campaign_id, m_rap ) ) {
+						foreach( MasterPanelMissionDetail.PanelMissionDetail missionDetail in mpmd.GetListWithCampaignIdAndRapOrderByDispOrderAsc( campaign_id, m_rap ) ) {
 							
 							// ミッションオブジェクトを作成&ラップに追加
-							mission	= new Mission( mpm2 ){
+							mission	= new Mission( missionDetail ){
 								progress	= 0,
 								state		= eState.OPEN,
 							};
