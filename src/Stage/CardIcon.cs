@@ -755,10 +755,10 @@ namespace Stage
             else
             {
 
-                UITexture icon1 = _defaultIcon.GetComponent<UITexture>();
+                UITexture defaultIconTexture = _defaultIcon.GetComponent<UITexture>();
                 Texture2D texture = null;
 
-                UITexture texture2 = GetComponent<UITexture>();
+                UITexture uiTexture = GetComponent<UITexture>();
 
                 switch (defalutType)
                 {
@@ -771,15 +771,15 @@ namespace Stage
                         _defaultIcon.SetActive(true);
                         texture = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject("Card/Default/icon_card_default_s") as Texture2D;
 
-                        icon1.mainTexture = texture;
-                        icon1.MakePixelPerfect();
-                        SetScaleRatio(icon1);
+                        defaultIconTexture.mainTexture = texture;
+                        defaultIconTexture.MakePixelPerfect();
+                        SetScaleRatio(defaultIconTexture);
 
                         _defaultType = (int)eDefaultType.DEFAULT_S;
                         // The default texture is also assigned to the card's own UITexture, which
                         // replaces any card picture set before.
-                        texture2.mainTexture = texture;
-                        texture2.MakePixelPerfect();
+                        uiTexture.mainTexture = texture;
+                        uiTexture.MakePixelPerfect();
 
                         _defaultFlag = true;
                         break;
@@ -788,13 +788,13 @@ namespace Stage
                         _defaultIcon.SetActive(true);
                         texture = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject("Card/Default/icon_card_default_m") as Texture2D;
 
-                        icon1.mainTexture = texture;
-                        icon1.MakePixelPerfect();
-                        SetScaleRatio(icon1);
+                        defaultIconTexture.mainTexture = texture;
+                        defaultIconTexture.MakePixelPerfect();
+                        SetScaleRatio(defaultIconTexture);
 
                         _defaultType = (int)eDefaultType.DEFAULT_M;
-                        texture2.mainTexture = texture;
-                        texture2.MakePixelPerfect();
+                        uiTexture.mainTexture = texture;
+                        uiTexture.MakePixelPerfect();
 
                         _defaultFlag = true;
                         break;

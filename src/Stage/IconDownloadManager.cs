@@ -507,11 +507,11 @@ namespace Stage
 
                         // Tries the local load first. Only when it returns null does the task go
                         // to the network and pause the queue.
-                        Texture2D texSprite2 = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(task.assetPath);
-                        if (texSprite2 != null)
+                        Texture2D loadedTexture = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(task.assetPath);
+                        if (loadedTexture != null)
                         {
-                            task.CallbackDownloadTexture(texSprite2, task.id);
-                            _textureDic[task.indexDic] = texSprite2;
+                            task.CallbackDownloadTexture(loadedTexture, task.id);
+                            _textureDic[task.indexDic] = loadedTexture;
                             _loadedAssetBundleNames.Add(task.assetName);
                         }
                         else
@@ -521,9 +521,9 @@ namespace Stage
                             };
                             StartCoroutine(SingletonMonoBehaviour<ResourcesManager>.instance.DownloadAssetGroupWithLoadAsset(assetGroup, () =>
                             {
-                                texSprite2 = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(task.assetPath) as Texture2D;
-                                task.CallbackDownloadTexture(texSprite2, task.id);
-                                _textureDic[task.indexDic] = texSprite2;
+                                loadedTexture = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(task.assetPath) as Texture2D;
+                                task.CallbackDownloadTexture(loadedTexture, task.id);
+                                _textureDic[task.indexDic] = loadedTexture;
                                 _loadedAssetBundleNames.Add(task.assetName);
 
                                 done = true;

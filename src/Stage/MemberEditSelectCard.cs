@@ -162,10 +162,10 @@ namespace Stage {
 		/// <param name="orderButtonObject">Order button object.</param>
 		public void SetSortPopup( UnityEngine.GameObject sortButtonObject, UnityEngine.GameObject orderButtonObject) {
 			
-			StageButton2D scriptButton = sortButtonObject.GetComponent<StageButton2D>();
-			EventDelegate.Add(scriptButton.onClick, OnClickBaseSortButton );
-			StageButton2D scriptButton2 = orderButtonObject.GetComponent<StageButton2D>();
-			EventDelegate.Add(scriptButton2.onClick, OnClickBaseOrderButton );
+			StageButton2D sortButton = sortButtonObject.GetComponent<StageButton2D>();
+			EventDelegate.Add(sortButton.onClick, OnClickBaseSortButton );
+			StageButton2D orderButton = orderButtonObject.GetComponent<StageButton2D>();
+			EventDelegate.Add(orderButton.onClick, OnClickBaseOrderButton );
 		}
 
 		/// <summary>
