@@ -316,9 +316,9 @@ namespace Stage
 					// 0 (life is unsigned, so <= 0 means exactly 0). Rehearsals are left out.
 					if (livePlay.playMusicTime > 0.0 && livePlay.isSuccessContinue && livePlay.life <= 0u && !liveTemp._isRehearsal)
 					{
-						Vector3 localPosition3 = this._popupInitPos;
-						localPosition3.y += -35f;
-						this._confirmPopup.transform.localPosition = localPosition3;
+						Vector3 popupPosition = this._popupInitPos;
+						popupPosition.y += -35f;
+						this._confirmPopup.transform.localPosition = popupPosition;
 						this._popupClass.height = 280f;
 						this._confirmPopupTitleText.text = instance.GetStaticText(StaticText.TextId.LiveSelect0043);
 						this._confirmPopupExplainText.text = instance.GetStaticText(StaticText.TextId.LiveSelect0091);
@@ -328,9 +328,9 @@ namespace Stage
 						this._confirmPopupTitleText.text = instance.GetStaticText((!liveTemp._isRehearsal) ? StaticText.TextId.LiveSelect0100 : StaticText.TextId.LiveSelect0165);
 						if (livePlay.playMusicTime > 0.0)
 						{
-							Vector3 localPosition4 = this._popupInitPos;
-							localPosition4.y += -35f;
-							this._confirmPopup.transform.localPosition = localPosition4;
+							Vector3 popupPosition = this._popupInitPos;
+							popupPosition.y += -35f;
+							this._confirmPopup.transform.localPosition = popupPosition;
 							this._popupClass.height = 280f;
 							this._confirmPopupExplainText.text = instance.GetStaticText((!liveTemp._isRehearsal) ? StaticText.TextId.LiveSelect0150 : StaticText.TextId.LiveSelect0167);
 						}
@@ -341,9 +341,9 @@ namespace Stage
 					}
 					else if (livePlay.playMusicTime > 0.0)
 					{
-						Vector3 localPosition5 = this._popupInitPos;
-						localPosition5.y += -35f;
-						this._confirmPopup.transform.localPosition = localPosition5;
+						Vector3 popupPosition = this._popupInitPos;
+						popupPosition.y += -35f;
+						this._confirmPopup.transform.localPosition = popupPosition;
 						this._popupClass.height = 280f;
 						if (liveTemp._isRehearsal)
 						{
