@@ -852,12 +852,12 @@ namespace Stage
 				_filterPopup.height = 593;
 				_filterPopup.buttonType = Popup.eButtonType.SEARCH_CANCEL;
 				// SEARCHなら検索する、CANCELだったらCancelFilterType実行
-				EventDelegate del = new EventDelegate(this, "CloseSearchPopup");
-				del.parameters[0].value = _instanceAlbumFilterPopupDialog;
-				_filterPopup.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, del);
-				EventDelegate del2 = new EventDelegate(this, "DecideSearchPopup");
-				del2.parameters[0].value = _instanceAlbumFilterPopupDialog;
-				_filterPopup.SetCallbackFuncForButton(Popup.eButtonIndex.SECOND, del2);
+				EventDelegate closeSearchCallback = new EventDelegate(this, "CloseSearchPopup");
+				closeSearchCallback.parameters[0].value = _instanceAlbumFilterPopupDialog;
+				_filterPopup.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, closeSearchCallback);
+				EventDelegate decideSearchCallback = new EventDelegate(this, "DecideSearchPopup");
+				decideSearchCallback.parameters[0].value = _instanceAlbumFilterPopupDialog;
+				_filterPopup.SetCallbackFuncForButton(Popup.eButtonIndex.SECOND, decideSearchCallback);
 				_filterPopup.SetCallbackFuncAfterClosingPopup( () => {
 					//戻るボタンの排他制御
 					_backKeyFlag = true;

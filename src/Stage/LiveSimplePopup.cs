@@ -42,10 +42,10 @@ namespace Stage
 			this._popupClass.AddChild(this._popup, 0f, 0f);
 			// The button callbacks are bound by method name, so renaming PushLeftButton or
 			// PushRightButton breaks them.
-			EventDelegate callbackFunc = new EventDelegate(this, "PushLeftButton");
-			EventDelegate callbackFunc2 = new EventDelegate(this, "PushRightButton");
-			this._popupClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, callbackFunc);
-			this._popupClass.SetCallbackFuncForButton(Popup.eButtonIndex.SECOND, callbackFunc2);
+			EventDelegate leftButtonCallback = new EventDelegate(this, "PushLeftButton");
+			EventDelegate rightButtonCallback = new EventDelegate(this, "PushRightButton");
+			this._popupClass.SetCallbackFuncForButton(Popup.eButtonIndex.FIRST, leftButtonCallback);
+			this._popupClass.SetCallbackFuncForButton(Popup.eButtonIndex.SECOND, rightButtonCallback);
 			this._popupClass.SetSortOrder(1000);
 		}
 		public void SetTitleText(string title)
