@@ -398,14 +398,14 @@ namespace Stage
                     // The purchase window has ended once server time passes the shop deadline;
                     // being exactly at the deadline still counts as open.
                     bool isEndPurchase = TimeUtil.GetServerTimeStamp() > parchaseDeadline;
-                    WorkItemData itemData2 = _workDataManager.itemData;
+                    WorkItemData workItemData = _workDataManager.itemData;
                     // _isHaveTicket is true only while the user holds at least one of this ticket.
                     // Update uses it to decide whether to run the expiry countdown, and the SC
                     // list button passes it on.
-                    if (itemData2.dictionary.ContainsKey(_scId))
+                    if (workItemData.dictionary.ContainsKey(_scId))
                     {
-                        WorkItemData.ItemData itemData3 = itemData2.dictionary[_scId];
-                        if (itemData3.num > 0)
+                        WorkItemData.ItemData scItemData = workItemData.dictionary[_scId];
+                        if (scItemData.num > 0)
                         {
                             _isHaveTicket = true;
                             _scTimeLimitFrame.gameObject.SetActive(true);

@@ -327,8 +327,8 @@ namespace Stage
 				{
 					// A zero or negative gap still counts as one digit, so each frame adds at
 					// least 1.
-					int digit3 = GetDigit(_finishValue - _nowValue);
-					int increaseStep = UP_VALUE[digit3 - 1];
+					int remainingDigit = GetDigit(_finishValue - _nowValue);
+					int increaseStep = UP_VALUE[remainingDigit - 1];
 					_nowValue += increaseStep;
 					if (_nowValue >= _finishValue)
 					{

@@ -185,11 +185,11 @@ namespace Stage
 				break;
 			case eRewardPopupType.SpecialPointReward:
 				_openPopupType = ePopupType.SpecialPointReward;
-				MasterTourAudienceReward.TourAudienceReward rewardData2 = masterDataManager.masterTourAudienceReward.Get( id );
-				if( rewardData2 != null ){
+				MasterTourAudienceReward.TourAudienceReward audienceRewardData = masterDataManager.masterTourAudienceReward.Get( id );
+				if( audienceRewardData != null ){
 					string title = masterDataManager.masterString.GetText( MasterString.eCategory.EventTour, INDEX_STR_SPECIAL_POINT_REWARD );
 					_eventAtaponPopupClass.SetTitleText( title );
-					_eventAtaponPopupClass.SetData( (int)rewardData2.rewardType, (int)rewardData2.rewardValue, (int)rewardData2.rewardId, (int)rewardData2.needAudience, LiveResultAtaponEventPopup.eRewardPopupType.TourAudiencePoint );
+					_eventAtaponPopupClass.SetData( (int)audienceRewardData.rewardType, (int)audienceRewardData.rewardValue, (int)audienceRewardData.rewardId, (int)audienceRewardData.needAudience, LiveResultAtaponEventPopup.eRewardPopupType.TourAudiencePoint );
 				} else { //!< データが不正なら何もしない
 					OnFinishClose();
 					return;
