@@ -280,8 +280,8 @@ namespace Stage
 			}
 			if (_medleyData != null)
 			{
-				MasterLiveData.LiveData liveData4 = masterLiveData.dictionary[_medleyData.eventLiveId];
-				_encoreJacketTexture.mainTexture = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(string.Format("Jacket/{0:D4}/jacket_{0:D4}_m", liveData4.jacketId)) as UnityEngine.Texture2D;
+				MasterLiveData.LiveData encoreLiveData = masterLiveData.dictionary[_medleyData.eventLiveId];
+				_encoreJacketTexture.mainTexture = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject(string.Format("Jacket/{0:D4}/jacket_{0:D4}_m", encoreLiveData.jacketId)) as UnityEngine.Texture2D;
 			}
 			_breakButtonText.text = masterString.GetText(MasterString.eCategory.EventMedley, 21);
 			NGUISurpport.SetTextFormat(_breakButtonText, TextDefine.eFontSize.Size_28, TextDefine.eFontColor.Black, TextDefine.eTextType.White_button);

@@ -530,8 +530,8 @@ namespace Stage
 						_isLow = true;
 					}
 
-					GameObject prfb3 = Instantiate(ResourcesManager.instance.LoadObject(ANIM_FILE_LOGO, false)) as GameObject;
-					_animLogo = prfb3.GetComponent<MelvefenPlayer>();
+					GameObject logoAnimeObject = Instantiate(ResourcesManager.instance.LoadObject(ANIM_FILE_LOGO, false)) as GameObject;
+					_animLogo = logoAnimeObject.GetComponent<MelvefenPlayer>();
 					_animLogo.sortOffset = ANIME_SORT_ORDER_LOGO;
 					_animLogo.transform.SetParent(_baseBottom.gameObject.transform);
 					_animLogo.transform.localScale = SceneManager.instance.GetMelvefenAnimeScale();
