@@ -162,8 +162,8 @@ namespace Stage
 					this.CallbackOnOffButton(false);
 				}
 			}
-			Regex regex2 = new Regex("\n");
-			this._renameInput.value = regex2.Replace(this._renameInput.value, string.Empty);
+			Regex newlineRegex = new Regex("\n");
+			this._renameInput.value = newlineRegex.Replace(this._renameInput.value, string.Empty);
 		}
 
 		private void UpdateCheckText()

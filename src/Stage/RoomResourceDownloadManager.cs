@@ -396,9 +396,9 @@ namespace Stage
 			if (SingletonMonoBehaviour<SceneManager>.instance.GetCurrentViewId() == StageSceneDefine.eViewId.Room_Other)
 			{
 				AddDownLoadResource(eDownloadType.CARD, SingletonMonoBehaviour<TempData>.instance.roomTemp.leaderCardId);
-				EmblemDownloadManager emblemDownloadManager2 = SingletonMonoBehaviour<EmblemDownloadManager>.instance;
-				emblemDownloadManager2.prepareLoad(EmblemDefine.IconSize.Size_S);
-				emblemDownloadManager2.AddLoadEmblem(SingletonMonoBehaviour<TempData>.instance.roomTemp.emblemId, EmblemDefine.IconSize.Size_S);
+				EmblemDownloadManager emblemDownloadManager = SingletonMonoBehaviour<EmblemDownloadManager>.instance;
+				emblemDownloadManager.prepareLoad(EmblemDefine.IconSize.Size_S);
+				emblemDownloadManager.AddLoadEmblem(SingletonMonoBehaviour<TempData>.instance.roomTemp.emblemId, EmblemDefine.IconSize.Size_S);
 			}
 			if (SingletonMonoBehaviour<SceneManager>.instance.GetCurrentViewId() == StageSceneDefine.eViewId.Room_Tutorial)
 			{
