@@ -113,8 +113,8 @@ namespace Stage
             }
 
             // リストの中身を移動
-            int j2 = _sortList.Count;
-			for (int j = j2-1; j >= 0; --j)
+            int sortCount = _sortList.Count;
+			for (int j = sortCount-1; j >= 0; --j)
 			{
 				if(_cardList.Contains((int)_sortList[j].Value.GetCardId()))
 				{

@@ -320,11 +320,11 @@ namespace Stage
 				  
 			// The gauge target is the same fraction worked out at the card's new level and exp;
 			// the gauge stops at this value.
-			int nowLevelUpStartExp2	= MemberSingleton<MemberTrainingManager>	.instance.CalcNextLevelExp((int)_cardData.GetRarity(), (int)_cardData.level);	//上がったカードの対象レベルの開始経験値.
-			int nowLevelUpEndExp2	= MemberSingleton<MemberTrainingManager>	.instance.CalcNextLevelExp((int)_cardData.GetRarity(), (int)_cardData.level + 1);//上がったカードの対象レベルの終了経験値.
-			int restToLevel			= nowLevelUpEndExp2	- (int)_cardData.exp;												//レベルまでの残りの経験値.
-			int needLevel			= nowLevelUpEndExp2	- nowLevelUpStartExp2;												//上がったカードの対象レベルの必要経験値.
-			int minusExp			= (int)_cardData.exp- nowLevelUpStartExp2;												//上がったカードの対象レベルの蓄積経験値.
+			int newLevelStartExp	= MemberSingleton<MemberTrainingManager>	.instance.CalcNextLevelExp((int)_cardData.GetRarity(), (int)_cardData.level);	//上がったカードの対象レベルの開始経験値.
+			int newLevelEndExp	= MemberSingleton<MemberTrainingManager>	.instance.CalcNextLevelExp((int)_cardData.GetRarity(), (int)_cardData.level + 1);//上がったカードの対象レベルの終了経験値.
+			int restToLevel			= newLevelEndExp	- (int)_cardData.exp;												//レベルまでの残りの経験値.
+			int needLevel			= newLevelEndExp	- newLevelStartExp;												//上がったカードの対象レベルの必要経験値.
+			int minusExp			= (int)_cardData.exp- newLevelStartExp;												//上がったカードの対象レベルの蓄積経験値.
 			_toLevelRate						= (float)minusExp / (float)needLevel;
 			
 			_maxLevel							= (int)_cardData.GetBaseMaxLevel();
