@@ -299,11 +299,11 @@ namespace Stage
                 _moneyObject.transform.localPosition = moneyPosition;
                 // The item is looked up twice. This first lookup is read without a null check,
                 // while the second is checked before its name and description are used.
-                var iem = masterManager.masterTourLiveItem.Get((int)tourData.eventUseItemId);
+                var tourLiveItem = masterManager.masterTourLiveItem.Get((int)tourData.eventUseItemId);
                 _beforeMoneyLabel.text = data.money.ToString();
                 // The remaining money is not clamped. A price above the money held shows a
                 // negative value.
-                int finalValue = (int)data.money - (int)iem.needMoney;
+                int finalValue = (int)data.money - (int)tourLiveItem.needMoney;
                 _afterMoneyLabel.text = string.Format(masterString.GetText(TOUR_MASTER_STRING_CATEGORY, MASTER_STRING_AFTER_MONEY), finalValue);
                 var tourItem = masterManager.masterTourLiveItem.Get((int)tourData.eventUseItemId);
                 if (tourItem != null)
