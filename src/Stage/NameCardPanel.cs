@@ -1688,8 +1688,7 @@ namespace Stage
 		/// </summary>
 		private void SetCardInfoData(MasterCardData.CardData cardData)
 		{
-			MasterCardData.CardData cardData2 = cardData;
-			if (cardData2 == null)
+			if (cardData == null)
 			{
 				return;
 			}
@@ -1703,10 +1702,10 @@ namespace Stage
 				this._cardIcon.isAutoBlink = false;
 				this._cardIcon.HideStarRankIcon();
 			}
-			this._typeIcon.spriteName = string.Format("icon_type_{0:00}", cardData2.attribute);
-			this._rarityIcon.spriteName = string.Format("icon_rarity_{0:00}", cardData2.rarity);
-			this._cardName.text = cardData2.name;
-			Texture2D mainTexture = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(string.Format("Card/{0:000000}/card/card_{0:000000}_s", cardData2.id), true, false);
+			this._typeIcon.spriteName = string.Format("icon_type_{0:00}", cardData.attribute);
+			this._rarityIcon.spriteName = string.Format("icon_rarity_{0:00}", cardData.rarity);
+			this._cardName.text = cardData.name;
+			Texture2D mainTexture = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject<Texture2D>(string.Format("Card/{0:000000}/card/card_{0:000000}_s", cardData.id), true, false);
 			this._cardIcon.SetTexture(mainTexture);
 		}
 
@@ -1809,12 +1808,11 @@ namespace Stage
 		/// </summary>
 		private void CheckCardData(MasterCardData.CardData cardData)
 		{
-			MasterCardData.CardData cardData2 = cardData;
-			if (cardData2 == null)
+			if (cardData == null)
 			{
 				return;
 			}
-			if (cardData2.rarity >= 5)
+			if (cardData.rarity >= 5)
 			{
 				if (this._nameCardInfo._bgCardVisible)
 				{
@@ -1827,7 +1825,7 @@ namespace Stage
 			
 				// Without VER_250_ENABLE, only cards of rarity 7 and above can enable the sign
 				// button. SetTabMask above has already disabled it.
-				if (cardData2.rarity >= 7)
+				if (cardData.rarity >= 7)
 				{
 					int cardSignId = this._workDataManager.nameCardData.GetCardSignId(cardData, true);
 					this._cardVisibleSetting.SignButtonMaskEnable(cardSignId > 0);
