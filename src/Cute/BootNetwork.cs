@@ -13,16 +13,14 @@ namespace Cute {
         private IEnumerator Start() {
             while (Toolbox.BootSystem == null) yield return 0;
             while (Toolbox.NetworkManager == null) yield return 0;
-            // Without _autoSetup, this registers at once, and login runs later through
+            // Registered before login, as the version check sets IsDoneSetupNetwork through
+            // Toolbox.BootNetwork. Without _autoSetup, login runs later through
             // SetupNetworkCertification.
+            Toolbox.BootNetwork = this;
             if(_autoSetup) {
                 SetupNetwork();
                 while (!IsDoneSetupNetwork) yield return 0;
             }
-
-            // StateMachine waits on this value, so with auto setup no state runs until login is
-            // done.
-            Toolbox.BootNetwork = this;
         }
         private void OnDestroy() {
         }

@@ -69,6 +69,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AutoSetupLogsInAtStartAndFinishesTheSetup()
+        {
+            // A signed-in viewer (1234): BootNetwork's Start sends the version check itself.
+            NetworkManager manager = Loopback.SetUpScene();
+            GameObject.Find("_System").AddComponent<DeviceManager>();
+            GameObject.Find("_System").AddComponent<BootSystem>();
+            manager.gameObject.AddComponent<Certification>();
+            BootNetwork boot = manager.gameObject.AddComponent<BootNetwork>();
+            boot._autoSetup = true;
+            using (Loopback server = new Loopback(r => Loopback.Reply(1, "[]"), false))
+            {
+                StartWithSettings(server.port);
+                Loopback.RunUntil(() => boot.IsDoneSetupNetwork, "the auto setup did not finish");
+
+                Assert.Equal("/version/check", Assert.Single(server.requests).path);
+                Assert.Same(boot, Toolbox.BootNetwork);
+            }
+        }
+
+        [Fact]
         public void ChangeSceneTo3DLiveLoadsThatScene()
         {
             var loaded = new List<string>();
