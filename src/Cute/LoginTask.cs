@@ -20,7 +20,7 @@ namespace Cute
 			param.client_type = Toolbox.DeviceManager.GetPlatform().ToString();
 			param.os_version = Toolbox.DeviceManager.GetOsVersion();
 			param.app_version = Toolbox.DeviceManager.GetAppVersionName();
-			param.resource_version = Toolbox.DeviceManager.GetOsVersion();
+			param.resource_version = Stage.StageUtil.GetResourcesVersionName();
 
 			this.Params = param;
 		}

@@ -89,6 +89,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SignUpSendsTheSavedResourceVersion()
+        {
+            SetUp();
+            Toolbox.SavedataManager.SetString("RES_VER", "10030000");
+            using (Loopback server = new Loopback(r => "{\"data_headers\":{\"result_code\":1,\"servertime\":1400000000,\"viewer_id\":5678,\"user_id\":91,\"udid\":\"other\"},\"data\":[]}"))
+            {
+                LoginTask task = new LoginTask();
+                task.SetParameter();
+                Loopback.Send(task);
+
+                Assert.Equal("/sign/up", server.requests[0].path);
+                Assert.Equal("10030000", (string)server.requests[0].body["resource_version"]);
+            }
+        }
+
+        [Fact]
         public void ChangeSceneTo3DLiveLoadsThatScene()
         {
             var loaded = new List<string>();
