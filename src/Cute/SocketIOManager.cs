@@ -323,10 +323,10 @@ namespace Cute
         #region Callback
 
         virtual protected void OnConnected(BestHTTP.SocketIO.Socket socket, BestHTTP.SocketIO.Packet packet, params object[] args) {
-            _isResume = false;
             if( _isResume == true) {
                 Resume();
             }
+            _isResume = false;
         }
 
         virtual public void OnEmitAck(BestHTTP.SocketIO.Socket socket, BestHTTP.SocketIO.Packet packet, params object[] args) 

@@ -1,5 +1,6 @@
 using Cute;
 using Stage;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -47,6 +48,41 @@ namespace Game.Tests
                 Assert.Null(outcome.success);
                 Assert.Null(outcome.failure);
                 Assert.NotEqual(1500000000L, (long)TempData.instance.serverTime);
+            }
+        }
+
+        [Fact]
+        public void ConnectEventAfterTheResumeFlagIsSetRunsResumeOnce()
+        {
+            Loopback.SetUpScene();
+            ResumingSocketIOManager socket = new GameObject("SocketIOManager").AddComponent<ResumingSocketIOManager>();
+
+            socket.ConnectAfterSettingResume();
+            socket.Connected();
+
+            Assert.Equal(1, socket.resumed);
+        }
+
+        /// <summary>A socket manager that sets the resume flag, as a subclass does before it reconnects.</summary>
+        private class ResumingSocketIOManager : Cute.SocketIOManager
+        {
+            public int resumed;
+
+            public void ConnectAfterSettingResume()
+            {
+                _isResume = true;
+                Connected();
+            }
+
+            /// <summary>What the socket's connect event calls.</summary>
+            public void Connected()
+            {
+                OnConnected(null, null);
+            }
+
+            protected override void Resume()
+            {
+                resumed++;
             }
         }
     }
