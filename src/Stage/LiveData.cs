@@ -83,9 +83,8 @@ namespace Stage {
 		{
 			_hp 	 = setHp;
 			_vocal    = setVocal;
-			// Dance and visual are stored here in crossed order from the parameter names.
-			_visual   = setDance;
-			_dance    = setVisual;
+			_dance    = setDance;
+			_visual   = setVisual;
 			this.hpScale = 100.0f;
 			this.vocalScale = 100.0f;
 			this.danceScale = 100.0f;

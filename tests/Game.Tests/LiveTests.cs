@@ -109,6 +109,19 @@ namespace Game.Tests
             Assert.Throws<FormatException>(() => Load("header\n1,Hold,1,1,0,0\n"));
             Assert.Throws<FormatException>(() => Load("header\n1,Normal,1\n"));
         }
+
+        // A party live hands each member's HP, vocal, dance and visual (as
+        // WorkDataUtil.GetEventPartyParameter returns them) to the live's parameters.
+        [Fact]
+        public void APartyBonusKeepsDanceAndVisualInTheirOwnStats()
+        {
+            var param = new LiveCharacterParam();
+            param.SetParamInBonus(1000, 300, 200, 100);
+            Assert.Equal(200, param.dance);
+            Assert.Equal(200, param.baseDance);
+            Assert.Equal(100, param.visual);
+            Assert.Equal(100, param.baseVisual);
+        }
     }
 
     // A score loaded through MusicScore.LoadScore, judged by Note.CheckGrade at given times and
