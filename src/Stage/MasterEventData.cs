@@ -103,8 +103,8 @@ namespace Stage
 			protected ObscuredInt _masterPlusSupport;
 
 			/// <summary>
-			/// Builds a row from a preloaded record. Columns 13 and 14 are skipped, so the record
-			/// must hold at least 16 fields. Any unparsable number throws FormatException.
+			/// Builds a row from a preloaded record in the column order of the table, so the record
+			/// must hold at least 14 fields. Any unparsable number throws FormatException.
 			/// </summary>
 			public EventData(string[] record)
 			{
@@ -122,9 +122,7 @@ namespace Stage
 				_limitFlag = int.Parse(record[10]) == 1;
 				_bgType = int.Parse(record[11]);
 				_bgId = int.Parse(record[12]);
-				// masterPlusSupport comes from column 15, not 13. This layout differs from the
-				// database query paths.
-				_masterPlusSupport = int.Parse(record[15]);
+				_masterPlusSupport = int.Parse(record[13]);
 			}
 
 			public EventData(int id = 0, byte type = 0, string name = "", string noticeStart = "", string eventStart = "", string secondHalfStart = "", string eventEnd = "", string calcStart = "", string resultStart = "", string resultEnd = "", bool limitFlag = false, int bgType = 0, int bgId = 0, int masterPlusSupport = 0)

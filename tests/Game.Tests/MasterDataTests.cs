@@ -137,5 +137,18 @@ namespace Game.Tests
             Assert.Equal(2, (int)level.level);
             proxy.CloseDB();
         }
+
+        [Fact]
+        public void EventRowsLoadedIntoMemoryReadMasterPlusFromTheTablesLastColumn()
+        {
+            // The columns of event_data in table order, as the database queries read them.
+            var rows = new System.Collections.ArrayList();
+            rows.Add(new System.Collections.ArrayList { "1001", "1", "a", "", "", "", "", "", "", "", "0", "1", "5", "1" });
+            var table = new Stage.MasterEventData(rows);
+
+            Stage.MasterEventData.EventData row = table.Get(1001);
+            Assert.Equal(5, (int)row.bgId);
+            Assert.Equal((int)Stage.MasterEventData.Support.ENABLE, (int)row.masterPlusSupport);
+        }
     }
 }

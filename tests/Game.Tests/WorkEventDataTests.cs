@@ -32,7 +32,7 @@ namespace Game.Tests
             Set(go.AddComponent<SceneManager>(), "_headerLeft", go.AddComponent<Header>());
 
             // The master tables the full load reads; event master rows: id, type, name, notice, start,
-            // second half, end, calc, result, result end, limit, bg type, bg id, -, -, master plus.
+            // second half, end, calc, result, result end, limit, bg type, bg id, master plus, -, -.
             MasterDataManager master = go.AddComponent<MasterDataManager>();
             ArrayList rows = new ArrayList();
             rows.Add(new ArrayList { "1001", "1", "a", "2020-01-01 00:00:00", "2020-01-02 00:00:00", "2020-01-05 00:00:00", "2020-01-09 00:00:00", "2020-01-09 00:00:00", "2020-01-10 00:00:00", "2020-01-12 00:00:00", "0", "0", "0", "0", "0", "0" });
