@@ -218,8 +218,9 @@ namespace Stage
         {
             TempData.LiveResultTempData resultTemp = SingletonMonoBehaviour<TempData>.instance.liveResultTemp;
 
-            // Release reward icons are bound here only when no achievement reward was earned.
-            if (resultTemp._achievementRewardList.Count == 0)
+            // This view opens only when an achievement reward was earned; the release reward icons
+            // loaded for its release popup are bound here.
+            if (resultTemp._achievementRewardList.Count > 0)
             {
                 // リリース報酬
                 for (int i = 0; i < resultTemp._openList.Count; ++i)
