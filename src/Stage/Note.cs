@@ -920,8 +920,8 @@ namespace Stage
 		{
 			int checkLevelIndex = 0;
 			difficulty = difficulty - 1;
-			// Grades map to table columns the same way as in CheckGrade: Nice uses column 3 and
-			// Bad uses column 2.
+			// Grades map to table columns the same way as in CheckGrade: Nice uses column 2 and
+			// Bad uses column 3.
 			switch( level)
 			{
 				case eGradeLevel.Great:
@@ -931,12 +931,12 @@ namespace Stage
 				}
 				case eGradeLevel.Nice:
 				{
-					checkLevelIndex = 3;
+					checkLevelIndex = 2;
 					break;
 				}
 				case eGradeLevel.Bad:
 				{
-					checkLevelIndex = 2;
+					checkLevelIndex = 3;
 					break;
 				}
 				case eGradeLevel.Perfect:

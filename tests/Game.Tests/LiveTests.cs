@@ -179,6 +179,24 @@ namespace Game.Tests
             Assert.Equal(0, LiveUtils.GetScore(score, Note.eGradeLevel.Miss, 1f, 100000, LiveDefine.eLiveDifficulty.Master, 0, 1f));
         }
 
+        // The slide judge lines that LiveController takes from its first note: CheckSlideNotePos
+        // tries Perfect, Great, Nice, then Bad, so each line lies farther from the judge line than
+        // the one before, Bad on the widest window as in CheckGrade.
+        [Fact]
+        public void SlideJudgeLinesWidenFromPerfectToBad()
+        {
+            Engine.Reset();
+            var note = new GameObject("n").AddComponent<Note>();
+            Note.eGradeLevel[] grades = { Note.eGradeLevel.Perfect, Note.eGradeLevel.Great, Note.eGradeLevel.Nice, Note.eGradeLevel.Bad };
+            for (int difficulty = 1; difficulty <= 5; difficulty++)
+            {
+                for (int i = 1; i < grades.Length; i++)
+                {
+                    Assert.True(note.GetSlideNoteJudgePos(1f, difficulty, grades[i - 1]) < note.GetSlideNoteJudgePos(1f, difficulty, grades[i]), grades[i] + " at difficulty " + difficulty);
+                }
+            }
+        }
+
         // LiveController.CheckButton judges the touchable note of the lane at the song's time,
         // and its CheckGrade counts the grade, the combo and the score. The live scene's gauges
         // and displays are plain components; the controller itself is not woken.
