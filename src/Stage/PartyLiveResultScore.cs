@@ -12,7 +12,7 @@ namespace Stage
 
 		private const int ANIME_COUNT_DOWN_SORT_ORDER = 900;
 		/// <summary>
-		/// The countdown runs only on every Nth frame; see the modulo check in Update.
+		/// The countdown is redrawn only on every Nth frame; see the modulo check in Update.
 		/// </summary>
 		private const int ANIME_FRAME_DIVISION_NUM = 2; // アニメーションのために1frameだけインターバルを作る
 		/// <summary>
@@ -530,13 +530,13 @@ namespace Stage
 			}
 
 			// カウントダウン
+			_timeLimitCount += Time.deltaTime;
 			++_animeFrameNum;
-			// The countdown redraws only every second frame. Only that frame's deltaTime is added,
-			// so the timer moves at about half of real time.
+			// The countdown redraws only every second frame; the time is counted on every frame,
+			// so the timer moves with real time.
 			if ((_animeFrameNum % ANIME_FRAME_DIVISION_NUM) == 0)
 			{
 				_animeFrameNum = 0;
-				_timeLimitCount += Time.deltaTime;
 				SetCountDownAnime();
 			}
 		}

@@ -83,6 +83,49 @@ namespace Game.Tests
                 typeof(LiveResultSceneManager).GetField("_currentViewId", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scene));
         }
 
+        // The ready countdown's flash, with the motions of its digits, set up as Init sets it up.
+        internal static MelvefenPlayer CountDownFlash()
+        {
+            GameObject flash = new GameObject("pf_fl_eve_countDown_00");
+            GameObject root = new GameObject(MELVEFEN.Main.FlCommon.RootName);
+            root.transform.SetParent(flash.transform);
+            root.AddComponent<MELVEFEN.Main.FlRoot>();
+            new GameObject("MOT_root").transform.SetParent(root.transform);
+            foreach (string digit in new[] { "OBJ_num_01", "OBJ_num2_01", "OBJ_num2_10" })
+            {
+                GameObject holder = new GameObject(digit);
+                holder.transform.SetParent(root.transform);
+                new GameObject("MOT_number").transform.SetParent(holder.transform);
+            }
+            MelvefenPlayer player = flash.AddComponent<MelvefenPlayer>();
+            player.Init("MOT_root");
+            return player;
+        }
+
+        // The online party result's ready countdown follows the clock: a second and a half into a
+        // three-second countdown, it shows 1.
+        [Fact]
+        public void TheReadyCountdownOfThePartyResultFollowsTheClock()
+        {
+            Loopback.SetUpScene();
+            // The score panel as its Init leaves it, waiting for the ready; its Start is not run
+            // and its Update is called once a frame.
+            PartyLiveResultScore view = new GameObject("PartyResultScorePanel").AddComponent<PartyLiveResultScore>();
+            view.enabled = false;
+            MelvefenPlayer countDown = CountDownFlash();
+            Loopback.SetField(view, "_countDownPlayer", countDown);
+            Loopback.SetField(view, "_timeLimit", 3f);
+            Loopback.SetField(view, "_isInit", true);
+            FieldInfo state = typeof(PartyLiveResultScore).GetField("_state", BindingFlags.Instance | BindingFlags.NonPublic);
+            state.SetValue(view, System.Enum.Parse(state.FieldType, "Waiting"));
+            MethodInfo update = typeof(PartyLiveResultScore).GetMethod("Update", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            for (int frame = 0; frame < 90; frame++) update.Invoke(view, null);
+
+            countDown.SetMotion("OBJ_num_01/MOT_number");
+            Assert.Equal("1", countDown.GetCurrentLabel());
+        }
+
         // The party live's score sent when the server answers with a bare true as its data: the
         // reply counts as a normal result, and the play is saved as waiting for the party's end.
         [Fact]
