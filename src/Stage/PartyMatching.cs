@@ -1204,15 +1204,15 @@ namespace Stage
 			{
 				return;
 			}
+			// カウント
+			_timeLimitCount += Time.deltaTime;
+
 			// 隔フレームで描画処理を呼ぶ。
 			_animeFrameNum++;
 			// Refreshes only every ANIME_FRAME_DIVISION_NUM frames, e.g. every 2nd frame.
 			if(_animeFrameNum % ANIME_FRAME_DIVISION_NUM == 0)
 			{
 				_animeFrameNum = 0;
-
-				// カウント
-				_timeLimitCount += Time.deltaTime;
 
 				// カウントダウンのアニメの処理
 				SetCountDownAnime();

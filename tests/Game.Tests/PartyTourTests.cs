@@ -153,6 +153,31 @@ namespace Game.Tests
             }
         }
 
+        // The matching's ready countdown follows the clock: a second and a half into a
+        // three-second countdown, it shows 1.
+        [Fact]
+        public void TheReadyCountdownOfThePartyMatchingFollowsTheClock()
+        {
+            Loopback.SetUpScene();
+            TempData.instance.liveTemp._partyUserList[1234] = new TempData.LiveTempData.PartyUserInfo(0, "p1234", 10, 0, 0);
+            // The matching screen as its Init leaves it in the ready phase; its Start is not run
+            // and its Update is called once a frame.
+            PartyMatching view = new GameObject("PartyMatching").AddComponent<PartyMatching>();
+            view.enabled = false;
+            MelvefenPlayer countDown = PartyResultTests.CountDownFlash();
+            Loopback.SetField(view, "_countDownPlayer", countDown);
+            Loopback.SetField(view, "_timeLimit", 3f);
+            Loopback.SetField(view, "_isInit", true);
+            FieldInfo state = typeof(PartyMatching).GetField("_state", BindingFlags.Instance | BindingFlags.NonPublic);
+            state.SetValue(view, Enum.Parse(state.FieldType, "WaitPrepared"));
+            MethodInfo update = typeof(PartyMatching).GetMethod("Update", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            for (int frame = 0; frame < 90; frame++) update.Invoke(view, null);
+
+            countDown.SetMotion("OBJ_num_01/MOT_number");
+            Assert.Equal("1", countDown.GetCurrentLabel());
+        }
+
         // A member's play data relayed during a party live holds only what its EmitPlayData was
         // given, here the combo: that member's combo is taken and the score kept.
         [Fact]
