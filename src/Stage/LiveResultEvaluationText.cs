@@ -103,8 +103,15 @@ namespace Stage
 				{
 					judgeSeFlag = false;
 				}				
+				bool isFinished = false;
 				_evaluationTextList[i]._callBackFinishAnimation = () =>
 				{
+					// A counter is counted once, even when ForceFinishAnimation finishes it again.
+					if (isFinished)
+					{
+						return;
+					}
+					isFinished = true;
 					FinishEvaluationAnimation(judgeSeFlag);
 				};
 			}
@@ -236,9 +243,8 @@ namespace Stage
 		{
 			for (int i = 0; i < _evaluationTextList.Count; i++)
 			{
-				// Each FinishAnime call fires its callback again, and evaluation callbacks have no
-				// guard. _animeFinishNumber can therefore exceed 7 and notify the parent more than
-				// once.
+				// Each FinishAnime call fires its callback again; each counter's callback counts it
+				// only once, so a counter that already finished is not counted twice.
 				_evaluationTextList[i].FinishAnime();
 			}
 			_comboText.FinishAnime();
@@ -339,7 +345,8 @@ namespace Stage
 		//----------------------------------------------------------------------
 		private void JudgeFinishAllAnime()
 		{
-			// Uses >= rather than == because forced finishes can push the count past 7.
+			// Each counter is counted once, so with five evaluation counters this is reached once,
+			// when the last of the seven finishes.
 			if (_animeFinishNumber >= ANIME_NUMBER)
 			{
 				if (_callBackFinishAnimation != null)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Stage;
 using UnityEngine;
 using Xunit;
@@ -26,6 +27,41 @@ namespace Game.Tests
 
             Assert.True(finished);
             Assert.Equal(105, counter.nowValue);
+        }
+
+        // The evaluation panel's counters tell the panel once, when the last of the seven ends: a
+        // skip after the five judgement counts have finished, while combo and score still count,
+        // does not count those five again.
+        [Fact]
+        public void ASkipAfterTheJudgementCountsFinishedTellsThePanelOnce()
+        {
+            WorkScene.SetUp().liveDetailData.dicitionary[0] = new WorkLiveDetailData.LiveDetailData();
+            new GameObject("AudioManager").AddComponent<AudioManager>();
+            TempData.LiveTempData live = TempData.instance.liveTemp;
+            live._perfect = 3;
+            live._great = 2;
+            live._nice = 1;
+            live._combo = 500;
+            live._score = 123456;
+            // The panel's text part as its prefab holds it, with its five judgement counters.
+            LiveResultEvaluationText text = Prefab.Make<LiveResultEvaluationText>("EvaluationText");
+            foreach (Stage.LiveResultTextAnime counter in text.GetComponentsInChildren<Stage.LiveResultTextAnime>(true)) Prefab.Fill(counter);
+            List<Stage.LiveResultTextAnime> judgements = new List<Stage.LiveResultTextAnime>();
+            for (int i = 0; i < 5; i++) judgements.Add(Prefab.Make<Stage.LiveResultTextAnime>("Judgement" + i));
+            Loopback.SetField(text, "_evaluationTextList", judgements);
+            text.Init();
+            int told = 0;
+            text._callBackFinishAnimation = () => told++;
+
+            text.StartEvaluationAnimation();
+            for (int i = 0; i < 10; i++) Engine.Frame();
+            Assert.Equal(3, judgements[0].nowValue);
+            text.StartComboAnimation();
+            text.StartScoreAnimation();
+            Assert.Equal(0, told);
+
+            text.ForceFinishAnimation();
+            Assert.Equal(1, told);
         }
     }
 }
