@@ -444,12 +444,11 @@ namespace Stage
             {
                 return;
             }
-            // The flag is set before the tap check, so a back press made while taps are blocked
-            // still locks further back presses.
-            _changingView = true;
-
             if (_tapOnFlag)
             {
+                // The lock is set only when the view really changes, so a back press made while
+                // taps are blocked leaves later back presses working.
+                _changingView = true;
                 TempData.MemberTempData memberTempData = SingletonMonoBehaviour<TempData>.instance.memberTemp;
                 // The flag is set before changing view so the storage overview knows to refresh
                 // its data.

@@ -81,5 +81,36 @@ namespace Game.Tests
             }
             Assert.Equal(1, next);
         }
+
+        // The storage card list's back button, pressed while taps are blocked just after an
+        // order tap: nothing happens, and a later press, once taps are back, leaves the screen.
+        [Fact]
+        public void BackPressedWhileTapsAreBlockedStillWorksLater()
+        {
+            WorkData.SetUp();
+            Loopback.SetField(Stage.SceneManager.instance, "_loadingPlate", new GameObject("Loading").AddComponent<Loading>());
+            new GameObject("AudioManager").AddComponent<AudioManager>();
+            // The view as its prefab holds it, shown in the main scene with its footer and title bar.
+            MemberCardStorageList view = Prefab.Make<MemberCardStorageList>("MemberCardStorageList");
+            view.enabled = false;
+            Loopback.SetField(Stage.SceneManager.instance, "_footer", Prefab.Make<Footer>("Footer"));
+            TitleBar titleBar = Prefab.Make<TitleBar>("TitleBar");
+            titleBar.transform.Find("_backButton").gameObject.AddComponent<BoxCollider>();
+            Loopback.SetField(Stage.SceneManager.instance, "_titleBar", titleBar);
+            SceneBase scene = new GameObject("MainScene").AddComponent<SceneBase>();
+            scene.GetType().GetField("_view", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(scene, view);
+            Loopback.SetField(Stage.SceneManager.instance, "_sceneBase", scene);
+            view.CallbackRightIn();                           // the in animation has ended
+            SetField(view, "_tapOnFlag", false);
+            TempData.MemberTempData memberTemp = TempData.instance.memberTemp;
+            memberTemp.dataFlag = false;
+            view.OnClickBackButton();
+            Assert.False(memberTemp.dataFlag);
+            Assert.Equal(StageSceneDefine.eViewId.None, Stage.SceneManager.instance.GetNextViewId());
+            view.SetTapOn();
+            view.OnClickBackButton();
+            Assert.True(memberTemp.dataFlag);
+            Assert.Equal(StageSceneDefine.eViewId.Member_Card_Storage, Stage.SceneManager.instance.GetNextViewId());
+        }
     }
 }
