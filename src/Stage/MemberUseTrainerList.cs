@@ -103,10 +103,9 @@ namespace Stage {
 				useCount += uses;
 			}
 			
-			// Under 20 used, the count is taken from the recommendation totals instead, which are
-			// zero once applied. The limit is 20 items in total.
+			// Under 20 used, the recommendation counts not yet applied are added, since applied
+			// ones are zero and already in _useList. The limit is 20 items in total.
 			if ( useCount < 20 ) {
-				useCount = 0;
 				if ( _recommendList != null ) {
 					foreach ( KeyValuePair<int, int> pair in _recommendList ) {
 						useCount += pair.Value;
