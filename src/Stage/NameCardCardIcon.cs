@@ -53,8 +53,12 @@ namespace Stage
 
 				// カードアイコン取得 事前にテクスチャの初期化をするために先にnullにしている
 				this._spriteCharaIcon.mainTexture = null;
-				// The request assumes a download manager was passed in. With the default of null,
-				// this call throws for owned cards.
+				// With the default of null, the download manager is found by its scene object name,
+				// as the album's card icons do.
+				if (this._iconDownloadManager == null)
+				{
+					this._iconDownloadManager = GameObject.Find("IconDownloadManager").GetComponent<IconDownloadManager>();
+				}
 				this._iconDownloadManager.RequestGetTexture((int)_cardData.id, IconDownloadManager.DownloadType.CardIconS, (texture, id)=>
 				{
 					// id判定で綺麗に処理しないとアトラスでぐちゃぐちゃになります

@@ -127,5 +127,23 @@ namespace Game.Tests
             }
             Assert.Equal(5, (int)work.userData.userData.emblemId);
         }
+
+        // A name card template's icon for an owned card, shown without a download manager passed
+        // in: the scene's icon download manager, which already holds the icon, gives it.
+        [Fact]
+        public void NameCardIconOfAnOwnedCardIsShownWithTheScenesDownloadManager()
+        {
+            WorkScene.SetUp(WorkScene.Card(100001));
+            IconDownloadManager manager = new GameObject("IconDownloadManager").AddComponent<IconDownloadManager>();
+            Texture2D texture = new Texture2D(2, 2);
+            ((Dictionary<int, Texture2D>)typeof(IconDownloadManager).GetField("_textureDic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager))
+                .Add(manager.CalcIndex(100001, 0), texture);
+            NameCardCardIcon icon = Prefab.Make<NameCardCardIcon>("NameCardCardIcon");
+            NameCardCardIcon shown = null;
+
+            icon.SetShowIcon(MasterDataManager.instance.masterCardData.GetData(100001), true, null, callback: i => shown = i);
+            Assert.Same(icon, shown);
+            Assert.Same(texture, icon.transform.Find("_spriteCharaIcon").GetComponent<UITexture>().mainTexture);
+        }
     }
 }
