@@ -2070,7 +2070,7 @@ namespace Stage
 
         protected void CreateCommentPopupError()
         {
-            if (this._popupManager.friendCommentPopup != null)
+            if (this._popupManager.popupCommentError != null)
             {
                 return;
             }

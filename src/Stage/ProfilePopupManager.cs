@@ -105,6 +105,11 @@ namespace Stage
 			get { return _popupIdleDetail; }
 		}
 
+		public Popup popupCommentError
+		{
+			get { return _popupCommentError; }
+		}
+
 		/// <summary>
 		/// ポップアップを開く
 		/// </summary>

@@ -63,5 +63,45 @@ namespace Game.Tests
             }
             Assert.Equal(502, (int)temp.friendTempList[0].viewer_id);
         }
+
+        // Another player's profile makes its message popup and then the message's error popup,
+        // which a refused message opens.
+        [Fact]
+        public void AnotherPlayersProfileMakesTheMessageErrorPopup()
+        {
+            WorkScene.SetUp();
+            Profile view = new GameObject("Profile").AddComponent<Profile>();
+            view.enabled = false;
+            // The popup manager as its prefab holds it: the small titled popup shell with its
+            // three buttons, and the message popup.
+            ProfilePopupManager popups = Prefab.Make<ProfilePopupManager>("PopupManager");
+            Loopback.SetField(popups, "_profile", view);
+            GameObject shell = (GameObject)typeof(FriendListPopupManager).GetField("_prefabPopupTitleS", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popups);
+            Popup popup = shell.AddComponent<Popup>();
+            Transform buttonRow = new GameObject("Button").transform;
+            buttonRow.SetParent(new GameObject("Popup").transform);
+            buttonRow.parent.SetParent(shell.transform);
+            GameObject[] buttons = new GameObject[3];
+            for (int i = 0; i < buttons.Length; i++)
+            {
+                buttons[i] = new GameObject("Button" + (i + 1));
+                buttons[i].transform.SetParent(buttonRow);
+                buttons[i].AddComponent<UISprite>().gameObject.AddComponent<StageButton2D>();
+                new GameObject("TextLabel").AddComponent<UILabel>().transform.SetParent(buttons[i].transform);
+            }
+            Loopback.SetField(popup, "_buttons", buttons);
+            Prefab.Fill(popup);
+            GameObject comment = (GameObject)typeof(FriendListPopupManager).GetField("_prefabFriendCommentPopup", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popups);
+            Prefab.Fill(comment.AddComponent<FriendCommentPopup>());
+            Loopback.SetField(view, "_popupManager", popups);
+
+            // As ShowProfile makes them for another player's profile.
+            typeof(Profile).GetMethod("CreateCommentPopup", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, null);
+            typeof(Profile).GetMethod("CreateCommentPopupError", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, null);
+            // Each popup's shell hangs under the profile; the second holds the error's content.
+            Popup[] made = view.GetComponentsInChildren<Popup>(true);
+            Assert.Equal(2, made.Length);
+            Assert.NotNull(made[1].transform.Find("_baseNode/_prefabFriendCommentPopupError(Clone)"));
+        }
     }
 }
