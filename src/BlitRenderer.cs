@@ -49,10 +49,6 @@ public class BlitRenderer : MonoBehaviour
             if (blitInfo._BlitMaterial == null)
                 continue;
 
-            // The texture set as output is passed to the material as its main texture, and a new
-            // texture is made to hold the result.
-            blitInfo._BlitMaterial.mainTexture = blitInfo._OutputTexture;
-            blitInfo._OutputTexture = null;
             if (blitInfo._OutputTexture == null)
             {
                 // A zero width or height takes the main texture's size, so the material then needs
