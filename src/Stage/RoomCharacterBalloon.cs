@@ -74,9 +74,10 @@ namespace Stage
 			if( _icon.enabled == true ) _icon.depth = depth + offset++;
 			if( _icon2.enabled == true ) _icon2.depth = depth + offset++;
 
-			// The move offset is re-added at every depth update, so it keeps building on
-			// localPosition.
+			// The move offset is added once, at the first depth update after it is set, so later
+			// depth updates keep the balloon where it is.
 			transform.localPosition = RoomUtil.DepthToPos( transform.localPosition + _addMovePos , depth );
+			_addMovePos = Vector3.zero;
 		}
 
 		public void SetAddMovePos( Vector3 addMovePos )

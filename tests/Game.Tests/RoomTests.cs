@@ -357,6 +357,24 @@ namespace Game.Tests
             Assert.False(spine.isRunNowAction);
         }
 
+        // An idol's item voice balloon moved by the item's offset stays at that offset when its
+        // depth is set again.
+        [Fact]
+        public void ABalloonKeepsItsMoveOffsetWhenItsDepthIsSetAgain()
+        {
+            Engine.Reset();
+            GameObject balloonObject = new GameObject("Balloon");
+            balloonObject.AddComponent<UISprite>();
+            RoomCharacterBalloon balloon = Prefab.Fill(balloonObject.AddComponent<RoomCharacterBalloon>());
+            balloon.transform.localPosition = (Vector3)RoomDefine.BALLOON_POS;
+            balloon.SetAddMovePos(new Vector3(20f, 10f));
+
+            balloon.SetDepth(7000);
+            balloon.SetDepth(7010);
+
+            Assert.Equal(new Vector3(20f, 140f, -701f), balloon.transform.localPosition);
+        }
+
         private const int ThemeId = 5001;
 
         // The loopback scene with the own room's controller and managers as RoomScene makes them,
