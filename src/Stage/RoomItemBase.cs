@@ -131,11 +131,10 @@ public abstract class RoomItemBase : RoomObjectBase {
         }
         public RoomDefine.DirType dirType{
                 get{return _workItemData._dirType;}
-                // MoveDirType runs before the stored direction is replaced, so it receives the
-                // direction held before this assignment. The collider is then realigned for the
-                // current item ID and level.
+                // MoveDirType lays the item out for the new direction before it is stored. The
+                // collider is then realigned for the current item ID and level.
                 set{
-                        MoveDirType(dirType);
+                        MoveDirType(value);
                         _workItemData._dirType = value;
                         _itemScal.AlignCollider(_workItemData._itemID , _workItemData._level);
                 }

@@ -375,6 +375,30 @@ namespace Game.Tests
             Assert.Equal(new Vector3(20f, 140f, -701f), balloon.transform.localPosition);
         }
 
+        // An item turned to face left through its direction has its culling grid laid out facing
+        // left.
+        [Fact]
+        public void ANewDirectionLaysTheItemOutForThatDirection()
+        {
+            WorkData.SetUp("_roomData");
+            WorkData.SetMaster("masterRoomItem", new MasterRoomItem(new ArrayList()));
+            RoomSingleton<RoomGridManager>.DeleteInstance();
+            RoomSingleton<RoomGridManager>.CreateInstance();
+            RoomItemFloor item = MakeItem(4, new MasterRoomItemAnime.RoomItemAnime());
+            // The roots, scale and parts that RoomItemBase.Create makes, and its floor grid of 2x2 cells.
+            typeof(RoomItemBase).GetMethod("CreateRootObject", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(item, null);
+            Set(item, "_itemType", RoomDefine.eItemType.Floor);
+            RoomGridManager.GridObject[] grids = new RoomGridManager.GridObject[4];
+            for (int i = 0; i < grids.Length; i++) grids[i]._gameObject = new GameObject("Grid" + i);
+            Set(item, "_cullingGridObjects", grids);
+            GameObject gridRoot = (GameObject)typeof(RoomItemBase).GetField("_cullingGridRootObj", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(item);
+
+            item.dirType = RoomDefine.DirType.Left;
+
+            Assert.Equal(RoomDefine.DirType.Left, item.dirType);
+            Assert.Equal(-1f, gridRoot.transform.localScale.x);
+        }
+
         private const int ThemeId = 5001;
 
         // The loopback scene with the own room's controller and managers as RoomScene makes them,
