@@ -65,7 +65,7 @@ namespace Stage
 			_thumbnail.atlas		= roomResourceManager.roomItemThumbnailDic[roomItem.imageGroup];
 			// The id is padded to six digits and followed by the level, for example id 42 level 3
 			// gives 000042_3.
-			_thumbnail.spriteName	= string.Format( THUMBNAIL_NAME, _roomItemId, _roomItemLevel );
+			_thumbnail.spriteName	= string.Format( THUMBNAIL_NAME, (int)roomItem.id, _roomItemLevel );
 			ResourcesManager.ResizeUISprite( _thumbnail );
 		}
 

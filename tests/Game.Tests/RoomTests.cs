@@ -399,6 +399,39 @@ namespace Game.Tests
             Assert.Equal(-1f, gridRoot.transform.localScale.x);
         }
 
+        // The storing popup of an item that is shown as its change item while the change runs
+        // takes the change item's thumbnail from the change item's atlas.
+        [Fact]
+        public void TheStoredPopupShowsTheChangeItemsThumbnail()
+        {
+            WorkData.SetUp("_roomData");
+            ArrayList item = ThemeRow();
+            item[(int)MasterRoomItem.RoomItem.eParam.changeId] = "5002";
+            item[(int)MasterRoomItem.RoomItem.eParam.changeTermStart] = "2000-01-01 00:00:00";
+            item[(int)MasterRoomItem.RoomItem.eParam.changeTermEnd] = "2099-01-01 00:00:00";
+            ArrayList change = ThemeRow();
+            change[(int)MasterRoomItem.RoomItem.eParam.Id] = "5002";
+            change[(int)MasterRoomItem.RoomItem.eParam.imageGroup] = "7";
+            WorkData.SetMaster("masterRoomItem", new MasterRoomItem(new ArrayList { item, change }));
+            WorkDataManager.instance.roomData.shopNewTimeStampTime = TimeUtil.ToUnixTime("2020-01-01 00:00:00");
+            GameObject resource = new GameObject("RoomResource");
+            resource.SetActive(false);
+            RoomResourceManager resources = resource.AddComponent<RoomResourceManager>();
+            Loopback.SetField(resources, "_roomMask", new GameObject("Mask"));
+            resource.SetActive(true);
+            UIAtlas atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+            atlas.spriteList.Add(new UISpriteData { name = "005002_1", width = 128, height = 128 });
+            resources.roomItemThumbnailDic[7] = atlas;
+            RoomPopupStoreConclude popup = Prefab.Make<RoomPopupStoreConclude>("StoreConclude");
+            popup.Init();
+
+            popup.Reset(ThemeId, 1);
+
+            UISprite thumbnail = (UISprite)typeof(RoomPopupStoreConclude).GetField("_thumbnail", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup);
+            Assert.Same(atlas, thumbnail.atlas);
+            Assert.Equal("005002_1", thumbnail.spriteName);
+        }
+
         private const int ThemeId = 5001;
 
         // The loopback scene with the own room's controller and managers as RoomScene makes them,
