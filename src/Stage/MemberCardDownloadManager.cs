@@ -187,17 +187,21 @@ public class MemberCardDownloadManager : MonoBehaviour {
 
 
       /// <summary>
-      /// Downloads and loads each id one after another. The delegate reads requestList[i] while the
-      /// loop index still holds, because each coroutine is awaited before i advances.
+      /// Downloads and loads each id one after another, in the size set when it starts. The
+      /// delegate reads requestList[i] while the loop index still holds, because each coroutine is
+      /// awaited before i advances.
       /// </summary>
       public IEnumerator PreRequestGetSprites( List<int> requestList )
       {
+            string requestName = assetName;
+            string requestPath = assetPath;
+            int requestSize = _size;
             for ( int i = 0; i < requestList.Count; i++ ) {
-                yield return StartCoroutine ( SingletonMonoBehaviour< ResourcesManager >.instance.DownloadAsset( string.Format( assetName, requestList[i] ), null ) );
-                  yield return StartCoroutine( SingletonMonoBehaviour<ResourcesManager>.instance.LoadAssetAsync( string.Format( assetName, requestList[i] ), delegate() {
+                yield return StartCoroutine ( SingletonMonoBehaviour< ResourcesManager >.instance.DownloadAsset( string.Format( requestName, requestList[i] ), null ) );
+                  yield return StartCoroutine( SingletonMonoBehaviour<ResourcesManager>.instance.LoadAssetAsync( string.Format( requestName, requestList[i] ), delegate() {
 
-                        Texture2D tex = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject( string.Format( assetPath, requestList[i] ) ) as Texture2D;
-                        int memberIndex = CalcIndex( requestList[i],_size);
+                        Texture2D tex = SingletonMonoBehaviour<ResourcesManager>.instance.LoadObject( string.Format( requestPath, requestList[i] ) ) as Texture2D;
+                        int memberIndex = CalcIndex( requestList[i], requestSize);
                         MemberSingleton<MemberTextureManager>.instance.textureDic[memberIndex] = tex;
                         if (!_memberTemp.CheckIndexList(memberIndex))
                         {

@@ -10,7 +10,7 @@ namespace Game.Tests
     // The team edit screen's group switch: the main mark moves over the unit button that was
     // pressed, on the row of the group (nine main units or two favourite rooms) being edited;
     // the team edit's card change, which keeps the units to save; and a swipe across a team
-    // card, which moves one place per 50 units.
+    // card, which moves one place per 50 units; and the card images' preload.
     [Collection("Engine")]
     public class MemberTests
     {
@@ -111,6 +111,32 @@ namespace Game.Tests
             view.OnClickBackButton();
             Assert.True(memberTemp.dataFlag);
             Assert.Equal(StageSceneDefine.eViewId.Member_Card_Storage, Stage.SceneManager.instance.GetNextViewId());
+        }
+
+        // The card images' preload, run while the download queue still holds requests of other
+        // sizes: each preloaded card is kept under its key in the size that was set for it.
+        [Fact]
+        public void PreloadedCardsKeepTheSizeSetForThemWhileTheQueueLoadsOtherSizes()
+        {
+            WorkData.SetUp();
+            GameObject.Find("_System").AddComponent<Cute.AssetManager>();
+            new GameObject("ResourcesManager").AddComponent<ResourcesManager>();
+            Loopback.SetField(Stage.SceneManager.instance, "_loadingPlate", Prefab.Make<Loading>("Loading"));
+            Engine.Frame();                                     // the asset manager starts
+            MemberSingleton<MemberTextureManager>.SafeInstance();
+            Dictionary<int, Texture2D> textures = MemberSingleton<MemberTextureManager>.CreateInstance().textureDic;
+            MemberCardDownloadManager download = new GameObject("Download").AddComponent<MemberCardDownloadManager>();
+            int loaded = 0;
+            download.RequestGetTexture(10, (tex, id) => loaded++, (int)MemberCardDownloadManager.eCardSize.Size_m);
+            download.RequestGetTexture(20, (tex, id) => loaded++, (int)MemberCardDownloadManager.eCardSize.Size_l);
+            Engine.Frame();                                     // the queue starts card 10
+
+            download.SetCardSize((int)MemberCardDownloadManager.eCardSize.Size_s);
+            download.StartCoroutine(download.PreRequestGetSprites(new List<int> { 1, 2 }));
+            Loopback.RunUntil(() => textures.Count == 4 && loaded == 2, "the downloads did not finish");
+
+            // Keys: the card id, plus 2000000 in size m and 3000000 in size l.
+            Assert.Equal(new[] { 1, 2, 2000010, 3000020 }, new SortedSet<int>(textures.Keys));
         }
     }
 }
