@@ -59,11 +59,6 @@ namespace Stage
 
       this._plate = new Dictionary<GameObject, StoryIdolListPlate>();
 
-      // The story type's integer value is used as an index into _typeSwitchButtons, so the button
-      // order in the inspector must match the enum. UnSelected cannot reach this line, because it
-      // has been resolved above.
-      this.SetTypeSwitchButtonSelected( this._typeSwitchButtons[(int)this._idolStoryType].gameObject );
-
       /*キャラIDからアイドルのタイプを取得してselectObjectNameに設定する*/
       StoryDefine.CHARA_TYPE type = (StoryDefine.CHARA_TYPE)SingletonMonoBehaviour<WorkDataManager>.instance.storyData.GetCharaType( this._charaId );
       switch( type ) {
@@ -82,6 +77,11 @@ namespace Stage
 		default:
           break;
       }
+
+      // The story type's integer value is used as an index into _typeSwitchButtons, so the button
+      // order in the inspector must match the enum. UnSelected cannot reach this line, because it
+      // has been resolved above.
+      this.SetTypeSwitchButtonSelected( this._typeSwitchButtons[(int)this._idolStoryType].gameObject );
 
       this._popupHeight = POPUP_DEFAULT_HEIGHT;
 

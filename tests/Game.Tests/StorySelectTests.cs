@@ -173,6 +173,31 @@ namespace Game.Tests
             Loopback.RunUntil(() => opened, "the reward tab did not open");
         }
 
+        // An idol's story list, opened with the idol's chara id: its type switch buttons hand on the
+        // name of the idol's type button (cool for idol 202), not the chara id.
+        [Fact]
+        public void TheIdolsStoryListGivesItsTypeSwitchButtonsTheIdolsTypeButton()
+        {
+            WorkStoryData storyData = SetUp(Detail(221, 22, 2, 0, 0));
+            storyData.AddStoryDetailData(221, (int)StoryDefine.STATUS.OPEN);
+            TempData.StoryTempData storyTemp = new GameObject("TempData").AddComponent<TempData>().storyTemp;
+            storyTemp.selectObjectName = "202";
+            storyTemp.idolStoryType = IdolStoryType.Episode;
+            // The view as its prefab holds it, with its two type switch buttons.
+            GameObject holder = new GameObject("StoryIdolOrderPanel");
+            holder.SetActive(false);
+            StoryIdolOrder view = holder.AddComponent<StoryIdolOrder>();
+            StageButton2D[] buttons = { Prefab.Make<StageButton2D>("MemorialButton", typeof(StorySelectButtonSupport)), Prefab.Make<StageButton2D>("EpisodeButton", typeof(StorySelectButtonSupport)) };
+            Set(view, "_typeSwitchButtons", buttons);
+            Set(view, "_typeSwitchLabel", new UILabel[2]);
+            Prefab.Fill(view);
+
+            holder.SetActive(true);
+            Engine.Frame();
+
+            Assert.All(buttons, b => Assert.Equal("CoolButton", b.GetComponent<StorySelectButtonSupport>().selectObjectName));
+        }
+
         private static ArrayList Rows(string[][] rows)
         {
             ArrayList list = new ArrayList();
