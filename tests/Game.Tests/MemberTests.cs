@@ -9,8 +9,9 @@ namespace Game.Tests
 {
     // The team edit screen's group switch: the main mark moves over the unit button that was
     // pressed, on the row of the group (nine main units or two favourite rooms) being edited;
-    // the team edit's card change, which keeps the units to save; and a swipe across a team
-    // card, which moves one place per 50 units; and the card images' preload.
+    // the team edit's card change, which keeps the units to save; a swipe across a team card,
+    // which moves one place per 50 units; the storage list's back button; and the card images'
+    // preload.
     [Collection("Engine")]
     public class MemberTests
     {
